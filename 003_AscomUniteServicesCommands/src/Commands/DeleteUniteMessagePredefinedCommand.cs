@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+
+namespace Ascom.Unite.Services.Commands.Commands
+{
+    /// <summary>
+    /// Deletes a predefined message by id. Only an Id of zero is rejected.
+    /// </summary>
+    [DataContract]
+    public class DeleteUniteMessagePredefinedCommand : Command
+    {
+        public DeleteUniteMessagePredefinedCommand(int id)
+        {
+            Id = id;
+        }
+
+        [DataMember]
+        public int Id { get; set; }
+
+        public override bool Validate()
+        {
+            Errors = new Dictionary<string, string>();
+            if (Id == 0)
+            {
+                Errors.Add(nameof(Id), "Not a valid Id");
+            }
+
+            return !Errors.Any();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Net.Sockets;
+using System.Runtime.Serialization;
+using Ascom.Unite.Services.Commands.Commands;
+using Ascom.Unite.Services.Commands.Services;
+using Ascom.Unite.Services.Commands.Structs;
+using Ascom.Unite.Services.DataContracts;
+using Ascom.Unite.UtilityLibrary.Extensions;
+using Ascom.Unite.UtilityLibrary.Misc;
+
+namespace Ascom.Unite.Services.Commands.DataContracts
+{
+    /// <summary>
+    /// No DataContract attribute, so all public members are serialized regardless of DataMember.
+    /// </summary>
+    public class AssignAdapterContract : AssignAdapterUpdateCommand
+    {
+        [DataMember]
+        public string ApplicationDescription { get; set; }
+    }
+}

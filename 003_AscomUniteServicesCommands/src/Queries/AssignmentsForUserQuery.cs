@@ -1,0 +1,27 @@
+using System.Runtime.Serialization;
+
+namespace Ascom.Unite.Services.Commands.Queries
+{
+    /// <summary>
+    /// Query to get assignment information for a user.
+    /// </summary>
+    [DataContract]
+    public class AssignmentsForUserQuery : Query
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="AssignmentsForUserQuery"/> class.
+        /// </summary>
+        /// <param name="userId">User identifier.</param>
+        public AssignmentsForUserQuery(int userId)
+        {
+            // This is the only constructor, so an instance built in code always carries a user id.
+            UserId = userId;
+        }
+
+        /// <summary>
+        /// Gets or sets the user identifier.
+        /// </summary>
+        /// <value>The user identifier.</value>
+        public int UserId { get; set; }
+    }
+}

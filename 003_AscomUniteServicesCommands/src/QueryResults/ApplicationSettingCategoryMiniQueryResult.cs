@@ -1,0 +1,14 @@
+namespace Ascom.Unite.Services.Commands.QueryResults
+{
+    using System.Runtime.Serialization;
+
+    using Ascom.Unite.Services.Commands.DataContracts;
+
+    /// <summary>
+    /// Paged setting categories with the mini contract.
+    /// </summary>
+    [DataContract]
+    public class ApplicationSettingCategoryMiniQueryResult : GenericPaginatedQueryResult<ApplicationSettingCategoryMiniContract>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Ascom.Unite.Services.Commands.QueryResults
+{
+    using System.Runtime.Serialization;
+
+    using Ascom.Unite.Services.Commands.DataContracts;
+
+    [DataContract]
+    public class ExternalApplicationQueryResult : GenericPaginatedQueryResult<ExternalApplicationContract>
+    {
+    }
+}

@@ -1,0 +1,25 @@
+using System.Runtime.Serialization;
+using Ascom.Unite.Services.Commands.DataContracts;
+
+namespace Ascom.Unite.Services.Commands.QueryResults.Internal
+{
+    [DataContract]
+    public class UserCredentialsVerificationQueryResult : QueryResult
+    {
+        /// <summary>
+        /// Serialized, but it only wraps the base Status. Setting either one changes the other.
+        /// </summary>
+        [DataMember]
+        public CredentialStatus CredentialStatus
+        {
+            get => (CredentialStatus)Status;
+            set => Status = (int)value;
+        }
+
+        /// <summary>
+        /// A public field, so it serializes directly.
+        /// </summary>
+        [DataMember]
+        public UserOrMessagingGroupUscContract User;
+    }
+}

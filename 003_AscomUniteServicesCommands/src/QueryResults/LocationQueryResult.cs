@@ -1,0 +1,32 @@
+namespace Ascom.Unite.Services.Commands.QueryResults
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Runtime.Serialization;
+    using Ascom.Unite.Services.Commands.DataContracts;
+
+    /// <summary>
+    /// This file is generated from the Storyboard and must not be changed manually.
+    /// <see>Query</see>
+    /// <see>QueryHandler</see>
+    /// </summary>
+    [DataContract]
+    public class LocationQueryResult : PaginatedQueryResult
+    {
+        /// <summary>
+        /// Gets or sets the elements. Generated according to Storyboard
+        /// </summary>
+        /// <value>
+        /// The elements.
+        /// </value>
+        [DataMember]
+        public IEnumerable<LocationContract> Locations { get; set; }
+
+        public override string ToString()
+        {
+            // UC comes from Locations, and null counts as 0. The doubled braces print as literal
+            // braces.
+            return string.Format("{{ TC: {0} BC: {1} I: {2} UC: {3} }}", this.TotalCount, this.BatchCount, this.Index, this.Locations?.Count() ?? 0);
+        }
+    }
+}

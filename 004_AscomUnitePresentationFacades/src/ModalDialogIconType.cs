@@ -1,0 +1,28 @@
+namespace Ascom.Unite.Presentation.Facades
+{
+  /// <summary>
+  /// Icons indicating the severity of an alert.
+  /// </summary>
+  public enum ModalDialogIconType
+  {
+    /// <summary>
+    /// No icon should be shown.
+    /// </summary>
+    None,
+
+    /// <summary>
+    /// A warning icon should be shown.
+    /// </summary>
+    Warning,
+
+    /// <summary>
+    /// An information icon should be shown.
+    /// </summary>
+    Information,
+
+    /// <summary>
+    /// An error icon should be shown.
+    /// </summary>
+    Error
+  }
+}

@@ -1,0 +1,28 @@
+namespace Ascom.Unite.Presentation.Facades.Models
+{
+  /// <summary>
+  /// Represents the possible types of Assignment Role
+  /// </summary>
+  public enum AssignmentRoleTypeEnumModel
+  {
+    /// <summary>
+    /// Default Assignment Role
+    /// </summary>
+    Location,
+
+    /// <summary>
+    /// Organization Assignment Role
+    /// </summary>
+    Organization,
+    
+    /// <summary>
+    /// General Assignment role type.
+    /// </summary>
+    General,
+
+    /// <summary>
+    /// OnCall Assignment Role
+    /// </summary>
+    OnCall
+  }
+}

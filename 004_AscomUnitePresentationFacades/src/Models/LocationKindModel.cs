@@ -1,0 +1,18 @@
+namespace Ascom.Unite.Presentation.Facades.Models
+{
+    /// <summary>
+    /// Building is the first member, so an unset field of this type reads as Building rather than a
+    /// neutral value.
+    /// </summary>
+    public enum LocationKindModel
+    {
+        Building,
+        Floor,
+        Corridor,
+        Room,
+        Toilet,
+        Bed,
+        DutyArea,
+        Custom
+    }
+}

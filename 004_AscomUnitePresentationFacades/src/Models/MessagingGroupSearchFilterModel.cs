@@ -1,0 +1,64 @@
+namespace Ascom.Unite.Presentation.Facades.Models
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Search criteria for messaging groups. The list properties raise change notification, but the
+    /// two include flags do not.
+    /// </summary>
+    public class MessagingGroupSearchFilterModel : NotificationModel
+    {
+        private ServerEndpointModel serverEndpoint;
+        private IEnumerable<int> moduleIds;
+        private IEnumerable<MessagingGroupSendKindModel> sendKinds;
+        private IEnumerable<int> organizationIds;
+
+        public ServerEndpointModel ServerEndpoint
+        {
+            get => serverEndpoint;
+            set
+            {
+                serverEndpoint = value;
+                OnPropertyChanged(() => ServerEndpoint);
+            }
+        }
+
+        public IEnumerable<int> ModuleIds
+        {
+            get => moduleIds;
+            set
+            {
+                moduleIds = value;
+                OnPropertyChanged(() => ModuleIds);
+            }
+        }
+
+        public IEnumerable<MessagingGroupSendKindModel> SendKinds
+        {
+            get => sendKinds;
+            set
+            {
+                sendKinds = value;
+                OnPropertyChanged(() => SendKinds);
+            }
+        }
+
+        public IEnumerable<int> OrganizationIds
+        {
+            get => organizationIds;
+            set
+            {
+                organizationIds = value;
+                OnPropertyChanged(() => OrganizationIds);
+            }
+        }
+
+        public bool? IncludeAssignmentTeams { get; set; }
+
+        /// <summary>
+        /// Only code in the same assembly can set this, so outside callers cannot ask for response
+        /// teams to be included or excluded.
+        /// </summary>
+        public bool? IncludeResponseTeams { get; internal set; }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Ascom.Unite.Presentation.Facades.Models
+{
+    /// <summary>
+    /// Broadcast is the first member and the default for an unset field of this type.
+    /// </summary>
+    public enum MessagingGroupSendKindModel
+    {
+        Broadcast,
+        Multicast,
+        Sequential,
+        Settings,
+        PredefinedAccess,
+        CustomAccess,
+        License,
+        AssignmentTeam,
+        ResponseTeam
+    }
+}

@@ -1,0 +1,15 @@
+using System.Runtime.CompilerServices;
+
+namespace Ascom.Unite.Presentation.Facades
+{
+    /// <summary>
+    /// Used only to carry documentation for the namespace; it holds no behaviour.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NamespaceDoc()
+        {
+        }
+    }
+}

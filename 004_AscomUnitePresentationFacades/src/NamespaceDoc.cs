@@ -1,0 +1,12 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+
+namespace Ascom.Unite.Presentation.Facades
+{
+  /// <exclude/> 
+  [ExcludeFromCodeCoverage]
+  [CompilerGenerated]
+  class NamespaceDoc
+  {
+  }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Ascom.Unite.Presentation.EventArguments;
+using Prism.Events;
+
+namespace Ascom.Unite.Presentation.Events
+{
+    /// <summary>
+    /// Key/value pair of strings used to register an application header.
+    /// </summary>
+    internal class RegisterApplicationHeaderEvent : PubSubEvent<KeyValuePair<string, string>>
+    {
+    }
+}

@@ -1,0 +1,36 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Ascom.Unite.Presentation.Common.Controls
+{
+    /// <summary>
+    /// Interaction logic for TeamIconUserControl.xaml
+    /// </summary>
+    public partial class TeamIconUserControl : UserControl
+    {
+        /// <summary>
+        /// Typed as object so any team model can be bound; the XAML decides what it reads from it,
+        /// and the default is null.
+        /// </summary>
+        public static readonly DependencyProperty TeamProperty = DependencyProperty.Register(
+            "Team",
+            typeof(object),
+            typeof(TeamIconUserControl),
+            new PropertyMetadata(null));
+
+        public TeamIconUserControl()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Wrapper for TeamProperty; bindings go through the dependency property, not this
+        /// accessor.
+        /// </summary>
+        public object Team
+        {
+            get => GetValue(TeamProperty);
+            set => SetValue(TeamProperty, value);
+        }
+    }
+}

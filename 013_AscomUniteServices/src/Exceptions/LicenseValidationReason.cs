@@ -1,0 +1,24 @@
+namespace Ascom.Unite.Services.Exceptions
+{
+    /// <summary>
+    /// The license validation reason.
+    /// </summary>
+    [System.Serializable]
+    public enum LicenseValidationReason
+    {
+        /// <summary>
+        /// The none.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// The software type.
+        /// </summary>
+        SoftwareType,
+
+        /// <summary>
+        /// The site not found.
+        /// </summary>
+        SiteNotFound
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Controls
+{
+    public partial class RulesControl : UserControl
+    {
+        /// <summary>
+        /// All content and behaviour of this control come from its XAML.
+        /// </summary>
+        public RulesControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,54 @@
+namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters.Rules
+{
+    using System.Reflection;
+    using System.Resources;
+    using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule;
+    using Ascom.Unite.Presentation.Facades;
+    using Ascom.Unite.Presentation.Facades.Extensions;
+    using Ascom.Unite.Presentation.Facades.Models.Rules;
+    using AutoMapper;
+    using Prism.Events;
+
+    /// <summary>
+    /// Turns an image request record into its editable screen item. The mappings are registered
+    /// once, when this type is first used.
+    /// </summary>
+    public static class ImageRequestConverter
+    {
+        private static readonly ResourceManager ResourceManager = new ResourceManager(@"Ascom.Unite.CriticalAlarm.Presentation.Configuration.Resources.LocalizationResource", Assembly.GetExecutingAssembly());
+
+        static ImageRequestConverter()
+        {
+            // Each rule converter registers this base map, so it exists whichever converter runs
+            // first. The commands and edit flag have no source member.
+            Mapper.CreateMap<RouteNodeModel, RouteNodeViewModel>()
+                .ForMember(m => m.CanEdit, d => d.Ignore())
+                .ForMember(m => m.EditCommand, d => d.Ignore())
+                .ForMember(m => m.SaveCommand, d => d.Ignore())
+                .ForMember(m => m.CancelCommand, d => d.Ignore());
+
+            // ReverseMap lets edited view models be mapped back to the model for saving.
+            Mapper.CreateMap<ImageRequestModel, ImageRequestViewModel>()
+                .IncludeBase<RouteNodeModel, RouteNodeViewModel>()
+                .ForMember(m => m.CanEdit, d => d.Ignore())
+                .ForMember(m => m.EditCommand, d => d.Ignore())
+                .ForMember(m => m.SaveCommand, d => d.Ignore())
+                .ForMember(m => m.CancelCommand, d => d.Ignore())
+                .ReverseMap();
+        }
+
+        public static RouteNodeViewModel Convert(this ImageRequestModel model, IEventAggregator eventAggregator, IRuleManagementFacade ruleManagementFacade)
+        {
+            // Mapping onto a constructed instance keeps the event aggregator and facade the mapper
+            // could not supply.
+            var viewModel = Mapper.Map(model, new ImageRequestViewModel(eventAggregator, ruleManagementFacade));
+
+            // Done after mapping so the count reflects the mapped values.
+            viewModel.UpdateCount();
+            // Set last so the localized text is the final value written to the description.
+            viewModel.Description = ResourceManager.GetStringSafe("ImageRequest.Description");
+
+            return viewModel;
+        }
+    }
+}

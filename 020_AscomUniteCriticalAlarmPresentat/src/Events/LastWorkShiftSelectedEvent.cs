@@ -1,0 +1,21 @@
+using System.ComponentModel.Composition;
+using Ascom.Unite.Presentation.Events;
+using Ascom.Unite.Presentation.Facades.Models;
+using Prism.Events;
+
+namespace Ascom.Unite.CriticalAlarm.Presentation.Events
+{
+  /// <summary>
+  /// One shared MEF instance, so all importers get the same last-value holder for
+  /// WorkShiftSelectedEvent.
+  /// </summary>
+  [Export]
+  [PartCreationPolicy(CreationPolicy.Shared)]
+  public class LastWorkShiftSelectedEvent : LastEvent<WorkShiftSelectedEvent, WorkShiftModel>
+  {
+    [ImportingConstructor]
+    public LastWorkShiftSelectedEvent(IEventAggregator eventAggregator) : base(eventAggregator)
+    {
+    }
+  }
+}

@@ -1,0 +1,7 @@
+using Ascom.Unite.Presentation.Facades.Models;
+using Prism.Events;
+
+namespace Ascom.Unite.CriticalAlarm.Presentation.Events
+{
+  public class WorkShiftSelectedEvent : PubSubEvent<WorkShiftModel> { }
+}

@@ -1,0 +1,9 @@
+using Prism.Events;
+
+namespace Ascom.Unite.Presentation.SystemSetup.CompositeEvents
+{
+    /// <inheritdoc />
+    public class SimCardsSearchEvent : PubSubEvent<string>
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using Ascom.Unite.Presentation.SystemSetup.Resources;
+using Ascom.Unite.Services.Commands.DataContracts;
+
+namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate.AlertKinds
+{
+    /// <summary>
+    /// Category as a chioce item
+    /// </summary>
+    public class BloodGasAnalyzerViewModel : CategoryBaseViewModel
+    {
+        /// <inheritdoc/>
+        public override AlertCategoryEnum CategoryEnum => AlertCategoryEnum.BloodGasAnalyzer;
+
+        /// <inheritdoc/>
+        public override string Text => LocalizationResource.AlertCategoryEnum_BloodGas;
+    }
+}

@@ -1,0 +1,17 @@
+using Ascom.Unite.Presentation.SystemSetup.Resources;
+using Ascom.Unite.Services.Commands.DataContracts;
+
+namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate.AlertKinds
+{
+    /// <summary>
+    /// Category as a chioce item
+    /// </summary>
+    public class PatientMonitorCategoryViewModel : CategoryBaseViewModel
+    {
+        /// <inheritdoc/>
+        public override AlertCategoryEnum CategoryEnum => AlertCategoryEnum.PatientMonitor;
+
+        /// <inheritdoc/>
+        public override string Text => LocalizationResource.AlertCategoryEnum_Monitoring;
+    }
+}

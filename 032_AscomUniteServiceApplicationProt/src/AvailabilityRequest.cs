@@ -1,0 +1,10 @@
+namespace Ascom.Unite.ServiceApplicationProtocol
+{
+    /// <summary>
+    /// A request with no fields; the element name alone carries the meaning.
+    /// </summary>
+    [AsapClass(Name = "availabilityRequest")]
+	public class AvailabilityRequest:Usp
+	{
+	}
+}

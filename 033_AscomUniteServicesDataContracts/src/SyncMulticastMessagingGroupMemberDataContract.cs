@@ -1,0 +1,41 @@
+using System.Runtime.Serialization;
+
+namespace Ascom.Unite.Services.DataContracts
+{
+    /// <summary>
+    /// Describes one member in a MulticastMessagingGroup
+    /// </summary>
+    [DataContract]
+    public class SyncMulticastMessagingGroupMemberDataContract
+    {
+
+        #region Properties
+
+        /// <summary>
+        /// The identity of the member.
+        /// </summary>
+        [DataMember]
+        public int Id { get; set; }
+
+        /// <summary>
+        /// The identity of the MessagingGroup in the AD
+        /// Format: ADGroupName;DomainName,ModuleId.
+        /// </summary>
+        [DataMember]
+        public string ModuleMessagingGroupMemberId { get; set; }
+
+        /// <summary>
+        /// The call id that messages to this member go to.
+        /// </summary>
+        [DataMember]
+        public string CallId { get; set; }
+
+        /// <summary>
+        /// The Id of the owning SyncMulticastMessagingGroupDataContract.
+        /// </summary>
+        [DataMember]
+        public int SyncMulticastMessagingGroupId { get; set; }
+
+        #endregion
+    }
+}

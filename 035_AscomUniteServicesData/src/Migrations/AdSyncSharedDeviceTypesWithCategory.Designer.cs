@@ -1,0 +1,27 @@
+namespace Ascom.Unite.Services.Data.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
+    public sealed partial class AdSyncSharedDeviceTypesWithCategory : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AdSyncSharedDeviceTypesWithCategory));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201902281703343_AdSyncSharedDeviceTypesWithCategory"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

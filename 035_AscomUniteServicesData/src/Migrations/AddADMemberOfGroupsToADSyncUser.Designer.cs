@@ -1,0 +1,27 @@
+namespace Ascom.Unite.Services.Data.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.1-30610")]
+    public sealed partial class AddADMemberOfGroupsToADSyncUser : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AddADMemberOfGroupsToADSyncUser));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201411181351512_AddADMemberOfGroupsToADSyncUser"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ascom.Unite.Services.Data.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations.Infrastructure;
+
+    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
+    public sealed partial class AddConnectDriverEventManagerIPSWithSettings : IMigrationMetadata
+    {
+    }
+}

@@ -1,0 +1,39 @@
+namespace Ascom.Unite.Services.Data.Migrations
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
+    public sealed class AddNumericalUserIdToSyncUser : DbMigration, IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AddNumericalUserIdToSyncUser));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202002041458569_AddNumericalUserIdToSyncUser"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+        
+        public override void Up()
+        {
+            AddColumn("Platform.SyncUsers", "NumericalUserId", c => c.String());
+        }
+        
+        public override void Down()
+        {
+            DropColumn("Platform.SyncUsers", "NumericalUserId");
+        }
+    }
+}

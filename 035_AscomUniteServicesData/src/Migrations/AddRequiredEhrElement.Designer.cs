@@ -1,0 +1,26 @@
+using System.CodeDom.Compiler;
+using System.Data.Entity.Infrastructure.Annotations;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Builders;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Data.Entity.Migrations.Model;
+using System.Resources;
+
+namespace Ascom.Unite.Services.Data.Migrations {
+    [GeneratedCode("EntityFramework.Migrations", "6.1.1-30610")]
+    public sealed partial class AddRequiredEhrElement : IMigrationMetadata {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AddRequiredEhrElement));
+        
+        string IMigrationMetadata.Id {
+            get { return "201601292123141_AddRequiredEhrElement"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

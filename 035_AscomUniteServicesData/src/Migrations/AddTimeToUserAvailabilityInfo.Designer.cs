@@ -1,0 +1,27 @@
+namespace Ascom.Unite.Services.Data.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
+    public sealed partial class AddTimeToUserAvailabilityInfo : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AddTimeToUserAvailabilityInfo));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201910171310226_AddTimeToUserAvailabilityInfo"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace Ascom.Unite.Services.Data.Migrations
+{
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Builders;
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.0.1-30618")]
+    public sealed partial class AddedNewEventPropertiesForView : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new global::System.Resources.ResourceManager(typeof(AddedNewEventPropertiesForView));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201312020718289_AddedNewEventPropertiesForView"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace Ascom.Unite.Services.Data.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.1-30610")]
+    public sealed partial class ChangeSchemaForApplicationSettings : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(ChangeSchemaForApplicationSettings));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201409301135449_ChangeSchemaForApplicationSettings"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Data.Entity.Migrations;
+
+namespace Ascom.Unite.Services.Data.Migrations
+{
+    public sealed partial class EmptyMergeMigration : DbMigration
+    {
+        /// <summary>
+        /// Intentionally empty; it only records a model snapshot so the migration history stays
+        /// aligned.
+        /// </summary>
+        public override void Up()
+        {
+        }
+        
+        public override void Down()
+        {
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Ascom.Unite.Services.Data.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.1-30610")]
+    public sealed partial class ExternalLocationId : IMigrationMetadata {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(ExternalLocationId));
+        
+        string IMigrationMetadata.Id {
+            get { return "201607120708210_ExternalLocationId"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Ascom.Unite.Services.Data.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.1-30610")]
+    public sealed partial class OrganizationsToAllLocations : IMigrationMetadata {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(OrganizationsToAllLocations));
+        
+        string IMigrationMetadata.Id {
+            get { return "201605041412026_OrganizationsToAllLocations"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Ascom.Unite.Services.Data.Models
+{
+    public enum AuthenticateResultEnum
+    {
+        Success,
+        EmptyUsernameOrPassword,
+        UserDoesNotExistInDatabase,
+        ManagedByActiveDirectory,
+        WrongPassword,
+        WrongHashKind,
+        UserIsBlocked
+    }
+}

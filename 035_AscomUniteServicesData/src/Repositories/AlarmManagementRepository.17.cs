@@ -1,0 +1,6 @@
+namespace Ascom.Unite.Services.Data.Repositories
+{
+    public partial class AlarmManagementRepository : Repository
+    {
+    }
+}

@@ -1,0 +1,74 @@
+using Ascom.Unite.Modules.Services.DataContracts;
+using Ascom.Unite.Services.DataContracts;
+
+namespace Ascom.Unite.Modules.Services.ModuleCommunicatorInterfaces
+{
+    /// <summary>
+    /// Module communicator interface for mobile users
+    /// </summary>
+    public interface IRtlsUserModuleCommunicator
+    {
+        /// <summary>
+        /// Creates a new user for the specified module
+        /// </summary>
+        /// <param name="user">The user to create</param>
+        /// <param name="module">The module context</param>
+        /// <returns>The created user with new id</returns>
+        RtlsUserDataContract AddUser(RtlsUserDataContract user, ModuleDataContract module);
+
+        /// <summary>
+        /// Creates new or updates users (no duplicated) from a Source for the specified module
+        /// </summary>
+        /// <param name="users">The user to create</param>
+        /// <param name="module">The module context</param>
+        /// <returns>The created/updated users with new ids</returns>
+        RtlsUserDataContract[] AddOrUpdateRtlsUsers(RtlsUserDataContract[] users, ModuleDataContract module);
+
+        /// <summary>
+        /// Gets the user that has the specified userId (Guid) from the specified module
+        /// </summary>
+        /// <param name="user">The Id of the user to query</param>
+        /// <param name="module">The module to query the user from</param>
+        /// <returns>The user with the specified userId</returns>
+        RtlsUserDataContract GetUser(RtlsUserDataContract user, ModuleDataContract module);
+
+        /// <summary>
+        /// Gets a list of user Ids for all users defined in the specified module
+        /// </summary>
+        /// <param name="module">The module from where the user should be returned</param>
+        /// <returns>An array of string with all the user Ids</returns>
+        string[] GetUserIdList(ModuleDataContract module);
+
+        /// <summary>
+        /// Updates the user that matches the Id of the specified user in the specified module
+        /// </summary>
+        /// <param name="user">The user to update</param>
+        /// <param name="module">The current module context</param>
+        void UpdateUser(RtlsUserDataContract user, ModuleDataContract module);
+        /// <summary>
+        /// Deletes the user with the same userId as the supplied user
+        /// </summary>
+        /// <param name="user">The user that should be deleted</param>
+        /// <param name="module">The current module context</param>
+        void DeleteUser(RtlsUserDataContract user, ModuleDataContract module);
+
+        /// <summary>
+        /// Deletes the users with the ids supplied as users (users can be provided partially populated, PositioningControllerIds is the only required field)
+        /// </summary>
+        /// <param name="users">The users that should be deleted</param>
+        /// <param name="module">The current module context</param>
+        void DeleteRtlsUsers(RtlsUserDataContract[] users, ModuleDataContract module);
+        /// <summary>
+        /// Deletes all users in the specified module
+        /// </summary>
+        /// <param name="module">The module that all users should be deleted from</param>
+        void DeleteAllUsers(ModuleDataContract module);
+
+        /// <summary>
+        /// Updates batteries conditions for RTLS users.
+        /// </summary>
+        /// <param name="batteryCondition">RTLS user battery condition with user id and connection status.</param>
+        /// <param name="module">The current module context.</param>
+        void SetRtlsBatteryCondition(RtlsBatteryConditionDataContract batteryCondition, ModuleDataContract module);
+    }
+}

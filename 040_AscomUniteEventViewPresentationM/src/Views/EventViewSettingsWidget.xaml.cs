@@ -1,0 +1,42 @@
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using Ascom.Unite.EventView.Presentation.Module.ViewModels;
+using Ascom.Unite.Presentation;
+
+namespace Ascom.Unite.EventView.Presentation.Module.Views
+{
+    [ViewExport(RegionName = "ApplicationSettingsWidgetRegion")]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    [ClaimsAware(claimsUrl: "http://ascom.com/unite/claims/settingswidget", allowClaim: "UniteViewSettingsWidget")]
+    public partial class EventViewSettingsWidget : UserControl
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="EventViewSettingsWidget"/> class.
+        /// </summary>
+        public EventViewSettingsWidget()
+        {
+            // The widget is only shown to users holding the settings-widget claim, as declared in
+            // ClaimsAware.
+            this.InitializeComponent();
+        }
+
+        #endregion Constructors
+
+        #region Public Properties
+
+        /// <summary>
+        /// The injected view model becomes the DataContext. With the shared creation policy, one
+        /// widget instance and one view model are reused.
+        /// </summary>
+        [Import]
+        public EventViewSettingsWidgetViewModel ViewModel
+        {
+            get => this.DataContext as EventViewSettingsWidgetViewModel;
+            set => this.DataContext = value;
+        }
+
+        #endregion
+    }
+}

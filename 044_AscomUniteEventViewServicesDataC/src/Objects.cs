@@ -1,0 +1,3 @@
+namespace Ascom.Unite.EventView.Services.DataContracts
+{
+}
