@@ -44,7 +44,7 @@ namespace Ascom.Unite.MessageQueue
         /// UpdateTopics on an open channel.
         /// </summary>
         public PubSubQueue(string exchangeName, IMessageBusConnection connection, ISerializer serializer, string[] topics, int ttl = 60000, bool enableConsumerCheck = false)
-            : base(connection, serializer, shouldAutoDeleteQueue: false, enableConsumerCheck: enableConsumerCheck)
+            : base(connection, serializer, enablePublisherConfirms: false, enableConsumerCheck: enableConsumerCheck)
         {
             this.topicsToAdd.AddRange(topics);
             this.AutoAck = true;
@@ -61,7 +61,7 @@ namespace Ascom.Unite.MessageQueue
         /// queue.
         /// </summary>
         public PubSubQueue(string exchangeName, string queueName, IMessageBusConnection connection, ISerializer serializer, int ttl = 60000, bool enableConsumerCheck = false)
-            : base(connection, serializer, shouldAutoDeleteQueue: false, enableConsumerCheck: enableConsumerCheck)
+            : base(connection, serializer, enablePublisherConfirms: false, enableConsumerCheck: enableConsumerCheck)
         {
             this.namedQueue = true;
             this.AutoAck = true;

@@ -20,7 +20,7 @@ namespace Ascom.Unite.MessageQueue
         }
 
         public RabbitSender(IMessageBusConnection messageBusConnection, ISerializer serializer, string serviceDestinationLookupFile)
-            : base(messageBusConnection: messageBusConnection, serializer: serializer, shouldAutoDeleteQueue: true, enableConsumerCheck: true)
+            : base(connection: messageBusConnection, serializer: serializer, enablePublisherConfirms: true, enableConsumerCheck: true)
         {
             this.destinationLookup = new DestinationLookup();
             // When the file is null or cannot be read, SendToService always returns false and
@@ -29,6 +29,13 @@ namespace Ascom.Unite.MessageQueue
         }
 
         public bool ServiceConnectionLookupAvailable { get; internal set; }
+
+        /// <summary>
+        /// Publish only: no queue of its own is declared.
+        /// </summary>
+        protected override void QueueDeclare()
+        {
+        }
 
         public bool SendToService<T>(T payload, string service, string messageType = null)
         {

@@ -19,7 +19,7 @@ namespace Ascom.Unite.MessageQueue
         public RpcClient(string queueName,
                          IMessageBusConnection connection,
                          ISerializer serializer)
-                    : base(connection, serializer, shouldAutoDeleteQueue: false, enableConsumerCheck: false)
+                    : base(connection, serializer, enablePublisherConfirms: false, enableConsumerCheck: false)
         {
             this.ExchangeName = string.Empty;
             this.rpcQueue = queueName;

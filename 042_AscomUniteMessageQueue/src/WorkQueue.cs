@@ -26,7 +26,7 @@ namespace Ascom.Unite.MessageQueue
         /// Leave deadLetterExchange empty for no dead-lettering.
         /// </summary>
         public WorkQueue(string queueName, IMessageBusConnection connection, ISerializer serializer, string deadLetterExchange = "", bool shouldWaitForConfirms = true, bool enableConsumerCheck = true)
-             : base(connection, serializer, shouldAutoDeleteQueue: true, enableConsumerCheck: enableConsumerCheck)
+             : base(connection, serializer, enablePublisherConfirms: true, enableConsumerCheck: enableConsumerCheck)
         {
             this.deadLetterExchange = deadLetterExchange;
             this.QueueName = queueName;

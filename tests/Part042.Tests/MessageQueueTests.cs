@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Ascom.Unite.MessageQueue;
+using Xunit;
+
+namespace Part042.Tests
+{
+    /// <summary>
+    /// Runs against a real RabbitMQ broker on localhost:5672 (guest/guest), started by .ci/run.
+    /// </summary>
+    public class MessageQueueTests : IDisposable
+    {
+        private readonly MessageBusConnection connection = new MessageBusConnection();
+        private readonly DefaultSerializer serializer = new DefaultSerializer();
+
+        public void Dispose() => connection.Dispose();
+
+        private static string Unique(string name) => Utils.GetUniqueName("part042." + name);
+
+        private RpcServer<string, string> StartUpperCaseServer(string queue)
+        {
+            // Declared first so a request published before the server listens is kept, not dropped.
+            using (var channel = connection.Connection.CreateModel())
+            {
+                channel.QueueDeclare(queue, false, false, true, null);
+            }
+
+            return new RpcServer<string, string>(queue, connection, serializer, s => s.ToUpperInvariant(), autoDeleteQueue: true, enableConsumerCheck: false);
+        }
+
+        [Fact(Timeout = 30000)]
+        public async Task WorkQueue_EnqueuedMessageIsDequeuedAndAcknowledged()
+        {
+            var name = Unique("work");
+            using (var queue = new WorkQueue(name, connection))
+            {
+                queue.Enqueue("job 1");
+                Assert.Equal(1u, queue.MessageCount());
+
+                var result = await queue.Dequeue<string>(CancellationToken.None, 5000);
+                Assert.True(result.HasValue);
+                Assert.Equal("job 1", result.Value.Result);
+                queue.Ack(result.Value.DeliveryTag);
+            }
+
+            // An acknowledged message is not redelivered once its channel is closed.
+            using (var queue = new WorkQueue(name, connection))
+            {
+                var again = await queue.Dequeue<string>(CancellationToken.None, 500);
+                Assert.False(again.HasValue);
+                queue.DeleteQueue();
+            }
+        }
+
+        [Fact(Timeout = 30000)]
+        public async Task PubSubQueue_ReceivesSubscribedTopicOnly()
+        {
+            var exchange = Unique("exchange");
+            using (var subscriber = new PubSubQueue(exchange, connection, serializer, new[] { "alarm.raised" }))
+            using (var publisher = new PubSubQueue(exchange, connection, serializer))
+            {
+                var first = subscriber.Dequeue<string>(CancellationToken.None, 5000);
+                publisher.Enqueue("not for us", "alarm.cleared");
+                publisher.Enqueue("for us", "alarm.raised");
+
+                Assert.Equal("for us", (await first).Value.Result);
+                Assert.False((await subscriber.Dequeue<string>(CancellationToken.None, 500)).HasValue);
+                publisher.DeleteExchange();
+            }
+        }
+
+        [Fact(Timeout = 30000)]
+        public async Task RpcClient_CallIsAnsweredByRpcServer()
+        {
+            var queue = Unique("rpc");
+            using (StartUpperCaseServer(queue))
+            using (var client = new RpcClient(queue, connection, serializer))
+            {
+                var result = await client.Call<string, string>("ping", 10);
+                Assert.True(result.HasValue);
+                Assert.Equal("PING", result.Value.Result);
+            }
+        }
+
+        [Fact(Timeout = 30000)]
+        public async Task ParallelRpcClient_AnswersSeveralCalls()
+        {
+            var queue = Unique("parallel");
+            using (StartUpperCaseServer(queue))
+            using (var client = new ParallelRpcClient(queue, connection, serializer, 3))
+            {
+                var requests = Enumerable.Range(0, 5).Select(i => "call " + i).ToArray();
+                var results = await Task.WhenAll(requests.Select(r => client.Call<string, string>(r, 10)));
+                Assert.Equal(requests.Select(r => r.ToUpperInvariant()), results.Select(r => r.Value.Result));
+            }
+        }
+
+        [Fact(Timeout = 30000)]
+        public async Task RabbitSender_SendsToServiceThroughLookupFile()
+        {
+            var exchange = Unique("sender");
+            var file = Path.GetTempFileName();
+            File.WriteAllLines(file, new[] { $"AlarmService,,{exchange},general", $"AlarmService,Alarm,{exchange},alarm" });
+            try
+            {
+                using (var receiver = new PubSubQueue(exchange, connection, serializer, new[] { "alarm" }))
+                using (var sender = new RabbitSender(connection, serializer, file))
+                {
+                    var received = receiver.Dequeue<string>(CancellationToken.None, 5000);
+                    Assert.True(sender.SendToService("alarm 7", "AlarmService", "Alarm"));
+                    Assert.False(sender.SendToService("lost", "UnknownService"));
+
+                    Assert.Equal("alarm 7", (await received).Value.Result);
+                    receiver.DeleteExchange();
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact(Timeout = 30000)]
+        public async Task RpcClient_TimedOutCallThrowsAndClientStillWorksAfterwards()
+        {
+            var queue = Unique("timeout");
+            using (var client = new RpcClient(queue, connection, serializer))
+            {
+                // No server listens yet: the reply dequeue is cancelled after 1 s.
+                await Assert.ThrowsAnyAsync<OperationCanceledException>(() => client.Call<string, string>("ping", 1));
+
+                using (StartUpperCaseServer(queue))
+                {
+                    Assert.Equal("PONG", (await client.Call<string, string>("pong", 10)).Value.Result);
+                }
+            }
+        }
+    }
+}
