@@ -122,7 +122,7 @@ namespace Ascom.Unite.UtilityLibrary.Extensions
             return result;
         }
 
-        public static IEnumerable<int> ToIntEnumerable(this string value, string prefixEndingWithColon, int? defaultValue)
+        public static IEnumerable<int> ToIntEnumerable(this string value, string prefixEndingWithColon, int? defaultValue = null)
         {
             if (string.IsNullOrWhiteSpace(value)) return Seq.None<int>();
 

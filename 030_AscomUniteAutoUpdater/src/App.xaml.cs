@@ -5,14 +5,12 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
 using Ascom.Unite.AutoUpdater.Models;
+using static Ascom.Unite.AutoUpdater.Logger;
 
 namespace Ascom.Unite.AutoUpdater
 {
     public partial class App :Application
     {
-        private const string LogPath = @"c:\Ascom\Unite\Logs\AutoUpdate";
-        private static bool doLog;
-
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
@@ -57,7 +55,7 @@ namespace Ascom.Unite.AutoUpdater
             if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + "Icon.ico"))
             {
                 Log("Loading Icon.ico from " + AppDomain.CurrentDomain.BaseDirectory);
-                MainWindow.Icon = BitmapFrame.Create(new Uri(AppDomain.CurrentDomain.BaseDirectory + "Icon.ico", UriKind.Relative));
+                MainWindow.Icon = BitmapFrame.Create(new Uri(AppDomain.CurrentDomain.BaseDirectory + "Icon.ico", UriKind.Absolute));
             }
 
             if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + "Logo.png"))
@@ -65,7 +63,7 @@ namespace Ascom.Unite.AutoUpdater
                 Log("Loading Logo.png from " + AppDomain.CurrentDomain.BaseDirectory);
                 var logo = new BitmapImage();
                 logo.BeginInit();
-                logo.UriSource = new Uri(AppDomain.CurrentDomain.BaseDirectory + "Logo.png", UriKind.Relative);
+                logo.UriSource = new Uri(AppDomain.CurrentDomain.BaseDirectory + "Logo.png", UriKind.Absolute);
                 logo.CacheOption = BitmapCacheOption.OnLoad;
                 logo.EndInit();
                 autoUpdateView.Logo.Source = logo;
@@ -95,17 +93,6 @@ namespace Ascom.Unite.AutoUpdater
 
             autoUpdateView.Run(args, pi);
             MainWindow.Show();
-        }
-
-        public static void Log(string messageFormat, params object[] args)
-        {
-            if (!doLog)
-            {
-                return; 
-            }
-
-            File.AppendAllText(Path.Combine(LogPath, $"{DateTime.Today:yyyy-MM-dd}.log"),
-                $"{DateTime.Now:u} {string.Format(messageFormat, args)}{Environment.NewLine}", Encoding.Default);
         }
     }
 }

@@ -141,13 +141,19 @@ namespace Ascom.Unite.AutoUpdater
 
             if (!string.IsNullOrEmpty(errorMessage))
             {
-                Application.Current.Dispatcher.Invoke(() =>
-                {
-                    return MessageBox.Show(errorMessage, Resources.LocalizationResource.Update_Failed, MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                });
+                ShowErrorMessage(errorMessage);
             }
 
             return updated;
+        }
+
+        // Kept out of PerformUpdate so the update itself runs where WPF cannot be loaded.
+        private static void ShowErrorMessage(string errorMessage)
+        {
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                return MessageBox.Show(errorMessage, Resources.LocalizationResource.Update_Failed, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            });
         }
       
         private static void MovePluginFolders(string location, PluginInfo pluginInfo)
@@ -193,7 +199,7 @@ namespace Ascom.Unite.AutoUpdater
 
         private static void UnzipArchive(string zipFile, string location, IProgress<Tuple<int, long>> progress)
         {
-            App.Log("zipFile=" + zipFile + ", location=" + location);
+            Logger.Log("zipFile=" + zipFile + ", location=" + location);
 
             try
             {
@@ -449,14 +455,9 @@ namespace Ascom.Unite.AutoUpdater
             SaveResourceIfPossible(logoResourcePath, autoUpdaterCopyDir, "Logo.png");
             SavePluginInfo(pluginInfo, autoUpdaterCopyDir);
 
-            var operation = updateApplication ? "update" : "updatePlugins";
-            var safeRemoteFile = remoteFile?.Replace("\"", string.Empty);
-
             // Start Auto updater in temp folder with the path to the folder.
             // It needs to run in the temp folder so the original AutoUpdater file can be copied to the application folder.
-            Process.Start(autoUpdaterCopy, $"{operation} -remoteFile \"{safeRemoteFile}\" -remotePath \"{remotePath}\" " +
-                                           "-location \"" + AppDomain.CurrentDomain.BaseDirectory + "\\\" -startApplication \"" + Assembly.GetEntryAssembly().Location +
-                                           "\" -processName \"" + Process.GetCurrentProcess().ProcessName + "\"");
+            Process.Start(autoUpdaterCopy, GetAutoUpdaterCommandLine(updateApplication, remoteFile, remotePath, AppDomain.CurrentDomain.BaseDirectory, Assembly.GetEntryAssembly().Location, Process.GetCurrentProcess().ProcessName));
 
             Application.Current.Dispatcher.Invoke(() =>
             {
@@ -464,6 +465,19 @@ namespace Ascom.Unite.AutoUpdater
             });
 
             return false;
+        }
+
+        /// <summary>
+        /// The command line of the AutoUpdater copy: each "-key value" is quoted as one argument, as <see cref="InputArguments"/> reads it.
+        /// </summary>
+        internal static string GetAutoUpdaterCommandLine(bool updateApplication, string remoteFile, Uri remotePath, string location, string startApplication, string processName)
+        {
+            var operation = updateApplication ? "update" : "updatePlugins";
+            var safeRemoteFile = remoteFile?.Replace("\"", string.Empty);
+
+            return $"{operation} \"-operation {updateApplication}\" \"-remoteFile {safeRemoteFile}\" \"-remotePath {remotePath}\" " +
+                   "\"-location " + location + "\\\" \"-startApplication " + startApplication +
+                   "\" \"-processName " + processName + "\"";
         }
 
         private static void SavePluginInfo(PluginInfo pluginInfo, string autoUpdaterCopyDir)
@@ -485,7 +499,7 @@ namespace Ascom.Unite.AutoUpdater
         private static void SaveTitleFile(string autoUpdaterCopyDir)
         {
             var titleAttribute = Assembly.GetEntryAssembly().GetCustomAttributes(typeof(AssemblyTitleAttribute), false).SingleOrDefault() as AssemblyTitleAttribute;
-            App.Log("assemblyTitle=" + titleAttribute?.Title);
+            Logger.Log("assemblyTitle=" + titleAttribute?.Title);
             if (titleAttribute != null)
             {
                 File.WriteAllText(Path.Combine(autoUpdaterCopyDir, "Title.txt"), titleAttribute.Title, Encoding.Default);
@@ -499,7 +513,7 @@ namespace Ascom.Unite.AutoUpdater
         /// <returns>True if an update is required otherwise false.</returns>
         public static async Task<Tuple<bool, string, Uri>> ApplicationNeedsUpdate(Uri remoteManifestUri)
         {
-            App.Log($"remoteManifestUri={remoteManifestUri}");
+            Logger.Log($"remoteManifestUri={remoteManifestUri}");
 
             // The locally installed version.
             var localVersion = new Version(FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location).FileVersion);
@@ -510,9 +524,9 @@ namespace Ascom.Unite.AutoUpdater
             var remotePath = new Uri(remoteManifestUri, ".");
 
             var result = Encoding.UTF8.GetString(content);
-            App.Log("result=" + result);
+            Logger.Log("result=" + result);
 
-            App.Log($"localVersion={localVersion}, remote.Version={remote.Version}");
+            Logger.Log($"localVersion={localVersion}, remote.Version={remote.Version}");
             if (!AreVersionsEqual(localVersion, remote.Version) && remote.Version != new Version(0,0,0,0))
             {
                 return new Tuple<bool, string, Uri>(true, remote.Payload, remotePath);
@@ -528,12 +542,12 @@ namespace Ascom.Unite.AutoUpdater
         internal static async Task<string> DownloadUpdate(string remoteFile, Uri remotePath, IProgress<Tuple<int, long>> prog)
         {
             var content = await remoteDownloader.GetFile(new Uri(remotePath, remotePath.PathAndQuery + remoteFile), prog);
-            App.Log("AppDomain.CurrentDomain.BaseDirectory=" + AppDomain.CurrentDomain.BaseDirectory);
+            Logger.Log("AppDomain.CurrentDomain.BaseDirectory=" + AppDomain.CurrentDomain.BaseDirectory);
 
             var tempPath = AppDomain.CurrentDomain.BaseDirectory.EndsWith($@"\{AutoUpdateTemp}\") ? AppDomain.CurrentDomain.BaseDirectory : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AutoUpdateTemp);
             var payloadFullPath = Path.Combine(tempPath, remoteFile);
 
-            App.Log("payloadFullPath=" + payloadFullPath);
+            Logger.Log("payloadFullPath=" + payloadFullPath);
 
             var dir = Path.GetDirectoryName(payloadFullPath);
             if (!Directory.Exists(dir))

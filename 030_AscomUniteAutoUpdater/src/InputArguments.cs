@@ -42,7 +42,7 @@ namespace Ascom.Unite.AutoUpdater
 			var argParts = cleanedArg.Split(' ');
 			if (argParts.Length < 2)
 			{
-				App.Log($"Unrecognized argument: '{arg}'.");
+				Logger.Log($"Unrecognized argument: '{arg}'.");
 				return;
 			}
 			_parsedArguments.Add(argParts[0], string.Join(" ", argParts, 1, argParts.Length - 1));
