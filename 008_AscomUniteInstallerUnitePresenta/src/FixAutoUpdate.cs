@@ -19,7 +19,7 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client
         private readonly string serverHost;
         private readonly string serverPort;
         private readonly BootstrapperApplication bootstrapperApplication;
-        private string workingDir;
+        internal string workingDir;
 
         public FixAutoUpdate(string targetFolder, string serverHost, string serverPort, BootstrapperApplication bootstrapperApplication)
         {
@@ -72,7 +72,7 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client
             return retValue;
         }
 
-        private void ExtractMsiPackages()
+        internal void ExtractMsiPackages()
         {
             // Directory.GetFiles returns full paths, and Path.Combine returns its second argument
             // unchanged when that argument is rooted, so fileToExtract equals certFile.

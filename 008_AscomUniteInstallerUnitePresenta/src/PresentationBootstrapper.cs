@@ -16,6 +16,8 @@ using Ascom.Unite.Installer.Unite.Presentation.Client.Views;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using Microsoft.Win32;
 
+[assembly: BootstrapperApplication(typeof(Ascom.Unite.Installer.Unite.Presentation.Client.PresentationBootstrapper))]
+
 namespace Ascom.Unite.Installer.Unite.Presentation.Client
 {
 	/// <summary>
@@ -25,12 +27,6 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client
 	/// </summary>
 	public class PresentationBootstrapper : BootstrapperApplication
 	{
-        /// <summary>
-        /// Only arguments shaped like BURN_NAME=value are applied; the name part allows upper-case
-        /// letters and underscores only, and the value must hold at least one character.
-        /// "BURN_SERVER_HOST=a=b" matches and later splits into the name and "a=b".
-        /// </summary>
-        private const string CommandLinePattern = @"^BURN_[ABCDEFGHIJKLMNOPQRSTUVWXYZ_]{1,}=.{1,}$";
         private const string ServerSettingsFile = "Unite.Serversettings.xml";
         private const string AwareInstallerSettingsFile = "ClientInstallerSettings.xml";
         private const string AscomSwedenProgramDataRootFolder = "Ascom Sweden";
@@ -129,15 +125,8 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client
 
 			foreach ( string commandLineArgument in args)
 			{
-				Match commandLineParameterCheck = Regex.Match( commandLineArgument, CommandLinePattern );
-				if ( commandLineParameterCheck.Success )
+				if ( BurnCommandLine.TryGetVariable( commandLineArgument, out string variable, out string value ) )
 				{
-					// A limit of 2 splits only at the first '=', so a value may itself contain
-					// '='.
-					string[] keyValue = commandLineParameterCheck.Value.Split( new[] { '=' }, 2 );
-					string variable = keyValue[ 0 ];
-					string value = keyValue[ 1 ];
-
 					this.SetEngineStringVariable(model, variable, value);
 				}
 				else

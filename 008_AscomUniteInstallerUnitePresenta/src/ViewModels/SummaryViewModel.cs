@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Ascom.Unite.Installer.Unite.Common.Diagnostics;
-using Ascom.Unite.Installer.Unite.Common.Settings;
-using Ascom.Unite.Installer.Unite.Common.ExceptionHandling;
 using System.Runtime.CompilerServices;
 using Microsoft.Win32;
 

@@ -40,6 +40,7 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels
         private readonly FinishViewModel finishViewModel;
         private readonly SelectApplicationsViewModel selectApplicationsViewModel;
         private readonly ServerSettingsViewModel serverSettingsViewModel;
+        private readonly ApplicationsSettingsViewModel applicationsSettingsViewModel;
 
         #endregion
 
@@ -129,10 +130,11 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels
             finishViewModel = new FinishViewModel(model, this);
             selectApplicationsViewModel = new SelectApplicationsViewModel(model, this);
             serverSettingsViewModel = new ServerSettingsViewModel(model, this);
+            applicationsSettingsViewModel = new ApplicationsSettingsViewModel(model, this);
 
             // When a page view models can proceed changed we need to inform commands that they might have to update their state
             // (=re-evaluate their predicates to decide whether they can execute or can't execute)
-            new PageViewModel[] { informationViewModel, serverSettingsViewModel, summaryViewModel, progressViewModel, finishViewModel, selectApplicationsViewModel }
+            new PageViewModel[] { informationViewModel, serverSettingsViewModel, summaryViewModel, progressViewModel, finishViewModel, selectApplicationsViewModel, applicationsSettingsViewModel }
             .ToList().ForEach(pageViewModel =>
             {
                 pageViewModel.CanProceedChanged += (sender, args) =>
@@ -163,6 +165,7 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels
                new Views.InformationView                   {ViewModel = informationViewModel,           IsEnabled = true,  IsHitTestVisible = true },
                new Views.ServerSettingsView                {ViewModel = serverSettingsViewModel,        IsEnabled = false, IsHitTestVisible = false},
                new Views.SelectApplicationsView            {ViewModel = selectApplicationsViewModel,    IsEnabled = false, IsHitTestVisible = false},
+               new Views.ApplicationsSettingsView          {ViewModel = applicationsSettingsViewModel,  IsEnabled = false, IsHitTestVisible = false},
                new Views.SummaryView                       {ViewModel = summaryViewModel,               IsEnabled = false, IsHitTestVisible = false},
                new Views.ProgressView                      {ViewModel = progressViewModel,              IsEnabled = false, IsHitTestVisible = false},
                new Views.FinishView                        {ViewModel = finishViewModel,                IsEnabled = false, IsHitTestVisible = false},
