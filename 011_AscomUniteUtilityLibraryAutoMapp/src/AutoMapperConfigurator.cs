@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace Ascom.Unite.UtilityLibrary.AutoMapperHelpers
 {
@@ -19,10 +20,11 @@ namespace Ascom.Unite.UtilityLibrary.AutoMapperHelpers
             LoadMapsFromAssemblies(typeof(TType).Assembly);
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void LoadMapsFromCaller()
         {
-            // Uses the assembly of the method that calls this one. JIT inlining can change which
-            // assembly that is.
+            // Uses the assembly of the method that calls this one; kept out of line so that
+            // inlining cannot change which assembly that is.
             LoadMapsFromAssemblies(Assembly.GetCallingAssembly());
         }
 
