@@ -9,8 +9,9 @@ namespace Ascom.Unite.License.Utilities
 {
     internal sealed class ModuleKeyFile
     {
-        internal static bool ParseAndValidateModuleKeyFile(string moduleKeyFile, ref ModuleKeyFileDataModel moduleKeyFileData)
+        internal static bool ParseAndValidateModuleKeyFile(string moduleKeyFile, out ModuleKeyFileDataModel moduleKeyFileData)
         {
+            moduleKeyFileData = new ModuleKeyFileDataModel();
             try
             {
                 var doc = XDocument.Parse(moduleKeyFile);

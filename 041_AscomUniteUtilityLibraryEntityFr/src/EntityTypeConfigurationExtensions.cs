@@ -1,6 +1,6 @@
 using System;
 using System.Data.Entity;
-using System.Data.Entity.Design.PluralizationServices;
+using System.Data.Entity.Infrastructure.Pluralization;
 using System.Data.Entity.ModelConfiguration;
 using System.Data.Entity.ModelConfiguration.Configuration;
 using System.Globalization;
@@ -15,11 +15,10 @@ namespace Ascom.Unite.UtilityLibrary.EntityFramework
     public static class EntityTypeConfigurationExtensions
     {
         /// <summary>
-        /// A fixed en-US culture keeps pluralisation the same on every machine, whatever its
+        /// EF's English service keeps pluralisation the same on every machine, whatever its
         /// locale.
         /// </summary>
-        private static readonly PluralizationService PluralizationService =
-            PluralizationService.CreateService(CultureInfo.GetCultureInfo("en-US"));
+        private static readonly IPluralizationService PluralizationService = new EnglishPluralizationService();
 
         public static void UpdateSchema<T>(this EntityTypeConfiguration<T> configuration) where T : class
         {
@@ -62,7 +61,13 @@ namespace Ascom.Unite.UtilityLibrary.EntityFramework
         {
             // A name the service already treats as plural is kept as it is, so it is not
             // pluralised twice.
-            return !PluralizationService.IsPlural(typeName) ? PluralizationService.Pluralize(typeName) : typeName;
+            return !IsPlural(typeName) ? PluralizationService.Pluralize(typeName) : typeName;
+        }
+
+        private static bool IsPlural(string word)
+        {
+            var singular = PluralizationService.Singularize(word);
+            return singular != word && PluralizationService.Pluralize(singular) == word;
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Ascom.Unite.UtilityLibrary.EntityFramework
         }
 
         public static Expression<Func<T, bool>> And<T>(
-            this Expression<Func<T, bool>> first,
+            Expression<Func<T, bool>> first,
             Expression<Func<T, bool>> second)
         {
             // Expression.And and Expression.Or are the bitwise, non-short-circuit forms, rather
@@ -68,7 +68,7 @@ namespace Ascom.Unite.UtilityLibrary.EntityFramework
         }
 
         public static Expression<Func<T, bool>> Or<T>(
-            this Expression<Func<T, bool>> first,
+            Expression<Func<T, bool>> first,
             Expression<Func<T, bool>> second)
         {
             return first.Compose(second, Expression.Or);
