@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
 
@@ -23,8 +24,9 @@ namespace Ascom.Unite.Services.Commands
 
         public static IEnumerable<Type> GetKnownTypes()
         {
-            // Lists all exported QueryResult subclasses for polymorphic serialization.
-            return KnownTypesHelper.GetKnownTypes<QueryResult>();
+            // Lists all exported QueryResult subclasses for polymorphic serialization, with the
+            // fault subclasses as in CommandResult so a fault carried inside a result deserializes.
+            return KnownTypesHelper.GetKnownTypes<ServiceFault>().Union(KnownTypesHelper.GetKnownTypes<QueryResult>());
         }
     }
 }

@@ -122,6 +122,7 @@ namespace Ascom.Unite.EventAggregator.UtilityLibrary
 			if (!response.IsSuccessStatusCode)
 			{
 				RefreshTokenFailed?.Invoke(this, $"{response.StatusCode} {response.ReasonPhrase}");
+				return;
 			}
 
 			LoginResult? result;

@@ -8,64 +8,64 @@ namespace Ascom.Unite.Services.DataContracts
 
         /// <summary>Called to get the synchronization status of the Patient cache.</summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         PatientInformationCacheSyncStatusEnumDataContract GetPatientCacheStatus();
 
         /// <summary>Called to get patient information by locationIds.</summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         System.Collections.Generic.IEnumerable<PatientInformationDataContract> GetPatientInformationForAdmittedLocations(System.Collections.Generic.IEnumerable<int> locationIds);
 
         /// <summary>Called to get patient information by locationIds, limiting response to entries matching locations in the caller's organizations.
         /// </summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         System.Collections.Generic.IEnumerable<PatientInformationDataContract> GetPatientInformationForAdmittedLocationsOwnOrganizations(System.Collections.Generic.IEnumerable<int> locationIds);
 
         /// <summary>Return PatientInformations from the list of ids</summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         System.Collections.Generic.IEnumerable<PatientInformationDataContract> GetPatientInformation(System.Collections.Generic.IEnumerable<string> ids);
 
         /// <summary>Return PatientInformations with PatientIDs in the specified PatientID list.</summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         System.Collections.Generic.IEnumerable<PatientInformationDataContract> GetPatientInformationByPatientId(System.Collections.Generic.IEnumerable<string> patientIds);
 
         /// <summary>Return PatientInformations with core badge ids in the specified BadgeId list.</summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         System.Collections.Generic.IEnumerable<PatientInformationDataContract> GetPatientInformationByBadgeId(System.Collections.Generic.IEnumerable<string> badgeIds);
 
         /// <summary>Return PatientDemogaphics with PatientIDs in the specified PatientID list.</summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         System.Collections.Generic.IEnumerable<PatientDemographicsDataContract> GetPatientDemographicsByPatientId(System.Collections.Generic.IEnumerable<string> patientIds);
 
         /// <summary>Return PatientDemogaphics with badge ids in the specified BadgeId list.</summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         System.Collections.Generic.IEnumerable<PatientDemographicsDataContract> GetPatientDemographicsByBadgeId(System.Collections.Generic.IEnumerable<string> badgeIds);
 
         /// <summary>Return PatientDemographics with the LocationUIDs in the specified locationIds.</summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         System.Collections.Generic.IEnumerable<PatientDemographicsDataContract> GetPatientDemographicsForAdmittedLocations(System.Collections.Generic.IEnumerable<int> locationIds);
 
         /// <summary>Return PatientDemographics with LocationUIDs in the list of locationIds, limiting response to entries matching locations in the caller's organizations.
         /// </summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         System.Collections.Generic.IEnumerable<PatientDemographicsDataContract> GetPatientDemographicsForAdmittedLocationsOwnOrganizations(System.Collections.Generic.IEnumerable<int> locationIds);
 
         /// <summary>Return PatientDemographics with LocationUIDs and PatientIDs in the list of extended ids.</summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         System.Collections.Generic.IEnumerable<PatientDemographicsDataContract> GetPatientDemographics(System.Collections.Generic.IEnumerable<string> ids);
 
         /// <summary>Set the patient information.</summary>
         [System.ServiceModel.OperationContractAttribute]
-        [Authorization.RequireAuthentication]
+        [Ascom.Unite.Services.Authorization.RequireAuthentication]
         PatientInformationUpdateResponseDataContract SetPatientInformation(PatientInformationDeltaDataContract patientInformation);
         #endregion
     }

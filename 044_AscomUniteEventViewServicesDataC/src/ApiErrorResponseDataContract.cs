@@ -24,4 +24,14 @@ namespace Ascom.Unite.EventView.Services.DataContracts
             public const int ServiceNotFullyStarted = 3;
         }
     }
+
+    /// <summary>
+    /// ErrorType codes as the client handles them: a refused business rule (licence) or a
+    /// concurrent update; same values as <see cref="ApiErrorResponseDataContract.KnownError"/>.
+    /// </summary>
+    public static class ApiErrorTypeEnumContract
+    {
+        public const int BusinessRuleFailure = ApiErrorResponseDataContract.KnownError.LicenseValidation;
+        public const int ConcurrencyFailure = ApiErrorResponseDataContract.KnownError.UpdateConflict;
+    }
 }

@@ -29,5 +29,11 @@ namespace Ascom.Unite.EventView.Services.DataContracts
 
         [DataMember]
         public bool IsUnSupportedServerVersion { get; set; }
+
+        [DataMember]
+        public string Json { get; set; }
+
+        [DataMember]
+        public string Token { get; set; }
     }
 }

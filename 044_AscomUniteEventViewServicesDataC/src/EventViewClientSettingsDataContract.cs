@@ -77,5 +77,8 @@ namespace Ascom.Unite.EventView.Services.DataContracts
         /// </summary>
         [DataMember]
         public int? FixedCallConnectCallerUserId { get; set; }
+
+        [DataMember]
+        public ICollection<string> EventGroups { get; set; }
     }
 }

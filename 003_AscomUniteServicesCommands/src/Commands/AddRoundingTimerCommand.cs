@@ -47,7 +47,7 @@ namespace Ascom.Unite.Services.Commands.Commands
         public bool Active { get; set; }
 
         [DataMember]
-        public DataContracts.PatientInformationPrecautionTypeEnumDataContract? Precaution { get; set; }
+        public Ascom.Unite.Services.DataContracts.PatientInformationPrecautionTypeEnumDataContract? Precaution { get; set; }
 
         [DataMember]
         public bool AllLocations { get; set; }

@@ -58,7 +58,23 @@ namespace Ascom.Unite.Services.Commands.DataContracts
 		[EnumMember] HeartLungMachine = 26,
 		[EnumMember] Incubator = 27,
 		[EnumMember] InfusionPump = 28,
-		[EnumMember] Ventilator = 29
+		[EnumMember] Ventilator = 29,
+
+		/// <summary>
+		/// Other names the presentation uses for the members above; without EnumMember they
+		/// serialize under the names above. NoCategory, Missing and Unspecified all mean no
+		/// category; Unknown stands for no value a template can hold.
+		/// </summary>
+		NoCategory = None,
+		Missing = None,
+		Unspecified = None,
+		Unknown = -1,
+		PatientMonitor = Monitoring,
+		Laboratory = Lab,
+		EmergencyCall = Emergency,
+		Medical = MedicalCall,
+		PatientMonitorTechnical = PMTechnical,
+		BloodGasAnalysis = BloodGasAnalyzer
 	}
 
 	[DataContract]
@@ -80,7 +96,13 @@ namespace Ascom.Unite.Services.Commands.DataContracts
 		/// <summary>
 		/// None is 255, outside the 0 to 12 colour range.
 		/// </summary>
-		[EnumMember] None = 255
+		[EnumMember] None = 255,
+		[EnumMember] Magenta = 13,
+		[EnumMember] LightBlue = 14,
+		[EnumMember] LightGreen = 15,
+		[EnumMember] LightYellow = 16,
+		[EnumMember] LightCyan = 17,
+		[EnumMember] LightMagenta = 18
 	}
 
 	[DataContract]
@@ -138,7 +160,20 @@ namespace Ascom.Unite.Services.Commands.DataContracts
 		/// TenBleep has the value 6 and not 10.
 		/// </summary>
 		[EnumMember] TenBleep = 6,
-		[EnumMember] Siren = 7
+		[EnumMember] Siren = 7,
+
+		/// <summary>
+		/// Other names the presentation uses for the members above; without EnumMember they
+		/// serialize under the names above.
+		/// </summary>
+		None = Silent,
+		Sound01 = OneBleep,
+		Sound02 = TwoBleep,
+		Sound03 = ThreeBleep,
+		Sound04 = FourBleep,
+		Sound05 = FiveBleep,
+		Sound06 = TenBleep,
+		Sound07 = Siren
 	}
 
 	[DataContract]
@@ -158,7 +193,14 @@ namespace Ascom.Unite.Services.Commands.DataContracts
 	{
 		[EnumMember] None      = 0,
 		[EnumMember] Accept    = 1,
-		[EnumMember] AcceptReject = 2
+		[EnumMember] AcceptReject = 2,
+
+		/// <summary>
+		/// Other names the presentation uses for the members above.
+		/// </summary>
+		NoResponse = None,
+		Response = Accept,
+		ResponseComment = AcceptReject
 	}
 
 	[DataContract]

@@ -1,11 +1,8 @@
 using System.Net.Sockets;
 using System.Runtime.Serialization;
 using Ascom.Unite.Services.Commands.Commands;
-using Ascom.Unite.Services.Commands.Services;
-using Ascom.Unite.Services.Commands.Structs;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.UtilityLibrary.Extensions;
-using Ascom.Unite.UtilityLibrary.Misc;
 
 namespace Ascom.Unite.Services.Commands.DataContracts
 {

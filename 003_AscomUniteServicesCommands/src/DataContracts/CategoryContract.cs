@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.Commands.DataContracts.Mapping;
 
 namespace Ascom.Unite.Services.Commands.DataContracts
 {

@@ -76,6 +76,31 @@ namespace Ascom.Unite.Services.Commands.DataContracts
 
         [EnumMember]
         InnovaphonePbxSoapApiUrl = 20,
+
+        /// <summary>
+        /// Other names the presentation uses for the members above; without EnumMember they
+        /// serialize under the names above.
+        /// </summary>
+        NoConstraint = None,
+        RangesConstraint = Ranges,
+        Integer = Ranges,
+        EmailAddressConstraint = EmailAddress,
+        RegExpConstraint = RegExp,
+        RegularExpressionStringList = RegExp,
+        EnumConstraint = Enum,
+        IpHostnameArrayConstraint = HostNameList,
+        ObjectArrayConstraint = ObjectArray,
+        CheckBoxArrayConstraint = CheckBoxArray,
+        LinkConstraint = CategoryPageLink,
+        ExpandableTextLink = CategoryExpanderLink,
+        PasswordConstraint = Password,
+        StringArrayConstraint = StringArray,
+        UserAndMessagingGroupConstraint = CallId,
+        UserOrMessagingGroupConstraint = NonExistingCallId,
+        OpenIdAuthorityConstraint = OpenIdAuthority,
+        JsonStringArrayConstraint = JsonStringArray,
+        MultilineStringConstraint = Multiline,
+        SoapUrlConstraint = InnovaphonePbxSoapApiUrl,
     }
 
     /// <summary>
@@ -430,7 +455,13 @@ namespace Ascom.Unite.Services.Commands.DataContracts
         DutyArea = 6,
 
         [EnumMember]
-        Custom = 7
+        Custom = 7,
+
+        /// <summary>
+        /// The root of a location tree; below Building so every other kind can stand under it.
+        /// </summary>
+        [EnumMember]
+        Site = -1
     }
 
     /// <summary>

@@ -1,9 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using Ascom.Unite.Services.Commands.Enums;
-using Ascom.Unite.Services.Commands.Services;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.DataContracts.Validation;
 
 namespace Ascom.Unite.Services.Commands.DataContracts
 {

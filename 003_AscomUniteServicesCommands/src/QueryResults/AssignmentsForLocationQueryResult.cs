@@ -23,7 +23,7 @@ namespace Ascom.Unite.Services.Commands.QueryResults
         /// </summary>
         public AssignmentsForLocationQueryResult(AssignmentsForLocationContract assignment)
         {
-            this.Status = Status.Success;
+            this.Status = OperationStatus.Success;
             this.Assignment = assignment;
         }
 
@@ -33,7 +33,7 @@ namespace Ascom.Unite.Services.Commands.QueryResults
         /// </summary>
         public AssignmentsForLocationQueryResult(string errorMessage)
         {
-            this.Status = Status.Error;
+            this.Status = OperationStatus.Error;
             this.ErrorMessage = errorMessage;
         }
     }
@@ -66,7 +66,7 @@ namespace Ascom.Unite.Services.Commands.QueryResults
         /// </summary>
         public AssignmentsForOrganizationsQueryResult(ICollection<AssignmentsForOrganizationContract> assignment)
         {
-            this.Status = Status.Success;
+            this.Status = OperationStatus.Success;
             this.Assignments = assignment;
         }
 

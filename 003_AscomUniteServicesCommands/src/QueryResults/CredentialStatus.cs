@@ -183,5 +183,42 @@ namespace Ascom.Unite.Services.Commands.QueryResults
         /// </summary>
         [EnumMember]
         OpenIdInvalidComptenceCredentialsValueType = 117,
+
+        [EnumMember]
+        OpenIdFailedToRetrieveJwks = 118,
+
+        [EnumMember]
+        OpenIdSubjectNotConfigured = 119,
+
+        [EnumMember]
+        OpenIdSubjectAlreadyInUse = 120,
+
+        [EnumMember]
+        OpenIdInternalError = 121,
+
+        [EnumMember]
+        OpenIdNoMatchingSubjectError = 122,
+
+        [EnumMember]
+        OpenIdJwksException = 123,
+
+        [EnumMember]
+        OpenIdTechnicalIssue = 124,
+
+        /// <summary>
+        /// Other names the client uses for the members above; without EnumMember they
+        /// serialize under the names above.
+        /// </summary>
+        Fail = UnknownServerError,
+        InvalidUserNameOrPassword = BadUserNameOrPassword,
+        TemporarilyBlocked = UserBlocked,
+        ActiveDirectoryAuthenticationError = ActiveDirectoryAuthenticateError,
+        TimeSkewIssue = TimeSkewError,
+        URLDoesNotMatchCertificate = BadServerUrl,
+        OpenIdInvalidConfiguration = OpenIdSettingsMissing,
+        OpenIdIssuerNotConfigured = OpenIdInvalidIssuer,
+        OpenIdInvalidToken = OpenIdInvalidJwt,
+        OpenIdFailedToLoadMetadata = OpenIdConnectConfigurationTimeOut,
+        OpenIdInvalidAudience = OpenIdInvalidJwtAud,
     }
 }

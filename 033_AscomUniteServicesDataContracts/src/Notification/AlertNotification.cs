@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Ascom.Unite.Services.DataContracts.Entity.Integration;
 using Newtonsoft.Json;
 
 namespace Ascom.Unite.Services.DataContracts.Notification

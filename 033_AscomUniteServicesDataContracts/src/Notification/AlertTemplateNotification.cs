@@ -1,4 +1,3 @@
-using Ascom.Unite.Services.DataContracts.Entity.Integration;
 using Newtonsoft.Json;
 
 namespace Ascom.Unite.Services.DataContracts.Notification

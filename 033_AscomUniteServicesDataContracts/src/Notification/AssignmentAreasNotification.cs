@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Ascom.Unite.Services.DataContracts.Entity;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using Newtonsoft.Json;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using Ascom.Unite.Services.DataContracts.Entity.Integration;
 using Newtonsoft.Json;
 
 namespace Ascom.Unite.Services.DataContracts.Notification

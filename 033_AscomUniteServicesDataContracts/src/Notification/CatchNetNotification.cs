@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ascom.Unite.Services.DataContracts.Traits;
 using Ascom.Unite.UtilityLibrary.Functional;
 using Newtonsoft.Json;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Ascom.Unite.Services.DataContracts.Traits;
 using Ascom.Unite.UtilityLibrary.Functional;
 using Newtonsoft.Json;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Ascom.Unite.Services.DataContracts.Traits;
 using Ascom.Unite.UtilityLibrary.Functional;
 using Newtonsoft.Json;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ascom.Unite.Services.DataContracts.Traits;
 using Ascom.Unite.UtilityLibrary.Functional;
 using Newtonsoft.Json;
 

@@ -1,4 +1,3 @@
-using Ascom.Unite.Services.DataContracts.Traits;
 using Ascom.Unite.UtilityLibrary.Functional;
 using Newtonsoft.Json;
 

@@ -52,9 +52,9 @@ namespace Ascom.Unite.Services.DataContracts.Notification
         return UnJsonify<LocationNotification>(data);
       }
 
-      var (locationId, timestamp) = Parse<int, byte[]>(
+      var parsed = Parse<int, byte[]>(
         TrimSerializationIdentifier(SerializationIdentifier, data.Content), nameof(LocationNotification));
-      return new LocationNotification(locationId, timestamp);
+      return new LocationNotification(parsed.Item1, parsed.Item2);
     }
 
     public int LocationId { get; private set; }

@@ -173,12 +173,12 @@ namespace Ascom.Unite.Services.DataContracts.Notification
 
         public static UserNotification Added(int userId, byte[] timestamp)
         {
-            return new UserNotification(userId, timestamp, topic: AddedTopic);
+            return new UserNotification(userId, timestamp, AddedTopic);
         }
 
         public static UserNotification Updated(int userId, byte[] timestamp)
         {
-            return new UserNotification(userId, timestamp, topic: UpdatedTopic);
+            return new UserNotification(userId, timestamp, UpdatedTopic);
         }
 
         /// <summary>
@@ -209,7 +209,7 @@ namespace Ascom.Unite.Services.DataContracts.Notification
 
         public static UserNotification RTLSInfoUpdated(int userId, byte[] timestamp)
         {
-            return new UserNotification(userId, timestamp, topic: RTLSInfoUpdatedTopic);
+            return new UserNotification(userId, timestamp, RTLSInfoUpdatedTopic);
         }
 
         public static UserNotification UsersGotCollaborateClaim(IEnumerable<KeyValuePair<int, byte[]>> updatedUsersInfo)

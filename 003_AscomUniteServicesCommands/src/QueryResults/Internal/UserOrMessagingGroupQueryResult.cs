@@ -7,14 +7,15 @@ namespace Ascom.Unite.Services.Commands.QueryResults.Internal
     public class UserOrMessagingGroupQueryResult : QueryResult
     {
         /// <summary>
-        /// The codes use HTTP-style values: 400 and 404.
+        /// The codes use HTTP-style values: 400, 404 and 409.
         /// </summary>
         [DataContract]
         public enum StatusCodes
         {
             [EnumMember] Ok = 0,
             [EnumMember] BadRequest = 400,
-            [EnumMember] NotFound = 404
+            [EnumMember] NotFound = 404,
+            [EnumMember] Occupied = 409
         }
 
         [DataMember]

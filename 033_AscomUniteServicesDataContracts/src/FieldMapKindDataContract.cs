@@ -1,0 +1,11 @@
+namespace Ascom.Unite.Services.DataContracts
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    public enum FieldMapKindDataContract
+    {
+        [EnumMember]
+        OrganizationId,
+    }
+}

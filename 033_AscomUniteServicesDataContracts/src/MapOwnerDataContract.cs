@@ -1,0 +1,17 @@
+namespace Ascom.Unite.Services.DataContracts
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    public class MapOwnerDataContract
+    {
+        [DataMember]
+        public int Id { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public int MapVersion { get; set; }
+    }
+}

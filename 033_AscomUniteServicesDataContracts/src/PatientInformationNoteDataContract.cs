@@ -1,0 +1,9 @@
+namespace Ascom.Unite.Services.DataContracts
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    public class PatientInformationNoteDataContract
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Ascom.Unite.Services.DataContracts.Rules
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    public class PassFilterEntryDataContract
+    {
+        [DataMember]
+        public int Id { get; set; }
+
+        [DataMember]
+        public string FilterText { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Ascom.Unite.Services.DataContracts.ServiceFaults
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    public class CallIdOccupiedByUserServiceFault : ServiceFault
+    {
+        [DataMember]
+        public string CallId { get; set; }
+    }
+}

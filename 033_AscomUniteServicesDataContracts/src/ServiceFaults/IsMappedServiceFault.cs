@@ -1,0 +1,9 @@
+namespace Ascom.Unite.Services.DataContracts.ServiceFaults
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    public class IsMappedServiceFault : ServiceFault
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Ascom.Unite.Services.DataContracts.ServiceFaults
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    public enum TeamInUseReason
+    {
+        [EnumMember]
+        None,
+
+        [EnumMember]
+        PartOfWorkShiftAssignment,
+    }
+}
