@@ -69,6 +69,11 @@ namespace Ascom.Unite.Services
         /// <summary>
         /// The web service
         /// </summary>
-        WebService = 11
+        WebService = 11,
+
+        /// <summary>
+        /// Same value as Licensing.
+        /// </summary>
+        LicenseError = Licensing
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
-using HostConfiguration;
+using static Ascom.Unite.Services.HostConfiguration;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.Fluent;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;

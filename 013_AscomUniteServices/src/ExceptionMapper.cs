@@ -69,7 +69,8 @@ namespace Ascom.Unite.Services
                             Assembly.LoadFrom(PlatformPath + "Ascom.Unite.Services.DataContracts.dll");
                     }
 
-                    var serviceFaultType = dataContractsAssembly.GetType(serviceFaultTypeName);
+                    // A few faults are named <Name>Fault instead of <Name>ServiceFault.
+                    var serviceFaultType = dataContractsAssembly.GetType(serviceFaultTypeName) ?? dataContractsAssembly.GetType("Ascom.Unite.Services.DataContracts.ServiceFaults." + exceptionTypeName.Replace("Exception", "Fault"));
 
                     serviceFault = (ServiceFault)Activator.CreateInstance(serviceFaultType);
                     serviceFault.HandlingInstanceId = Guid.NewGuid();

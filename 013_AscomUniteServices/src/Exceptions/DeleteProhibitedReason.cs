@@ -15,6 +15,15 @@ namespace Ascom.Unite.Services.Exceptions
 
         ApplicationLinkedDeleteNotWorking,
 
-        ReservedObject
+        ReservedObject,
+
+        /// <summary>
+        /// Same values as ApplicationDoesNotAllowDelete (a data link forbids the delete) and ReservedObject.
+        /// </summary>
+        DeleteRelationNotAllowed = ApplicationDoesNotAllowDelete,
+
+        DeleteNotAllowedStatedInDataLink = ApplicationDoesNotAllowDelete,
+
+        ObjectWasReferencedInAnotherTable = ReservedObject
     }
 }

@@ -19,6 +19,11 @@ namespace Ascom.Unite.Services.Exceptions
         /// <summary>
         /// The site not found.
         /// </summary>
-        SiteNotFound
+        SiteNotFound,
+
+        /// <summary>
+        /// No single site matches the license (same value as SiteNotFound).
+        /// </summary>
+        LicenseNotFound = SiteNotFound
     }
 }

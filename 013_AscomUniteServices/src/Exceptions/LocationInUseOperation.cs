@@ -39,6 +39,13 @@ namespace Ascom.Unite.Services.Exceptions
         /// <summary>
         /// Thrown when a clearance and addition to organizations is forbidden.
         /// </summary>
-        LocationClearAndAddToOrganizations
+        LocationClearAndAddToOrganizations,
+
+        /// <summary>
+        /// Same value as LocationDelete.
+        /// </summary>
+        Delete = LocationDelete,
+
+        Deletion = LocationDelete
     }
 }

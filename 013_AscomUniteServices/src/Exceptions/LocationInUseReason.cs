@@ -19,6 +19,15 @@ namespace Ascom.Unite.Services.Exceptions
         /// <summary>
         /// Thrown when the location is used in an enabled condition.
         /// </summary>
-        EnabledLocationConditions
+        EnabledLocationConditions,
+
+        /// <summary>
+        /// Same values as LocationConditions and EnabledLocationConditions; Reserved marks a tree held by enabled conditions.
+        /// </summary>
+        Exists = LocationConditions,
+
+        ExistsEnabled = EnabledLocationConditions,
+
+        Reserved = EnabledLocationConditions
     }
 }
