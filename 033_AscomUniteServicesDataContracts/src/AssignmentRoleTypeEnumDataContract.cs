@@ -19,5 +19,11 @@ namespace Ascom.Unite.Services.DataContracts
 
         [EnumMember]
         OnCall,
+
+        [EnumMember]
+        ManualPatrol,
+
+        [EnumMember]
+        Cleaning,
     }
 }

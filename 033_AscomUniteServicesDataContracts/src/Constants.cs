@@ -217,6 +217,8 @@ namespace Ascom.Unite.Services.DataContracts {
         /// area can be found by their "Area=" prefix.
         /// </summary>
         public static class AssignApplication {
+            public const string AutoStartShifts = "AutoStartShifts";
+
             public static string GetDefaultOverrideEventIdSettingsKey(int assignmentAreaId) {
                 return GetAssignmentAreaSettingsKey(assignmentAreaId, "DefaultOverrideEventId");
             }

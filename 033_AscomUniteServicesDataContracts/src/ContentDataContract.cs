@@ -5,5 +5,10 @@ namespace Ascom.Unite.Services.DataContracts
     [DataContract]
     public class ContentDataContract
     {
+        [DataMember]
+        public LicenseInfoDataContract Content { get; set; }
+
+        [DataMember]
+        public string Signature { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace Ascom.Unite.Services.DataContracts {
@@ -11,5 +12,56 @@ namespace Ascom.Unite.Services.DataContracts {
 
         [DataMember]
         public CatchNetProcedureDataContract CatchNetProcedure { get; set; }
+
+        [DataMember]
+        public bool NotAvailableInIntegration { get; set; }
+
+        [DataMember]
+        public int DeviceAddressCount { get; set; }
+
+        [DataMember]
+        public int EventId { get; set; }
+
+        [DataMember]
+        public string EventName { get; set; }
+
+        [DataMember]
+        public string EventCode { get; set; }
+
+        [DataMember]
+        public string EventKind { get; set; }
+
+        [DataMember]
+        public Guid EventKindId { get; set; }
+
+        [DataMember]
+        public string EventOrigin { get; set; }
+
+        [DataMember]
+        public int OrganizationId { get; set; }
+
+        [DataMember]
+        public string OrganizationName { get; set; }
+
+        [DataMember]
+        public string OrganizationShortCode { get; set; }
+
+        [DataMember]
+        public int FirstCallDuration { get; set; }
+
+        [DataMember]
+        public int FirstCallPause { get; set; }
+
+        [DataMember]
+        public int FirstCallRepetition { get; set; }
+
+        [DataMember]
+        public int FollowUpCallInterval { get; set; }
+
+        [DataMember]
+        public int FollowUpCallRepetition { get; set; }
+
+        [DataMember]
+        public int MessagingGroupCount { get; set; }
     }
 }

@@ -15,6 +15,9 @@ namespace Ascom.Unite.Services.DataContracts
         DeleteSupportedApiSupplied,
 
         [EnumMember]
-        DeleteNotAllowed
+        DeleteNotAllowed,
+
+        [EnumMember]
+        ModuleType,
     }
 }

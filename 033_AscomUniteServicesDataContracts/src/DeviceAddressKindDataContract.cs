@@ -19,5 +19,14 @@ namespace Ascom.Unite.Services.DataContracts
 
         [EnumMember]
         Fixed,
+
+        [EnumMember]
+        SharedWithDevice,
+
+        [EnumMember]
+        Additional,
+
+        [EnumMember]
+        Regular,
     }
 }

@@ -16,7 +16,8 @@ namespace Ascom.Unite.Services.DataContracts {
             Normal,
             IdAndNumberAddressOnly,
             WithoutUserImage,
-            Small
+            Small,
+            IdAndCallIdAndNumberAddressOnly,
         }
 
         [DataMember]

@@ -16,5 +16,14 @@ namespace Ascom.Unite.Services.DataContracts
 
         [EnumMember]
         SharedWithDeviceExtension,
+
+        [EnumMember]
+        Unshared,
+
+        [EnumMember]
+        Shared,
+
+        [EnumMember]
+        SharedLogin,
     }
 }

@@ -19,6 +19,18 @@ namespace Ascom.Unite.Services.DataContracts
         xlsx,
 
         [EnumMember]
-        xlsm
+        xlsm,
+
+        [EnumMember]
+        Xml = xml,
+
+        [EnumMember]
+        Csv = cvs,
+
+        [EnumMember]
+        XlsxExcel = xlsx,
+
+        [EnumMember]
+        XlsmExcel = xlsm,
     }
 }

@@ -617,7 +617,7 @@ namespace Ascom.Unite.Services.DataContracts
             AsyncCallback callback,
             object asyncState);
 
-        void EndClearWorkShiftAssignments(IAsyncResult result);
+        SetUserAssignmentsResultDataContract EndClearWorkShiftAssignments(IAsyncResult result);
 
         /// <summary>
         /// No FaultContract is declared, so every service fault from this operation, license faults

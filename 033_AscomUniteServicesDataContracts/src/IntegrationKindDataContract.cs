@@ -61,5 +61,14 @@ namespace Ascom.Unite.Services.DataContracts
         /// </summary>
         [EnumMember]
         AssignAdapterIntegration = 21,
+
+        [EnumMember]
+        Telecare,
+
+        [EnumMember]
+        EzCare,
+
+        [EnumMember]
+        IntegratedNurseCall,
     }
 }

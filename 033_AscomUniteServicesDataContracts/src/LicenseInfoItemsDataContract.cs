@@ -5,5 +5,13 @@ namespace Ascom.Unite.Services.DataContracts
     [DataContract]
     public class LicenseInfoItemsDataContract
     {
+        [DataMember]
+        public string IntegrationLicenseKey { get; set; }
+
+        [DataMember]
+        public string LocationLicenseKey { get; set; }
+
+        [DataMember]
+        public string SoftwareType { get; set; }
     }
 }

@@ -32,5 +32,8 @@ namespace Ascom.Unite.Services.DataContracts
 
         [DataMember]
         public int? CurrentOrganization { get; set; }
+
+        [DataMember]
+        public int EventTimeoutInSeconds { get; set; }
     }
 }

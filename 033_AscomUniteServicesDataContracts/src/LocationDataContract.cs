@@ -4,7 +4,7 @@ namespace Ascom.Unite.Services.DataContracts
     using System.Runtime.Serialization;
 
     [DataContract]
-    public class LocationDataContract
+    public class LocationDataContract : IDataContract, IDataExtension
     {
         [DataMember]
         public int Id { get; set; }

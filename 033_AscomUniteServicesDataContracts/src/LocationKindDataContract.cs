@@ -40,5 +40,35 @@ namespace Ascom.Unite.Services.DataContracts
 
         [EnumMember]
         Custom = 7,
+
+        [EnumMember]
+        Site,
+
+        [EnumMember]
+        Complex,
+
+        [EnumMember]
+        Level,
+
+        [EnumMember]
+        Group,
+
+        [EnumMember]
+        Facility,
+
+        [EnumMember]
+        Unit,
+
+        [EnumMember]
+        Section,
+
+        [EnumMember]
+        Network,
+
+        [EnumMember]
+        BillingArea,
+
+        [EnumMember]
+        LoadingZone,
     }
 }

@@ -14,5 +14,16 @@ namespace Ascom.Unite.Services.DataContracts
         Department = 1,
         Location = 2,
         Event = 3,
+        Organization,
+        UnaMap,
+        EventTranslation,
+        Org,
+        Telligence,
+        Module,
+        Disabled,
+        DepartmentNurseCallIntegration,
+        RemoteOrganizationToLocalOrganization,
+        RemoteOrganizationToLocalLocation,
+        Departments = Department,
     }
 }

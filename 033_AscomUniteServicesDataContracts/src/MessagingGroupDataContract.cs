@@ -4,7 +4,7 @@ namespace Ascom.Unite.Services.DataContracts
     using System.Runtime.Serialization;
 
     [DataContract]
-    public class MessagingGroupDataContract
+    public class MessagingGroupDataContract : IDataContract, IDataExtension
     {
         [DataMember]
         public int Id { get; set; }
@@ -71,5 +71,20 @@ namespace Ascom.Unite.Services.DataContracts
 
         [DataMember]
         public int MemberCountInGroup { get; set; }
+
+        [DataMember]
+        public IEnumerable<AssignmentRoleInGroupDataContract> AssignmentRoles { get; set; }
+
+        [DataMember]
+        public AccessRightGroupDataContract AccessRightGroup { get; set; }
+
+        [DataMember]
+        public int UniqueRecipientsWithinSequentialGroup { get; set; }
+
+        [DataMember]
+        public IEnumerable<MessagingGroupDataContract> DuplicatedMessagingGroups { get; set; }
+
+        [DataMember]
+        public IEnumerable<int> AllSiblingGroupIds { get; set; }
     }
 }

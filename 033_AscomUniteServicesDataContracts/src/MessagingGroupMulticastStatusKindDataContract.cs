@@ -27,5 +27,9 @@ namespace Ascom.Unite.Services.DataContracts
         /// </summary>
         [EnumMember]
         Error = 2,
+        [EnumMember]
+        Success = Ok,
+        [EnumMember]
+        Failure = Error,
     }
 }

@@ -30,6 +30,21 @@ namespace Ascom.Unite.Services.DataContracts
         [EnumMember]
         CustomAccess = 5,
         [EnumMember]
-        License = 6
+        License = 6,
+
+        [EnumMember]
+        Parallel,
+
+        [EnumMember]
+        Tactical,
+
+        [EnumMember]
+        External,
+
+        [EnumMember]
+        MulticastCategory,
+
+        [EnumMember]
+        UnknownSendKind,
     }
 }

@@ -1,75 +1,75 @@
 namespace Ascom.Unite.Services.DataContracts
 {
-    using System.Collections.ObjectModel;
+    using System.Collections.Generic;
     using System.Runtime.Serialization;
 
     [DataContract]
     public class ModuleApiDataContract
     {
         [DataMember]
-        public Collection<ApiVersionDataContract> Assignment { get; set; }
+        public ICollection<ApiVersionDataContract> Assignment { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> BroadcastMessagingGroup { get; set; }
+        public ICollection<ApiVersionDataContract> BroadcastMessagingGroup { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> Connection { get; set; }
+        public ICollection<ApiVersionDataContract> Connection { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> Event { get; set; }
+        public ICollection<ApiVersionDataContract> Event { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> EventElement { get; set; }
+        public ICollection<ApiVersionDataContract> EventElement { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> Integration { get; set; }
+        public ICollection<ApiVersionDataContract> Integration { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> IntegrationEngine { get; set; }
+        public ICollection<ApiVersionDataContract> IntegrationEngine { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> Interface { get; set; }
+        public ICollection<ApiVersionDataContract> Interface { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> IpDect { get; set; }
+        public ICollection<ApiVersionDataContract> IpDect { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> Licensing { get; set; }
+        public ICollection<ApiVersionDataContract> Licensing { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> Location { get; set; }
+        public ICollection<ApiVersionDataContract> Location { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> LocationMap { get; set; }
+        public ICollection<ApiVersionDataContract> LocationMap { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> MulticastMessagingGroup { get; set; }
+        public ICollection<ApiVersionDataContract> MulticastMessagingGroup { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> NumberPlan { get; set; }
+        public ICollection<ApiVersionDataContract> NumberPlan { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> RoomConfiguration { get; set; }
+        public ICollection<ApiVersionDataContract> RoomConfiguration { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> RtlsUser { get; set; }
+        public ICollection<ApiVersionDataContract> RtlsUser { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> SequentialMessagingGroup { get; set; }
+        public ICollection<ApiVersionDataContract> SequentialMessagingGroup { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> ServiceTask { get; set; }
+        public ICollection<ApiVersionDataContract> ServiceTask { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> SourceTopology { get; set; }
+        public ICollection<ApiVersionDataContract> SourceTopology { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> Synchronization { get; set; }
+        public ICollection<ApiVersionDataContract> Synchronization { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> Translation { get; set; }
+        public ICollection<ApiVersionDataContract> Translation { get; set; }
 
         [DataMember]
-        public Collection<ApiVersionDataContract> User { get; set; }
+        public ICollection<ApiVersionDataContract> User { get; set; }
     }
 }

@@ -33,5 +33,8 @@ namespace Ascom.Unite.Services.DataContracts
         /// </summary>
         [EnumMember]
         SyncRequired = 5,
+
+        [EnumMember]
+        RegisteredOffline,
     }
 }

@@ -92,5 +92,41 @@ namespace Ascom.Unite.Services.DataContracts
         /// </summary>
         [EnumMember]
         UnitePlatformServer = UniteSystemCore,
+
+        [EnumMember]
+        Virtual,
+
+        [EnumMember]
+        NotSet,
+
+        [EnumMember]
+        Una,
+
+        [EnumMember]
+        VoIP,
+
+        [EnumMember]
+        DectIpGatewayCtm80,
+
+        [EnumMember]
+        DectIpBaseStation,
+
+        [EnumMember]
+        DectIpViper,
+
+        [EnumMember]
+        CordlessGsm,
+
+        [EnumMember]
+        CordlessAml,
+
+        [EnumMember]
+        TelligenceConnect,
+
+        [EnumMember]
+        SourceTelecareIntegrated,
+
+        [EnumMember]
+        EzCare,
     }
 }

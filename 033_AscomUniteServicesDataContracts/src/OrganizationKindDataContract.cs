@@ -24,6 +24,15 @@ namespace Ascom.Unite.Services.DataContracts
         /// The custom.
         /// </summary>
         [EnumMember]
-        Custom
+        Custom,
+
+        [EnumMember]
+        Site,
+
+        [EnumMember]
+        Asset,
+
+        [EnumMember]
+        Organisation,
     }
 }

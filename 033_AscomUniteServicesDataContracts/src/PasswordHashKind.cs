@@ -28,5 +28,6 @@ namespace Ascom.Unite.Services.DataContracts
         /// Verified supported.
         /// </summary>
         Pkcs5V2,
+        Argon2,
     }
 }

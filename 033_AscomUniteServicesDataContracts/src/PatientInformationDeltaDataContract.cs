@@ -3,7 +3,7 @@ namespace Ascom.Unite.Services.DataContracts
     using System.Runtime.Serialization;
 
     [DataContract]
-    public class PatientInformationDeltaDataContract
+    public class PatientInformationDeltaDataContract : PatientDemographicsDeltaDataContract
     {
     }
 }

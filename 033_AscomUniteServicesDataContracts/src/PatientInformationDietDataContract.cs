@@ -5,5 +5,7 @@ namespace Ascom.Unite.Services.DataContracts
     [DataContract]
     public class PatientInformationDietDataContract
     {
+        [DataMember]
+        public string Text { get; set; }
     }
 }

@@ -5,5 +5,10 @@ namespace Ascom.Unite.Services.DataContracts
     [DataContract]
     public class PatientInformationDoctorDataContract
     {
+        [DataMember]
+        public PatientInformationDoctorTypeEnumDataContract Type { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
     }
 }

@@ -5,5 +5,10 @@ namespace Ascom.Unite.Services.DataContracts
     [DataContract]
     public class PatientInformationGenderDataContract
     {
+        [DataMember]
+        public PatientInformationGenderEnumDataContract Type { get; set; }
+
+        [DataMember]
+        public string Text { get; set; }
     }
 }

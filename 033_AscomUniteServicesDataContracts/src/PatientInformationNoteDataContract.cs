@@ -5,5 +5,7 @@ namespace Ascom.Unite.Services.DataContracts
     [DataContract]
     public class PatientInformationNoteDataContract
     {
+        [DataMember]
+        public string Text { get; set; }
     }
 }

@@ -5,5 +5,10 @@ namespace Ascom.Unite.Services.DataContracts
     [DataContract]
     public class PatientInformationPrecautionDataContract
     {
+        [DataMember]
+        public PatientInformationPrecautionTypeEnumDataContract Type { get; set; }
+
+        [DataMember]
+        public string Text { get; set; }
     }
 }

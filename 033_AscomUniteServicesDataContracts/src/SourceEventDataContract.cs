@@ -9,7 +9,7 @@ namespace Ascom.Unite.Services.DataContracts
         public int Id { get; set; }
 
         [DataMember]
-        public string SourceId { get; set; }
+        public int SourceId { get; set; }
 
         [DataMember]
         public string Description { get; set; }

@@ -60,6 +60,21 @@ namespace Ascom.Unite.Services.DataContracts
         /// Toilet Location Type.
         /// </summary>
         [EnumMember]
-        Toilet
+        Toilet,
+
+        [EnumMember]
+        IcarewsHubNetwork,
+
+        [EnumMember]
+        BillingArea,
+
+        [EnumMember]
+        LoadingZone,
+
+        [EnumMember]
+        Unit,
+
+        [EnumMember]
+        Undefined = None,
     }
 }

@@ -80,6 +80,15 @@ namespace Ascom.Unite.Services.DataContracts
             public int? DeviceTypeWithCategoryId { get; set; }
 
             [DataMember]
+            public string SecondaryNumberAddress { get; set; }
+
+            [DataMember]
+            public int? SecondaryDeviceTypeWithCategoryId { get; set; }
+
+            [DataMember]
+            public int SecondaryDeviceWithCallIdAlreadyExistInDatabase { get; set; }
+
+            [DataMember]
             public int? ModuleId { get; set; }
 
             [DataMember]

@@ -128,6 +128,15 @@ namespace Ascom.Unite.Services.DataContracts
         /// The user device types imported by Sync are assigned to more than one Unite module, Sync can only support one module per user device assignment at a given point in time.
         /// </summary>
         [EnumMember]
-        FailedUserDeviceTypeOnMultipleModules
+        FailedUserDeviceTypeOnMultipleModules,
+
+        [EnumMember]
+        PendingGroupFix,
+
+        [EnumMember]
+        NotImported,
+
+        [EnumMember]
+        PendingManualDelete,
     }
 }

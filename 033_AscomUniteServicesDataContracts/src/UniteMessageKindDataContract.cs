@@ -24,6 +24,9 @@ namespace Ascom.Unite.Services.DataContracts
         /// Unite message kind delivery receipt.
         /// </summary>
         [EnumMember]
-        DeliveryReceipt
+        DeliveryReceipt,
+
+        [EnumMember]
+        Usd,
     }
 }

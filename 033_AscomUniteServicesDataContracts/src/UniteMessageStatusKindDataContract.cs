@@ -42,6 +42,15 @@ namespace Ascom.Unite.Services.DataContracts
         /// Unite message send failed.
         /// </summary>
         [EnumMember]
-        SendFailed = 10
+        SendFailed = 10,
+
+        [EnumMember]
+        Sent,
+
+        [EnumMember]
+        Failed,
+
+        [EnumMember]
+        RecipientStatusNotSetYet,
     }
 }

@@ -64,6 +64,16 @@ namespace Ascom.Unite.Services.DataContracts
             IdNameCallIdAndImageOnly,
             EverythingButImage,
             Small,
+            Standard,
+            MessagingForwardTo,
+            MessagingSendTo,
+            MeetingAnonymous,
+            Full,
+            And,
+            Exist,
+            MembersSearch,
+            LocationUserModel,
+            AlertRecipient,
         }
     }
 }

@@ -18,6 +18,15 @@ namespace Ascom.Unite.Services.DataContracts
         /// Static work shift kind.
         /// </summary>
         [EnumMember]
-        Static
+        Static,
+
+        [EnumMember]
+        Basic,
+
+        [EnumMember]
+        OneDay,
+
+        [EnumMember]
+        Single,
     }
 }

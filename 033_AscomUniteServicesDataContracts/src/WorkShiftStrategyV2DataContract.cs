@@ -42,6 +42,18 @@ namespace Ascom.Unite.Services.DataContracts
         /// Role V2 Dynamic.
         /// </summary>
         [EnumMember]
-        RoleV2Dynamic
+        RoleV2Dynamic,
+
+        [EnumMember]
+        MobileFullTimeOnly,
+
+        [EnumMember]
+        MobilePartTimeOnly,
+
+        [EnumMember]
+        NoWorkShift,
+
+        [EnumMember]
+        SharedWorkShift,
     }
 }

@@ -13,6 +13,9 @@ namespace Ascom.Unite.Services.DataContracts.ServiceFaults
         public TeamInUseReason Reason { get; set; }
 
         [DataMember]
+        public IEnumerable<MessagingGroupDataContract> MessagingGroups { get; set; }
+
+        [DataMember]
         public IEnumerable<WorkShiftDataContract> WorkShifts { get; set; }
 
         [DataMember]

@@ -1,5 +1,6 @@
 using Ascom.Unite.Modules.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts;
+using CategoryDataContract = Ascom.Unite.Modules.Services.DataContracts.CategoryDataContract;
 
 namespace Ascom.Unite.Modules.Services.Converters
 {

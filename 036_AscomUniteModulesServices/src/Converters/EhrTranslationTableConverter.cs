@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Ascom.Unite.Modules.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts;
+using TranslationTableDataContract = Ascom.Unite.Modules.Services.DataContracts.TranslationTableDataContract;
 
 namespace Ascom.Unite.Modules.Services.Converters
 {

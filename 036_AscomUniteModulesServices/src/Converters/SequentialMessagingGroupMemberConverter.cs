@@ -1,6 +1,7 @@
 using System.Linq;
 using Ascom.Unite.Modules.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts;
+using UserDataContract = Ascom.Unite.Services.DataContracts.UserDataContract;
 
 namespace Ascom.Unite.Modules.Services.Converters
 {

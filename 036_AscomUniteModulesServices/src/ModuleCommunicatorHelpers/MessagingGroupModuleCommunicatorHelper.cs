@@ -1,6 +1,7 @@
 namespace Ascom.Unite.Modules.Services.ModuleCommunicatorHelpers
 {
     using Ascom.Unite.Services.DataContracts;
+    using UserDataContract = Ascom.Unite.Services.DataContracts.UserDataContract;
     using Ascom.Unite.Services.Exceptions;
     using System;
     using System.Collections.Generic;
@@ -348,7 +349,7 @@ namespace Ascom.Unite.Modules.Services.ModuleCommunicatorHelpers
                             switch (member.Status)
                             {
                                 case 2:
-                                    userMember.MulticastStatusKind = MessagingGroupMulticastStatusKindDataContract.Success;
+                                    userMember.MulticastStatusKind = MessagingGroupMulticastStatusKindDataContract.Ok;
                                     break;
 
                                 default:
@@ -362,7 +363,7 @@ namespace Ascom.Unite.Modules.Services.ModuleCommunicatorHelpers
 
                                         default:
                                             needToCheckMulticastStatus = true;
-                                            userMember.MulticastStatusKind = MessagingGroupMulticastStatusKindDataContract.Failure;
+                                            userMember.MulticastStatusKind = MessagingGroupMulticastStatusKindDataContract.Error;
                                             break;
                                     }
                                     break;

@@ -1,6 +1,7 @@
 namespace Ascom.Unite.Modules.Services.ModuleCommunicatorHelpers
 {
     using Ascom.Unite.Services.DataContracts;
+    using UserDataContract = Ascom.Unite.Services.DataContracts.UserDataContract;
     using DataContracts;
 
     /// <summary>

@@ -68,7 +68,9 @@ namespace Ascom.Unite.Modules.Services.ModuleCommunicatorHelpers
 
         public virtual UserDataContract GetUser(UserContract user, ModuleDataContract module, int maxSupportedApiVersion)
         {
-            return null;
+            var userResultData = userModuleCommunicator.GetUser(InitParameterDataAccordingToApiVersion(user, maxSupportedApiVersion, Enumerable.Empty<DeviceAddressContract>()), module);
+            ProcessResultDataAccordingToApiVersion(userResultData, maxSupportedApiVersion);
+            return userResultData;
         }
 
         public virtual string[] GetUserIdList(ModuleDataContract module)
@@ -104,6 +106,10 @@ namespace Ascom.Unite.Modules.Services.ModuleCommunicatorHelpers
 
         public virtual void UpdateUser(UserContract user, ModuleDataContract module, IEnumerable<ServiceSyncDeviceDataContract> syncDevices, int maxSupportedApiVersion, IEnumerable<DeviceAddressContract> deviceAddresses)
         {
+            var userParameterData = InitParameterDataAccordingToApiVersion(user, maxSupportedApiVersion, deviceAddresses);
+            userParameterData.UniteCmUser.Devices =
+                userParameterData.UniteCmUser.Devices.Concat(syncDevices.Select(item => DeviceConverter.ConvertSync(item))).ToArray();
+            userModuleCommunicator.UpdateUser(userParameterData, module);
         }
 
         public virtual void DeleteUser(UserDataContract user, ModuleDataContract module)

@@ -1,5 +1,6 @@
 using Ascom.Unite.Modules.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts;
+using EventElementDataContract = Ascom.Unite.Modules.Services.DataContracts.EventElementDataContract;
 
 namespace Ascom.Unite.Modules.Services.ModuleCommunicatorInterfaces
 {

@@ -1,5 +1,7 @@
 using Ascom.Unite.Modules.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts;
+using EventDataContract = Ascom.Unite.Modules.Services.DataContracts.EventDataContract;
+using EventAssignmentDataContract = Ascom.Unite.Modules.Services.DataContracts.EventAssignmentDataContract;
 
 namespace Ascom.Unite.Modules.Services.ModuleCommunicatorInterfaces
 {

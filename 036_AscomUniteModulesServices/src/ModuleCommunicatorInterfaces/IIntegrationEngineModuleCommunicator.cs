@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.ServiceModel;
 using Ascom.Unite.Modules.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts;
+using IntegrationEngineDataContract = Ascom.Unite.Modules.Services.DataContracts.IntegrationEngineDataContract;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
 
 namespace Ascom.Unite.Modules.Services.ModuleCommunicatorInterfaces

@@ -1,4 +1,5 @@
 using Ascom.Unite.Services.DataContracts;
+using IntegrationDataContract = Ascom.Unite.Modules.Services.DataContracts.IntegrationDataContract;
 using Ascom.Unite.Modules.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
 using System.ServiceModel;

@@ -1,5 +1,6 @@
 using Ascom.Unite.Modules.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts;
+using LocationDataContract = Ascom.Unite.Modules.Services.DataContracts.LocationDataContract;
 
 namespace Ascom.Unite.Modules.Services.ModuleCommunicatorInterfaces
 {

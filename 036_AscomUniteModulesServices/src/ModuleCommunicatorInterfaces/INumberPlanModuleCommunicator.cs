@@ -1,5 +1,6 @@
 using Ascom.Unite.Modules.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts;
+using NumberPlanDataContract = Ascom.Unite.Modules.Services.DataContracts.NumberPlanDataContract;
 
 namespace Ascom.Unite.Modules.Services.ModuleCommunicatorInterfaces
 {

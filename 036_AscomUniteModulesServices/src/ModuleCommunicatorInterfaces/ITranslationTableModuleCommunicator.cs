@@ -1,5 +1,6 @@
 using Ascom.Unite.Modules.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts;
+using TranslationTableDataContract = Ascom.Unite.Modules.Services.DataContracts.TranslationTableDataContract;
 
 namespace Ascom.Unite.Modules.Services.ModuleCommunicatorInterfaces
 {
