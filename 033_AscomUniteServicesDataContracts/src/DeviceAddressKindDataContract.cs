@@ -21,12 +21,12 @@ namespace Ascom.Unite.Services.DataContracts
         Fixed,
 
         [EnumMember]
-        SharedWithDevice,
-
-        [EnumMember]
         Additional,
 
         [EnumMember]
         Regular,
+
+        [EnumMember]
+        SharedWithDevice = Shared,
     }
 }

@@ -18,12 +18,12 @@ namespace Ascom.Unite.Services.DataContracts
         SharedWithDeviceExtension,
 
         [EnumMember]
-        Unshared,
+        Unshared = NotShared,
 
         [EnumMember]
-        Shared,
+        Shared = SharedWithDeviceExtension,
 
         [EnumMember]
-        SharedLogin,
+        SharedLogin = SharedWithUserExtension,
     }
 }

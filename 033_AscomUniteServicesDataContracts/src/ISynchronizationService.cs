@@ -8,7 +8,7 @@ namespace Ascom.Unite.Services.DataContracts
     /// <summary>
     /// The synchronization service.
     /// </summary>
-    [ServiceContract(Namespace = "http://ascom.example/Unite")]
+    [ServiceContract(Namespace = "http://ascom.com/Unite")]
     public interface ISynchronizationService : IServiceMetadata, IServiceBase, IServiceSupervision
     {
         /// <summary>

@@ -11,7 +11,7 @@ namespace Ascom.Unite.Services.DataContracts
   /// The namespace is part of every message and of the published metadata, so changing it breaks
   /// every client built against the current one.
   /// </summary>
-  [ServiceContract(Namespace = "http://vendor.example/Unite")]
+  [ServiceContract(Namespace = "http://ascom.com/Unite")]
   public interface IUserAssignmentService : IServiceSupervision, IServiceBase
   {
     #region AssignmentArea

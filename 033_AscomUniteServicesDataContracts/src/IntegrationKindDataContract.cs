@@ -63,12 +63,12 @@ namespace Ascom.Unite.Services.DataContracts
         AssignAdapterIntegration = 21,
 
         [EnumMember]
-        Telecare,
-
-        [EnumMember]
         EzCare,
 
         [EnumMember]
         IntegratedNurseCall,
+
+        [EnumMember]
+        Telecare = TeleCare,
     }
 }

@@ -42,9 +42,6 @@ namespace Ascom.Unite.Services.DataContracts
         Custom = 7,
 
         [EnumMember]
-        Site,
-
-        [EnumMember]
         Complex,
 
         [EnumMember]
@@ -70,5 +67,8 @@ namespace Ascom.Unite.Services.DataContracts
 
         [EnumMember]
         LoadingZone,
+
+        [EnumMember]
+        Site = -1,
     }
 }

@@ -35,6 +35,6 @@ namespace Ascom.Unite.Services.DataContracts
         SyncRequired = 5,
 
         [EnumMember]
-        RegisteredOffline,
+        RegisteredOffline = Offline,
     }
 }

@@ -127,6 +127,6 @@ namespace Ascom.Unite.Services.DataContracts
         SourceTelecareIntegrated,
 
         [EnumMember]
-        EzCare,
+        EzCare = EZCare,
     }
 }

@@ -131,12 +131,12 @@ namespace Ascom.Unite.Services.DataContracts
         FailedUserDeviceTypeOnMultipleModules,
 
         [EnumMember]
-        PendingGroupFix,
-
-        [EnumMember]
         NotImported,
 
         [EnumMember]
         PendingManualDelete,
+
+        [EnumMember]
+        PendingGroupFix = MarkedAsPendingGroupFix,
     }
 }

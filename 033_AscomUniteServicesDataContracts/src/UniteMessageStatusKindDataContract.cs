@@ -45,12 +45,12 @@ namespace Ascom.Unite.Services.DataContracts
         SendFailed = 10,
 
         [EnumMember]
-        Sent,
+        Sent = SendSuccess,
 
         [EnumMember]
-        Failed,
+        Failed = SendFailed,
 
         [EnumMember]
-        RecipientStatusNotSetYet,
+        RecipientStatusNotSetYet = Unsent,
     }
 }

@@ -1,0 +1,108 @@
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using System.ServiceModel.Description;
+using Ascom.Unite.Services.Authorization;
+using Ascom.Unite.Services.DataContracts;
+using Ascom.Unite.Services.DataContracts.Authorization;
+using Ascom.Unite.Services.DataContracts.Rules;
+using Ascom.Unite.Services.DataContracts.ServiceFaults;
+using Xunit;
+
+public class DataContractsTests
+{
+    private static T RoundTrip<T>(T item)
+    {
+        var serializer = new DataContractSerializer(typeof(T));
+        using (var stream = new MemoryStream())
+        {
+            serializer.WriteObject(stream, item);
+            stream.Position = 0;
+            return (T)serializer.ReadObject(stream);
+        }
+    }
+
+    [Fact]
+    public void FaultDetailKeepsReasonAndNestedContracts()
+    {
+        var fault = new DeviceAddressInUseServiceFault
+        {
+            Reason = DeviceAddressInUseReason.PartOfMessagingGroup,
+            MessagingGroups = new[] { new MessagingGroupDataContract { Id = 4, Name = "Ward 3", SendKind = MessagingGroupSendKindDataContract.Multicast } },
+            User = new UserDataContract { FirstName = "Ann" },
+        };
+
+        var detail = RoundTrip(new FaultException<DeviceAddressInUseServiceFault>(fault).Detail);
+
+        Assert.Equal(DeviceAddressInUseReason.PartOfMessagingGroup, detail.Reason);
+        Assert.Equal("Ward 3", detail.MessagingGroups.Single().Name);
+        Assert.Equal(MessagingGroupSendKindDataContract.Multicast, detail.MessagingGroups.Single().SendKind);
+        Assert.Equal("Ann", detail.User.FirstName);
+        Assert.IsAssignableFrom<ServiceFault>(detail);
+    }
+
+    [Fact]
+    public void RouteKeepsItsDerivedNodesWithTheirEntries()
+    {
+        var route = new RouteDataContract
+        {
+            Id = 1,
+            RouteNodes = new RouteNodeBaseDataContract[]
+            {
+                new DelayFilterDataContract { Id = 2, Name = "delay", FilterEntries = new[] { new DelayFilterEntryDataContract { Delay = 30, FilterText = "Fire" } } },
+                new ImageRequestDataContract { Id = 3, ServerIp = "127.0.0.1", Conditions = new[] { new RouteNodeConditionDataContract { Condition = "x" } } },
+            },
+        };
+
+        var nodes = RoundTrip(route).RouteNodes.ToList();
+
+        var delay = Assert.IsType<DelayFilterDataContract>(nodes[0]);
+        Assert.Equal(30, delay.FilterEntries.Single().Delay);
+        var image = Assert.IsType<ImageRequestDataContract>(nodes[1]);
+        Assert.Equal("127.0.0.1", image.ServerIp);
+        Assert.Equal("x", image.Conditions.Single().Condition);
+    }
+
+    [Theory]
+    [InlineData(typeof(IUserAssignmentService))]
+    [InlineData(typeof(IAlarmManagementService))]
+    public void ContractOperationsRequireCatalogueServiceClaims(System.Type contract)
+    {
+        var catalogue = typeof(AscomClaims).GetFields().Select(field => (ClaimDataContract)field.GetValue(null))
+            .Where(claim => claim.ClaimType == AscomClaimTypes.Service).Select(claim => claim.Value).ToList();
+
+        var required = contract.GetMethods().SelectMany(method => method.GetCustomAttributes(typeof(RequireClaimAttribute), false))
+            .Cast<RequireClaimAttribute>().Where(attribute => attribute.Type == AscomClaimTypes.Service).SelectMany(attribute => attribute.Values).Distinct().ToList();
+
+        Assert.NotEmpty(required);
+        Assert.Empty(required.Except(catalogue));
+    }
+
+    [Fact]
+    public void ClaimValuesAreTrimmedAndCompareWithoutOrder()
+    {
+        var written = new RequireClaimAttribute(AscomClaimTypes.Service, " UserRead,, UserUpdate ");
+
+        Assert.Equal(new[] { "UserRead", "UserUpdate" }, written.Values);
+        Assert.Equal(new RequireClaimAttribute(AscomClaimTypes.Service, "UserUpdate,UserRead"), written);
+        Assert.NotEqual(new RequireClaimAttribute(AscomClaimTypes.Service, "UserUpdate,UserRead", "host"), written);
+    }
+
+    [Fact]
+    public void AsyncTwinsShareTheWireContractOfTheirServices()
+    {
+        var types = typeof(IServiceBase).Assembly.GetTypes();
+        var pairs = types.Where(type => type.IsInterface && type.Name.EndsWith("Async"))
+            .Select(async => new { Async = async, Sync = types.SingleOrDefault(type => type.Namespace == async.Namespace && type.Name + "Async" == async.Name) })
+            .Where(pair => pair.Sync != null && pair.Sync.IsDefined(typeof(ServiceContractAttribute), false) && pair.Async.IsDefined(typeof(ServiceContractAttribute), false)).ToList();
+
+        Assert.NotEmpty(pairs);
+        foreach (var pair in pairs)
+        {
+            var sync = ContractDescription.GetContract(pair.Sync);
+            var async = ContractDescription.GetContract(pair.Async);
+            Assert.Equal(sync.Namespace + sync.Name, async.Namespace + async.Name);
+        }
+    }
+}
