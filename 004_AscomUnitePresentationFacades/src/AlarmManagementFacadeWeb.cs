@@ -470,7 +470,7 @@ namespace Ascom.Unite.Presentation.Facades
                     // requested, so both kinds share one server call and are told apart only by
                     // the filtering after the response.
                     var kind = integration == IntegrationKindModel.CustomEventAPIIntegration ? IntegrationKindModel.CustomConnect : integration;
-                    return client.BeginGetLicensedTemplatesByIntegrationKind(kind, callback, null);
+                    return client.BeginGetLicensedTemplatesByIntegrationKind((IntegrationKindDataContract)kind, callback, null);
                 },
                 (client, asyncResult) =>
                 {
@@ -506,7 +506,7 @@ namespace Ascom.Unite.Presentation.Facades
         public virtual Task<IEnumerable<ModuleModel>> GetNonUsedModulesByIntegrationKind(IntegrationKindModel integrationKind, SiteModel site)
         {
             return FromAsync(
-                (client, callback) => client.BeginGetNonUsedModulesByIntegrationKind(integrationKind, site.Id, callback, null),
+                (client, callback) => client.BeginGetNonUsedModulesByIntegrationKind((IntegrationKindDataContract)integrationKind, site.Id, callback, null),
                 (client, asyncResult) => client.EndGetNonUsedModulesByIntegrationKind(asyncResult).Select(item => ModuleConverter.Convert(item)));
         }
 

@@ -26,9 +26,12 @@ namespace Ascom.Unite.Presentation.Facades
 			// exactly one of them must match each outcome.
 			var tcs = new TaskCompletionSource<TDerived>();
 
-			// The cast throws inside the continuation if the result is not a TDerived, and the
-			// returned task then never completes.
-			task.ContinueWith(t => tcs.SetResult((TDerived)t.Result), TaskContinuationOptions.OnlyOnRanToCompletion);
+			// A result that is not a TDerived faults the returned task with the cast exception.
+			task.ContinueWith(t =>
+			{
+				try { tcs.SetResult((TDerived)t.Result); }
+				catch (InvalidCastException exception) { tcs.SetException(exception); }
+			}, TaskContinuationOptions.OnlyOnRanToCompletion);
 			// Passes the inner exceptions rather than the AggregateException so callers do not see
 			// a doubly wrapped failure.
 			task.ContinueWith(t => tcs.SetException(t.Exception.InnerExceptions), TaskContinuationOptions.OnlyOnFaulted);
@@ -77,8 +80,8 @@ namespace Ascom.Unite.Presentation.Facades
 		#region Methods
 
 		/// <summary>
-		/// Casts the base QueryResult to TDerived; a result of another type leaves the returned
-		/// task pending instead of faulting.
+		/// Casts the base QueryResult to TDerived; a result of another type faults the returned
+		/// task.
 		/// </summary>
 		public static Task<TDerived> SendQuery<TDerived>(Query query, Func<Exception, bool> error = null, string operationName = null)
 				where TDerived : QueryResult

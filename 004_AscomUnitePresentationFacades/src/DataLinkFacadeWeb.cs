@@ -1,4 +1,3 @@
-using Ascom.Unite.Presentation.Utilities;
 using Ascom.Unite.Services.DataContracts;
 using System;
 using System.Collections.Generic;

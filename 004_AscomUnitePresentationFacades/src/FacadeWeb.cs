@@ -314,9 +314,8 @@ namespace Ascom.Unite.Presentation.Facades
                     HandleKnownAndUnknownExceptions(exception, operationName);
 
                 source.TrySetException(exception);
-            }
-            finally
-            {
+                // Closed here only when the call failed to start; a started call closes the
+                // channel in its completion callback, since closing it now would end the call.
                 (channel as ICommunicationObject)?.Close();
             }
             return source.Task;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Services.DataContracts;
-using Prism.Logging;
 
 namespace Ascom.Unite.Presentation.Facades
 {

@@ -23,6 +23,20 @@ namespace Ascom.Unite.Presentation.Facades
     /// <summary>
     /// An error icon should be shown.
     /// </summary>
-    Error
+    Error,
+    /// <summary>
+    /// Other names the other parts use for the icons above.
+    /// </summary>
+    About = Information,
+    Alert = Warning,
+    Attention = Warning,
+    Exclamation = Warning,
+    ExclamationMark = Warning,
+    Info = Information,
+    Informational = Information,
+    OkCircle = Information,
+    Stop = Error,
+    Success = Information,
+    UserError = Error
   }
 }

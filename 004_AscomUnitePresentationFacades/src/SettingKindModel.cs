@@ -42,5 +42,11 @@ namespace Ascom.Unite.Presentation.Facades
     /// Use single line password editor control.
     /// </summary>
     Password,
+    /// <summary>
+    /// Names the other parts use; they have no data-contract counterpart.
+    /// </summary>
+    Attribute,
+    Type,
+    Value
   }
 }

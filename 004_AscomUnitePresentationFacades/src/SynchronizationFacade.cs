@@ -1,5 +1,4 @@
 using Ascom.Unite.Presentation.Facades.Converters;
-using Ascom.Unite.Presentation.Facades.Models.Synchronization;
 using Ascom.Unite.Services.DataContracts;
 
 namespace Ascom.Unite.Presentation.Facades

@@ -1,4 +1,3 @@
-using Ascom.Unite.Presentation.Mapping;
 using Ascom.Unite.Services.Commands;
 using Ascom.Unite.Services.DataContracts;
 using DS = Ascom.Unite.DuplexServices.Facades;

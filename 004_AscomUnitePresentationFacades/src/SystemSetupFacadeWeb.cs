@@ -4,7 +4,6 @@ using System.Linq;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using Ascom.Unite.Presentation.Facades.Converters;
-using Ascom.Unite.Presentation.Facades.Interfaces;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.DuplexServices.Facades;

@@ -309,7 +309,7 @@ namespace Ascom.Unite.Presentation.Facades
         public virtual Task<Tuple<IEnumerable<WorkShiftAssignmentSmallModel>, IEnumerable<UserAssignmentLiteModel>>> GetAssignmentsByOrganizationAndWorkShiftKind(int organizationId, WorkShiftKind workShiftKind, bool isBase, bool getActive)
         {
             return FromAsync<Tuple<IEnumerable<WorkShiftAssignmentSmallModel>, IEnumerable<UserAssignmentLiteModel>>>(
-                (client, callback) => client.BeginGetAssignmentsByOrganizationAndWorkShiftKind(organizationId, workShiftKind, isBase, getActive, callback, null),
+                (client, callback) => client.BeginGetAssignmentsByOrganizationAndWorkShiftKind(organizationId, (WorkShiftKindDataContract)workShiftKind, isBase, getActive, callback, null),
                 (client, asyncResult) => 
                 {
                     // Both the WorkShiftAssignmentsSmall and UserAssignmentsLite collections are

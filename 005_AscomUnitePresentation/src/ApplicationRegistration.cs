@@ -92,7 +92,7 @@ namespace Ascom.Unite.Presentation
         /// Batch form for callers inside this assembly; the sequence is published as given, without
         /// building region views.
         /// </summary>
-        internal void RegisterHelp(System.Collections.Generic.IEnumerable<EventArguments.RegisterApplicationHelpEventArgs> registerApplicationHelpEventArgs)
+        public void RegisterHelp(System.Collections.Generic.IEnumerable<EventArguments.RegisterApplicationHelpEventArgs> registerApplicationHelpEventArgs)
         {
             this.eventAggregator.GetEvent<RegisterApplicationHelpEvent>()
                 .Publish(registerApplicationHelpEventArgs);

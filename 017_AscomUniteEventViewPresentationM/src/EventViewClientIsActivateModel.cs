@@ -11,6 +11,7 @@ namespace Ascom.Unite.EventView.Presentation.Models
 		public string Username { get; set; }
 		public string UniqueUsername { get; set; }
 		public string Password { get; set; }
+		public string PasswordHash { get; set; }
 		public bool IsUnsupportedVersion { get; set; }
 		public bool IsUnSupportedServerVersion { get; set; }
 	}

@@ -25,7 +25,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
                            Event = dataContract.Event.Convert(), 
                            Level = dataContract.Level, 
                            ForAllAssigned = dataContract.ForAllAssigned, 
-                           KindAssigned = dataContract.KindAssigned,
+                           KindAssigned = (KindAssignedEnum)dataContract.KindAssigned,
                            AssignmentAreaId = dataContract.AssignmentAreaId
                        };
         }
@@ -43,7 +43,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
                            Event = model.Event.ConvertAlarmManagement(), 
                            Level = model.Level, 
                            ForAllAssigned = model.ForAllAssigned, 
-                           KindAssigned = model.KindAssigned, 
+                           KindAssigned = (KindAssignedEnumDataContract)model.KindAssigned, 
                            AssignmentAreaId = model.AssignmentAreaId
                        };
         }

@@ -47,7 +47,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
                                                       .Value
                                           }
                                       : null,
-                              Kind = dataContract.Kind
+                              Kind = (LocationKindModel)dataContract.Kind
                           };
 
             // Null Events or Locations count as empty lists. Events keep record order and are

@@ -245,7 +245,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
 				// The model's WorkShiftStrategy is filled from the V2 field only. The older
 				// WorkShiftStrategy field on the contract is not read.
 				Mapper.CreateMap<AssignmentAreaDataContract, AssignmentAreaModel>()
-					.ForMember(dest => dest.WorkShiftStrategy, opt => opt.MapFrom<WorkShiftStrategyV2DataContract>(source => source.WorkShiftStrategyV2));
+					.ForMember(dest => dest.WorkShiftStrategy, opt => opt.MapFrom(source => source.WorkShiftStrategyV2));
 
 
 				// Both strategy fields are sent. The older field is capped at 3, while

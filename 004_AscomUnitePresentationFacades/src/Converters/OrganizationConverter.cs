@@ -43,7 +43,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
                 Site = dataContract.Site != null ? dataContract.Site.Convert() : null,
 
                 IsSyncedFromAup = dataContract.IsSyncedFromAup,
-                Kind = dataContract.Kind,
+                Kind = (OrganizationKindModel)dataContract.Kind,
             };
 
             // A null Children collection is treated as empty, so the result has no child
@@ -80,7 +80,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
 
                 Site = model.Site != null ? model.Site.Convert() : null,
 
-                Kind = model.Kind,
+                Kind = (OrganizationKindDataContract)model.Kind,
                 IsSyncedFromAup = model.IsSyncedFromAup,
                 Children = new ObservableCollection<OrganizationDataContract>(),
             };

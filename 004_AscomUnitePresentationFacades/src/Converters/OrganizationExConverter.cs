@@ -41,7 +41,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
 
                 Site = dataContract.Site != null ? dataContract.Site.Convert() : null,
 
-                Kind = dataContract.Kind,
+                Kind = (OrganizationKindModel)dataContract.Kind,
                 CustomKindId = dataContract.CustomKindId,
                 CustomKind = dataContract.CustomKind,
                 ExternalIdentifier = dataContract.ExternalIdentifier,
@@ -82,7 +82,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
 
                 Site = model.Site != null ? model.Site.Convert() : null,
 
-                Kind = model.Kind,
+                Kind = (OrganizationKindDataContract)model.Kind,
                 CustomKindId = model.CustomKindId,
                 CustomKind = model.CustomKind,
                 ExternalIdentifier = model.ExternalIdentifier,

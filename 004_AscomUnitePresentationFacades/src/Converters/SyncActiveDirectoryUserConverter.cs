@@ -83,7 +83,7 @@ public static class SyncActiveDirectoryUserConverter
     // Contract name DefaultOrganizationIds becomes model name Organizations.
     model.Organizations = dataContract.DefaultOrganizationIds;
     model.ActiveDirectoryGroups = dataContract.ActiveDirectoryGroups;
-    model.Status = dataContract.Status;
+    model.Status = (Model.SyncActiveDirectoryUserImportStateModel)dataContract.Status;
     model.DefaultSharedDeviceTypeWithCategoryIds = dataContract.DefaultSharedDeviceTypeWithCategoryIds;
     model.SettingsGroups = dataContract.SettingsGroups;
     return model;
@@ -109,7 +109,7 @@ public static class SyncActiveDirectoryUserConverter
     dataContract.DefaultOrganizationIds = model.Organizations;
     dataContract.AccessRightGroups = model.AccessRightGroups;
     dataContract.ActiveDirectoryGroups = model.ActiveDirectoryGroups;
-    dataContract.Status = model.Status;
+    dataContract.Status = (DataContracts.SyncActiveDirectoryUserImportStateDataContract)model.Status;
     dataContract.DefaultSharedDeviceTypeWithCategoryIds = model.DefaultSharedDeviceTypeWithCategoryIds;
     dataContract.SettingsGroups = model.SettingsGroups;
     return dataContract;

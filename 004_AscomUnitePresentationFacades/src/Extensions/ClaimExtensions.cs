@@ -6,7 +6,7 @@ using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.Authorization;
 using Ascom.Unite.UtilityLibrary.Extensions;
-using UserClaims;
+using static Ascom.Unite.Presentation.Facades.UserClaims;
 
 namespace Ascom.Unite.Presentation.Facades.Extensions
 {
@@ -129,7 +129,7 @@ namespace Ascom.Unite.Presentation.Facades.Extensions
             return hasNoScopePermission && hasPermissionOnOrganisation;
         }
 
-        public static bool HasClaim(this UserClaimsIdentity user, ClaimDataContract claimToTest, bool scopeAll)
+        public static bool HasClaim(this UserClaimsIdentity user, ClaimDataContract claimToTest, bool scopeAll = false)
         {
             return user.HasClaim(claimToTest.ClaimType, claimToTest.Value, scopeAll);
         }

@@ -63,6 +63,15 @@ namespace Ascom.Unite.Presentation.Facades.Models
             Other = 1000,
             ThirdParty = 3000,
             UniteAxess = 10000000,
+            /// <summary>
+            /// Names the other parts use; they have no data-contract counterpart.
+            /// </summary>
+            AddModuleSelection = 10000001,
+            Collector = 10000002,
+            Default = 10000003,
+            Miner = 10000004,
+            ModulesGroup = 10000005,
+            Undefined = 10000006
         }
 
         /// <summary>
@@ -503,7 +512,18 @@ namespace Ascom.Unite.Presentation.Facades.Models
             /// <summary>
             /// Groups used by third party systems.
             /// </summary>
-            ThirdParty
+            ThirdParty,
+            /// <summary>
+            /// Names the other parts use; they have no data-contract counterpart.
+            /// </summary>
+            Access,
+            CustomRights,
+            Group,
+            Implicit,
+            Implied,
+            Licensing,
+            OpenId,
+            UserRights
         }
 
         public GroupKind Kind { get; set; }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ascom.Unite.DuplexServices.Facades.Framework;
 
 namespace Ascom.Unite.Presentation.Facades.Models
 {

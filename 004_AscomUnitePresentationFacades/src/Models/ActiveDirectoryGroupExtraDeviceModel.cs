@@ -1,4 +1,3 @@
-using Ascom.Unite.DuplexServices.Facades.Framework;
 
 namespace Ascom.Unite.Presentation.Facades.Models
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Ascom.Unite.DuplexServices.Facades.Framework;
 using Ascom.Unite.Services.DataContracts;
 
 namespace Ascom.Unite.Presentation.Facades.Models

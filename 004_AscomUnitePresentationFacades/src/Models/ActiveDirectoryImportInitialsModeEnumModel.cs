@@ -21,6 +21,12 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// <summary>
     /// Leave empty
     /// </summary>
-    DoNotImportAndLeaveEmpty
+    DoNotImportAndLeaveEmpty,
+    /// <summary>
+    /// Names the other parts use; they have no data-contract counterpart.
+    /// </summary>
+    AtAdUserCreationInUnitePlatform,
+    EnabledWithConfigurationField,
+    Force
   }
 }

@@ -28,6 +28,16 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// <summary>
     /// The import operation has been started and has finished in a fault state.
     /// </summary>
-    Failed
+    Failed,
+    /// <summary>
+    /// Names the other parts use; they have no data-contract counterpart.
+    /// </summary>
+    ActiveDirectoryPermissionIssue,
+    AdvancedSettingsChanged,
+    Busy,
+    CheckingOnActiveDirectory,
+    Configured,
+    Error,
+    GroupSettingsChanged
   }
 }

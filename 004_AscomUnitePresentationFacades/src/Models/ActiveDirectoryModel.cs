@@ -51,7 +51,12 @@ namespace Ascom.Unite.Presentation.Facades.Models
         {
             Save,
             Delete,
-            Verify
+            Verify,
+            /// <summary>
+            /// Names the other parts use; they have no data-contract counterpart.
+            /// </summary>
+            Update,
+            Validate
         }
 
         /// <summary>

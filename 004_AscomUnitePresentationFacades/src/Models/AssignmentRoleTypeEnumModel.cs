@@ -23,6 +23,22 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// <summary>
     /// OnCall Assignment Role
     /// </summary>
-    OnCall
+    OnCall,
+    /// <summary>
+    /// Names the other parts use; they have no data-contract counterpart.
+    /// </summary>
+    AllOnShift,
+    Assignees,
+    DualModeNotificationReceiver,
+    IndirectPrecedInThisVersionIs2,
+    Individual,
+    NotSet,
+    OnCallRole,
+    ReplyTo,
+    Role,
+    Site,
+    Team,
+    Unit,
+    UnitMemberRole
   }
 }

@@ -18,6 +18,11 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// <summary>
     /// Number is less than or equals.
     /// </summary>
-    IntegerIsLessThanOrEquals = 3
+    IntegerIsLessThanOrEquals = 3,
+    /// <summary>
+    /// Names the other parts use; they have no data-contract counterpart.
+    /// </summary>
+    Missing = 4,
+    None = 5
   }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using Ascom.Unite.UtilityLibrary.Data;
 using System.ComponentModel.DataAnnotations;
 
 namespace Ascom.Unite.Presentation.Facades.Models

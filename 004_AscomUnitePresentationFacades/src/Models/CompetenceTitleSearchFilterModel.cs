@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using Ascom.Unite.UtilityLibrary.Data;
 
 namespace Ascom.Unite.Presentation.Facades.Models
 {

@@ -1,4 +1,3 @@
-using Ascom.Unite.UtilityLibrary.Data;
 using System.Linq.Expressions;
 
 namespace Ascom.Unite.Presentation.Facades.Models

@@ -33,6 +33,13 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// <summary>
     /// Is the main device address of a user.
     /// </summary>
-    UserMainDevice
+    UserMainDevice,
+    /// <summary>
+    /// Names the other parts use; they have no data-contract counterpart.
+    /// </summary>
+    Assign,
+    MessagingGroup,
+    MessagingGroups,
+    WorkShiftsOrCatchNetProcedures
   }
 }

@@ -28,6 +28,44 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// <summary>
     /// The device allows to share its extension with a user extension. When the extensions are the same, the devices can be shared.
     /// </summary>
-    SharedWithDeviceExtension
+    SharedWithDeviceExtension,
+    /// <summary>
+    /// Names the other parts use; they have no data-contract counterpart.
+    /// </summary>
+    Alias,
+    All,
+    Axess,
+    B2,
+    Bluetooth,
+    CallId,
+    Device,
+    DeviceLess,
+    FixedNumber,
+    Function,
+    FunctionalAndSharedWithDeviceExtension,
+    FunctionalNumber,
+    FunctionalPhone,
+    Handset,
+    Individual,
+    InvitedShared,
+    Mobile,
+    NetctUser,
+    NetctUserDevice,
+    None,
+    NumberText,
+    Nurse,
+    NurseCall,
+    OnCall,
+    PersonalNumber,
+    Physical,
+    PublicNumber,
+    SharedDevice,
+    SharedNumber,
+    SharedTerminalPhone,
+    SharedWithUserExtension,
+    SipAddress,
+    Site,
+    Standard,
+    Voice
   }
 }

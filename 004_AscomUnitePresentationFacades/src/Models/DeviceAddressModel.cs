@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ascom.Unite.UtilityLibrary.Data;
 
 namespace Ascom.Unite.Presentation.Facades.Models
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using Ascom.Unite.UtilityLibrary.Data;
 
 namespace Ascom.Unite.Presentation.Facades.Models
 {
@@ -81,6 +80,11 @@ namespace Ascom.Unite.Presentation.Facades.Models
             IdAndNumberAddressOnly,
             WithoutUserImage,
             Small,
+            /// <summary>
+            /// Names the other parts use; they have no data-contract counterpart.
+            /// </summary>
+            FunctionalAndPhysical,
+            Pager
         }
 
         /// <summary>

@@ -16,6 +16,25 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// <summary>
     /// The device allows to share its extension with a user extension. When the extensions are the same, the devices can be shared.
     /// </summary>
-    SharedWithDeviceExtension
+    SharedWithDeviceExtension,
+    /// <summary>
+    /// Same as NotShared.
+    /// </summary>
+    None = NotShared,
+    /// <summary>
+    /// Names the other parts use; they have no data-contract counterpart.
+    /// </summary>
+    Axess = 4,
+    Device = 5,
+    Function = 6,
+    Invited = 7,
+    Personal = 8,
+    Protected = 9,
+    Shared = 10,
+    SharedWithDevice = 11,
+    SharedWithUserPhone = 12,
+    System = 13,
+    UnSmartShared = 14,
+    User = 15
   }
 }

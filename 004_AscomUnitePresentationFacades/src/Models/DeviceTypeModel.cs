@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using Ascom.Unite.UtilityLibrary.Data;
 using System.Configuration;
 
 namespace Ascom.Unite.Presentation.Facades.Models

@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using Ascom.Unite.UtilityLibrary.Data;
 using Ascom.Unite.UtilityLibrary.Extensions;
 
 namespace Ascom.Unite.Presentation.Facades.Models

@@ -13,6 +13,11 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// <summary>
     /// Assistance events.
     /// </summary>
-    Assistance
+    Assistance,
+    /// <summary>
+    /// Names the other parts use; they have no data-contract counterpart.
+    /// </summary>
+    FirstAssignmentWins,
+    Prioritize_Leader
   }
 }

@@ -38,6 +38,25 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// <summary>
     /// Assigned from assignment rule.
     /// </summary>
-    FromIntegration
+    FromIntegration,
+    /// <summary>
+    /// Names the other parts use; they have no data-contract counterpart.
+    /// </summary>
+    Adaptive,
+    All,
+    AllAssignedInOneRole,
+    AllAssignedRoles,
+    AllAssignedRolesByZone,
+    AllInactive,
+    CatchnetRecipient,
+    CatchnetRecipientAllEvents,
+    Inverted,
+    MainProcedureUser,
+    PreviousAssignees,
+    PreviousLevel,
+    Selected,
+    SenderCatchnet,
+    SpecificRole,
+    Zones
   }
 }

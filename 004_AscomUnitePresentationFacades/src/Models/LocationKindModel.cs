@@ -13,6 +13,27 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Toilet,
         Bed,
         DutyArea,
-        Custom
+        Custom,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        Area,
+        CalledLocation,
+        CareProvider,
+        CheckPoint,
+        Department,
+        DepartmentGroup,
+        DoorLocation,
+        Hospital,
+        HospitalGroup,
+        Organization,
+        PillowSpeakerLocation,
+        Root,
+        Site,
+        Stream,
+        ToiletLocation,
+        TrackingArea,
+        Unit,
+        Unknown
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using Ascom.Unite.UtilityLibrary.Extensions;
 using System.Linq.Expressions;
 
 namespace Ascom.Unite.Presentation.Facades.Models

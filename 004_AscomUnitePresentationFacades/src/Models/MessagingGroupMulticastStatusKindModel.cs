@@ -7,6 +7,10 @@ namespace Ascom.Unite.Presentation.Facades.Models
     {
         Ok,
         Pending,
-        Error
+        Error,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        Failure
     }
 }

@@ -8,6 +8,12 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Ok = 0,
         Pending = 1,
         Error = 2,
-        None = 3
+        None = 3,
+        NoneUpstream = 4,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        NoMember = 5,
+        NoState = 6
     }
 }

@@ -13,6 +13,26 @@ namespace Ascom.Unite.Presentation.Facades.Models
         CustomAccess,
         License,
         AssignmentTeam,
-        ResponseTeam
+        ResponseTeam,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        Access,
+        Alarm,
+        Assignment,
+        Audio,
+        Backup,
+        BroadcastArea,
+        Call,
+        Dynamic,
+        ExternalTeamChat,
+        FacilityChat,
+        InternalTeamChat,
+        OpenIdAccessConfig,
+        OpenSound,
+        Paging,
+        PredefinedLicense,
+        Team,
+        Unknown
     }
 }

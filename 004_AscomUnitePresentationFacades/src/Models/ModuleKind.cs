@@ -16,6 +16,42 @@ namespace Ascom.Unite.Presentation.Facades.Models
         UniteCommunicationServer,
         IntegrationEngine,
         EZCare,
-        UnitePlatformServer
+        UnitePlatformServer,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        ADA,
+        Access,
+        ActivityLogger,
+        Api,
+        ApplicationServer,
+        AssignmentModules,
+        CareApp,
+        CimServer,
+        ClientLicenseKey,
+        DeviceManager,
+        EhrSync,
+        Embedded,
+        ExtrusionModule,
+        EzCare,
+        Generic,
+        IdentityProvider,
+        ManagedIntegration,
+        MirthConnect,
+        None,
+        OperatorClient,
+        Personal,
+        ResourceManager,
+        Rtls,
+        Standalone,
+        SwitchboardUnit,
+        TeleCare,
+        UPS,
+        Unassigned,
+        UniteApiClient,
+        UniteCom,
+        UniteCore,
+        Ups,
+        Users
     }
 }

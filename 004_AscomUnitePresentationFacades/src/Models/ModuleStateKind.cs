@@ -10,6 +10,36 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Querying,
         Synchronizing,
         Operating,
-        SyncRequired
+        SyncRequired,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        Active,
+        Available,
+        BUSY,
+        Busy,
+        Configured,
+        Connected,
+        Disabled,
+        ERROR,
+        FirstSync,
+        Idle,
+        Initializing,
+        Invalid,
+        NotAvailable,
+        NotInstalled,
+        NotLoaded,
+        Ok,
+        Pending,
+        Present,
+        Running,
+        Started,
+        Stopped,
+        Synced,
+        Syncing,
+        TransitingPausing,
+        Unknown,
+        VALID,
+        Validating
     }
 }

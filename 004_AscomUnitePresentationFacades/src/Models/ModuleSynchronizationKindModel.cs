@@ -24,6 +24,13 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Synchronization,
         User,
         SourceTopology,
-        Licensing
+        Licensing,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        BroadcastMessagingGroups,
+        MulticastMessagingGroups,
+        SequentialMessagingGroups,
+        Users
     }
 }

@@ -8,6 +8,10 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Initializing,
         InProgress,
         Succeeded,
-        Failed
+        Failed,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        INPROGRESS
     }
 }

@@ -7,6 +7,24 @@ namespace Ascom.Unite.Presentation.Facades.Models
     {
         Department,
         Unit,
-        Custom
+        Custom,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        Application,
+        CareRelated,
+        CommandChain,
+        Customer,
+        Generic,
+        Global,
+        Group,
+        LocalOperator,
+        Organization,
+        PhysicalSecurity,
+        Root,
+        Site,
+        State,
+        SubNetwork,
+        SubProject
     }
 }

@@ -6,6 +6,10 @@ namespace Ascom.Unite.Presentation.Facades.Models
     public enum PatientInformationLocationTypeEnumModel
     {
         Unite,
-        External
+        External,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        Unknown
     }
 }

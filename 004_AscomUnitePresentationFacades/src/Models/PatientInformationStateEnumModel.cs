@@ -7,6 +7,11 @@ namespace Ascom.Unite.Presentation.Facades.Models
     {
         Created,
         Admitted,
-        Discharged
+        Discharged,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        Active,
+        Normal
     }
 }

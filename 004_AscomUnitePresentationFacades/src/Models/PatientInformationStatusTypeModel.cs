@@ -7,6 +7,14 @@ namespace Ascom.Unite.Presentation.Facades.Models
     {
         UnOccupied,
         Occupied,
-        NoAccess
+        NoAccess,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        Active,
+        Hidden,
+        NormalPatientInformation,
+        OK,
+        Registered
     }
 }

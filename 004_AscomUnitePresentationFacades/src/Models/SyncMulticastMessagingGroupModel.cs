@@ -1,6 +1,5 @@
 namespace Ascom.Unite.Presentation.Facades.Models {
     using System.Collections.Generic;
-    using SharedKernel;
 
     /// <summary>
     /// Observable multicast messaging group; unlike the broadcast group it has no timestamp and no

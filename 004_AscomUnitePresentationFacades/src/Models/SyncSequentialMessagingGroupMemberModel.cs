@@ -1,5 +1,4 @@
 namespace Ascom.Unite.Presentation.Facades.Models {
-    using SharedKernel;
 
     /// <summary>
     /// Observable member of a sequential messaging group; SyncSequentialMessagingGroupId refers to

@@ -3,7 +3,6 @@ namespace Ascom.Unite.Presentation.Facades.Models {
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-    using SharedKernel;
     using UtilityLibrary.Extensions;
 
     /// <summary>

@@ -14,6 +14,24 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Green,
         Brown,
         Red,
-        Cerise
+        Cerise,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        BureauOfMissingPersons,
+        Calls,
+        CommonTeam,
+        Default,
+        Extra,
+        HisGod,
+        Idle,
+        Local,
+        NoSpecific,
+        NoTeam,
+        PrimaryOnCall,
+        Radio,
+        SecondaryOnCall,
+        Unavailable,
+        WorkShift
     }
 }

@@ -1,5 +1,4 @@
 namespace Ascom.Unite.Presentation.Facades.Models {
-    using SharedKernel;
 
     /// <summary>
     /// Base for models that carry a server row timestamp and the pending model operation.

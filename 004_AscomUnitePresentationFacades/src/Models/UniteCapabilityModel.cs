@@ -1,7 +1,6 @@
 namespace Ascom.Unite.Presentation.Facades.Models {
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using SharedKernel;
     using UtilityLibrary.Extensions;
 
     /// <summary>

@@ -1,6 +1,5 @@
 namespace Ascom.Unite.Presentation.Facades.Models {
     using System;
-    using SharedKernel;
 
     /// <summary>
     /// Compressed/reduced version of <see cref="UniteMessageModel"/>. Used for listing archived messages.

@@ -1,7 +1,6 @@
 namespace Ascom.Unite.Presentation.Facades.Models {
     using System;
     using System.Collections.Generic;
-    using SharedKernel;
     /// <summary>
     /// Observable full message with recipients and sending user. The summary model above is used
     /// for listing archived messages.

@@ -1,4 +1,3 @@
-using Ascom.Unite.Presentation.Facades.Models.Validators;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using System.Linq;
 

@@ -6,6 +6,16 @@ namespace Ascom.Unite.Presentation.Facades.Models
     public enum WorkShiftKind
     {
         Dynamic,
-        Static
+        Static,
+        /// <summary>
+        /// Names the other parts use; they have no data-contract counterpart.
+        /// </summary>
+        Consecutive,
+        Ending,
+        Fixed,
+        Read,
+        Read_Write,
+        Regular,
+        Standby
     }
 }

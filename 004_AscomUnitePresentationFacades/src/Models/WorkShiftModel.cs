@@ -1,5 +1,4 @@
 using System;
-using Ascom.Unite.Presentation.Facades.Models.Validators;
 using System.Globalization;
 
 namespace Ascom.Unite.Presentation.Facades.Models

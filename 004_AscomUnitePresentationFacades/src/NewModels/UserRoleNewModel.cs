@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using Ascom.Unite.UtilityLibrary.Extensions;
 using AutoMapper;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Services.Commands.DataContracts;

@@ -1,6 +1,6 @@
 namespace Ascom.Unite.Presentation.EventArguments
 {
-    internal class RegisterApplicationHelpEventArgs
+    public class RegisterApplicationHelpEventArgs
     {
         public RegisterApplicationHelpRegionView RegionView { get; set; }
         public string AssemblyName { get; set; }
@@ -10,7 +10,7 @@ namespace Ascom.Unite.Presentation.EventArguments
     /// <summary>
     /// OuterRegionView links to an enclosing region, forming a chain from inner to outer.
     /// </summary>
-    internal class RegisterApplicationHelpRegionView
+    public class RegisterApplicationHelpRegionView
     {
         public string RegionName { get; set; }
         public string ViewName { get; set; }

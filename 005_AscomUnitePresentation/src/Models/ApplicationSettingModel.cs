@@ -334,10 +334,10 @@ namespace Ascom.Unite.Presentation.Models
                 // string. So a setting becomes typed only through its data, and setting two typed
                 // values makes the earlier one win.
                 return BoolValue != null ? 
-                    ApplicationSettingTypeEnum.BoolType : IntValue != null ? 
-                        ApplicationSettingTypeEnum.IntType : DateTimeValue != null ? 
-                            ApplicationSettingTypeEnum.DateTimeType : TimeSpanValue != null? 
-                                ApplicationSettingTypeEnum.TimeSpanType : ApplicationSettingTypeEnum.StringType;    
+                    ApplicationSettingTypeEnum.Boolean : IntValue != null ? 
+                        ApplicationSettingTypeEnum.Integer : DateTimeValue != null ? 
+                            ApplicationSettingTypeEnum.DateTime : TimeSpanValue != null? 
+                                ApplicationSettingTypeEnum.TimeSpan : ApplicationSettingTypeEnum.String;    
             }
         }
 
@@ -444,23 +444,23 @@ namespace Ascom.Unite.Presentation.Models
                     return ControlTypeEnum.ReadOnly;
                 }
 
-                if (SettingType == ApplicationSettingTypeEnum.BoolType)
+                if (SettingType == ApplicationSettingTypeEnum.Boolean)
                 {
                     return ControlTypeEnum.CheckBox;
                 }
-                else if (SettingType == ApplicationSettingTypeEnum.IntType)
+                else if (SettingType == ApplicationSettingTypeEnum.Integer)
                 {
                     return ControlTypeEnum.Integer;
                 }
-                else if (SettingType == ApplicationSettingTypeEnum.StringType)
+                else if (SettingType == ApplicationSettingTypeEnum.String)
                 {
                     return ControlTypeEnum.String;
                 }
-                else if (SettingType == ApplicationSettingTypeEnum.DateTimeType)
+                else if (SettingType == ApplicationSettingTypeEnum.DateTime)
                 {
                     return ControlTypeEnum.DateTime;
                 }
-                else if (SettingType == ApplicationSettingTypeEnum.TimeSpanType)
+                else if (SettingType == ApplicationSettingTypeEnum.TimeSpan)
                 {
                     return ControlTypeEnum.TimeSpan;
                 }
@@ -487,7 +487,7 @@ namespace Ascom.Unite.Presentation.Models
             // stored value stays as it was and false is returned.
             switch (SettingType)
             {
-                case ApplicationSettingTypeEnum.BoolType:
+                case ApplicationSettingTypeEnum.Boolean:
                     {
                         if (bool.TryParse(value, out var dVal))
                         {
@@ -496,7 +496,7 @@ namespace Ascom.Unite.Presentation.Models
                         }
                     }
                     break;
-                case ApplicationSettingTypeEnum.IntType:
+                case ApplicationSettingTypeEnum.Integer:
                     {
                         // Integers are parsed culture-invariantly, for example "-12". Group
                         // separators are not allowed under NumberStyles.Integer.
@@ -507,7 +507,7 @@ namespace Ascom.Unite.Presentation.Models
                         }
                     }
                     break;
-                case ApplicationSettingTypeEnum.DateTimeType:
+                case ApplicationSettingTypeEnum.DateTime:
                     {
                         // Text without a zone is read as UTC by default, or as local time when the
                         // caller passes AssumeLocal, as the editing path does. The result is
@@ -519,7 +519,7 @@ namespace Ascom.Unite.Presentation.Models
                         }
                     }
                     break;
-                case ApplicationSettingTypeEnum.TimeSpanType:
+                case ApplicationSettingTypeEnum.TimeSpan:
                     {
                         // TimeSpan.TryParse without a culture uses the current culture, for
                         // example "01:30:00".
@@ -530,7 +530,7 @@ namespace Ascom.Unite.Presentation.Models
                         }
                     }
                     break;
-                case ApplicationSettingTypeEnum.StringType:
+                case ApplicationSettingTypeEnum.String:
                     {
                         StringValue = value;
                         retVal = true;
@@ -566,7 +566,7 @@ namespace Ascom.Unite.Presentation.Models
             // constraint types in step with each other and with GetIntValue and ValidateAsync.
             switch (SettingType)
             {
-                case ApplicationSettingTypeEnum.IntType:
+                case ApplicationSettingTypeEnum.Integer:
                     if (ConstraintType == ApplicationSettingConstraintTypeEnum.NoConstraint ||
                         ConstraintType == ApplicationSettingConstraintTypeEnum.RangesConstraint ||
                         ConstraintType == ApplicationSettingConstraintTypeEnum.EnumConstraint)
@@ -575,7 +575,7 @@ namespace Ascom.Unite.Presentation.Models
                     }
                     break;
 
-                case ApplicationSettingTypeEnum.StringType:
+                case ApplicationSettingTypeEnum.String:
                     if (ConstraintType == ApplicationSettingConstraintTypeEnum.EnumConstraint ||
                         ConstraintType == ApplicationSettingConstraintTypeEnum.MultilineStringConstraint)
                     {
@@ -583,11 +583,11 @@ namespace Ascom.Unite.Presentation.Models
                     }
                     break;
 
-                case ApplicationSettingTypeEnum.DateTimeType:
+                case ApplicationSettingTypeEnum.DateTime:
                     EditString = ValueString;
                     break;
 
-                case ApplicationSettingTypeEnum.TimeSpanType:
+                case ApplicationSettingTypeEnum.TimeSpan:
                     EditString = ValueString;
                     break;
             }
@@ -682,7 +682,7 @@ namespace Ascom.Unite.Presentation.Models
         {
             switch (source.SettingType)
             {
-                case ApplicationSettingTypeEnum.IntType:
+                case ApplicationSettingTypeEnum.Integer:
                     if (source.ConstraintType == ApplicationSettingConstraintTypeEnum.NoConstraint ||
                         source.ConstraintType == ApplicationSettingConstraintTypeEnum.RangesConstraint ||
                         source.ConstraintType == ApplicationSettingConstraintTypeEnum.EnumConstraint)
@@ -690,7 +690,7 @@ namespace Ascom.Unite.Presentation.Models
                         target.EditString = target.ValueString;
                     }
                     break;
-                case ApplicationSettingTypeEnum.StringType:
+                case ApplicationSettingTypeEnum.String:
                     if (source.ConstraintType == ApplicationSettingConstraintTypeEnum.EnumConstraint)
                     {
                         target.EditString = target.ValueString;
@@ -705,11 +705,11 @@ namespace Ascom.Unite.Presentation.Models
                     }
                     break;
 
-                case ApplicationSettingTypeEnum.DateTimeType:
+                case ApplicationSettingTypeEnum.DateTime:
                     target.EditString = target.ValueString;
                     break;
 
-                case ApplicationSettingTypeEnum.TimeSpanType:
+                case ApplicationSettingTypeEnum.TimeSpan:
                     target.EditString = target.ValueString;
                     break;
             }
@@ -797,18 +797,17 @@ namespace Ascom.Unite.Presentation.Models
                         // JsonStringArrayConstraintSpecification must not be null here.
                         switch (source.JsonStringArrayConstraintSpecification.JsonStringType)
                         {
-                            case ApplicationSettingJsonStringTypeEnum.IntValue:
+                            case ApplicationSettingJsonStringTypeEnum.Integer:
                                 target.ChipControlMode = ChipControl.ModeType.Integer;
                                 return;
-                            case ApplicationSettingJsonStringTypeEnum.MinutesValue:
+                            case ApplicationSettingJsonStringTypeEnum.HoursAndMinutes:
                                 target.ChipControlMode = ChipControl.ModeType.HoursAndMinutes;
                                 return;
-                            case ApplicationSettingJsonStringTypeEnum.PhoneNumberFormat:
-                                // A PhoneNumberFormat setting uses the Minutes chip mode.
-                                // JsonListChanged checks that mode's entries as integers.
+                            case ApplicationSettingJsonStringTypeEnum.Minutes:
+                                // JsonListChanged checks the Minutes mode's entries as integers.
                                 target.ChipControlMode = ChipControl.ModeType.Minutes;
                                 return;
-                            case ApplicationSettingJsonStringTypeEnum.StringValue:
+                            case ApplicationSettingJsonStringTypeEnum.String:
                                 target.ChipControlMode = ChipControl.ModeType.String;
                                 return;
                             default:
@@ -822,7 +821,7 @@ namespace Ascom.Unite.Presentation.Models
 
         private TimeSpan? GetTimeSpanValue(ApplicationSettingModel source)
         {
-            if (source.SettingType == ApplicationSettingTypeEnum.TimeSpanType)
+            if (source.SettingType == ApplicationSettingTypeEnum.TimeSpan)
             {
                 source.SetValueFromString(source.EditString);
             }
@@ -834,7 +833,7 @@ namespace Ascom.Unite.Presentation.Models
 
         private DateTime? GetDateTimeValue(ApplicationSettingModel source)
         {
-            if (source.SettingType == ApplicationSettingTypeEnum.DateTimeType)
+            if (source.SettingType == ApplicationSettingTypeEnum.DateTime)
             {
                 // The edit text is read as local time, and the value is sent to the service as
                 // UTC.
@@ -846,7 +845,7 @@ namespace Ascom.Unite.Presentation.Models
 
         private int? GetIntValue(ApplicationSettingModel source)
         {
-            if (source.SettingType == ApplicationSettingTypeEnum.IntType)
+            if (source.SettingType == ApplicationSettingTypeEnum.Integer)
             {
                 // Only these constraint types edit an integer through EditString. Others keep
                 // IntValue as it is.
@@ -863,7 +862,7 @@ namespace Ascom.Unite.Presentation.Models
 
         private string GetStringValue(ApplicationSettingModel source)
         {
-            if (source.SettingType == ApplicationSettingTypeEnum.StringType)
+            if (source.SettingType == ApplicationSettingTypeEnum.String)
             {
                 if (source.ConstraintType == ApplicationSettingConstraintTypeEnum.EnumConstraint)
                 {
@@ -1153,11 +1152,11 @@ namespace Ascom.Unite.Presentation.Models
                 string key = "StringValue";
                 switch (SettingType)
                 {
-                    case ApplicationSettingTypeEnum.BoolType:
+                    case ApplicationSettingTypeEnum.Boolean:
                         key = "BoolValue";
                         break;
 
-                    case ApplicationSettingTypeEnum.IntType:
+                    case ApplicationSettingTypeEnum.Integer:
                         if (ConstraintType == ApplicationSettingConstraintTypeEnum.NoConstraint ||
                             ConstraintType == ApplicationSettingConstraintTypeEnum.RangesConstraint ||
                             ConstraintType == ApplicationSettingConstraintTypeEnum.EnumConstraint)
@@ -1170,7 +1169,7 @@ namespace Ascom.Unite.Presentation.Models
                         }
                         break;
 
-                    case ApplicationSettingTypeEnum.StringType:
+                    case ApplicationSettingTypeEnum.String:
                         if (ConstraintType == ApplicationSettingConstraintTypeEnum.EnumConstraint)
                         {
                             key = "EditString";
@@ -1181,8 +1180,8 @@ namespace Ascom.Unite.Presentation.Models
                         }
                         break;
 
-                    case ApplicationSettingTypeEnum.DateTimeType:
-                    case ApplicationSettingTypeEnum.TimeSpanType:
+                    case ApplicationSettingTypeEnum.DateTime:
+                    case ApplicationSettingTypeEnum.TimeSpan:
                         key = "EditString";
                         break;
                 }
@@ -1219,7 +1218,7 @@ namespace Ascom.Unite.Presentation.Models
             {
                 switch (SettingType)
                 {
-                    case ApplicationSettingTypeEnum.IntType:
+                    case ApplicationSettingTypeEnum.Integer:
                         // An integer parse failure returns at once, so IsChanged keeps its
                         // previous state. DateTime and TimeSpan failures still fall through to the
                         // IsChanged comparison.
@@ -1230,7 +1229,7 @@ namespace Ascom.Unite.Presentation.Models
                         }
                         break;
 
-                    case ApplicationSettingTypeEnum.StringType:
+                    case ApplicationSettingTypeEnum.String:
                         if (ConstraintType == ApplicationSettingConstraintTypeEnum.MultilineStringConstraint)
                         {
                             propertyName = nameof(StringValue);
@@ -1241,14 +1240,14 @@ namespace Ascom.Unite.Presentation.Models
                         }
                         break;
 
-                    case ApplicationSettingTypeEnum.DateTimeType:
+                    case ApplicationSettingTypeEnum.DateTime:
                         if (!SetValueFromString(EditString, DateTimeStyles.AssumeLocal))
                         {
                             AddError(nameof(EditString), "Not a valid DateTime value.");
                         }
                         break;
 
-                    case ApplicationSettingTypeEnum.TimeSpanType:
+                    case ApplicationSettingTypeEnum.TimeSpan:
                         if (!SetValueFromString(EditString))
                         {
                             AddError(nameof(EditString), "Not a valid TimeSpan value.");

@@ -8,6 +8,7 @@ namespace Ascom.Unite.Presentation.ViewModels
 
 	using ApplicationProperties;
 
+	using Ascom.Unite.Presentation.Extensions;
 	using Ascom.Unite.Presentation.Facades;
 	using Ascom.Unite.Services.Commands.AnonymousQueries;
 	using Ascom.Unite.Services.Commands.DataContracts;
@@ -200,7 +201,7 @@ namespace Ascom.Unite.Presentation.ViewModels
 			var customAttributes = appref.GetCustomAttributes(typeof(AssemblyConfigurationAttribute), false);
 			// This is true only when the first configuration attribute says exactly "Release"; if
 			// there is none, the value is false.
-			this.isRelease = customAttributes is [AssemblyConfigurationAttribute { Configuration: "Release" }, ..];
+			this.isRelease = customAttributes.FirstOrDefault() is AssemblyConfigurationAttribute { Configuration: "Release" };
 
 			// Version
 			customAttributes = appref.GetCustomAttributes(typeof(AssemblyInformationalVersionAttribute), false);

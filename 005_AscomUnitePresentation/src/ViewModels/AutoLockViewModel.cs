@@ -33,6 +33,20 @@ namespace Ascom.Unite.Presentation.ViewModels
 
         #endregion
 
+        /// <summary>
+        /// Time left before the lock for the given idle time: the lock is due when it is zero or
+        /// less. Null when auto-lock is off (0 minutes or less).
+        /// </summary>
+        public static TimeSpan? GetTimeUntilLock(int autoLockMinutes, TimeSpan idle)
+        {
+            if (autoLockMinutes <= 0)
+            {
+                return null;
+            }
+
+            return TimeSpan.FromMinutes(autoLockMinutes) - idle;
+        }
+
         #region UnlockCommand
 
         public DelegateCommand UnlockCommand { get; set; }

@@ -54,7 +54,7 @@ namespace Ascom.Unite.Presentation.ViewModels
 		}
 
 		/// <inheritdoc />
-		public void SetBusyState(string source, bool state)
+		public void SetBusyState(string source, bool state = true)
 		{
 			// The object stays busy while at least one source is recorded; a second true for the
 			// same source adds no count.

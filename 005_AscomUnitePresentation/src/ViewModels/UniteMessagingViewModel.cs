@@ -326,7 +326,7 @@ namespace Ascom.Unite.Presentation.ViewModels
             message.PriorityKind = UniteMessagePriorityKindModel.High;
             // The live Recipients collection is passed, not a copy.
             message.Recipients = this.Recipients;
-            message.IndicationKind = UniteMessageUspIndicationCodeKindModel.None;
+            message.IndicationKind = UniteMessageUspIndicationCodeKindModel.NotSet;
 
             // Completes off the UI thread; OnAddUniteMessage raises MessageSent from there, so
             // handlers must marshal UI work themselves.
@@ -431,7 +431,7 @@ namespace Ascom.Unite.Presentation.ViewModels
                     }
 
                     // Including the extra device addresses as recipients
-                    foreach (var deviceAddress in user.DeviceAddresses.Where(i => i.Kind == DeviceAddressKindModel.Private))
+                    foreach (var deviceAddress in user.DeviceAddresses.Where(i => i.Kind == DeviceAddressKindModel.Personal))
                     {
                         var recipient = new UserModel
                         {

@@ -73,8 +73,8 @@ namespace Ascom.Unite.Presentation.Common.Controls
         }
 
         /// <summary>
-        /// Exactly one icon at most is visible: pending for Unregistered, error for Error, none for
-        /// None and Registered.
+        /// Exactly one icon at most is visible: pending for Pending, error for Error, none for
+        /// None and Ok.
         /// </summary>
         private void UpdateVisualState(MessagingGroupMulticastStatusType type)
         {
@@ -85,7 +85,7 @@ namespace Ascom.Unite.Presentation.Common.Controls
                     pendingIcon.Visibility = Visibility.Collapsed;
                     errorIcon.Visibility = Visibility.Collapsed;
                     break;
-                case MessagingGroupMulticastStatusType.Unregistered:
+                case MessagingGroupMulticastStatusType.Pending:
                     okPlaceholder.Visibility = Visibility.Collapsed;
                     pendingIcon.Visibility = Visibility.Visible;
                     errorIcon.Visibility = Visibility.Collapsed;
@@ -95,9 +95,9 @@ namespace Ascom.Unite.Presentation.Common.Controls
                     pendingIcon.Visibility = Visibility.Collapsed;
                     errorIcon.Visibility = Visibility.Visible;
                     break;
-                // Registered shows nothing, so only problem states draw attention; the ok
+                // Ok shows nothing, so only problem states draw attention; the ok
                 // placeholder stays collapsed in every case.
-                case MessagingGroupMulticastStatusType.Registered:
+                case MessagingGroupMulticastStatusType.Ok:
                     okPlaceholder.Visibility = Visibility.Collapsed;
                     pendingIcon.Visibility = Visibility.Collapsed;
                     errorIcon.Visibility = Visibility.Collapsed;

@@ -71,7 +71,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Extensions
         {
           // A null or hidden user is skipped, so only visible users on shared extensions are
           // replaced by the address's own user.
-          if (wsa.DeviceAddress?.Kind == DeviceAddressKindModel.SharedExtension && wsa.User?.IsHidden == false)
+          if (wsa.DeviceAddress?.Kind == DeviceAddressKindModel.SharedWithDeviceExtension && wsa.User?.IsHidden == false)
           {
             wsa.User = wsa.DeviceAddress.User;
             changed = true;
@@ -86,7 +86,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Extensions
     {
       // Needs both the setting and a device-only assignment; a null address gives false.
       if (AllowDeviceLessAssignments && wsa.IsDeviceOnlyAssignment)
-        return wsa.DeviceAddress?.Kind == DeviceAddressKindModel.SharedExtension;
+        return wsa.DeviceAddress?.Kind == DeviceAddressKindModel.SharedWithDeviceExtension;
 
       return false;
     }

@@ -6,8 +6,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment;
-using Ascom.Unite.CriticalAlarm.Presentation.Services;
-using Ascom.Unite.Presentation.Converters;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;

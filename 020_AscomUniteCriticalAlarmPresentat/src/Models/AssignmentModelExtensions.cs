@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment;
-using Ascom.Unite.CriticalAlarm.Presentation.Services;
 using Ascom.Unite.UtilityLibrary.Functional;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Models

@@ -260,8 +260,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
         public bool IsNotEmpty => this.CurrentEventKind == null
             ? this.eventLocation.AllEventsAssigned
             : this.EventLocation.Events.Where(x => Equals(x.EventKind, this.CurrentEventKind)).Count() > 0
-                ? this.EventLocation.Events.Where(e => Equals(e.EventKind, this.CurrentEventKind)).All(e => !e.AlarmChain.Empty())
-                : this.EventLocation?.Parent?.RoomUniqueEvents?.Where(x => x.EventKind.Id == this.CurrentEventKind.Id)?.All(e => !e.AlarmChain.Empty()) ?? false;
+                ? this.EventLocation.Events.Where(e => Equals(e.EventKind, this.CurrentEventKind)).All(e => !e.AlarmChain.IsEmpty)
+                : this.EventLocation?.Parent?.RoomUniqueEvents?.Where(x => x.EventKind.Id == this.CurrentEventKind.Id)?.All(e => !e.AlarmChain.IsEmpty) ?? false;
 
         /// <summary>
         /// Gets a value indicating whether there are no associated <see cref="PatientDemographicsModel" />s
@@ -652,7 +652,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
                     if (overrideView != null)
                     {
                         // Overrides are shown at level 0.
-                        AssignmentModel model = new AssignmentModel(overrideView, 0);
+                        AssignmentModel model = new AssignmentModel(overrideView, 0, null, null);
                         this.Overrides.Add(model);
                     }
                 }

@@ -539,7 +539,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
 
           if (view != null)
           {
-            var model = new AssignmentModel(view);
+            var model = new AssignmentModel(view, 0, null, null);
             Overrides.Add(model);
           }
         }

@@ -205,7 +205,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
             {
                 if (IsDeviceOnlyAssignment)
                 {
-                    return DeviceAddress?.Kind == DeviceAddressKindModel.SharedExtension;
+                    return DeviceAddress?.Kind == DeviceAddressKindModel.SharedWithDeviceExtension;
                 }
                 return false;
             }

@@ -8,6 +8,7 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
     using System.Windows.Input;
     using System.Windows.Media;
     using Ascom.Unite.Presentation.ViewModels;
+    using Models = Ascom.Unite.Presentation.Models;
 
     #endregion usings
 

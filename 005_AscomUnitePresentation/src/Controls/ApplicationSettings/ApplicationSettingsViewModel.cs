@@ -20,7 +20,7 @@ using Ascom.Unite.Presentation.Models;
 using Ascom.Unite.Presentation.Views;
 using Ascom.Unite.Services.Commands;
 using Ascom.Unite.Services.Commands.Commands.ApplicationSettings;
-using Ascom.Unite.Services.Commands.Commands.ApplicationSettings.ApplicationSettingCommonParts;
+using static Ascom.Unite.Services.Commands.Commands.ApplicationSettings.ApplicationSettingCommonParts;
 using Ascom.Unite.Services.Commands.DataContracts;
 using Ascom.Unite.Services.Commands.Queries;
 using Ascom.Unite.Services.Commands.QueryResults;
@@ -962,7 +962,7 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
                 return newCategory;
             }
 
-            CommonDialogHelpers.ShowInformationDialog(() => "Error", () =>"Cannot load category with key "+ categoryKey, icon:ModalDialogIconType.Warning);
+            CommonDialogHelpers.ShowInformationDialog(() => "Error", () =>"Cannot load category with key "+ categoryKey, iconType: ModalDialogIconType.Warning);
             return null;
         }
 
@@ -1061,7 +1061,7 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
             // subscribes to notifications itself.
             objectView.ViewModel.Initialize(appId, objectCategory, null, settingModel, @object, objectView, this);
 
-            CommonDialogHelpers.ShowDialog(objectView, objectCategory.Header, ResizeMode.CanResize, SizeToContent.WidthAndHeight, onClosed: OnDialogClosed, onClosing: OnDialogClosing, defaultContentWidth: 800, defaultContentHeight: 400);
+            CommonDialogHelpers.ShowDialog(objectView, objectCategory.Header, ResizeMode.CanResize, SizeToContent.WidthAndHeight, actionWhenClosed: OnDialogClosed, funcWhenClosing: OnDialogClosing, width: 800, height: 400);
         }
 
         private async Task AddObjectAction(ApplicationSettingModel applicationSettingModel)
@@ -1249,15 +1249,15 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
                     {
                         if (cmdRes.ServiceFault is ClaimElevationServiceFault)
                         {
-                            CommonDialogHelpers.ShowInformationDialog(() => LocalizationResource.ApplicationSettings_ClaimElevationServiceFault_Title, () => LocalizationResource.ApplicationSettings_ClaimElevationServiceFault_Statement, icon:ModalDialogIconType.Error);
+                            CommonDialogHelpers.ShowInformationDialog(() => LocalizationResource.ApplicationSettings_ClaimElevationServiceFault_Title, () => LocalizationResource.ApplicationSettings_ClaimElevationServiceFault_Statement, iconType: ModalDialogIconType.Error);
                         }
                         else if (cmdRes.ServiceFault is CommandArgumentServiceFault commandArgumentServiceFault)
                         {
-                            CommonDialogHelpers.ShowInformationDialog(() => LocalizationResource.ApplicationSettings_UnexpectedActivationError_Title, () => commandArgumentServiceFault.Message, icon: ModalDialogIconType.Error);
+                            CommonDialogHelpers.ShowInformationDialog(() => LocalizationResource.ApplicationSettings_UnexpectedActivationError_Title, () => commandArgumentServiceFault.Message, iconType: ModalDialogIconType.Error);
                         }
                         else
                         {
-                            CommonDialogHelpers.ShowInformationDialog(() => LocalizationResource.ApplicationSettings_UnexpectedActivationError_Title, () => LocalizationResource.ApplicationSettings_UnexpectedActivationError_Statement, icon: ModalDialogIconType.Error);
+                            CommonDialogHelpers.ShowInformationDialog(() => LocalizationResource.ApplicationSettings_UnexpectedActivationError_Title, () => LocalizationResource.ApplicationSettings_UnexpectedActivationError_Statement, iconType: ModalDialogIconType.Error);
                         }
                         // On any failure the category is reloaded from the server, so edits the
                         // server refused are discarded rather than left looking saved.
@@ -1574,11 +1574,11 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
                 {
                     if (notification.Topic == "SettingsCategoryDeleted A6FC76A3-F7F7-4175-9B17-EDF743F1C731")
                     {
-                        CommonDialogHelpers.ShowInformationDialog(() => "Warning", () => "Someone deleted all the settings you have loaded. The view will be reloaded.", icon:ModalDialogIconType.Warning, onClosed: () => BackAwayFromDeletedCategory(categoryKey));
+                        CommonDialogHelpers.ShowInformationDialog(() => "Warning", () => "Someone deleted all the settings you have loaded. The view will be reloaded.", iconType: ModalDialogIconType.Warning, callback: () => BackAwayFromDeletedCategory(categoryKey));
                     }
                     else
                     {
-                        CommonDialogHelpers.ShowInformationDialog(() => "Warning", () => "Someone else changed one or more of the settings you have loaded. The view will be reloaded.", icon:ModalDialogIconType.Warning, onClosed: async () => await LoadCategoryAndUpdateHistory(appId, categoryKey));
+                        CommonDialogHelpers.ShowInformationDialog(() => "Warning", () => "Someone else changed one or more of the settings you have loaded. The view will be reloaded.", iconType: ModalDialogIconType.Warning, callback: async () => await LoadCategoryAndUpdateHistory(appId, categoryKey));
                     }
                 }
                 else

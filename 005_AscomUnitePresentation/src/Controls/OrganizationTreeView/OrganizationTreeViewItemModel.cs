@@ -144,7 +144,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
 
                     return Visibility.Visible;
                 }
-                else if (Organization.Kind == OrganizationKindModel.Functional)
+                else if (Organization.Kind == OrganizationKindModel.Custom)
                 {
                     // Functional units are selectable only at the All or Custom levels. Unlike
                     // units and departments, they are not covered by Both.
@@ -189,7 +189,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
 
                     return Visibility.Visible;
                 }
-                else if (Organization.Kind == OrganizationKindModel.Functional)
+                else if (Organization.Kind == OrganizationKindModel.Custom)
                 {
                     if ((OrganizationTreeViewModel.SelectionLevel != OrganizationListbox.SelectionLevels.All && OrganizationTreeViewModel.SelectionLevel != OrganizationListbox.SelectionLevels.Custom) || OrganizationTreeViewModel.SelectionType != OrganizationListbox.SelectionTypes.Single)
                     {
@@ -232,7 +232,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
 
                     return Visibility.Visible;
                 }
-                else if (Organization.Kind == OrganizationKindModel.Functional)
+                else if (Organization.Kind == OrganizationKindModel.Custom)
                 {
                     if ((OrganizationTreeViewModel.SelectionLevel != OrganizationListbox.SelectionLevels.All && OrganizationTreeViewModel.SelectionLevel != OrganizationListbox.SelectionLevels.Custom) || OrganizationTreeViewModel.SelectionType != OrganizationListbox.SelectionTypes.Single)
                     {

@@ -154,7 +154,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
         }
 
         // Blocks cannot have more than 1 assignment
-        public void Assign(object staffOrTeam, int level, bool isOverride)
+        public void Assign(object staffOrTeam, int level, bool isOverride = false)
         {
             if (isOverride)
             {
@@ -176,7 +176,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
         }
 
         // Blocks may have many assignments in a group
-        public void AssignToGroup(object staffOrTeam, int level, bool isOverride)
+        public void AssignToGroup(object staffOrTeam, int level, bool isOverride = false)
         {
             if (isOverride)
             {
@@ -198,7 +198,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
 
         // NOTE: It is an error to use these methods to allocate more than 1 assignment unless you know you're doing for example. 3 assignments to one block
         // You should call DirectAssignToGroup to manually allocate many assignments in one block
-        public void DirectAssign(object staffOrTeam, int level, bool isOverride)
+        public void DirectAssign(object staffOrTeam, int level, bool isOverride = false)
         {
             // Skips the staff, team and duplicate checks, and overwrites whatever was in the slot.
             // Only the upper bound of the level is checked.
@@ -301,7 +301,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
             return CanAssign(staffOrTeam, level);
         }
 
-        public bool Remove(int level, bool isOverride)
+        public bool Remove(int level, bool isOverride = false)
         {
             bool result = false;
             if (level < AssignableLevels)
@@ -332,7 +332,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
             return CanAssignOverride(staffOrTeam, level);
         }
 
-        public bool RemoveFromGroup(object staffOrTeam, int level, bool isOverride)
+        public bool RemoveFromGroup(object staffOrTeam, int level, bool isOverride = false)
         {
             bool result = false;
             if (level < AssignableLevels)
@@ -421,6 +421,24 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
         private static bool IsStaffOrTeam(object TeamOrStaff)
         {
             return TeamOrStaff != null && (TeamOrStaff is WorkShiftAssignmentGuiModel || TeamOrStaff is TeamGuiModel);
+        }
+
+        private static bool HaveStaffInCommon(object staffOrTeam, object assigned)
+        {
+            // An empty slot shares nothing. The same entry, or one already in the slot's group,
+            // counts as shared even when it is a team without members.
+            if (staffOrTeam == null || assigned == null)
+            {
+                return false;
+            }
+
+            if (staffOrTeam == assigned || (assigned is GroupAssignmentModel group && group.Assignments.Contains(staffOrTeam)))
+            {
+                return true;
+            }
+
+            var staffIds = staffOrTeam.ExpandAssignments().OfType<WorkShiftAssignmentGuiModel>().Select(staff => staff.Id).ToList();
+            return assigned.ExpandAssignments().OfType<WorkShiftAssignmentGuiModel>().Any(staff => staffIds.Contains(staff.Id));
         }
 
         private static void DoGroupAssign(ref object currentAssignment, object staffOrTeam)

@@ -69,7 +69,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
     /// </value>
     public bool AllEventsAssigned
     {
-      get { return !Events.Any(ev => ev.AlarmChain.Empty()); }
+      get { return !Events.Any(ev => ev.AlarmChain.IsEmpty); }
     }
 
     /// <summary>

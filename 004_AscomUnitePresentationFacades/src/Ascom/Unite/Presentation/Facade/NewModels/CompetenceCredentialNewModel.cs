@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using Ascom.Unite.UtilityLibrary.Extensions;
 using System.Linq;
 using AutoMapper;
 using Ascom.Unite.Presentation.Facades.Models;

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Ascom.Unite.Presentation.DataCache;
+using Ascom.Unite.Presentation.Facades;
+using Ascom.Unite.Presentation.Facades.Models;
+using Ascom.Unite.Services.DataContracts.Notification;
+using Xunit;
+
+namespace Part005.Tests
+{
+    /// <summary>
+    /// The organization cache of CacheFacade, filled through SystemSetupFacade and kept live by pub/sub.
+    /// </summary>
+    public class DataCacheTests
+    {
+        private readonly Server server = new Server();
+        private readonly PubSub pubSub = new PubSub();
+        private readonly CacheFacade cache;
+
+        public DataCacheTests()
+        {
+            SystemSetupFacade.Instance = server;
+            PublishSubscribeFacade.Instance = pubSub;
+            cache = new CacheFacade();
+        }
+
+        [Fact]
+        public async Task FillsFromTheFacadeOnceAndServesTheSecondReadFromTheCache()
+        {
+            cache.CurrentSite = new SiteModel { Id = 1 };
+
+            var first = await cache.Organizations.GetUnits();
+            var unit = await cache.Organizations.GetOrganization(2);
+
+            Assert.Equal(new[] { "Ward A" }, first.Select(o => o.Name));
+            Assert.Same(first[0], unit);
+            Assert.Equal(1, server.FetchAllCalls);
+        }
+
+        [Fact]
+        public async Task WithoutASiteNothingIsFetchedUntilASiteIsChosen()
+        {
+            Assert.Empty(await cache.Organizations.GetAll());
+            Assert.Equal(0, server.FetchAllCalls);
+
+            cache.CurrentSite = new SiteModel { Id = 1 };
+            await cache.Organizations.WaitUntilRefreshed();
+
+            Assert.Equal(1, server.FetchAllCalls);
+            Assert.Equal(2, (await cache.Organizations.GetAll()).Count());
+        }
+
+        [Fact]
+        public async Task AnUpdateNotificationCopiesTheNewValuesIntoTheCachedInstance()
+        {
+            cache.CurrentSite = new SiteModel { Id = 1 };
+            var unit = await cache.Organizations.GetOrganization(2);
+            server.Organizations[1] = new OrganizationExModel { Id = 2, Name = "Ward B", Kind = OrganizationKindModel.Unit, ParentId = 1 };
+
+            pubSub.Publish(OrganizationNotification.Updated(2, new byte[0]));
+
+            Assert.Equal("Ward B", unit.Name);
+            Assert.Equal(1, server.FetchAllCalls);
+        }
+
+        [Fact]
+        public async Task AFailedFetchIsReportedAndTheNextReadFetchesAgain()
+        {
+            var reports = new List<DataAccessEventKind>();
+            cache.DataAccessUpdated += (sender, e) => reports.Add(e.AccessEventKind);
+            cache.CurrentSite = new SiteModel { Id = 1 };
+            server.Fail = true;
+
+            await Assert.ThrowsAsync<TimeoutException>(() => cache.Organizations.GetAll());
+            server.Fail = false;
+
+            Assert.Equal(2, (await cache.Organizations.GetAll()).Count());
+            Assert.Equal("AccessStarted AccessFailed AccessStarted AccessCompleted", string.Join(" ", reports));
+        }
+
+        private class Server : SystemSetupFacadeWeb
+        {
+            public List<OrganizationExModel> Organizations { get; } = new List<OrganizationExModel>
+            {
+                new OrganizationExModel { Id = 1, Name = "Hospital", Kind = OrganizationKindModel.Department },
+                new OrganizationExModel { Id = 2, Name = "Ward A", Kind = OrganizationKindModel.Unit, ParentId = 1 },
+            };
+
+            public int FetchAllCalls { get; private set; }
+
+            public bool Fail { get; set; }
+
+            // No server is configured: the endpoint stays unset.
+            public override string ServerUrl => null;
+
+            public override int ServerPort => 0;
+
+            public override Task<IEnumerable<OrganizationExModel>> GetOrganizationsEx(SiteModel site)
+            {
+                FetchAllCalls++;
+                return Fail ? Task.FromException<IEnumerable<OrganizationExModel>>(new TimeoutException()) : Task.FromResult(Copies());
+            }
+
+            public override Task<OrganizationExModel> GetOrganizationEx(int orgId, SiteModel site)
+                => Task.FromResult(Copies().Single(o => o.Id == orgId));
+
+            private IEnumerable<OrganizationExModel> Copies()
+                => Organizations.Select(o => new OrganizationExModel { Id = o.Id, Name = o.Name, Kind = o.Kind, ParentId = o.ParentId }).ToList();
+        }
+
+        private class PubSub : IPublishSubscribeFacade
+        {
+            private readonly Dictionary<string, Action<NotificationData>> handlers = new Dictionary<string, Action<NotificationData>>();
+
+            public Task Subscribe(string topic, Action<NotificationData> received, bool keepCurrentThreadContext = false)
+            {
+                handlers[topic] = received;
+                return Task.CompletedTask;
+            }
+
+            public Task Publish(IEntityNotification not)
+            {
+                handlers[not.Topic](new NotificationData { Content = not.Content, JsonContent = not.JsonContent, OriginatorId = "other", Topic = not.Topic });
+                return Task.CompletedTask;
+            }
+
+            public Task Publish(IEntityNotification not, Func<Exception, bool> error) => Publish(not);
+
+            public bool IsStarted() => true;
+
+            public void Start(Action<AggregateException> error) { }
+
+            public Task Start() => Task.CompletedTask;
+
+            public void StartSync(Action<TaskCanceledException> error, Action<Exception> pubsubError) { }
+
+            public Task Subscribe(string topic) => Task.CompletedTask;
+
+            public void Unsubscribe(string topic) { }
+
+            public void Stop() { }
+
+            public event Action<Exception> ServiceUnavailableEvent { add { } remove { } }
+
+            public event Action ServiceRecoveredEvent { add { } remove { } }
+        }
+    }
+}
