@@ -21,6 +21,6 @@ namespace Ascom.Unite.UtilityLibrary.Mvvm
 
         public string Description { get; }
 
-        public T Model { get; }
+        public T Model { get; set; }
     }
 }

@@ -15,6 +15,8 @@ namespace Ascom.Unite.Presentation.Facades.Models
 
         #region Properties
 
+        public int? DisciplineId { get; set; }
+
         private int id;
 
         public int Id

@@ -21,7 +21,9 @@ namespace Ascom.Unite.Presentation.ViewModels
         public enum DefaultButton
         {
             Cancel,
-            Ok
+            Ok,
+            No = Cancel,
+            Continue = Ok
         }
 
         #region Constructors

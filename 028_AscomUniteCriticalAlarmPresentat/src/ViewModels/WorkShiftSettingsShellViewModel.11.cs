@@ -10,7 +10,6 @@ using Ascom.Unite.Presentation;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.ViewModels;
-using Ascom.Unite.Services.DataContracts.Objects;
 using Ascom.Unite.UtilityLibrary;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using Prism.Commands;
@@ -107,7 +106,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                             () => "Save error".ToString(),
                             () => "Server error occured when saving assignment escalations.".ToString(),
                             iconType: ModalDialogIconType.Error,
-                            okResult: () =>
+                            callback: () =>
                             {
                                 // The chains are rebuilt from the unsaved in-memory roles only
                                 // after the user dismisses the error, discarding the pending
@@ -311,7 +310,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                             () => "Save error".ToString(),
                             () => "Server error occurred when updating assignment roles.".ToString(),
                             iconType: ModalDialogIconType.Error,
-                            okResult: () => { LoadAssignmentRoles(); });
+                            callback: () => { LoadAssignmentRoles(); });
                     }
                 }, TaskScheduler.FromCurrentSynchronizationContext());
         }

@@ -1,4 +1,4 @@
-using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models;
+using Ascom.Unite.Presentation.Facades.Models;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels;
 

@@ -9,14 +9,11 @@ using System.Threading.Tasks;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.ShiftTemplateModels;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.StaticAssign;
-using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.CopyModels;
 using Ascom.Unite.Presentation;
 using Ascom.Unite.Presentation.Controls.Models;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Facades.Models.Roles;
 using Ascom.Unite.Presentation.ViewModels;
-using Ascom.Unite.Presentation.WPF.Resources;
 using Ascom.Unite.Services.Commands;
 using Ascom.Unite.Services.Commands.Queries;
 using Ascom.Unite.Services.Commands.Queries.MessagingGroups;
@@ -189,7 +186,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                 {
                     if (result.HasValue && result.Value)
                     {
-                        LeaveView();
+                        LeaveView(null);
                     }
                 });
         }

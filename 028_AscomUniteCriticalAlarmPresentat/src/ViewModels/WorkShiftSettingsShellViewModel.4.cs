@@ -5,41 +5,21 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using AutoMapper;
-using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Caches;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRoles;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.ShiftTemplateModels;
-using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Utils;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.StatusNotifications;
 using Ascom.Unite.Presentation;
-using Ascom.Unite.Presentation.Common.Selectors;
 using Ascom.Unite.Presentation.Controls.Models;
-using Ascom.Unite.Presentation.Converters.DescriptionValue;
-using Ascom.Unite.Presentation.ErrorHandlers;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.ViewModels;
 using Ascom.Unite.Services.DataContracts.Notification;
-using Ascom.Unite.Services.WorkShift;
-using Ascom.Unite.Presentation.WPF.Bindings;
 using Prism.Commands;
-using Ascom.Unite.Presentation.IO;
-using Ascom.Unite.Presentation.ValueObjects;
-using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.CustomEvents.PeopleInEvent;
 using Prism.Events;
-using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Synchronizations;
-using Ascom.Unite.Presentation.Selectors.Models;
 using Ascom.Unite.UtilityLibrary.Extensions;
-using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Constants;
-using Ascom.Unite.Presentation.WPF.Views.Models;
-using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Utils.ShiftNotificationMessages;
 using System.Windows;
-using Ascom.Unite.Presentation.Facades.Notifications.Handlers;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.DataContracts.Notification.Organizations;
-using Ascom.Unite.Services.DataContracts.RetrieveBar;
-using Settings = Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Properties.Settings;
-using SortDirection = Ascom.Unite.Presentation.SortDirection;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
 {
@@ -112,7 +92,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             ShiftGroups.Insert(0, newGroup);
         }
 
-        public void UpdateShiftTemplateGroup(ShiftTemplateGroupUiModel group, bool deactivatingDayOfRule)
+        public void UpdateShiftTemplateGroup(ShiftTemplateGroupUiModel group, bool deactivatingDayOfRule = false)
         {
             // Turning off a day of a rule can affect shifts that already exist, so that path first
             // asks for confirmation. Other updates save directly.
@@ -166,29 +146,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                                        // again. The save below still runs with either answer.
                                        deactivatingShiftRuleDaysIsAllowed = yes;
 
-                                       // This shows a notice for 60000 ms (one minute) and sets up
-                                       // status tracking for update, create and delete operations
-                                       // on the template items. Other screens are then told these
-                                       // operations are available.
-                                       OperationStatusObserver.Current.ReportDetailedUserMessagesFor(SaveType.Update,
-                                               resourceManager,
-                                               OperationStatusMessage.OperationAvailability,
-                                               "Organizations.Confirmation.RemoveShift.DeactivateDayRule.Notified",
-                                               60000)
-                                           .UnderlyingObserver.OperationStatusGuarderFor(
-                                                   OperationTypeAsToolTipKey.UpdateShiftTemplateToolTip, OperationType.Update)
-                                               .ListenerGuarderFor<ShiftTemplateItemModel>(ShiftGroups.SelectMany(s => s).ToList(), null,
-                                                   SaveType.Update)
-                                           .UnderlyingObserver.OperationStatusGuarderFor(
-                                                   OperationTypeAsToolTipKey.CreateShiftTemplateToolTip, OperationType.Create)
-                                               .ListenerGuarderFor<ShiftTemplateItemModel>(
-                                                   new[] { group }, null, SaveType.Create)
-                                           .UnderlyingObserver.OperationStatusGuarderFor(
-                                                   OperationTypeAsToolTipKey.DeleteShiftTemplateToolTip, OperationType.Delete)
-                                               .ListenerGuarderFor<ShiftTemplateItemModel>(ShiftGroups.SelectMany(s => s).ToList(), null,
-                                                   SaveType.Delete)
-                                           .OperationAvailabilityObserver.NotifyAvailabilityFor(OperationType.Update, OperationType.Create, OperationType.Delete);
-
                                        SaveWorkShiftTemplateGroup(group);
                                    });
                            });
@@ -230,26 +187,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                                         // the answer was yes or no.
                                         deletingShiftRuleIsAllowed = yes;
 
-                                        OperationStatusObserver.Current.ReportDetailedUserMessagesFor(SaveType.Delete,
-                                                resourceManager,
-                                                OperationStatusMessage.OperationAvailability,
-                                                "Organizations.Confirmation.RemoveShift.BeforeRemove.Notified", 60000)
-                                            .UnderlyingObserver.OperationStatusGuarderFor(
-                                                    OperationTypeAsToolTipKey.UpdateShiftTemplateToolTip, OperationType.Update)
-                                                .ListenerGuarderFor<ShiftTemplateItemModel>(ShiftGroups.SelectMany(s => s).ToList(),
-                                                    null,
-                                                    SaveType.Update)
-                                            .UnderlyingObserver.OperationStatusGuarderFor(
-                                                    OperationTypeAsToolTipKey.CreateShiftTemplateToolTip, OperationType.Create)
-                                                .ListenerGuarderFor<ShiftTemplateItemModel>(
-                                                    new[] { group }, null, SaveType.Create)
-                                            .UnderlyingObserver.OperationStatusGuarderFor(
-                                                    OperationTypeAsToolTipKey.DeleteShiftTemplateToolTip, OperationType.Delete)
-                                                .ListenerGuarderFor<ShiftTemplateItemModel>(ShiftGroups.SelectMany(s => s).ToList(),
-                                                    null,
-                                                    SaveType.Delete)
-                                            .OperationAvailabilityObserver.NotifyAvailabilityFor(OperationType.Update,
-                                                OperationType.Create, OperationType.Delete);
 
                                         SaveWorkShiftTemplateGroup(group);
                                     });
@@ -296,30 +233,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                                             // delete below runs with either answer.
                                             deletingShiftTemplatesIsAllowed = yes;
 
-                                            OperationStatusObserver.Current.ReportDetailedUserMessagesFor(SaveType.Delete,
-                                                    resourceManager,
-                                                    OperationStatusMessage.OperationAvailability,
-                                                    "Organizations.Confirmation.RemoveShift.BeforeRemove.Notified",
-                                                    60000
-                                                    )
-                                                .UnderlyingObserver
-                                                .OperationStatusGuarderFor(OperationTypeAsToolTipKey.UpdateShiftTemplateToolTip, OperationType.Update)
-                                                .ListenerGuarderFor<ShiftTemplateItemModel>(
-                                                    ShiftGroups.SelectMany(s => s).ToList(),
-                                                    null,
-                                                    SaveType.Update)
-                                                .UnderlyingObserver.OperationStatusGuarderFor(OperationTypeAsToolTipKey.CreateShiftTemplateToolTip, OperationType.Create)
-                                                .ListenerGuarderFor<ShiftTemplateItemModel>(
-                                                    new[] { templateItem },
-                                                    null,
-                                                    SaveType.Create)
-                                                .UnderlyingObserver.OperationStatusGuarderFor(OperationTypeAsToolTipKey.DeleteShiftTemplateToolTip, OperationType.Delete)
-                                                .ListenerGuarderFor<ShiftTemplateItemModel>(
-                                                    ShiftGroups.SelectMany(s => s).ToList(),
-                                                    null,
-                                                    SaveType.Delete)
-                                                .OperationAvailabilityObserver
-                                                .NotifyAvailabilityFor(OperationType.Update, OperationType.Create, OperationType.Delete);
 
                                             // This save runs inside the dialog callback, after the
                                             // user answers.
@@ -347,30 +260,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                             // so every later delete asks again.
                             if (yes)
                             {
-                                OperationStatusObserver.Current.ReportDetailedUserMessagesFor(SaveType.Delete,
-                                        resourceManager,
-                                        OperationStatusMessage.OperationAvailability,
-                                        "Organizations.Confirmation.RemoveShift.BeforeRemove.Notified",
-                                        60000
-                                        )
-                                    .UnderlyingObserver
-                                    .OperationStatusGuarderFor(OperationTypeAsToolTipKey.UpdateShiftTemplateToolTip, OperationType.Update)
-                                    .ListenerGuarderFor<ShiftTemplateItemModel>(
-                                        ShiftGroups.SelectMany(s => s).ToList(),
-                                        null,
-                                        SaveType.Update)
-                                    .UnderlyingObserver.OperationStatusGuarderFor(OperationTypeAsToolTipKey.CreateShiftTemplateToolTip, OperationType.Create)
-                                    .ListenerGuarderFor<ShiftTemplateItemModel>(
-                                        new[] { templateItem },
-                                        null,
-                                        SaveType.Create)
-                                    .UnderlyingObserver.OperationStatusGuarderFor(OperationTypeAsToolTipKey.DeleteShiftTemplateToolTip, OperationType.Delete)
-                                    .ListenerGuarderFor<ShiftTemplateItemModel>(
-                                        ShiftGroups.SelectMany(s => s).ToList(),
-                                        null,
-                                        SaveType.Delete)
-                                    .OperationAvailabilityObserver
-                                    .NotifyAvailabilityFor(OperationType.Update, OperationType.Create, OperationType.Delete);
 
                                 SaveWorkShiftTemplateItem(templateItem, operation);
                             }
@@ -721,5 +610,26 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
         }
 
         #endregion private methods
+    }
+}
+
+namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
+{
+    using System;
+
+    /// <summary>
+    /// Takes a dialog's answer: GuardNull refuses a missing answer, Inspect hands the answer on.
+    /// </summary>
+    internal static class DialogResultExtensions
+    {
+        public static T GuardNull<T>(this T? value, string name) where T : struct
+        {
+            return value ?? throw new ArgumentNullException(name);
+        }
+
+        public static void Inspect<T>(this T value, Action<T> action)
+        {
+            action(value);
+        }
     }
 }

@@ -12,7 +12,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
     using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models;
     using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.ShiftTemplateModels;
     using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.StaticAssign;
-    using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Snapshots;
     using Ascom.Unite.Presentation.Facades;
     using Ascom.Unite.Presentation.Facades.Models;
     using Ascom.Unite.Presentation.ViewModels;
@@ -27,7 +26,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
         {
             this.BusyWaiterOrganizationSelector.SetBusyState("WaitingForOrganizations", true);
             // The site id is read from SelectedSite, not from the site parameter.
-            UserAssignmentFacade.Instance.GetAssignmentAreasBySite(this.SelectedSite.Id).ContinueWith(delegate(Task<IEnumerable<AssignmentAreaModel>> result)
+            UserAssignmentFacade.Instance.GetAssignmentAreasBySite(this.SelectedSite.Id, false).ContinueWith(delegate(Task<IEnumerable<AssignmentAreaModel>> result)
             {
                 // On failure the busy state set above is never cleared.
                 if (result.IsFaulted)

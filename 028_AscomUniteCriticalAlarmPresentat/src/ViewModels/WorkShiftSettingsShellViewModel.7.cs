@@ -30,39 +30,28 @@ using AutoMapper;
 
 using Ascom.Unite;
 using Ascom.Unite.UtilityLibrary;
-using Ascom.Unite.UtilityLibrary.Diagnostics;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using Ascom.Unite.Presentation;
 using Ascom.Unite.Presentation.Controls;
-using Ascom.Unite.Presentation.Helpers;
 using Ascom.Unite.Presentation.ViewModels;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.Facades.NewModels;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.DataContracts.BaseClasses;
-using Ascom.Unite.Services.DataContracts.Enumerations;
-using Ascom.Unite.Services.DataContracts.RequestResponse;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
 using Ascom.Unite.Services.Commands;
-using Ascom.Unite.Services.Commands.BaseClasses;
 using Ascom.Unite.Services.Commands.Queries;
 using Ascom.Unite.Services.Commands.QueryResults;
 using Ascom.Unite.Services.Commands.Commands.ApplicationSettings;
 using Ascom.Unite.Services.Commands.DataContracts;
-using Ascom.Unite.Services.Commands.RequestResponse;
 
 using Ascom.Unite.CriticalAlarm.Presentation.Common.ViewModels;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRoles;
-using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.Events;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.StaticAssign;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.StatusNotifications;
-using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Mapping;
 
-using Enumerations = Ascom.Unite.Services.DataContracts.Enumerations;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.ShiftTemplateModels;
-using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Mapping.ModelConverters;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
 {
@@ -566,7 +555,7 @@ ValidationObject
             // still clears the busy state.
             Task.Factory.ContinueWhenAll( new[] { task1, task2to5new, task5 }, ( tasks ) =>
                 {
-                    var eventsResult = ( (Task<LocationWithEventsByOrganizationAndUserResult>)tasks[ 0 ] ).Result;
+                    var eventsResult = ( (Task<IEnumerable<LocationWithEventModel>>)tasks[ 0 ] ).Result;
                     var settingsResult = ( (Task<ApplicationSettingLiteQueryResult>)tasks[ 1 ] ).Result;
 
                     if( IsWebAssign )
@@ -575,7 +564,7 @@ ValidationObject
                     }
 
                     // Auto start counts as off when the setting is missing or has no bool value.
-                    AutoStartActivated = GetBoolSetting( settingsResult.ApplicationSettings,
+                    AutoStartActivated = GetBoolSetting( settingsResult.Items,
                                                         Constants.AssignApplication.GetAssignmentAreaSettingsKey( CurrentAssignmentAreaForUnit.Id,
                                                                                                                   Constants.AssignApplication.AutoStartShifts ),
                                                                                                                   false);
@@ -617,7 +606,7 @@ ValidationObject
         {            
                 // Roles are loaded for the organization of the first assignment area; First throws
                 // when there are none.
-                var result = await UserRoleFacade.Instance.GetUserRoleByOrganization( AllAssignmentAreasInOrganization.First().OrganizationId, null );
+                var result = await UserRoleFacade.Instance.GetUserRoleByOrganization( AllAssignmentAreasInOrganization.First().Organization.Id, null );
 
                 // The role list is refilled through the dispatcher, which runs after this task has
                 // completed, so AllUserRoles may still be empty when the task finishes.

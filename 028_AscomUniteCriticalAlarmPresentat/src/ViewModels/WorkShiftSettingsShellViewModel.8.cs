@@ -271,7 +271,7 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
             {
                 // task.IsFaulted is tested first, so task.Result, which would throw on a faulted
                 // task, is read only on success.
-                if (!task.IsFaulted && task.Result.Items.IsNotNullAndAny())
+                if (!task.IsFaulted && task.Result.Items?.Any() == true)
                 {
                     WorkShiftSettingsShellViewModel settingsShellViewModel = this;
                     bool? nullable;
@@ -281,7 +281,7 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
                     }
                     else
                     {
-                        var source = task.Result.Items.FirstOrDefault(setting => setting.SettingKey == "IsEnabled");
+                        var source = task.Result.Items.SelectMany(category => category.Settings).FirstOrDefault(setting => setting.SettingKey == "IsEnabled");
                         nullable = source == null ? new bool?() : source.BoolValue;
                     }
                     bool? nullable3 = nullable;
@@ -295,10 +295,10 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
                 // The short-circuit order matters here as well. A faulted task shows the dialog
                 // without Result being touched. A successful but empty category also counts as an
                 // error.
-                if (task.IsFaulted || !task.Result.Items.IsNotNullAndAny())
+                if (task.IsFaulted || task.Result.Items?.Any() != true)
                 {
                     CommonDialogHelpers.ShowInformationDialog(new Func<string>("Error".ToString),
-                        new Func<string>(("Cannot load category with key " + categoryKey).ToString));
+                        new Func<string>(("Cannot load category with key " + categoryKey).ToString), ModalDialogIconType.Error);
                 }
             }))));
     }

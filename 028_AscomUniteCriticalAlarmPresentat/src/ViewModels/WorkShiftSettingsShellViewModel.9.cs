@@ -115,11 +115,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                 role.CompetenceCredentials.Clear();
                 // Credentials are matched by user role, so roles sharing a user role get the same
                 // set.
-                role.CompetenceCredentials.AddRange(competenceCredentials.Where(competenceCredential => competenceCredential.UserRole.Id == role.AssignmentRole.UserRole_Id)
+                role.CompetenceCredentials.AddRange(competenceCredentials.Where(competenceCredential => competenceCredential.UserRoles.Any(userRole => userRole.Id == role.AssignmentRole.UserRole_Id))
                                                                          .Select(competenceCredential => new AssignmentRoleUiModel.CompetenceCredentialDetails
                                                                          {
-                                                                             LegalName = competenceCredential.LegalName,
-                                                                             CompetenceCredentialSeverityId = competenceCredential.CompetenceCredentialSeverityId
+                                                                             Name = competenceCredential.Name,
+                                                                             Abbreviation = competenceCredential.Abbreviation,
+                                                                             Type = competenceCredential.Type
                                                                          }));
             }
         }

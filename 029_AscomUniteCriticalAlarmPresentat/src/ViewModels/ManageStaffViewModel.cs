@@ -1355,7 +1355,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
                 : searchDevicesReturningEmpty();
 
             Task<Tuple<IEnumerable<UserModel>, SearchStateModel>> searchUsersTask =
-                UserFacade.Instance.SearchUsers(userSearchString, SearchStateModel.Empty(BatchCount));
+                UserFacade.Instance.SearchUsers(userSearchString, SearchStateModel.Empty(BatchCount), null);
 
             Task.Factory.ContinueWhenAll(new Task[] { searchUsersTask, searchDeviceAddessesTask }, tasks =>
             {
@@ -1637,7 +1637,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
             }
             else
             {
-                WorkShiftFacade.Instance.DeleteWorkShiftAssignment(model.Id).ContinueWith(
+                WorkShiftFacade.Instance.DeleteWorkShiftAssignment(model.Id, false).ContinueWith(
                 task =>
                 {
                     Dispatcher.BeginInvoke(() =>

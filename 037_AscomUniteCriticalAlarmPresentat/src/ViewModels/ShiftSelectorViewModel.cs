@@ -1,14 +1,11 @@
 namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
 {
     using Ascom.Unite.CriticalAlarm.Presentation.Common.Models;
-    using Ascom.Unite.CriticalAlarm.Presentation.Common.ModelObjects;
     using Ascom.Unite.CriticalAlarm.Presentation.Common.Resources;
-    using Ascom.Unite.CriticalAlarm.Presentation.Common.Services;
     using Ascom.Unite.CriticalAlarm.Presentation.Converters;
     using Ascom.Unite.CriticalAlarm.Presentation.Events;
     using Ascom.Unite.CriticalAlarm.Presentation.Models;
     using Ascom.Unite.Presentation;
-    using Ascom.Unite.Presentation.Common.Services;
     using Ascom.Unite.Presentation.Events;
     using Ascom.Unite.Presentation.Extensions;
     using Ascom.Unite.Presentation.Facades;
@@ -237,56 +234,43 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                     return null != workShiftGuiModel ? workShiftGuiModel.Start.Date != dd.Date : true;
                 });
 
-            // Own notifications are skipped, so a change made by this client is not processed
-            // twice.
             PublishSubscribeFacade.Instance.Subscribe(
                 "WorkShiftActivated B1DBCF42-B3E1-45BE-A83A-C48F7DAD2BB5",
-                this.OnWorkshiftActivated,
-                isSubscribingToOwnNotifications: false);
+                this.OnWorkshiftActivated);
             PublishSubscribeFacade.Instance.Subscribe(
                 "ActiveWorkShiftChanged 6BD609C4-4A28-4037-B6CF-0DB7C4626060",
                 data =>
                 {
                     var notification = WorkShiftNotification.Parse(data);
                     this.OnActiveWorkshiftChanged(notification.WorkShiftId);
-                },
-                isSubscribingToOwnNotifications: false);
+                });
             PublishSubscribeFacade.Instance.Subscribe(
                 "WorkShiftTemplateItemsAdded A030EAC4-3620-4C8C-8B83-CC55DD7E4674",
-                this.OnWorkShiftTemplateItemsAdded,
-                isSubscribingToOwnNotifications: false);
+                this.OnWorkShiftTemplateItemsAdded);
             PublishSubscribeFacade.Instance.Subscribe(
                 "WorkShiftTemplateItemsUpdated 0D9756A5-5B94-4B44-B73F-563122B6C491",
-                this.OnWorkShiftTemplateItemsUpdated,
-                isSubscribingToOwnNotifications: false);
+                this.OnWorkShiftTemplateItemsUpdated);
             PublishSubscribeFacade.Instance.Subscribe(
                 "WorkShiftTemplateItemsDeleted 568C0778-0170-4F15-A211-FBE5FE945520",
-                this.OnWorkShiftTemplateItemsDeleted,
-                isSubscribingToOwnNotifications: false);
+                this.OnWorkShiftTemplateItemsDeleted);
             PublishSubscribeFacade.Instance.Subscribe(
                 "AssignmentAreaDeleted CCF8F918-E36B-4E76-9087-290724F92DB1",
-                this.OnAssignmentAreaDeleted,
-                isSubscribingToOwnNotifications: false);
+                this.OnAssignmentAreaDeleted);
             PublishSubscribeFacade.Instance.Subscribe(
                 "AssignmentAreaReset CCF8F918-E36B-4E76-9087-290724F92DB1",
-                this.OnAssignmentAreaReset,
-                isSubscribingToOwnNotifications: false);
+                this.OnAssignmentAreaReset);
             PublishSubscribeFacade.Instance.Subscribe(
                 "AssignmentAreaChanged CCF8F918-E36B-4E76-9087-290724F92DB1",
-                this.OnAssignmentAreaChanged,
-                isSubscribingToOwnNotifications: false);
+                this.OnAssignmentAreaChanged);
             PublishSubscribeFacade.Instance.Subscribe(
                 "AssignmentsDeleted 7B591CA4-450C-4BA1-850F-AC835F27135E",
-                this.OnAssignmentAreaChanged, // Just force the area to reload.
-                isSubscribingToOwnNotifications: false);
+                this.OnAssignmentAreaChanged); // Just force the area to reload.
             PublishSubscribeFacade.Instance.Subscribe(
                 "EventLocationRelationsForOrganizationsUpdated 4D005C3C-4931-4D13-8686-9DE25BCACD8D",
-                this.OnIntegrationForOrganizationsUpdated,
-                isSubscribingToOwnNotifications: false);
+                this.OnIntegrationForOrganizationsUpdated);
             PublishSubscribeFacade.Instance.Subscribe(
                 "IntegrationEventAdded 4D005C3C-4931-4D13-8686-9DE25BCACD8D",
-                this.OnIntegrationForOrganizationsUpdated,
-                isSubscribingToOwnNotifications: false);
+                this.OnIntegrationForOrganizationsUpdated);
 
             this.Refresh();
         }

@@ -2,6 +2,7 @@ using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Resources;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels;
 using Ascom.Unite.Presentation;
 using Ascom.Unite.Presentation.Facades;
+using Facades = Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using Prism.Commands;
 using System;
@@ -16,7 +17,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
     /// </summary>
     public class AssignmentRoleCreatorUiModel : AssignmentRoleUiModel
     {
-        public AssignmentRoleCreatorUiModel(WorkShiftSettingsShellViewModel parent) : base(parent)
+        public AssignmentRoleCreatorUiModel(WorkShiftSettingsShellViewModel parent) : base(parent, null)
         {
             // Add is disabled while the name is empty, has errors, is read-only or a save is in
             // progress, preventing double submission.

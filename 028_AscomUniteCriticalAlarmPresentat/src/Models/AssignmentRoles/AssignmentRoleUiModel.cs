@@ -219,7 +219,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
                 sortNo = value;
                 // Only an errors-changed notification is raised, not a property change, so a view
                 // bound to SortNo is not told of the new value.
-                RaiseErrorsChanged(() => SortNo);
+                RaiseErrorsChanged(nameof(SortNo));
             }
         }
 

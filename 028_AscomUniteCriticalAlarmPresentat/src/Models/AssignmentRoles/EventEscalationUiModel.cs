@@ -238,6 +238,19 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
             }
         }
 
+        /// <summary>
+        /// Adds the "All on shift" automated response (level 4) when the event offers it and it is
+        /// not chosen yet.
+        /// </summary>
+        public void SelectAllOnShift()
+        {
+            var allOnShift = RolesForCatchnet.FirstOrDefault(item => item.Name == "All on shift");
+            if (allOnShift != null && !SelectedRolesLevel4.Contains(allOnShift))
+            {
+                SelectedRolesLevel4.Add(allOnShift);
+            }
+        }
+
         public void AddRoleSelectionItem(RoleSelectionItem item)
         {
             Roles.Add(item);

@@ -455,7 +455,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.ShiftTemplateM
         {
             item.Populate();
             // A shift with no positive Id has never been saved, so it is added rather than edited.
-            WorkShiftSettingsShellViewModel.SaveOperation operation = item.WorkshiftTemplateItem.Id > 0 ? WorkShiftSettingsShellViewModel.SaveOperation.Edit : WorkShiftSettingsShellViewModel.SaveOperation.Add;
+            WorkShiftSettingsShellViewModel.SaveOperation operation = item.WorkshiftTemplateItem.Id > 0 ? WorkShiftSettingsShellViewModel.SaveOperation.Update : WorkShiftSettingsShellViewModel.SaveOperation.Add;
             this.parentViewModel.TrySaveWorkShiftTemplateItem(item.WorkshiftTemplateItem, operation);
             // After one shift changes, all shifts are validated again, since uniqueness of names
             // and times depends on the others.

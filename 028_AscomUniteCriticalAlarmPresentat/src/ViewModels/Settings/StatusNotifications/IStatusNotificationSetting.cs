@@ -1,5 +1,4 @@
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Services.Commands.Settings;
 using Ascom.Unite.Services.DataContracts.Notification;
 using System.Collections.Generic;
 

@@ -1,6 +1,8 @@
 using Prism.Commands;
 using Ascom.Unite.Presentation.Facades.Models;
+using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Models;
+using IdNameModel = Ascom.Unite.Presentation.Models.IdNameModel;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.Notification;
 using System.Collections.Generic;
