@@ -8,10 +8,13 @@ namespace Ascom.Unite.Presentation.Common
     public class GenericSelectionElement<T> : BindableBase
     {
         private bool isSelected;
+        private bool isEnabled;
 
-        public GenericSelectionElement(T element)
+        public GenericSelectionElement(T element, bool isSelected = false, bool isEnabled = true)
         {
             this.Element = element;
+            this.isSelected = isSelected;
+            this.isEnabled = isEnabled;
         }
 
         public T Element { get; }
@@ -20,6 +23,12 @@ namespace Ascom.Unite.Presentation.Common
         {
             get => this.isSelected;
             set => this.SetProperty(ref this.isSelected, value);
+        }
+
+        public bool IsEnabled
+        {
+            get => this.isEnabled;
+            set => this.SetProperty(ref this.isEnabled, value);
         }
     }
 }

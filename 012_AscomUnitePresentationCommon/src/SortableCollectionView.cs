@@ -13,6 +13,12 @@ namespace Ascom.Unite.Presentation.Common
     /// </summary>
     public class RefreshEventArgs : EventArgs
     {
+        public RefreshEventArgs(SortDescriptionCollection sortDescriptions)
+        {
+            this.SortDescriptions = sortDescriptions;
+        }
+
+        public SortDescriptionCollection SortDescriptions { get; }
     }
 
     /// <summary>
@@ -61,7 +67,7 @@ namespace Ascom.Unite.Presentation.Common
 
         public bool IsCurrentBeforeFirst => this.currentPosition < 0;
 
-        public void Refresh() => this.OnRefresh?.Invoke(this, new RefreshEventArgs());
+        public void Refresh() => this.OnRefresh?.Invoke(this, new RefreshEventArgs(this.SortDescriptions));
 
         bool ICollectionView.Contains(object item) => item is T value && this.Contains(value);
 

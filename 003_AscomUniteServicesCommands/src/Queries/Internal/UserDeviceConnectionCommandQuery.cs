@@ -125,7 +125,12 @@ namespace Ascom.Unite.Services.Commands.Queries.Internal
             /// <summary>
             /// Update the device information.
             /// </summary>
-            Update
+            Update,
+
+            /// <summary>
+            /// Query all connections.
+            /// </summary>
+            All
         }
     }
 }
