@@ -1,5 +1,6 @@
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
+using Ascom.Unite.Services.DataContracts;
 using System;
 using System.Globalization;
 using System.Linq;
@@ -130,19 +131,19 @@ namespace Ascom.Unite.Presentation.Facades
 				var information = new FacadeExceptionInformation("Facade_ModuleOperationServiceFault_Statement", "Facade_ErrorTitle", ModalDialogIconType.Error);
 				switch ((serviceFault as ModuleCommunicationServiceFault).StatusCode)
 				{
-					case ModuleCommunicationStatus.Faulted:
+					case ModuleStateDataContract.Faulted:
 						information.DialogDetails = string.Format(CultureInfo.CurrentUICulture, resourceManager.GetStringSafe("Facade_ModuleCommunicationServiceFault_Statement_Faulted"), moduleCommunicationServiceFault.Uri);
 						break;
-					case ModuleCommunicationStatus.Offline:
+					case ModuleStateDataContract.Offline:
 						information.DialogDetails = string.Format(CultureInfo.CurrentUICulture, resourceManager.GetStringSafe("Facade_ModuleCommunicationServiceFault_Statement_Offline"), moduleCommunicationServiceFault.Uri);
 						break;
-					case ModuleCommunicationStatus.Querying:
+					case ModuleStateDataContract.Querying:
 						information.DialogDetails = string.Format(CultureInfo.CurrentUICulture, resourceManager.GetStringSafe("Facade_ModuleCommunicationServiceFault_Statement_Querying"), moduleCommunicationServiceFault.Uri);
 						break;
-					case ModuleCommunicationStatus.SyncRequired:
+					case ModuleStateDataContract.SyncRequired:
 						information.DialogDetails = string.Format(CultureInfo.CurrentUICulture, resourceManager.GetStringSafe("Facade_ModuleCommunicationServiceFault_Statement_SyncRequired"), moduleCommunicationServiceFault.Uri);
 						break;
-					case ModuleCommunicationStatus.Synchronizing:
+					case ModuleStateDataContract.Synchronizing:
 						information.DialogDetails = string.Format(CultureInfo.CurrentUICulture, resourceManager.GetStringSafe("Facade_ModuleCommunicationServiceFault_Statement_Synchronizing"), moduleCommunicationServiceFault.Uri);
 						break;
 					// Unlisted statuses swap in a different statement and leave the details empty,

@@ -130,6 +130,14 @@ namespace AutoMapper
             {
                 expression.ForMember(member.Key, member.Value.Apply);
             }
+
+            foreach (var property in typeof(TDestination).GetProperties())
+            {
+                if (!members.ContainsKey(property.Name) && property.IsDefined(typeof(IgnoreMapAttribute), true))
+                {
+                    expression.ForMember(property.Name, o => o.Ignore());
+                }
+            }
         }
 
         private MappingExpression<TSource, TDestination> ForMember(string name, Action<IMemberConfigurationExpression<TSource>> memberOptions)
