@@ -1,5 +1,6 @@
 namespace Ascom.Unite.Services.DataContracts
 {
+    using System;
     using System.Runtime.Serialization;
 
     [DataContract]
@@ -12,6 +13,6 @@ namespace Ascom.Unite.Services.DataContracts
         public string Name { get; set; }
 
         [DataMember]
-        public int MapVersion { get; set; }
+        public Guid MapVersion { get; set; }
     }
 }

@@ -1,12 +1,13 @@
 namespace Ascom.Unite.Services.DataContracts
 {
+    using System;
     using System.Runtime.Serialization;
 
     [DataContract]
     public class MessageTemplateDataContract
     {
         [DataMember]
-        public int Id { get; set; }
+        public Guid Id { get; set; }
 
         [DataMember]
         public string Name { get; set; }

@@ -31,7 +31,7 @@ namespace Ascom.Unite.Services.DataContracts
         public string Description { get; set; }
 
         [DataMember]
-        public int SettingGroupPriority { get; set; }
+        public int? SettingGroupPriority { get; set; }
 
         [DataMember]
         public bool PermitDiversion { get; set; }

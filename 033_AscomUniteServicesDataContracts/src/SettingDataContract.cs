@@ -1,5 +1,6 @@
 namespace Ascom.Unite.Services.DataContracts
 {
+    using System;
     using System.Collections.Generic;
     using System.Runtime.Serialization;
 
@@ -7,7 +8,7 @@ namespace Ascom.Unite.Services.DataContracts
     public class SettingDataContract
     {
         [DataMember]
-        public int Id { get; set; }
+        public Guid Id { get; set; }
 
         [DataMember]
         public string Value { get; set; }

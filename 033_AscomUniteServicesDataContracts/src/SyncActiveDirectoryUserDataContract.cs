@@ -86,7 +86,7 @@ namespace Ascom.Unite.Services.DataContracts
             public int? SecondaryDeviceTypeWithCategoryId { get; set; }
 
             [DataMember]
-            public int SecondaryDeviceWithCallIdAlreadyExistInDatabase { get; set; }
+            public bool SecondaryDeviceWithCallIdAlreadyExistInDatabase { get; set; }
 
             [DataMember]
             public int? ModuleId { get; set; }

@@ -19,7 +19,7 @@ namespace Ascom.Unite.Services.DataContracts
         public string Group { get; set; }
 
         [DataMember]
-        public TimeSpan? Start { get; set; }
+        public TimeSpan Start { get; set; }
 
         [DataMember]
         public bool Monday { get; set; }

@@ -1006,7 +1006,7 @@ namespace Ascom.Unite.Services.Data
             modelBuilder.Entity<IpDectCapability>()
                 .UpdateSchema();
 
-            modelBuilder.Entity<License>()
+            modelBuilder.Entity<Models.License>()
                 .UpdateSchema();
             
             modelBuilder.Entity<LicenseUtilizationRecord>()

@@ -194,7 +194,7 @@ namespace Ascom.Unite.Services.Data
 
         public DbSet<IntegrationModuleMapping> IntegrationModuleMappings { get; set; }
 
-        public DbSet<License> Licenses { get; set; }
+        public DbSet<Models.License> Licenses { get; set; }
 
         public DbSet<LicenseUtilizationRecord> LicenseUtilizationRecords { get; set; }
 
@@ -303,7 +303,7 @@ namespace Ascom.Unite.Services.Data
             set => doNotAudit = value;
         }
 
-        public virtual int SaveChanges() {
+        public override int SaveChanges() {
             // Deleted entries are captured before any save runs, because each save accepts changes
             // and detaches them. The data-link cleanup below depends on this list, and it runs
             // whether auditing is on or off.

@@ -37,9 +37,9 @@ namespace Ascom.Unite.EventView.Presentation.Module
         /// </summary>
         public void Initialize() => this.applicationRegistration.RegisterHelp(
             helpRegion: ApplicationRegistrationHelpRegion.Logging, 
-            viewExportName: "EventViewSettings",
+            viewName: "EventViewSettings",
             assemblyName: Assembly.GetExecutingAssembly().FullName,
-            helpContentResourceKey: "Resources/Help/HelpEventViewSettings");
+            filePath: "Resources/Help/HelpEventViewSettings");
 
         #endregion
     }

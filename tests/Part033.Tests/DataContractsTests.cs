@@ -6,6 +6,7 @@ using System.ServiceModel.Description;
 using Ascom.Unite.Services.Authorization;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.Authorization;
+using Ascom.Unite.Services.DataContracts.Notification;
 using Ascom.Unite.Services.DataContracts.Rules;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
 using Xunit;
@@ -104,5 +105,23 @@ public class DataContractsTests
             var async = ContractDescription.GetContract(pair.Async);
             Assert.Equal(sync.Namespace + sync.Name, async.Namespace + async.Name);
         }
+    }
+
+    [Fact]
+    public void AccessGroupAndActiveDirectoryNotificationsParseTheirJson()
+    {
+        var access = AccessGroupsNotification.Parse(new NotificationData
+        {
+            OriginatorId = "o1",
+            JsonContent = "{\"Groups\":[{\"GroupId\":4,\"Name\":\"Ward\",\"Timestamp\":\"AQI=\"}],\"Users\":[{\"GroupId\":4,\"Name\":\"Ward\",\"AddedUsers\":[7],\"RemovedUsers\":[8]}]}",
+        });
+
+        Assert.Equal("Ward", access.Groups.Single().Name);
+        Assert.Equal(new byte[] { 1, 2 }, access.Groups.Single().Timestamp);
+        var users = access.Users.Single();
+        Assert.Equal((4, 7, 8), (users.GroupId, users.AddedUsers.Single(), users.RemovedUsers.Single()));
+        Assert.Empty(AccessGroupsNotification.Parse(new NotificationData { JsonContent = "{\"Groups\":[]}" }).Users);
+
+        Assert.Equal(3, ActiveDirectoryNotification.Parse(new NotificationData { JsonContent = "{\"SiteId\":3}" }).SiteId);
     }
 }

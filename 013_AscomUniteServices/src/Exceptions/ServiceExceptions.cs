@@ -112,6 +112,19 @@ namespace Ascom.Unite.Services.Exceptions
         public InvalidMemberCategoryForMulticastGroupException(string message) : base(message)
         {
         }
+
+        public InvalidMemberCategoryForMulticastGroupException(string message, int userId, int categoryId, int syncMulticastMessagingGroupId) : base(message)
+        {
+            UserId = userId;
+            CategoryId = categoryId;
+            SyncMulticastMessagingGroupId = syncMulticastMessagingGroupId;
+        }
+
+        public int UserId { get; }
+
+        public int CategoryId { get; }
+
+        public int SyncMulticastMessagingGroupId { get; }
     }
 
     [Serializable]
@@ -333,6 +346,13 @@ namespace Ascom.Unite.Services.Exceptions
         public UserAssignmentsExistForEventException(string message) : base(message)
         {
         }
+
+        public UserAssignmentsExistForEventException(string message, int numberOfUserAssignments) : base(message)
+        {
+            NumberOfUserAssignments = numberOfUserAssignments;
+        }
+
+        public int NumberOfUserAssignments { get; }
     }
 
     [Serializable]

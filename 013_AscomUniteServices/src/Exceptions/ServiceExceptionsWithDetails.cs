@@ -178,7 +178,7 @@ namespace Ascom.Unite.Services.Exceptions
         {
         }
 
-        public UpdateConflictException(Type type, int id, byte[] timestamp, byte[] storedTimestamp)
+        public UpdateConflictException(Type type, object id, byte[] timestamp, byte[] storedTimestamp)
             : this(string.Format(CultureInfo.InvariantCulture, "{0} with id {1} was changed by someone else (timestamp {2}, stored {3}).", type.Name, id, Hex(timestamp), Hex(storedTimestamp)))
         {
         }

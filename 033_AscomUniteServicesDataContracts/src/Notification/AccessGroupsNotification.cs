@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Ascom.Unite.UtilityLibrary.Extensions;
 using Newtonsoft.Json;
 
 namespace Ascom.Unite.Services.DataContracts.Notification
@@ -17,14 +19,17 @@ namespace Ascom.Unite.Services.DataContracts.Notification
         public const string DeletedTopic = "AccessGroupsDeleted CD5350F4-0F0A-4720-A347-8ED04806135D";
 
         [JsonConstructor]
-        protected AccessGroupsNotification(IEnumerable<Item> groups, string topic = null)
+        protected AccessGroupsNotification(IEnumerable<Item> groups, string topic = null, IEnumerable<GroupUsers> users = null)
             : base(topic)
         {
             Groups = groups;
+            Users = users.NullAsEmpty().ToList();
             JsonifyMe();
         }
 
         public IEnumerable<Item> Groups { get; private set; }
+
+        public IEnumerable<GroupUsers> Users { get; private set; }
 
         public static AccessGroupsNotification Parse(NotificationData data)
         {
@@ -36,6 +41,20 @@ namespace Ascom.Unite.Services.DataContracts.Notification
             public Guid AccessRightGroupId { get; set; }
 
             public int GroupId { get; set; }
+
+            public string Name { get; set; }
+
+            public byte[] Timestamp { get; set; }
+        }
+
+        /// <summary>
+        /// The users added to and removed from the messaging group of an access right group.
+        /// </summary>
+        public class GroupUsers : Item
+        {
+            public IEnumerable<int> AddedUsers { get; set; }
+
+            public IEnumerable<int> RemovedUsers { get; set; }
         }
     }
 }

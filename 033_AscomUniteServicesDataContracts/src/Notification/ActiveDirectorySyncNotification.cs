@@ -11,13 +11,14 @@ namespace Ascom.Unite.Services.DataContracts.Notification
         public const string RequestFileImportTopic = "FileImportRequestedTopic 0C5F4D2E-7B1A-4E61-9C3D-2A8F6B7E1D40";
 
         [JsonConstructor]
-        protected ActiveDirectorySyncNotification(string group = null, string groupAction = null, int currentCount = 0, int totalCount = 0, string topic = null)
+        protected ActiveDirectorySyncNotification(string group = null, string groupAction = null, int currentCount = 0, int totalCount = 0, string topic = null, string message = null)
             : base(topic)
         {
             Group = group;
             GroupAction = groupAction;
             CurrentCount = currentCount;
             TotalCount = totalCount;
+            Message = message;
             JsonifyMe();
         }
 
@@ -28,6 +29,8 @@ namespace Ascom.Unite.Services.DataContracts.Notification
         public int CurrentCount { get; private set; }
 
         public int TotalCount { get; private set; }
+
+        public string Message { get; private set; }
 
         public static ActiveDirectorySyncNotification Parse(NotificationData data)
         {

@@ -40,8 +40,8 @@ namespace Ascom.Unite.Services.Data.Converters
                 EnableDeviceTypeSetting = activeDirectoryModel.EnableDeviceTypeSetting,
                 EnableSharedDeviceTypesWithCategorySetting = activeDirectoryModel.EnableSharedDeviceTypesWithCategorySetting,
                 EnableTitleSetting = activeDirectoryModel.EnableTitleSetting,
-                ActiveDirectorySourceKind = activeDirectoryModel.ActiveDirectorySourceKind,
-                EnableInitialSetting = activeDirectoryModel.EnableInitialSetting,
+                ActiveDirectorySourceKind = (ActiveDirectorySourceKindDataContract)activeDirectoryModel.ActiveDirectorySourceKind,
+                EnableInitialSetting = (ActiveDirectoryImportInitialsModeDataContract)activeDirectoryModel.EnableInitialSetting,
                 EnableSettingsGroups = activeDirectoryModel.EnableSettingsGroups,
                 EnableNumericalUserIdSetting = activeDirectoryModel.EnableNumericalUserIdSetting,
                 EnablePinSetting = activeDirectoryModel.EnablePinSetting
@@ -53,7 +53,7 @@ namespace Ascom.Unite.Services.Data.Converters
             target.Timestamp = source.Timestamp;
             target.Domain = source.Domain;
             target.DomainContainer = source.DomainContainer;
-            target.DomainContextType = (System.DirectoryServices.AccountManagement.ContextType)source.DomainContextType;
+            target.DomainContextType = (int)(System.DirectoryServices.AccountManagement.ContextType)source.DomainContextType;
             target.Password = string.IsNullOrEmpty(source.Password) ? null : EncryptionHelper.EncryptStringToBytes(source.Password, Key, Vector);
             target.Username = source.Username;
             target.EnableAutomaticSync = source.EnableAutomaticSync;
@@ -62,8 +62,8 @@ namespace Ascom.Unite.Services.Data.Converters
             target.EnableDeviceTypeSetting = source.EnableDeviceTypeSetting;
             target.EnableSharedDeviceTypesWithCategorySetting = source.EnableSharedDeviceTypesWithCategorySetting;
             target.EnableTitleSetting = source.EnableTitleSetting;
-            target.ActiveDirectorySourceKind = source.ActiveDirectorySourceKind;
-            target.EnableInitialSetting = source.EnableInitialSetting;
+            target.ActiveDirectorySourceKind = (ActiveDirectorySourceKindEnum)source.ActiveDirectorySourceKind;
+            target.EnableInitialSetting = (ActiveDirectoryImportInitialsModeEnum)source.EnableInitialSetting;
             target.EnableSettingsGroups = source.EnableSettingsGroups;
             target.EnableNumericalUserIdSetting = source.EnableNumericalUserIdSetting;
             target.EnablePinSetting = source.EnablePinSetting;

@@ -36,7 +36,7 @@ namespace Ascom.Unite.Services.Data.Converters
                 IsCatchNetChanged = assignmentArea.IsCatchNetChanged,
                 UnavailableIntegrationIds = assignmentArea.UnavailableIntegrationIds,
                 WorkShiftStrategy = (WorkShiftStrategyDataContract)Math.Min(3, (int)assignmentArea.WorkShiftStrategy),
-                WorkShiftStrategyV2 = assignmentArea.WorkShiftStrategy,
+                WorkShiftStrategyV2 = (WorkShiftStrategyV2DataContract)assignmentArea.WorkShiftStrategy,
             };
 
             // Only the first organization is exposed, and without device addresses.
@@ -76,7 +76,7 @@ namespace Ascom.Unite.Services.Data.Converters
             target.UnavailableIntegrationIds = source.UnavailableIntegrationIds;
             // Restores from V2 so the clamped legacy value never overwrites a stored strategy
             // above 3.
-            target.WorkShiftStrategy = source.WorkShiftStrategyV2;
+            target.WorkShiftStrategy = (WorkShiftStrategyEnum)source.WorkShiftStrategyV2;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Ascom.Unite.Services.Data.Converters
             {
                 Id = item.Id,
                 Application = item.Application.Convert(),
-                DataLinkKind = item.LinkKind,
+                DataLinkKind = (DataLinkKindDataContract)item.LinkKind,
                 ForeignId = item.ForeignId,
                 ForeignObjectType = item.ForeignObjectType,
             };
@@ -32,7 +32,7 @@ namespace Ascom.Unite.Services.Data.Converters
                 Id = item.Id,
                 Timestamp = item.Timestamp,
                 ApplicationIdentifier = item.Application.ApplicationIdentifier,
-                DataLinkKind = item.LinkKind,
+                DataLinkKind = (DataLinkKindDataContract)item.LinkKind,
                 ForeignId = item.ForeignId,
                 ForeignObjectType = item.ForeignObjectType,
                 AssignmentAreaId = item.AssignmentArea?.Id,

@@ -5,7 +5,7 @@ namespace Ascom.Unite.Services.Data.Converters
 {
     internal static class LicenseConverter
     {
-        public static LicenseDataContract Convert(this License license)
+        public static LicenseDataContract Convert(this Models.License license)
         {
             // Site is converted only when loaded, and a null license is not guarded.
             return new LicenseDataContract

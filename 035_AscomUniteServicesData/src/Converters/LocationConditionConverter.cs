@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
 using System;
@@ -33,6 +34,11 @@ namespace Ascom.Unite.Services.Data.Converters
                 PrimaryOrganization = item.Location?.PrimaryOrganization,
                 CurrentOrganization = item.Location?.CurrentOrganization,
             };
+        }
+
+        public static IEnumerable<LocationConditionDataContract> ConvertToContracts(IEnumerable<LocationCondition> items)
+        {
+            return items.Select(item => item.Convert()).ToList();
         }
 
         /// <summary>

@@ -132,7 +132,7 @@ namespace Ascom.Unite.Services.Data.Converters
 
             var uri = new Uri(moduleUrl);
 
-            if (!VirtualModuleHelper.TryGetVirtualUriIp(uri, ref eventServerIp))
+            if (!VirtualModuleHelper.TryGetVirtualUriIp(uri, out eventServerIp))
             {
                 try
                 {

@@ -21,7 +21,7 @@ namespace Ascom.Unite.Services.Data.Converters
                 Value = item.Value,
                 DefaultValue = item.DefaultValue,
                 DisplayName = item.DisplayName,
-                Kind = item.SettingKind,
+                Kind = (SettingKindDataContract)item.SettingKind,
                 EnumOptions = item.EnumOptions?.ToDictionary(a => a.Key, a => a.Value),
                 GroupSettings = new List<SettingDataContract>()
             };
@@ -51,7 +51,7 @@ namespace Ascom.Unite.Services.Data.Converters
             target.Id = source.Id;
             target.DefaultValue = source.DefaultValue;
             target.DisplayName = source.DisplayName;
-            target.SettingKind = source.Kind;
+            target.SettingKind = (SettingKindEnum)source.Kind;
 
             // The options are reused from the stored setting with the same id, so the existing
             // rows are updated rather than duplicated.

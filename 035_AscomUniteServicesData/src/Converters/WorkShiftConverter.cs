@@ -92,7 +92,7 @@ namespace Ascom.Unite.Services.Data.Converters
                 WorkShiftTemplateItem = workShift.WorkShiftTemplateItem != null
                     ? workShift.WorkShiftTemplateItem.Convert()
                     : null,
-                WorkShiftKind = workShift.WorkShiftKind,
+                WorkShiftKind = (WorkShiftKindDataContract)workShift.WorkShiftKind,
                 UnavailableIntegrationIds = workShift.UnavailableIntegrationIds,
                 IsBase = workShift.IsBase,
             };
@@ -118,7 +118,7 @@ namespace Ascom.Unite.Services.Data.Converters
                 IsActive = workShift.IsActive,
                 IsChanged = workShift.IsChanged,
                 UserAssignmentsVersion = workShift.UserAssignmentsVersion,
-                WorkShiftKind = workShift.WorkShiftKind,
+                WorkShiftKind = (WorkShiftKindDataContract)workShift.WorkShiftKind,
                 UnavailableIntegrationIds = workShift.UnavailableIntegrationIds,
                 AssignmentAreaId = workShift.AssignmentArea_Id,
                 IsBase = workShift.IsBase,
@@ -141,7 +141,7 @@ namespace Ascom.Unite.Services.Data.Converters
                 IsActive = workShift.IsActive,
                 IsChanged = workShift.IsChanged,
                 UserAssignmentsVersion = workShift.UserAssignmentsVersion,
-                WorkShiftKind = workShift.WorkShiftKind,
+                WorkShiftKind = (WorkShiftKindDataContract)workShift.WorkShiftKind,
                 UnavailableIntegrationIds = workShift.UnavailableIntegrationIds,
                 AssignmentAreaId = workShift.AssignmentArea_Id,
                 OrganizationId = workShift.AssignmentArea.Organizations.First().Id,

@@ -8,7 +8,6 @@ namespace Ascom.Unite.Services.Data.DataPopulation
     using System.Linq;
     using System.Xml.Linq;
 
-    using UtilityLibrary.System.Xml.Linq;
 
     internal static class AccessRightGroupReader
     {

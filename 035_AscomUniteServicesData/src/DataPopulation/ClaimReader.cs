@@ -5,7 +5,6 @@ namespace Ascom.Unite.Services.Data.DataPopulation
     using System.Collections.Generic;
     using System.IO;
     using System.Xml.Linq;
-    using UtilityLibrary.System.Xml.Linq;
 
     internal static class ClaimReader
     {

@@ -15,7 +15,6 @@ namespace Ascom.Unite.Services.Data.DataPopulation
     using System.ComponentModel.DataAnnotations;
     using Ascom.Unite.Services.Data.Repositories;
     using Ascom.Unite.Services.DataContracts;
-    using Ascom.Unite.Services.Data.Helpers;
 
     using Ascom.Unite.UtilityLibrary.EntityFramework;
     using Ascom.Unite.UtilityLibrary.Helpers;
@@ -43,7 +42,7 @@ namespace Ascom.Unite.Services.Data.DataPopulation
              * This could be done accessing the DB, but instead I figured I could reuse the shift assignment code, for the sake of consistency.
              * So I am going to use the current shift assignments of a given assignment area.
              */
-            var currentAssignments = shiftActivationRepository.GetActivatedAssignments(assignmentAreaId);
+            var currentAssignments = shiftActivationRepository.GetActivatedAssignments(assignmentAreaId, 1, 2, 3);
             // Union removes assignments that appear in both the dynamic and static lists, so each
             // one adds at most one functional phone row. It still fails on duplicates that compare
             // unequal by reference or by their equality rules.

@@ -135,7 +135,7 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
         internal static void SeedMessageFields(string connectionString, Func<Stream> readMessageFields)
         {
-            using (var context = new Context(connectionString, enabledSqlMigration: true))
+            using (var context = new Context(connectionString))
             {
                 using (var stream = readMessageFields())
                 {
@@ -153,7 +153,7 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
         internal static void SeedEhrTranslationTemplateTables(string connectionString, Func<Stream> readEhrTranslationTemplates)
         {
-            using (var context = new Context(connectionString, enabledSqlMigration: true))
+            using (var context = new Context(connectionString))
             {
                 using (var stream = readEhrTranslationTemplates())
                 {
@@ -171,7 +171,7 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
         internal static void SeedEhrMappingTemplates(string connectionString, Func<Stream> readEhrMappingTemplates)
         {
-            using (var context = new Context(connectionString, enabledSqlMigration: true))
+            using (var context = new Context(connectionString))
             {
                 using (var stream = readEhrMappingTemplates())
                 {
@@ -189,7 +189,7 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
         internal static void SeedEhrCategories(string connectionString, Func<Stream> readEhrCategories)
         {
-            using (var context = new Context(connectionString, enabledSqlMigration: true))
+            using (var context = new Context(connectionString))
             {
                 using (var stream = readEhrCategories())
                 {
@@ -207,7 +207,7 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
         internal static void SeedEhrElements(string connectionString, Func<Stream> readEhrElements)
         {
-            using (var context = new Context(connectionString, enabledSqlMigration: true))
+            using (var context = new Context(connectionString))
             {
                 using (var stream = readEhrElements())
                 {
@@ -233,7 +233,7 @@ namespace Ascom.Unite.Services.Data.DataPopulation
         /// </summary>
         internal static void SeedEhrIntegrations(string connectionString)
         {
-            using (var context = new Context(connectionString, enabledSqlMigration: true))
+            using (var context = new Context(connectionString))
             {
                 // The template is looked up by a fixed Id, compared in its string form. The same
                 // value is used when creating it below, so repeated runs find one row.

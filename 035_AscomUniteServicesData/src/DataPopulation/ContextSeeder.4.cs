@@ -5,7 +5,6 @@ using System.Linq;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.Data.Extension.Interfaces;
 using System.ComponentModel.Composition;
-using Ascom.Unite.Services.Data.Readers;
 using System.IO;
 
 namespace Ascom.Unite.Services.Data.DataPopulation

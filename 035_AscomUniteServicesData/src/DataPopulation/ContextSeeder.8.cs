@@ -114,13 +114,13 @@ namespace Ascom.Unite.Services.Data.DataPopulation
                 }
 
                 JobDataContract jobDataContract = new JobDataContract(
-                    cronExpression: "0/45 * * * * ? *",
+                    cronExpr: "0/45 * * * * ? *",
                     type: "KeepAliveJob",
-                    name: "ModuleKeepAlive",
-                    moduleId: null,
+                    group: "ModuleKeepAlive",
+                    metadata: null,
                     description: "Module keep alive job",
-                    enabled: true,
-                    startup: true   //Start job in supervisor
+                    managedByScheduler: true,
+                    autoStart: true   //Start job in supervisor
                 );
 
                 var job = new Job();
@@ -148,13 +148,13 @@ namespace Ascom.Unite.Services.Data.DataPopulation
                 }
 
                 JobDataContract jobDataContract = new JobDataContract(
-                    cronExpression: "0/5 * * * * ? *",
+                    cronExpr: "0/5 * * * * ? *",
                     type: "HeartBeatJob",
-                    name: "HeartBeat",
-                    moduleId: null,
+                    group: "HeartBeat",
+                    metadata: null,
                     description: "Heartbeat for supervisor",
-                    enabled: true,
-                    startup: true   //Start job in supervisor
+                    managedByScheduler: true,
+                    autoStart: true   //Start job in supervisor
                 );
 
                 var job = new Job();
@@ -181,13 +181,13 @@ namespace Ascom.Unite.Services.Data.DataPopulation
                 }
 
                 JobDataContract jobDataContract = new JobDataContract(
-                    cronExpression: string.Empty,
+                    cronExpr: string.Empty,
                     type: "RoundingTimerJob",
-                    name: "RoundingTimer",
-                    moduleId: null,
+                    group: "RoundingTimer",
+                    metadata: null,
                     description: "RoundingTimer job",
-                    enabled: false,
-                    startup: false   //Do not start job in supervisor
+                    managedByScheduler: false,
+                    autoStart: false   //Do not start job in supervisor
                 );
 
                 var job = new Job();
@@ -217,13 +217,13 @@ namespace Ascom.Unite.Services.Data.DataPopulation
                 }
 
                 JobDataContract jobDataContract = new JobDataContract(
-                    cronExpression: "0/45 * * * * ? *",
+                    cronExpr: "0/45 * * * * ? *",
                     type: "UrlWarmUpJob",
-                    name: "UrlWarmUp",
-                    moduleId: null,
+                    group: "UrlWarmUp",
+                    metadata: null,
                     description: "Url warm up job",
-                    enabled: true,
-                    startup: true   //Start job in supervisor
+                    managedByScheduler: true,
+                    autoStart: true   //Start job in supervisor
                 );
 
                 var job = new Job();
@@ -238,13 +238,13 @@ namespace Ascom.Unite.Services.Data.DataPopulation
             using (var context = new Context(connectionString))
             {
                 JobDataContract jobDataContract = new JobDataContract(
-                    cronExpression: "0 20 0/1 * * ? *",
+                    cronExpr: "0 20 0/1 * * ? *",
                     type: "CleanFinishedAlertsJob",
-                    name: "CleanAlerts",
-                    moduleId: null,
+                    group: "CleanAlerts",
+                    metadata: null,
                     description: "Clean alerts in send state finsihed",
-                    enabled: true,
-                    startup: true   //Start job in supervisor
+                    managedByScheduler: true,
+                    autoStart: true   //Start job in supervisor
                 );
 
                 // Here the first existing job is updated in place rather than replaced, so its

@@ -9,7 +9,6 @@ using System.Resources;
 using System.Security.Cryptography;
 using System.Security.Principal;
 using Ascom.Unite.Services.Data.Models;
-using Ascom.Unite.Services.Data.Models.Serializers;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.UtilityLibrary.DotNet;
 using Newtonsoft.Json;

@@ -8,7 +8,6 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
     using Models;
 
-    using UtilityLibrary.System.Xml.Linq;
 
     /// <summary>
     /// Reads EhrElement seed entries into templates, each carrying its nested Children tree and a

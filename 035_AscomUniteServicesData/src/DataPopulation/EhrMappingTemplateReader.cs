@@ -7,7 +7,6 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
     using Models;
 
-    using UtilityLibrary.System.Xml.Linq;
 
     /// <summary>
     /// Reads mapping Segment entries; optional fields become null or false when empty.

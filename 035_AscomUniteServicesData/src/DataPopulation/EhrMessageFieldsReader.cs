@@ -8,7 +8,6 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
     using Models;
 
-    using UtilityLibrary.System.Xml.Linq;
 
     /// <summary>
     /// Reads message field segments eagerly into a list, unlike the lazy readers, so parse errors

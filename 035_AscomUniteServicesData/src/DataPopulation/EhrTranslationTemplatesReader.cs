@@ -8,7 +8,6 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
     using Models;
 
-    using UtilityLibrary.System.Xml.Linq;
 
     /// <summary>
     /// Reads translation table segments, each with its own list of translation data rows.

@@ -8,7 +8,6 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
     using Models;
 
-    using UtilityLibrary.System.Xml.Linq;
 
     /// <summary>
     /// Reads event assignments and links each to already-parsed condition templates by Id.

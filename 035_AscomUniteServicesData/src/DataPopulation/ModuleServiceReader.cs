@@ -5,7 +5,6 @@ namespace Ascom.Unite.Services.Data.DataPopulation
     using System.IO;
     using System.Xml.Linq;
     using Ascom.Unite.Services.Data.Models;
-    using UtilityLibrary.System.Xml.Linq;
 
     internal static class ModuleServiceReader
     {

@@ -7,7 +7,6 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
     using Models;
 
-    using UtilityLibrary.System.Xml.Linq;
 
     public class StaticEventElementValueTemplateReader
     {

@@ -32,7 +32,7 @@ namespace Ascom.Unite.Services.Data.Migrations
                 c => new
                     {
                         Id = c.Int(nullable: false, identity: true),
-                        Timestamp = c.Binary(nullable: false, timestamp: true, storeTypeName: "timestamp"),
+                        Timestamp = c.Binary(nullable: false, timestamp: true, storeType: "timestamp"),
                     })
                 .PrimaryKey(t => t.Id);
         }

@@ -7,7 +7,13 @@ namespace Ascom.Unite.Services.Data.Migrations {
     using System.Data.Entity.Spatial;
     
     public sealed partial class AddModuleCapabilitiesModelTree : DbMigration, IMigrationMetadata {
+        private readonly System.Resources.ResourceManager Resources = new System.Resources.ResourceManager(typeof(AddModuleCapabilitiesModelTree));
+        
         public AddModuleCapabilitiesModelTree() {
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Resources;
 
 namespace Ascom.Unite.Services.Data.Migrations
 {
-    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
     public sealed partial class VirtualEHRMerge : IMigrationMetadata
     {
         private readonly ResourceManager Resources = new ResourceManager(typeof(VirtualEHRMerge));

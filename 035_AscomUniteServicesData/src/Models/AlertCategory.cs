@@ -3,6 +3,7 @@ namespace Ascom.Unite.Services.Data.Models
     public enum AlertCategory
     {
         None = 0,
+        CodeBlue = 1,
         Xray = 2,
         Monitoring = 3,
         Lab = 4,

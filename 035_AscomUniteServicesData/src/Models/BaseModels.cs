@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Ascom.Unite.Services.Data.EntityFramework;
 using Ascom.Unite.Services.DataContracts;
 
 namespace Ascom.Unite.Services.Data.Models {

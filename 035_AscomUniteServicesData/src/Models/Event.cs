@@ -134,5 +134,9 @@ namespace Ascom.Unite.Services.Data.Models
 		public virtual ICollection<CatchNetProcedure> CatchNetProcedures => catchNetProcedures;
 
 		#endregion
+
+		public string EventCode { get; set; }
+
+		public string Origin { get; set; }
 	}
 }

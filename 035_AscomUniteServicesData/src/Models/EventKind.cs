@@ -47,5 +47,7 @@ namespace Ascom.Unite.Services.Data.Models
 		public Guid IconRef { get; set; }
 
 		#endregion
+
+		public string AdapterModuleType { get; set; }
 	}
 }

@@ -1,13 +1,5 @@
 using System;
-using Ascom.Unite.Services.ProtoBufExtensions;
-using Ascom.Unite.Services.Data.ProtoModels;
-using Ascom.Unite.Services.Data.Definitions;
-using Ascom.Unite.Services.Data.EntityFramework;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.DataContracts.Definitions.Entities;
-using Ascom.Unite.Services.DataContracts.Enums.Exceptions;
-using Ascom.Unite.Services.DataContracts.ModuleLinks;
-using Ascom.Unite.Services.DataContracts.Utilities;
 
 namespace Ascom.Unite.Services.Data.Models {
     /// <summary>

@@ -96,5 +96,7 @@ namespace Ascom.Unite.Services.Data.Models
 
 
 		public virtual ICollection<DeviceAddress> DeviceAddresses => deviceAddresses;
+
+		public string ShortCode { get; set; }
 	}
 }

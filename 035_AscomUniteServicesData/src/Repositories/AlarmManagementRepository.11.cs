@@ -19,7 +19,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public virtual DriverDataContract GetDriver(int driverId)
 		{
-			using(var context = new Context(this.DatabaseConnectionString))
+			using(var context = new Context(this.dtn))
 			{
 				// Single throws if the Id is unknown. Settings and their enum options and group
 				// settings are loaded eagerly because the context is disposed before the caller
@@ -36,7 +36,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public virtual void DeleteDriver(int driverId)
 		{
-			using(var context = new Context(this.DatabaseConnectionString))
+			using(var context = new Context(this.dtn))
 			{
 				// The entity is loaded first so the context tracks it; a missing Id throws before
 				// anything is deleted.
@@ -48,7 +48,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ImagePresentationServerDataContract AddImagePresentationServer(ImagePresentationServerDataContract ips)
         {
-            using (var context = new Context(this.DatabaseConnectionString))
+            using (var context = new Context(this.dtn))
             {
                 var newIps = new ImagePresentationServer();
                 // Settings are built one by one so each one is populated against this context and
@@ -76,7 +76,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ImagePresentationServerDataContract UpdateImagePresentationServer(ImagePresentationServerDataContract ips)
         {
-            using (var context = new Context(this.DatabaseConnectionString))
+            using (var context = new Context(this.dtn))
             {
                 var existingIps = context.ImagePresentationServers.Include(a => a.Settings)
                     .Include(a => a.Settings.Select(b => b.GroupSettings))
@@ -140,7 +140,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<ImagePresentationServerDataContract> GetImagePresentationServers()
         {
-            using (var context = new Context(this.DatabaseConnectionString))
+            using (var context = new Context(this.dtn))
             {
                 // The first ToList runs the query while the context is still open; conversion then
                 // works on fully loaded entities, and the second ToList stops deferred execution
@@ -155,7 +155,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ImagePresentationServerDataContract GetImagePresentationServer(int ipsId)
         {
-            using (var context = new Context(this.DatabaseConnectionString))
+            using (var context = new Context(this.dtn))
             {
                 var ipsModel = context.ImagePresentationServers.Include(a => a.Settings)
                     .Include(a => a.Settings.Select(b => b.EnumOptions))
@@ -169,7 +169,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteImagePresentationServer(int ipsId)
         {
-            using (var context = new Context(this.DatabaseConnectionString))
+            using (var context = new Context(this.dtn))
             {
                 var ips = context.ImagePresentationServers.Single(item => item.Id == ipsId);
                 context.Entry(ips).State = EntityState.Deleted;
@@ -182,7 +182,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void AssertEventNotInUse(EventDataContract @event)
 		{
-			using (var context = new Context(this.DatabaseConnectionString))
+			using (var context = new Context(this.dtn))
 			{
 				var workShifts = new List<int>();
 				// GetEventUseCount fills workShifts as a side effect; the list is only used for

@@ -10,7 +10,6 @@ using Ascom.Unite.Services;
 using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.UtilityLibrary.DotNet.Helpers;
 using Ascom.Unite.UtilityLibrary.Extensions;
 
 namespace Ascom.Unite.Services.Data.Repositories
@@ -67,7 +66,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             // Runs without change detection because the work done is the stored procedure call;
             // only the work shift ids are read from the context.
-            this.UsingContextWithoutDetectChanges((Action<Context>)(context => StoredProcedureHelper.DeleteUserAssignmentsForOrganizations(this.GetWorkShiftsByOrganizations(organizationIds, context).Select(item => item.Id).ToList<int>(), context)));
+            this.UsingContextWithoutDetectChanges((Action<Context>)(context => StoredProcedureHelper.DeleteUserAssignmentsForOrganizations(GetWorkShiftsByOrganizations(organizationIds, context).Select(item => item.Id).ToList<int>(), context)));
         }
 
         internal virtual void DeleteUserAssignmentsForEventKind(
@@ -206,7 +205,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             this.UsingContextWithSaveWithoutDetectChanges((Action<Context>)(context =>
             {
-                foreach (WorkShift workShift in this.GetWorkShiftsByOrganizations(organizationIds, context))
+                foreach (WorkShift workShift in GetWorkShiftsByOrganizations(organizationIds, context))
                 {
                     // Only work shifts that have assignments get a new version; a fresh Guid marks
                     // the assignment set as changed.
@@ -229,7 +228,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 Integration integration = context.Integrations.Single(item => item.Id == integrationId);
                 // Item2 of the tuple holds the locations that still lack a condition; passing true
                 // selects the mode used for that lookup.
-                using (IEnumerator<int> enumerator = this.GetLocationsByIntegration(
+                using (IEnumerator<int> enumerator = GetLocationsByIntegration(
                     integration, context, true).Item2
                     .GetEnumerator())
                 {
@@ -258,7 +257,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 Tuple<IEnumerable<int>, IEnumerable<int>,
                     IEnumerable<int>> locationsByIntegration =
-                    this.GetLocationsByIntegration(context.Integrations.Single(item => item.Id == integrationId),
+                    GetLocationsByIntegration(context.Integrations.Single(item => item.Id == integrationId),
                     context, false);
                 // Item3 holds the erroneous location ids; the versions are bumped here before the
                 // assignments at those locations are deleted.
@@ -285,7 +284,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 Tuple<IEnumerable<int>, IEnumerable<int>,
                     IEnumerable<int>> locationsByIntegration =
-                    this.GetLocationsByIntegration(context.Integrations.Single(item => item.Id == integrationId),
+                    GetLocationsByIntegration(context.Integrations.Single(item => item.Id == integrationId),
                     context, false);
                 IEnumerable<int> erroneousLocationIds = locationsByIntegration.Item3;
                 foreach (UserAssignment item1 in context.UserAssignments
@@ -304,7 +303,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 Integration integration = context.Integrations.Single(item => item.Id == integrationId);
                 Tuple<IEnumerable<int>, IEnumerable<int>,
                     IEnumerable<int>> locationsByIntegration =
-                    this.GetLocationsByIntegration(integration, context, true);
+                    GetLocationsByIntegration(integration, context, true);
                 // Materialized once because it is walked for every event and again for the
                 // condition deletions.
                 IList<int> list = locationsByIntegration.Item3 as

@@ -5,19 +5,12 @@ namespace Ascom.Unite.Services.Data.Repositories
     using System.Data.Entity;
     using System.Linq;
 
-    using Ascom.Unite.Services.Data.Constants;
     using Ascom.Unite.Services.Data.Converters;
-    using Ascom.Unite.Services.Data.Extensions;
     using Ascom.Unite.Services.Data.Models;
     using Ascom.Unite.Services.DataContracts;
-    using Ascom.Unite.Services.Entities;
-    using Ascom.Unite.Services.Entities.Authorization;
-    using Ascom.Unite.Services.Entities.FilterArguments;
     using Ascom.Unite.UtilityLibrary.Extensions;
-    using Ascom.Unite.UtilityLibrary.Logging;
 
     using DeviceAddress = Models.DeviceAddress;
-    using EventKind = DataContracts.EventKind;
     using EventManager = Models.EventManager;
     using Location = Models.Location;
     using LocationCondition = Models.LocationCondition;

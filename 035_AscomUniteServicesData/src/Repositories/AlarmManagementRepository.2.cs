@@ -27,7 +27,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // steps below need the converted event's integration and id.
             Ascom.Unite.Services.DataContracts.EventDataContract updatedEvent;
             
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 // The kind is checked before the database read so that an event without a kind
                 // fails without loading anything. Line 57 also dereferences @event.Kind.Id, so
@@ -140,7 +140,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventElementDataContract GetEventElement(int id)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 return
                     EventElementConverter.Convert(
@@ -159,7 +159,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual IEnumerable<EventElementDataContract> GetEventElementsByIntegration(int integrationId)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 // The first ToList runs the query, so the converter is applied in memory and not
                 // inside the Entity Framework expression tree.
@@ -182,7 +182,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual IEnumerable<EventElementDataContract> GetEventElements()
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 // Here the converter is called inside the IQueryable projection. This relies on
                 // the provider accepting the call, unlike the in-memory conversion used by the
@@ -202,7 +202,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventElementDataContract AddEventElements(EventElementDataContract eventElement)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 var newEventElement = new EventElement();
                 EventElementConverter.Populate(newEventElement, eventElement);
@@ -231,7 +231,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual StaticEventElementValueDataContract AddStaticEventElementValue(
                 StaticEventElementValueDataContract staticEventElementValue)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 var newStaticEventElementValue = new StaticEventElementValue();
                 StaticEventElementValueConverter.Populate(newStaticEventElementValue, staticEventElementValue);
@@ -275,7 +275,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventElementDataContract UpdateEventElement(EventElementDataContract eventElement)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 //// Check if the element exists
                 var eventElementModelUpdate =
@@ -310,7 +310,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual StaticEventElementValueDataContract UpdateStaticEventElementValue(
             StaticEventElementValueDataContract staticEventElementValue)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 var staticEventElementValueToUpdate = context.StaticEventElementValues.Single(item => item.Id == staticEventElementValue.Id);
 
@@ -334,7 +334,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </param>
         public virtual void DeleteEventElement(int id)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 var eventElement =
                         context.EventElements.Single(item => item.Id == id);
@@ -354,7 +354,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </param>
         public virtual void DeleteStaticEventElementValue(int id)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 var staticEventElementValue =
                         context.StaticEventElementValues.Single(item => item.Id == id);
@@ -366,7 +366,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         private void DeleteStaticEventElementValues(int eventId)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 // The e.Event != null test keeps values that have no event out of the match.
                 var toRemoveStaticEventElemetValues =
@@ -394,7 +394,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventKindDataContract AddEventKind(EventKindDataContract eventKind)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 // The id is generated here rather than by the database, so the key is known before
                 // SaveChanges.
@@ -418,7 +418,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventKindDataContract UpdateEventKind(EventKindDataContract eventKind)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 var eventKindToUpdate = context.EventKinds.Single(item => item.Id == eventKind.Id);
 
@@ -447,7 +447,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // kind is only deleted after that check has been passed.
             dataLinkRepository.AssertAndEffectuateDataLink<EventKindDataContract>(id);
 
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 var eventKind =
                         context.EventKinds.Single(item => item.Id == id);
@@ -468,7 +468,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventKindDataContract GetEventKind(Guid id)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 var eventKind = context.EventKinds.Single(item => item.Id == id);
 
@@ -484,7 +484,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual IEnumerable<EventKindDataContract> GetEventKinds()
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 var result =
                         context.EventKinds.Where(item => item.IconRef == Guid.Empty)
@@ -498,7 +498,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<EventKindDataContract> GetEventKinds(int integrationId)
         {
-            using (var context = new Context(DatabaseName))
+            using (var context = new Context(dtn))
             {
                 var integration = context.Integrations
                     .Single(a => a.Id == integrationId);
@@ -520,7 +520,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var result = new List<EventKindDataContract>();
 
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 // The site filter runs in the database. The organization test and the walk through
                 // events run in memory on lazily loaded collections, so they need the open
@@ -558,7 +558,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual IntegrationDataContract GetIntegration(int id)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 // Driver settings and their enum options are loaded eagerly so that
                 // IntegrationConverter can read them without a live context.
@@ -581,7 +581,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The specified integration</returns>
         public virtual IntegrationLiteWithModuleDataContract GetIntegrationLite(int id)
         {
-            using (var context = new Context(DatabaseName))
+            using (var context = new Context(dtn))
             {
                 var integration = context.Integrations
                     .Include(i => i.EventManager)
@@ -594,7 +594,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ModuleDataContract GetModuleByIntegration(int integrationId)
         {
-            using (var context = new Context(this.DatabaseName))
+            using (var context = new Context(this.dtn))
             {
                 var integration = context.Integrations
                     .Single(item => item.Id == integrationId);

@@ -62,7 +62,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 // The conditions are materialized while the context is open, then converted in
                 // memory.
-                return this.GetLocationConditions(integrationId, organizationId, context).ToList().Select(item => LocationConditionConverter.Convert(item)).ToList();
+                return GetLocationConditions(integrationId, organizationId, context).ToList().Select(item => LocationConditionConverter.Convert(item)).ToList();
             }
         }
 
@@ -144,7 +144,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 var integration = dataContext.Integrations.Single(item => item.Id == integrationId);
 
                 (IEnumerable<int> existingLocationIds, IEnumerable<int> mappedLocationIds, IEnumerable<int> missingLocationIds) =
-                    this.GetLocationsByIntegration(integration, dataContext, false);
+                    GetLocationsByIntegration(integration, dataContext, false);
 
                 // If any location is still missing a condition, the whole integration gets
                 // rebuilt. Every organization of the integration is then reported, not just those

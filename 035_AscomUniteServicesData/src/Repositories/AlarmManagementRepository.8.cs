@@ -1,4 +1,3 @@
-using Ascom.Unite.Services.Core;
 using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Extension.Interfaces;
 using Ascom.Unite.Services.Data.Models;
@@ -8,13 +7,10 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using Ascom.Unite.Services.Data.Exceptions;
-using Ascom.Unite.Services.Exceptions.Extensions;
 
 namespace Ascom.Unite.Services.Data.Repositories
 {
     using Ascom.Unite.ApplicationProperties;
-    using Ascom.Unite.Services.Auditing.Attributes;
 
     public partial class AlarmManagementRepository : Repository
     {

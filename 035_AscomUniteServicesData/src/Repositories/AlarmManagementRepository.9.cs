@@ -18,7 +18,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         
         public virtual IEnumerable<CopyCatchNetProceduresResultDataContract> CopyIntegrationCatchNetProceduresForOrganization(int integrationId, int orgIdFrom, int orgIdTo)
 		{
-            using (var context = new Context(ConnectionString))
+            using (var context = new Context(dtn))
             {
                 // get integration
                 var integration = context.Integrations.Single(i => i.Id == integrationId);
@@ -49,7 +49,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     .ToList();
 
                 var integrationToSaveFrom =
-                    integrationFrom.Where(@event => enabledEventKindsFrom.Any(kind => kind.Id == @event.KindId))
+                    integrationFrom.Where(@event => enabledEventKindsFrom.Any(kind => kind.Id == @event.Kind.Id))
                         .OrderBy(@event => @event.Id)
                         .ToList();
 
@@ -68,7 +68,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
                 // loading all of the catch net procedures takes too long so we build a subset
                 var integrationToSaveTo =
-                    integrationTo.Where(@event => enabledEventKindsTo.Any(kind => kind.Id == @event.KindId))
+                    integrationTo.Where(@event => enabledEventKindsTo.Any(kind => kind.Id == @event.Kind.Id))
                         .OrderBy(@event => @event.Id)
                         .ToList();
 

@@ -6,7 +6,6 @@ using System.Data.Entity.SqlServer;
 using System.Linq;
 using System.Xml.Linq;
 using Ascom.Unite.Services.Data.Converters;
-using Ascom.Unite.Services.Data.Extensions;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.UtilityLibrary.Extensions;

@@ -32,7 +32,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         // Used to read event.UserAssignmentsBlob and organizationalUnit.UserAssignmentsBlob.
         // (Activated) UserAssignmentsBlob needs Serialize/DeserializeActivatedAssignments and is not compatible with these methods.
-        public static IEnumerable<UserAssignmentLiteDataContract> DeserializeUserAssignments(byte[] bytes, int locationId, int? workShiftId)
+        public static IEnumerable<UserAssignmentLiteDataContract> DeserializeUserAssignments(this byte[] bytes, int locationId, int? workShiftId)
         {
             UserAssignmentBlob serializableObject;
 

@@ -31,7 +31,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 // Any failure to open, insert, read or delete lands in the catch, so the caller
                 // gets a message rather than an exception.
-                using (var context = new Context(_DatabaseTenantName))
+                using (var context = new Context(dtn))
                 {
                     var idGuid = Guid.NewGuid();
 
@@ -48,7 +48,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             }
             catch (Exception exception)
             {
-                return string.Format("Account: {0} have problem connecting to: {1} Error:{2}", Environment.UserName, _DatabaseTenantName, exception.Message);
+                return string.Format("Account: {0} have problem connecting to: {1} Error:{2}", Environment.UserName, dtn, exception.Message);
             }
             // Null means every step succeeded.
             return null;

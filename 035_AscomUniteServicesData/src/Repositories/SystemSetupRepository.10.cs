@@ -115,7 +115,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                                 Name = organization.Name,
                                 ParentId = organization.Parent != null ? organization.Parent.Id : 0,
                                 ParentName = organization.Parent != null ? organization.Parent.Name : string.Empty,
-                                Strategy = assignment.WorkShiftStrategy
+                                Strategy = (WorkShiftStrategyV2DataContract)assignment.WorkShiftStrategy
                             });
                         }
                 }
@@ -193,7 +193,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // Relational maps link source-location row ids (kept as RemoteId strings) to local
                 // location ids (kept as AscomId strings), hence the ToString on Id above.
                 var lss = context.RelationalMaps
-                    .Where(rm => rm.Kind == RelationalMapKindDataContract.Location && idList.Contains(rm.RemoteId))
+                    .Where(rm => rm.Kind == RelationalMapKind.Location && idList.Contains(rm.RemoteId))
                     .Select(rm => rm.AscomId).ToList();
 
                 // int.Parse throws FormatException if any mapped AscomId is not a decimal integer.

@@ -13,7 +13,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 	{
 		public virtual int GetDeviceLicenceCountByLicenseClaimOrServices(string licenseClaim, IEnumerable<string> services)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 			{
 				// Without a licence claim, users are counted per service and the per-service
 				// counts are summed. A user holding addresses under two services counts twice;
@@ -44,7 +44,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual IEnumerable<Tuple<int, int>> GetDeviceAddressesByCategoryIdCount(bool onlyAssignedToUsers, bool onlyAlarmOrMessageCapable)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 			{
 				// Categories that hold several device types give one tuple per category id. When
 				// onlyAssignedToUsers is set only addresses with a user are counted; a category
@@ -66,7 +66,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public virtual IEnumerable<DeviceAddressDataContract> GetMainDeviceAddressesByOrganization(int organizationId)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 				return AddDefaultIncludes(context.DeviceAddresses).Where(
 					deviceAddress => deviceAddress.Organization.Id == organizationId ||
 						 deviceAddress.IsUserMainDeviceAddress &&
@@ -80,7 +80,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public virtual IEnumerable<DeviceAddressDataContract> GetMainDeviceAddressesNotBelongingToAnyOfTheseOrganizations(IEnumerable<int> orgIds, SiteDataContract site)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 				return AddDefaultIncludes(context.DeviceAddresses).Where(
 					deviceAddress => deviceAddress.Site.Id == site.Id &&
 						 deviceAddress.IsUserMainDeviceAddress &&
@@ -90,18 +90,18 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual IEnumerable<int> GetDeviceAddressesByOrganization(int organizationId)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 			{
 				// Single throws when the organization id is unknown. The result covers the
 				// organization and all its descendants.
 				var org = OrganizationConverter.Convert(context.Organizations.Single(item => item.Id == organizationId));
-				return org.FlattenHierarchy(c => c.Children).Select(item => item.Id).GetDeviceAddressesByOrganization(context);
+				return StoredProcedureHelper.GetDeviceAddressesByOrganization(org.FlattenHierarchy(c => c.Children).Select(item => item.Id), context);
 			}
 		}
 
 		public virtual DeviceAddressDataContract AddDeviceAddress(DeviceAddressDataContract deviceAddress, int numberPlanId)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 			{
 				var addressForStorage = new DeviceAddress();
 				DeviceAddressConverter.Populate(addressForStorage, deviceAddress);
@@ -121,7 +121,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual DeviceAddressDataContract UpdateDeviceAddress(DeviceAddressDataContract deviceAddress)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 			{
 				var addressForStorage = context.DeviceAddresses.Single(item => item.Id == deviceAddress.Id);
 				// Optimistic concurrency: a stale timestamp from the caller raises a conflict
@@ -136,7 +136,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void DeleteDeviceAddresses(IEnumerable<int> deviceAddresses, int siteId)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 			{
 				var dataLinkRepository = new DataLinkRepository();
 				deviceAddresses.ToList().ForEach(remove =>
@@ -156,7 +156,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 			// Runs before the delete and outside the context, so its effects are not part of this
 			// method's save.
 			new DataLinkRepository().AssertAndEffectuateDataLink<DeviceAddressDataContract>(id);
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 			{
 				var deviceAddress = context.DeviceAddresses.Single(item => item.Id == id);
 				context.Entry(deviceAddress).State = System.Data.Entity.EntityState.Deleted;
@@ -166,7 +166,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void AddDeviceAddressToUser(int deviceAddressId, int userId)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 			{
 				var deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
 				var user = context.Users.Single(item => item.Id == userId);
@@ -179,7 +179,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void RemoveDeviceAddressFromUser(int deviceAddressId, int userId)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 			{
 				var deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
 				var user = context.Users.Single(item => item.Id == userId);
@@ -204,7 +204,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void AddDeviceTypeWithCategoryToUser(int deviceTypeWithCategoryId, int userId)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 			{
 				var deviceTypeWithCategory = context.DeviceTypeWithCategories.Single(item => item.Id == deviceTypeWithCategoryId);
 				var user = context.Users.Single(item => item.Id == userId);
@@ -217,7 +217,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void RemoveDeviceTypeWithCategoryFromUser(int deviceTypeWithCategoryId, int userId)
 		{
-			using (var context = NewContext())
+			using (var context = new Context(dtn))
 			{
 				var deviceTypeWithCategory = context.DeviceTypeWithCategories.Single(item => item.Id == deviceTypeWithCategoryId);
 				var user = context.Users.Single(item => item.Id == userId);

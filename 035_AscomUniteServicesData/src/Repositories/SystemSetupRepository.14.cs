@@ -6,7 +6,6 @@ using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.Data.Converters;
 using System.Globalization;
-using Ascom.Unite.UtilityLibrary.EntityFramework.Extensions;
 using Ascom.Unite.UtilityLibrary.Extensions;
 
 namespace Ascom.Unite.Services.Data.Repositories
@@ -15,7 +14,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     {
         public virtual DeviceAddressDataContract SetMainDeviceAddressForUser(int deviceAddressId, int userId)
         {
-            using (Context context = new Context(DefaultTenantName))
+            using (Context context = new Context(dtn))
             {
                 var deviceAdresses = context.DeviceAddresses.Where(item => item.User.Id == userId);
 
@@ -68,7 +67,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddDeviceAddressToOrganization(int deviceAddressId, int organizationId)
         {
-            using (Context context = new Context(DefaultTenantName))
+            using (Context context = new Context(dtn))
             {
                 DeviceAddress deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
                 Organization organization = context.Organizations.Single(item => item.Id == organizationId);
@@ -81,7 +80,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveDeviceAddressFromOrganization(int deviceAddressId, int organizationId)
         {
-            using (Context context = new Context(DefaultTenantName))
+            using (Context context = new Context(dtn))
             {
                 DeviceAddress deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
                 Organization organization = context.Organizations.Single(item => item.Id == organizationId);
@@ -96,7 +95,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddModuleToDeviceAddress(int moduleId, int deviceAddressId)
         {
-            using (Context context = new Context(DefaultTenantName))
+            using (Context context = new Context(dtn))
             {
                 var module = context.Modules.Single(item => item.Id == moduleId);
                 var deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
@@ -109,7 +108,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveModuleFromDeviceAddress(int moduleId, int deviceAddressId)
         {
-            using (Context context = new Context(DefaultTenantName))
+            using (Context context = new Context(dtn))
             {
                 var module = context.Modules.Single(item => item.Id == moduleId);
                 var deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
@@ -124,7 +123,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var batchSize = LimitBatchCount(batchCount);
 
-            using (Context context = new Context(DefaultTenantName))
+            using (Context context = new Context(dtn))
             {
                 var numberPlans = context.NumberPlans;
 
@@ -152,7 +151,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual NumberPlanDataContract GetNumberPlan(int numberPlanId)
         {
-            using (Context context = new Context(DefaultTenantName))
+            using (Context context = new Context(dtn))
             {
                 return NumberPlanConverter.Convert(context.NumberPlans.Single(item => item.Id == numberPlanId));
             }
@@ -160,7 +159,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual NumberPlanDataContract GetNumberPlanBySite(int siteId)
         {
-            using (Context context = new Context(DefaultTenantName))
+            using (Context context = new Context(dtn))
             {
                 // SingleOrDefault throws if more than one plan contains the site; no plan gives
                 // null.
@@ -177,7 +176,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Number plan must have one or more sites."));
             }
 
-            using (Context context = new Context(DefaultTenantName))
+            using (Context context = new Context(dtn))
             {
                 var newNumberPlan = new NumberPlan();
 
@@ -200,7 +199,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteNumberPlan(int numberPlanId)
         {
-            using (Context context = new Context(DefaultTenantName))
+            using (Context context = new Context(dtn))
             {
                 var numberPlan = context.NumberPlans.Single(item => item.Id == numberPlanId);
 
@@ -213,7 +212,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetOrganizationIdsFromOrganization(int orgId)
         {
-            using (Context context = new Context(DefaultTenantName))
+            using (Context context = new Context(dtn))
             {
                 // First throws if the organization does not exist.
                 var organizationsPage = context.Organizations.First(o => o.Id == orgId);

@@ -13,6 +13,7 @@ using Ascom.Unite.UtilityLibrary.Comparers;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using Ascom.Unite.UtilityLibrary.Helpers;
 using LinqKit;
+using LinqKit.Core;
 
 namespace Ascom.Unite.Services.Data.Repositories
 {

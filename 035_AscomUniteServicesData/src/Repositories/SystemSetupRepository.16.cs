@@ -8,7 +8,6 @@ using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.UtilityLibrary.Extensions;
-using Ascom.Unite.UtilityLibrary.Log;
 using LinqKit;
 
 namespace Ascom.Unite.Services.Data.Repositories

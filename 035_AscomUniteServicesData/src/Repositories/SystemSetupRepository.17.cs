@@ -6,22 +6,14 @@ using System.Data;
 using System.Linq;
 using System.Security.Principal;
 using System.ServiceModel;
-using Ascom.Unite.LicenseUtilities.ApplicationProperties;
-using Ascom.Unite.LicenseUtilities.Extensions;
-using Ascom.Unite.Services.Data.Extension;
-using Ascom.Unite.Services.Data.Extensions.Converters;
-using Ascom.Unite.Services.Data.Extensions.Models;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.Exceptions;
 using System.Collections;
 using System.Data.Entity;
-using Ascom.Unite.Services.Filters;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using Ascom.Unite.Services.Data.Converters;
-using Ascom.Unite.Services.Serialization;
 using System.Net.Sockets;
-using Ascom.Unite.Services.Data.Filters;
 
 namespace Ascom.Unite.Services.Data.Repositories
 {

@@ -1,7 +1,6 @@
 using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.Miscellaneous;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Metadata.Edm;
@@ -27,7 +26,7 @@ namespace Ascom.Unite.Services.Data.Repositories
       {
         var site = context.Sites.Single(item => item.Id == siteId);
         var createdItems = new List<LocationDataContract>();
-        foreach (var newItem in this.LocationsFromXml(xml, site))
+        foreach (var newItem in LocationsFromXml(xml, site))
         {
           newItem.ParentId = parentId;
           context.Locations.Add(newItem);
@@ -56,7 +55,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         // The parent is loaded only to check that the imported kinds may sit under its kind; a
         // missing parent id makes Single throw before anything is saved.
         var parent = parentId > 0 ? context.Organizations.Single(item => item.Id == parentId) : null;
-        var newItems = this.OrganizationsFromXml(xml, site);
+        var newItems = OrganizationsFromXml(xml, site);
         // Kinds are checked for the whole batch before the first save, so a rejected kind aborts
         // the import with nothing written.
         CheckKinds(newItems, (OrganizationKindDataContract?)parent?.Kind);
@@ -90,7 +89,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         var site = context.Sites.Single(item => item.Id == siteId);
         var createdItems = new List<OrganizationExDataContract>();
         var parent = parentId > 0 ? context.Organizations.Single(item => item.Id == parentId) : null;
-        var newItems = this.OrganizationsFromXml(xml, site);
+        var newItems = OrganizationsFromXml(xml, site);
         CheckKinds(newItems, (OrganizationKindDataContract?)parent?.Kind);
 
         var customKinds = new List<OrganizationCustomKind>();

@@ -116,10 +116,10 @@ namespace Ascom.Unite.Services.Data.Repositories
                 }
 
                 // Deletion
-                this.DeleteSourceData(moduleToDelete.Id, context);
+                DeleteSourceData(moduleToDelete.Id, context);
                 // Source data and capabilities are removed first, in the same context, so the
                 // single SaveChanges below commits them together with the module row.
-                this.DeleteCapabilities(moduleToDelete.Id, context);
+                DeleteCapabilities(moduleToDelete.Id, context);
 
                 // Nothing is written until SaveChanges; if it fails, none of the dependent deletes
                 // are committed either.

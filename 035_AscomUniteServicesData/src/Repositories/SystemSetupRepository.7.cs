@@ -147,8 +147,8 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual IEnumerable<LocationDataContract> ImportLocationsFromXml(string xml, int siteId, int parentId)
         {
             // The public overload takes siteId before parentId, while the inner overload takes
-            // parentId first.
-            return ImportLocationsFromXml(xml, parentId, siteId);
+            // parentId first; the (int?) cast selects the inner overload.
+            return ImportLocationsFromXml(xml, (int?)parentId, siteId);
         }
 
         public virtual LocationDataContract UpdateLocation(LocationDataContract location)

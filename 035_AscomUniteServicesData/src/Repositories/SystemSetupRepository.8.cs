@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data.Entity;
 using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Models;
-using Ascom.Unite.Services.Data.Proxy;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.Exceptions;
 using Ascom.Unite.UtilityLibrary.Extensions;

@@ -28,7 +28,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual int[] GetJustGottenUnusedUserRoles(params int[] userRoleIds)
         {
-            using (var context = new Context(this.DatabaseToUse))
+            using (var context = new Context(this.dtn))
             {
                 // A role counts as unused only if it is among the given ids and has no assignment
                 // roles. Ids that match no row are left out, and an empty input gives an empty
@@ -66,7 +66,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual AssignmentAreaDataContract UpdateAssignmentArea(AssignmentAreaDataContract assignmentArea)
         {
-            using (var context = new Context(this.DatabaseToUse))
+            using (var context = new Context(this.dtn))
             {
                 // Zones are allowed only with the mobile full-time-only or mobile part-time-only
                 // strategies, and a null zone list counts as empty.
@@ -89,7 +89,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
                 // When the strategy changes, the area is reset and then reloaded, because the
                 // reset works outside this context and the entity loaded earlier would be stale.
-                if (assignmentAreaEntity.WorkShiftStrategy != assignmentArea.WorkShiftStrategyV2)
+                if ((WorkShiftStrategyV2DataContract)assignmentAreaEntity.WorkShiftStrategy != assignmentArea.WorkShiftStrategyV2)
                 {
                     this.ResetAssignmentArea(assignmentArea);
                     assignmentAreaEntity = context.AssignmentAreas.Include(a => a.Zones.Select(zone => zone.ZoneLocations)).Single(item => item.Id == assignmentArea.Id);
@@ -110,6 +110,25 @@ namespace Ascom.Unite.Services.Data.Repositories
         }
 
         /// <summary>
+        /// Resets an assignment area for a new work shift strategy: its work shifts (with their
+        /// assignments), template items, shift activations and area settings are removed, and the
+        /// area data of the given contract is written.
+        /// </summary>
+        private void ResetAssignmentArea(AssignmentAreaDataContract assignmentArea)
+        {
+            using (var context = new Context(this.dtn))
+            {
+                var assignmentAreaEntity = context.AssignmentAreas.Single(item => item.Id == assignmentArea.Id);
+                context.WorkShifts.RemoveRange(context.WorkShifts.Where(item => item.AssignmentArea.Id == assignmentArea.Id));
+                context.WorkShiftTemplateItems.RemoveRange(context.WorkShiftTemplateItems.Where(item => item.AssignmentArea.Id == assignmentArea.Id));
+                context.ShiftActivations.RemoveRange(context.ShiftActivations.Where(item => item.AssignmentArea.Id == assignmentArea.Id));
+                StoredProcedureHelper.RemoveSettingsForAssignmentArea(assignmentArea.Id, context);
+                AssignmentAreaConverter.Populate(assignmentAreaEntity, assignmentArea);
+                context.SaveChanges();
+            }
+        }
+
+        /// <summary>
         /// Update an <see cref="AssignmentRole"/>.
         /// </summary>
         /// <param name="assignmentRole">
@@ -120,7 +139,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual AssignmentRoleDataContract UpdateAssignmentRole(AssignmentRoleDataContract assignmentRole)
         {
-            using (var context = new Context(this.DatabaseToUse))
+            using (var context = new Context(this.dtn))
             {
                 var maxEscalationLevels = context.AssignmentAreas.Single(aa => aa.Id == assignmentRole.AssignmentAreaId).MaxEscalationLevels;
                 var eventLevels = assignmentRole.EventLevels.ToList();
@@ -230,7 +249,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
             // A fresh context reads the role back, so the result shows the event levels written by
             // the helpers, along with their events and kinds.
-            using (var context = new Context(this.DatabaseToUse))
+            using (var context = new Context(this.dtn))
             {
                 return AssignmentRoleConverter.Convert(context.AssignmentRoles.Include(ar => ar.EventLevels.Select(el => el.Event.Kind)).Single(item => item.Id == assignmentRole.Id));
             }

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using Ascom.Unite.Services.Data.Extensions;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.UtilityLibrary.Extensions;
-using LinqKit;
 
 namespace Ascom.Unite.Services.Data.Repositories
 {

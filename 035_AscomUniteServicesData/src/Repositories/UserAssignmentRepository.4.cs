@@ -16,7 +16,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 	{
 		private void AddUpdateOrDeleteUserAssignments(IEnumerable<UserAssignmentLiteDataContract> userAssignments, IEnumerable<int> locationIds, int workShiftId, int ownerId, UserAssignmentAction userAssignmentAction, bool checkForWorkShiftAssignments)
 		{
-			using (var db = new Context(DatabaseTransactionName))
+			using (var db = new Context(dtn))
 			{
 				// The assignments are materialized once so the sequence is not enumerated again by
 				// each check below.
@@ -49,7 +49,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 				// shifts.
 				if (!currentWorkshiftStrategy.OneOf(WorkShiftStrategyEnum.RoleV2Static, WorkShiftStrategyEnum.RoleV2Dynamic))
 				{
-					var workShiftAssignmentTeamIds = db.WorkShiftAssignments.Where(item => item.WorkShift.Id == workShiftId).Where(item => item.Team.Kind != TeamKindDataContract.None).Select(item => item.Team.Id).ToList();
+					var workShiftAssignmentTeamIds = db.WorkShiftAssignments.Where(item => item.WorkShift.Id == workShiftId).Where(item => item.Team.Kind != (int)TeamKindDataContract.None).Select(item => item.Team.Id).ToList();
 					// Each distinct team must appear with a non-None kind among this shift's work
 					// shift assignments. For example, teams {4, 7} against work shift teams {4}
 					// fail on 7.
@@ -193,7 +193,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 						{
 							foreach (var pendingAssign in newAssignments)
 							{
-								// Update adds only entries the comparer finds no match for, and
+								// Add adds only entries the comparer finds no match for, and
 								// Delete removes only the first match, so duplicates are neither
 								// added nor all removed.
 								var savedIndex = oldAssignments.FindIndex(0, previousAssign => comparer.Equals(previousAssign, pendingAssign));
@@ -205,7 +205,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 										oldAssignments.RemoveAt(savedIndex);
 									}
 								}
-								else if (userAssignmentAction == UserAssignmentAction.Update)
+								else if (userAssignmentAction == UserAssignmentAction.Add)
 								{
 									oldAssignments.Add(pendingAssign);
 								}

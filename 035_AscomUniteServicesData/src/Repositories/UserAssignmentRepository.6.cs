@@ -1,4 +1,3 @@
-extern alias DotNetLibrary;
 
 using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Models;
@@ -10,10 +9,7 @@ using System.Data.Entity;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text;
-using Ascom.Unite.LicenseUtilities;
 using Ascom.Unite.Services.Data.Extension.Interfaces;
-using Ascom.Unite.Services.WebApiClient;
-using AlarmStatusRepository = Ascom.Unite.Services.Data.Repositories.AlarmStatusRepository;
 using System.Globalization;
 
 namespace Ascom.Unite.Services.Data.Repositories

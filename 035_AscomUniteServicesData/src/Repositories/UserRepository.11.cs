@@ -4,19 +4,13 @@ using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
 using System.ServiceModel;
-using Ascom.Unite.Modules.Services.Data.Repositories;
-using Ascom.Unite.Services.Data.Application;
 using Ascom.Unite.Services.Data.Extension.Interfaces;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.Repositories;
 using Ascom.Unite.UtilityLibrary.EntityFramework;
 using LinqKit;
 using System.ComponentModel;
 using Ascom.Unite.UtilityLibrary.Extensions;
-using Device = Ascom.Unite.Services.Data.Application.Device;
-using Member = Ascom.Unite.Services.Data.Application.Member;
-using Organization = Ascom.Unite.Services.Data.Application.Organization;
 
 namespace Ascom.Unite.Services.Data.Repositories
 {

@@ -4,19 +4,13 @@ using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Security.Claims;
-using Ascom.Unite.Services.Data.LookupTables;
 using LinqKit;
 using Ascom.Unite.Services.Data.Models;
-using Ascom.Unite.Services.Data.QueryExtensions;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.DataContracts.FaultException;
 using Ascom.Unite.Services.Exceptions;
-using Ascom.Unite.UtilityLibrary.ActiveDirectory.ADDomain;
-using Ascom.Unite.UtilityLibrary.ActiveDirectory.ADOrganizationalUnit;
-using Ascom.Unite.UtilityLibrary.ActiveDirectory.ADUser;
-using Ascom.Unite.UtilityLibrary.Cryptography.InteropCAPICOM;
 using Ascom.Unite.UtilityLibrary.EntityFramework;
 using Ascom.Unite.UtilityLibrary.Extensions;
+using Claim = System.Security.Claims.Claim;
 
 namespace Ascom.Unite.Services.Data.Repositories
 {

@@ -17,6 +17,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     using Ascom.Unite.UtilityLibrary.DotNet;
     using Ascom.Unite.UtilityLibrary.EntityFramework;
     using Ascom.Unite.UtilityLibrary.Extensions;
+    using Claim = System.Security.Claims.Claim;
 
     /// <summary>
     /// User Repository
@@ -720,7 +721,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
             using (var db = new Context(dtn))
             {
-                this.ClearAnyUserReferencesInUniteMessageArchiveItems(id, db);
+                ClearAnyUserReferencesInUniteMessageArchiveItems(id, db);
 
                 var dbUser = db.Users.Single(user => user.Id == id);
                 AssertUserIsNotSuperAdmin(dbUser);

@@ -3,6 +3,7 @@ using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
 using LinqKit;
+using LinqKit.Core;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

@@ -11,6 +11,7 @@ using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.Exceptions;
+using UserDataContract = Ascom.Unite.Services.DataContracts.UserDataContract;
 
 namespace Ascom.Unite.Services.Data.Repositories
 {
@@ -32,7 +33,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             var modulesWithSequentialGroups =
                 new Dictionary<int, Dictionary<string, Tuple<SequentialMessagingGroupHeadDataContract, List<SequentialMessagingGroupMemberDataContract>>>>();
 
-            using (var context = new Context(this.DefaultTenant))
+            using (var context = new Context(this.dtn))
             {
                 var sequentialGroupMembersQueryResults =
                     StoredProcedureHelper.GetSequentialGroupMembersForModules(modules.Select(x => x.Id).ToList(), context);
@@ -96,7 +97,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns><c>true</c> if there exists a messaging group by the specified moduleId and callId; otherwise, <c>false</c>.</returns>
         public virtual bool MessagingGroupExistsByModuleIdAndCallId(int moduleId, string callId)
         {
-            using (var context = new Context(this.DefaultTenant))
+            using (var context = new Context(this.dtn))
             {
                 // Only the argument is trimmed, so stored call ids are compared as saved. A null
                 // callId throws.
@@ -115,7 +116,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // no rows.
             VerifyMaxNoOfGroupsLimit(messagingGroup);
 
-            using (var context = new Context(this.DefaultTenant))
+            using (var context = new Context(this.dtn))
             {
                 if (messagingGroup.SendKind == MessagingGroupSendKindDataContract.Settings)
                 {
@@ -186,7 +187,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var newGroupPriorities = new List<(int id, int settingGroupPriority)>();
 
-            using (var context = new Context(this.DefaultTenant))
+            using (var context = new Context(this.dtn))
             {
                 var existingMessagingGroup = context.MessagingGroups.Single(item => item.Id == currentMessagingGroup.Id);
 
@@ -275,7 +276,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             int messagingGroupId,
             bool needToCheckMulticastStatus)
         {
-            using (Context context = new Context(this.DefaultTenant))
+            using (Context context = new Context(this.dtn))
             {
                 MessagingGroup messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
 
@@ -301,7 +302,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             MessagingGroupDataContract messagingGroup,
             string moduleMessagingGroupId)
         {
-            using (Context context = new Context(this.DefaultTenant))
+            using (Context context = new Context(this.dtn))
             {
                 MessagingGroup messagingGroupModel = context.MessagingGroups.Single(item => item.Id == messagingGroup.Id);
 
@@ -352,7 +353,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // assertion leaves the group and its relations in place.
             dataLinkRepository.AssertAndEffectuateDataLink<MessagingGroupDataContract>(id);
 
-            using (var context = new Context(this.DefaultTenant))
+            using (var context = new Context(this.dtn))
             {
                 // Rows that list this group as a member of another group are removed and saved
                 // first, so the group itself is no longer referenced when it is deleted.
@@ -404,7 +405,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             int safeBatchCount = this.LimitBatchCount(batchCount);
 
-            using (Context context = new Context(this.DefaultTenant))
+            using (Context context = new Context(this.dtn))
             {
                 var messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
                 // The navigation collection is loaded in full and paged in memory, so every member
@@ -442,7 +443,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             int safeBatchCount = this.LimitBatchCount(batchCount);
 
-            using (Context context = new Context(this.DefaultTenant))
+            using (Context context = new Context(this.dtn))
             {
                 MessagingGroup messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
 

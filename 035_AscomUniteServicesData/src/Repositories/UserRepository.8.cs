@@ -1,12 +1,9 @@
-using Ascom.Unite.LicenseUtilities;
 using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.DataValidators;
 using LinqKit;
-using Ascom.Unite.UtilityLibrary.Enumerable;
+using LinqKit.Core;
 using Ascom.Unite.UtilityLibrary.EntityFramework;
-using Ascom.Unite.UtilityLibrary.Reflection;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

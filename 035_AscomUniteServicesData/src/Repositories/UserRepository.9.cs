@@ -7,10 +7,10 @@ using System.Text;
 using System.Globalization;
 
 using LinqKit;
+using LinqKit.Core;
 
 using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Models;
-using Ascom.Unite.Services.Data.Repositories.Interfaces;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.Exceptions;
 using Ascom.Unite.UtilityLibrary.DotNet;

@@ -8,10 +8,7 @@ using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.Exceptions;
-using DevicePermissionByDeviceType = Ascom.Unite.Services.Data.Models.DevicePermissionByDeviceType;
 using DeviceTypeWithCategory = Ascom.Unite.Services.Data.Models.DeviceTypeWithCategory;
-using SortDirection = Ascom.Unite.Services.Data.Models.SortDirection;
-using Ascom.Unite.Services.Data.Repositories.Models;
 
 namespace Ascom.Unite.Services.Data.Repositories
 {
@@ -61,7 +58,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 WorkShift entity = new WorkShift();
                 WorkShiftConverter.Populate(entity, workShift);
                 // Kind and IsBase are set here explicitly, apart from the converter's Populate.
-                entity.WorkShiftKind = workShift.WorkShiftKind;
+                entity.WorkShiftKind = (WorkShiftKindEnum)workShift.WorkShiftKind;
                 entity.IsBase = workShift.IsBase;
                 // Single throws if the area id does not exist or is missing; the shift is then
                 // never added.

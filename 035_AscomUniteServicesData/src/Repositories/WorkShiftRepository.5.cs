@@ -1,16 +1,14 @@
-extern alias framework;
 
 namespace Ascom.Unite.Services.Data.Repositories
 {
     #region References
 
-    using framework::System.Collections.Generic;
-    using framework::System.Data.Entity;
-    using framework::System.Globalization;
-    using framework::System.Linq;
-    using framework::System.Transactions;
+    using System.Collections.Generic;
+    using System.Data.Entity;
+    using System.Globalization;
+    using System.Linq;
+    using System.Transactions;
     using Ascom.Unite.ApplicationProperties;
-    using Ascom.Unite.ApplicationProperties.Enumerations;
     using Ascom.Unite.Services.Data.Converters;
     using Ascom.Unite.Services.Data.Models;
     using Ascom.Unite.Services.DataContracts;
@@ -20,13 +18,13 @@ namespace Ascom.Unite.Services.Data.Repositories
     using Ascom.Unite.UtilityLibrary.EntityFramework;
     #endregion References
 
-    public class WorkShiftRepository : Repository
+    public partial class WorkShiftRepository : Repository
     {
         public virtual WorkShiftAssignmentUpdateDataContract UpdateWorkShiftAssignmentsFromUserAssignments(WorkShiftDataContract workshift, List<UserAssignmentLiteDataContract> allUserAssignmentsOnWorkshift)
         {
             var assignedUsersIds = allUserAssignmentsOnWorkshift.Select(ua => ua.UserId).Distinct().ToList();
 
-            using (var context = new Models.Context(this.dtn))
+            using (var context = new Context(this.dtn))
             {
                 var currentWorkshiftAssignments = context.WorkShiftAssignments.Where(wsa => wsa.WorkShift.Id == workshift.Id).ToList();
                 // Assignments whose user is no longer in the list are removed. An empty list
@@ -99,7 +97,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual System.Tuple<WorkShiftAssignmentOperationResultDataContract, int, WorkShiftDataContract> DeleteWorkShiftAssignment(int id, bool cascadeDelete, int ownerId = 0)
         {
 
-            using (var context = new Models.Context(this.dtn))
+            using (var context = new Context(this.dtn))
             {
                 var wsaResult = new WorkShiftAssignmentOperationResultDataContract();
 
@@ -136,7 +134,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
                 // Runs before the assignment is marked deleted so that all removals go out in the
                 // one SaveChanges below.
-                this.RemoveUserAssignmentsForDeletedTeams(context, nonAffectedItems.Item1, workshift.Id);
+                RemoveUserAssignmentsForDeletedTeams(context, nonAffectedItems.Item1, workshift.Id);
 
                 context.Entry(delete).State = System.Data.Entity.EntityState.Deleted;
 
@@ -279,7 +277,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                         if (changedAssignments.Any())
                         {
                             userAssignment.AssignmentsBlob = ProtobufSerializationHelper.SerializeUserAssignments(deserializedAssignments);
-                            userAssignment.AssignmentsBlobKind = UserAssignmentBlobKind.Protobuf;
+                            userAssignment.AssignmentsBlobKind = (int)UserAssignmentBlobKind.Protobuf;
                         }
                     }
 

@@ -6,16 +6,8 @@ using System.Linq.Expressions;
 
 using LinqKit;
 
-using Ascom.Unite.Licensing;
-using Ascom.Unite.Licensing.LicenseInfo;
-using Ascom.Unite.Licensing.LicenseInfo.Services;
-using Ascom.Unite.Services.Data.Auxiliary;
-using Ascom.Unite.Services.Data.Auxiliary.Protobuf;
 using Ascom.Unite.Services.Data.Converters;
-using Ascom.Unite.Services.Data.Extensions;
 using Ascom.Unite.Services.Data.Models;
-using Ascom.Unite.Services.Data.Services;
-using Ascom.Unite.Services.Data.Support;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.Exceptions;
 using Ascom.Unite.UtilityLibrary.Extensions;

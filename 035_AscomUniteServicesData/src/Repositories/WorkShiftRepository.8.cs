@@ -6,7 +6,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using Ascom.Unite.Services.Data.Models;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.DataContracts.Enums;
 using Ascom.Unite.Services.Exceptions;
 using Ascom.Unite.UtilityLibrary.Extensions;
 

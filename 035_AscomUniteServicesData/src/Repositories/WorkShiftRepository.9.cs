@@ -1,19 +1,10 @@
 using Ascom.Unite.Services.Data.Models;
-using Ascom.Unite.Services.Data.Repositories.Helpers;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.DataContracts.Enumerators;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.ServiceModel;
 using System.Linq;
-using Ascom.Unite.Utilities.Helpers;
-using Ascom.Unite.Services.Extension.Plugin.Common.Enum;
-using Ascom.Unite.Services.Data.Models.Temp;
-using Ascom.Unite.Utilities.Enums;
-using Ascom.Unite.Utilities.DataHelpers;
-using Ascom.Unite.Services.DataContracts.Mappers;
-using Ascom.Unite.Services.Data.Repositories.Schedule;
 
 namespace Ascom.Unite.Services.Data.Repositories
 {

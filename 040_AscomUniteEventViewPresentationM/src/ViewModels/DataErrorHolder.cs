@@ -3,6 +3,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using Ascom.Unite.Presentation;
 
     /// <summary>
     /// Holds validation messages per property name and reports each change through the callback

@@ -3,6 +3,7 @@ using Ascom.Unite.Presentation;
 using Ascom.Unite.Presentation.Controls;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
+using Ascom.Unite.UtilityLibrary.Extensions;
 using Prism.Commands;
 using Prism.Mvvm;
 using System;

@@ -3,9 +3,11 @@ using Ascom.Unite.EventView.Presentation.Facades;
 using Ascom.Unite.EventView.Presentation.Models;
 using Ascom.Unite.EventView.Presentation.Module.Converters;
 using Ascom.Unite.EventView.Presentation.Module.Models;
+using Ascom.Unite.Presentation;
 using Ascom.Unite.Presentation.DataCache;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades;
+using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.ViewModels;
 using Ascom.Unite.Services.DataContracts.Notification;
 using Ascom.Unite.UtilityLibrary.Comparers;
@@ -25,13 +27,16 @@ using System.Reflection;
 using System.Resources;
 using ModalDialogIconType = Ascom.Unite.Presentation.Facades.ModalDialogIconType;
 using EventViewNotification = Ascom.Unite.EventView.Services.DataContracts.EventViewNotification;
-using LastEvent = Ascom.Unite.Presentation.Events.LastEvent;
+using Ascom.Unite.Presentation.Events;
 using LastSiteSelectedEvent = Ascom.Unite.Presentation.Events.LastSiteSelectedEvent;
 using SiteSelectedEvent = Ascom.Unite.Presentation.Events.SiteSelectedEvent;
 using SiteModel = Ascom.Unite.Presentation.Facades.Models.SiteModel;
 using Ascom.Unite.EventView.Services.DataContracts;
 using LocationUiModel = Ascom.Unite.EventView.Presentation.Module.Models.LocationUiModel;
 using Newtonsoft.Json;
+using Prism.Commands;
+using Prism.Events;
+using Prism.Mvvm;
 
 namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
 {
@@ -83,7 +88,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
             DeleteCommand = new DelegateCommand(Delete);
             CopyCommand = new DelegateCommand(Save, CanCopy);
             CancelLocationMappingCommand = new DelegateCommand(CancelLocationMapping);
-            BusyWaiter.SetBusyState("GetEventKinds");
+            BusyWaiter.SetBusyState("GetEventKinds", true);
             // Continuations run on the UI thread, which is required because allEventKinds is bound
             // to the view. The "None" kind is never offered.
             AlarmManagementFacade.Instance.GetEventKinds().ContinueWith(task =>
@@ -355,15 +360,15 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                             eventViewClientSettingPropertyModel.Name = resourceManager.GetString("EventViewClientSettingPropertyTypeEnumModel_Fullscreen");
                             eventViewClientSettingPropertyModel.Description = resourceManager.GetString("EventViewClientSettingPropertyTypeEnumModel_Fullscreen_Description"); ;
                             break;
-                        case EventViewClientSettingPropertyTypeEnumModel.EventTypeFilter:
+                        case EventViewClientSettingPropertyTypeEnumModel.ShowEventTypeFilter:
                             eventViewClientSettingPropertyModel.Name = resourceManager.GetString("EventViewClientSettingPropertyTypeEnumModel_EventTypeFilter");
                             eventViewClientSettingPropertyModel.Description = resourceManager.GetString("EventViewClientSettingPropertyTypeEnumModel_EventTypeFilter_Description");
                             break;
-                        case EventViewClientSettingPropertyTypeEnumModel.LocationFilter:
+                        case EventViewClientSettingPropertyTypeEnumModel.ShowLocationFilter:
                             eventViewClientSettingPropertyModel.Name = resourceManager.GetString("EventViewClientSettingPropertyTypeEnumModel_LocationFilter");
                             eventViewClientSettingPropertyModel.Description = resourceManager.GetString("EventViewClientSettingPropertyTypeEnumModel_LocationFilter_Description");
                             break;
-                        case EventViewClientSettingPropertyTypeEnumModel.PriorityFilter:
+                        case EventViewClientSettingPropertyTypeEnumModel.ShowPriorityFilter:
                             eventViewClientSettingPropertyModel.Name = resourceManager.GetString("EventViewClientSettingPropertyTypeEnumModel_PriorityFilter");
                             eventViewClientSettingPropertyModel.Description = resourceManager.GetString("EventViewClientSettingPropertyTypeEnumModel_Priority_Description");
                             break;
@@ -379,7 +384,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                         case EventViewClientSettingPropertyTypeEnumModel.DisableMessageButton:
                             eventViewClientSettingPropertyModel.Name = resourceManager.GetString("EventViewClientSettingPropertyTypeEnumModel_DisableMessageButton");
                             break;
-                        case EventViewClientSettingPropertyTypeEnumModel.ShowSystemStatus:
+                        case EventViewClientSettingPropertyTypeEnumModel.ShowSystemStatusWarnings:
                             eventViewClientSettingPropertyModel.Name = resourceManager.GetString("EventViewClientSettingPropertyTypeEnumModel_ShowSystemStatus");
                             break;
                         case EventViewClientSettingPropertyTypeEnumModel.OrderStaffByLastName:
@@ -578,7 +583,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                 // An activated client needs at least one selected alert view, meaning a view that
                 // is not Patient, Task, Greaseboard or Report. If a view is marked default, it
                 // must also be selected.
-                if (availableUserInterfaceViews.Any(u => u.IsSelected && u.Type != ViewTypeModel.Patient && u.Type != ViewTypeModel.Task && u.Type != ViewTypeModel.Greaseboard && u.Type != ViewTypeModel.Report) == false)
+                if (availableUserInterfaceViews.Any(u => u.IsSelected && u.Type != ViewTypeModel.PatientView && u.Type != ViewTypeModel.TaskView && u.Type != ViewTypeModel.GreaseboardView && u.Type != ViewTypeModel.ReportView) == false)
                 {
                     return false;
                 }
@@ -606,7 +611,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                 // When IsAutomatic is false, the Report view cannot be the default.
                 if (!IsManualLogin)
                 {
-                    return !availableUserInterfaceViews.Any(v => v.IsDefault && v.Type == ViewTypeModel.Report);
+                    return !availableUserInterfaceViews.Any(v => v.IsDefault && v.Type == ViewTypeModel.ReportView);
                 }
 
                 return true;
@@ -636,7 +641,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
             get
             {
                 var viewClientSettings = SelectedEventViewClient;
-                return viewClientSettings?.Settings?.SourceType == EventViewSourceTypeEnumModel.TelligenceConsole;
+                return viewClientSettings?.Settings?.SourceType == EventViewSourceTypeEnumModel.Console;
             }
 
             set
@@ -646,7 +651,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                     return;
                 }
 
-                SelectedEventViewClient.Settings.SourceType = value ? EventViewSourceTypeEnumModel.TelligenceConsole : EventViewSourceTypeEnumModel.AS5000;
+                SelectedEventViewClient.Settings.SourceType = value ? EventViewSourceTypeEnumModel.Console : EventViewSourceTypeEnumModel.Organization;
                 OnPropertyChanged(() => IsPairingModeSelected);
                 OnPropertyChanged(() => IsOrganizationSelectionValid);
                 OnPropertyChanged(() => IsPairingValid);
@@ -757,46 +762,46 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                     {
                         new UserInterfaceListViewModel()
                         {
-                            Type = ViewTypeModel.List,
+                            Type = ViewTypeModel.ListView,
                             Name = "Alerts - List view",
                             IsDefault = true,
                             IsSelected = false,
-                            PriorityFilter = ClientEventPriorityFilterEnumModel.ShowAll
+                            PriorityFilter = ClientEventPriorityFilterEnumModel.Info
                         },
                         new UserInterfaceBedViewModel()
                         {
-                            Type = ViewTypeModel.Bed,
+                            Type = ViewTypeModel.BedView,
                             Name = "Alerts - Bed view",
                             IsSelected = false,
-                            PriorityFilter = ClientEventPriorityFilterEnumModel.ShowAll
+                            PriorityFilter = ClientEventPriorityFilterEnumModel.Info
                         },
                         new UserInterfacePatientViewModel()
                         {
-                            Type = ViewTypeModel.Patient,
+                            Type = ViewTypeModel.PatientView,
                             Name = "Patient view",
                             IsSelected = false,
-                            PriorityFilter = ClientEventPriorityFilterEnumModel.ShowAll
+                            PriorityFilter = ClientEventPriorityFilterEnumModel.Info
                         },
                         new UserInterfaceViewModel()
                         {
-                            Type = ViewTypeModel.Greaseboard,
+                            Type = ViewTypeModel.GreaseboardView,
                             Name = "Greaseboard view",
                             IsSelected = false,
-                            PriorityFilter = ClientEventPriorityFilterEnumModel.ShowAll
+                            PriorityFilter = ClientEventPriorityFilterEnumModel.Info
                         },
                         new UserInterfaceViewModel()
                         {
-                            Type = ViewTypeModel.Task,
+                            Type = ViewTypeModel.TaskView,
                             Name = "Task view",
                             IsSelected = false,
-                            PriorityFilter = ClientEventPriorityFilterEnumModel.ShowAll
+                            PriorityFilter = ClientEventPriorityFilterEnumModel.Info
                         },
                         new UserInterfaceViewModel()
                         {
-                            Type = ViewTypeModel.Report,
+                            Type = ViewTypeModel.ReportView,
                             Name = "Report view",
                             IsSelected = false,
-                            PriorityFilter = ClientEventPriorityFilterEnumModel.ShowAll
+                            PriorityFilter = ClientEventPriorityFilterEnumModel.Info
                         }
                     };
                 }
@@ -806,8 +811,8 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                     {
                         view.PropertyChanged -= OnSaveablePropertyChanged;
                         view.IsSelected = false;
-                        view.IsDefault = view.Type == ViewTypeModel.List;
-                        view.PriorityFilter = ClientEventPriorityFilterEnumModel.ShowAll;
+                        view.IsDefault = view.Type == ViewTypeModel.ListView;
+                        view.PriorityFilter = ClientEventPriorityFilterEnumModel.Info;
 
                         view.PrioritySort = 0;
 
@@ -836,14 +841,14 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
         {
             get
             {
-                return availableUserInterfaceViews.Single(v => v.Type == ViewTypeModel.List);
+                return availableUserInterfaceViews.Single(v => v.Type == ViewTypeModel.ListView);
             }
         }
         public UserInterfaceViewModel PatientView
         {
             get
             {
-                return availableUserInterfaceViews.Single(v => v.Type == ViewTypeModel.Patient);
+                return availableUserInterfaceViews.Single(v => v.Type == ViewTypeModel.PatientView);
             }
         }
 
@@ -858,7 +863,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
         {
             get
             {
-                return new List<ClientLocationModeEnumModel>() { ClientLocationModeEnumModel.ShowEvents, ClientLocationModeEnumModel.SoundMessagesOnly, ClientLocationModeEnumModel.VisualEventsOnly };
+                return new List<ClientLocationModeEnumModel>() { ClientLocationModeEnumModel.All, ClientLocationModeEnumModel.Split, ClientLocationModeEnumModel.Specific };
             }
         }
 
@@ -910,7 +915,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
         {
             get
             {
-                return AnySelectedClient ? SelectedEventViewClient.Settings.LocationMode : ClientLocationModeEnumModel.ShowEvents;
+                return AnySelectedClient ? SelectedEventViewClient.Settings.LocationMode : ClientLocationModeEnumModel.All;
             }
             set
             {
@@ -957,7 +962,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                 return;
             }
 
-            BusyWaiter.SetBusyState("RefreshOrganizationsAndClients");
+            BusyWaiter.SetBusyState("RefreshOrganizationsAndClients", true);
             RefreshOrganizations(() =>BusyWaiter.SetBusyState("RefreshOrganizationsAndClients", false));
             RefreshEventViewClients();
             ReadAvailableLocations();
@@ -1042,7 +1047,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
 
         private void RefreshEventViewClients()
         {
-            BusyWaiter.SetBusyState("RefreshEventViewClients");
+            BusyWaiter.SetBusyState("RefreshEventViewClients", true);
 
             try
             {
@@ -1090,7 +1095,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
         /// </summary>
         private async void RefreshEventViewClient(Guid clientId)
         {
-            BusyWaiter.SetBusyState("RefreshEventViewClientsById");
+            BusyWaiter.SetBusyState("RefreshEventViewClientsById", true);
             try
             {
                 var result = await EventViewFacade.Instance.GetEventViewClient(clientId);
@@ -1301,12 +1306,12 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                 // Every saved view takes the List view's priority filter. The sort order is shared
                 // as well, except for Patient and Greaseboard views.
                 view.PriorityFilter = AlertView.PriorityFilter;
-                if(view.Type != ViewTypeModel.Patient && view.Type != ViewTypeModel.Greaseboard)
+                if(view.Type != ViewTypeModel.PatientView && view.Type != ViewTypeModel.GreaseboardView)
                     view.PrioritySort = AlertView.PrioritySort;
                 SelectedEventViewClient.Settings.Views.Add(view);
 
             }
-            BusyWaiter.SetBusyState("SaveClient");
+            BusyWaiter.SetBusyState("SaveClient", true);
             EventViewFacade.Instance.UpdateEventViewClientSettings(SelectedEventViewClient).ContinueWith(task =>
             {
                 if (task.IsFaulted)
@@ -1449,7 +1454,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                 {
                     if (result == true)
                     {
-                        BusyWaiter.SetBusyState("Delete");
+                        BusyWaiter.SetBusyState("Delete", true);
                         SelectedEventViewClient.SiteId = selectedSite.Id;
                         EventViewFacade.Instance.DeleteEventViewClient(SelectedEventViewClient.ClientId).ContinueWith(task =>
                         {
@@ -1565,7 +1570,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                 // We do not have a selected client. Do nothing and return. 
                 return;
             }
-            BusyWaiter.SetBusyState("ReadAvailableLocations");
+            BusyWaiter.SetBusyState("ReadAvailableLocations", true);
             SystemSetupFacade.Instance.GetLocations(selectedSite).ContinueWith(task =>
             {
                 // The selection may change or be cleared while the fetch is running, so the client
@@ -1690,7 +1695,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
         {
             foreach (var console in TelligenceStaffConsoles)
             {
-                if (SelectedEventViewClient?.Settings?.SourceType == EventViewSourceTypeEnumModel.TelligenceConsole &&
+                if (SelectedEventViewClient?.Settings?.SourceType == EventViewSourceTypeEnumModel.Console &&
                     SelectedEventViewClient?.Settings?.PairedConsoleSourceId == console.Id &&
                     SelectedEventViewClient?.Settings?.PairedConsoleSystemId == console.DeviceId)
                 {
@@ -1703,14 +1708,14 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                 }
                 else if (EventViewClients != null &&
                          EventViewClients.Any(evc =>
-                             evc.Settings?.SourceType == EventViewSourceTypeEnumModel.TelligenceConsole &&
+                             evc.Settings?.SourceType == EventViewSourceTypeEnumModel.Console &&
                              evc.ClientId != SelectedEventViewClient?.ClientId &&
                              evc.Settings?.PairedConsoleSourceId == console.Id &&
                              evc.Settings?.PairedConsoleSystemId == console.DeviceId))
                 {
                     console.PairStatus = ConsolePairMode.PairedWithOtherViewClient;
                     console.PairedViewClientDescription = EventViewClients.First(evc =>
-                            evc.Settings?.SourceType == EventViewSourceTypeEnumModel.TelligenceConsole &&
+                            evc.Settings?.SourceType == EventViewSourceTypeEnumModel.Console &&
                             evc.ClientId != SelectedEventViewClient?.ClientId &&
                             evc.Settings?.PairedConsoleSourceId == console.Id &&
                             evc.Settings?.PairedConsoleSystemId == console.DeviceId)

@@ -203,12 +203,12 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
         {
             get
             {
-                var setting = GlobalSettings.GetSetting( GlobalSettingTypeEnumModel.ShouldPassAuthenticationHeader);
+                var setting = GlobalSettings.GetSetting( GlobalSettingTypeEnumModel.ShouldPassAuthenticationHeaderCallConnect);
                 return setting != null && bool.Parse( setting.Value );
             }
             set
             {
-                var setting = globalSettings.GetSetting(GlobalSettingTypeEnumModel.ShouldPassAuthenticationHeader);
+                var setting = globalSettings.GetSetting(GlobalSettingTypeEnumModel.ShouldPassAuthenticationHeaderCallConnect);
                 if (setting != null)
                 {
                     if (setting.Value == value.ToString()) return;
@@ -322,12 +322,12 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
         {
             get
             {
-                var setting = globalSettings.GetSetting(GlobalSettingTypeEnumModel.EnableDismissReason);
+                var setting = globalSettings.GetSetting(GlobalSettingTypeEnumModel.EnableDismiss);
                 return setting != null && bool.Parse(setting.Value);
             }
             set
             {
-                var setting = globalSettings.GetSetting(GlobalSettingTypeEnumModel.EnableDismissReason);
+                var setting = globalSettings.GetSetting(GlobalSettingTypeEnumModel.EnableDismiss);
                 if (setting != null)
                 {
                     if (setting.Value == value.ToString()) return;
@@ -387,11 +387,11 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                         });
                     }
 
-                    if (task.Result.GetSetting( GlobalSettingTypeEnumModel.EnableDismissReason) == null)
+                    if (task.Result.GetSetting( GlobalSettingTypeEnumModel.EnableDismiss) == null)
                     {
                         task.Result.Settings.Add( new GlobalSettingModel
                         { 
-                            Key = GlobalSettingTypeEnumModel.EnableDismissReason, 
+                            Key = GlobalSettingTypeEnumModel.EnableDismiss, 
                             Description = resourceManager.GetStringSafe("UniteView_EnableDismiss"),
                             Value = bool.FalseString 
                         });
@@ -447,11 +447,11 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                         });
                     }
 
-                    if (task.Result.GetSetting(GlobalSettingTypeEnumModel.ShouldPassAuthenticationHeader) == null)
+                    if (task.Result.GetSetting(GlobalSettingTypeEnumModel.ShouldPassAuthenticationHeaderCallConnect) == null)
                     {
                         task.Result.Settings.Add(new GlobalSettingModel
                         {
-                            Key = GlobalSettingTypeEnumModel.ShouldPassAuthenticationHeader,
+                            Key = GlobalSettingTypeEnumModel.ShouldPassAuthenticationHeaderCallConnect,
                             Description = resourceManager.GetStringSafe("UniteView_ShouldPassAuthenticationHeaderCallConnect"),
                             Value = bool.FalseString
                         });

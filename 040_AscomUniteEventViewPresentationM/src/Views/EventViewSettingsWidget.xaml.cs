@@ -7,7 +7,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.Views
 {
     [ViewExport(RegionName = "ApplicationSettingsWidgetRegion")]
     [PartCreationPolicy(CreationPolicy.Shared)]
-    [ClaimsAware(claimsUrl: "http://ascom.com/unite/claims/settingswidget", allowClaim: "UniteViewSettingsWidget")]
+    [ClaimsAware(claimType: "http://ascom.com/unite/claims/settingswidget", claimValue: "UniteViewSettingsWidget")]
     public partial class EventViewSettingsWidget : UserControl
     {
         #region Constructors

@@ -979,7 +979,7 @@ namespace Ascom.AssignmentReport.Presentation.Module.WPF.ViewModels
         {
             var refreshNeeded = false;
             
-            if (deviceAddress.DeviceTypeWithCategory.ShareKind != DeviceShareKindModel.Shared)
+            if (deviceAddress.DeviceTypeWithCategory.ShareKind != DeviceShareKindModel.SharedWithDeviceExtension)
             {
                 return refreshNeeded;
             }
@@ -1019,8 +1019,8 @@ namespace Ascom.AssignmentReport.Presentation.Module.WPF.ViewModels
             {
                 if (!task.IsFaulted)
                 {
-                    // Only devices whose share kind is Shared are attached to a user.
-                    if (task.Result.DeviceTypeWithCategory.ShareKind != DeviceShareKindModel.Shared)
+                    // Only devices shared with a device extension are attached to a user.
+                    if (task.Result.DeviceTypeWithCategory.ShareKind != DeviceShareKindModel.SharedWithDeviceExtension)
                     {
                         return;
                     }

@@ -10,7 +10,7 @@ namespace Ascom.AssignmentReport.Presentation.Module.WPF.Views
     [ViewSortHint("5001")]
     [PartCreationPolicy(CreationPolicy.Shared)]
     [ClaimsAware("urn:claim:unite/service", "UserAssignmentRead")]
-    [LicenseAware("46", "nUnitsStaffAlloc", LicenseAwareAttribute.HasValue.WithoutValue, 0)]
+    [LicenseAware("46", "nUnitsStaffAlloc")]
     public partial class AssignmentReportWidget : UserControl
     {
         /// <summary>

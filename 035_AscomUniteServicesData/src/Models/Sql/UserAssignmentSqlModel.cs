@@ -1,4 +1,3 @@
-using Ascom.Unite.Services.Data.Extension.Interfaces.Integration;
 using System;
 
 namespace Ascom.Unite.Services.Data.Models.Sql

@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Ascom.Unite.UtilityLibrary.EntityFramework;
+
+namespace Ascom.Unite.Services.Data.Models
+{
+    [Schema("Platform")]
+    public class ConfigAudit : IAuditedEntity
+    {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public int Id { get; set; }
+
+        [Timestamp]
+        [ConcurrencyCheck]
+        public byte[] Timestamp { get; set; }
+
+        public byte[]? JsonData { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Ascom.Unite.UtilityLibrary.EntityFramework;
+
+namespace Ascom.Unite.Services.Data.Models
+{
+    [Schema("Platform")]
+    public class DetectedBeacon
+    {
+        [Required]
+        [MaxLength(40)]
+        [Key]
+        public string ExternalIdentifier { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Ascom.Unite.UtilityLibrary.EntityFramework;
+
+namespace Ascom.Unite.Services.Data.Models
+{
+    [Schema("EhrManagement")]
+    public class EhrCategoryTemplate : IAuditedGuidEntity
+    {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public Guid Id { get; set; }
+
+        public string Name { get; set; }
+
+        public virtual EhrIntegrationTemplate EhrIntegrationTemplate { get; set; }
+
+        public string Description { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Ascom.Unite.UtilityLibrary.EntityFramework;
+
+namespace Ascom.Unite.Services.Data.Models
+{
+    [Schema("Platform")]
+    public class ModuleState : IAuditedGuidEntity
+    {
+
+        public Guid Id { get; set; }
+
+        public int Value { get; set; }
+
+        public string Name { get; set; }
+    }
+}

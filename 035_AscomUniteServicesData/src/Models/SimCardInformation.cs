@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Ascom.Unite.UtilityLibrary.EntityFramework;
+
+namespace Ascom.Unite.Services.Data.Models
+{
+    [Schema("Platform")]
+    public class SimCardInformation : IAuditedEntity
+    {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public int Id { get; set; }
+
+        [Timestamp]
+        [ConcurrencyCheck]
+        public byte[] RowVersion { get; set; }
+
+        [MaxLength(30)]
+        public string Identifier { get; set; }
+
+        [MaxLength(20)]
+        public string PhoneNumber { get; set; }
+
+        public virtual DeviceAddress DeviceAddress { get; set; }
+    }
+}

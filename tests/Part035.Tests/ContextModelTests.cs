@@ -1,0 +1,59 @@
+using System.Data.Entity;
+using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.Entity.Infrastructure;
+using System.Data.Entity.SqlServer;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Ascom.Unite.Services.Data;
+using Ascom.Unite.Services.Data.Models;
+using Ascom.Unite.Services.Data.Repositories;
+using Xunit;
+
+namespace Part035.Tests
+{
+    /// <summary>
+    /// Test configuration: the SQL Server provider with a fixed manifest token, so the model is
+    /// built without opening a connection.
+    /// </summary>
+    public class OfflineSqlServerConfiguration : DbConfiguration
+    {
+        public OfflineSqlServerConfiguration()
+        {
+            SetProviderServices(SqlProviderServices.ProviderInvariantName, SqlProviderServices.Instance);
+            SetManifestTokenResolver(new FixedManifestTokenResolver());
+        }
+
+        private class FixedManifestTokenResolver : IManifestTokenResolver
+        {
+            public string ResolveManifestToken(System.Data.Common.DbConnection connection) => "2008";
+        }
+    }
+
+    public class ContextModelTests
+    {
+        private static Context CreateOfflineContext()
+        {
+            DbConfiguration.SetConfiguration(new OfflineSqlServerConfiguration());
+            RuntimeHelpers.RunClassConstructor(typeof(Context).TypeHandle);
+            Database.SetInitializer<Context>(null);
+            return new Context("Data Source=localhost;Initial Catalog=Unite;Integrated Security=True", false);
+        }
+
+        [Fact]
+        public void ModelBuildsForSqlServerWithSchemasAndRelations()
+        {
+            using (var context = CreateOfflineContext())
+            {
+                var workspace = ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
+                var storeSets = workspace.GetItems<EntityContainer>(DataSpace.SSpace).Single().BaseEntitySets.ToDictionary(set => set.Name, set => set.Schema);
+
+                Assert.Equal("Platform", storeSets["Location"]);
+                Assert.Equal("StaffAllocation", storeSets["Zone"]);
+                Assert.True(workspace.GetItems<EntityType>(DataSpace.CSpace).Count >= 140);
+
+                Assert.Contains(typeof(Organization), DependencyHelper.GetDependencies<Location>(context));
+                Assert.Contains(typeof(ZoneLocation), DependencyHelper.GetDependencies<Zone>(context));
+            }
+        }
+    }
+}
