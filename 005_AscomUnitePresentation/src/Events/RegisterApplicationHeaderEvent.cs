@@ -7,7 +7,7 @@ namespace Ascom.Unite.Presentation.Events
     /// <summary>
     /// Key/value pair of strings used to register an application header.
     /// </summary>
-    internal class RegisterApplicationHeaderEvent : PubSubEvent<KeyValuePair<string, string>>
+    public class RegisterApplicationHeaderEvent : PubSubEvent<KeyValuePair<string, string>>
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Ascom.Unite.Presentation.Events
     /// <summary>
     /// Carries a batch of help registrations in one publish.
     /// </summary>
-    internal class RegisterApplicationHelpEvent : PubSubEvent<IEnumerable<RegisterApplicationHelpEventArgs>>
+    public class RegisterApplicationHelpEvent : PubSubEvent<IEnumerable<RegisterApplicationHelpEventArgs>>
     {
     }
 }

@@ -14,6 +14,7 @@ namespace Ascom.Unite.Presentation.LicenseManagement.ViewModels
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
+    using Ascom.Unite.Presentation.Extensions;
     using Ascom.Unite.Presentation.Facades;
     using Ascom.Unite.Presentation.Facades.Models;
     using Ascom.Unite.Presentation.ViewModels;
@@ -25,7 +26,6 @@ namespace Ascom.Unite.Presentation.LicenseManagement.ViewModels
     using Prism.Commands;
     using Prism.Mvvm;
     using Prism.Regions;
-    using Ascom.Unite.Services.DataContracts.Facades;
     using Prism.Events;
     using Common;
     using Common.CompositeEvents;
@@ -70,9 +70,10 @@ namespace Ascom.Unite.Presentation.LicenseManagement.ViewModels
         public LicenseManagementMainViewModel(IEventAggregator eventAggregator, LastSiteSelectedEvent lastSiteSelectedEvent)
         {
             this.eventAggregator = eventAggregator;
-            // The site is captured once at construction; later site changes do not reach this
-            // shared instance.
+            // Starts from the last selected site and follows later selections, as this instance is
+            // shared.
             site = lastSiteSelectedEvent.Payload;
+            this.eventAggregator.GetEvent<SiteSelectedEvent>().Subscribe(selectedSite => site = selectedSite);
 
           
             this.UploadCommand = new DelegateCommand(
