@@ -42,7 +42,7 @@ namespace Ascom.Unite.Presentation.Common.ViewModels
         /// <summary>
         /// Constructor
         /// </summary>
-        protected SearchViewModel(IEnumerable<int> batches, int defaultIndex)
+        protected SearchViewModel(IEnumerable<int> batches, int defaultIndex = 0)
         {
             // The batch sizes become the source of a collection view whose current item is the
             // active page size.

@@ -10,5 +10,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
     SelfAndChildren,
     Reload,
     MultiAssignSelectionChanged,
+    SelectedChanged,
+    ClickedChanged,
   }
 }

@@ -1151,7 +1151,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.ViewModels
          // when the clone call faults.
          this.SendWaitForUpdatesEvents(false);
 
-         UserAssignmentFacade.Instance.CloneWorkShiftAssignmentsAndUserAssignments(this.SelectedWorkShift, this.copiedWorkShiftAssignments, this.copiedUserAssignments)
+         UserAssignmentFacade.Instance.CloneWorkShiftAssignmentsAndUserAssignments(this.SelectedWorkShift, this.copiedWorkShiftAssignments, this.copiedUserAssignments, false)
             .ContinueWith(task => Dispatcher.BeginInvoke(() =>
                {
                   this.SendWaitForUpdatesEvents(true);

@@ -111,9 +111,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.ViewModels
         {
             var singleAssignments =
                 locationsWithAssignments.SelectMany(eloc => eloc.Events)
-                    .SelectMany(e => e.AlarmChain.GetAssignments(isStandby: false));
+                    .SelectMany(e => e.AlarmChain.GetAssignments(getOverrides: false));
             var standbyAssignments = locationsWithAssignments.SelectMany(eloc => eloc.Events)
-                .SelectMany(e => e.AlarmChain.GetAssignments(isStandby: true));
+                .SelectMany(e => e.AlarmChain.GetAssignments(getOverrides: true));
             // NotNull drops empty entries, so chains with missing assignments do not reach the
             // OfType filters below.
             var allAssignments = singleAssignments.Concat(standbyAssignments).NotNull().ToList();

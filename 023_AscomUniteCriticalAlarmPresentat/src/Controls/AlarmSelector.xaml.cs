@@ -23,7 +23,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Common.Controls
         /// <summary>
         /// All elements are checked
         /// </summary>
-        Complete
+        Complete,
+
+        // The names the assignment screen uses for an event type's assignment state.
+        None = Empty,
+        NotFullyAssigned = Partial,
+        Assigned = Complete,
+        Overridden
     }
 
     public enum AlarmSelectorAlarmType
@@ -90,6 +96,23 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Common.Controls
         FeedingPump,
         BalloonPump,
         ThermoRegulationDevice,
-        CDSS
+        CDSS,
+
+        // The names the assignment screen uses for the same alarm types.
+        Zone = ZoneAlarm,
+        PrioA = CategoryA,
+        PrioB = CategoryB,
+        PrioC = CategoryC,
+        PrioD = CategoryD,
+        PrioE = CategoryE,
+        Workflow1 = WorkFlow1,
+        Workflow2 = WorkFlow2,
+        Workflow3 = WorkFlow3,
+        Workflow4 = WorkFlow4,
+        Workflow5 = WorkFlow5,
+        TemperatureLow = TemperatureAlarm,
+        ResuscitationAlarm = CodeBlue,
+        RealTimeLocation = RtlsAlarm,
+        MedicalDuress = Medical
     }
 }

@@ -8,10 +8,9 @@ using System.Windows.Controls;
 using Ascom.Unite.Presentation;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Extensions;
-using Ascom.Unite.Presentation.Silverlight;
 using Prism.Regions;
 
-namespace Ascom.Unite.Assign.OldAssignInterface
+namespace Ascom.Unite.Presentation.Common
 {
     /// <summary>
     /// Region behavior that auto-populates a region with MEF exports
@@ -52,7 +51,7 @@ namespace Ascom.Unite.Assign.OldAssignInterface
             
             // Licence and claims are read each time this runs, so a view blocked once can be added
             // later if rights change before a recomposition.
-            var licenseManager = new LicenseManager(Application.Current as Presentation.Common.ILicensedApplication);
+            var licenseManager = new LicenseManager(Application.Current as ILicensedApplication);
             var claims = ClaimsIdentitySessionManager.Current.User.ClaimsIdentity.Claims.ToList();
             foreach (var registration in this.RegisteredViews)
             {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace Ascom.Unite.Presentation.Silverlight
+namespace Ascom.Unite.Presentation.Common
 {
     /// <summary>
     /// Answers license questions from the products the application exposes. The application is
@@ -9,9 +9,9 @@ namespace Ascom.Unite.Presentation.Silverlight
     /// </summary>
     internal class LicenseManager
     {
-        private readonly Common.ILicensedApplication app;
+        private readonly ILicensedApplication app;
 
-        public LicenseManager(Common.ILicensedApplication app)
+        public LicenseManager(ILicensedApplication app)
         {
             if (app == null)
             {
@@ -72,21 +72,21 @@ namespace Ascom.Unite.Presentation.Silverlight
 
             switch (attribute.Comparer.Value)
             {
-                case LicenseAwareAttribute.HasValue.MinOrHigher:
+                case LicenseAwareAttribute.HasValue.EqualTo:
                     if (attribute.Value != value)
                     {
                         return false;
                     }
 
                     break;
-                case LicenseAwareAttribute.HasValue.MaxOrLower:
+                case LicenseAwareAttribute.HasValue.GreaterThan:
                     if (attribute.Value >= value)
                     {
                         return false;
                     }
 
                     break;
-                case LicenseAwareAttribute.HasValue.BelowMax:
+                case LicenseAwareAttribute.HasValue.LessThan:
                     if (attribute.Value <= value)
                     {
                         return false;
