@@ -34,7 +34,7 @@ namespace Ascom.Unite.Assign.Data
         /// </summary>
         public virtual async Task<FetchDataResult<AssignmentAreaModel>> FetchAll(Action<DataAccessProgressEventArgs> progressHandler)
         {
-            var all = await UserAssignmentFacade.Instance.GetAssignmentAreasBySite(facade.CurrentSite.Id);
+            var all = await UserAssignmentFacade.Instance.GetAssignmentAreasBySite(facade.CurrentSite.Id, false);
             var filtered = all.Where(i =>
                 i.WorkShiftStrategy != WorkShiftStrategy.DraftSchedule &&
                 i.WorkShiftStrategy != WorkShiftStrategy.SchedulePeriod);

@@ -39,7 +39,7 @@ namespace Ascom.Unite.Assign.Data
 
             // Only patients admitted to locations of the current unit are fetched.
             var locations = await Facade.Locations.GetLocationsByOrganization(Facade.CurrentUnit.Id);
-            IList<PatientDemographicsDataModel> patientInformations = await PatientInformationFacade.Instance.GetPatientDemographicsForAdmittedLocations(locations.Select(loc => loc.Id));
+            IEnumerable<PatientDemographicsDataModel> patientInformations = await PatientInformationFacade.Instance.GetPatientDemographicsForAdmittedLocations(locations.Select(loc => loc.Id));
             // Records without an Id are dropped because the cache keys patients by Id.
             var validPatientInformationList = patientInformations.Where(patientInfo => !patientInfo.Id.IsNullOrEmpty()).ToList();
             return new FetchDataResult<PatientDemographicsDataModel>(validPatientInformationList, true);

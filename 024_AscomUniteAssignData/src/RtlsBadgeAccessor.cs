@@ -53,7 +53,7 @@ namespace Ascom.Unite.Assign.Data
                     this.facade,
                     new DataAccessEventArgs(DataAccessEventKind.AccessStarted, $"Loading RTLS badges (batch: {searchState.Index} - {searchState.Index + searchState.BatchCount})"));
 
-                var result = await SystemSetupFacade.Instance.SearchRtlsBadges("", this.facade.CurrentSite, searchState);
+                var result = await SystemSetupFacade.Instance.SearchRtlsBadges("", this.facade.CurrentSite, searchState, false);
 
                 // The next request depends on the state the server returns; if Index never reaches
                 // TotalCount the loop does not end.
@@ -64,14 +64,14 @@ namespace Ascom.Unite.Assign.Data
                     this.facade,
                     new DataAccessEventArgs(DataAccessEventKind.AccessStarted, $"Finished loading RTLS badges  (batch: {searchState.Index} - {searchState.Index + searchState.BatchCount})"));
 
-                // itemsActual is this batch's size and itemsCached the running total, for example
+                // lastBatch is this batch's size and sofar the running total, for example
                 // 500 then 1000 out of a TotalCount of 1200.
                 progressHandler?.Invoke(
                     new DataAccessProgressEventArgs(
-                        cacheFillState: "FetchAll",
-                        itemsActual: result.Item1.Count(),
-                        itemsCached: items.Count,
-                        itemsTotal: searchState.TotalCount));
+                        task: "FetchAll",
+                        lastBatch: result.Item1.Count(),
+                        sofar: items.Count,
+                        total: searchState.TotalCount));
             }
             while (searchState.Index < searchState.TotalCount);
 

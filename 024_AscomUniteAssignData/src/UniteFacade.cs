@@ -8,7 +8,6 @@ using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.Facades.Exceptions;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using Ascom.Unite.Services.DataContracts.Notification;
-using IUniteFacade = Ascom.Unite.Assign.Data.Interfaces.IUniteFacade;
 
 namespace Ascom.Unite.Assign.Data
 {

@@ -71,10 +71,10 @@ namespace Ascom.Unite.Assign.Data
                 // 3/4, 4/4.
                 progressHandler?.Invoke(
                   new DataAccessProgressEventArgs(
-                    cacheFillState: "FetchAll",
-                    itemsActual: 1,
-                    itemsCached: i + 1,
-                    itemsTotal: availableWorkShifts.Count));
+                    task: "FetchAll",
+                    lastBatch: 1,
+                    sofar: i + 1,
+                    total: availableWorkShifts.Count));
             }
 
             return new FetchDataResult<UserAssignmentLiteModel>(assignments);

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Services.DataContracts.Notification;
-using IUniteFacade = Ascom.Unite.Assign.Data.Interfaces.IUniteFacade;
 
 namespace Ascom.Unite.Assign.Data
 {
