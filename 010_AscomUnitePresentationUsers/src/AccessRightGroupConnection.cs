@@ -92,6 +92,16 @@ namespace Ascom.Unite.Presentation.Users
 
         public AccessRightGroupModel AccessRightGroup { get; set; }
 
+        /// <summary>
+        /// Split modes of <see cref="RightsSplit"/>: -1 keeps all groups in one list.
+        /// </summary>
+        internal static class ViewTwoColumn
+        {
+            public const int ViewAll = -1;
+            public const int ViewLeft = 0;
+            public const int ViewRight = 1;
+        }
+
         internal static IEnumerable<IEnumerable<AccessRightGroupConnection>> RightsSplit(int splitMode, IEnumerable<AccessRightGroupConnection> rights)
         {
             // Custom and Implicit groups never appear in the columns, whatever the split mode.

@@ -70,5 +70,10 @@ namespace Ascom.Unite.Services.DataContracts
 
         [EnumMember]
         Site = -1,
+
+        /// <summary>
+        /// The system setup's name for a toilet; without EnumMember it serializes as Toilet.
+        /// </summary>
+        WashingRoom = Toilet,
     }
 }

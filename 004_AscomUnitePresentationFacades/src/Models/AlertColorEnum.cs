@@ -73,6 +73,23 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// <summary>
     /// Not set.
     /// </summary>
-    NotSet = 255
+    NotSet = 255,
+
+    /// <summary>
+    /// No colour; the same value as NotSet.
+    /// </summary>
+    None = NotSet,
+
+    Magenta = 13,
+
+    LightBlue = 14,
+
+    LightGreen = 15,
+
+    LightYellow = 16,
+
+    LightCyan = 17,
+
+    LightMagenta = 18
   }
 }

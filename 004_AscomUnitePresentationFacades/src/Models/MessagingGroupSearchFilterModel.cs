@@ -56,9 +56,8 @@ namespace Ascom.Unite.Presentation.Facades.Models
         public bool? IncludeAssignmentTeams { get; set; }
 
         /// <summary>
-        /// Only code in the same assembly can set this, so outside callers cannot ask for response
-        /// teams to be included or excluded.
+        /// Callers may include or exclude response teams; the converter overrides it from SendKinds when any are given.
         /// </summary>
-        public bool? IncludeResponseTeams { get; internal set; }
+        public bool? IncludeResponseTeams { get; set; }
     }
 }

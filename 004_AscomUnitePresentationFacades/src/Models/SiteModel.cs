@@ -24,6 +24,11 @@ namespace Ascom.Unite.Presentation.Facades.Models
 
     #region Public Properties
 
+    /// <summary>
+    /// Whether the site works with branches; the site data contract does not carry it.
+    /// </summary>
+    public bool BranchEnabled { get; set; }
+
     public int Id
     {
       get

@@ -111,5 +111,10 @@ namespace Ascom.Unite.Presentation.Facades.Models
 		/// sets the other.
 		/// </summary>
 		public bool IncludeFunctionalPhonesInDeviceAddresses { get; set; }
+
+		/// <summary>
+		/// Kept on the screen's filter only; the filter data contract has no field for it.
+		/// </summary>
+		public UserAssignmentRestrictionKindsFilterModel AssignmentRestrictions { get; set; }
 	}
 }

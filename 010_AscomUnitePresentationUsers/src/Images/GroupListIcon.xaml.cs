@@ -1,4 +1,3 @@
-using Ascom.Unite.Presentation.Facades.ImageProvider;
 using System.Windows;
 using System.Windows.Controls;
 

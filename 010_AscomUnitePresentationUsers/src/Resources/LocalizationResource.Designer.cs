@@ -2735,6 +2735,12 @@ namespace Ascom.Unite.Presentation.Users.Resources {
             }
         }
         
+        public static string Users_UserAccounts_ValidationErrorTextPassword {
+            get {
+                return ResourceManager.GetString("Users.UserAccounts.ValidationErrorTextPassword", resourceCulture);
+            }
+        }
+        
         public static string Users_UserAccounts_ValidationErrorTextPasswordConfirm {
             get {
                 return ResourceManager.GetString("Users.UserAccounts.ValidationErrorTextPasswordConfirm", resourceCulture);

@@ -31,7 +31,6 @@ using Ascom.Unite.Presentation.Facades.NewModels;
 using Ascom.Unite.Presentation.ServiceFaults;
 using Ascom.Unite.Presentation.Users.Resources;
 using Ascom.Unite.Presentation.ViewModels;
-using Ascom.Unite.Presentation.WPF;
 using Ascom.Unite.Services.Commands;
 using Ascom.Unite.Services.Commands.Commands;
 using Ascom.Unite.Services.Commands.CommandResults;

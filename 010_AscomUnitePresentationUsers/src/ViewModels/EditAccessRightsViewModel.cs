@@ -1,3 +1,4 @@
+using Ascom.Unite.Presentation.Common;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.UtilityLibrary;

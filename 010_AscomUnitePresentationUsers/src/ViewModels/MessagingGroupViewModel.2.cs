@@ -11,22 +11,16 @@ using Ascom.Unite.Presentation.Common.ViewModels;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades;
-using Ascom.Unite.Presentation.Facades.Commands;
-using Ascom.Unite.Presentation.Facades.Controls;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.ResultHandler;
 using Ascom.Unite.Presentation.ServiceFaults;
 using Ascom.Unite.Presentation.Users.CompositeEvents;
-using Ascom.Unite.Presentation.Users.Common;
 using Ascom.Unite.Presentation.Users.Events;
 using Ascom.Unite.Presentation.Users.Resources;
-using Ascom.Unite.Presentation.Utilities;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
 using Prism.Commands;
 using Prism.Regions;
-using Ascom.Unite.Presentation.Modules.Facades;
 using Prism.Events;
 using Ascom.Unite.Services.DataContracts.Notification;
 
@@ -268,6 +262,29 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 			if (ErrorsChanged != null)
 			{
 				ErrorsChanged(this, new DataErrorsChangedEventArgs(propertyName));
+			}
+		}
+
+		protected override Task<Tuple<IEnumerable<MessagingGroupMemberOrCandidateModel>, SearchStateModel>> Search(string pattern, SearchStateModel searchState)
+		{
+			Func<Exception, bool> error = exception => UserFacade.Instance.HandleKnownAndUnknownExceptions(exception, "SearchMessagingGroupMembers");
+			switch (SearchMode)
+			{
+				case SearchModeEnum.Groups:
+					return UserFacade.Instance.SearchMessagingGroupsForMessagingGroup(MessagingGroupModel.Id, pattern, searchState, messagingGroupSearchFilters, error);
+
+				case SearchModeEnum.AssignmentRoles:
+					return UserFacade.Instance.SearchAssignmentRolesForMessagingGroup(MessagingGroupModel.Id, pattern, searchState, assignmentRoleSearchFilters, error);
+
+				// The members list is kept by the view model itself.
+				case SearchModeEnum.Members:
+					return Task.FromResult(Tuple.Create<IEnumerable<MessagingGroupMemberOrCandidateModel>, SearchStateModel>(messagingGroupMemberList, searchState));
+
+				default:
+					var filters = MessagingGroupModel.SendKind is MessagingGroupSendKindModel.Settings or MessagingGroupSendKindModel.CustomAccess
+						? settingsOrAccessUserSearchFilters
+						: userSearchFilters;
+					return UserFacade.Instance.SearchUsersForMessagingGroup(MessagingGroupModel, pattern, searchState, filters, error);
 			}
 		}
 

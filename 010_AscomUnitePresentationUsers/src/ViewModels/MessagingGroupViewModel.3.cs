@@ -10,18 +10,14 @@ using Prism.Regions;
 using Ascom.Unite.Presentation.Controls;
 using Ascom.Unite.Presentation.Controls.Models;
 using Ascom.Unite.Presentation.Facades;
-using Ascom.Unite.Presentation.Facades.Commands;
-using Ascom.Unite.Presentation.Facades.Common;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Presentation.SystemSetup.Facades;
 using Ascom.Unite.Presentation.Users.Resources;
 using Ascom.Unite.Presentation.Users.ViewModels.ResponseTeam;
 using Ascom.Unite.Presentation.Users.Views;
 using Ascom.Unite.Services.Commands.DataContracts;
 using Ascom.Unite.Services.Commands.DataContracts.Assign;
-using Ascom.Unite.Services.Commands.ServiceContracts;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
 
@@ -56,9 +52,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             if (MessagingGroupModel.IsMulticast)
             {
                 // The failed and pending counts are recomputed on every projection. For example,
-                // members with statuses Failure, Pending and Pending give errorCount 1 and
+                // members with statuses Error, Pending and Pending give errorCount 1 and
                 // pendingCount 2.
-                errorCount = MessagingGroupModel.MulticastMembersWithStatus.Count(item => item.MulticastStatusKind == MessagingGroupMulticastStatusKindModel.Failure);
+                errorCount = MessagingGroupModel.MulticastMembersWithStatus.Count(item => item.MulticastStatusKind == MessagingGroupMulticastStatusKindModel.Error);
                 pendingCount = MessagingGroupModel.MulticastMembersWithStatus.Count(item => item.MulticastStatusKind == MessagingGroupMulticastStatusKindModel.Pending);
 
                 if (searchMode == SearchModeEnum.Members)
@@ -76,7 +72,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 errorCount = pendingCount = 0;
             }
 
-            if (MessagingGroupModel.TeamKind == MessagingGroupTeamKindModel.ResponseTeam)
+            if (MessagingGroupModel.IsResponseTeam)
             {
                 // The response team configuration is rebuilt on every projection from the current
                 // assignmentAreas.
@@ -212,7 +208,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             {
                 // This fault is shown as an inline warning under the "MessagingGroupFault" key,
                 // the same key that is removed before each update, instead of as a dialog.
-                if (exception is FaultException<ModuleOperationServiceFault> moduleOperationServiceFault && moduleOperationServiceFault.Detail.OperationStatus == ModuleOperationServiceFaultStatus.DoesNotExist)
+                if (exception is FaultException<ModuleOperationServiceFault> moduleOperationServiceFault && moduleOperationServiceFault.Detail.OperationStatus == 106)
                 {
                     ServiceFaultInfoHandler.AddFault("MessagingGroupFault", ServiceFaultKind.Warning, LocalizationResource.Users_UserNavigation_CallIdAlreadyExistsOnModuleServiceFault);
                     return true;

@@ -1,22 +1,12 @@
 using Ascom.Unite.Presentation.Common.ViewModels;
-using Ascom.Unite.Presentation.Constants;
-using Ascom.Unite.Presentation.Control.Behaviors;
-using Ascom.Unite.Presentation.Converters;
 using Ascom.Unite.Presentation.Facades;
-using Ascom.Unite.Presentation.Facades.Controls;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Facades.Wrappers;
 using Ascom.Unite.Presentation.Interfaces;
-using Ascom.Unite.Presentation.Modules.Assign.ViewModels;
 using Ascom.Unite.Presentation.ServiceFaults;
 using Ascom.Unite.Presentation.Users.Events;
 using Ascom.Unite.Presentation.Users.Resources;
-using Ascom.Unite.Presentation.Users.ViewModels.AccessGroup;
 using Ascom.Unite.Presentation.Users.ViewModels.ResponseTeam;
-using Ascom.Unite.Presentation.Users.ViewModels.SettingsGroup;
 using Ascom.Unite.Presentation.Users.Views;
-using Ascom.Unite.Presentation.Users.WPF.MessagingGroupsList.Views;
-using Ascom.Unite.Services.Commands.Contracts.MessagingGroup;
 using Ascom.Unite.Services.Commands.DataContracts.Assign;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.Notification;
@@ -194,7 +184,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             PublishSubscribeFacade.Instance.Subscribe(NotificationMessages.AssignmentRoleAddedToMessagingGroup, this.HandleAssignmentRoleAddedToMessagingGroup, false);
             PublishSubscribeFacade.Instance.Subscribe(NotificationMessages.AssignmentRoleRemovedFromMessagingGroup, this.HandleAssignmentRoleRemovedFromMessagingGroup, false);
             PublishSubscribeFacade.Instance.Subscribe(NotificationMessages.SettingsGroupsAdded, this.HandleSettingsGroupAdded, false);
-            PublishSubscribeFacade.Instance.Subscribe(NotificationMessages.SettingsGroupsUpdated, HandleSettingsGroupsUpdated(), false);
+            PublishSubscribeFacade.Instance.Subscribe(NotificationMessages.SettingsGroupsUpdated, MessagingGroupsReloadCallback, false);
             PublishSubscribeFacade.Instance.Subscribe(NotificationMessages.SettingsGroupsDeleted, HandleSettingsGroupsDeleted(), false);
             PublishSubscribeFacade.Instance.Subscribe(NotificationMessages.SettingsGroupsUsersUpdated, HandleUsersChangedForSettingsGroups(), false);
             PublishSubscribeFacade.Instance.Subscribe(NotificationMessages.SettingsGroupsPrioritiesUpdated, this.HandleSettingsGroupsPrioritiesUpdated, false);
@@ -210,7 +200,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 // Only changes to the OpenID integration category refresh the settings and the
                 // view. The view refresh is marshalled to the dispatcher because it touches
                 // UI-bound state.
-                if (SettingsNotification.Parse(data).CategoryKey == SettingsNames.OpenIdIntegrationParameters)
+                if (SettingsNotification.Parse(data).CategoryKey == Constants.OpenIdIntegrationCategoryKey)
                 {
                     this.RefreshOpenIdSettings();
                     Dispatcher.BeginInvoke((() => { this.RefreshView(this.MessagingGroupModel); }));
@@ -404,7 +394,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         () =>
                         {
                             regionManager.RequestNavigate(MessagingGroupViewModel.RegionName, new Uri(MessagingGroupViewModel.SearchGroupsUri, UriKind.Relative));
-                            eventAggregator.GetEvent<SetUserNavigationMenuEvent>().Publish((int)UserNavigationMenuState.ShowGroupSearchView);
+                            eventAggregator.GetEvent<SetUserNavigationMenuEvent>().Publish((int)SetUserNavigationMenuEvent.UserNavigationMenuItem.GroupList);
                         });
                 });
                 return;

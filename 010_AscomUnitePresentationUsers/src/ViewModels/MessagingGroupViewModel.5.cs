@@ -8,29 +8,18 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
     using AutoMapper;
 
     using Ascom.Unite.ApplicationProperties;
-    using Ascom.Unite.Presentation.Common.Interfaces;
     using Ascom.Unite.Presentation.Common.ViewModels;
     using Ascom.Unite.Presentation.Facades;
     using Ascom.Unite.Presentation.Facades.Models;
-    using Ascom.Unite.Presentation.Facades.Validation.Users;
-    using Ascom.Unite.Presentation.Facades.ValidationErrorLinkFactory;
     using Ascom.Unite.Presentation.Users.Events;
-    using Ascom.Unite.Presentation.Users.Facades;
-    using Ascom.Unite.Presentation.Users.Regions;
-    using Ascom.Unite.Presentation.Users.ServiceFaults.Localization;
-    using Ascom.Unite.Services.DataContracts.Exceptions;
     using Ascom.Unite.Services.DataContracts.Notification;
     using Ascom.Unite.Services.DataContracts.ServiceFaults;
-    using Ascom.Unite.UtilityLibrary.Exceptions;
     using Ascom.Unite.UtilityLibrary.Extensions;
 
     using Prism.Events;
     using Prism.Regions;
 
     using Ascom.Unite.Presentation.Common;
-    using Ascom.Unite.Presentation.Common.Navigation;
-    using Ascom.Unite.Presentation.Common.ViewModels.Helpers;
-    using Ascom.Unite.Presentation.Users.Facades.Models;
     using Ascom.Unite.UtilityLibrary;
 
     public partial class MessagingGroupViewModel :

@@ -31,7 +31,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
           AccessGroupsNotification accessGroupNotification = AccessGroupsNotification.Parse(data);
           foreach (var accessGroupBase in accessGroupNotification.Groups)
           {
-            HandleMessagingGroupUpdatedNotification(data.OriginatorId, MessagingGroupNotification.Updated(accessGroupBase.GroupId, accessGroupBase.Timestamp, string.Empty, accessGroupBase.Name));
+            HandleMessagingGroupUpdatedNotification(data.OriginatorId, MessagingGroupNotification.Updated(accessGroupBase.GroupId, accessGroupBase.Timestamp, string.Empty, accessGroupBase.Name, false));
           }
         };
     }

@@ -15,21 +15,18 @@ using Ascom.Unite.UtilityLibrary.Extensions;
 using Ascom.Unite.Presentation.DataCache;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Facades.Models.ExtensionClasses;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.ServiceFaults;
 using Ascom.Unite.Presentation.Users;
 using Ascom.Unite.Presentation.Users.Resources;
 using Ascom.Unite.Presentation.Common.ViewModels;
-using Ascom.Unite.Presentation.Common.Views;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Services.Commands.DataContracts;
 using Ascom.Unite.Services.Commands.Queries;
 using Ascom.Unite.Services.Commands.QueryResults;
 using Ascom.Unite.Services.Commands;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
-using Ascom.Unite.Presentation.Facades.Security;
 
 namespace Ascom.Unite.Presentation.Users.ViewModels
 {
@@ -536,7 +533,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 details.Append(LocalizationResource.Users_MessagingGroups_MulticastGroupWithPagingUsers_Advice);
 
                 CommonDialogHelpers.ShowInformationDialog(LocalizationResource.ResourceManager,
-                    "Users.MessagingGroups.PagingUserAdded.Title", details.ToString);
+                    "Users.MessagingGroups.PagingUserAdded.Title", details.ToString, ModalDialogIconType.Warning);
 
                 pagingUserAddedWarningHasBeenShown = true;
             }

@@ -92,7 +92,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 // Only the one group passed in is filled out, so First() always has an element.
                 // When it is disabled the rights are flagged as conflicting; this method never
                 // sets the flag back to false.
-                if (!AccessRightGroupConnection.GetFilledOutGroups(new List<Guid> { MessagingGroupModel.AccessRightGroup.Id }, new List<AccessRightGroupModel> { result }).First().Enabled)
+                if (!AccessRightGroupConnection.GetFilledOutGroups(new List<Guid> { MessagingGroupModel.AccessRightGroup.Id }, new List<AccessRightGroupModel> { result }, false).First().Enabled)
                 {
                     ConflictingAccessRights = true;
                 }
@@ -321,7 +321,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 while (enumerator.MoveNext())
                 {
                     SettingsGroupsNotification.SettingsGroup updatedGroup = enumerator.Current;
-                    HandleMessagingGroupUpdatedNotification(data.OriginatorId, MessagingGroupNotification.Updated(updatedGroup.GroupId, updatedGroup.Timestamp, string.Empty, updatedGroup.Name));
+                    HandleMessagingGroupUpdatedNotification(data.OriginatorId, MessagingGroupNotification.Updated(updatedGroup.GroupId, updatedGroup.Timestamp, string.Empty, updatedGroup.Name, false));
                     MessagingGroupModel messagingGroupModel = MessagingGroupModel;
                     // The priority list is updated only for Backup groups, and only for
                     // notifications whose originator is this session's originator.

@@ -1,29 +1,17 @@
 using Ascom.Unite.Presentation.Common.ViewModels;
 using Ascom.Unite.Presentation.Controls;
 using Ascom.Unite.Presentation.Controls.ApplicationSettings;
-using Ascom.Unite.Presentation.Controls.Extensions;
 using Ascom.Unite.Presentation.Controls.Models;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Facades;
-using Ascom.Unite.Presentation.Facades.Dcom;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Facades.Properties;
-using Ascom.Unite.Presentation.Facades.Rest;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Presentation.SystemSetup.WPF.Controls.DeviceTypePicker;
-using Ascom.Unite.Presentation.SystemSetup.WPF.Controls.SiteSelector;
-using Ascom.Unite.Presentation.TccModeDocking.Extensions;
-using Ascom.Unite.Presentation.TccModeDocking.WPF.Controls.Dialog;
 using Ascom.Unite.Presentation.Users.CompositeEvents;
-using Ascom.Unite.Presentation.Users.Controls;
-using Ascom.Unite.Presentation.Users.ViewModels.AssignmentArea;
 using Ascom.Unite.Presentation.Users.ViewModels.ResponseTeam;
-using Ascom.Unite.Services.Commands.Common.Mocks;
+using Ascom.Unite.Presentation.Users.Views.UserDetailsViews;
 using Ascom.Unite.Services.Commands.DataContracts;
 using Ascom.Unite.Services.Commands.DataContracts.Assign;
-using Ascom.Unite.Services.Commands.DataContracts.Sites;
-using Ascom.Unite.Services.Commands.DataContracts.SystemSetup;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.Authorization;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
@@ -65,7 +53,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
     private readonly LastSiteSelectedEvent lastSiteSelectedEvent;
     private readonly LastMessagingGroupSelectedEvent lastMessagingGroupSelectedEvent;
     private ActiveDirectoryModel activeDirectory;
-    private const string SearchGroupsUri = "SearchGroups";
+    private const string SearchGroupsUri = "SearchMessagingGroups";
     private const string NameField = "Name";
     private const string CallIdField = "CallId";
     private const string DescriptionField = "Description";
@@ -74,7 +62,6 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
     private readonly Dictionary<string, List<string>> errors = new();
     private bool needsResearch;
     private MessagingGroupModel messagingGroupModel;
-    private PagedCollectionView pcv;
     private SearchModeEnum searchMode;
     private SearchModeEnum previousSearchMode;
     private SearchModeEnum searchModeBeforeMembersSearchMode;
@@ -513,7 +500,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
           // The returned task is discarded, so settings load in the background while this getter
           // returns; the call runs on every read of this property, not only the first.
-          _ = applicationSettingsView.ViewModel.InitializeGroupSettings(true, MessagingGroupModel.Id, isDefaultSettings);
+          applicationSettingsView.ViewModel.InitializeGroupSettings(true, MessagingGroupModel.Id, isDefaultSettings);
         }
         else
         {
@@ -535,13 +522,13 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
       {
         // The access rights view is created and added to its region on the first read that finds
         // an Access group, and is kept for later reads.
-        if (MessagingGroupModel.SendKind == MessagingGroupSendKindModel.Access && accessRightsView == null)
+        if (MessagingGroupModel.SendKind == MessagingGroupSendKindModel.CustomAccess && accessRightsView == null)
         {
           accessRightsView = new AccessRightsCommon();
           regionManager.AddToRegion("CustomAccessConfigRegion", accessRightsView);
         }
 
-        return MessagingGroupModel.SendKind == MessagingGroupSendKindModel.Access ? Visibility.Visible : Visibility.Collapsed;
+        return MessagingGroupModel.SendKind == MessagingGroupSendKindModel.CustomAccess ? Visibility.Visible : Visibility.Collapsed;
       }
     }
 
@@ -769,7 +756,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             {
               // The dialog result is discarded, so the setter does not wait for the user to close
               // it.
-              _ = CommonDialogHelpers.ShowInformationDialog(
+              CommonDialogHelpers.ShowInformationDialog(
               () => LocalizationResource.Users_MessagingGroups_WarningTitle,
               () => LocalizationResource.Users_MessagingGroups_ChangingToEmptyCallIdWarningText,
               ModalDialogIconType.Warning);

@@ -3,23 +3,23 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Linq;
+using System.Threading.Tasks;
 
+using Ascom.Unite.Presentation.Common;
 using Ascom.Unite.Presentation.Common.Extensions;
-using Ascom.Unite.Presentation.Common.Utilities;
 using Ascom.Unite.Presentation.Common.ViewModels;
 using Ascom.Unite.Presentation.DataCache;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Facades;
-using Ascom.Unite.Presentation.Facades.Commands;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Facades.Utilities;
 using Ascom.Unite.Presentation.ServiceFaults;
 using Ascom.Unite.Presentation.Users.CompositeEvents;
 using Ascom.Unite.Presentation.Users.Events;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.Notification;
+using Ascom.Unite.UtilityLibrary.Extensions;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
 
 using Prism.Commands;
@@ -491,7 +491,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
                         // Columns not listed above leave OrderBy as it was, so the rerun search
                         // keeps the previous server ordering.
-                        if (supportedField.IsNotNullOrEmpty())
+                        if (!string.IsNullOrEmpty(supportedField))
                         {
                             var orderBy = descending ? "orderby|desc:" : "orderby:";
 
@@ -624,6 +624,13 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             filters.Clear();
             filters.Add(filter);
             ReSearchCommand.Execute();
+        }
+
+        protected override Task<Tuple<IEnumerable<MessagingGroupModel>, SearchStateModel>> Search(string pattern, SearchStateModel searchState)
+        {
+            this.CurrentMessagingGroup = null;
+            this.NeedsResearch = false;
+            return UserFacade.Instance.SearchMessagingGroups(pattern, searchState, this.filters);
         }
 
         protected override void Refresh(IEnumerable<MessagingGroupModel> items, SearchStateModel state)

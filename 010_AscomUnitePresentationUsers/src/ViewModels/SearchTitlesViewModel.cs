@@ -19,6 +19,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
     using Prism.Commands;
     using Prism.Events;
     using Prism.Regions;
+    using Ascom.Unite.UtilityLibrary.Extensions;
 
     /// <summary>
     /// Provides the services of search competence Titles functionality.

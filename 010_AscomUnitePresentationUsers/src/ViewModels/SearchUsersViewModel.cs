@@ -16,7 +16,6 @@ using Ascom.Unite.Presentation.Common;
 using Ascom.Unite.Presentation.Common.CompositeEvents;
 using Ascom.Unite.Presentation.Common.ViewModels;
 using Ascom.Unite.Presentation.Facades;
-using Ascom.Unite.Presentation.Facades.ClaimModels;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
@@ -620,7 +619,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             CommonDialogHelpers.ShowConfirmationDialog(model, resultDialog2 =>
             {
-                if (resultDialog2 is { Value: true })
+                if (resultDialog2 is true)
                 {
                     this.DoDeleteDialogResult(forceDelete, model);
                 }
@@ -805,7 +804,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             CommonDialogHelpers.ShowConfirmationDialog(LocalizationResource.Users_Confirmation_DeleteUsers_Title, stringBuilder.ToString(), LocalizationResource.Users_Confirmation_DeleteUsers_Question, result =>
             {
-                if (result is { Value: true })
+                if (result is true)
                 {
                     UserFacade.Instance.DeleteUsers(users.Select(item => item.Id).ToList(), this.CurrentUser.Site, this.HandleDeleteUserException).ContinueWith(completed =>
                     {
@@ -899,7 +898,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             {
                 CommonDialogHelpers.ShowConfirmationDialog(modelDialog1, resultDialog1 =>
                 {
-                    if (resultDialog1 is { Value: true })
+                    if (resultDialog1 is true)
                     {
                         if (twoDialogsNeeded)
                         {
@@ -986,7 +985,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             CommonDialogHelpers.ShowConfirmationDialog(this.resourceManager, "Users.SearchUsers.DeleteSelf.Title", "Users.SearchUsers.DeleteSelf.Statement", "Users.SearchUsers.DeleteSelf.Question", result =>
             {
-                if (result is { Value: true })
+                if (result is true)
                 {
                     UserFacade.Instance.DeleteUser(this.CurrentUser.Id, this.CurrentUser.Site, this.HandleDeleteUserException).ContinueWith(
                         task =>
@@ -997,7 +996,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                             }
 
                             this.ServiceFaultInfoHandler.RemoveFault("ServiceFault");
-                            Dispatcher.BeginInvoke(() => ((Application.Current as ILogout)?.Logout()));
+                            Dispatcher.BeginInvoke(() => (Application.Current as ILogout)?.Logout());
                         });
                 }
             });

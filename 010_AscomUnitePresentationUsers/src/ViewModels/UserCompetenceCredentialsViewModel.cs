@@ -169,7 +169,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 				// test with Entra ID, so at most one of the two is true.
 				return userHasSidAd &&
 				activeDirectory != null &&
-				activeDirectory.DomainContextType != Presentation.Facades.Models.DomainContextTypeModel.MicrosoftEntraId
+				activeDirectory.DomainContextType != DomainContextTypeModelEnum.MicrosoftEntraId
 				&& activeDirectory.EnableCompetenceCredentialsSetting;
 			}
 		}
@@ -180,7 +180,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 			{
 				return userHasSidAd &&
 				activeDirectory != null &&
-				activeDirectory.DomainContextType == Presentation.Facades.Models.DomainContextTypeModel.MicrosoftEntraId
+				activeDirectory.DomainContextType == DomainContextTypeModelEnum.MicrosoftEntraId
 				&& activeDirectory.EnableCompetenceCredentialsSetting;
 			}
 		}
@@ -195,7 +195,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 			RefreshADandSCIMproperties();
 		}
 
-		private void FilteredUserCompetenceCredentialsPage_OnRefresh(object sender, RefreshEventArgs e)
+		private void FilteredUserCompetenceCredentialsPage_OnRefresh(object sender, Common.RefreshEventArgs e)
 		{
 			// Only sort changes trigger a re-search, because Refresh applies the sort itself to
 			// the filtered list.
@@ -474,7 +474,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 				CommandFacade.Instance.SendCommand(
 					new UserCompetenceCredentialDeleteCommand(
 						userId,
-						obj.CompetenceCredential.Id)).ContinueWith(task =>
+						obj.CompetenceCredential.Id,
+						false)).ContinueWith(task =>
 																   {
 																	   if (task.IsFaulted || task.Result.IsFaulted)
 																	   {
@@ -489,7 +490,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 				CommandFacade.Instance.SendCommand(
 					new UserCompetenceCredentialAddCommand(
 						userId,
-						obj.CompetenceCredential.Id)).ContinueWith(task =>
+						obj.CompetenceCredential.Id,
+						false)).ContinueWith(task =>
 																   {
 																	   if (task.IsFaulted || task.Result.IsFaulted)
 																	   {

@@ -15,19 +15,15 @@ using System.Threading.Tasks;
 using Ascom.Unite.Presentation.Common.CompositeEvents;
 using Ascom.Unite.Presentation.Common.ViewModels;
 using Ascom.Unite.Presentation.Controls.Models;
-using Ascom.Unite.Presentation.Controls.ViewModels;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Presentation.Users.Commands.Queries;
 using Ascom.Unite.Presentation.Users.CompositeEvents;
 using Ascom.Unite.Presentation.Users.Events;
-using Ascom.Unite.Presentation.Users.Helpers;
 using Ascom.Unite.Presentation.Users.Models;
 using Ascom.Unite.Presentation.Users.Resources;
-using Ascom.Unite.Presentation.WPF.Extensions;
 using Ascom.Unite.Services.Commands.Queries;
 using Ascom.Unite.Services.Commands.QueryResults;
 using Ascom.Unite.Services.DataContracts;
@@ -37,12 +33,10 @@ using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
 using Prism.Regions;
-using UniteServices = Ascom.Unite.Presentation.Users.Services;
 
 namespace Ascom.Unite.Presentation.Users.ViewModels
 {
     using Ascom.Unite.Presentation.Common.Extensions;
-    using Ascom.Unite.Presentation.Common.FileIO;
     using System.Collections.Concurrent;
 
     /// <summary>
@@ -212,7 +206,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                     if (x.IsCompleted && x.Result)
                                     {
                                         RemoveError(() => Password);
-                                        SetUserAccountFeedback(PasswordField, !openIdEnabled ? GetPasswordInfo() : string.Empty);
+                                        SetUserAccountFeedback(PasswordField, !openIdEnabled ? BuildPasswordPolicyInfo() : string.Empty, FeedbackType.Information);
 
                                         onSuccess?.Invoke();
                                     }
@@ -374,7 +368,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             if (ex.Body is MemberExpression property)
             {
                 string name = property.Member.Name;
-                AddError(name, errorMessage);
+                AddError(name, errorMessage, false);
             }
         }
 
@@ -432,7 +426,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 IsNotUpdating = false;
                 UserFacade.Instance.AddCompetenceTitleToUser(Model.Id, competenceTitle, Model.ServerEndpoint, e =>
                 {
-                    return this.HandleModuleServiceFault("UserServiceFault", e, nameof(UserFacade.AddCompetenceTitleToUser));
+                    return this.HandleModuleServiceFault("UserServiceFault", e, nameof(IUserFacade.AddCompetenceTitleToUser));
                 }).ContinueWith(x =>
                 {
                     IsNotUpdating = true;
@@ -538,7 +532,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             this.Close = new DelegateCommand(() =>
             {
                 this.regionManager.RequestNavigate(RegionName, new Uri(SearchUsersUri, UriKind.Relative));
-                this.eventAggregator.GetEvent<SetUserNavigationMenuEvent>().Publish(UserNavigationStatus.Search);
+                this.eventAggregator.GetEvent<SetUserNavigationMenuEvent>().Publish((int)SetUserNavigationMenuEvent.UserNavigationMenuItem.UserList);
             });
 
             InitRtlsIntegrations();
@@ -565,7 +559,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 .ContinueWith(result => {
                     if (result.IsCompleted)
                     {
-                        var setting = result.Result.ApplicationSettings.FirstOrDefault();
+                        var setting = result.Result.Items?.FirstOrDefault();
                         if (setting != null)
                         {
                             // The stored value is compared with the enum names. Any value other
@@ -711,7 +705,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
         private bool BadImageType()
         {
-            CommonDialogHelpers.ShowInformationDialog(resourceManager, "Users_UploadPictureError_Title", "Users_UploadPictureImageTypeError_Stmt");
+            CommonDialogHelpers.ShowInformationDialog(resourceManager, "Users_UploadPictureError_Title", "Users_UploadPictureImageTypeError_Stmt", ModalDialogIconType.Error);
             return false;
         }
 
@@ -720,7 +714,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             // The limit is 50 * 1024 = 51200 bytes. Exactly 51200 bytes passes.
             if (fileSize > 50 * 1024)
             {
-                CommonDialogHelpers.ShowInformationDialog(resourceManager, "Users_UploadPictureError_Title", "Users_UploadPictureFileSizeError_Stmt");
+                CommonDialogHelpers.ShowInformationDialog(resourceManager, "Users_UploadPictureError_Title", "Users_UploadPictureFileSizeError_Stmt", ModalDialogIconType.Error);
                 return false;
             }
 

@@ -81,7 +81,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             Unknown = 0,
             Tab = 1,
             SubTab = 2,
-            Popup = 3
+            Popup = 3,
+            Inline = 4
         }
         
 
@@ -99,6 +100,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             /// Only this kind makes the chosen set of modules take effect.
             /// </summary>
             SelectedModules = 1,
+            AllRights = AllModules,
+            SpecifiedModules = SelectedModules,
+            MultipleModules = SelectedModules,
         }
     }
 }

@@ -66,7 +66,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             // Seq.Enumerate(0, 2) yields the badge type values passed to
             // RtlsBadgeConverter.ToBadgeTypeModel; changing the range changes which badge types
             // the user can pick.
-            this.BadgeTypeModels.AddRange(Seq.Enumerate(0, 2).Select(item => RtlsBadgeConverter.ToBadgeTypeModel(item)));
+            BadgeTypeModels.AddRange(Seq.Enumerate(0, 2).Select(item => RtlsBadgeConverter.ToBadgeTypeModel(item)));
             this.GetUserRtlsBadges();
 
             this.AddRtlsBadgeToUserCommand = new DelegateCommand(
@@ -94,7 +94,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     SystemSetupFacade.Instance.AddRtlsBadgeToUser(
                         this.selectedRtlsBadge,
                         this.Model,
-                        exception => this.HandleModuleServiceFault("BadgeServiceFault", exception, nameof(SystemSetupFacade.AddRtlsBadgeToUser)))
+                        exception => this.HandleModuleServiceFault("BadgeServiceFault", exception, nameof(ISystemSetupFacade.AddRtlsBadgeToUser)))
                         .ContinueWith(
                             task =>
                             {
@@ -139,7 +139,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     SystemSetupFacade.Instance.RemoveRtlsBadgeFromUser(
                         model,
                         this.Model,
-                        exception => this.HandleModuleServiceFault("BadgeServiceFault", exception, nameof(SystemSetupFacade.RemoveRtlsBadgeFromUser)))
+                        exception => this.HandleModuleServiceFault("BadgeServiceFault", exception, nameof(ISystemSetupFacade.RemoveRtlsBadgeFromUser)))
                         .ContinueWith(
                             task =>
                             {
@@ -187,7 +187,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                         UserId = this.Model.Id,
                                         DeviceTypeWithCategoryIds = new List<int> { deviceTypeWithCategory.Id }
                                     },
-                                exception => this.HandleModuleServiceFault("DeviceServiceFault", exception, nameof(SystemSetupFacade.AddDeviceTypeToUser)))
+                                exception => this.HandleModuleServiceFault("DeviceServiceFault", exception, "AddDeviceTypeToUser"))
                             .ContinueWith(
                                 task =>
                                 {
@@ -272,7 +272,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                                     }
                                                 }
 
-                                                return UserFacade.Instance.HandleKnownAndUnknownExceptions(exception, nameof(UserFacade.UpdateUser));
+                                                return UserFacade.Instance.HandleKnownAndUnknownExceptions(exception, nameof(IUserFacade.UpdateUser));
                                             }
                                          ).Wait();
                                 },
@@ -326,7 +326,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                     deviceAddress.Id,
                                     this.Model.Id,
                                     this.Model.Site,
-                                    exception => this.HandleModuleServiceFault("DeviceServiceFault", exception, nameof(SystemSetupFacade.AddDeviceAddressToUser)))
+                                    exception => this.HandleModuleServiceFault("DeviceServiceFault", exception, nameof(ISystemSetupFacade.AddDeviceAddressToUser)))
                                 .ContinueWith(task =>
                                     {
                                         // On failure the busy flag is cleared at once. On success
@@ -591,7 +591,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                         }
                                     }
 
-                                    return this.HandleModuleServiceFault("DeviceServiceFault", exception, nameof(SystemSetupFacade.RemoveDeviceAddressFromUser));
+                                    return this.HandleModuleServiceFault("DeviceServiceFault", exception, nameof(ISystemSetupFacade.RemoveDeviceAddressFromUser));
                                 })
                             .ContinueWith(
                                 task => Dispatcher.BeginInvoke(() =>
@@ -623,7 +623,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                 UserId = this.Model.Id,
                                 DeviceTypeWithCategoryIds = new List<int> { commandParameter.Id }
                             },
-                            exception => this.HandleModuleServiceFault("DeviceServiceFault", exception, nameof(SystemSetupFacade.RemoveDeviceTypeFromUser)))
+                            exception => this.HandleModuleServiceFault("DeviceServiceFault", exception, "RemoveDeviceTypeFromUser"))
                             .ContinueWith(
                                 task =>
                                 {
@@ -944,7 +944,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         return;
                     }
 
-                    if (notification.AcknowledgeStatus == HttpResponseStatus.OK)
+                    if (notification.AcknowledgeStatus == ForceLogoutNotification.AcknowledgeStatusEnum.Accepted)
                     {
                         this.ForceLogoutMessage = this.resourceManager.GetStringSafe("Users.DevicesAndNumbers.ForceLogoutAccepted");
                         if (notification.DeviceResults != null && notification.DeviceResults.Any())
@@ -954,7 +954,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         }
                     }
 
-                    if (notification.AcknowledgeStatus == HttpResponseStatus.NotAccepted)
+                    if (notification.AcknowledgeStatus == ForceLogoutNotification.AcknowledgeStatusEnum.Rejected)
                     {
                         this.ForceLogoutMessage = this.resourceManager.GetStringSafe("Users.DevicesAndNumbers.ForceLogoutRejected");
                     }

@@ -1,26 +1,19 @@
-using Ascom.Unite.Presentation.Common.Interfaces;
-using Ascom.Unite.Presentation.Common.Events;
 using Ascom.Unite.Presentation.Controls;
 using Ascom.Unite.Presentation.DataCache;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Converters;
-using Ascom.Unite.Presentation.Facades.Events;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Facades.Models.History;
-using Ascom.Unite.Presentation.Facades.Models.Identity;
 using Ascom.Unite.Presentation.ServiceFaults;
 using Ascom.Unite.Presentation.Users.Converters;
 using Ascom.Unite.Presentation.Users.Events;
-using Ascom.Unite.Presentation.WPF.ViewModels;
 using Ascom.Unite.Services.Commands;
 using Ascom.Unite.Services.Commands.Commands;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
 using Ascom.Unite.UtilityLibrary;
 using Ascom.Unite.UtilityLibrary.Comparers;
 using Ascom.Unite.UtilityLibrary.Extensions;
-using Ascom.Unite.UtilityLibrary.Structures;
 using Prism.Mvvm;
 using Prism.Regions;
 using System;
@@ -30,9 +23,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using Ascom.Unite.Presentation.SystemSetup.WPF.ViewModels;
 using System.Text.RegularExpressions;
-using Ascom.Unite.Presentation.Users.Interfaces;
 
 namespace Ascom.Unite.Presentation.Users.ViewModels
 {

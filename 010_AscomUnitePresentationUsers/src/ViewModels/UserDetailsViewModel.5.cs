@@ -8,7 +8,6 @@ using System.Linq;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using System.Windows;
-using Ascom.Unite.Presentation.Common.Interfaces;
 using Ascom.Unite.Presentation.Controls.Models;
 using Ascom.Unite.Presentation.DataCache;
 using Ascom.Unite.Presentation.Events;
@@ -16,17 +15,12 @@ using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Facades.Models.EventArgs;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Presentation.Users.Dependencies.AssetControl;
-using Ascom.Unite.Presentation.Users.Dependencies.ObjectRelationship;
 using Ascom.Unite.Presentation.Users.Events;
-using Ascom.Unite.Presentation.Users.Interfaces;
 using Ascom.Unite.Presentation.Users.Models;
 using Ascom.Unite.Presentation.ViewModels;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
-using Ascom.Unite.Services.GeneralContracts.Models;
 using Ascom.Unite.UtilityLibrary.Comparers;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using Prism.Commands;
@@ -418,7 +412,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                                                                                                                                         // search and the user navigation menu is
                                                                                                                                                         // deactivated.
                                                                                                                                                         regionManager.RequestNavigate(RegionName, new Uri(SearchUsersUri, UriKind.Relative));
-                                                                                                                                                        eventAggregator.GetEvent<SetUserNavigationMenuEvent>().Publish(SetUserDetailsNavigationEventArgs.ActionKind.DeactivateAll);
+                                                                                                                                                        eventAggregator.GetEvent<SetUserNavigationMenuEvent>().Publish((int)SetUserNavigationMenuEvent.UserNavigationMenuItem.None);
                                                                                                                                                     }, TaskScheduler.FromCurrentSynchronizationContext());
                                                                                                                                       }
                                                                                                                                       else

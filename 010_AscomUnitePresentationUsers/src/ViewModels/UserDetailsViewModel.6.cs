@@ -3,16 +3,11 @@ using System.ComponentModel.Composition;
 using System.Linq.Expressions;
 using System.Resources;
 using Ascom.Unite.Presentation.Controls;
-using Ascom.Unite.Presentation.Controls.Events;
 using Ascom.Unite.Presentation.Controls.Models;
 using Ascom.Unite.Presentation.Facades;
-using Ascom.Unite.Presentation.Facades.DAONavigation;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.Users.Resources;
-using Ascom.Unite.Presentation.Validations.UserValidations;
-using Ascom.Unite.Presentation.Views.Modals.CommonDialog;
-using Ascom.Unite.Presentation.WPF;
 using Prism.Regions;
 
 namespace Ascom.Unite.Presentation.Users.ViewModels

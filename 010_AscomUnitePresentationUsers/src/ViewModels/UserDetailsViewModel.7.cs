@@ -15,7 +15,6 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
     using Ascom.Unite.Presentation.Facades.Converters;
     using Ascom.Unite.Presentation.Facades.Extensions;
     using Ascom.Unite.Presentation.Facades.Models;
-    using Ascom.Unite.Presentation.Facades.Types;
     using Ascom.Unite.Presentation.ServiceFaults;
     using Ascom.Unite.Presentation.Users.Models;
     using Ascom.Unite.Presentation.Users.Views.UserDetailsViews;

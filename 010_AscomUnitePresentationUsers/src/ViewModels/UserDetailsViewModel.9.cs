@@ -6,32 +6,18 @@ using System.Linq;
 using System.Resources;
 using System.ServiceModel;
 using System.Threading.Tasks;
-using Ascom.Unite.Presentation.ApplicationStates;
-using Ascom.Unite.Presentation.CommonServices;
-using Ascom.Unite.Presentation.Controls.Extensions;
 using Ascom.Unite.Presentation.Controls.Models;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Facades;
-using Ascom.Unite.Presentation.Facades.Commands;
-using Ascom.Unite.Presentation.Facades.Commands.Extensions;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Facades.Picture;
-using Ascom.Unite.Presentation.Facades.Rtls;
-using Ascom.Unite.Presentation.Facades.Validation;
-using Ascom.Unite.Presentation.Facades.Validation.Common;
-using Ascom.Unite.Presentation.Localization;
 using Ascom.Unite.Presentation.Resources;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Presentation.ServiceFaults.Constants;
-using Ascom.Unite.Presentation.Services;
-using Ascom.Unite.Presentation.SystemSetup.Events;
 using Ascom.Unite.Presentation.Users.Events;
-using Ascom.Unite.Presentation.Users.Extensions;
 using Ascom.Unite.Presentation.Users.Models;
 using Ascom.Unite.Presentation.Users.Resources;
-using Ascom.Unite.Presentation.Users.Services;
+using LocalizationResource = Ascom.Unite.Presentation.Users.Resources.LocalizationResource;
 using Ascom.Unite.Presentation.Users.Views;
 using Ascom.Unite.Services.Commands.Queries;
 using Ascom.Unite.Services.Commands.QueryResults;
@@ -521,7 +507,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             // BatchCount int.MaxValue fetches every title in one batch. The first entry, a single
             // space with Id 0, is the blank choice.
             var state = new SearchStateModel { BatchCount = int.MaxValue };
-            UserFacade.Instance.SearchCompetenceTitles(string.Empty, state)
+            UserFacade.Instance.SearchCompetenceTitles(string.Empty, state, null)
                 .ContinueWith(task =>
                 {
                     Dispatcher.BeginInvoke(() =>
@@ -550,7 +536,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             var comparer = new NaturalSortComparer();
             var state = new SearchStateModel { BatchCount = int.MaxValue };
-            UserFacade.Instance.SearchCompetenceTitles(string.Empty, state)
+            UserFacade.Instance.SearchCompetenceTitles(string.Empty, state, null)
                 .ContinueWith(task =>
                 {
                     Dispatcher.BeginInvoke(() =>

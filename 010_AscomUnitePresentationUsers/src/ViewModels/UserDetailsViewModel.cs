@@ -1,38 +1,30 @@
 #region Using Directives
 
-using Ascom.Unite.ApplicationProperties.Constants;
-using Ascom.Unite.Presentation.BarCodeScanning;
 using Ascom.Unite.Presentation.Controls;
+using Ascom.Unite.Presentation.Common;
 using Ascom.Unite.Presentation.DataCache;
 using Ascom.Unite.Presentation.DataCache.Caches;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades;
-using Ascom.Unite.Presentation.Facades.AD;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Mapping;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Presentation.SystemSetup.Events;
 using Ascom.Unite.Presentation.SystemSetup.Resources;
-using Ascom.Unite.Presentation.UnitEvents;
 using Ascom.Unite.Presentation.Users.Events;
 using Ascom.Unite.Presentation.Users.Resources;
-using Ascom.Unite.Presentation.Users.ViewModels.Mapping;
+using LocalizationResource = Ascom.Unite.Presentation.Users.Resources.LocalizationResource;
 using Ascom.Unite.Presentation.Users.Views;
-using Ascom.Unite.Presentation.Users.Views.ModalDialogs;
 using Ascom.Unite.Services.Commands;
 using Ascom.Unite.Services.Commands.Commands;
 using Ascom.Unite.Services.Commands.Queries;
 using Ascom.Unite.Services.Commands.QueryResults;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.DataContracts.CiscoCms;
 using Ascom.Unite.Services.DataContracts.Notification;
 using Ascom.Unite.UtilityLibrary;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using Ascom.Unite.UtilityLibrary.Functional;
 using Ascom.Unite.UtilityLibrary.Mvvm;
-using Ascom.Unite.UtilityLibrary.Utilities;
 
 using Prism;
 using Prism.Commands;
@@ -289,7 +281,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 // previous value.
                 if (task.IsFaulted)
                 {
-                    SystemSetupFacade.Instance.ShowUnknownErrorModalDialog(nameof(SystemSetupFacade.GetModules));
+                    SystemSetupFacade.Instance.ShowUnknownErrorModalDialog(nameof(ISystemSetupFacade.GetModules));
                     return;
                 }
 

@@ -97,7 +97,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>(MessagingGroupSendKindModel.Call.ToString(), MessagingGroupSendKindModel.Call));
             this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>(MessagingGroupSendKindModel.Alarm.ToString(), MessagingGroupSendKindModel.Alarm));
             this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>(MessagingGroupSendKindModel.Unknown.ToString(), MessagingGroupSendKindModel.Unknown));
-            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Access", MessagingGroupSendKindModel.Access));
+            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Access", MessagingGroupSendKindModel.CustomAccess));
             this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Predefined Access", MessagingGroupSendKindModel.PredefinedAccess));
             this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Predefined License", MessagingGroupSendKindModel.PredefinedLicense));
             this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Response Team", MessagingGroupSendKindModel.ResponseTeam));
@@ -145,7 +145,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         {
                             CommonDialogHelpers.ShowInformationDialog(
                                 () => LocalizationResource.Error_Title,
-                                () => LocalizationResource.Users_MessagingGroups_ValidationErrorUpsNotMessagingGroup);
+                                () => LocalizationResource.Users_MessagingGroups_ValidationErrorUpsNotMessagingGroup, ModalDialogIconType.Error);
 
                             return;
                         }
@@ -759,7 +759,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             // Every call id conflict gives the same warning. Returning false leaves other faults
             // to the facade.
             if (exception is FaultException<Services.DataContracts.ServiceFaults.ModuleOperationServiceFault> fault
-                && fault.Detail.OperationStatus == OperationStatus.CallIdConflict)
+                && fault.Detail.OperationStatus == 105)
             {
                 this.ServiceFaultInfoHandler.AddFault("AddMessagingGroupFault", ServiceFaultKind.Warning, LocalizationResource.Users_UserNavigation_CallIdAlreadyExistsOnModuleServiceFault);
                 return true;

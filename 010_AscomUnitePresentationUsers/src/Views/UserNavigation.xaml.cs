@@ -1,3 +1,4 @@
+using System.Collections;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
@@ -283,8 +284,8 @@ namespace Ascom.Unite.Presentation.Users.Views
             // after that item has been templated; if the lookup fails, the null checks skip them.
             GetUserFilterControlsIfNecessary(Menu.SelectedItem as ListBoxItem);
             filterOrgsNew?.InternalViewModel.UpdateSelectedOrganizations(new System.Collections.ObjectModel.ObservableCollection<OrganizationModel>());
-            filterModules?.SelectedItems?.Clear();
-            filterDeviceType?.SelectedItems?.Clear();
+            (filterModules?.SelectedItems as IList)?.Clear();
+            (filterDeviceType?.SelectedItems as IList)?.Clear();
             ViewModel.ClearingFilters = false;
             ViewModel.PublishUserFilterSearchChanged();
         }
@@ -303,8 +304,8 @@ namespace Ascom.Unite.Presentation.Users.Views
         {
             ViewModel.ClearingFilters = true;
             GetGroupFilterControlsIfNecessary(Menu.SelectedItem as ListBoxItem);
-            filterGroupModules?.SelectedItems?.Clear();
-            filterSendKinds?.SelectedItems?.Clear();
+            (filterGroupModules?.SelectedItems as IList)?.Clear();
+            (filterSendKinds?.SelectedItems as IList)?.Clear();
             ViewModel.ClearingFilters = false;
             ViewModel.PublishGroupFilterSearchChanged();
         }

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 
+using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
 
 namespace Ascom.Unite.Presentation.SystemSetup.Models

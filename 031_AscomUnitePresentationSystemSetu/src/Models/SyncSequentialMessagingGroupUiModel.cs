@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
+using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
 
 using Prism.Mvvm;
@@ -20,6 +21,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.Models
         private string moduleMessagingGroupId;
         private bool permitDiversion;
         private bool faulted;
+
+        /// <summary>
+        /// The description, or the call id when the group has no description.
+        /// </summary>
+        public string Name => string.IsNullOrEmpty(Description) ? CallId : Description;
 
         public int Id
         {

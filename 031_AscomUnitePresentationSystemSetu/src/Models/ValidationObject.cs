@@ -7,6 +7,7 @@ using System.Linq;
 using System.Linq.Expressions;
 
 using AutoMapper;
+using Ascom.Unite.Presentation.Facades.Models;
 using Prism.Mvvm;
 
 namespace Ascom.Unite.Presentation.SystemSetup.Models

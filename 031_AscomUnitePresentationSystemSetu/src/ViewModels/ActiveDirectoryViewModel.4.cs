@@ -486,7 +486,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             Unite.Presentation.Facades.Dispatcher.BeginInvoke(() => BusyWaiter.SetBusyState("GetCompetenceCredentials", true));
             
             isGettingCompetenceCredentials = true;
-            return CommandFacade.SendQuery(new CompetenceCredentialQuery
+            return CommandFacade.SendQuery<CompetenceCredentialQueryResult>(new CompetenceCredentialQuery
             {
                 IncludeAssignmentRoleOrganizations = false
             }).ContinueWith(OnGetCompetenceCredentials, TaskScheduler.FromCurrentSynchronizationContext());

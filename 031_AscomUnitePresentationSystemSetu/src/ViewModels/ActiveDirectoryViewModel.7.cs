@@ -62,7 +62,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 if ((extraDevice.Category.ServiceExtension ?? string.Empty) == (mainDeviceTypeWithCategory.Category.ServiceExtension ?? string.Empty)
                  && extraDevice.Category.Module.Id == mainDeviceTypeWithCategory.Category.Module.Id)
                 {
-                    NewExtraNumberWarning = this.resourceManager.GetStringSafe($"{nameof(Resources.ActiveDirectory)}.{nameof(Resources.ActiveDirectory.ExtraNumberCollidesWithMainDeviceWarning)}");
+                    NewExtraNumberWarning = this.resourceManager.GetStringSafe("ActiveDirectory.ExtraNumberCollidesWithMainDeviceWarning");
                     NewExtraNumberIsValid = false;
 
                     return true;
@@ -80,7 +80,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     if ((extraDevice.Category.ServiceExtension ?? string.Empty) == (deviceType.Category.ServiceExtension ?? string.Empty)
                      && extraDevice.Category.Module.Id == deviceType.Category.Module.Id)
                     {
-                        NewExtraNumberWarning = this.resourceManager.GetStringSafe($"{nameof(Resources.ActiveDirectory)}.{nameof(Resources.ActiveDirectory.ExtraNumberCollidesWithExtraDeviceWarning)}");
+                        NewExtraNumberWarning = this.resourceManager.GetStringSafe("ActiveDirectory.ExtraNumberCollidesWithExtraDeviceWarning");
                         NewExtraNumberIsValid = false;
 
                         return true;
@@ -91,7 +91,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 // also reported as a collision, whether or not its service matches.
                 if (deviceType.Category.Module.Id != mainDeviceModuleId)
                 {
-                    NewExtraNumberWarning = this.resourceManager.GetStringSafe($"{nameof(Resources.ActiveDirectory)}.{nameof(Resources.ActiveDirectory.ExtraNumberCollidesWithExtraDeviceWarning)}");
+                    NewExtraNumberWarning = this.resourceManager.GetStringSafe("ActiveDirectory.ExtraNumberCollidesWithExtraDeviceWarning");
                     NewExtraNumberIsValid = false;
 
                     return true;
@@ -106,7 +106,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             // still reset.
             this.selectedGroupForConfiguration?.ExtraDevices.Add(new ActiveDirectoryGroupExtraDeviceModel
             {
-                CallIdAttributeContainer = ExtraDeviceCallIdMapping,  // by using implicit operator call
+                CallIdAttributeContainer = (CallIdAttributeContainerModel)ExtraDeviceCallIdMapping,
                 DeviceTypeWithCategory = this.SelectedExtraDeviceTypeWithCategory,
             });
 

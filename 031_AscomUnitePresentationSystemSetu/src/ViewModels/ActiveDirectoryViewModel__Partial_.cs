@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Microsoft.Practices.ServiceLocation;
 using Prism.Events;
-using Ascom.Unite.Presentation.Application.Contracts.Services;
 using Ascom.Unite.Presentation.Common.Events;
 using Ascom.Unite.Presentation.Common.ViewModels;
 using Ascom.Unite.Presentation.Controls.Models;

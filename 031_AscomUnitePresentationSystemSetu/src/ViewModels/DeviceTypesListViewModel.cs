@@ -7,6 +7,7 @@ using Prism.Events;
 using Ascom.Unite.Presentation.Common;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Facades;
+using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.SystemSetup.Converters;
 using Ascom.Unite.Presentation.SystemSetup.Models;

@@ -22,7 +22,6 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
   using Ascom.Unite.Presentation.SystemSetup.Models;
   using Ascom.Unite.Presentation.SystemSetup.NewModels;
   using Ascom.Unite.Presentation.SystemSetup.Properties;
-  using Ascom.Unite.Presentation.SystemSetup.Services;
   using Ascom.Unite.Presentation.SystemSetup.Utils;
   using Ascom.Unite.Presentation.Utils;
   using Ascom.Unite.Presentation.ViewModels;
@@ -50,9 +49,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
   using CardiomaxCardConverter = Converters.CardiomaxCardConverter;
   using CardModel = Models.CardModel;
-  using GenericModuleCategory = NewModels.GenericModuleCategory;
   using IpsCardConverter = Converters.IpsCardConverter;
-  using FacadeExceptionHandler = Utils.FacadeExceptionHandler;
   using ModuleConverter = Converters.ModuleConverter;
   using ModuleModel = Facades.Models.ModuleModel;
 

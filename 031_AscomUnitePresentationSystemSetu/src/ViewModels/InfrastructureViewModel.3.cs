@@ -24,7 +24,6 @@ using System.Resources;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using Ascom.Unite.Presentation.Services;
 using Ascom.Unite.Presentation.Common;
 using System.ComponentModel.Composition;
 
@@ -111,18 +110,18 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 						case ModuleKind.ApplicationServer:
 						case ModuleKind.UniteCore:
 						{
-							return ResourceHelper.GetBitmap(new Uri(ResourcesImagesModulesServer32Png, UriKind.RelativeOrAbsolute), "Ascom.Unite.Presentation.SystemSetup");
+							return ResourceHelper.GetBitmap(new Uri(ResourcesImagesModulesServer32Png, UriKind.RelativeOrAbsolute), "Ascom.Unite.Presentation.SystemSetup.WPF");
 						}
 
 						default:
 						{
-							return ResourceHelper.GetBitmap(new Uri(ResourcesImagesModulesImage32Png, UriKind.RelativeOrAbsolute), "Ascom.Unite.Presentation.SystemSetup");
+							return ResourceHelper.GetBitmap(new Uri(ResourcesImagesModulesImage32Png, UriKind.RelativeOrAbsolute), "Ascom.Unite.Presentation.SystemSetup.WPF");
 						}
 					}
 				}
 				else if (this.SelectedActiveDirectory is not null)
 				{
-					return ResourceHelper.GetBitmap(new Uri(ResourcesImagesModulesServer32Png, UriKind.RelativeOrAbsolute), "Ascom.Unite.Presentation.SystemSetup");
+					return ResourceHelper.GetBitmap(new Uri(ResourcesImagesModulesServer32Png, UriKind.RelativeOrAbsolute), "Ascom.Unite.Presentation.SystemSetup.WPF");
 				}
 				else
 				{

@@ -296,7 +296,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             // Saving an unchanged prefix just leaves edit mode without calling the service.
             if (selectedModuleTemp.Prefix == ModuleNewPrefix)
             {
-                ModuleCancelEditPrefixCommand.Execute().Wait();
+                ModuleCancelEditPrefixCommand.Execute();
                 return;
             }
 
@@ -323,7 +323,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
                     // On a conflict the edit is cancelled after the dialog, so the prefix is never
                     // saved while numbers would collide.
-                    ModuleCancelEditPrefixCommand.Execute().Wait();
+                    ModuleCancelEditPrefixCommand.Execute();
                 }
                 else
                 {
@@ -452,7 +452,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             {
                 if (selectedModuleTemp.ForwardingAddress == ModuleNewForwardingAddress)
                 {
-                    ModuleCancelEditForwardingAddressCommand.Execute().Wait();
+                    ModuleCancelEditForwardingAddressCommand.Execute();
                 }
                 else
                 {
@@ -479,7 +479,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
             if (selectedModuleTemp.Mode == ModuleNewOperatingMode)
             {
-                ModuleCancelEditOperatingModeCommand.Execute().Wait();
+                ModuleCancelEditOperatingModeCommand.Execute();
             }
             else
             {
@@ -718,7 +718,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 }
             }
 
-            if (e.PropertyName == nameof(sendingModule.StuckInQuerying))
+            if (e.PropertyName == nameof(ModuleUiModel.StuckInQuerying))
             {
                 FaultModuleCommand.RaiseCanExecuteChanged();
             }

@@ -12,6 +12,7 @@ using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
 using Prism.Regions;
+using ModuleConverter = Ascom.Unite.Presentation.SystemSetup.Converters.ModuleConverter;
 
 namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 {
@@ -233,7 +234,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                         }
 
                         // now add the synchronization to the proper completed collection
-                        this.AddCompletedModuleSynchronizations(task.Result.Kind, module);
+                        this.AddMissingCompletedModuleSynchronizations(new[] { task.Result.Kind }, module);
 
                         if (this.SelectedModule != null && this.SelectedModule.Id == module.Id)
                         {
@@ -294,7 +295,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
         {
             Dispatcher.BeginInvoke(() =>
             {
-                Task<ActiveDirectoryModel> modelTask = SystemSetupFacade.Instance.GetActiveDirectory(this.selectedSite);
+                Task<ActiveDirectoryModel> modelTask = SystemSetupFacade.Instance.GetActiveDirectory(this.selectedSite, this.selectedSite.ServerEndpoint);
                 modelTask.ContinueWith((task) =>
                 {
                     if (task.IsFaulted || task.Result == null)

@@ -213,7 +213,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             {
                 // Blank composite parts exist only as input placeholders and must not be sent to
                 // the server.
-                _ = category.CompositeParts.RemoveWhere(cp => cp.IsVirgin);
+                category.CompositeParts.RemoveWhere(cp => cp.IsVirgin);
             }
 
             var commands = new List<Command>();
@@ -250,7 +250,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                                 toBeSaved[i].SaveErrorMessage = null;
                                 if (toBeSaved[i].IsComposite && toBeSaved[i].CompositeParts is not null)
                                 {
-                                    _ = toBeSaved[i].CompositeParts.RemoveWhere(cp => cp.IsVirgin);
+                                    toBeSaved[i].CompositeParts.RemoveWhere(cp => cp.IsVirgin);
                                 }
                             }
                             else

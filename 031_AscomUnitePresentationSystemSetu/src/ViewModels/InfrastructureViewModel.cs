@@ -18,10 +18,10 @@ using Ascom.Unite.Presentation.Exceptions;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.Infrastructure;
+using Ascom.Unite.UtilityLibrary.Extensions;
 using Ascom.Unite.Presentation.Reflection;
 using Ascom.Unite.Presentation.Regions;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Presentation.Services;
 using Ascom.Unite.Presentation.SystemSetup.Converters;
 using Ascom.Unite.Presentation.SystemSetup.Models;
 using Ascom.Unite.Presentation.SystemSetup.NewModels;
@@ -176,30 +176,30 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             PublishSubscribeFacade.Instance.Subscribe("ImagePresentationServerUpdated 5649250D-075B-4E42-8130-20F3BB006EB5", this.OnImagePresentationServerUpdated, false);
             PublishSubscribeFacade.Instance.Subscribe("DeviceTypeWithCategoryAdded 05CD595B-0C91-48C5-9E35-DA4111981B4C", this.DeviceTypeWithCategoriesChanged, false);
             PublishSubscribeFacade.Instance.Subscribe("DeviceTypeWithCategoryUpdated B9ABB7EE-F8C8-4A69-90C3-EA30135280F7", this.DeviceTypeWithCategoriesChanged, false);
-            PublishSubscribeFacade.Instance.Subscribe("Cateogories updated 34AFE3E8-2230-4C48-B1E1-C6EC8813C58B", this.OnCategoriesUpdated, false);
-            PublishSubscribeFacade.Instance.Subscribe("ModuleUpdated 76B2CBE1-C676-4F16-AADD-6B32DC8D7066", this.OnModuleUpdated, false);
+            PublishSubscribeFacade.Instance.Subscribe("Cateogories updated 34AFE3E8-2230-4C48-B1E1-C6EC8813C58B", this.CategoryNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("ModuleUpdated 76B2CBE1-C676-4F16-AADD-6B32DC8D7066", this.ModuleUpdatedNotificationSignalReceived, false);
             // The ModuleDeleted topic ends in the same identifier as the
             // ModuleSynchronizationUpdated topic further down; only the leading name tells them
             // apart.
             PublishSubscribeFacade.Instance.Subscribe("ModuleDeleted 34C3CED2-150A-4F64-928A-F398B4068301", this.OnModuleDeleted, false);
-            PublishSubscribeFacade.Instance.Subscribe("ModuleAdded 930E038E-B330-4C4A-A46B-C4C39282793E", this.OnModuleAdded, false);
-            PublishSubscribeFacade.Instance.Subscribe("ModuleStateUpdated E635BD46-A830-4786-8F89-4E222F94962F", this.OnModuleStateUpdated, false);
-            PublishSubscribeFacade.Instance.Subscribe("ModuleSynchronizationAdded C65FE3D4-AFE7-4663-8276-A07256FC79F7", this.OnModuleSynchronizationAdded, false);
-            PublishSubscribeFacade.Instance.Subscribe("ActiveDirectoryImportStarted C8BA62G2-F8C5-4965-A1A1-29FB051DBAC0", this.OnActiveDirectoryImportStarted, false);
-            PublishSubscribeFacade.Instance.Subscribe("ActiveDirectoryImportInProgress C8BA62G2-F8C5-4965-A1A1-29FB051ABAD1", this.OnActiveDirectoryImportInProgress, false);
-            PublishSubscribeFacade.Instance.Subscribe("SyncActiveDirectoryUserImported D16A23BC-D9FA-49AA-A598-D2D3D05DA647", this.OnSyncActiveDirectoryUserImported, false);
-            PublishSubscribeFacade.Instance.Subscribe("SyncActiveDirectoryAddUserToUniteAmProgress CF02BD37-D9BA-4D9A-8248-CBF00A365071", this.OnSyncActiveDirectoryUserAddedToUniteAdmin, false);
+            PublishSubscribeFacade.Instance.Subscribe("ModuleAdded 930E038E-B330-4C4A-A46B-C4C39282793E", this.ModuleNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("ModuleStateUpdated E635BD46-A830-4786-8F89-4E222F94962F", this.ModuleUpdatedNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("ModuleSynchronizationAdded C65FE3D4-AFE7-4663-8276-A07256FC79F7", this.ModuleSynchronizationNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("ActiveDirectoryImportStarted C8BA62G2-F8C5-4965-A1A1-29FB051DBAC0", this.ActiveDirectoryImportStartedNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("ActiveDirectoryImportInProgress C8BA62G2-F8C5-4965-A1A1-29FB051ABAD1", this.ActiveDirectoryImportInProgressNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("SyncActiveDirectoryUserImported D16A23BC-D9FA-49AA-A598-D2D3D05DA647", this.ActiveDirectoryUserImportInProgressNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("SyncActiveDirectoryAddUserToUniteAmProgress CF02BD37-D9BA-4D9A-8248-CBF00A365071", this.ActiveDirectoryUserInUamProgressNotificationSignalReceived, false);
             PublishSubscribeFacade.Instance.Subscribe("ActiveDirectoryDeleted 3B7C03AC-32A7-47D5-A6EB-9C883CBBC9CF", this.ActiveDirectoryDeleted, false);
-            PublishSubscribeFacade.Instance.Subscribe("ModuleSynchronizationUpdated 34C3CED2-150A-4F64-928A-F398B4068301", this.OnModuleSynchronizationUpdated, false);
-            PublishSubscribeFacade.Instance.Subscribe("ModuleSynchronizationCompleted 895A6AB4-9BFD-40BC-8C41-AD18E3BA94D4", this.OnModuleSynchronizationCompleted, false);
-            PublishSubscribeFacade.Instance.Subscribe("ModuleSynchronizationsDeleted 7E775217-5799-4E1C-9A45-B7171336B183", this.OnModuleSynchronizationsDeleted, false);
-            PublishSubscribeFacade.Instance.Subscribe("ModuleFaultAdded 6A1DBD65-69EE-44D0-A7DB-755F7D68BC1B", this.OnModuleFaultAdded, false);
-            PublishSubscribeFacade.Instance.Subscribe("ModuleFaultsDeleted 8026A814-ADDF-40F1-A737-2C119266F906", this.OnModuleFaultsDeleted, false);
-            PublishSubscribeFacade.Instance.Subscribe("ActiveDirectoryUpdated 7B7C03AC-32A7-47D5-A6EB-9C883CBBC9CF", this.OnActiveDirectoryUpdated, false);
+            PublishSubscribeFacade.Instance.Subscribe("ModuleSynchronizationUpdated 34C3CED2-150A-4F64-928A-F398B4068301", this.ModuleSynchronizationProgressNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("ModuleSynchronizationCompleted 895A6AB4-9BFD-40BC-8C41-AD18E3BA94D4", this.ModuleSynchronizationCompletedNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("ModuleSynchronizationsDeleted 7E775217-5799-4E1C-9A45-B7171336B183", this.ModuleSynchronizationCompletedAllNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("ModuleFaultAdded 6A1DBD65-69EE-44D0-A7DB-755F7D68BC1B", this.ModuleFaultNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("ModuleFaultsDeleted 8026A814-ADDF-40F1-A737-2C119266F906", this.ModuleFaultRemoveNotificationSignalReceived, false);
+            PublishSubscribeFacade.Instance.Subscribe("ActiveDirectoryUpdated 7B7C03AC-32A7-47D5-A6EB-9C883CBBC9CF", this.ActiveDirectoryNotificationSignalReceived, false);
             // Changes of the current item in the directory list drive
             // OnActiveDirectoryCurrentChanged, including the MoveCurrentToFirst call made after a
             // site load.
-            this.activeDirectoriesViewSource.View.CurrentChanged += this.OnActiveDirectoryCurrentChanged;
+            this.activeDirectoriesViewSource.View.CurrentChanged += this.OnActiveDirectoryInnerViewChanged;
             // Role added and role deleted share one identifier and differ only in the leading
             // name.
             PublishSubscribeFacade.Instance.Subscribe("ModuleRoleAdded 40CDDC45-2FAF-4ADD-A382-767078008202", this.ModuleRoleAdded, false);
@@ -216,16 +216,16 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             
             ModuleEnableEditUriCommand = new DelegateCommand(() => this.ModuleIsEditingUri = true, CanExecuteEditUri);
             ModuleCancelEditUriCommand = new DelegateCommand(() => this.ModuleIsEditingUri = false);
-            ModuleUpdateUriCommand = new DelegateCommand(ModuleUpdateUri, this.CanExecuteModuleUpdateUri);
-            ModuleEnableEditPrefixCommand = new DelegateCommand(() => this.ModuleIsEditingPrefix = true, CanExecuteEditPrefix);
+            ModuleUpdateUriCommand = new DelegateCommand(ModuleUpdateUri, this.ModuleUriIsEditing);
+            ModuleEnableEditPrefixCommand = new DelegateCommand(() => this.ModuleIsEditingPrefix = true, ModulePrefixCanEdit);
             ModuleCancelEditPrefixCommand = new DelegateCommand(() => this.ModuleIsEditingPrefix = false);
-            ModuleUpdatePrefixCommand = new DelegateCommand(ModuleUpdatePrefix, this.CanExecuteModuleUpdatePrefix);
-            ModuleEnableEditOperatingModeCommand = new DelegateCommand(() => this.ModuleIsEditingOperatingMode = true, CanExecuteEditOperatingMode);
+            ModuleUpdatePrefixCommand = new DelegateCommand(ModuleUpdatePrefix, this.ModulePrefixIsEditing);
+            ModuleEnableEditOperatingModeCommand = new DelegateCommand(() => this.ModuleIsEditingOperatingMode = true, ModuleOperatingModeCanEdit);
             ModuleCancelEditOperatingModeCommand = new DelegateCommand(() => this.ModuleIsEditingOperatingMode = false);
-            ModuleUpdateOperatingModeCommand = new DelegateCommand(ModuleUpdateOperatingMode, this.CanExecuteModuleUpdateOperatingMode);
-            ModuleEnableEditForwardingAddressCommand = new DelegateCommand(() => this.ModuleIsEditingForwardingAddress = true, CanExecuteEditForwardingAddress);
+            ModuleUpdateOperatingModeCommand = new DelegateCommand(ModuleUpdateOperatingMode, this.ModuleOperatingModeIsEditing);
+            ModuleEnableEditForwardingAddressCommand = new DelegateCommand(() => this.ModuleIsEditingForwardingAddress = true, ModuleForwardingAddressCanEdit);
             ModuleCancelEditForwardingAddressCommand = new DelegateCommand(() => this.ModuleIsEditingForwardingAddress = false);
-            ModuleUpdateForwardingAddressCommand = new DelegateCommand(ModuleUpdateForwardingAddress, this.CanExecuteModuleUpdateForwardingAddress);
+            ModuleUpdateForwardingAddressCommand = new DelegateCommand(ModuleUpdateForwardingAddress, this.ModuleForwardingAddressIsEditing);
 
             // The first load runs only after every command exists, because the load callbacks
             // raise CanExecuteChanged on those commands.
@@ -392,7 +392,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                                                                                                                                             // is filled, because its presence is decided by
                                                                                                                                             // searching this list.
                                                                                                                                             this.AddUnitePlatformServerIfNecessary();
-                                                                                                                                            this.CheckModulesAndIndicateWichAreMissingPrefix(this.modules);
+                                                                                                                                            CheckModulesAndIndicateWichAreMissingPrefix(this.modules);
                                                                                                                                             this.modulesViewSource.RaiseIndexPropertyChangedForAllItems();
                                                                                                                                             // Moving to the first item selects it, so the
                                                                                                                                             // selected-module code below runs whenever the site
@@ -401,13 +401,13 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                                                                                                                                             this.ActiveDirectoryCommand.RaiseCanExecuteChanged();
                                                                                                                                             this.RefreshSingleCommand.RaiseCanExecuteChanged();
 
-                                                                                                                                            GetEventManagementProperties();
-                                                                                                                                            GetSystemSetupModuleProperties();
+                                                                                                                                            GetInfrastructureCards();
+                                                                                                                                            RefreshInfrastructureCardPlugins();
 
                                                                                                                                             if(this.SelectedModule != null)
                                                                                                                                             {
                                                                                                                                                 this.OnPropertyChanged(() => this.SelectedModule);
-                                                                                                                                                this.UpdateSelectedModuleConfiguration();
+                                                                                                                                                this.OnSelectedModuleChanged();
                                                                                                                                                 this.CategoriesGet();
                                                                                                                                             }
                                                                                                                                         })), TaskScheduler.FromCurrentSynchronizationContext());
@@ -426,8 +426,12 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                                                                                                                                                           // The directories are replaced and then the
                                                                                                                                                           // configuration for the selected module is worked
                                                                                                                                                           // out again, since it may depend on them.
-                                                                                                                                                          task.Result.Select(site => site).ForEach(this.activeDirectories.Add);
-                                                                                                                                                          this.UpdateSelectedModuleConfiguration();
+                                                                                                                                                          // The facade returns the site's one directory (or null when none is configured).
+                                                                                                                                                          if (task.Result != null)
+                                                                                                                                                          {
+                                                                                                                                                              this.activeDirectories.Add(task.Result);
+                                                                                                                                                          }
+                                                                                                                                                          this.OnSelectedModuleChanged();
                                                                                                                                                       }, TaskScheduler.FromCurrentSynchronizationContext());
 
             // Busy is cleared and the command states are raised only after all five requests end,
@@ -493,7 +497,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                         // The new server goes to index 0, so every item's index changes and the
                         // index properties are raised for all items again.
                         this.Modules.Insert(0, ModuleConverter.ConvertUi(task.Result));
-                        this.CheckModulesAndIndicateWichAreMissingPrefix(this.Modules);
+                        CheckModulesAndIndicateWichAreMissingPrefix(this.Modules);
                         this.modulesViewSource.RaiseIndexPropertyChangedForAllItems();
                         // It is made current so the information panel and refresh button can show
                         // it straight away.

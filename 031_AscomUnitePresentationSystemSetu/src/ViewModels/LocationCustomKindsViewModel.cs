@@ -785,7 +785,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             var command = new LocationCustomKindAddCommand()
             {
                 Name = this.Name?.Trim(),
-                Kind = this.LocationKind,
+                Kind = (LocationKind)this.LocationKind,
                 ExternalIdentifier = this.ExternalIdentifier
             };
 
@@ -862,7 +862,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 Id = this.SelectedLocationCustomKind.Id,
                 Timestamp = this.SelectedLocationCustomKind.Timestamp,
                 Name = this.Name?.Trim(),
-                Kind = this.LocationKind,
+                Kind = (LocationKind)this.LocationKind,
                 ExternalIdentifier = this.ExternalIdentifier
             };
 

@@ -643,7 +643,7 @@ public partial class LocationsViewModel : BindableBase, INotifyServiceFaultInfo,
 
                     if (exception is FaultException<IsMappedServiceFault>)
                     {
-                        _ = CommonDialogHelpers.ShowInformationDialog(
+                        CommonDialogHelpers.ShowInformationDialog(
                             this.resourceManager,
                             "Location_IsMappedException_Title",
                             "Location_IsMappedException_Statement",
@@ -736,7 +736,7 @@ public partial class LocationsViewModel : BindableBase, INotifyServiceFaultInfo,
                                                                ? "Locations_LocationInUseError_RemoveLocationFromOrganization_BedChildren"
                                                                : "Locations_LocationInUseError_RemoveLocationFromOrganization";
 
-                                     _ = CommonDialogHelpers.ShowInformationDialog(
+                                     CommonDialogHelpers.ShowInformationDialog(
                                          this.resourceManager,
                                          "Locations_LocationInUseError_Title",
                                          resourceKey,
@@ -785,7 +785,7 @@ public partial class LocationsViewModel : BindableBase, INotifyServiceFaultInfo,
                 selectedLocation.Kind != LocationKindModel.Bed &&
                 this.SelectedLocation.Locations.Any())
             {
-                _ = CommonDialogHelpers.ShowConfirmationDialog(
+                CommonDialogHelpers.ShowConfirmationDialog(
                                  this.resourceManager,
                                  "Locations.Confirmation.AddCascading.Title",
                                  "Locations.Confirmation.AddCascading.Statement",

@@ -129,7 +129,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
       this.locationCut = null;
       // Copy keeps a separate copy of the node, while Cut keeps a reference to the node itself.
-      this.LocationCopy = this.CreateCopy(this.SelectedLocation);
+      this.LocationCopy = CreateCopy(this.SelectedLocation);
     }
 
     private bool CanExecuteAddSingleLocation()
@@ -281,7 +281,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
       {
         // Requests that would create more than 4000 tree nodes are rejected with a validation
         // fault, and nothing is sent.
-        if (this.GetLocationTreeNodeCount(inputValues) > 4000)
+        if (GetLocationTreeNodeCount(inputValues) > 4000)
         {
           this.ServiceFaultInfoHandler.AddFault("LocationTreeToLargeValidationFault", new ServiceFaultInfo(ServiceFaultKind.Validation, this.resourceManager.GetStringSafe("LocationsViewModel_AddMultiple_ValidationFault_ToManyNodes")));
           return;

@@ -266,16 +266,6 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
-        private void FilterLocationKinds()
-        {
-            Dispatcher.BeginInvoke(new Action(() =>
-            {
-                // Clearing first means the expand state read during the refresh is empty, so the
-                // filtered tree starts collapsed apart from the root.
-                Locations.Clear();
-                RefreshLocationsAndOrganizations();
-            }));
-        }
         #endregion
     }
 }

@@ -11,10 +11,10 @@ using Ascom.Unite.Presentation.Common.Mvvm;
 using Ascom.Unite.Presentation.Common.WPF.Mvvm;
 using Ascom.Unite.Presentation.Exceptions;
 using Ascom.Unite.Presentation.Extensions;
-using Ascom.Unite.Presentation.Extensions.ObservableCollectionExtensions;
+using static Ascom.Unite.Presentation.Extensions.ObservableCollectionExtensions;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Extensions;
-using Ascom.Unite.Presentation.Facades.Extensions.TimestampModelExtensions;
+using static Ascom.Unite.Presentation.Facades.Extensions.TimestampModelExtensions;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.ServiceFaults;
 using Ascom.Unite.Presentation.SystemSetup.Converters;
@@ -232,7 +232,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             this.SingleInputNumber = string.Empty;
             this.NodeName = string.Empty;
             this.Name = string.Empty;
-            this.ServiceFaultInfoHandler.RemoveFault(nameof(LocationTreeToLargeValidationFault));
+            this.ServiceFaultInfoHandler.RemoveFault("LocationTreeToLargeValidationFault");
         }
 
         /// <summary>

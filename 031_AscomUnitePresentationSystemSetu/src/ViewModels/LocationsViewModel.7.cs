@@ -19,7 +19,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
         /// </summary>
         private void FillLocation(int locationId, bool sort)
         {
-            var t1 = SystemSetupFacade.Instance.GetLocationAsync(locationId);
+            var t1 = SystemSetupFacade.Instance.GetLocationEx(locationId, this.selectedSite);
             t1.ContinueWith(t2 =>
                             {
                                 if (t2.IsFaulted)

@@ -27,6 +27,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
   using Ascom.Unite.Presentation.SystemSetup.Converters;
   using Ascom.Unite.Presentation.SystemSetup.Models;
   using Ascom.Unite.Presentation.SystemSetup.NewModels;
+  using ValidationObject = Ascom.Unite.Presentation.SystemSetup.Models.ValidationObject;
   using Ascom.Unite.Presentation.SystemSetup.Resources;
   using Ascom.Unite.Presentation.SystemSetup.Views.AlertTemplate;
   using Ascom.Unite.Presentation.SystemSetup.Views.RoundingTimer;
@@ -2113,7 +2114,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
               }
             }
           },
-        ConfirmationViewModel.DefaultButton.Secondary);
+        ConfirmationViewModel.DefaultButton.Cancel);
     }
 
     /// <param name="result">

@@ -27,7 +27,6 @@ using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.Models;
 using Ascom.Unite.Presentation.Properties;
-using Ascom.Unite.Presentation.Services;
 using Ascom.Unite.Presentation.Common.Extensions.Objects;
 using Ascom.Unite.Presentation.Extensions.Localization;
 using Ascom.Unite.Presentation.SystemSetup.Converters;

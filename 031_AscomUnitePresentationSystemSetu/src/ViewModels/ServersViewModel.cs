@@ -532,7 +532,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             // Shows the message unless there is at least one module, every module has a licensing
             // role, every module is in an allowed state, and every capability offers a non-empty
             // licensing API. An empty list therefore shows the message.
-            if (!(moduleCapabiltyCollection.Any() && moduleCapabiltyCollection.All(item => item.Item1.LicensingRole != LicensingRoleKind.None)
+            if (!(moduleCapabiltyCollection.Any() && moduleCapabiltyCollection.All(item => item.Item1.LicensingRole != LicensingRoleModel.None)
                                                   && moduleCapabiltyCollection.All(item => allowedModuleStates.Contains(item.Item1.State))
                                                   && moduleCapabiltyCollection.All(item => item.Item2.Api != null && item.Item2.Api.Licensing != null && item.Item2.Api.Licensing.Any())))
             {
@@ -551,8 +551,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
             // Only Host and Port decide whether Add can run, so only their changes re-check the
             // commands.
-            if (propertyChangedEventArgs.PropertyName.PropertyNamesAreEqual(hostProperty)
-                || propertyChangedEventArgs.PropertyName.PropertyNamesAreEqual(portProperty))
+            if (PropertySupport.PropertyNamesAreEqual(propertyChangedEventArgs.PropertyName, hostProperty)
+                || PropertySupport.PropertyNamesAreEqual(propertyChangedEventArgs.PropertyName, portProperty))
             {
                 // Null-conditional because the handler can be attached from the load continuation
                 // before the commands are assigned.

@@ -742,7 +742,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 // A deletion notification resets the connection to an empty model with a Machine
                 // context type. It runs under the guard so the reset is not sent back to the
                 // server.
-                UpdateUiWithActiveDirectoryInfo(foundSite, new ActiveDirectoryModel { DomainContextType = ActiveDirectoryModel.DomainContextTypeModel.Machine });
+                UpdateUiWithActiveDirectoryInfo(foundSite, new ActiveDirectoryModel { DomainContextType = ActiveDirectoryDomainContextTypeModel.Machine });
                 foundSite.ActiveDirectory.ForceUpdate();
                 this.nonUserUpdate = false;
             }

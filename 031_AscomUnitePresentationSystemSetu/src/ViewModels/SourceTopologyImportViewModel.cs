@@ -26,6 +26,7 @@ using Ascom.Unite.UtilityLibrary.Extensions;
 using Prism.Events;
 using Prism.Regions;
 using Task = System.Threading.Tasks.Task;
+using SiteConverter = Ascom.Unite.Presentation.Facades.Converters.SiteConverter;
 
 namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 {
@@ -102,8 +103,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 										});
 								});
 						});
-				},
-				ignoreSender: false);
+				});
 
 			PublishSubscribeFacade.Instance.Subscribe(
 				"ModuleFaultAdded 6A1DBD65-69EE-44D0-A7DB-755F7D68BC1B",
@@ -122,8 +122,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
 							RefreshStatus(0);
 						});
-				},
-				ignoreSender: false);
+				});
 
 			PublishSubscribeFacade.Instance.Subscribe(
 				"ModuleFaultsDeleted 8026A814-ADDF-40F1-A737-2C119266F906",
@@ -142,8 +141,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
 							RefreshStatus(0);
 						});
-				},
-				ignoreSender: false);
+				});
 
 			AddToUniteAdminCommand = new Prism.Commands.DelegateCommand(AddToUniteAdmin, OkToAddToUniteAdmin);
 
@@ -664,7 +662,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 				SourceTopologyFacade.Instance.ShowModalDialog(
 					warningMessage.ToString,
 					resourceManager.GetStringSafe("SourceTopologyImport_Generic_Locations_Warning_Title").ToString,
-					ModalDialogIconType.Warning);
+					ModalDialogIconType.Warning, null, true);
 				return;
 			}
 
@@ -715,7 +713,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 					SourceTopologyFacade.Instance.ShowModalDialog(
 						errorMessage.ToString,
 						resourceManager.GetStringSafe("SourceTopologyImport_Generic_Locations_Error_Title").ToString,
-						ModalDialogIconType.Error);
+						ModalDialogIconType.Error, null, true);
 				}
 				else
 				{

@@ -31,10 +31,10 @@ using Ascom.Unite.Presentation.SystemSetup.Models.Control;
 using System.Windows;
 using Ascom.Unite.Services.Commands.DataContracts;
 using System.Reflection;
-using CommonDialogHelpers = Ascom.Unite.Presentation.SystemSetup.Models.ViewPointActionCollection.CommonDialogHelpers;
+using CommonDialogHelpers = Ascom.Unite.Presentation.CommonDialogHelpers;
 using Dispatcher = Ascom.Unite.Presentation.Facades.Dispatcher;
-using Organizations = Ascom.Unite.Presentation.Facades.PropertySetsSpecification.Organizations;
 using System.Resources;
+using ValidationObject = Ascom.Unite.Presentation.SystemSetup.Models.ValidationObject;
 
 namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 {

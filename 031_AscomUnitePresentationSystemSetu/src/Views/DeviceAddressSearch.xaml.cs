@@ -85,9 +85,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
 
             // Publishing of filter-change searches is off while the three boxes are cleared, so
             // each cleared box does not start its own search.
-            filterNumberType?.SelectedItems?.Clear();
-            filterModules?.SelectedItems?.Clear();
-            filterDeviceType?.SelectedItems?.Clear();
+            (filterNumberType?.SelectedItems as System.Collections.IList)?.Clear();
+            (filterModules?.SelectedItems as System.Collections.IList)?.Clear();
+            (filterDeviceType?.SelectedItems as System.Collections.IList)?.Clear();
 
             // Publishing is switched back on before the organizations are reset, so that last
             // change is the one that triggers a single refreshed search.

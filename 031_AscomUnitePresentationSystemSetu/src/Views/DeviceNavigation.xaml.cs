@@ -137,10 +137,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
         {
             // The region is named and attached only once; the Loaded event can fire again, and
             // registering the same region name twice would fail.
-            if (!regionManager.Regions.ContainsRegionWithName("DeviceTypeListRegion"))
+            if (!regionManager.Regions.ContainsRegionWithName("DeviceTypesListRegion"))
             {
                 //Inject RegionName
-                RegionManager.SetRegionName(sender as ContentControl, "DeviceTypeListRegion");
+                RegionManager.SetRegionName(sender as ContentControl, "DeviceTypesListRegion");
                 //Register region manager
                 RegionManager.SetRegionManager(sender as ContentControl, regionManager);
             }

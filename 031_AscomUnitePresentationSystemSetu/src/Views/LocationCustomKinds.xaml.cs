@@ -11,7 +11,7 @@ using System.Windows.Controls;
 namespace Ascom.Unite.Presentation.SystemSetup.Views
 {
     [PartCreationPolicy(CreationPolicy.Shared)]
-    [ViewExport(regionName: "LocationCustomKinds")]
+    [ViewExport("LocationCustomKinds")]
     public partial class LocationCustomKinds : UserControl
     {
         public LocationCustomKinds()

@@ -11,7 +11,7 @@ using System.Windows.Controls;
 namespace Ascom.Unite.Presentation.SystemSetup.Views
 {
     [PartCreationPolicy(CreationPolicy.Shared)]
-    [ViewExport(regionName: "None")]
+    [ViewExport("None")]
     public partial class None : UserControl
     {
         /// <summary>

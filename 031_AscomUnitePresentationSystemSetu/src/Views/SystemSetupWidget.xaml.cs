@@ -12,7 +12,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
     [ViewExport(RegionName = "ApplicationWidgetRegion")]
     [PartCreationPolicy(CreationPolicy.Shared)]
     [ClaimsAware("http://ascom.com/unite/claims/widget", "SystemSetup")]
-    [LicenseAware("3E", "bEnableUniteAM", LicenseAwareAttribute.HasValue.True, 1)]
+    [LicenseAware("3E", "bEnableUniteAM", LicenseAwareAttribute.HasValue.EqualTo, 1)]
     public partial class SystemSetupWidget : IWidget
     {
         /// <summary>

@@ -13,6 +13,7 @@ using Ascom.Unite.Presentation.Facades.Resources;
 using Ascom.Unite.Services.Commands.Queries.MessagingGroups;
 using Ascom.Unite.Services.Commands.QueryResults.MessagingGroups;
 using Ascom.Unite.Services.DataContracts.Notification;
+using Ascom.Unite.UtilityLibrary.Extensions;
 
 namespace Ascom.Unite.Presentation.Users.ViewModels.ResponseTeam
 {

@@ -41,7 +41,7 @@ namespace Ascom.Unite.Presentation.Users.Views.MessagingGroupsViews
 
             var messageBuilder = new System.Text.StringBuilder();
             var warningBuilder = new System.Text.StringBuilder();
-            messageBuilder.AppendLine(Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_StatementStart);
+            messageBuilder.AppendLine(Users.Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_StatementStart);
             var count = 0;
             var warningCount = 0;
             listMessagingGroups.SelectedItems
@@ -75,12 +75,12 @@ namespace Ascom.Unite.Presentation.Users.Views.MessagingGroupsViews
                     // names.
                     warningBuilder.Remove(0, 2)
                         .Insert(0, Environment.NewLine)
-                        .Insert(0, Resources.LocalizationResource.MessagingGroups_Information_DeleteMessagingGroup_NamedGroupHasParents);
-                    CommonDialogHelpers.ShowInformationDialog(Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_Title.ToString, warningBuilder.ToString);
+                        .Insert(0, Users.Resources.LocalizationResource.MessagingGroups_Information_DeleteMessagingGroup_NamedGroupHasParents);
+                    CommonDialogHelpers.ShowInformationDialog(Users.Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_Title.ToString, warningBuilder.ToString, Facades.ModalDialogIconType.Information);
                 }
                 else
                 {
-                    CommonDialogHelpers.ShowInformationDialog(Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_Title.ToString, Resources.LocalizationResource.MessagingGroups_Information_DeleteMessagingGroup_SelectedGroupHasParents.ToString);
+                    CommonDialogHelpers.ShowInformationDialog(Users.Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_Title.ToString, Users.Resources.LocalizationResource.MessagingGroups_Information_DeleteMessagingGroup_SelectedGroupHasParents.ToString, Facades.ModalDialogIconType.Information);
                 }
 
                 return;
@@ -90,14 +90,14 @@ namespace Ascom.Unite.Presentation.Users.Views.MessagingGroupsViews
             {
                 warningBuilder.Remove(0, 2)
                 .Insert(0, Environment.NewLine)
-                .Insert(0, Resources.LocalizationResource.MessagingGroups_Information_DeleteMessagingGroup_NamedGroupsHaveParents);
-                CommonDialogHelpers.ShowInformationDialog(Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_Title.ToString, warningBuilder.ToString);
+                .Insert(0, Users.Resources.LocalizationResource.MessagingGroups_Information_DeleteMessagingGroup_NamedGroupsHaveParents);
+                CommonDialogHelpers.ShowInformationDialog(Users.Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_Title.ToString, warningBuilder.ToString, Facades.ModalDialogIconType.Information);
                 return;
             }
 
-            CommonDialogHelpers.ShowConfirmationDialog(Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_Title,
+            CommonDialogHelpers.ShowConfirmationDialog(Users.Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_Title,
                 messageBuilder.ToString(),
-                Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_Question, result =>
+                Users.Resources.LocalizationResource.MessagingGroups_Confirmation_DeleteMessagingGroups_Question, result =>
                 {
                     if (result.HasValue && result.Value)
                     {

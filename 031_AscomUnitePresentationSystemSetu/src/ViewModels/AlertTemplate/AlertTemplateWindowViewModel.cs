@@ -81,7 +81,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
                 // defaults to Cancel.
                 Model = new AlertTemplateViewModel(organizationId)
                 {
-                    MultiDeviceMode = new MultiDeviceModeViewModel(MultiDeviceMode.Cancel),
+                    MultiDeviceMode = new MultiDeviceModeViewModel(MultiDeviceMode.SystemDefault),
                 };
                 IsAdd = true;
             }
@@ -97,7 +97,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
             Model.MultiDeviceModePredefined = true;
             if (Model.MultiDeviceMode == null)
             {
-                Model.MultiDeviceMode = new MultiDeviceModeViewModel(MultiDeviceMode.Cancel);
+                Model.MultiDeviceMode = new MultiDeviceModeViewModel(MultiDeviceMode.SystemDefault);
             }
 
             selectedOrganizationToHighlight = noOrganiztionSelected;
@@ -131,8 +131,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
             // are registered.
             if (!this.IsAdd)
             {
-                PublishSubscribeFacade.Instance.Subscribe<NotificationData>("AlertTemplateDeleted AE682839-4894-4FBC-AF80-CA37BC3F4D84", AlertTemplateDeletedElsewhereNotification, false).GetAwaiter().GetResult();
-                PublishSubscribeFacade.Instance.Subscribe<NotificationData>("AlertTemplateUpdated AF66497B-3295-4054-A30B-8C23A93CEF97", AlertTemplateUpdatedElsewhereNotification, false).GetAwaiter().GetResult();
+                PublishSubscribeFacade.Instance.Subscribe("AlertTemplateDeleted AE682839-4894-4FBC-AF80-CA37BC3F4D84", AlertTemplateDeletedElsewhereNotification, false).GetAwaiter().GetResult();
+                PublishSubscribeFacade.Instance.Subscribe("AlertTemplateUpdated AF66497B-3295-4054-A30B-8C23A93CEF97", AlertTemplateUpdatedElsewhereNotification, false).GetAwaiter().GetResult();
             }
         }
 
@@ -463,7 +463,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
             {
                 // Shown when a task finished without throwing but is still marked faulted;
                 // Model.Locations keeps its previous content in that case.
-                CommonDialogHelpers.ShowInformationDialog(this.resourceManager, "AlertTemplate_ErrorLoadOrganizationsLocations_Title", "AlertTemplate_ErrorLoadOrganizationsLocations_Statement");
+                CommonDialogHelpers.ShowInformationDialog(this.resourceManager, "AlertTemplate_ErrorLoadOrganizationsLocations_Title", "AlertTemplate_ErrorLoadOrganizationsLocations_Statement", ModalDialogIconType.Error);
             }
 
             this.IsLoadingOrganizationsAndLocations = false;
@@ -765,7 +765,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
 
             if (searchUsersTask.IsFaulted || searchUsersTask.IsFaulted)
             {
-                CommonDialogHelpers.ShowInformationDialog(this.resourceManager, "AlertTemplate_ErrorUserGroupSearch_Title", "AlertTemplate_ErrorUserGroupSearch_Statement");
+                CommonDialogHelpers.ShowInformationDialog(this.resourceManager, "AlertTemplate_ErrorUserGroupSearch_Title", "AlertTemplate_ErrorUserGroupSearch_Statement", ModalDialogIconType.Error);
             }
             else
             {
@@ -940,7 +940,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
             // originator closes the dialog without saving.
             if (this.NotMy(notificationData) && this.Model.Id == id)
             {
-                CommonDialogHelpers.ShowInformationDialog(this.resourceManager, "AlertTemplate_DeletedElsewhereDialog_Title", "AlertTemplate_DeletedElsewhereDialog_Statement");
+                CommonDialogHelpers.ShowInformationDialog(this.resourceManager, "AlertTemplate_DeletedElsewhereDialog_Title", "AlertTemplate_DeletedElsewhereDialog_Statement", ModalDialogIconType.Information);
                 this.CancelCommand.Execute();
             }
         }
@@ -951,7 +951,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
 
             if (this.NotMy(notificationData) && this.Model.Id == id)
             {
-                CommonDialogHelpers.ShowInformationDialog(this.resourceManager, "AlertTemplate_UpdatedElsewhereDialog_Title", "AlertTemplate_UpdatedElsewhereDialog_Statement");
+                CommonDialogHelpers.ShowInformationDialog(this.resourceManager, "AlertTemplate_UpdatedElsewhereDialog_Title", "AlertTemplate_UpdatedElsewhereDialog_Statement", ModalDialogIconType.Information);
                 this.CancelCommand.Execute();
             }
         }

@@ -367,7 +367,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
             // point sets it again.
             NeedsRefresh = false;
             ServiceFaultInfoHandler.RemoveAllFaults();
-            return SystemSetupFacade.Instance.SearchRtlsBadges(pattern, site, searchState);
+            return SystemSetupFacade.Instance.SearchRtlsBadges(pattern, site, searchState, excludeBadgesInUse: false);
         }
 
         protected override void Refresh(IEnumerable<RtlsBadgeModel> items, SearchStateModel state)
@@ -412,7 +412,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
             };
             
             SetBusy(true);  
-            CommandFacade.Instance.SendCommand(command, handled: null).ContinueWith(task =>
+            CommandFacade.Instance.SendCommand(command, error: null).ContinueWith(task =>
             {
                 // If the task itself faults, no dialog is shown. Busy is still cleared below.
                 if (!task.IsFaulted)
@@ -556,7 +556,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
                     AutoLockControl.ShowOperationAbortedMessageBox();
                     return;
                 }
-                ExportImportBadgesCommand.SupportedFileTypes fileType = ExportImportBadgesCommand.SupportedFileTypes.Xlsx;
+                ExportImportBadgesCommand.SupportedFileTypes fileType = ExportImportBadgesCommand.SupportedFileTypes.xlsx;
                 
                 // The busy source includes the originator id, so this export's busy state is set
                 // and cleared separately from the others.
@@ -571,7 +571,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
                     FileType = fileType.ToString()
                 };
 
-                commandFacade.SendCommand(command, handled: null).ContinueWith(task =>
+                commandFacade.SendCommand(command, error: null).ContinueWith(task =>
                 {
                     CommandResult commandResult = task.Result;
 

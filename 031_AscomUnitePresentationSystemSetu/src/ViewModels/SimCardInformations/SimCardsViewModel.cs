@@ -699,7 +699,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.SimCardInformations
                                 }
                             }, TaskScheduler.FromCurrentSynchronizationContext());
                     }
-                }, ConfirmationViewModel.DefaultButton.Yes);
+                }, ConfirmationViewModel.DefaultButton.Ok);
         }
 
         #endregion

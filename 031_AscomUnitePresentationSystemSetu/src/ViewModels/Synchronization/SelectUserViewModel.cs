@@ -8,12 +8,14 @@ using System.Threading.Tasks;
 using System.Windows;
 using Prism.Commands;
 using Ascom.Unite.Presentation.Facades;
+using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.Common.ViewModels;
 using Ascom.Unite.Presentation.ServiceFaults;
 using Prism.Events;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Common;
+using RefreshEventArgs = Ascom.Unite.Presentation.Common.RefreshEventArgs;
 using Ascom.Unite.Services.DataContracts.Notification;
 using Ascom.Unite.Presentation.Facades.Converters;
 

@@ -23,6 +23,7 @@ using Ascom.Unite.Presentation.SystemSetup.Controls;
 using Ascom.Unite.Presentation.SystemSetup.Converters;
 using Ascom.Unite.Presentation.SystemSetup.Models;
 using Ascom.Unite.Presentation.SystemSetup.Resources;
+using LocalizationResource = Ascom.Unite.Presentation.SystemSetup.Resources.LocalizationResource;
 using Ascom.Unite.Presentation.ViewModel;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.Notification;

@@ -30,7 +30,6 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
     using global::Prism.Events;
     using global::Prism.Regions;
 
-    using IMessagingModule = Ascom.Unite.Presentation.Facades.IMessagingModule;
 
     using global::System.ComponentModel.Composition;
 
@@ -698,7 +697,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
         /// </summary>
         private Task UpdateMemberImport()
         {
-            return SynchronizationFacade.Instance.SearchSyncSequentialMessagingGroupsByModule(this.selectedModule.Id, string.Empty, SearchStateModel.Empty(), true)
+            return SynchronizationFacade.Instance.SearchSyncSequentialMessagingGroupsByModule(this.selectedModule.Id, string.Empty, SearchStateModel.Empty(this.BatchCount), true)
                 .ContinueWith(task => this.MemberImport = task.Result.Item2.TotalCount == 0, TaskScheduler.FromCurrentSynchronizationContext());
         }
 

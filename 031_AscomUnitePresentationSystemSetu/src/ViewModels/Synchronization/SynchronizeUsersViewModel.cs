@@ -29,7 +29,6 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
   using Ascom.Unite.Presentation.Localization;
   using Ascom.Unite.Presentation.ReadModelSubscription;
   using Ascom.Unite.Presentation.ServiceFaults;
-  using Ascom.Unite.Presentation.Services.SystemSetup.Proxy;
   using Ascom.Unite.Presentation.SystemSetup.CompositeEvents;
   using Ascom.Unite.Presentation.SystemSetup.Models;
   using Ascom.Unite.Presentation.SystemSetup.Resources;
@@ -41,7 +40,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
   using System.ComponentModel.Composition;
   using Ascom.Unite.Services.DataContracts.Readmodel.User;
   using Ascom.Unite.Services.DataContracts.Readmodel.Organization;
-  using Controls.Models;
+  using Ascom.Unite.Presentation.Controls.Models;
 
   [Export]
   [PartCreationPolicy(CreationPolicy.NonShared)]

@@ -1,4 +1,5 @@
 using System.ComponentModel.Composition;
+using Ascom.Unite.Presentation.SystemSetup.ViewModels;
 using Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization;
 using Prism.Wpf;
 

@@ -9,7 +9,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate.AlertKin
     public class TaskCategoryViewModel : CategoryBaseViewModel
     {
         /// <inheritdoc/>
-        public override AlertCategoryEnum CategoryEnum => AlertCategoryEnum.TaskCall;
+        public override AlertCategoryEnum CategoryEnum => AlertCategoryEnum.Task;
 
         /// <inheritdoc/>
         public override string Text => LocalizationResource.AlertCategoryEnum_Task;
