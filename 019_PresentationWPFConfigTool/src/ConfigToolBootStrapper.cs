@@ -27,6 +27,8 @@ using Ascom.Unite.Presentation.Common.CompositeEvents;
 using Ascom.Unite.Presentation.Users.CompositeEvents;
 using Ascom.Unite.Presentation.Silverlight;
 using System.ComponentModel.Composition.Hosting;
+using Ascom.Unite.Presentation.Common;
+using EventIds = Ascom.Unite.Services.EventIds;
 
 namespace Presentation.WPF.ConfigTool
 {
@@ -67,6 +69,10 @@ namespace Presentation.WPF.ConfigTool
 
             //License Management
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.Presentation.LicenseManagement.LicenseManagementModule).Assembly));
+
+            // Shells of the work shift widgets (PatientAssignmentShell, ManageStaffShell) and the staff views they navigate to
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Views.PatientAssignmentShell).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views.ManageStaffView).Assembly));
         }
 
         protected override DependencyObject CreateShell()

@@ -63,6 +63,9 @@ namespace Presentation.WPF.ConfigTool
                 eventAggregator.GetEvent<LicenseStatusChangedEvent>().Publish(licenseExists);
             };
 
+            // Facade errors are shown to the user as information dialogs.
+            FacadeBase.ErrorOccured += (sender, context) => eventAggregator.GetEvent<PubSubEvent<InformationViewModel>>().Publish(new InformationViewModel(context));
+
         }
 
         private void ShowSystemError(Exception error)

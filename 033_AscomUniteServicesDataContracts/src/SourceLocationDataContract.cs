@@ -35,6 +35,12 @@ namespace Ascom.Unite.Services.DataContracts
         [DataMember]
         public int ParentSourceId { get; set; }
 
+        /// <summary>
+        /// The parent's id; null for a top location.
+        /// </summary>
+        [DataMember]
+        public int? ParentId { get; set; }
+
 
         /// <summary>
         /// The type.

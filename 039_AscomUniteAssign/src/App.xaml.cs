@@ -39,6 +39,9 @@ namespace Ascom.Unite.Assign
         /// </summary>
         protected override async void OnStartup(StartupEventArgs e)
         {
+            // Set before the first await: the start window is created there and its login reads them.
+            this.CommandLineParameters = e.Args;
+
             // Stops before any handler is attached or base startup runs, so no window is created.
             if (AppSettings.Get<bool>("UseInProcessService"))
             {
@@ -59,9 +62,6 @@ namespace Ascom.Unite.Assign
                 }
             }
 
-
-            this.CommandLineParameters = e.Args;
-
             ApplicationPropertiesSingleton.Instance.ApplicationHeader = Strings.ApplicationHeader;
             ApplicationPropertiesSingleton.Instance.ApplicationNameShort = Strings.ApplicationName;
             ApplicationPropertiesSingleton.Instance.ApplicationName = Strings.ApplicationNameLong;
@@ -74,6 +74,7 @@ namespace Ascom.Unite.Assign
             DispatcherUnhandledException += HandleDispatcherUnhandledException;
 
             ServiceLocator.UniteFacade.DataAccessUpdated += AddDataAccessToHistory;
+            ServiceLocator.UniteFacade.DataAccessUpdated += UniteFacade_DataAccessUpdated;
             base.OnStartup(e);
         }
 

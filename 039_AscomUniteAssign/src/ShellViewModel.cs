@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Microsoft.Practices.ServiceLocation;
+using ServiceLocator = Microsoft.Practices.ServiceLocation.ServiceLocator;
 using Prism.Commands;
 using Ascom.Unite.Assign.Controls;
 using System.Collections.Generic;
@@ -34,8 +35,8 @@ using Ascom.Unite.Assign.Data;
 using Ascom.Unite.Assign.LocalizedResources;
 using Ascom.Unite.Assign.Models;
 using Ascom.Unite.CriticalAlarm.Presentation.Events;
-using Ascom.Unite.Assign.ApplicationParts.ConfirmationDialog;
 using Ascom.Unite.Assign.OldAssignInterface;
+using Ascom.Unite.Assign.ApplicationParts.ConfirmationDialog;
 using Ascom.Unite.Presentation.Common;
 using Ascom.Unite.Presentation.Facades.Models;
 using Prism.Events;
@@ -315,6 +316,8 @@ namespace Ascom.Unite.Assign
                 return;
             history.AddNavigation(nameof(GoToOrganizationSelection));
             var view = new OrganizationSelectorView();
+            // Units are loaded asynchronously by the view model, so they are counted once loaded.
+            await view.Model.LoadingTask;
             // With zero units the user cannot work, so a dialog explains this and the user is
             // logged out. With exactly one unit the selector page is skipped.
             switch (view.Model.Units.Count)

@@ -17,6 +17,8 @@ namespace AutoMapper
         IMappingExpression<TSource, TDestination> AfterMap(Action<TSource, TDestination> afterFunction);
 
         IMappingExpression<TDestination, TSource> ReverseMap();
+
+        IMappingExpression<TSource, TDestination> IgnoreAllPropertiesWithAnInaccessibleSetter();
     }
 
     public interface IMemberConfigurationExpression<TSource>

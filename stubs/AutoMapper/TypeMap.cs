@@ -113,6 +113,19 @@ namespace AutoMapper
             return Mapper.Register(new MappingExpression<TDestination, TSource>(AM8::AutoMapper.MemberList.Source));
         }
 
+        /// <summary>
+        /// Ignores every destination property that has no public setter.
+        /// </summary>
+        public IMappingExpression<TSource, TDestination> IgnoreAllPropertiesWithAnInaccessibleSetter()
+        {
+            foreach (var property in typeof(TDestination).GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetSetMethod() == null && p.GetIndexParameters().Length == 0))
+            {
+                ForMember(property.Name, o => o.Ignore());
+            }
+
+            return this;
+        }
+
         internal override void IgnoreMember(string name)
         {
             ForMember(name, o => o.Ignore());

@@ -21,5 +21,14 @@ namespace Ascom.Unite.Presentation.Facades.Converters
             // model rather than null.
             return Mapper.Map<EhrElementDataContract, EhrElementModel>(model, new EhrElementModel());
         }
+
+        /// <summary>
+        /// Copies the source onto the existing target through the EhrElementModel self map, so the
+        /// target keeps its identity.
+        /// </summary>
+        public static void Populate(this EhrElementModel target, EhrElementModel source)
+        {
+            Mapper.Map<EhrElementModel, EhrElementModel>(source, target);
+        }
     }
 }

@@ -204,6 +204,16 @@ namespace Ascom.Unite.Presentation.Facades.Models
 			}
 		}
 
+		/// <summary>
+		/// Registers the property with an empty error list, so GetErrors returns a list for it.
+		/// </summary>
+		protected void AddValidationEntry<T>(Expression<Func<T>> expression)
+		{
+			var propertyName = EvaluateExpression(expression);
+			if (propertyName != null && !ValidationErrors.ContainsKey(propertyName))
+				ValidationErrors.Add(propertyName, new ObservableCollection<string>());
+		}
+
 		protected void RaiseErrorsChanged(string propertyName)
 		{
 			ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(propertyName));

@@ -14,6 +14,10 @@ namespace Ascom.Unite.Presentation.Events
     {
     }
 
+    public class IntegrationRemovedEvent : PubSubEvent<IntegrationDataContract>
+    {
+    }
+
     /// <summary>
     /// Busy state for one integration, identified by its name.
     /// </summary>

@@ -23,7 +23,8 @@ namespace Ascom.Unite.Presentation.ViewModels
             Cancel,
             Ok,
             No = Cancel,
-            Continue = Ok
+            Continue = Ok,
+            Yes = Ok
         }
 
         #region Constructors

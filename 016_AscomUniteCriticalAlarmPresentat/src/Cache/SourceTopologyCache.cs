@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.Notification;
-using Ascom.Unite.UtilityLibrary.Extensions.Collection;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache
 {

@@ -17,6 +17,7 @@ using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels;
 using Ascom.Unite.UtilityLibrary;
 
 using Equality = Ascom.Unite.UtilityLibrary.Comparers.Equality;
+using Functional = Ascom.Unite.UtilityLibrary.Functional;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
 {

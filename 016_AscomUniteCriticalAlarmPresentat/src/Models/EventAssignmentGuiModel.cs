@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using Ascom.Unite.CriticalAlarm.Presentation.Common.ModelObjects;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.UtilityLibrary.Extensions;
 

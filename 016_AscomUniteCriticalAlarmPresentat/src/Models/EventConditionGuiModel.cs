@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
-using Ascom.Unite.CriticalAlarm.Presentation.Common.ModelObjects;
 using Ascom.Unite.Presentation.Facades.Models;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
-using Ascom.Unite.CriticalAlarm.Presentation.Common.ModelObjects;
 using Ascom.Unite.UtilityLibrary.Extensions;
+using Ascom.Unite.Presentation.Facades.Models;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
 {

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 
-using Ascom.Unite.CriticalAlarm.Presentation.Common.ModelObjects;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
 

@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 
 using Ascom.Unite.Presentation.Facades.Models;
+using Ascom.Unite.UtilityLibrary.Extensions;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
 {

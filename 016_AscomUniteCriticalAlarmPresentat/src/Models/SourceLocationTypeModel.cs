@@ -16,6 +16,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
         Corridor,
         Room,
         Bed,
-        Toilet
+        Toilet,
+        Facility,
+        HealthSystem,
+        Unit
     }
 }

@@ -139,6 +139,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
         /// </summary>
         public bool IsTopNode { get; set; }
 
+        public int NurseCallSystemId { get; set; }
+
         public MapKind Kind { get; set; }
 
         public MapOwnerDataContract Owner { get; set; }

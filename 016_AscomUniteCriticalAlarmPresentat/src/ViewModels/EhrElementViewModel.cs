@@ -9,7 +9,6 @@ using System.Resources;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using System.Windows;
-using Ascom.Unite.CriticalAlarm.Presentation.Common;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Events;
 using Ascom.Unite.Presentation;

@@ -9,7 +9,6 @@ using System.Windows.Data;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Events;
 using Ascom.Unite.Presentation;
-using Ascom.Unite.Presentation.Common.WPF;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.ServiceFaults;

@@ -12,7 +12,6 @@ using System.Xml.Linq;
 using Ascom.Unite.Presentation;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Interfaces;
-using Ascom.Unite.Presentation.Plugins.WPF;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Services.DataContracts;
 using Microsoft.Win32;

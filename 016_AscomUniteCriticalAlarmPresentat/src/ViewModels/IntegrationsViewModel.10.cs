@@ -1,27 +1,18 @@
 using AutoMapper;
-using Ascom.Unite.CriticalAlarm.Presentation.Common.WPF.Events;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache.Telligence;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters.Import;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters.Telligence;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Extensions;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models.Import;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Telligence;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views;
 using Ascom.Unite.Presentation;
-using Ascom.Unite.Presentation.Common.WPF;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Module;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Presentation.SystemSetup.WPF.Controls;
 using Ascom.Unite.Presentation.ViewModels;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.DataContracts.Extensions;
 using Ascom.Unite.Services.DataContracts.Notification;
 using Ascom.Unite.UtilityLibrary;
 using Ascom.Unite.UtilityLibrary.Comparers;
@@ -37,7 +28,6 @@ using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Threading.Tasks;
-using MapColor = Ascom.Unite.CriticalAlarm.Presentation.Common.WPF.Models.MapColorGuiModel;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 {
@@ -156,33 +146,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 .Distinct(Equality.With<EventKindModel>((kind1, kind2) => kind1.Id == kind2.Id, kind => kind.Id.GetHashCode()))
                 .ToList();
 
-            // An event is listed when it already has a procedure for this organization, or when
-            // its kind is enabled here and not marked as catch net available. Other events are
-            // left out.
-            return SelectedIntegration.Events
-                .Select(ev => new { Event = ev, MatchingCatchNetProcedures = ev.CatchNetProcedures.Where(cnp => cnp.Organization.Id == orgId) })
-                .Where(eve => eve.MatchingCatchNetProcedures.Any() || enabledEventKinds.Any(eventKind => eventKind.Id == eve.Event.EventKind.Id && !eventKind.IsCatchNetAvailable))
-                .Select(eve =>
-                {
-                    CatchNetGuiModel model;
-
-                    var matchingCatchNetProcedures = eve.MatchingCatchNetProcedures.ToList();
-                    if (matchingCatchNetProcedures.Any())
-                    {
-                        // Single throws if an event holds more than one procedure for the same
-                        // organization, so at most one per event and organization is expected.
-                        model = new CatchNetGuiModel(matchingCatchNetProcedures.Single());
-                    }
-                    else
-                    {
-                        // The event's kind differs from the one that is configurable for catch net.
-                        model = new CatchNetGuiModel(eve.Event.CreateDefaultCatchNetProcedure(orgId));
-                    }
-
-                    return model;
-                })
-                .Process(cnp => cnp.SetEventName(SelectedIntegration.EventKindTypes))
-                .ToList();
+            // The events, with their procedure for this organization or a new default one, are built as in
+            // CreateCatchNetGuiModels.
+            return CreateCatchNetGuiModels(SelectedIntegration.Events, orgId, enabledEventKinds);
         }
 
         /// <summary>

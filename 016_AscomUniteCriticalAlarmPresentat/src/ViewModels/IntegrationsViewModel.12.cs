@@ -45,7 +45,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             }
 
             int selectedIntegrationId = SelectedIntegration.Id;
-            int selectedIntegrationTemplateId = SelectedIntegration.Template.Id;
+            Guid selectedIntegrationTemplateId = SelectedIntegration.Template.Id;
             AlarmManagementFacade.Instance.GetLicensedTemplatesByIntegrationKind(SelectedIntegration.Template.IntegrationKind)
                 .ContinueWith(task =>
                 {
@@ -57,7 +57,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                         // meanwhile. The button shows only if a licensed template has a higher
                         // revision and the selection still has the same integration id and
                         // template id captured before the call.
-                        if (task.Result.Any(template => template.TemplateRevision > SelectedIntegration.Template.TemplateRevision) &&
+                        if (task.Result.Any(template => new NaturalSortComparer().Compare(template.TemplateRevision, SelectedIntegration.Template.TemplateRevision) > 0) &&
                             SelectedIntegration.Id == selectedIntegrationId &&
                             SelectedIntegration.Template.Id == selectedIntegrationTemplateId)
                         {
@@ -323,7 +323,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                         {
                             // Known faults are handled by CheckForKnownExceptions; only unknown
                             // ones get the signature, revision or generic message here.
-                            FaultResolutionResult faultResult = AlarmManagementFacade.Instance.CheckForKnownExceptions(task.Exception.InnerException);
+                            FacadeExceptionInformation faultResult = AlarmManagementFacade.Instance.CheckForKnownExceptions(task.Exception.InnerException);
 
                             if (!faultResult.IsKnown)
                             {

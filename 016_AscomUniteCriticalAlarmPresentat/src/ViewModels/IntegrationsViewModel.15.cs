@@ -1,23 +1,14 @@
 using AutoMapper;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Configuration.View.IntegrationClinkApp;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Configuration.View.IntegrationCopyCatchNet;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Configuration.View.IntegrationEventRelay;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Configuration.View.IntegrationSiemensEhr;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views;
 using Ascom.Unite.Presentation;
-using Ascom.Unite.Presentation.Commands;
-using Ascom.Unite.Presentation.Converters;
-using Ascom.Unite.Presentation.ExtensionModule.ViewModels;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Extensions;
-using Ascom.Unite.Presentation.Facades.Helpers;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Services.Common;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
@@ -31,30 +22,20 @@ using System.Runtime.Versioning;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Presentation.Common.Properties;
 using Ascom.Unite.Services.DataContracts.Notification;
-using Ascom.Unite.Presentation.Facades.Notification;
 using System.ComponentModel.Composition;
 using Prism.Regions;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Messages;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters.Rule;
 using ServiceLocation = Microsoft.Practices.ServiceLocation;
 using System.Windows.Interactivity;
 using System.Windows.Threading;
 using Ascom.Unite.UtilityLibrary.Extensions;
-using Ascom.Unite.Presentation.Services;
-using Ascom.Unite.Presentation.Services.Common.Stores;
 using System.ServiceModel;
 using Ascom.Unite.Presentation.ServiceFaults;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Presentation.Events;
-using Ascom.Unite.Presentation.Properties;
 using Ascom.Unite.Presentation.ViewModels;
 using Ascom.Unite.Presentation.Views;
 using Microsoft.Win32;
-using Ascom.Unite.Presentation.SystemSetup;
-using Ascom.Unite.CriticalAlarm.Presentation.Common.ViewModel;
-using Ascom.Unite.Presentation.SystemSetup.APConfig.SiteConfig;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 {
@@ -76,11 +57,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 			// Acts when either the integration id or the licence kind matches, so a licence change
 			// from another integration of the same kind also refreshes this view.
 			if (notificationIntegrationId == this.SelectedIntegration.Id ||
-			    notificationLicenseType.Equals(this.CurrentLicense.Kind))
+			    notificationLicenseType.Equals(this.CurrentLicense.Kind.ToString()))
 			{
 				var licenseDataContract = new LocationLicenseDataContract();
 
-				licenseDataContract.Kind = notification.LicenseType;
+				licenseDataContract.Kind = (IntegrationKindDataContract)Enum.Parse(typeof(IntegrationKindDataContract), notification.LicenseType);
 				licenseDataContract.TotalLocations = notification.LicensesAmount;
 				licenseDataContract.AllocatedLocations = notification.LicensesAllocated;
 				licenseDataContract.CurrentIntegrationAllocatedLocations = notification.CurrentIntegrationLicensesAllocated;
@@ -500,7 +481,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 					if (result != null && (bool)result == true)
 					{
 						this.IsBusy = true;
-						AlarmManagementFacade.Instance.RemoveIntegration(model.Id)
+						AlarmManagementFacade.Instance.DeleteIntegration(model.Id, null)
 							.ContinueWith(
 								task =>
 								{
@@ -530,7 +511,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
 									// Resets the kind selector so the add form does not stay on
 									// the removed integration's kind.
-									this.IntegrationKinds.MoveCurrentToFirst();
+									this.IntegrationKinds.View.MoveCurrentToFirst();
 
 									this.ServiceFaultInfoHandler.RemoveFault(AddIntegrationLicenseValidationFault);
 									this.ServiceFaultInfoHandler.RemoveFault(BuildIntegrationLicenseValidationFault);

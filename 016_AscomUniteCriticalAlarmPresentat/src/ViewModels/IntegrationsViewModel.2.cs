@@ -1,30 +1,14 @@
-using Ascom.Unite.CriticalAlarm.Presentation.Common.Comparers;
-using Ascom.Unite.CriticalAlarm.Presentation.Common.Constants;
-using Ascom.Unite.CriticalAlarm.Presentation.Common.CriticalAlarmIntegration;
-using Ascom.Unite.CriticalAlarm.Presentation.Common.Utilities;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Comparers;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Events;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Factories;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Services;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Services.Events;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.IntegrationSettingsUi.Common;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.IntegrationSettingsUi.Events;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.IntegrationSettingsUi.Languages;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.IntegrationSettingsUi.Views;
 using Ascom.Unite.Presentation.Common.CompositeEvents;
-using Ascom.Unite.Presentation.Common.Events;
-using Ascom.Unite.Presentation.Converters;
 using Ascom.Unite.Presentation.DataCache;
 using Ascom.Unite.Presentation.Events;
-using Ascom.Unite.Presentation.Events.Models;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.Interfaces;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Services.Common;
 using Ascom.Unite.Services.DataContracts.Notification;
 using Ascom.Unite.UtilityLibrary.Comparers;
 using Ascom.Unite.UtilityLibrary.Helpers;
@@ -47,7 +31,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Threading;
 using System.Xml.Linq;
-using Ascom.Unite.Services.Common.Contracts;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 {
@@ -115,168 +98,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             eventAggregator.GetEvent<TelligenceUnmappedLocationsEvent>().Subscribe(UpdateLocationAndEventMappingCounters);
             eventAggregator.GetEvent<NurseCallOrganizationMappingCounterEvent>().Subscribe(UpateOrganizationMappingCounter);
 
-            PublishSubscribeFacade.Instance.Subscribe("DriverUpdated D201C1CA-DE21-4E09-9A6A-5BBBE3565F37", driversUpdated => {
-                // Only the selected integration is told to reload its alarm events; with none
-                // selected, every integration is told.
-                if (SelectedIntegration != null) {
-                    eventAggregator.GetEvent<AlarmEventAddedEvent>().Publish(SelectedIntegration.Id);
-                } else {
-                    foreach (var item in integrationCollection) {
-                        eventAggregator.GetEvent<AlarmEventAddedEvent>().Publish(item.Id);
-                    }
-                }
-            }, false);
-            
-            PublishSubscribeFacade.Instance.Subscribe("LocationLicenseAllocationUpdated 44FC4286-BA64-43F2-81CD-B6CE3FA95662",
-                licenseAllocationUpdated => {
-                    // Module-based EHR requests are cached, so the cache is cleared before any
-                    // view reads license allocation again.
-                    LowCalorieRequestProvider.InvalidateCache(IntegrationKindModel.ModuleBasedEhr);
-
-                    // With an integration selected, only the location view is refreshed so the
-                    // current selection survives; otherwise the selection is cleared.
-                    if (SelectedIntegration != null) {
-                        locationView.Refresh();
-                        return;
-                    }
-
-                    Integration = null;
-                    Organization = null;
-                }, false);
-
             (CacheFacade.Instance.Organizations as Ascom.Unite.Presentation.DataCache.Caches.CacheTemplate<OrganizationExModel>).Refreshed += OrganizationsRefresh;
-
-            PublishSubscribeFacade.Instance.Subscribe("ModuleUpdated 76B2CBE1-C676-4F16-AADD-6B32DC8D7066", moduleUpdated =>
-            {
-                if (SelectedIntegration != null && moduleUpdated.GetData<ModuleModel>().Id == SelectedModule?.Id)
-                {
-                    // RunModuleCheck is toggled rather than set, so each update of the selected
-                    // module flips the value and raises a change, even though the module itself is
-                    // already selected.
-                    integration.RunModuleCheck = !integration.RunModuleCheck;
-                    FilterInFlightModules();
-                }
-                else
-                {
-                    FilterInFlightModules();
-                }
-
-                // The cached assignable modules are dropped after every module update, whichever
-                // branch ran, so the next request rebuilds them.
-                AssignableModuleHelper.ClearAssignableModules();
-            }, false);
-
-            PublishSubscribeFacade.Instance.Subscribe("LocationToOrganizationUpdated C698B5B5-592E-41CF-9BF3-5AD845A4EA26",
-                locationToOrganizationUpdated => {
-                    var organizations = locationToOrganizationUpdated.GetData<LocationToOrganizationModel[]>()
-                        .Select(v => v.Organization).ToArray();
-
-                    if (Organization != null &&
-                        organizations.Any(o => o.Id == Organization.Id)) {
-                        locationView.Refresh();
-                        if (OrganizationLocationAndEventCounterVisibility ==Visibility.Visible) {
-                            // The unmapped counter sent depends on the mapping type: locations for
-                            // by-location, events for by-event.
-                            eventAggregator.GetEvent<TelligenceUnmappedCounterSelectedOrganizationEvent>()
-                                .Publish(Integration.EhrMappingType == EhrMappingType.ByLocation
-                                    ? Organization.TelligenceUnmappedLocationCounter
-                                    : Organization.TelligenceUnmappedEventCounter);
-                        }
-                    }
-                    // Only the last organization in the message has its mapping counter updated;
-                    // an empty message passes null.
-                    UpateOrganizationMappingCounter(organizations.LastOrDefault());
-                }, false);
-
-            PublishSubscribeFacade.Instance.Subscribe("LocationsRefreshed B829C435-30B1-41E8-BF99-01EFDF0FED80",
-                message => {
-                    IEnumerable<LocationModel> locations = message.GetData<IEnumerable<LocationModel>>();
-                    // A null payload means the refresh did not come from the server; only the flag
-                    // is set and the counters stay unchanged.
-                    if (locations == null)
-                    {
-                        // locations are not refreshed from server 
-                        areLocationsRefreshed = true;
-                        return;
-                    }
-
-                    bool IsOrgIdPresent = false;
-                    bool IsCurrentOrgUpdated = false;
-                    List<int> currentOrganizations;
-
-                    // Nothing below can be computed before the organization list has been loaded.
-                    if (Organizations == null)
-                        return;
-
-                    if (SelectedIntegration != null)
-                    {
-                        currentOrganizations = SelectedIntegration?.Organizations.Select(x => x.Id).ToList();
-                        // Only the first organization of the selected integration is checked; an
-                        // integration with no organizations throws here, since ElementAt(0) needs
-                        // at least one element.
-                        int currentOrganizationId = currentOrganizations.ElementAt(0);
-                        IsOrgIdPresent = locations.Select(x => x.OrganizationId).Any(orgtId => orgtId == currentOrganizationId);
-
-                        if (IsOrgIdPresent)
-                        {
-                            // A missing organization yields -1 rather than 0, so listeners can
-                            // tell "organization not loaded" apart from "nothing mapped".
-                            int currentOrganizationEventMappedCount = Organizations.FirstOrDefault(x => x.Id == currentOrganizationId)?.TelligenceMappedEventCounter ?? -1;
-                            int currentOrganizationLocationMappedCount = Organizations.FirstOrDefault(x => x.Id == currentOrganizationId)?.TelligenceMappedLocationCounter ?? -1;
-                            eventAggregator.GetEvent<TelligenceMappedCounterSelectedOrganizationEvent>().Publish(new Tuple<int, int>(currentOrganizationEventMappedCount, currentOrganizationLocationMappedCount));
-                            IsCurrentOrgUpdated = true;
-                        }
-                        if (!IsOrgIdPresent && !IsCurrentOrgUpdated)
-                        {
-                            IsCurrentOrgUpdated = CheckAndUpdateIfCurrentOrgIdPresent(IsCurrentOrgUpdated, locations, currentOrganizationId);
-                        }
-                        else if(IsOrgIdPresent && !IsCurrentOrgUpdated)
-                        {
-                            IsCurrentOrgUpdated = CheckAndUpdateIfCurrentOrgIdPresent(IsCurrentOrgUpdated, locations, currentOrganizationId);
-                        }
-                        // By-location mapping is rebuilt when the current organization is among
-                        // the refreshed locations, or when the fallback check did not find it
-                        // either.
-                        if (Integration.EhrMappingType == EhrMappingType.ByLocation && (IsOrgIdPresent || !IsCurrentOrgUpdated))
-                        {
-                            SourceLocationMappingWatcher.StartWatch();
-                            FillDepartmentMap();
-                            locationView.Refresh();
-                            // Bumping the counter changes the integration's property value, so
-                            // anything listening for that property change sees the new mapping.
-                            integration.LocationMapCounter += 1;
-                        }
-                        // By-event mapping is rebuilt only when the current organization's id
-                        // appears directly in the refreshed locations.
-                        if (Integration.EhrMappingType == EhrMappingType.ByEvent && IsOrgIdPresent)
-                        {
-                            FillJointDepartmentEventMap();
-                            locationView.Refresh();
-                            eventView.Refresh();
-                            integration.EventMapCounter += 1;
-                        }
-                    }
-                    else
-                    {
-                        currentOrganizations = locations.Select(x => x.OrganizationId).ToList();
-                        // This is an assignment, not a comparison: IsOrgIdPresent records whether
-                        // any refreshed location belongs to a known organization, and the location
-                        // mapping counter is updated only then.
-                        if (IsOrgIdPresent = Organizations.Any(organization => currentOrganizations.Contains(organization.Id)))
-                            LocationLicenseAssignmentHandler.UpdateLocationMappingCounter();
-                    }
-                    // currentOrganizations is set on both paths above, so it is never unassigned
-                    // here; with no integration selected it holds the organization ids of the
-                    // refreshed locations.
-                    if ((Organization != null && currentOrganizations.Any(o => o == Organization.Id)) || !IsOrgIdPresent)
-                    {
-                        // Counters are recalculated only when the first refreshed location belongs
-                        // to the integration on screen, so a refresh for another integration
-                        // leaves the current counters alone.
-                        if (Integration?.Id == locations.FirstOrDefault()?.IntegrationId)
-                        OnUpdateOrganizationAndLocationCounter(Integration.Id, Organization?.Id);
-                    }
-                    }, false);
 
             PublishSubscribeFacade.Instance.Subscribe("CatchNetProcedureAdded 6661DEB6-21D4-47E3-B35B-A187FB372F7D", RefreshCatchNetProcedureFromPubSub, false);
             PublishSubscribeFacade.Instance.Subscribe("CatchNetProcedureUpdated B664A5D1-833E-49BE-9C5A-B2C076983312", RefreshCatchNetProcedureFromPubSub, false);
@@ -287,39 +109,22 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             PublishSubscribeFacade.Instance.Subscribe("WorkShiftActivated B1DBCF42-B3E1-45BE-A83A-C48F7DAD2BB5", OnWorkshiftActivated, false);
             PublishSubscribeFacade.Instance.Subscribe("IntegrationTemplateImported 80C16A48-B13F-4A5F-A9F1-B6F99CD1BD7B", OnTemplateImported, false);
 
-            PublishSubscribeFacade.Instance.Subscribe("IntegrationsNeedsRefresh 06186DB6-CC01-42B6-98B8-8A30BFE49067",
-                nData => {
-                    UptdateIntegrationInstancePermission();
-                    // Online events are reconnected before the site is selected again, so the
-                    // reload that follows runs with live connections.
-                    foreach (var onlineEvent in ServiceLocator.Current.GetInstance<IEnumerable<IEvent>>()) {
-                        onlineEvent.Connect();
-                    }
-
-                    // The site is selected again with the same value to reload all integration
-                    // data for that site.
-                    OnSiteSelected(selectedSite);
-                }, false);
-
             PublishSubscribeFacade.Instance.Subscribe("OrganizationsUpdated CFE13CAD-F0DA-492D-B664-7C13CF10A6BA", OnIntegrationOrganizationsUpdated, false);
 
             AddIntegrationCommand = new DelegateCommand(
                 () =>
                     {
-                        AddIntegration();
-                        // Scrolling waits until ContextIdle so the new row has been added and laid
-                        // out before the list scrolls to the bottom.
-                        Application.Current.Dispatcher.BeginInvoke(new Action(() => FixedUserDef.ScrollToBottom()), DispatcherPriority.ContextIdle);
+                        AddIntegrationCommandExecute();
                     },
-                () => !IsDirectoryRefresh && selectedTemplate != null && Connection.IsConnected && CanAdd && !integrationCollection.Where(i => i.Name == NewIntegration?.Name).Any());
+                CanAddIntegration);
             // Cancel goes through navigation confirmation, so unsaved edits can still be kept
             // before the screen switches back to source EHR mode.
-            CancelAddIntegrationCommand = new DelegateCommand(() => OnConfirmNavigation(proceed => { AddSourceEhrMode(); }));
+            CancelAddIntegrationCommand = new DelegateCommand(() => OnConfirmNavigation(proceed => { CancelAddIntegrationCommandExecute(); }));
             ResetIntegrationCommand = new DelegateCommand<IntegrationUiModel>(ResetIntegration, CanResetIntegration);
-            DeleteIntegrationCommand = new DelegateCommand<IntegrationUiModel>(DeleteIntegration, CanDeleteIntegration);
-            AddOrganizationToIntegrationCommand = new DelegateCommand<OrganizationGuiModel>(AddIntegrationOrganization, CanAddIntegrationOrganization);
-            RemoveOrganizationFromIntegrationCommand = new DelegateCommand<OrganizationGuiModel>(RemoveIntegrationOrganization, CanRemoveIntegrationOrganization);
-            EditLocationConditionsCommand = new DelegateCommand(BeginEditLocationConditions, CanEditLocationConditions);
+            DeleteIntegrationCommand = new DelegateCommand<IntegrationUiModel>(DeleteIntegration, CanRemoveIntegration);
+            AddOrganizationToIntegrationCommand = new DelegateCommand<OrganizationGuiModel>(AddOrganizationToIntegrationOrganizationCollection, CanTearDownIntegration);
+            RemoveOrganizationFromIntegrationCommand = new DelegateCommand<OrganizationGuiModel>(RemoveOrganizationFromIntegrationOrganizationCollection, CanTearDownIntegration);
+            EditLocationConditionsCommand = new DelegateCommand(EditLocationConditions, CanEditLocationConditions);
             SaveLocationConditionsCommand = new DelegateCommand(SaveLocationConditions, CanSaveLocationConditions);
             CancelLocationConditionsCommand = new DelegateCommand(CancelLocationConditions, CanCancelLocationConditions);
 
@@ -328,8 +133,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             DisableEventKindForLocationConditionsCommand = new DelegateCommand<EventKindGuiModel>(DisableEventKindForLocationConditions);
             // The command does nothing itself; it exists only so its CanExecute can enable
             // navigation when there are locations with conditions and location editing is on.
-            NavigateToTriggersCommand = new DelegateCommand(() => { /* This is intentionally left empty */ }, () => locationsWithConditionCollection.Count > 0 && IsInEditLocationMode);
-            NavigateToConditionsCommand = new DelegateCommand(() => { /* This is intentionally left empty */ }, () => locationsWithConditionCollection.Count > 0 && IsInEditLocationMode);
+            NavigateToTriggersCommand = new DelegateCommand(() => { /* This is intentionally left empty */ }, () => locationsWithConditionCollection.Count > 0 && IsEditingLocationConditions);
+            NavigateToConditionsCommand = new DelegateCommand(() => { /* This is intentionally left empty */ }, () => locationsWithConditionCollection.Count > 0 && IsEditingLocationConditions);
 
             CopyCatchNetsToCurrentOrganizationCommand = new DelegateCommand<OrganizationModel>(CopyCatchNetToCurrentOrganization, CanCopyCatchNetToCurrentOrganization);
             ApplyCatchNetChangesCommand = new DelegateCommand(ApplyCatchNetChanges, CanApplyCatchNetChanges);
@@ -380,10 +185,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 UpdateLicensedCounters();
             }, false);
             RtlsSettingsViewModel = new RtlsSettingsViewModel();
-            // Rtls counts as started only when every Rtls application is enabled. A null result
-            // gives false, but with no Rtls applications at all All returns true. Reading Result
-            // throws if the task failed.
-            SystemSetupFacade.Instance.GetApplications(selectedSite.ServerEndpoint).ContinueWith(t => isRtlsAplicationStarted = t.Result?.Where(app => app.ApplicationType.Equals(UniteApplicationType.Rtls))?.All(app => app.IsEnabled) ?? false);
 
             PublishSubscribeFacade.Instance.Subscribe("AssignmentRoleAdded AE900189-461E-4813-AB98-358D0BA4BD2E", message => OnAssignmentRoleUpdated(message), false);
             PublishSubscribeFacade.Instance.Subscribe("AssignmentRoleDeleted E8BE570B-5575-4D8E-A4A1-3BC70B0E4B0F", message => OnAssignmentRoleUpdated(message), false);

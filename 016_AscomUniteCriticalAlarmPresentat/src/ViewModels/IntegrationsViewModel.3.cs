@@ -1,17 +1,7 @@
-using Ascom.Unite.Common.BusinessHandling.Interfaces.Trigger;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Enums;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Events;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Helpers;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Services;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views.Rule;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views.TeleCare;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Events.EventElement;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Events.EventVariable;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Helpers.LicenseHelpers;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Helpers.Messages;
 using Microsoft.Practices.ServiceLocation;
 using Prism.Commands;
 using Prism.Events;
@@ -24,9 +14,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
-using Ascom.Unite.Common.Models;
 using Ascom.Unite.Presentation.Controls.Models;
-using Ascom.Unite.Presentation.ControlTypes.Constants;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades;
@@ -34,11 +22,9 @@ using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using Ascom.Unite.Presentation.ServiceFaults;
 using Ascom.Unite.Presentation.Facades.Converters;
-using Ascom.Unite.Presentation.Services.FindIntegrationByType;
 using GalaSoft.MvvmLight.Helpers;
 using Ascom.Unite.Services.DataContracts;
 using AutoMapper;
-using Ascom.Unite.CriticalAlarm.Presentation.Common.Converters;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 {

@@ -12,7 +12,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
     using Ascom.Unite.Presentation.Interfaces;
     using Ascom.Unite.Presentation.ServiceFaults;
     using Ascom.Unite.UtilityLibrary.Extensions;
-    using global::CriticalAlarm.Presentation.Configuration.ViewModels;
     using Prism.Events;
     using Prism.Mvvm;
     using Prism.Regions;

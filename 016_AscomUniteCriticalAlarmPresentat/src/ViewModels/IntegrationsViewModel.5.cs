@@ -9,26 +9,17 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Xml.Linq;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Enums;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
 using Ascom.Unite.Presentation;
-using Ascom.Unite.Presentation.Commands;
-using Ascom.Unite.Presentation.Commands.Facades;
-using Ascom.Unite.Presentation.Common.WPF;
-using Ascom.Unite.Presentation.Common.WPF.Converters;
-using Ascom.Unite.Presentation.Common.WPF.Notifications;
-using Ascom.Unite.Presentation.Common.WPF.Resources;
 using Ascom.Unite.Presentation.Controls.Models;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Facades.Notifications;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Interfaces;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Services.DataContracts.Administration.Validation;
 using Ascom.Unite.Services.DataContracts.Notification;
 using Ascom.Unite.UtilityLibrary.Comparers;
 using Ascom.Unite.UtilityLibrary.Extensions;
@@ -39,20 +30,10 @@ using Prism.Events;
 using Prism.Mef.Wpf;
 using Prism.Mvvm;
 using Prism.Regions;
-using Ascom.Unite.Presentation.Configuration.Resources;
-using Ascom.Unite.Presentation.Configuration.Shared.Plugins;
-using Ascom.Unite.Presentation.Facades.Managers;
-using Ascom.Unite.Presentation.License;
 using System.Windows.Navigation;
 using Microsoft.Practices.ServiceLocation;
-using NavigationService = Ascom.Unite.Presentation.Facades.NavigationService;
-using Ascom.Unite.Presentation.Configuration.Shared.Converters;
-using ServiceFaultViewModel = Ascom.Unite.Presentation.Common.WPF.Modules.ServiceFault.ViewModels.ServiceFaultViewModel;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Telligence;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Presentation.Common.WPF.Modules.Main;
-using Ascom.Unite.Presentation.Controls.Models.WPF;
-using Ascom.Unite.Services.DataContracts.Administration.DataContracts;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 {
@@ -140,7 +121,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         private static void BuildTree(LocationWithConditionModel root, ICollection<LocationWithConditionModel> list, ICollection<LocationWithConditionModel> sortedList)
         {
             foreach (LocationWithConditionModel child in list
-                .Where(l => l.ParentLocationId == root.Id)
+                .Where(l => l.ParentId == root.Id)
                 .OrderBy(o => o.Name,
                     new NaturalSortComparer())
                     .ToList())
@@ -166,7 +147,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 return;
             }
 
-            UserAssignmentFacade.Instance.GetAssignmentAreasBySite(selectedSite.Id).ContinueWith(task =>
+            UserAssignmentFacade.Instance.GetAssignmentAreasBySite(selectedSite.Id, false).ContinueWith(task =>
             {
                 // A faulted fetch leaves the list unchanged, so the next call retries.
                 if (!task.IsFaulted)

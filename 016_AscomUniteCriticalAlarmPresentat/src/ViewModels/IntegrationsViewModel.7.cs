@@ -1,14 +1,8 @@
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
-using Ascom.Unite.Presentation.Common.WPF;
-using Ascom.Unite.Presentation.Common.WPF.Controls;
-using Ascom.Unite.Presentation.Common.WPF.Messages;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Presentation.ServiceFaults.WPF;
-using Ascom.Unite.Presentation.SystemSetup.SoundConfigurations.Services.Contracts;
-using Ascom.Unite.Presentation.WPF;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using AutoMapper;

@@ -1,17 +1,11 @@
 using AutoMapper;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Queues;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Validation;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views;
-using Ascom.Unite.Presentation.Common.Wpf.Models;
-using Ascom.Unite.Presentation.Common.Wpf.ViewModels;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Presentation.ServiceFaults;
-using Ascom.Unite.Presentation.SystemSetup.Wpf.ViewModels;
-using Ascom.Unite.Presentation.Views.Common.Models;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
 using Ascom.Unite.UtilityLibrary.Comparers;

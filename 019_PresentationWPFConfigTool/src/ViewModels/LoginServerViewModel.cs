@@ -434,7 +434,7 @@ namespace Presentation.WPF.ConfigTool.ViewModels
 
         private void DoReadMoreCommand()
         {
-            CommonDialogHelpers.ShowInformationDialog(Information.ToString, this.ExtendedInformation.ToString);
+            CommonDialogHelpers.ShowInformationDialog(Information.ToString, this.ExtendedInformation.ToString, ModalDialogIconType.Error);
         }
 
         /// <summary>
@@ -449,11 +449,11 @@ namespace Presentation.WPF.ConfigTool.ViewModels
                 ClaimsIdentitySessionManager.ClearToken();
                 if (identityToken == null)
                 {
-                    ClaimsIdentitySessionManager.UseLoginName(useWebToken: true, useCredentials: true, Username, Password);
+                    ClaimsIdentitySessionManager.UseLoginName(useLoginName: true, saveToken: true, Username, Password);
                 }
                 else
                 {
-                    ClaimsIdentitySessionManager.UseOpenIdTokens(useWebToken: true, identityToken, accessToken);
+                    ClaimsIdentitySessionManager.UseOpenIdTokens(saveToken: true, identityToken, accessToken);
                 }
 
                 // An expired token means wrong credentials. A valid token without the login claim
@@ -590,7 +590,7 @@ namespace Presentation.WPF.ConfigTool.ViewModels
                 // The cancellation surfaces in the catch below as an InvalidOperationException
                 // wrapping TaskCanceledException.
                 cts.CancelAfter(openidtest ? TimeSpan.FromSeconds(10) : TimeSpan.FromSeconds(60));
-                var result = await oidcClient.LoginAsync(token: cts.Token);
+                var result = await oidcClient.LoginAsync(cancellationToken: cts.Token);
 
                 if (result.IsError)
                 {

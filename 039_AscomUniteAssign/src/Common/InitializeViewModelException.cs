@@ -9,7 +9,7 @@ namespace Ascom.Unite.Assign.Common
         /// Carries the view and method that failed during view-model setup; message and cause go to
         /// the base exception.
         /// </summary>
-        public InitializeViewModelException(string viewName, string methodName, string message, Exception innerException)
+        public InitializeViewModelException(string viewName, string methodName, string message, Exception innerException = null)
             : base(message, innerException)
         {
             ViewName = viewName;

@@ -1,8 +1,5 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
-using Ascom.Unite.CriticalAlarm.Presentation.Common.WPF.Framework;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Extensions;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Framework;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels;
 using Ascom.Unite.Presentation;

@@ -1,4 +1,3 @@
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Framework;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels;
 using Prism.Commands;
@@ -7,7 +6,6 @@ using System.Windows.Input;
 using System.Windows;
 using System.ComponentModel.Composition;
 using Ascom.Unite.Presentation;
-using Ascom.Unite.CriticalAlarm.Presentation.Common.WPF.Framework;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using ListView = System.Windows.Controls.ListView;
 

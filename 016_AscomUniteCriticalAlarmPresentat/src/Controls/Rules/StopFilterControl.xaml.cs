@@ -1,5 +1,3 @@
-using Ascom.Unite.CriticalAlarm.Presentation.Common.WPF.Framework;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Framework;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule;
 using Keys = System.Windows.Input.Key;

@@ -60,7 +60,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters.Rules
 			{
 				// Looks up a Convert extension in this assembly whose first parameter is the
 				// runtime node type, such as the stop filter converter.
-				var ext = model.GetType().GetExtensionMethod(Assembly.GetExecutingAssembly(), nameof(Convert), typeof(IEventAggregator), typeof(IRuleManagementFacade));
+				var ext = model.GetType().GetExtensionMethod(Assembly.GetExecutingAssembly(), nameof(Convert), new[] { typeof(IEventAggregator), typeof(IRuleManagementFacade) });
 				// The model is passed both as target and as first argument; for a static extension
 				// method only the argument array is used, in the order model, aggregator, facade.
 				return (RouteNodeViewModel)ext.Invoke(model, new object[] { model, eventAggregator, ruleManagementFacade });

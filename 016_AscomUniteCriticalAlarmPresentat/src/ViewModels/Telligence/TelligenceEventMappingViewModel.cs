@@ -613,7 +613,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
             {
                 RelationalMappingCache.Instance.GetMapsByKind(mapOwner.Id, MapKind.Event).ContinueWith(task =>
                 {
-                    if (CheckForSkippedEvents(task.Result.Maps, selectedUniteDepartment.Id)) return;
+                    if (CheckForSkippedEvents(task.Result.Maps.ToList(), selectedUniteDepartment.Id)) return;
 
                     if (!task.IsFaulted)
                     {

@@ -11,9 +11,7 @@ using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters.Telligence
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Events;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Filters;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Properties;
 using Ascom.Unite.Presentation;
-using Ascom.Unite.Presentation.DragDrop;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Extensions;
 using Ascom.Unite.Presentation.Facades;

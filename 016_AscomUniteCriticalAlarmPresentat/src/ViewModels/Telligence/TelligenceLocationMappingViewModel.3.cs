@@ -1,14 +1,12 @@
 using System;
+using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Controls.Telligence;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Controls.Telligence;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
 using Ascom.Unite.Presentation.Facades;
-using Ascom.Unite.Presentation.Facades.APIs;
-using Ascom.Unite.Presentation.Facades.Events;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Services.DataContracts;
@@ -74,10 +72,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 this.telligenceSearchPattern = pattern;
                 List<LocationUiMappingModel> allLocaions =
                     this.telligenceLocationsReferenceList.SelectMany(i => i.FlattenHierarchy(x => x.Locations)).ToList();
-                // Only maps for the selected department and its first nurse-call system are
-                // considered; First throws if the department has no nurse-call systems.
+                // Only maps for the selected department are considered.
                 List<TelligenceDeptMappingModel> listOflocs = this.listOfLocationMaps.Where(
-                    x => x.NurseCallSystemId == this.selectedDepartment.NCSList.First().Id && x.Organization.Id == this.selectedDepartment.Id).ToList();
+                    x => x.Organization.Id == this.selectedDepartment.Id).ToList();
                 this.TelligenceLocationsList.Clear();
                 foreach (var item in allLocaions.Where(x => x.Name.StartsWith(pattern, StringComparison.InvariantCultureIgnoreCase)))
                 {

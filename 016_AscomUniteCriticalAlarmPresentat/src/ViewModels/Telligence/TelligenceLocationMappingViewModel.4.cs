@@ -6,23 +6,15 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Configuration;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Controls.Telligence;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters.Telligence;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Helpers.Telligence;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Properties;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Telligence.Interfaces;
 using Ascom.Unite.Presentation;
-using Ascom.Unite.Presentation.Common.WPF;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Extensions;
 using Ascom.Unite.Presentation.Facades.Models;
-using Ascom.Unite.Presentation.Services.Events;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using GalaSoft.MvvmLight.CommandWpf;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Helpers;
 using Prism.Mvvm;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Telligence
@@ -270,12 +262,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
             }
             else if (SelectedTelligenceLocation.IsSkipped)
             {
-                CommonDialogHelpers.ShowInformationDialog(resourceManager, "Integrations.Department.Skipped.Title", "Integrations.Department.Skipped.Message");
+                CommonDialogHelpers.ShowInformationDialog(resourceManager, "Integrations.Department.Skipped.Title", "Integrations.Department.Skipped.Message", ModalDialogIconType.Information);
                 valid = false;
             }
             else if (SelectedTelligenceLocation.IsMapped)
             {
-                CommonDialogHelpers.ShowInformationDialog(resourceManager, "Integrations.Location.Already.Mapped.Title", "Integrations.Location.Already.Mapped.Message");
+                CommonDialogHelpers.ShowInformationDialog(resourceManager, "Integrations.Location.Already.Mapped.Title", "Integrations.Location.Already.Mapped.Message", ModalDialogIconType.Information);
                 valid = false;
             }
 
@@ -389,7 +381,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                         DataChanged = true;
                         mapOwner = task.Result.MapOwner;
 
-                        if (task.Result.Maps.Count > 0)
+                        if (task.Result.Maps.Count() > 0)
                         {
                             var newMapping = task.Result.Maps.FirstOrDefault();
 

@@ -1,6 +1,7 @@
 #region Usings
 
 using System;
+using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Controls.Telligence;
 
 namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Telligence
 {
@@ -16,7 +17,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
     using Prism.Mvvm;
 
     using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache;
-    using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Controls.Telligence;
     using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters;
     using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters.Telligence;
     using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
@@ -30,8 +30,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
     using Ascom.Unite.Presentation.Facades.Extensions;
     using Ascom.Unite.Services.DataContracts;
     using Ascom.Unite.UtilityLibrary.Extensions;
-    using Ascom.Unite.UtilityLibrary.Logging;
-    using Ascom.Unite.UtilityLibrary.Threading;
 
     using System.ComponentModel.Composition;
     using System.Globalization;
@@ -39,7 +37,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
     using System.Resources;
 
     using Ascom.Unite.Presentation.Facades.Models;
-    using Ascom.Unite.Presentation.Facades.Models.Events;
 
     #endregion
 
@@ -257,7 +254,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                     PkId = item.Id,
                     ModuleId = item.Module.Id,
                     OrganizationId = this.selectedDepartment.Id,
-                    Type = item.Type,
+                    Type = LocationMappingConverter.Convert(item.Type),
                     IsExpanded = true,
                     IsTopNode = false
                 };

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Controls.Telligence;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
 using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.UtilityLibrary.Extensions;

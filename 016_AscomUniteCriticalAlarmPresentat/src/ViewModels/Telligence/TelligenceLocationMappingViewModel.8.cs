@@ -393,7 +393,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
         {
             // The result is applied on the UI context. On a fault, null maps or no department, the
             // old maps and owner are kept.
-            RelationalMappingCache.Instance.GetMapsByKind(mapOwner.Id, MapKind.P).ContinueWith(
+            RelationalMappingCache.Instance.GetMapsByKind(mapOwner.Id, MapKind.Location).ContinueWith(
                 task =>
                 {
                     if (!task.IsFaulted && task.Result.Maps != null && selectedDepartment != null)

@@ -1,4 +1,5 @@
 using System;
+using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Controls.Telligence;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
@@ -12,7 +13,6 @@ using Prism.Events;
 using Prism.Mvvm;
 using Microsoft.Practices.ServiceLocation;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache;
-using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Controls.Telligence;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters.Telligence;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Events;

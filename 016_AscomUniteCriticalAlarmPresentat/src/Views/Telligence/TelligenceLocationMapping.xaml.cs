@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Resources;
 using System.Windows.Controls;
-using Ascom.Unite.CriticalAlarm.Presentation.Common.ViewModels;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Telligence;
 using Ascom.Unite.Presentation;

@@ -7,7 +7,6 @@ using Ascom.Unite.Assign.Common;
 using Ascom.Unite.Assign.Controls;
 using Ascom.Unite.Assign.Models;
 using Ascom.Unite.Assign.LocalizedResources;
-using Ascom.Unite.Assign.MainView;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Services.DataContracts;

@@ -1,6 +1,8 @@
+using Ascom.Unite.Presentation.ViewModels;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
+using Ascom.Unite.Assign.ApplicationParts.ExcelExport;
 using Ascom.Unite.Assign.Common;
 using Ascom.Unite.Assign.Controls;
 using Ascom.Unite.Assign.Data;

@@ -7,6 +7,8 @@ using Ascom.Unite.Assign.Data;
 using Ascom.Unite.Assign.LocalizedResources;
 using Ascom.Unite.Presentation;
 using Ascom.Unite.Presentation.Common;
+using Ascom.Unite.Presentation.Controls;
+using Ascom.Unite.Presentation.ViewModels;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Resources;
 using Ascom.Unite.UtilityLibrary.Extensions;
@@ -133,6 +135,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Login
                     if (autoLockApp != null)
                     {
                         await autoLockApp.LoadAutoLockSettingsAsync();
+                        AutoLockControl.Start();
                     }
 
                     // Navigation and licence storage go through the dispatcher because the

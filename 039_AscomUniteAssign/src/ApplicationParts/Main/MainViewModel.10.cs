@@ -9,9 +9,7 @@ using Prism.Commands;
 using Ascom.Unite.UtilityLibrary.Extensions;
 using Ascom.Unite.UtilityLibrary.Comparers;
 using Ascom.Unite.Assign.Common;
-using Ascom.Unite.Assign.Common.Resources.Properties;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Presentation.Common.WPF;
 using Ascom.Unite.Assign.ApplicationParts.DeviceBadgeSelector;
 
 namespace Ascom.Unite.Assign.ApplicationParts.Main
@@ -245,101 +243,6 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
         #endregion
 
         #region Methods
-
-        #region Re-orgaization methods.
-
-        /// <summary>
-        /// Both payloads are built before the busy section starts, so they reflect the view's state
-        /// before the reload replaces it.
-        /// </summary>
-        private async Task RefreshAssignments(bool onlyWorkShiftAssignments = false)
-        {
-            UserAssignmentLiteModel[] updates = GetUserAssignments();
-            WorkShiftAssignmentModel[] deleteWorkShiftAssignments = GetWorkShiftAssignments();
-
-            await ExecuteBusy(async () =>
-            {
-                if (!onlyWorkShiftAssignments)
-                {
-                    // Runs on the UI thread, because the busy delegate may continue on another
-                    // thread after an await.
-                    SelectedWorkShift = System.Windows.Application.Current.Dispatcher.Invoke(() => ShellViewModel.WorkSchedule.CurrentWorkShift());
-                    await LocationServiceConnector.AssignUsers(updates);
-                }
-
-                // The service is called only when there is something to delete; a null or empty
-                // result is skipped.
-                if ((deleteWorkShiftAssignments?.Length ?? 0) > 0)
-                {
-                    await LocationServiceConnector.DeleteWorkShiftAssignmentsIncludeBadgeUpdates(
-                        deleteWorkShiftAssignments);
-                }
-
-                // After the reload the staff list is a new instance, so references held to old
-                // entries no longer point into it.
-                if (!onlyWorkShiftAssignments)
-                {
-                    // This call causes the data to be reread from the database, and the staff list rebuilt ("re-built" in functionality,
-                    // but a new list instance is used).
-                    await ShellViewModel.ReloadAssignmentData();
-                    UpdateDevicesCountOnStaffAssignments();
-                }
-            }, refreshAssignments: false);
-
-            // Raised after the busy section ends, whatever the value of onlyWorkShiftAssignments.
-            ShellViewModel.Application_WorkShiftsChanged(this, EventArgs.Empty);
-        }
-
-        /// <summary>
-        /// Saves assignments for locations. If auto-assign neighbours already hold assignments, the
-        /// user must confirm before every assignment is rewritten. Canceling that prompt sends
-        /// nothing.
-        /// </summary>
-        private async Task SetRoleAssignments(LocationWithRolesModel[] locationsWithRoles, List<UserAssignmentLiteModel> assignments)
-        {
-            UserAssignmentLiteModel[] allAssignments = GetUserAssignments();
-
-            IReadOnlyList<LocationWithRolesModel> autoAssignLocations = locationsWithRoles.SelectMany(lr => lr.AutoAssignLocations).Distinct().ToArray();
-            List<UserAssignmentLiteModel> neighbouringAssignments = allAssignments.Where(ass => autoAssignLocations.Any(loc => loc.Id == ass.LocationId)).ToList();
-
-            bool changedNeighbouringAssignments = neighbouringAssignments.Any();
-            foreach (UserAssignmentLiteModel change in neighbouringAssignments)
-            {
-                // Each entry is replaced by the first neighbouring match with the same location
-                // and role. Because change itself comes from that list, this is normally the item
-                // itself.
-                allAssignments[Array.IndexOf(allAssignments, change)] = neighbouringAssignments.Find(alla => alla.LocationId == change.LocationId && alla.AssignmentRoleId == change.AssignmentRoleId) ?? change;
-            }
-
-            if (changedNeighbouringAssignments && NotificationService.ShowMessageBox(Resources.ConfirmAutoAssignChangesMessage, Resources.ConfirmAutoAssignChangesTitle, sound: MessageBoxSound.WarningSound) == MessageBoxResult.OK)
-            {
-                // Each entry in assignments is deleted before anything is assigned, so that
-                // re-adding a role does not collide with the old row.
-                foreach (UserAssignmentLiteModel assignment in assignments)
-                {
-                    await LocationServiceConnector.DeleteAssignments(assignment);
-                }
-                foreach (UserAssignmentLiteModel change in allAssignments)
-                {
-                    await LocationServiceConnector.AssignUser(change);
-                }
-                await RefreshAssignments();
-            }
-            else if (!changedNeighbouringAssignments)
-            {
-                foreach (UserAssignmentLiteModel assignment in assignments)
-                {
-                    await LocationServiceConnector.DeleteAssignments(assignment);
-                }
-                foreach (UserAssignmentLiteModel change in assignments)
-                {
-                    await LocationServiceConnector.AssignUser(change);
-                }
-                await RefreshAssignments();
-            }
-        }
-
-        #endregion
 
         #region Service operation "tool" methods.
 

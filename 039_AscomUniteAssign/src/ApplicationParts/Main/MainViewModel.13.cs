@@ -20,7 +20,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
         /// <summary>
         ///     Refreshes UI for both users and devices (on home screen) using the current work shift assignments.
         /// </summary>
-        private async Task RefreshAssignments()
+        private async Task RefreshAssignments(bool onlyWorkShiftAssignments = false)
         {
             // Without a selected shift there is nothing to load, so the screen keeps whatever it
             // showed before.
@@ -139,14 +139,12 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                         }
 
                         // This counts as a phone change only when the user has at least one device
-                        // and none of them matches either the assigned device or its functional
-                        // device. It reads workShiftAssignment.DeviceAddress without a null check,
+                        // and none of them matches the assigned device. It reads workShiftAssignment.DeviceAddress without a null check,
                         // so an assignment with a user and no device fails here whenever the user
                         // has devices.
                         if (deviceWithUser.User.DeviceAddresses != null
                             && deviceWithUser.User.DeviceAddresses.Any()
-                            && deviceWithUser.User.DeviceAddresses.All(da => da.Id != workShiftAssignment.DeviceAddress.Id
-                                                                         && da.Id != workShiftAssignment.DeviceAddress.FunctionalDeviceAddressId))
+                            && deviceWithUser.User.DeviceAddresses.All(da => da.Id != workShiftAssignment.DeviceAddress.Id))
                         {
                             //
                             // User has changed phone
@@ -229,11 +227,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                     {
                         // get actual user assignments
                         var actualAssignmentsPerRole = userAssignmentsFormDatabase
-                                                       .Where(ua => ua.LocationRoleId1 == assignmentRow.LocationRoleId1
-                                                                    && ua.LocationRoleId2 == assignmentRow.LocationRoleId2
-                                                                    && ua.LocationRoleId3 == assignmentRow.LocationRoleId3
-                                                                    && ua.LocationRoleId4 == assignmentRow.LocationRoleId4
-                                                                    && ua.LocationRoleId5 == assignmentRow.LocationRoleId5)
+                                                       .Where(ua => ua.LocationId == assignmentRow.Location.Id)
                                                        .ToList();
 
                         // chek if a role has more than 1 person assigned
@@ -256,7 +250,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                         }
 
                         // The base row and its extra rows are filled together from the assignments
-                        // that match this row's five location role ids.
+                        // of this row's location.
                         await SetRoleAssignments(assignmentRows.ToArray(),
                                                  actualAssignmentsPerRole.ToList());
 
@@ -283,7 +277,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                     {
                         // Only the first assignment for a unit role is shown, even if several
                         // exist.
-                        var ua = userAssignmentsFormDatabase.FirstOrDefault(x => x.AssignmentRoleId == unitRole.Id);
+                        var ua = userAssignmentsFormDatabase.FirstOrDefault(x => x.AssignmentRoleId == unitRole.Role.Id);
 
                         // This is false both when there is no assignment and when UserId is 0 or
                         // less, and in either case the role is cleared.
@@ -293,7 +287,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                             // A DeviceAddressId of 0, set for a shared extension above, is still
                             // passed to the lookup.
                             var deviceAddress = await UniteFacade.DeviceAddresses.GetDeviceAddress(ua.DeviceAddressId);
-                            unitRole.Assigned = new DeviceWithUserModel(deviceAddress, user);
+                            unitRole.Assigned = new DeviceWithUserModel(deviceAddress, user, await GetRtlsBadge(ua.RtlsBadgeId));
                         }
                         else
                         {
@@ -341,6 +335,38 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                                                                          .Name),
                                                        ex);
             }
+        }
+    
+        /// <summary>
+        /// Fills the role cells of a location's rows from its stored assignments: the n-th
+        /// assignment of a role goes to the n-th row, and cells without one are cleared.
+        /// </summary>
+        private async Task SetRoleAssignments(LocationWithRolesModel[] locationsWithRoles, List<UserAssignmentLiteModel> assignments)
+        {
+            foreach (var roleAssignment in locationsWithRoles.SelectMany(row => row.Roles))
+            {
+                roleAssignment.Assigned = null;
+            }
+
+            foreach (var roleGroup in assignments.GroupBy(ua => ua.AssignmentRoleId))
+            {
+                var index = 0;
+                foreach (var ua in roleGroup)
+                {
+                    var cell = locationsWithRoles[index++].Roles.FirstOrDefault(role => role.Role.Id == roleGroup.Key);
+                    if (cell != null && ua.UserId > 0)
+                    {
+                        var user = await UniteFacade.Users.GetUser(ua.UserId);
+                        var deviceAddress = ua.DeviceAddressId > 0 ? await UniteFacade.DeviceAddresses.GetDeviceAddress(ua.DeviceAddressId) : null;
+                        cell.Assigned = new DeviceWithUserModel(deviceAddress, user, await GetRtlsBadge(ua.RtlsBadgeId));
+                    }
+                }
+            }
+        }
+
+        private async Task<RtlsBadgeModel> GetRtlsBadge(int? rtlsBadgeId)
+        {
+            return rtlsBadgeId.HasValue ? await UniteFacade.RtlsBadges.GetRtlsBadge(rtlsBadgeId.Value) : null;
         }
     }
 }

@@ -1,9 +1,9 @@
 namespace Ascom.Unite.Assign.ApplicationParts.Main {
+    using Ascom.Unite.Presentation.ViewModels;
     using Common;
     using Models;
     using Prism.Commands;
     using Prism.Mvvm;
-    using Presentation.Common.WPF;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -15,11 +15,8 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main {
     using System.Timers;
     using System.Windows;
     using Unite.UtilityLibrary.Extensions;
-    using Presentation.Common.Printer;
-    using AttachedProperties;
     using Presentation.Facades;
     using System.Data;
-    using Presentation.WPF;
     using Presentation.Common;
     using Presentation.Facades.Models;
 

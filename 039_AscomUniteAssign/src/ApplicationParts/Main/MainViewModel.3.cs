@@ -1,5 +1,6 @@
 namespace Ascom.Unite.Assign.ApplicationParts.Main
 {
+    using Ascom.Unite.Presentation.ViewModels;
     using Ascom.Unite.Assign.Common;
     using Ascom.Unite.Assign.Controls;
     using Ascom.Unite.Assign.Converters;
@@ -7,7 +8,6 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
     using Ascom.Unite.Assign.LocalizedResources;
     using Ascom.Unite.Assign.Models;
     using Ascom.Unite.CriticalAlarm.Presentation.Common;
-    using Ascom.Unite.Presentation.Common.ViewModels.Patients;
     using Ascom.Unite.Presentation.Facades;
     using Ascom.Unite.Presentation.Facades.Models;
     using Ascom.Unite.Services.Commands;
@@ -115,7 +115,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
 
                 await LoadLocationsWithRoles();
 
-                await RefreshAssignments(fromMonitoring: false);
+                await RefreshAssignments(false);
 
                 // Handlers are attached only after a load succeeds. After a failure none are
                 // attached, but Unload still detaches them.
@@ -477,7 +477,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             this.OnPropertyChanged(() => this.SelectedWorkShift);
             this.OnPropertyChanged(() => this.SaveCommandStartsShift);
             IsLoading = true;
-            await RefreshAssignments(fromMonitoring: false);
+            await RefreshAssignments(false);
             IsLoading = false;
         }
 

@@ -156,7 +156,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             }
             else
             {
-                return Devices.FirstOrDefault(device => device.Id == deviceAddressId);
+                return Devices.FirstOrDefault(device => device.Device?.Id == deviceAddressId);
             }
         }
 

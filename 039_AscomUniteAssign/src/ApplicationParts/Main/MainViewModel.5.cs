@@ -1,5 +1,4 @@
 using Ascom.Unite.Assign.Common;
-using Ascom.Unite.Assign.Common.Event;
 using Ascom.Unite.Assign.Data;
 using Ascom.Unite.Assign.LocalizedResources;
 using Ascom.Unite.Assign.Models;
@@ -7,7 +6,6 @@ using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.UtilityLibrary.Comparers;
 using Ascom.Unite.UtilityLibrary.DotNet;
 using Ascom.Unite.UtilityLibrary.Extensions;
-using Ascom.Unite.WPF.AttachedProperty.AutoFocus;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -190,7 +188,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             // never equals a value that is present.
             return LocationsWithRoles
                 .SelectMany(lwr => lwr.Roles)
-                .Where(r => userId.Equals(r.User?.Id))
+                .Where(r => userId.Equals(r.Assigned?.User?.Id))
                 .ToList();
         }
 
@@ -207,7 +205,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
 
             return LocationsWithRoles
                 .SelectMany(lwr => lwr.Roles)
-                .Where(r => deviceAddressId.Equals(r.DeviceAddress?.Id))
+                .Where(r => deviceAddressId.Equals(r.Assigned?.Device?.Id))
                 .ToList();
         }
 

@@ -6,15 +6,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Data;
-using Ascom.Unite.Assign.ApplicationParts.Interfaces;
 using Ascom.Unite.Assign.ApplicationParts.InformationDialog;
-using Ascom.Unite.Assign.ApplicationParts.Shell;
-using Ascom.Unite.Assign.ApplicationParts.WaitScreen;
 using Ascom.Unite.Assign.Common;
 using Ascom.Unite.Assign.Controls;
 using Ascom.Unite.Assign.LocalizedResources;
 using Ascom.Unite.Assign.Models;
-using Ascom.Unite.Assign.Web;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.UtilityLibrary.Comparers;
 using Ascom.Unite.UtilityLibrary.Extensions;
@@ -34,7 +30,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                 return new List<RoleAssignmentModel>();
             }
 
-            return UnitRoles.Where(r => r.StaffIds.Contains(userId.Value)).ToList();
+            return UnitRoles.Where(r => r.Assigned?.User?.Id == userId.Value).ToList();
         }
 
         private IReadOnlyList<RoleAssignmentModel> FindUnitAssignmentsByDevice(int? deviceAddressId)
@@ -44,7 +40,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                 return new List<RoleAssignmentModel>();
             }
 
-            return UnitRoles.Where(r => r.RecipientIds.Contains(deviceAddressId.Value)).ToList();
+            return UnitRoles.Where(r => r.Assigned?.Device?.Id == deviceAddressId.Value).ToList();
         }
 
         public bool WasJustSaved

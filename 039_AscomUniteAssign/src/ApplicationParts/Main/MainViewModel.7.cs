@@ -14,30 +14,18 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
     using System.Windows.Input;
     using System.Windows.Xps;
 
-    using Ascom.Unite.Assign.ApplicationParts.AssignRoles;
     using Ascom.Unite.Assign.ApplicationParts.InformationDialog;
     using Ascom.Unite.Presentation.Facades;
     using Ascom.Unite.Presentation.Facades.Models;
     using Ascom.Unite.ApplicationProperties;
-    using Ascom.Unite.Assign.ApplicationParts.AssignmentChangesDialog;
     using Ascom.Unite.Assign.Common;
-    using Ascom.Unite.Assign.Common.ApplicationInfo;
-    using Ascom.Unite.Assign.Common.DataServices;
     using Ascom.Unite.Assign.Controls;
-    using Ascom.Unite.Assign.Controls.Dialogs;
     using Ascom.Unite.Assign.Data;
-    using Ascom.Unite.Assign.Documents;
     using Ascom.Unite.Assign.LocalizedResources;
     using Ascom.Unite.Assign.Models;
-    using Ascom.Unite.Assign.Models.Xaml;
     using Ascom.Unite.UtilityLibrary;
     using Ascom.Unite.UtilityLibrary.DotNet;
-    using Ascom.Unite.UtilityLibrary.DotNet.Communication;
-    using Ascom.Unite.UtilityLibrary.CLIParser;
-    using Ascom.Unite.UtilityLibrary.DotNet.Security;
     using Ascom.Unite.UtilityLibrary.Extensions;
-    using Ascom.Unite.UtilityLibrary.Registration;
-    using Ascom.Unite.UtilityLibrary.WPF;
 
     using Prism.Logging;
 
@@ -133,12 +121,12 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             // Every search word must match the start of some word in at least one field, so "ann
             // 12" keeps a device whose user is Ann and whose CallId begins with 12.
             return searchParts.All(pattern =>
-                SomeWordStartsWith(item.User.RealName, pattern, compareInfo, options)
-                || SomeWordStartsWith(item.Device.NodeId, pattern, compareInfo, options)
-                || SomeWordStartsWith(item.Device.IpAddress, pattern, compareInfo, options)
-                || SomeWordStartsWith(item.Device.Kind.ToString(), pattern, compareInfo, options)
-                || SomeWordStartsWith(item.User.WorkArea, pattern, compareInfo, options)
-                || SomeWordStartsWith(item.User.Title, pattern, compareInfo, options)
+                SomeWordStartsWith(item.DisplayName, pattern, compareInfo, options)
+                || SomeWordStartsWith(item.Device?.DeviceId, pattern, compareInfo, options)
+                || SomeWordStartsWith(item.Device?.NumberAddress, pattern, compareInfo, options)
+                || SomeWordStartsWith(item.Device?.Kind.ToString(), pattern, compareInfo, options)
+                || SomeWordStartsWith(item.User?.OrganizationsByNameFull, pattern, compareInfo, options)
+                || SomeWordStartsWith(item.User?.Title, pattern, compareInfo, options)
                 || SomeWordStartsWith(item.CallId, pattern, compareInfo, options));
         }
         #endregion
@@ -366,7 +354,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             else {
                 // originator sees an error dialog
                 ShellViewModel.ShowInformationDialog(
-                    InformationDialog.InformationDialog.DialogStyle.Enhanced,
+                    InformationDialog.DialogStyle.Enhanced,
                     Strings.MainView_Partial_Activation_Confirmation_Title,
                     Strings.MainView_PartialActivation_Message,
                     FeedbackKind.Error);

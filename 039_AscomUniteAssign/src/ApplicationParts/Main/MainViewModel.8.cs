@@ -1,16 +1,12 @@
 using Ascom.Unite.Assign.Common;
 using Ascom.Unite.Assign.Controls;
 using Ascom.Unite.Assign.Data;
-using Ascom.Unite.Assign.Helpers;
 using Ascom.Unite.Assign.LocalizedResources;
 using Ascom.Unite.Assign.Models;
-using Ascom.Unite.Common;
 using Ascom.Unite.Presentation.Facades;
-using Ascom.Unite.Presentation.Facades.InputModels;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.UtilityLibrary.Comparers;
 using Ascom.Unite.UtilityLibrary.Extensions;
-using Ascom.Unite.UtilityLibrary.Threading;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mef.Modularity;

@@ -9,14 +9,8 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Ascom.Unite.Assign.Models;
 using Ascom.Unite.CriticalAlarm.Presentation;
-using Ascom.Unite.Presentation.Header.Events;
-using Ascom.Unite.Presentation.Navigation;
-using Ascom.Unite.Services.Block.Concept.Messages;
-using Application = Ascom.Unite.Presentation.Facades.Models.Application;
 using Ascom.Unite.Services;
 using Ascom.Unite.Services.DataContracts;
-using Ascom.Unite.Common;
-using Ascom.Unite.Assign.ApplicationParts.Assign;
 using System.Windows;
 
 namespace Ascom.Unite.Assign.ApplicationParts.Main

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Ascom.Unite.Assign.Common;
-using Ascom.Unite.Presentation.Common.WPF.Extensions;
 
 namespace Ascom.Unite.Assign.ApplicationParts.NavigationBar
 {

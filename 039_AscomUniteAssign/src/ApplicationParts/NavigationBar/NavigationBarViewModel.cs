@@ -1,3 +1,4 @@
+using Ascom.Unite.Presentation.ViewModels;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -26,7 +27,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.NavigationBar
 
         public NavigationBarViewModel()
         {
-            BusyWaiter = new BusyWaiter(useIndicator: true);
+            BusyWaiter = new BusyWaiter(true);
             if (InDesignMode)
             {
                 Unit = new OrganizationModel { Name = "Neonatal A" };

@@ -1,3 +1,4 @@
+using Ascom.Unite.Presentation.ViewModels;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
@@ -75,8 +76,14 @@ namespace Ascom.Unite.Assign.ApplicationParts.OrganizationSelector
 				CacheFacade.Instance.CurrentSite = UniteFacade.CurrentSite;
 			}
 
-		    await LoadDataAsync();
+		    LoadingTask = LoadDataAsync();
+		    await LoadingTask;
 		}
+
+	    /// <summary>
+	    /// The loading started by Initialize; Units is complete once it has finished.
+	    /// </summary>
+	    public Task LoadingTask { get; private set; }
 
 	    public BusyWaiter BusyWaiter { get; }
 

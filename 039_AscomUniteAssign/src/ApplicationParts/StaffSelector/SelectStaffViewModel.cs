@@ -1,3 +1,4 @@
+using Ascom.Unite.UtilityLibrary.Extensions;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,0 +1,25 @@
+namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters
+{
+    using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
+    using Ascom.Unite.Presentation.Facades.Models;
+    using AutoMapper;
+
+    public static class EventElementConverter
+    {
+        static EventElementConverter()
+        {
+            Mapper.CreateMap<EventElementModel, EventElementGuiModel>();
+            Mapper.CreateMap<EventElementGuiModel, EventElementModel>();
+        }
+
+        public static EventElementGuiModel Convert(EventElementModel model)
+        {
+            return Mapper.Map<EventElementModel, EventElementGuiModel>(model);
+        }
+
+        public static EventElementModel Convert(EventElementGuiModel model)
+        {
+            return Mapper.Map<EventElementGuiModel, EventElementModel>(model);
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System.ComponentModel.Composition.Hosting;
+using System.Windows;
+using Ascom.Unite.CriticalAlarm.Presentation.Events;
+using Ascom.Unite.Presentation;
+using Ascom.Unite.Presentation.Common;
+using Prism.Mef;
+using Prism.Regions;
+
+namespace Ascom.Unite.Assign.OldAssignInterface
+{
+    /// <summary>
+    /// Prism bootstrapper of the older assign interface: composes it with MEF and builds its shell,
+    /// which the shell view model places in its main area.
+    /// </summary>
+    public class OldAssignBootStrapper : MefBootstrapper
+    {
+        public DependencyObject TheShell => this.Shell;
+
+        protected override void ConfigureAggregateCatalog()
+        {
+            // This assembly and the events the older interface publishes and listens to.
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(OldAssignBootStrapper).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(LastOrganizationSelectedEvent).Assembly));
+
+            // Application registration (headers, help) the modules register with.
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(ApplicationRegistration).Assembly));
+
+            // The older assign screens: patient assignment, manage staff, and the shells and
+            // selectors (unit, work shift) they navigate to.
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.PatientAssignmentModule).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views.ManageStaffView).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Views.PatientAssignmentShell).Assembly));
+        }
+
+        protected override void ConfigureContainer()
+        {
+            base.ConfigureContainer();
+
+            // Constructed so that it subscribes to the organization selection before it is published.
+            this.Container.GetExportedValue<LastOrganizationSelectedEvent>();
+        }
+
+        protected override IRegionBehaviorFactory ConfigureDefaultRegionBehaviors()
+        {
+            var regionBehaviors = base.ConfigureDefaultRegionBehaviors();
+
+            // Lets regions fill themselves with views exported through MEF.
+            regionBehaviors.AddIfMissing("AutoPopulateExportedViewsBehavior", typeof(AutoPopulateExportedViewsBehavior));
+
+            return regionBehaviors;
+        }
+
+        protected override DependencyObject CreateShell()
+        {
+            return new OldMainShellUserControl();
+        }
+    }
+}
