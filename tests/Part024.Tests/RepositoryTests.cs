@@ -19,7 +19,7 @@ namespace Part024.Tests
     public class RepositoryTests
     {
         private readonly Server server = new Server();
-        private readonly PubSub pubSub = new PubSub();
+        private readonly LoopbackPubSub pubSub = new LoopbackPubSub();
         private readonly UniteFacade facade;
 
         public RepositoryTests()
@@ -134,41 +134,5 @@ namespace Part024.Tests
                 => Organizations.Select(o => new OrganizationModel { Id = o.Id, Name = o.Name, Kind = o.Kind, ParentId = o.ParentId }).ToList();
         }
 
-        private class PubSub : IPublishSubscribeFacade
-        {
-            private readonly Dictionary<string, Action<NotificationData>> handlers = new Dictionary<string, Action<NotificationData>>();
-
-            public Task Subscribe(string topic, Action<NotificationData> received, bool keepCurrentThreadContext = false)
-            {
-                handlers[topic] = received;
-                return Task.CompletedTask;
-            }
-
-            public Task Publish(IEntityNotification not)
-            {
-                handlers[not.Topic](new NotificationData { Content = not.Content, JsonContent = not.JsonContent, OriginatorId = "other", Topic = not.Topic });
-                return Task.CompletedTask;
-            }
-
-            public Task Publish(IEntityNotification not, Func<Exception, bool> error) => Publish(not);
-
-            public bool IsStarted() => true;
-
-            public void Start(Action<AggregateException> error) { }
-
-            public Task Start() => Task.CompletedTask;
-
-            public void StartSync(Action<TaskCanceledException> error, Action<Exception> pubsubError) { }
-
-            public Task Subscribe(string topic) => Task.CompletedTask;
-
-            public void Unsubscribe(string topic) { }
-
-            public void Stop() { }
-
-            public event Action<Exception> ServiceUnavailableEvent { add { } remove { } }
-
-            public event Action ServiceRecoveredEvent { add { } remove { } }
-        }
     }
 }

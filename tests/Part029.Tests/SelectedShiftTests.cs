@@ -36,7 +36,7 @@ namespace Part029.Tests
         [Fact]
         public void ATeamMembersAssignmentMovedToAnotherShiftReachesTheViewOfTheSelectedShiftOnly()
         {
-            var pubSub = new PubSub();
+            var pubSub = new LoopbackPubSub();
             PublishSubscribeFacade.Instance = pubSub;
             var eventAggregator = new EventAggregator();
             var view = new Scheduling(eventAggregator);
@@ -52,32 +52,5 @@ namespace Part029.Tests
             Assert.Equal(new[] { "shift 1", "deleted 5", "shift 2", "added 8" }, view.Seen);
         }
 
-        private sealed class PubSub : IPublishSubscribeFacade
-        {
-            private readonly Dictionary<string, Action<NotificationData>> handlers = new Dictionary<string, Action<NotificationData>>();
-
-            public Task Subscribe(string topic, Action<NotificationData> received, bool keepCurrentThreadContext = false)
-            {
-                handlers[topic] = received;
-                return Task.CompletedTask;
-            }
-
-            public Task Publish(IEntityNotification not)
-            {
-                handlers[not.Topic](new NotificationData { Content = not.Content, JsonContent = not.JsonContent, OriginatorId = "other", Topic = not.Topic });
-                return Task.CompletedTask;
-            }
-
-            public Task Publish(IEntityNotification not, Func<Exception, bool> error) => Publish(not);
-            public bool IsStarted() => true;
-            public void Start(Action<AggregateException> error) { }
-            public Task Start() => Task.CompletedTask;
-            public void StartSync(Action<TaskCanceledException> error, Action<Exception> pubsubError) { }
-            public Task Subscribe(string topic) => Task.CompletedTask;
-            public void Unsubscribe(string topic) { }
-            public void Stop() { }
-            public event Action<Exception> ServiceUnavailableEvent { add { } remove { } }
-            public event Action ServiceRecoveredEvent { add { } remove { } }
-        }
     }
 }
