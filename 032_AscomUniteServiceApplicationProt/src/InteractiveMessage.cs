@@ -292,15 +292,11 @@ namespace Ascom.Unite.ServiceApplicationProtocol
                 [AsapString(Path = "File/URL/@src", MinLength = 1, MaxLength = 255)]
                 public string URLSource { get; set; }
                 public const int URLParameterFormatNotSet = 0;
-                /// <summary>
-                /// The attribute default is 1, but the NotSet constant and the property's own
-                /// starting value are 0, which lies below Min.
-                /// </summary>
-                [AsapNumber(Path = "File/URL/@paramformat", Min = 1, Max = 255, Default = 1)]
+                [AsapNumber(Path = "File/URL/@paramformat", Min = 1, Max = 255, Default = URLParameterFormatNotSet)]
                 public int URLParameterFormat { get; set; }
 
                 public const int URLParamVersionNotSet = 0;
-                [AsapNumber(Path = "File/URL/@paramversion", Min = 1, Max = 255, Default = 1)]
+                [AsapNumber(Path = "File/URL/@paramversion", Min = 1, Max = 255, Default = URLParamVersionNotSet)]
                 public int URLParamVersion { get; set; }
 
                 public const int URLCacheTimeNotSet = 0;

@@ -17,10 +17,7 @@ namespace Ascom.Unite.ServiceApplicationProtocol
         [AsapEnum(Path = "Status", Required = true)]
         public ResponseStatus Status { get; set; }
 
-        /// <summary>
-        /// The default is 6, but the property itself starts at 0.
-        /// </summary>
         [AsapNumber(Path = "Prio", Min = 1, Max = 9, Default = 6)]
-        public int Priority { get; set; }
+        public int Priority { get; set; } = 6;
     }
 }

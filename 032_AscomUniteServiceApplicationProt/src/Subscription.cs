@@ -45,12 +45,8 @@ namespace Ascom.Unite.ServiceApplicationProtocol
             [AsapString(MinLength = 1, MaxLength = 255, Required = true)]
             public string Name { get; set; }
 
-            /// <summary>
-            /// The range reaches 4294967295, but the property is an int, which holds at most
-            /// 2147483647.
-            /// </summary>
             [AsapNumber(Min = 0, Max = 4294967295, Required = false, Format = AsapNumberAttribute.NumberFormat.Dec)]
-            public int SeqNo { get; set; }
+            public uint SeqNo { get; set; }
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace Ascom.Unite.ServiceApplicationProtocol
             public string Name { get; set; }
 
             [AsapNumber(Min = 0, Max = 0xffffffff, Required = false, Format = AsapNumberAttribute.NumberFormat.Dec)]
-            public int SeqNo { get; set; }
+            public uint SeqNo { get; set; }
         }
 
         [AsapEnum(Path = "Action", Required = true, SerializeAsNumber = false)]

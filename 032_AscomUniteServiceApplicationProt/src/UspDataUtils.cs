@@ -99,8 +99,8 @@ namespace Ascom.Unite.ServiceApplicationProtocol
             }
             else
             {
-                // Works for both the no service case and the default service case
-                if (idx == 1)
+                // The no service case
+                if (idx == 0)
                 {
                     Service = null;
                     serviceAndPort = serviceAndPort.Substring(1);

@@ -136,7 +136,7 @@ namespace Ascom.Unite.MessageQueue
         {
             // isConnecting is a plain field, so two threads calling at the same moment can both
             // get past this check.
-            if (isConnecting || (Connection?.IsOpen ?? false) || !autoResilient)
+            if (disposed || isConnecting || (Connection?.IsOpen ?? false) || !autoResilient)
             {
                 return;
             }
@@ -148,7 +148,7 @@ namespace Ascom.Unite.MessageQueue
 
                 // The event is set only after a successful connect, so the loop waits
                 // ReconnectFrequency ms before each attempt, including the first.
-                while (!mres.Wait( ReconnectFrequency))
+                while (!disposed && !mres.Wait( ReconnectFrequency))
                 {
                     if (cancellationToken != null)
                     {
@@ -184,7 +184,7 @@ namespace Ascom.Unite.MessageQueue
 
         public async Task StartManualReconnectionKeepAlive( )
         {
-            while( true )
+            while( !disposed )
             {
                 // Reconnect (will do nothing if already connected)
                 if( !Connection.IsOpen )

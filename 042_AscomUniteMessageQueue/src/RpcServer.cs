@@ -63,7 +63,7 @@ namespace Ascom.Unite.MessageQueue
             this.MessageBusConnection = connection;
             // A reopened connection invalidates this channel, so the listener is rebuilt from
             // scratch.
-            connection.ConnectionReopened += (sender, eventArgs) => this.HandleConnectionReopened();
+            connection.ConnectionReopened += this.HandleConnectionReopened;
 
             this.serializer = serializer;
             this.funcAsync = funcAsync;
@@ -110,6 +110,7 @@ namespace Ascom.Unite.MessageQueue
             if (disposing)
             {
                 this.cancellationTokenSource.Cancel();
+                this.MessageBusConnection.ConnectionReopened -= this.HandleConnectionReopened;
 
                 try
                 {
@@ -245,8 +246,13 @@ namespace Ascom.Unite.MessageQueue
             }
         }
 
-        private void HandleConnectionReopened()
+        private void HandleConnectionReopened(object sender, EventArgs eventArgs)
         {
+            if (this.disposed)
+            {
+                return;
+            }
+
             try
             {
                 if (this.Channel != null && this.Channel.IsOpen)

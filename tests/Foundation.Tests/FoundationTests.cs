@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Json;
 using System.Text;
 using System.Xml.Linq;
@@ -92,6 +94,37 @@ public class ServiceApplicationProtocolTests
         Assert.Equal("Bed 4", parsed.Data);
         Assert.Equal("Nurse call", parsed.Description);
         Assert.True(parsed.ConfirmationRequest);
+    }
+
+    [Fact]
+    public void MessagesWithTheirDefaultsSerializeAndParseBack()
+    {
+        var confirmation = new PagingConfirmationResponse { Status = PagingConfirmationResponse.ResponseStatus.Accepted };
+        Assert.Equal(6, Assert.IsType<PagingConfirmationResponse>(Usp.Parse(confirmation.ToString())).Priority);
+
+        var option = new InteractiveMessage.ImOption { Text = "Show", ImageToShow = new InteractiveMessage.ImOption.Image { Caption = "Bed 4" } };
+        var message = new InteractiveMessage { Options = new List<InteractiveMessage.ImOption> { option } };
+        Assert.Contains("<OnSelection><Image", message.ToString());
+
+        var activation = new AvailabilityActivation { StatusCode = UsdResponse.AvailabilityStatusCode.DoNotDisturb };
+        Assert.Equal(UsdResponse.AvailabilityStatusCode.DoNotDisturb, Assert.IsType<AvailabilityActivation>(Usp.Parse(activation.ToString())).StatusCode);
+    }
+
+    [Fact]
+    public void SubscriptionSequenceNumbersAboveInt32ParseBack()
+    {
+        var request = new SubscriptionRequest { Action = SubscriptionRequest.ActionType.Complete, Services = new List<SubscriptionRequest.ServiceSection> { new SubscriptionRequest.ServiceSection { Type = SubscriptionServiceType.Class, Name = "alarms", SeqNo = 3000000000 } } };
+        Assert.Equal(3000000000u, Assert.IsType<SubscriptionRequest>(Usp.Parse(request.ToString())).Services.Single().SeqNo);
+
+        var update = new SubscriptionUpdateRequest { Action = SubscriptionUpdateRequest.UpdateAction.Start, Service = new SubscriptionUpdateRequest.ServiceSection { Type = SubscriptionServiceType.Class, Name = "alarms", SeqNo = 3000000000 } };
+        Assert.Equal(3000000000u, Assert.IsType<SubscriptionUpdateRequest>(Usp.Parse(update.ToString())).Service.SeqNo);
+    }
+
+    [Fact]
+    public void AddressServiceIsOptionalBeforeThePort()
+    {
+        Assert.Equal(new object[] { "a", (ushort)77 }, new object[] { UniteAddress.Parse("10.0.0.5/a:77").Service, UniteAddress.Parse("10.0.0.5/a:77").Port });
+        Assert.Equal(new object[] { null, (ushort)77 }, new object[] { UniteAddress.Parse("10.0.0.5/:77").Service, UniteAddress.Parse("10.0.0.5/:77").Port });
     }
 
     [Fact]

@@ -12,6 +12,7 @@ using ModuleUser = Ascom.Unite.Modules.Services.DataContracts.UserDataContract;
 using ModuleCategory = Ascom.Unite.Modules.Services.DataContracts.CategoryDataContract;
 using ServiceUser = Ascom.Unite.Services.DataContracts.UserDataContract;
 using ServiceCategory = Ascom.Unite.Services.DataContracts.CategoryDataContract;
+using Commands = Ascom.Unite.Services.Commands.DataContracts;
 
 namespace Part036.Tests
 {
@@ -59,6 +60,27 @@ namespace Part036.Tests
             ModuleCategory back = server.Convert();
             Assert.Equal(new object[] { 12, "Dect", "127.0.0.1", "DECT", "x", true, true },
                 new object[] { back.Id, back.Name, back.Ip, back.Service, back.ServiceExtension, back.Broadcast, back.Multicast });
+        }
+
+        [Fact]
+        public void User_helper_sends_the_device_addresses_to_old_modules()
+        {
+            var user = new Commands.UserContract { CallId = "42", DeviceAddresses = new Commands.UserContract.DeviceAddressSmall[0] };
+            var address = new Commands.DeviceAddressContract
+            {
+                CallId = "2001",
+                DeviceTypeWithCategory = new Commands.DeviceTypeWithCategoryContract
+                {
+                    DeviceType = new Commands.DeviceTypeContract { DeviceCallIdFormat = "{0}" },
+                    Category = new Commands.CategoryContract { ModuleCategoryId = 5, Name = "Dect" }
+                }
+            };
+            var communicator = new FakeUserCommunicator();
+
+            new UserApiModuleCommunicatorHelper(communicator).AddUser(user, new ModuleDataContract(), 3, new[] { address });
+
+            var device = Assert.Single(communicator.Sent.UniteCmUser.Devices);
+            Assert.Equal(new object[] { "2001", 5, "Dect" }, new object[] { device.CallId, device.Category.Id, device.Category.Name });
         }
 
         [Fact]

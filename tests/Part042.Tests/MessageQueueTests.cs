@@ -138,5 +138,53 @@ namespace Part042.Tests
                 }
             }
         }
+
+        [Fact(Timeout = 30000)]
+        public async Task DisposedConnection_StaysClosed()
+        {
+            var bus = new MessageBusConnection("localhost", 5672, "guest", "guest", "/", true, extendedReconnectionInterval: 1);
+            var reopened = false;
+            bus.ConnectionReopened += (sender, e) => reopened = true;
+            bus.Dispose();
+
+            // The keep-alive loop looks every second and reconnects one second later.
+            await Task.Delay(3500);
+            Assert.False(bus.Connection.IsOpen);
+            Assert.False(reopened);
+        }
+
+        [Fact(Timeout = 30000)]
+        public async Task DisposedRpcServer_StaysGoneAfterReconnect()
+        {
+            var queue = Unique("replaced");
+            using (var channel = connection.Connection.CreateModel())
+            {
+                channel.QueueDeclare(queue, false, false, false, null);
+            }
+
+            using (var bus = new MessageBusConnection("localhost", 5672, "guest", "guest", "/", true, extendedReconnectionInterval: 1))
+            using (var client = new RpcClient(queue, connection, serializer))
+            {
+                var reopened = new SemaphoreSlim(0);
+                bus.ConnectionReopened += (sender, e) => reopened.Release();
+                var replaced = new RpcServer<string, string>(queue, bus, serializer, s => "old", enableConsumerCheck: false);
+                await Task.Delay(500);
+                replaced.Dispose();
+                using (new RpcServer<string, string>(queue, bus, serializer, s => "new", enableConsumerCheck: false))
+                {
+                    bus.Connection.Close();
+                    Assert.True(await reopened.WaitAsync(10000));
+                    for (var i = 0; i < 4; i++)
+                    {
+                        Assert.Equal("new", (await client.Call<string, string>("call " + i, 10)).Value.Result);
+                    }
+                }
+            }
+
+            using (var channel = connection.Connection.CreateModel())
+            {
+                channel.QueueDelete(queue, false, false);
+            }
+        }
     }
 }

@@ -45,8 +45,7 @@ namespace Ascom.Unite.Modules.Services.ModuleCommunicatorHelpers
         }
 
         /// <summary>
-        /// Device data comes from the separate deviceAddresses list. For versions 1 to 4 that list
-        /// is ignored and the user is sent with no devices.
+        /// Device data comes from the separate deviceAddresses list.
         /// </summary>
         public virtual UserDataContract AddUser(UserContract user, ModuleDataContract module, int maxSupportedApiVersion, IEnumerable<DeviceAddressContract> deviceAddresses)
         {
@@ -271,9 +270,7 @@ namespace Ascom.Unite.Modules.Services.ModuleCommunicatorHelpers
             userResult.UniteCmUser.MainDeviceCallId = user.DeviceAddresses.FirstOrDefault(item => item.IsUserMainDeviceAddress)?.CallId;
             userResult.UniteCmUser.Password = user.Pin; ////here pin must be converted to Password, because pin is not supported in api version <= 3 but password is supported
             userResult.UniteCmUser.Pin = null; ////pin is null because it is not supported in api version <= 3
-            var devicesResult = new List<Services.DataContracts.DeviceDataContract>();
-
-            userResult.UniteCmUser.Devices = devicesResult.ToArray();
+            userResult.UniteCmUser.Devices = this.ConvertModuleUserV5(user, deviceAddresses).UniteCmUser.Devices;
 
             if (maxSupportedApiVersion < 3)
             {
