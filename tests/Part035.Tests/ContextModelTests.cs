@@ -31,7 +31,7 @@ namespace Part035.Tests
 
     public class ContextModelTests
     {
-        private static Context CreateOfflineContext()
+        internal static Context CreateOfflineContext()
         {
             DbConfiguration.SetConfiguration(new OfflineSqlServerConfiguration());
             RuntimeHelpers.RunClassConstructor(typeof(Context).TypeHandle);

@@ -20,15 +20,6 @@ namespace Ascom.Unite.Services.Data.Models
 
         public virtual DeviceAddress DeviceAddress { get; set; }
 
-        [Required]
-        public string UserNickname { get; set; }
-
-        [Required]
-        public string DeviceDescription { get; set; }
-
-        [Required]
-        public string DeviceNickname { get; set; }
-
         [Key]
         [Column(Order = 0)]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]

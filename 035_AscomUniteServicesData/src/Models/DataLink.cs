@@ -14,18 +14,8 @@ namespace Ascom.Unite.Services.Data.Models
         public int Id { get; set; }
 
         [Required]
-        [MaxLength(255)]
-        public string Name { get; set; }
-
-        [Required]
-        public string Key { get; set; }
-
-        [Required]
         public virtual Application Application { get; set; }
 
-        public Guid Application_ApplicationIdentifier { get; set; }
-
-        [Required]
         public virtual AssignmentArea AssignmentArea { get; set; }
 
         public virtual DeviceAddress DeviceAddress { get; set; }
@@ -40,7 +30,6 @@ namespace Ascom.Unite.Services.Data.Models
 
         public virtual User User { get; set; }
 
-        [Required]
         public virtual Integration Integration { get; set; }
 
         public virtual Event Event { get; set; }

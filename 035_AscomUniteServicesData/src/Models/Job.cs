@@ -21,43 +21,6 @@ namespace Ascom.Unite.Services.Data.Models
         [MaxLength(64)]
         public string Type { get; set; }
 
-        [Required]
-        [MaxLength(64)]
-        public string Name { get; set; }
-
-        [Required]
-        [MaxLength(64)]
-        public string Category { get; set; }
-
-        [Required]
-        [MaxLength(64)]
-        public string Status { get; set; }
-
-        [Required]
-        [MaxLength(128)]
-        public string State { get; set; }
-
-        [Required]
-        [MaxLength(64)]
-        public string CurrentOperation { get; set; }
-
-        [MaxLength(64)]
-        public string ProgressDescription { get; set; }
-
-        [Required]
-        [MaxLength(64)]
-        public string InputData { get; set; }
-
-        [Required]
-        [MaxLength(64)]
-        public string AllocatedResources { get; set; }
-
-        [MaxLength(256)]
-        public string LogFileResult { get; set; }
-
-        [MaxLength(256)]
-        public string DataResult { get; set; }
-
         public bool ManagedByScheduler { get; set; }
 
         public string DayOfMonth { get; set; }

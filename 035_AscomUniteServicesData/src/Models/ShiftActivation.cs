@@ -18,15 +18,6 @@ namespace Ascom.Unite.Services.Data.Models
         public byte[] Timestamp { get; set; }
 
         [Required]
-        public string AssignmentAreaName { get; set; }
-
-        public byte[] DiagnosticInformationMessage_Raw { get; set; }
-
-        public int PreviousCriticalPeriod { get; set; }
-
-        public int CurrentCriticalPeriod { get; set; }
-
-        [Required]
         public virtual AssignmentArea AssignmentArea { get; set; }
 
         public byte[] ActivatedAssignmentsBlob { get; set; }

@@ -24,12 +24,16 @@ namespace Ascom.Unite.Services.Data.Models
         [Required]
         public virtual WorkShiftAssignment WorkShiftAssignment { get; set; }
 
+        [ForeignKey("Role")]
         public int? Role_Id { get; set; }
 
+        [ForeignKey("Team")]
         public int Team_Id { get; set; }
 
+        [ForeignKey("WorkShiftAssignment")]
         public int WorkShiftAssignment_Id { get; set; }
 
+        [ForeignKey("WorkShift")]
         public int WorkShift_Id { get; set; }
     }
 }

@@ -27,12 +27,14 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns></returns>
         public string CheckDatabaseAccess()
         {
+            string databaseName = null;
             try
             {
                 // Any failure to open, insert, read or delete lands in the catch, so the caller
                 // gets a message rather than an exception.
                 using (var context = new Context(dtn))
                 {
+                    databaseName = context.Database.Connection.Database;
                     var idGuid = Guid.NewGuid();
 
                     context.Supervision.Add(new Supervision { Id = idGuid });
@@ -48,7 +50,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             }
             catch (Exception exception)
             {
-                return string.Format("Account: {0} have problem connecting to: {1} Error:{2}", Environment.UserName, dtn, exception.Message);
+                return string.Format("Account: {0} have problem connecting to: {1} Error:{2}", Environment.UserName, databaseName, exception.Message);
             }
             // Null means every step succeeded.
             return null;
