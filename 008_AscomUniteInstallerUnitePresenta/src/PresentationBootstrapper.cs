@@ -185,6 +185,9 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client
 					window.Show();
 				}
 
+				// Old View 2.x clients are offered for removal, with the main window as the owner of the dialog.
+				this.CheckIfOldViewClientsAreInstalled(model);
+
 				// This blocks until the dispatcher is shut down, either by the window closing or
 				// by other code calling for shutdown.
 				Dispatcher.Run();

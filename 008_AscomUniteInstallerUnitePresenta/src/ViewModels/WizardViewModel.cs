@@ -564,8 +564,8 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels
             model.Engine.StringVariables["BURN_SERVER_HOST"] = serverSettingsViewModel.ServerHost;
             // server port
             model.Engine.StringVariables["BURN_SERVER_PORT"] = serverSettingsViewModel.ServerPort;
-            // Multiple servers are turned on exactly when server validation is skipped.
-            model.Engine.StringVariables["BURN_ENABLE_MULTIPLESERVERS"] = serverSettingsViewModel.SkipValidation ? "1" : "0";
+            // multiple servers
+            model.Engine.StringVariables["BURN_ENABLE_MULTIPLESERVERS"] = serverSettingsViewModel.EnableMultipleServers ? "1" : "0";
         }
 
         #endregion
