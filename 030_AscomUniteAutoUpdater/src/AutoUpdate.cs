@@ -442,13 +442,8 @@ namespace Ascom.Unite.AutoUpdater
                 return true;
             }
 
-            // Create temp folder: [autoUpdaterDir]\$AutoUpdate\
-            var autoUpdaterCopyDir = Path.Combine(autoUpdaterDir, AutoUpdateTemp);
-            Directory.CreateDirectory(autoUpdaterCopyDir);
-
-            // Copy $AutoUpdater to temp folder.
-            var autoUpdaterCopy = Path.Combine(autoUpdaterCopyDir, autoUpdaterFile);
-            File.Copy(autoUpdaterPath, autoUpdaterCopy, true); // AssemblyVersion should be same
+            var autoUpdaterCopy = CopyAutoUpdater();
+            var autoUpdaterCopyDir = Path.GetDirectoryName(autoUpdaterCopy);
 
             SaveTitleFile(autoUpdaterCopyDir);
             SaveResourceIfPossible(iconResourcePath, autoUpdaterCopyDir, "Icon.ico");
@@ -465,6 +460,33 @@ namespace Ascom.Unite.AutoUpdater
             });
 
             return false;
+        }
+
+        /// <summary>
+        /// Copies the AutoUpdater into [autoUpdaterDir]\$AutoUpdate\ with the assemblies beside it that it references, so the copy can run there.
+        /// </summary>
+        /// <returns>The path of the copy.</returns>
+        internal static string CopyAutoUpdater()
+        {
+            GetAutoUpdaterInfo();
+
+            // Create temp folder: [autoUpdaterDir]\$AutoUpdate\
+            var autoUpdaterCopyDir = Path.Combine(autoUpdaterDir, AutoUpdateTemp);
+            Directory.CreateDirectory(autoUpdaterCopyDir);
+
+            // Copy $AutoUpdater to temp folder.
+            var autoUpdaterCopy = Path.Combine(autoUpdaterCopyDir, autoUpdaterFile);
+            File.Copy(autoUpdaterPath, autoUpdaterCopy, true); // AssemblyVersion should be same
+            foreach (var reference in autoUpdaterAss.GetReferencedAssemblies())
+            {
+                var referenceFile = Path.Combine(autoUpdaterDir, reference.Name + ".dll");
+                if (File.Exists(referenceFile))
+                {
+                    File.Copy(referenceFile, Path.Combine(autoUpdaterCopyDir, reference.Name + ".dll"), true);
+                }
+            }
+
+            return autoUpdaterCopy;
         }
 
         /// <summary>
