@@ -249,8 +249,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 {
                     // Blank names or abbreviations are ignored even if the command runs while
                     // disabled.
-                    if (this.CompetenceTitleModel.Name.Trim() == string.Empty
-                        || this.CompetenceTitleModel.Abbreviation.Trim() == string.Empty)
+                    if (string.IsNullOrWhiteSpace(this.CompetenceTitleModel.Name)
+                        || string.IsNullOrWhiteSpace(this.CompetenceTitleModel.Abbreviation))
                     {
                         return;
                     }
