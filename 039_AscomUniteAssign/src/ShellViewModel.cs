@@ -237,6 +237,11 @@ namespace Ascom.Unite.Assign
                     ServiceLocator.Current.GetInstance<IEventAggregator>()
                         .GetEvent<OrganizationSelectedEvent>()
                         .Subscribe(CheckForRoleBasedUnit);
+                    // The older screens (staff scheduling, patient assignment, unit and shift
+                    // selectors) read the site the user signed in to from SiteSelectedEvent.
+                    ServiceLocator.Current.GetInstance<IEventAggregator>()
+                        .GetEvent<Ascom.Unite.Presentation.Events.SiteSelectedEvent>()
+                        .Publish(UniteFacade.CurrentSite);
                 }
 
                 mainArea.Content = oldMainShellUserControl;

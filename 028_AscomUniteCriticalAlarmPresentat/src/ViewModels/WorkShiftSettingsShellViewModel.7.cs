@@ -569,6 +569,22 @@ ValidationObject
                                                                                                                   Constants.AssignApplication.AutoStartShifts ),
                                                                                                                   false);
 
+                    // The unit's events (each once, from every location) and its saved default
+                    // override event; the escalations are built from them with the roles.
+                    var events = eventsResult.SelectMany( location => location.FlattenHierarchy( l => l.Locations.NullAsEmpty() ) )
+                                             .SelectMany( location => location.Events.NullAsEmpty() )
+                                             .GroupBy( @event => @event.Id ).Select( group => group.First() ).ToList();
+                    var overrideEventId = GetIntSetting( settingsResult.Items,
+                                                        Constants.AssignApplication.GetDefaultOverrideEventIdSettingsKey( CurrentAssignmentAreaForUnit.Id ), -1 );
+                    Dispatcher.BeginInvoke( () =>
+                    {
+                        OrganizationEvents.Clear();
+                        OrganizationEvents.AddRange( events );
+                        selectedEvent = events.FirstOrDefault( @event => @event.Id == overrideEventId );
+                        OnPropertyChanged( () => SelectedEvent );
+                        LoadAssignmentRoles();
+                    } );
+
                     BusyWaiter.SetBusyState( "LoadEventsAndSettings", false );
                 } ).ContinueWith( ( t ) =>
                     {

@@ -96,6 +96,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views
 
         private void Device_OnDrop(object sender, DragEventArgs e)
         {
+            // A drop on a row changes that row; handled here, it does not also reach the list's
+            // UIElement_OnDrop, which would add the dropped item as a new assignment.
+            e.Handled = true;
             this.workShiftAssignmentsListBox.UnselectAll();
 
             if (!e.Data.GetDataPresent("item"))
@@ -181,6 +184,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views
 
         private void User_OnDrop(object sender, DragEventArgs e)
         {
+            // A drop on a row changes that row; handled here, it does not also reach the list's
+            // UIElement_OnDrop, which would add the dropped item as a new assignment.
+            e.Handled = true;
             this.workShiftAssignmentsListBox.UnselectAll();
 
             if (!e.Data.GetDataPresent("item"))

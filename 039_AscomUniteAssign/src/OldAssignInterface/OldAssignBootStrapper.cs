@@ -36,8 +36,10 @@ namespace Ascom.Unite.Assign.OldAssignInterface
         {
             base.ConfigureContainer();
 
-            // Constructed so that it subscribes to the organization selection before it is published.
+            // Constructed so that they subscribe to the organization and site selections before
+            // they are published; screens built later read the last selection from them.
             this.Container.GetExportedValue<LastOrganizationSelectedEvent>();
+            this.Container.GetExportedValue<Ascom.Unite.Presentation.Events.LastSiteSelectedEvent>();
         }
 
         protected override IRegionBehaviorFactory ConfigureDefaultRegionBehaviors()
