@@ -48,7 +48,11 @@ namespace Ascom.Unite.Assign
             ServiceLocator.ShellViewModel.OnMainWindowStateChanged(WindowState);
         }
 
-        private void Window_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        /// <summary>
+        /// A click that no control handled (the staff lists and the assignment grid catch theirs)
+        /// clears the selected staff or device.
+        /// </summary>
+        private void Window_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             ServiceLocator.ShellViewModel.InvokeShellClicked();
         }

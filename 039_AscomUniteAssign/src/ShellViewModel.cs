@@ -240,7 +240,7 @@ namespace Ascom.Unite.Assign
                 }
 
                 mainArea.Content = oldMainShellUserControl;
-                navigationArea.Content = new BlankView();
+                navigationArea.Content = new NavigationBarView();
                 footerArea.Content = null;
                 // Published after the older shell is placed and subscribed, so it can react to the
                 // selection. CheckForRoleBasedUnit also receives this publish, but it ignores the
