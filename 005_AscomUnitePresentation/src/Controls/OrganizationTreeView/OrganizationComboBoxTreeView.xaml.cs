@@ -21,6 +21,9 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
             // Subscribed for the lifetime of the control; the view model comes from this control's
             // own resources, so it never outlives it.
             InternalViewModel.SelectionChanged += OnSelectionChanged;
+            // Each control gets its own collection, so picks are not shared with other instances
+            // and the changed callback subscribes to it.
+            SelectedOrganizations = new ObservableCollection<OrganizationModel>();
         }
 
         public event SelectionChangedEventHandler SelectionChanged;
@@ -34,8 +37,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
                               new PropertyMetadata(OrganizationListbox.SelectionLevels.None));
 
         /// <summary>
-        /// The default collection instance lives in the metadata and is shared by every control
-        /// that never sets this property, so adds through the default affect all such instances.
+        /// The metadata default is replaced in the constructor by a collection of the control's own.
         /// </summary>
         public static readonly DependencyProperty SelectedOrganizationsProperty =
          DependencyProperty.Register("SelectedOrganizations", typeof(ObservableCollection<OrganizationModel>), typeof(OrganizationComboBoxTreeView),
