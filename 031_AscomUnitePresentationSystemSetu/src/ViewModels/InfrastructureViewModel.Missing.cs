@@ -1,6 +1,7 @@
 namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 {
     using System.Linq;
+    using Ascom.Unite.Presentation.Events;
     using Ascom.Unite.Presentation.Facades;
     using Ascom.Unite.Presentation.SystemSetup.Models;
     using Ascom.Unite.Presentation.SystemSetup.NewModels;
@@ -28,9 +29,22 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
         private bool CanRefreshSingle() => this.SelectedModule != null;
 
-        private void OnSynchronize() => this.SynchronizeModule(this.SelectedModule);
+        /// <summary>
+        /// Synchronizes the selected module, or runs the import of the selected directory's groups.
+        /// </summary>
+        private void OnSynchronize()
+        {
+            if (this.SelectedModule != null)
+            {
+                this.SynchronizeModule(this.SelectedModule);
+            }
+            else if (this.ShouldEnableManualActiveDirectorySync)
+            {
+                this.eventAggregator.GetEvent<ActiveDirectoryRunImportEvent>().Publish(this.SelectedActiveDirectory);
+            }
+        }
 
-        private bool CanSynchronize() => this.SelectedModule != null;
+        private bool CanSynchronize() => this.SelectedModule != null || this.ShouldEnableManualActiveDirectorySync;
 
         /// <summary>
         /// Only a module stuck in querying can be marked faulted.

@@ -151,8 +151,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             this.regionManager = regionManager;
             this.categories.CollectionChanged += this.CategoriesOnCollectionChanged;
 
+            // The add-module popup's OK (and Enter in its host box) runs this command.
             this.AddCommand = new DelegateCommand(
-                () => this.regionManager.RequestNavigate(Ascom.Unite.Presentation.Infrastructure.Constants.ModuleRegion, WizardPageNames.AddModulePage),
+                () => this.OnAddModule(true),
                 () => this.CanAdd);
             this.CancelAddCommand = new DelegateCommand(() => this.regionManager.RequestNavigate(Ascom.Unite.Presentation.Infrastructure.Constants.ModuleRegion, WizardPageNames.RemoveAddModulePage));
             this.RefreshSingleCommand = new DelegateCommand(this.OnRefreshSingle, this.CanRefreshSingle);
@@ -214,17 +215,18 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             // Predefined categories are loaded once here, whatever site is selected.
             CategoriesLoadPredefined();
             
-            ModuleEnableEditUriCommand = new DelegateCommand(() => this.ModuleIsEditingUri = true, CanExecuteEditUri);
-            ModuleCancelEditUriCommand = new DelegateCommand(() => this.ModuleIsEditingUri = false);
+            // Each edit starts from the selected module's value, which the save then compares with.
+            ModuleEnableEditUriCommand = new DelegateCommand(ModuleUriEdit, CanExecuteEditUri);
+            ModuleCancelEditUriCommand = new DelegateCommand(ModuleUriEditCancel);
             ModuleUpdateUriCommand = new DelegateCommand(ModuleUpdateUri, this.ModuleUriIsEditing);
-            ModuleEnableEditPrefixCommand = new DelegateCommand(() => this.ModuleIsEditingPrefix = true, ModulePrefixCanEdit);
-            ModuleCancelEditPrefixCommand = new DelegateCommand(() => this.ModuleIsEditingPrefix = false);
+            ModuleEnableEditPrefixCommand = new DelegateCommand(ModulePrefixEdit, ModulePrefixCanEdit);
+            ModuleCancelEditPrefixCommand = new DelegateCommand(ModulePrefixEditCancel);
             ModuleUpdatePrefixCommand = new DelegateCommand(ModuleUpdatePrefix, this.ModulePrefixIsEditing);
-            ModuleEnableEditOperatingModeCommand = new DelegateCommand(() => this.ModuleIsEditingOperatingMode = true, ModuleOperatingModeCanEdit);
-            ModuleCancelEditOperatingModeCommand = new DelegateCommand(() => this.ModuleIsEditingOperatingMode = false);
+            ModuleEnableEditOperatingModeCommand = new DelegateCommand(ModuleOperatingModeEdit, ModuleOperatingModeCanEdit);
+            ModuleCancelEditOperatingModeCommand = new DelegateCommand(ModuleOperatingModeEditCancel);
             ModuleUpdateOperatingModeCommand = new DelegateCommand(ModuleUpdateOperatingMode, this.ModuleOperatingModeIsEditing);
-            ModuleEnableEditForwardingAddressCommand = new DelegateCommand(() => this.ModuleIsEditingForwardingAddress = true, ModuleForwardingAddressCanEdit);
-            ModuleCancelEditForwardingAddressCommand = new DelegateCommand(() => this.ModuleIsEditingForwardingAddress = false);
+            ModuleEnableEditForwardingAddressCommand = new DelegateCommand(ModuleForwardingAddressEdit, ModuleForwardingAddressCanEdit);
+            ModuleCancelEditForwardingAddressCommand = new DelegateCommand(ModuleForwardingAddressEditCancel);
             ModuleUpdateForwardingAddressCommand = new DelegateCommand(ModuleUpdateForwardingAddress, this.ModuleForwardingAddressIsEditing);
 
             // The first load runs only after every command exists, because the load callbacks

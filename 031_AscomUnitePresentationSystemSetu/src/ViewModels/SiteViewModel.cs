@@ -141,6 +141,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             // Every later site selection adds that site if its Id is not already in the
             // collection.
             this.eventAggregator.GetEvent<SiteSelectedEvent>().Subscribe(this.UpdateUiWithSiteInfo);
+
+            // The entry a new site is typed into; it sorts after the persisted sites.
+            this.AddEmptySite();
         }
 
         public DelegateCommand<AddSiteUiModel> AddSiteCommand { get; private set; }
@@ -628,7 +631,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             }
             else
             {
-                if (sender is SiteUiModel siteUiModel)
+                // The unsaved entry is sent by AddSiteCommand only, never as an update.
+                if (sender is SiteUiModel siteUiModel && siteUiModel.IsPersisted)
                 {
                     switch (propertyChangedEventArgs?.PropertyName)
                     {
@@ -699,6 +703,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 addedSite.Comment = task.Result.Comment;
                 addedSite.ServerUiEndpoint = ServerEndpointConverter.Convert(task.Result.ServerEndpoint);
                 addedSite.Refresh(task.Result.Timestamp);
+                this.siteCollection.Add(addedSite);
                 this.sites.View.MoveCurrentTo(addedSite);
             });
         }

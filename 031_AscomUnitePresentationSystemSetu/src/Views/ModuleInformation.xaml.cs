@@ -253,7 +253,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
 
         private void ModuleNewOperatingModeOnKeyDown(object sender, KeyEventArgs e)
         {
-            ExecuteOnEnterCancelOnEsc(sender, e, ViewModel.ModuleUpdatePrefixCommand, ViewModel.ModuleCancelEditPrefixCommand);
+            ExecuteOnEnterCancelOnEsc(sender, e, ViewModel.ModuleUpdateOperatingModeCommand, ViewModel.ModuleCancelEditOperatingModeCommand);
         }
 
         private void ModuleNewForwardingAddressOnKeyDown(object sender, KeyEventArgs e)
