@@ -62,13 +62,16 @@ namespace Ascom.Unite.Services.DataContracts
         [EnumMember]
         AssignAdapterIntegration = 21,
 
+        /// <summary>
+        /// 22 is the client's CustomEventAPIIntegration, which is sent as CustomConnect.
+        /// </summary>
         [EnumMember]
-        EzCare,
+        EzCare = 23,
 
         [EnumMember]
-        IntegratedNurseCall,
+        IntegratedNurseCall = CustomConnect,
 
         [EnumMember]
-        Telecare = TeleCare,
+        Telecare = TeleCareIntegrated,
     }
 }

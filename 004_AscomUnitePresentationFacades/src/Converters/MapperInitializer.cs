@@ -390,6 +390,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
 					.ForMember(model => model.Driver, m => m.MapFrom(contract => contract.Driver));
 
 				Mapper.CreateMap<IntegrationDataContract, IntegrationModel>()
+					.ForMember(model => model.Kind, m => m.MapFrom(contract => IntegrationKindModelConverter.KindOf(contract)))
 					.ForMember(model => model.CardiomaxCardModel, m => m.MapFrom(contract => contract.EventManager))
 					.ForMember(model => model.Driver, m => m.MapFrom(contract => contract.Driver));
 

@@ -16,7 +16,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters
 
         public object Convert(IntegrationKindModel kind)
         {
-            return ResourceManager.GetString("IntegrationKindModel_" + kind, CultureInfo.CurrentUICulture) ?? kind.ToString();
+            return ResourceManager.GetString("IntegrationKindModel_" + IntegrationKindDataContractConverter.Name(kind), CultureInfo.CurrentUICulture) ?? IntegrationKindDataContractConverter.Name(kind);
         }
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

@@ -3,6 +3,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Reflection;
     using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
     using Ascom.Unite.Presentation.Facades.Models;
     using Ascom.Unite.Services.DataContracts;
@@ -13,19 +14,34 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters
     /// </summary>
     public static class IntegrationKindDataContractConverter
     {
-        public static string ConvertToOwnerName(IntegrationKindModel kind)
+        /// <summary>
+        /// The first declared name of the kind: the enum holds other parts' names as aliases, and
+        /// ToString may give any of them.
+        /// </summary>
+        public static string Name(IntegrationKindModel kind)
         {
-            return kind.ToString();
+            return typeof(IntegrationKindModel).GetFields(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(field => (IntegrationKindModel)field.GetValue(null) == kind)?.Name ?? kind.ToString();
         }
 
+        /// <summary>
+        /// The owner under which the server keeps the maps of a nurse-call kind (TELLIGENCE, TELECAREINTEGRATED, EZCARE).
+        /// </summary>
+        public static string ConvertToOwnerName(IntegrationKindModel kind)
+        {
+            return Name(kind).ToUpperInvariant();
+        }
+
+        /// <summary>
+        /// The nurse-call kinds whose maps the server keeps.
+        /// </summary>
         public static bool IsIntegratedNurseCall(IntegrationKindModel kind)
         {
-            return kind == IntegrationKindModel.IntegratedNurseCall || kind.ToString().StartsWith(nameof(IntegrationKindModel.Telligence), StringComparison.Ordinal);
+            return kind == IntegrationKindModel.Telligence || kind == IntegrationKindModel.TeleCareIntegrated || kind == IntegrationKindModel.EzCare;
         }
 
         public static ModuleKind ConvertToModuleKind(IntegrationKindModel kind)
         {
-            var name = kind.ToString();
+            var name = Name(kind);
             foreach (ModuleKind moduleKind in Enum.GetValues(typeof(ModuleKind)))
             {
                 if (moduleKind != ModuleKind.Unknown && name.StartsWith(moduleKind.ToString(), StringComparison.OrdinalIgnoreCase))

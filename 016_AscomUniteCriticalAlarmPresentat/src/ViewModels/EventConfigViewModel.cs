@@ -152,8 +152,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
       NavigateToEventsCommand = new DelegateCommand(() =>
       {
       }, () => SelectedIntegration != null
-               && SelectedIntegration.Module != null
-               && SelectedIntegration.Template.IntegrationKind != IntegrationKindModel.Cris);
+               && SelectedIntegration.Module != null);
       // Whenever the current item changes, the selected event's static values are replaced by a
       // new collection sorted by element name. The item objects themselves are the same, so their
       // handlers stay attached.
@@ -374,36 +373,34 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         // group sets only the event-editing flag and leaves the category flag as it was.
         switch (SelectedIntegration.Kind)
         {
-          case IntegrationKindModel.Cm2:
-          case IntegrationKindModel.Cl10:
-          case IntegrationKindModel.Cl11:
-          case IntegrationKindModel.Mac2000:
-            this.isIntegrationThatAllowsEventEditing = true;
-            this.allowsEventCategoryEditing = false;
-            break;
-
-          case IntegrationKindModel.Ehr:
-          case IntegrationKindModel.CardioDirect:
+          case IntegrationKindModel.EHR:
             this.isIntegrationThatAllowsEventEditing = true;
             this.allowsEventCategoryEditing = true;
             break;
 
-          case IntegrationKindModel.Cm3:
-          case IntegrationKindModel.Cm5:
-          case IntegrationKindModel.Esteemaxx:
-          case IntegrationKindModel.FlowedgeGsd:
-          case IntegrationKindModel.FlowEdge:
-          case IntegrationKindModel.Cris:
-          case IntegrationKindModel.Gsd:
-          case IntegrationKindModel.Decom:
-          case IntegrationKindModel.Mac5500:
-          case IntegrationKindModel.Survey:
-          case IntegrationKindModel.Care:
-          case IntegrationKindModel.Emerge:
-          case IntegrationKindModel.Mac5000:
-          case IntegrationKindModel.Mac1200St:
-          case IntegrationKindModel.DuoProEx:
-          case IntegrationKindModel.Dlx:
+          case IntegrationKindModel.None:
+          case IntegrationKindModel.Philips:
+          case IntegrationKindModel.RaulandBorg:
+          case IntegrationKindModel.GeMedical:
+          case IntegrationKindModel.Mindray:
+          case IntegrationKindModel.Spacelabs:
+          case IntegrationKindModel.TeleCare:
+          case IntegrationKindModel.NihonKohden:
+          case IntegrationKindModel.TelligenceTelergy:
+          case IntegrationKindModel.HillRom:
+          case IntegrationKindModel.TeleCareConnect:
+          case IntegrationKindModel.Telligence:
+          case IntegrationKindModel.RTLS:
+          case IntegrationKindModel.TeleCareIntegrated:
+          case IntegrationKindModel.CustomConnect:
+          case IntegrationKindModel.Tyco:
+          case IntegrationKindModel.TycoIntegrated:
+          case IntegrationKindModel.UMS:
+          case IntegrationKindModel.XprezzNet:
+          case IntegrationKindModel.InfinityGateway:
+          case IntegrationKindModel.AssignAdapterIntegration:
+          case IntegrationKindModel.CustomEventAPIIntegration:
+          case IntegrationKindModel.EzCare:
             this.isIntegrationThatAllowsEventEditing = false;
             break;
 

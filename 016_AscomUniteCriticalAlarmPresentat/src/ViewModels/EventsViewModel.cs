@@ -99,7 +99,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     this.CreateEventDescriptionColumnLength();
                 },
                 () => (this.SelectedIntegration != null)
-                      && this.SelectedIntegration.Template.IntegrationKind != IntegrationKindModel.Manager
                       && !this.IsEditingEvent
                       && !this.EventsCreatedButNotAdded);
 
@@ -307,8 +306,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 {
                 },
                 () => (this.SelectedIntegration != null)
-                      && (this.SelectedIntegration.Module != null)
-                      && this.SelectedIntegration.Template.IntegrationKind != IntegrationKindModel.Manager);
+                      && (this.SelectedIntegration.Module != null));
 
             // The server copy of the event is projected back onto the row, so all local edits are
             // dropped.
@@ -728,35 +726,33 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             {
                 switch (this.SelectedIntegration.Kind)
                 {
-                    case IntegrationKindModel.QueueTopics:
-                    case IntegrationKindModel.QueueAliases:
-                    case IntegrationKindModel.QueueLevels:
-                    case IntegrationKindModel.QueueObjects:
-                        // Queue kinds allow editing an event but not its category.
-                        this.isIntegrationThatAllowsEventEditing = true;
-                        this.allowsEventCategoryEditing = false;
-                        break;
-                    case IntegrationKindModel.Task:
-                    case IntegrationKindModel.Task2:
+                    case IntegrationKindModel.EHR:
                         this.isIntegrationThatAllowsEventEditing = true;
                         this.allowsEventCategoryEditing = true;
                         break;
-                    case IntegrationKindModel.AutoRelease:
-                    case IntegrationKindModel.Manager:
-                    case IntegrationKindModel.Event:
-                    case IntegrationKindModel.Quiz:
-                    case IntegrationKindModel.MessageAndMonitor:
-                    case IntegrationKindModel.Question:
-                    case IntegrationKindModel.Schedule:
-                    case IntegrationKindModel.Summary:
-                    case IntegrationKindModel.VMC:
-                    case IntegrationKindModel.VMCSurgery:
-                    case IntegrationKindModel.VAMC:
-                    case IntegrationKindModel.System:
-                    case IntegrationKindModel.Barrier:
-                    case IntegrationKindModel.Location:
-                    case IntegrationKindModel.Staff:
-                    case IntegrationKindModel.Messaging:
+                    case IntegrationKindModel.None:
+                    case IntegrationKindModel.Philips:
+                    case IntegrationKindModel.RaulandBorg:
+                    case IntegrationKindModel.GeMedical:
+                    case IntegrationKindModel.Mindray:
+                    case IntegrationKindModel.Spacelabs:
+                    case IntegrationKindModel.TeleCare:
+                    case IntegrationKindModel.NihonKohden:
+                    case IntegrationKindModel.TelligenceTelergy:
+                    case IntegrationKindModel.HillRom:
+                    case IntegrationKindModel.TeleCareConnect:
+                    case IntegrationKindModel.Telligence:
+                    case IntegrationKindModel.RTLS:
+                    case IntegrationKindModel.TeleCareIntegrated:
+                    case IntegrationKindModel.CustomConnect:
+                    case IntegrationKindModel.Tyco:
+                    case IntegrationKindModel.TycoIntegrated:
+                    case IntegrationKindModel.UMS:
+                    case IntegrationKindModel.XprezzNet:
+                    case IntegrationKindModel.InfinityGateway:
+                    case IntegrationKindModel.AssignAdapterIntegration:
+                    case IntegrationKindModel.CustomEventAPIIntegration:
+                    case IntegrationKindModel.EzCare:
                         // allowsEventCategoryEditing is not reset here, but it only takes effect
                         // when isIntegrationThatAllowsEventEditing is true.
                         this.isIntegrationThatAllowsEventEditing = false;

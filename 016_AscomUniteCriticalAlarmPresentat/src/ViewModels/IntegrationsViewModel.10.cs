@@ -251,7 +251,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             // A kind that maps to ModuleKind.None needs no module, so no dialog is shown for it.
             if (!allModulesCollection.Any(x => x.Kind == moduleKind) && moduleKind != ModuleKind.None)
             {
-                CommonDialogHelpers.ShowInformationDialog(resourceManager, Integration.Template.IntegrationKind.ToString(), "Error.System.Not.Added.Title", "Error.System.Not.Added.Statement", ModalDialogIconType.Exclamation, () => { });
+                CommonDialogHelpers.ShowInformationDialog(resourceManager, IntegrationKindDataContractConverter.Name(Integration.Template.IntegrationKind), "Error.System.Not.Added.Title", "Error.System.Not.Added.Statement", ModalDialogIconType.Exclamation, () => { });
                 moduleIsNotAdded = true;
             }
 

@@ -74,8 +74,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels {
                 return;
             }
 
-            var isTelligenceIntegration = selectedIntegration.Template.IntegrationKind == IntegrationKindModel.TelligenceNurseCall ||
-                                          selectedIntegration.Template.IntegrationKind == IntegrationKindModel.TelligenceDeviceCommunication;
+            var isTelligenceIntegration = selectedIntegration.Template.IntegrationKind == IntegrationKindModel.Telligence;
 
             // First we clear/enable/disable all departments that can't be mapped while adding Telligence/Teleconnect Nursecall Device Integration
             organizations.SelectMany(item => item.FlattenHierarchy(model => model.Organizations)).ForEach(x => {

@@ -343,15 +343,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
 		private bool CanAddIntegration()
 		{
-			// Adding needs a template, a site and a name; a module unless the template uses Event
-			// Manager; a non-zero port for Event Relay; and no location-condition edit in
-			// progress.
-			if ((this.Integration?.Template) is null
-			    || (this.Integration.Module is null && false == this.Integration.Template.UsesEventManager)
-				|| (String.IsNullOrEmpty(this.Integration.Name))
-				|| (this.Integration.Template.IntegrationKind == IntegrationKindModel.EventRelay && (this.Integration.Port is null || 0 == this.Integration.Port))
-				|| (this.Integration.Site is null)
-				|| (this.IsEditingLocationConditions))
+			if (!IntegrationAddRule.HasWhatAddNeeds(this.Integration, this.IsEditingLocationConditions))
 			{
 				return false;
 			}
@@ -476,6 +468,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 				"Integrations.Confirmation.DeleteIntegration.Question",
 				(result) =>
 				{
+					// An EHR integration has its mappings cleared on the server before it is deleted.
+					if (model.Template.IntegrationKind == IntegrationKindModel.EHR)
+					{
+						this.DeleteIntegrationAfterConfirmation(result, model);
+						return;
+					}
+
 					// The dialog result may be null when it is closed without a choice; only an
 					// explicit true removes.
 					if (result != null && (bool)result == true)

@@ -85,10 +85,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
             var converter = new IntegrationKindConverter();
 
-            // The values are sorted by the display text from IntegrationKindConverter,
+            // Each value once (other parts' names are aliases). The values are sorted by the display text from IntegrationKindConverter,
             // case-insensitively and in the current culture, not by enum value, so the list
             // follows the text the user sees.
-            integrationKinds.Source = ((IntegrationKindModel[])Enum.GetValues(typeof(IntegrationKindModel))).ToList().Cast<IntegrationKindModel>().ToList().OrderBy(
+            integrationKinds.Source = ((IntegrationKindModel[])Enum.GetValues(typeof(IntegrationKindModel))).Distinct().ToList().Cast<IntegrationKindModel>().ToList().OrderBy(
                 kind => kind, Comparison.With<IntegrationKindModel>((x, y) => string.Compare(converter.Convert(x) as string, converter.Convert(y) as string, StringComparison.CurrentCultureIgnoreCase)));
 
             // The event aggregator is kept in two fields, eventAgg and this.eventAggregator, which
@@ -121,7 +121,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             // before the screen switches back to source EHR mode.
             CancelAddIntegrationCommand = new DelegateCommand(() => OnConfirmNavigation(proceed => { CancelAddIntegrationCommandExecute(); }));
             ResetIntegrationCommand = new DelegateCommand<IntegrationUiModel>(ResetIntegration, CanResetIntegration);
-            DeleteIntegrationCommand = new DelegateCommand<IntegrationUiModel>(DeleteIntegration, CanRemoveIntegration);
+            DeleteIntegrationCommand = new DelegateCommand<IntegrationUiModel>(RemoveIntegration, CanRemoveIntegration);
             AddOrganizationToIntegrationCommand = new DelegateCommand<OrganizationGuiModel>(AddOrganizationToIntegrationOrganizationCollection, CanTearDownIntegration);
             RemoveOrganizationFromIntegrationCommand = new DelegateCommand<OrganizationGuiModel>(RemoveOrganizationFromIntegrationOrganizationCollection, CanTearDownIntegration);
             EditLocationConditionsCommand = new DelegateCommand(EditLocationConditions, CanEditLocationConditions);

@@ -42,14 +42,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             get
             {
                 // Event-handler navigation needs a selected integration with a module, and its
-                // template kind must be one of the listed kinds. The Module check comes before
+                // template kind must be Telligence. The Module check comes before
                 // Template is read, but Template itself is never null-checked.
-                return (SelectedIntegration != null && SelectedIntegration.Module != null && (SelectedIntegration.Template.IntegrationKind == IntegrationKindModel.Rest
-                                                                                               || SelectedIntegration.Template.IntegrationKind == IntegrationKindModel.Gateway485Simplex
-                                                                                               || SelectedIntegration.Template.IntegrationKind == IntegrationKindModel.Opera
-                                                                                               || SelectedIntegration.Template.IntegrationKind == IntegrationKindModel.Device
-                                                                                               || SelectedIntegration.Template.IntegrationKind == IntegrationKindModel.FindIntegrationByType
-                                                                                               || SelectedIntegration.Template.IntegrationKind == IntegrationKindModel.Telligence));
+                return (SelectedIntegration != null && SelectedIntegration.Module != null && SelectedIntegration.Template.IntegrationKind == IntegrationKindModel.Telligence);
             }
         }
         public bool NavigateToTriggers
@@ -81,11 +76,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         {
             get
             {
-                // Filters navigation needs a selected integration with a module, and its kind must
-                // be Wardflow or Gateway. The kind checks are skipped when there is no selection
-                // or no module.
-                return ((SelectedIntegration != null && SelectedIntegration.Module != null) && 
-                        (SelectedIntegration.Template.IntegrationKind == IntegrationKindModel.Wardflow || SelectedIntegration.Template.IntegrationKind == IntegrationKindModel.Gateway));
+                // Filters navigation was for kinds (Wardflow, Gateway) that this version doesn't have.
+                return false;
             }
         }
         public DelegateCommand NavigateToTriggersCommand { get; private set; }
@@ -370,14 +362,14 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 // a view model for the previous integration never lingers.
                 this.MappingViewModel = null;
                 this.RulesViewModel = null;
-                if (this.selectedIntegrationName == "EHR")
+                if (this.selectedIntegration.Template.IntegrationKind == IntegrationKindModel.EHR)
                 {
                     // The EHR mapping view model is expected to clear the "LoadingEhrIntegration"
                     // busy flag once it has loaded.
                     BusyWaiter.SetBusyState("LoadingEhrIntegration", true);
                     this.MappingViewModel = new EhrMappingViewModel(this);
                 }
-                else if (this.selectedIntegrationName == "TeleCareIntegrated" || selectedIntegration.Template.StaticEventElementValues != null)
+                else if (this.selectedIntegration.Template.IntegrationKind == IntegrationKindModel.TeleCareIntegrated || selectedIntegration.Template.StaticEventElementValues != null)
                 {
                     this.EventElementsViewModel = new EventElementsViewModel(this);
                 }
@@ -389,10 +381,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     this.EventConfigViewModel = new EventConfigViewModel(this);
                 }
 
-                // Rules are managed here only for Easy and RestClient integrations whose template
-                // uses an event manager version below 2.
-                if (this.selectedIntegration.Template.EventManagerVersion < 2 && (
-                    (this.selectedIntegration.Template.IntegrationKind == IntegrationKindModel.Easy) || (this.selectedIntegration.Template.IntegrationKind == IntegrationKindModel.RestClient)))
+                // Rules are managed here only for integrations whose template uses an event manager
+                // below version 2 (the rules of that event manager).
+                if (this.selectedIntegration.Template.EventManagerVersion < 2 && this.selectedIntegration.Template.UsesEventManager)
                 {
                     this.RulesViewModel = new RulesViewModel(this.EventAggregator, this.Integration.Id, RuleManagementFacade.Instance);
                 }
@@ -558,7 +549,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     }
                     // This assignment builds the per-kind view models. It must come after the
                     // field update, because that setter reads selectedIntegration.
-                    this.SelectedIntegrationName = this.selectedIntegration.Template.IntegrationKind.ToString();
+                    this.SelectedIntegrationName = Converters.IntegrationKindDataContractConverter.Name(this.selectedIntegration.Template.IntegrationKind);
                     this.eventAggregator.GetEvent<IntegrationHelpEvent>().Publish(this.selectedIntegration.Template.IntegrationKind);
 
                     this.eventAggregator

@@ -545,9 +545,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                         {
                             // For these kinds of integration, we will assume some
                             // organisation mapping is required.
-                            case IntegrationKindModel.TelligenceDIC:
-                            case IntegrationKindModel.HospitalTracker:
-                            case IntegrationKindModel.Null:
+                            case IntegrationKindModel.Telligence:
+                            case IntegrationKindModel.TeleCareIntegrated:
+                            case IntegrationKindModel.EzCare:
                                 // The owner name is derived from the kind, and the same name is
                                 // used for the cache entry and for the map owners below.
                                 RelationalMappingCache.Instance.EnsureOwnerAdded(Converters.IntegrationKindDataContractConverter.ConvertToOwnerName(integrationKind));
@@ -682,7 +682,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     continuationCallback,
                     SelectedAccordionIndex);
             }
-            else if (OrganizationsWithEmptyLocationConditions && SelectedIntegration != null && SelectedIntegration.Template.IntegrationKind != IntegrationKindModel.PROCARE)
+            else if (OrganizationsWithEmptyLocationConditions && SelectedIntegration != null)
             {
                 RaiseNavigateRequest("There are still enabled locations without condition.", "Are you sure you want to leave this view?", IsEditingLocationConditions, true, continuationCallback, 4);
             }

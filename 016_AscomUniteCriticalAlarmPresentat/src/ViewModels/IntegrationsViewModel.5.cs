@@ -409,7 +409,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     SelectedAccordionIndex);
             }
             else if (integrationModel != SelectedIntegration && SelectedIntegration != null &&
-                     SelectedIntegration.Template.IntegrationKind != IntegrationKindModel.Miscellaneous &&
                      OrganizationsWithEmptyLocationConditions)
             {
                 RaiseSelectIntegrationRequest("There are still enabled locations without condition.",

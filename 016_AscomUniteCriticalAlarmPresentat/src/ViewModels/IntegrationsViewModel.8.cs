@@ -200,7 +200,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 					// stays in the list.
 					if (task.Status != TaskStatus.RanToCompletion) { return; }
 
-					if (this.SelectedIntegration.Template.IntegrationKind == IntegrationKindModel.CertificateAuthority)
+					if (this.SelectedIntegration.Template.IntegrationKind == IntegrationKindModel.EHR)
 					{
 						this.MappingViewModel = null;
 					}

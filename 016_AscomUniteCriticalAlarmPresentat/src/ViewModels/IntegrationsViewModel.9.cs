@@ -204,31 +204,18 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
       // earlier value.
       switch (SelectedIntegration.Template.IntegrationKind)
       {
-        case IntegrationKindModel.AppleTree:
+        case IntegrationKindModel.Philips:
           FiltersNavigateUri = new Uri(string.Format(CultureInfo.InvariantCulture, FiltersAddressPhilips, address));
           break;
-        case IntegrationKindModel.AppleTreeGeMedical:
+        case IntegrationKindModel.GeMedical:
           FiltersNavigateUri = new Uri(string.Format(CultureInfo.InvariantCulture, FiltersAddressGeMedical, address));
           break;
         default:
           break;
       }
 
-      // Kinds not listed here keep whatever event handler link was set before.
-      switch (SelectedIntegration.Template.IntegrationKind)
-      {
-        case IntegrationKindModel.AppleTreeCompact:
-        case IntegrationKindModel.GenericInboundInterface:
-        case IntegrationKindModel.AppleTreeWzMcnz:
-        case IntegrationKindModel.SectraAgility:
-        case IntegrationKindModel.GenericOutboundInterface:
-          EventHandlerNavigateUri = new Uri(string.Format(CultureInfo.InvariantCulture, EventHandlerAddress, address));
-          break;
-
-        case IntegrationKindModel.PhilipsXtmMcnz:
-          EventHandlerNavigateUri = new Uri(string.Format(CultureInfo.InvariantCulture, EventHandlerConfigurationAddress, address));
-          break;
-      }
+      // The event handler pages were for kinds that this version doesn't have; its link keeps
+      // whatever was set before.
     }
 
     private bool HandleModuleServiceFault(string key, Exception exception)
@@ -295,7 +282,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
     {
       if (this.selectedIntegration != null)
       {
-        // Locations without conditions are shown by default and only hidden for HydraII below.
+        // Locations without conditions are shown by default and only hidden for RTLS below.
         this.hideLocationsWithoutConditions = false;
 
         IntegrationKindModel kind = this.selectedIntegration.Kind;
@@ -306,7 +293,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         switch (kind)
         {
           case IntegrationKindModel.Telligence:
-          case IntegrationKindModel.GenericInboundInterface:
+          case IntegrationKindModel.TeleCareIntegrated:
+          case IntegrationKindModel.EzCare:
             this.ShowDefaultAccordion = false;
             ShowEventMapping = true;
             ResetTheTelligenceDepartmentList(true);
@@ -318,21 +306,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             ShowEventConfigV1 = true;
             IsRtlsAccordionItem = false;
             break;
-          case IntegrationKindModel.TelligenceVida:
-            this.ShowDefaultAccordion = false;
-            ShowEventMapping = true;
-            ResetTheTelligenceDepartmentList(true);
-            this.checkForDeptMappings = true;
-            LoadListAndSetDeptList(IntegrationKindDataContractConverter.ConvertToOwnerName(kind));
-            ShowEventConfigV3 = false;
-            ShowHydraII = false;
-            // The V2 screen is only for event managers older than version 2.
-            ShowEventConfigV2 = !(selectedIntegration.Template.EventManagerVersion >= 2);
-            ShowEventConfigV1 = false;
-            IsRtlsAccordionItem = false;
-            break;
-
-          case IntegrationKindModel.HydraII:
+          case IntegrationKindModel.RTLS:
             this.checkForDeptMappings = false;
             this.ShowDefaultAccordion = true;
             this.hideLocationsWithoutConditions = true;
@@ -343,48 +317,37 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             IsRtlsAccordionItem = true;
             break;
 
-          case IntegrationKindModel.BedOccupancyInterface:
-          case IntegrationKindModel.BedStatusInterface:
-          case IntegrationKindModel.GeHealthcare:
-          case IntegrationKindModel.AppleTree:
-          case IntegrationKindModel.AppleTreeCompact:
-          case IntegrationKindModel.AppleTreeGeMedical:
-          case IntegrationKindModel.AppleTreeWzMcnz:
-          case IntegrationKindModel.PhilipsHc:
-          case IntegrationKindModel.PhilipsXtm:
-          case IntegrationKindModel.BedsideMonitorInterface:
-          case IntegrationKindModel.PhilipsAlarmServer:
-          case IntegrationKindModel.AscomAppCenter:
-          case IntegrationKindModel.PhilipsXtmMcnz:
-          case IntegrationKindModel.SectraAgility:
-          case IntegrationKindModel.GenericOutboundInterface:
-          case IntegrationKindModel.AlarmGatewayInterface:
-          case IntegrationKindModel.MessagingInterface:
+          case IntegrationKindModel.Philips:
+          case IntegrationKindModel.RaulandBorg:
+          case IntegrationKindModel.GeMedical:
+          case IntegrationKindModel.Mindray:
+          case IntegrationKindModel.Spacelabs:
+          case IntegrationKindModel.TeleCare:
+          case IntegrationKindModel.NihonKohden:
+          case IntegrationKindModel.TelligenceTelergy:
+          case IntegrationKindModel.HillRom:
+          case IntegrationKindModel.TeleCareConnect:
+          case IntegrationKindModel.CustomConnect:
+          case IntegrationKindModel.EHR:
+          case IntegrationKindModel.Tyco:
+          case IntegrationKindModel.TycoIntegrated:
+          case IntegrationKindModel.UMS:
+          case IntegrationKindModel.XprezzNet:
+          case IntegrationKindModel.InfinityGateway:
+          case IntegrationKindModel.AssignAdapterIntegration:
+          case IntegrationKindModel.CustomEventAPIIntegration:
             this.checkForDeptMappings = false;
             this.ShowDefaultAccordion = true;
             ShowEventConfigV3 = selectedIntegration.Template.RequiredPlugins.Any() && selectedIntegration.Template.EventManagerVersion < 2;
-            var notAllowedPhilips = new List<IntegrationKindModel>()
-            {
-              IntegrationKindModel.PhilipsAlarmServer,
-              IntegrationKindModel.AscomAppCenter
-            };
-
-            // The HydraII screen applies only to these kinds when the template needs no plugins.
-            ShowHydraII = notAllowedPhilips.Contains(SelectedIntegration.Template.IntegrationKind) && !SelectedIntegration.Template.RequiredPlugins.Any();
-            var notAllowedPhilipsNew = new List<IntegrationKindModel>()
-            {
-              IntegrationKindModel.PhilipsAlarmServer,
-              IntegrationKindModel.AscomAppCenter,
-              IntegrationKindModel.BedOccupancyInterface,
-              IntegrationKindModel.PhilipsHc
-            };
-            ShowEventConfigV2 = notAllowedPhilipsNew.Contains(SelectedIntegration.Template.IntegrationKind) && !SelectedIntegration.Template.RequiredPlugins.Any();
+            // The HydraII and V2 screens belong to kinds this version doesn't have.
+            ShowHydraII = false;
+            ShowEventConfigV2 = false;
             // V1 is the fallback when neither V2 nor V3 applies.
             ShowEventConfigV1 = !ShowEventConfigV2 && !ShowEventConfigV3;
             IsRtlsAccordionItem = false;
             break;
 
-          case IntegrationKindModel.UnknownIntegration:
+          case IntegrationKindModel.None:
             this.checkForDeptMappings = false;
             this.ShowDefaultAccordion = true;
             ShowEventConfigV3 = false;

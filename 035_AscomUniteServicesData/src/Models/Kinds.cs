@@ -52,7 +52,7 @@ namespace Ascom.Unite.Services.Data.Models
     /// </summary>
     public static class IntegrationKind
     {
-        public const int NurseCall = 24;
+        public const int NurseCall = (int)IntegrationKindDataContract.Telligence;
         public const int CareProvider = 25;
         public const int CRM = 26;
     }

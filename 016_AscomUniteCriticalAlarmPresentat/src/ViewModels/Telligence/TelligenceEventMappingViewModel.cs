@@ -341,19 +341,17 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
         /// <summary>
         /// Sets up the screen for a newly selected nurse-call integration: pending state, owner
         /// name, all maps, the department list and then the event lists. The owner name is set only
-        /// for the three nurse-call kinds shown.
+        /// for the nurse-call kinds.
         /// </summary>
         public void NurseCallIntegrationSelectedEvent(NurseCallSelectedIntegrationModel model)
         {
             selectedIntegration = model.SelectedIntegration;
             DataChanged = selectedIntegration.HasPendingChanges;
-            SelectedIntegrationName = selectedIntegration.Template.IntegrationKind.ToString();
+            SelectedIntegrationName = IntegrationKindDataContractConverter.Name(selectedIntegration.Template.IntegrationKind);
 
             selectedSite = model.SelectedSite;
 
-            if (selectedIntegration.Kind == IntegrationKindModel.NurseCallServer ||
-                selectedIntegration.Kind == IntegrationKindModel.NurseCallTcpIp ||
-                selectedIntegration.Kind == IntegrationKindModel.NurseCallLtc)
+            if (IntegrationKindDataContractConverter.IsIntegratedNurseCall(selectedIntegration.Kind))
             {
                 mapOwnerName = IntegrationKindDataContractConverter.ConvertToOwnerName(selectedIntegration.Kind);
             }
@@ -1968,9 +1966,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 // skipped maps included. Maps of other departments count as well.
                 var unmappedEvents = telligenceEvents.Where(e => !listOfAllMaps.Any(m => m.Kind == MapKind.Event && m.RemoteId == e.Id.ToString())).ToList();
 
-                // The label is fixed, not localised: "Enterprise Priorities" for NurseCallServer,
-                // otherwise "Events".
-                var nurseCallEventsName = selectedIntegration.Kind == IntegrationKindModel.NurseCallServer ? "Enterprise Priorities" : "Events" ;
+                // The label is fixed, not localised.
+                var nurseCallEventsName = "Events";
 
                 NurseCallUnmappedEventsCounterModel eventsCounterModel = new NurseCallUnmappedEventsCounterModel
                 {

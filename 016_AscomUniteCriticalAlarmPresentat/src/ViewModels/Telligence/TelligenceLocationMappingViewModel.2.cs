@@ -40,8 +40,7 @@ public partial class TelligenceLocationMappingViewModel : BindableBase
                 return;
             }
 
-            if (selectedIntegration.Kind == IntegrationKindModel.TelligenceNurseCall
-                || selectedIntegration.Kind == IntegrationKindModel.TelligenceVocera)
+            if (selectedIntegration.Kind == IntegrationKindModel.TelligenceNurseCall)
             {
                 if (selectedDepartment.Organizations.Count <= 0)
                 {
@@ -89,8 +88,7 @@ public partial class TelligenceLocationMappingViewModel : BindableBase
                     // for.
                     var currentOrganization = organization;
                     uniteLocations.AddRange(task.Result.OrderBy(item => item.Name).Select(item => LocationMappingConverter.Convert(item, currentOrganization.Id)));
-                    if (selectedIntegration.Kind == IntegrationKindModel.TelligenceNurseCall
-                        || selectedIntegration.Kind == IntegrationKindModel.TelligenceVocera)
+                    if (selectedIntegration.Kind == IntegrationKindModel.TelligenceNurseCall)
                     {
                         SetFontWeighForTelligenceLocations();
                     }
@@ -149,8 +147,7 @@ public partial class TelligenceLocationMappingViewModel : BindableBase
         // subtree feeds the type list. The flattened list below, however, spans every root, so
         // roots after the first are counted only under types that also occur in the first subtree.
         var topNode = telligenceLocationsReferenceList.ToList().FirstOrDefault();
-        bool isNurseCall = selectedIntegration.Kind == IntegrationKindModel.TelligenceNurseCall
-            || selectedIntegration.Kind == IntegrationKindModel.TelligenceVocera;
+        bool isNurseCall = selectedIntegration.Kind == IntegrationKindModel.TelligenceNurseCall;
 
         if (topNode != null && isNurseCall)
         {

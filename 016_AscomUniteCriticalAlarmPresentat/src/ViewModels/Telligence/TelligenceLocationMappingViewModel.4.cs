@@ -232,7 +232,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
 
             if (ValidateLocation())
             {
-                if (selectedIntegration.Kind == IntegrationKindModel.Telligence || selectedIntegration.Kind == IntegrationKindModel.TelligenceCheckLite)
+                if (selectedIntegration.Kind == IntegrationKindModel.Telligence)
                 {
                     MapTheLocationForTelligence();
                 }
@@ -292,13 +292,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 // removed from flatList inside the loop.
                 if (item != null && item.Type != SourceLocationTypeModel.Bed && item.Type != SourceLocationTypeModel.Room && item.Type != SourceLocationTypeModel.AssignmentArea)
                 {
-                    if (selectedIntegration.Template.IntegrationKind.Equals(IntegrationKindModel.TelligenceCheckLite))
-                    {
-                        if (item.Type.Equals(SourceLocationTypeModel.Toilet))
-                        {
-                            continue;
-                        }
-                    }
 
                     flatList.Remove(allLocations);
                 }

@@ -54,14 +54,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
         {
             if (this.listOfLocationMaps == null) return;
 
-            // this condition will only run when data is loaded if the condition is true add a treeview mapping that contains mapped list of tree nodes using the IsMapped flag to display a mapped footer label
-            if (selectedIntegration.Kind == IntegrationKindModel.TelligenceVideo || selectedIntegration.Kind == IntegrationKindModel.TelligenceVideoAndVoice)
-            {
-                // This runs before the mappings are cleared and reloaded, so the top-node entries
-                // exist when SetIsMappedFlagAndPropertiesForTopNode searches the tree further
-                // down.
-                this.AddAMapToTheListForTopNodeItems();
-            }
 
             this.locationMappings.Clear();
 
@@ -103,12 +95,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 this.UniteLocationsList = new LocationTreeData(list, item => (item as LocationUiMappingModel)?.Locations).LocationTreeList;
 
 
-                if (this.selectedIntegration.Kind == IntegrationKindModel.TelligenceVideo || this.selectedIntegration.Kind == IntegrationKindModel.TelligenceVideoAndVoice)
-                {
-                    // This runs only after the tree is rebuilt, because it walks the new
-                    // UniteLocationsList nodes.
-                    this.SetIsMappedFlagAndPropertiesForTopNode(locations);
-                }
             }
         }
 
@@ -148,17 +134,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 // They only drive the skip state and the show/hide button.
                 if (location.AscomId == SkippedAscomId) continue;
 
-                if (location.IsTopNode)
-                {
-                    if (this.selectedIntegration.Kind == IntegrationKindModel.TelligenceVideo || this.selectedIntegration.Kind == IntegrationKindModel.TelligenceVideoAndVoice)
-                    {
-                        // With the Video kinds, top-node maps are looked up among the unit-level
-                        // locations and get the " (DA)" suffix. With the other kinds, they fall
-                        // through to the normal tree lookup below.
-                        this.LoadTheTopNodeMapping(location);
-                        continue;
-                    }
-                }
 
                 LocationUiMappingModel locationToCheck = this.uniteLocations
                     .SelectMany(item => item.FlattenHierarchy(model => model.Locations))
@@ -348,10 +323,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
 
                 if (parentNode == null)
                 {
-                    if (this.selectedIntegration.Kind == IntegrationKindModel.TelligenceVideo || this.selectedIntegration.Kind == IntegrationKindModel.TelligenceVideoAndVoice)
-                    {
-                        locationModel.IsTopNode = true;
-                    }
                     
                     this.telligenceLocationsReferenceList.Add(locationModel);
                 }

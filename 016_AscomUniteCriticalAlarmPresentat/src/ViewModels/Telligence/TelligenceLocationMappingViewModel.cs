@@ -436,16 +436,16 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
             // DataChanged setter writes the value back and republishes it, selectedIntegration
             // must already be assigned at this point.
             DataChanged = selectedIntegration.HasPendingChanges;
-            SelectedIntegrationName = selectedIntegration.Template.IntegrationKind.ToString();
+            SelectedIntegrationName = IntegrationKindDataContractConverter.Name(selectedIntegration.Template.IntegrationKind);
             selectedSite = model.SelectedSite;
 
-            // Only these three kinds set an owner name; for any other kind mapOwnerName keeps
+            // Only the nurse-call kinds set an owner name; for any other kind mapOwnerName keeps
             // whatever value the previous integration left.
             switch (selectedIntegration.Kind)
             {
-                case IntegrationKindModel.SigmaCallExtendDataContract:
-                case IntegrationKindModel.ActionSoftKwsDataContract:
-                case IntegrationKindModel.EcoNursGenericHandoverDataContract:
+                case IntegrationKindModel.Telligence:
+                case IntegrationKindModel.TeleCareIntegrated:
+                case IntegrationKindModel.EzCare:
                     mapOwnerName = IntegrationKindDataContractConverter.ConvertToOwnerName(selectedIntegration.Kind);
 
                     break;

@@ -455,9 +455,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 }
 
                 // integration without location only map at department level
-                if (!this.selectedIntegration.Template.IntegrationKind.Equals(IntegrationKindModel.CAAXigoSoap) &&
-                    !this.selectedIntegration.Template.IntegrationKind.Equals(IntegrationKindModel.CAAXigoREST) &&
-                    department.Kind == OrganizationKindModel.Organization)
+                if (department.Kind == OrganizationKindModel.Organization)
                 {
                     return;
                 }
@@ -487,16 +485,16 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 // selected integration
                 this.selectedIntegration = model.SelectedIntegration;
 
-                this.SelectedIntegrationName = this.selectedIntegration.Template.IntegrationKind.ToString();
+                this.SelectedIntegrationName = IntegrationKindDataContractConverter.Name(this.selectedIntegration.Template.IntegrationKind);
                 // The suffix is non-empty only for templates that use the event manager.
                 this.SelectedIntegrationSuffix = this.selectedIntegration.Template.UsesEventManager ? "C4CS" : string.Empty;
 
                 IntegrationKindModel type = this.selectedIntegration.Kind;
                 switch (type)
                 {
-                    case IntegrationKindModel.CAAXigoSoap:
-                    case IntegrationKindModel.CAAXigoREST:
                     case IntegrationKindModel.Telligence:
+                    case IntegrationKindModel.TeleCareIntegrated:
+                    case IntegrationKindModel.EzCare:
                         // Other kinds leave mapOwnerName at its previous value.
                         this.mapOwnerName = IntegrationKindDataContractConverter.ConvertToOwnerName(this.selectedIntegration.Kind);
                         break;
