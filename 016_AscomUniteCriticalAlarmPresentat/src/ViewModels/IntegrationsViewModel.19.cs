@@ -103,11 +103,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         }
 
         /// <summary>
-        /// Copies the CatchNET procedures of an application organization to the selected organization.
+        /// Copies the CatchNET procedures of another unit (one of CatchNetCopyOrganizations) to the selected organization.
         /// </summary>
         private void CopyCatchNetToCurrentOrganization(OrganizationModel organization)
         {
-            if (organization == null || organization.Id == 0 || organization.Kind != OrganizationKindModel.Application)
+            if (organization == null || organization.Id == 0 || organization.Kind != OrganizationKindModel.Organization)
             {
                 return;
             }

@@ -64,6 +64,15 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views.Telligence
             }
         }
 
+        private void TelligenceLocationsTreeView_OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            // A TreeView's selection can't be bound, so the chosen nurse-call location is handed on here.
+            if (DataContext is TelligenceLocationMappingViewModel viewModel)
+            {
+                viewModel.SelectedTelligenceLocation = e.NewValue as LocationUiMappingModel;
+            }
+        }
+
         private void BtnSkip_OnClick(object sender, RoutedEventArgs e)
         {
             var selectedItem = TelligenceLocationsTreeView.SelectedItem as LocationUiMappingModel;
