@@ -59,17 +59,25 @@ namespace Part016.Tests
             Assert.True(IntegrationAddRule.HasWhatAddNeeds(integration, false));
         }
 
-        [Fact]
-        public void PickedKind_ArrivesAsTheContractMemberItMeans()
+        private static IntegrationKindDataContract RoundTrip(IntegrationKindDataContract kind)
         {
-            // 031 looks for Rtls; 004's facade casts the kind it is asked for (AlarmManagementFacadeWeb.cs:473).
             var serializer = new DataContractSerializer(typeof(IntegrationKindDataContract));
             using (var stream = new MemoryStream())
             {
-                serializer.WriteObject(stream, (IntegrationKindDataContract)IntegrationKindModel.Rtls);
+                serializer.WriteObject(stream, kind);
                 stream.Position = 0;
-                Assert.Equal(IntegrationKindDataContract.RTLS, (IntegrationKindDataContract)serializer.ReadObject(stream));
+                return (IntegrationKindDataContract)serializer.ReadObject(stream);
             }
+        }
+
+        [Fact]
+        public void PickedKind_ArrivesAsTheContractMemberItMeans()
+        {
+            // 031 looks for Rtls, 016 for IntegratedNurseCall; 004's facade casts the kind it is asked for
+            // (AlarmManagementFacadeWeb.cs:473) and the contract goes out by name.
+            Assert.Equal(IntegrationKindDataContract.RTLS, RoundTrip((IntegrationKindDataContract)IntegrationKindModel.Rtls));
+            Assert.Equal(IntegrationKindDataContract.CustomConnect, RoundTrip((IntegrationKindDataContract)IntegrationKindModel.IntegratedNurseCall));
+            Assert.Equal(IntegrationKindDataContract.TeleCareIntegrated, RoundTrip((IntegrationKindDataContract)IntegrationKindModel.TeleCareIntegrated));
 
             // Every kind 016's picker offers is one the contract has (CustomEventAPIIntegration is sent as CustomConnect).
             var undefined = Enum.GetValues(typeof(IntegrationKindModel)).Cast<IntegrationKindModel>()
