@@ -315,17 +315,16 @@ namespace Presentation.WPF.ConfigTool
                         {
                             if (!task2.IsFaulted && task2.Result.Any())
                             {
-                                var site = task2.Result.FirstOrDefault();
-                                if (site != null)
-                                {
-                                    // The site's ServerEndpoint is replaced by an empty model
-                                    // before the site is published.
-                                    site.ServerEndpoint = new Ascom.Unite.Presentation.Facades.Models.ServerEndpointModel();
-                                }
+                                // The results convert anew on each read, so the endpoint and the
+                                // site are read once. The site belongs to the endpoint it was
+                                // fetched from, which the modules hand on to the facades.
+                                var endpoint = task.Result.First();
+                                var site = task2.Result.First();
+                                site.ServerEndpoint = endpoint;
                                 // The server is published before the site, so subscribers see the
                                 // endpoint chosen before the site that belongs to it.
-                                eventAggregator.GetEvent<ServerEndpointSelectedEvent>().Publish(task.Result.First());
-                                eventAggregator.GetEvent<SiteSelectedEvent>().Publish(task2.Result.First());
+                                eventAggregator.GetEvent<ServerEndpointSelectedEvent>().Publish(endpoint);
+                                eventAggregator.GetEvent<SiteSelectedEvent>().Publish(site);
                             }
                         }
                     );

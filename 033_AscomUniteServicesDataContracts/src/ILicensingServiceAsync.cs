@@ -33,6 +33,8 @@ namespace Ascom.Unite.Services.DataContracts
         [System.ServiceModel.FaultContractAttribute(typeof(ServiceFaults.ServiceFault))]
         [System.ServiceModel.FaultContractAttribute(typeof(ServiceFaults.LicenseValidationServiceFault))]
         [System.ServiceModel.FaultContractAttribute(typeof(ServiceFaults.InvalidLicenseContentServiceFault))]
+        [System.ServiceModel.FaultContractAttribute(typeof(ServiceFaults.InvalidLicenseSignatureServiceFault))]
+        [System.ServiceModel.FaultContractAttribute(typeof(ServiceFaults.InvalidLicenseFormatServiceFault))]
         System.IAsyncResult BeginImportLicense(byte[] fileData, System.AsyncCallback callback, object asyncState);
 
         /// <summary>Ends the asynchronous import a license file.

@@ -22,6 +22,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Security.Claims;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using ApplicationPropertiesSingleton = Ascom.Unite.ApplicationProperties.ApplicationPropertiesSingleton;
@@ -91,6 +92,10 @@ namespace Ascom.Unite.Presentation.Header.ViewModels
             timer.Start();
 
             this.eventAggregator.GetEvent<SystemSetupNavigationEvent>().Subscribe(SystemSetupNavigate);
+            this.eventAggregator.GetEvent<ServerEndpointSelectedEvent>().Subscribe(endpoint => this.serverEndpoint = endpoint);
+
+            // Each opening of the about box reads the versions of the selected server again.
+            AboutCommand = new DelegateCommand(LoadMetadata);
 
             // Logout runs only when the application implements ILogout, and only after a true
             // dialog result; false or null does nothing.
@@ -293,6 +298,33 @@ namespace Ascom.Unite.Presentation.Header.ViewModels
                     ApplicationHeader = applicationDictionary.ContainsKey(uri) ? applicationDictionary[uri] : string.Empty;
                 };
             }
+        }
+
+        /// <summary>
+        /// Lists the versions and environment of the services the admin tool calls on the selected
+        /// server; a call that fails is reported by the facade and leaves its entry out.
+        /// </summary>
+        private void LoadMetadata()
+        {
+            this.metadatas.Clear();
+            if (this.serverEndpoint == null)
+            {
+                return;
+            }
+
+            AddMetadata("System setup", SystemSetupFacade.Instance.GetVersions(this.serverEndpoint), SystemSetupFacade.Instance.GetEnvironment(this.serverEndpoint));
+            AddMetadata("Users", UserFacade.Instance.GetVersions(this.serverEndpoint), UserFacade.Instance.GetEnvironment(this.serverEndpoint));
+        }
+
+        private void AddMetadata(string name, Task<IEnumerable<VersionModel>> versions, Task<EnvironmentModel> environment)
+        {
+            Task.WhenAll(versions, environment).ContinueWith(task =>
+            {
+                if (!task.IsFaulted)
+                {
+                    Facades.Dispatcher.BeginInvoke(() => this.metadatas.Add(new ServiceMetadata(name) { Versions = versions.Result, Environment = environment.Result }));
+                }
+            });
         }
 
         /// <summary>

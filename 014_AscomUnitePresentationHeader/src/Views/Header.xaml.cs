@@ -42,7 +42,8 @@ namespace Ascom.Unite.Presentation.Header.Views
             // and metadata values.
             var aboutWindow = new AboutWindow { DataContext = ViewModel, Owner = Application.Current.MainWindow };
             aboutWindow.Loaded += AboutWindowOnLoaded;
-            aboutWindow.ShowDialog();
+            // Shown after the click has run the about command, which reloads the versions listed.
+            Dispatcher.BeginInvoke(new System.Action(() => aboutWindow.ShowDialog()));
         }
 
         /// <summary>

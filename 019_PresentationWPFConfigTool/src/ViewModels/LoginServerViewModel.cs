@@ -644,9 +644,10 @@ namespace Presentation.WPF.ConfigTool.ViewModels
                 
                 await oidcClient.GetUserInfoAsync(accessToken);
 
-                // In None or Enabled mode the tokens log the user into the server straight away.
+                // In None, Enabled or TenantsGotten mode the tokens log the user into the server
+                // straight away.
                 // In AupLogin mode they are only used to fetch tenants.
-                if (this.AupMode.OneOf(new[] { AupModeEnum.None, AupModeEnum.Enabled }))
+                if (this.AupMode.OneOf(new[] { AupModeEnum.None, AupModeEnum.Enabled, AupModeEnum.TenantsGotten }))
                 {
                     await ValidateOpenIdTokens(identityToken, accessToken, openidtest);
                     return;
@@ -792,7 +793,9 @@ namespace Presentation.WPF.ConfigTool.ViewModels
             // Ensure loaded products are loaded before launching the configtool, as all modules will be launched
             if (Application.Current is ILicensedApplication application)
             {
-                application.ReloadLicensedProducts().ContinueWith(task => { Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(new Action(() =>
+                application.ReloadLicensedProducts().ContinueWith(task => {
+                    StartPublishSubscribe();
+                    Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     if (Application.Current is IAutoLockApp autoLockApp)
                     {
@@ -804,6 +807,24 @@ namespace Presentation.WPF.ConfigTool.ViewModels
                     this.InvokeLoginEvent();
                 })); });
             }
+        }
+
+        /// <summary>
+        /// The modules' server notifications (licence utilisation, event view clients, reports)
+        /// only arrive once the shared pub/sub client runs. It is started off the UI thread before
+        /// the shell is composed; a failure is logged.
+        /// </summary>
+        private static void StartPublishSubscribe()
+        {
+            if (!PublishSubscribeFacade.Instance.IsStarted())
+            {
+                PublishSubscribeFacade.Instance.StartSync(LogPublishSubscribeError, LogPublishSubscribeError);
+            }
+        }
+
+        private static void LogPublishSubscribeError(Exception exception)
+        {
+            LoggerSupport.Write(System.Diagnostics.TraceEventType.Error, EventIds.None, nameof(StartPublishSubscribe), exception);
         }
 
         static readonly Guid UniteAdminIdentifier = Ascom.Unite.Services.DataContracts.Constants.PlatformApplicationIdentifierGuid;

@@ -631,9 +631,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             // The display header is the upper-cased copy of the text, in the current culture. The
             // application header keeps the original casing.
             this.viewData[NavigationViews.Applications].DisplayHeader = headerText.ToUpper(CultureInfo.CurrentCulture);
-            // The current view is navigated to again so the new header text and the widget
-            // navigation take effect when Applications is already shown.
-            this.NavigateToView(selectedView);
+            // The chosen widget's screen is opened, whichever view is shown now.
+            this.NavigateToView(NavigationViews.Applications);
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
@@ -15,6 +16,16 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
         public NavigationPanel()
         {
             InitializeComponent();
+
+            // The settings widgets reach the list after its data context is set, so the
+            // Applications entry is enabled as they arrive.
+            ((INotifyCollectionChanged)ApplicationSettingsWidgetList.Items).CollectionChanged += (sender, args) =>
+            {
+                if (DataContext is NavigationPanelViewModel viewModel)
+                {
+                    viewModel.ApplicationsViewEnabled = ApplicationSettingsWidgetList.Items.Count > 0;
+                }
+            };
         }
 
         private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -24,7 +35,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
             {
                 var viewModel = (NavigationPanelViewModel)DataContext;
                 var selectedItem = (UserControl)listBox.SelectedItem;
-                var header = (string)((TextBlock)selectedItem.Content).Text;
+                // A widget shows its title in a TextBlock; one without it keeps the entry's own name.
+                var header = (selectedItem.Content as TextBlock)?.Text ?? "Applications";
                 var obj = (ApplicationSettingsWidgetViewModel)selectedItem.DataContext;
                 viewModel.SetSelectedApplication(obj, header);
                 var listBoxSelection = sender as ListBox;
@@ -114,6 +126,14 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
 
         private void Applications_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            // No part exports an "Applications" screen: the entry opens the chosen settings
+            // widget's screen, the first widget's until another is chosen.
+            if (ApplicationSettingsWidgetList.SelectedItem == null && ApplicationSettingsWidgetList.Items.Count > 0)
+            {
+                ApplicationSettingsWidgetList.SelectedIndex = 0;
+                return;
+            }
+
             var navigationPanelViewModel = (NavigationPanelViewModel)DataContext;
             navigationPanelViewModel.AppSettingsViewSelected = true;
         }
