@@ -89,11 +89,13 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
             (filterModules?.SelectedItems as System.Collections.IList)?.Clear();
             (filterDeviceType?.SelectedItems as System.Collections.IList)?.Clear();
 
-            // Publishing is switched back on before the organizations are reset, so that last
-            // change is the one that triggers a single refreshed search.
-            ViewModel.DontPublishDeviceAddressFilterSearchChanged = false;
-
+            // The tree raises SelectionChanged only for organizations that were checked, so
+            // publishing stays off while it is reset and the emptied organization filter is
+            // handed to the view model afterwards, which triggers a single refreshed search.
             filterOrgs.SelectedOrganizations = new ObservableCollection<OrganizationModel>();
+
+            ViewModel.DontPublishDeviceAddressFilterSearchChanged = false;
+            ViewModel.FilterOrganizations();
         }
 
         /// <summary>

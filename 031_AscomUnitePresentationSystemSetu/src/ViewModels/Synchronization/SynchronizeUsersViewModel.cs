@@ -712,6 +712,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
       set
       {
         this.selectedOrganization = value;
+        this.OnPropertyChanged(() => this.SelectedOrganization);
         this.AddToUniteAdminCommand.RaiseCanExecuteChanged();
       }
     }
