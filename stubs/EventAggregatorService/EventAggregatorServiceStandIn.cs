@@ -1,4 +1,4 @@
-// Stand-in for the event aggregator service's REST API (EventAggregator/api/Client and api/GlobalSettings) on a loopback HttpListener, for tests; the real server is not available here.
+// Stand-in for the event aggregator service's REST API (EventAggregator/api/Client, api/GlobalSettings and api/Unite) on a loopback HttpListener, for tests; the real server is not available here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +14,7 @@ namespace EventAggregatorService
     /// <summary>
     /// Keeps the clients and global settings it is sent and answers from them. A client update must carry
     /// the client's current Timestamp, else it is refused as a concurrent update (500, ErrorType 2).
-    /// Requests without a bearer token get 401.
+    /// The activation check finds no version unsupported. Requests without a bearer token get 401.
     /// </summary>
     public class EventAggregatorServiceStandIn : IDisposable
     {
@@ -31,6 +31,12 @@ namespace EventAggregatorService
             listener.Start();
             Task.Run(Serve);
         }
+
+        /// <summary>Users that api/Unite/User/{id} answers with, by id.</summary>
+        public Dictionary<int, object> Users { get; } = new Dictionary<int, object>();
+
+        /// <summary>Locations that api/Unite/Location/{id} answers with, by id.</summary>
+        public Dictionary<int, object> Locations { get; } = new Dictionary<int, object>();
 
         /// <summary>Authorization header of each request, in order.</summary>
         public List<string> Authorizations { get; } = new List<string>();
@@ -79,7 +85,34 @@ namespace EventAggregatorService
                     return (200, null);
                 case "GET Client" when parts.Length == 1:
                     return (200, clients.Values.ToList());
-                case "POST Client":
+                case "POST Client" when parts.Length == 2 && parts[1] == "SetAllowDispatcherMode":
+                    if (!clients.TryGetValue(Guid.Parse(query["clientId"]), out var allowed))
+                    {
+                        return (404, new { Message = "Client not found" });
+                    }
+                    allowed["IsDispatchClient"] = bool.Parse(query["isAllowed"]);
+                    return (200, null);
+                case "PUT Client" when parts.Length == 2 && parts[1] == "CheckIfEventViewClientIsActivated":
+                    if (!clients.TryGetValue(Guid.Parse(query["clientId"]), out var checkedClient))
+                    {
+                        return (200, new { IdNotFound = true });
+                    }
+                    return (200, new
+                    {
+                        Activated = (bool?)checkedClient["Activated"] ?? false,
+                        IsAutomatic = (bool?)checkedClient["IsAutomatic"] ?? false,
+                        Username = (string)checkedClient["Username"],
+                        Password = (string)checkedClient["Password"]
+                    });
+                case "GET Client" when parts.Length == 3 && parts[1] == "SettingsByUsername":
+                    var username = Uri.UnescapeDataString(parts[2]);
+                    var owner = clients.Values.FirstOrDefault(client => (string)client["Username"] == username);
+                    return owner != null ? (200, owner["Settings"]) : (404, new { Message = "No client of user " + username });
+                case "GET Unite" when parts.Length == 3 && parts[1] == "User" && int.TryParse(parts[2], out var userId):
+                    return Users.TryGetValue(userId, out var user) ? (200, user) : (404, new { Message = "User not found" });
+                case "GET Unite" when parts.Length == 3 && parts[1] == "Location" && int.TryParse(parts[2], out var locationId):
+                    return Locations.TryGetValue(locationId, out var location) ? (200, location) : (404, new { Message = "Location not found" });
+                case "POST Client" when parts.Length == 1:
                     var id = Guid.TryParse(query["clientId"], out var given) ? given : Guid.NewGuid();
                     clients[id] = new JObject
                     {
@@ -90,7 +123,7 @@ namespace EventAggregatorService
                         ["Timestamp"] = NewTimestamp()
                     };
                     return (200, id);
-                case "PUT Client":
+                case "PUT Client" when parts.Length == 1:
                     var client = JObject.Parse(body);
                     if (!clients.TryGetValue((Guid)client["ClientId"], out var stored))
                     {

@@ -20,13 +20,14 @@ public sealed class EventAggregatorServer : IDisposable
 {
     private readonly LoopbackTls tls = new LoopbackTls();
     private readonly TokenServiceStandIn tokenService;
-    private readonly EventAggregatorServiceStandIn eventAggregator;
+
+    public EventAggregatorServiceStandIn EventAggregator { get; }
 
     public EventAggregatorServer()
     {
         tokenService = new TokenServiceStandIn(tls.BaseAddress);
         tokenService.Users["admin"] = "secret";
-        eventAggregator = new EventAggregatorServiceStandIn(tls.BaseAddress);
+        EventAggregator = new EventAggregatorServiceStandIn(tls.BaseAddress);
         ClaimsIdentitySessionManager.ServerUrl = "127.0.0.1";
         ClaimsIdentitySessionManager.ServerPort = tls.Port.ToString();
         EventViewFacade.Instance.LoginWithUsernamePassword("admin", "secret", false).GetAwaiter().GetResult();
@@ -34,13 +35,13 @@ public sealed class EventAggregatorServer : IDisposable
 
     public void Dispose()
     {
-        eventAggregator.Dispose();
+        EventAggregator.Dispose();
         tokenService.Dispose();
         tls.Dispose();
     }
 }
 
-public class EventViewFacadeTests : IClassFixture<EventAggregatorServer>
+public partial class EventViewFacadeTests : IClassFixture<EventAggregatorServer>
 {
     private readonly EventViewFacade facade = EventViewFacade.Instance;
 

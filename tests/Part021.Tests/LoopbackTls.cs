@@ -19,9 +19,14 @@ internal sealed class LoopbackTls : IDisposable
         free.Stop();
 
         var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-        OpenSsl($"req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=127.0.0.1/O=test{Port} -addext subjectAltName=IP:127.0.0.1 -keyout {dir}/key.pem -out {dir}/cert.pem");
+        do
+        {
+            OpenSsl($"genrsa -out {dir}/key.pem 2048");
+            OpenSsl($"rsa -in {dir}/key.pem -outform PVK -pvk-none -out {dir}/key.pvk");
+        }
+        while (!MonoTlsAccepts(File.ReadAllBytes($"{dir}/key.pvk")));
+        OpenSsl($"req -x509 -key {dir}/key.pem -days 1 -subj /CN=127.0.0.1/O=test{Port} -addext subjectAltName=IP:127.0.0.1 -out {dir}/cert.pem");
         OpenSsl($"x509 -in {dir}/cert.pem -outform DER -out {dir}/cert.cer");
-        OpenSsl($"rsa -in {dir}/key.pem -outform PVK -pvk-none -out {dir}/key.pvk");
         Install($"{dir}/cert.cer", "httplistener", Port + ".cer");
         Install($"{dir}/key.pvk", "httplistener", Port + ".pvk");
         Install($"{dir}/cert.pem", "new-certs/Trust", OpenSsl($"x509 -in {dir}/cert.pem -noout -hash").Trim() + ".0");
@@ -33,6 +38,28 @@ internal sealed class LoopbackTls : IDisposable
     public string BaseAddress => $"https://127.0.0.1:{Port}/";
 
     public void Dispose() => files.ForEach(File.Delete);
+
+    /// <summary>
+    /// Mono hands the key to its TLS server as DER with each private part at its full width, so a part whose
+    /// top byte is zero and whose next byte is below 0x80 (about one key in twenty, mostly D) carries a redundant
+    /// leading zero, which the server refuses: every handshake is then closed. Such a key is made again.
+    /// </summary>
+    private static bool MonoTlsAccepts(byte[] pvk)
+    {
+        // PVK: 24-byte file header, 8-byte blob header, RSAPUBKEY (magic, bit length, exponent), then the
+        // little-endian modulus, P, Q, DP, DQ, InverseQ (half width each) and D.
+        var width = BitConverter.ToInt32(pvk, 36) / 8;
+        var end = 44 + width;
+        foreach (var field in new[] { width / 2, width / 2, width / 2, width / 2, width / 2, width })
+        {
+            end += field;
+            if (pvk[end - 1] == 0 && pvk[end - 2] < 0x80)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
 
     private void Install(string source, string folder, string name)
     {
