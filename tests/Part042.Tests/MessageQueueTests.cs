@@ -172,6 +172,8 @@ namespace Part042.Tests
                 replaced.Dispose();
                 using (new RpcServer<string, string>(queue, bus, serializer, s => "new", enableConsumerCheck: false))
                 {
+                    // The listeners are made in the background; both are up before the connection drops.
+                    await Task.Delay(500);
                     bus.Connection.Close();
                     Assert.True(await reopened.WaitAsync(10000));
                     for (var i = 0; i < 4; i++)
