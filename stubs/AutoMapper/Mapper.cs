@@ -13,7 +13,8 @@ namespace AutoMapper
     /// </summary>
     public static class Mapper
     {
-        private static readonly object Sync = new object();
+        // Also held while a map's configuration changes, so that no build reads a map half-changed.
+        internal static readonly object Sync = new object();
 
         // Registering a pair again replaces its earlier configuration.
         private static readonly Dictionary<Tuple<Type, Type>, TypeMap> TypeMaps = new Dictionary<Tuple<Type, Type>, TypeMap>();
@@ -137,6 +138,10 @@ namespace AutoMapper
             return new AM8::AutoMapper.MapperConfiguration(cfg =>
             {
                 cfg.CreateMissingTypeMaps = createMissingTypeMaps;
+
+                // As in AutoMapper 4, a destination is built through its public parameterless constructor
+                // where it has one and the member maps then fill it; otherwise through TypeMap.MappingConstructor.
+                cfg.ShouldUseConstructor = c => c.GetParameters().Length == 0 || c == TypeMap.MappingConstructor(c.DeclaringType);
                 foreach (var map in maps)
                 {
                     map.Apply(cfg);

@@ -22,6 +22,17 @@ namespace AutoMapper
 
         public Type DestinationType { get; }
 
+        /// <summary>
+        /// The constructor a destination without a public parameterless one is built through: the
+        /// public one with the most parameters. Its parameters take the member maps of the same name.
+        /// </summary>
+        internal static ConstructorInfo MappingConstructor(Type destinationType)
+        {
+            return destinationType.IsClass && !destinationType.IsAbstract && destinationType.GetConstructor(Type.EmptyTypes) == null
+                ? destinationType.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault()
+                : null;
+        }
+
         public PropertyMap FindOrCreatePropertyMapFor(PropertyAccessor destinationProperty)
         {
             return new PropertyMap(this, destinationProperty.Name);
@@ -144,6 +155,15 @@ namespace AutoMapper
                 expression.ForMember(member.Key, member.Value.Apply);
             }
 
+            foreach (var parameter in MappingConstructor(typeof(TDestination))?.GetParameters() ?? new ParameterInfo[0])
+            {
+                var member = members.FirstOrDefault(m => string.Equals(m.Key, parameter.Name, StringComparison.OrdinalIgnoreCase)).Value;
+                if (member != null)
+                {
+                    expression.ForCtorParam(parameter.Name, member.ApplyToParameter);
+                }
+            }
+
             foreach (var property in typeof(TDestination).GetProperties())
             {
                 if (!members.ContainsKey(property.Name) && property.IsDefined(typeof(IgnoreMapAttribute), true))
@@ -157,15 +177,23 @@ namespace AutoMapper
         {
             var options = new MemberConfigurationExpression<TSource, TDestination>();
             memberOptions(options);
-            members[name] = options;
-            Mapper.Changed();
+            lock (Mapper.Sync)
+            {
+                members[name] = options;
+                Mapper.Changed();
+            }
+
             return this;
         }
 
         private MappingExpression<TSource, TDestination> AddTypeAction(Action<AM8::AutoMapper.IMappingExpression<TSource, TDestination>> action)
         {
-            typeActions.Add(action);
-            Mapper.Changed();
+            lock (Mapper.Sync)
+            {
+                typeActions.Add(action);
+                Mapper.Changed();
+            }
+
             return this;
         }
     }
@@ -174,24 +202,36 @@ namespace AutoMapper
     {
         private readonly List<Action<AM8::AutoMapper.IMemberConfigurationExpression<TSource, TDestination, object>>> actions = new List<Action<AM8::AutoMapper.IMemberConfigurationExpression<TSource, TDestination, object>>>();
 
+        // What a constructor parameter of the member's name is given; the last setting wins.
+        private Action<AM8::AutoMapper.ICtorParamConfigurationExpression<TSource>> parameterAction;
+
         public void MapFrom<TMember>(Expression<Func<TSource, TMember>> sourceMember)
         {
             actions.Add(o => o.MapFrom(sourceMember));
+            parameterAction = o => o.MapFrom(sourceMember);
         }
 
         public void Ignore()
         {
             actions.Add(o => o.Ignore());
+            parameterAction = o => o.MapFrom<object>((source, context) => null);
         }
 
         public void UseValue<TValue>(TValue value)
         {
             actions.Add(o => o.MapFrom((source, destination) => value));
+            parameterAction = o => o.MapFrom((source, context) => value);
         }
 
         public void ResolveUsing(Func<TSource, object> resolver)
         {
             actions.Add(o => o.MapFrom((source, destination) => resolver(source)));
+            parameterAction = o => o.MapFrom((source, context) => resolver(source));
+        }
+
+        internal void ApplyToParameter(AM8::AutoMapper.ICtorParamConfigurationExpression<TSource> options)
+        {
+            parameterAction?.Invoke(options);
         }
 
         internal void Apply(AM8::AutoMapper.IMemberConfigurationExpression<TSource, TDestination, object> options)
