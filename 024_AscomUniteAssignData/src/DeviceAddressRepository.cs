@@ -66,7 +66,7 @@ namespace Ascom.Unite.Assign.Data
             // FunctionalAndSharedWithDeviceExtension kinds are returned.
             return (await this.GetAll()).Where(device => device.Organization != null && device.Organization.Id == orgId && device.Kind.OneOf(
                                                     DeviceAddressKindModel.Functional,
-                                                    DeviceAddressKindModel.FunctionalAndSharedWithDeviceExtension
+                                                    DeviceAddressKindModel.SharedWithDeviceExtension
                                                     )).ToList();
         }
 
@@ -144,7 +144,7 @@ namespace Ascom.Unite.Assign.Data
 
             // Devices that are not cached, or not Physical, are ignored; the handler does not load
             // them from the server.
-            if (deviceAddress?.Kind == DeviceAddressKindModel.Physical)
+            if (deviceAddress?.Kind == DeviceAddressKindModel.Shared)
             {
                 // Mark the physical device as connected, update the User in the device address
                 var u = await this.UniteFacade.Users.GetUser(not.UserId);

@@ -81,7 +81,7 @@ namespace Ascom.Unite.Assign.Data
                             {
                                 AdmittedLocation = bed.Name,
                                 AdmittedLocationId = bed.Id,
-                                AdmittedLocationType = PatientInformationLocationTypeEnumModel.Unknown,
+                                AdmittedLocationType = PatientInformationLocationTypeEnumModel.Unite,
                                 BirthDate = new DateTime(1900 + this.rnd.Next(110), this.rnd.Next(1, 12), this.rnd.Next(1, 28)),
                                 FirstName = namesInfo[x].Item1,
                                 MiddleName = namesInfo[x].Item2,
@@ -89,8 +89,8 @@ namespace Ascom.Unite.Assign.Data
                                 Gender = new PatientInformationGenderDataModel() { Type = this.rnd.NextDouble() >= 0.5 ? PatientInformationGenderTypeEnumModel.Female : PatientInformationGenderTypeEnumModel.Male },
                                 Id = Guid.NewGuid().ToString(),
                                 PatientId = Guid.NewGuid().ToString(),
-                                State = PatientInformationStateEnumModel.Active,
-                                Status = PatientInformationStatusTypeModel.Registered,
+                                State = PatientInformationStateEnumModel.Admitted,
+                                Status = PatientInformationStatusTypeModel.Occupied,
                                 TimeDate = DateTime.Now
 
                             };

@@ -20,11 +20,15 @@ namespace Ascom.Unite.Services.DataContracts
         [EnumMember]
         Fixed,
 
+        /// <summary>
+        /// Names the server parts use: a user's regular number is personal; an additional
+        /// number on a shared device type is shared.
+        /// </summary>
         [EnumMember]
-        Additional,
+        Additional = Shared,
 
         [EnumMember]
-        Regular,
+        Regular = Personal,
 
         [EnumMember]
         SharedWithDevice = Shared,

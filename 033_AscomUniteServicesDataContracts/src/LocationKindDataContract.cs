@@ -41,35 +41,42 @@ namespace Ascom.Unite.Services.DataContracts
         [EnumMember]
         Custom = 7,
 
-        [EnumMember]
-        Complex,
-
-        [EnumMember]
-        Level,
-
-        [EnumMember]
-        Group,
-
-        [EnumMember]
-        Facility,
-
-        [EnumMember]
-        Unit,
-
-        [EnumMember]
-        Section,
-
-        [EnumMember]
-        Network,
-
-        [EnumMember]
-        BillingArea,
-
-        [EnumMember]
-        LoadingZone,
-
+        /// <summary>
+        /// The site above the buildings, and a unit: the clients name these too.
+        /// </summary>
         [EnumMember]
         Site = -1,
+
+        [EnumMember]
+        Unit = 12,
+
+        /// <summary>
+        /// Kinds the server tests for or maps from source types this version has no location of:
+        /// no location carries them.
+        /// </summary>
+        [EnumMember]
+        Complex = 8,
+
+        [EnumMember]
+        Level = 9,
+
+        [EnumMember]
+        Group = 10,
+
+        [EnumMember]
+        Facility = 11,
+
+        [EnumMember]
+        Section = 13,
+
+        [EnumMember]
+        Network = 14,
+
+        [EnumMember]
+        BillingArea = 15,
+
+        [EnumMember]
+        LoadingZone = 16,
 
         /// <summary>
         /// The system setup's name for a toilet; without EnumMember it serializes as Toilet.

@@ -14,16 +14,20 @@ namespace Ascom.Unite.Services.DataContracts
         Department = 1,
         Location = 2,
         Event = 3,
-        Organization,
-        UnaMap,
-        EventTranslation,
-        Org,
-        Telligence,
-        Module,
-        Disabled,
-        DepartmentNurseCallIntegration,
-        RemoteOrganizationToLocalOrganization,
-        RemoteOrganizationToLocalLocation,
+        Organization = 4,
+        UnaMap = 5,
+        EventTranslation = 6,
+        Telligence = 8,
+        Module = 9,
+        Disabled = 10,
+        DepartmentNurseCallIntegration = 11,
+        RemoteOrganizationToLocalLocation = 13,
         Departments = Department,
+
+        /// <summary>
+        /// Other names the parts use for the organization map.
+        /// </summary>
+        Org = Organization,
+        RemoteOrganizationToLocalOrganization = Organization,
     }
 }

@@ -32,19 +32,26 @@ namespace Ascom.Unite.Services.DataContracts
         [EnumMember]
         License = 6,
 
+        /// <summary>
+        /// Names the server parts use for the kinds above.
+        /// </summary>
         [EnumMember]
-        Parallel,
+        MulticastCategory = Multicast,
 
         [EnumMember]
-        Tactical,
+        Tactical = Sequential,
 
         [EnumMember]
-        External,
+        UnknownSendKind = Broadcast,
+
+        /// <summary>
+        /// Kinds the server tests for that this version has no group of: nothing stores or sends
+        /// them.
+        /// </summary>
+        [EnumMember]
+        External = 9,
 
         [EnumMember]
-        MulticastCategory,
-
-        [EnumMember]
-        UnknownSendKind,
+        Parallel = 10,
     }
 }

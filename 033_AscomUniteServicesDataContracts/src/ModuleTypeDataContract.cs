@@ -93,40 +93,46 @@ namespace Ascom.Unite.Services.DataContracts
         [EnumMember]
         UnitePlatformServer = UniteSystemCore,
 
+        /// <summary>
+        /// Names the server parts use for the kinds above.
+        /// </summary>
         [EnumMember]
-        Virtual,
+        NotSet = Unknown,
 
         [EnumMember]
-        NotSet,
+        TelligenceConnect = Telligence,
 
         [EnumMember]
-        Una,
-
-        [EnumMember]
-        VoIP,
-
-        [EnumMember]
-        DectIpGatewayCtm80,
-
-        [EnumMember]
-        DectIpBaseStation,
-
-        [EnumMember]
-        DectIpViper,
-
-        [EnumMember]
-        CordlessGsm,
-
-        [EnumMember]
-        CordlessAml,
-
-        [EnumMember]
-        TelligenceConnect,
-
-        [EnumMember]
-        SourceTelecareIntegrated,
+        DectIpGatewayCtm80 = IPDect,
 
         [EnumMember]
         EzCare = EZCare,
+
+        /// <summary>
+        /// Kinds the server tests for that this version has no module of: no module carries them.
+        /// </summary>
+        [EnumMember]
+        Virtual = 12,
+
+        [EnumMember]
+        Una = 14,
+
+        [EnumMember]
+        VoIP = 15,
+
+        [EnumMember]
+        DectIpBaseStation = 17,
+
+        [EnumMember]
+        DectIpViper = 18,
+
+        [EnumMember]
+        CordlessGsm = 19,
+
+        [EnumMember]
+        CordlessAml = 20,
+
+        [EnumMember]
+        SourceTelecareIntegrated = 22,
     }
 }

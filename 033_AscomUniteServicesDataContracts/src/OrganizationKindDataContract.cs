@@ -26,13 +26,22 @@ namespace Ascom.Unite.Services.DataContracts
         [EnumMember]
         Custom,
 
+        /// <summary>
+        /// The site at the top of the organization tree; the clients name it too.
+        /// </summary>
         [EnumMember]
         Site,
 
+        /// <summary>
+        /// A kind the server tests for that this version has no organization of: none carries it.
+        /// </summary>
         [EnumMember]
         Asset,
 
+        /// <summary>
+        /// The server parts' name for the organizations above the units.
+        /// </summary>
         [EnumMember]
-        Organisation,
+        Organisation = Department,
     }
 }

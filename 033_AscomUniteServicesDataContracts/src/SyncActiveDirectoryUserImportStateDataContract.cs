@@ -130,11 +130,15 @@ namespace Ascom.Unite.Services.DataContracts
         [EnumMember]
         FailedUserDeviceTypeOnMultipleModules,
 
+        /// <summary>
+        /// Names the server parts use: a user not imported yet is ready to import; a delete
+        /// marked by hand, not by the automatic sync, is marked as pending delete.
+        /// </summary>
         [EnumMember]
-        NotImported,
+        NotImported = ReadyToImport,
 
         [EnumMember]
-        PendingManualDelete,
+        PendingManualDelete = MarkedAsPendingDelete,
 
         [EnumMember]
         PendingGroupFix = MarkedAsPendingGroupFix,

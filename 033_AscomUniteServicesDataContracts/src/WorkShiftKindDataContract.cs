@@ -20,13 +20,17 @@ namespace Ascom.Unite.Services.DataContracts
         [EnumMember]
         Static,
 
+        /// <summary>
+        /// Names the server parts use: the shifts of the Basic strategy and the one-day set that
+        /// wraps to the next day are static; a single dated shift is dynamic.
+        /// </summary>
         [EnumMember]
-        Basic,
+        Basic = Static,
 
         [EnumMember]
-        OneDay,
+        OneDay = Static,
 
         [EnumMember]
-        Single,
+        Single = Dynamic,
     }
 }

@@ -44,16 +44,20 @@ namespace Ascom.Unite.Services.DataContracts
         [EnumMember]
         RoleV2Dynamic,
 
+        /// <summary>
+        /// Names other parts use: the mobile strategies, which alone take zones, are the role V2
+        /// ones; an area without shifts of its own is Basic.
+        /// </summary>
         [EnumMember]
-        MobileFullTimeOnly,
+        MobileFullTimeOnly = RoleV2Static,
 
         [EnumMember]
-        MobilePartTimeOnly,
+        MobilePartTimeOnly = RoleV2Dynamic,
 
         [EnumMember]
-        NoWorkShift,
+        NoWorkShift = Basic,
 
         [EnumMember]
-        SharedWorkShift,
+        SharedWorkShift = Basic,
     }
 }

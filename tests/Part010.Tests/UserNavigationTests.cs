@@ -63,11 +63,11 @@ namespace Part010.Tests
             events.GetEvent<SearchMessageGroupFilterEvent>().Subscribe(groupFilters.Add);
 
             navigation.ModuleFilterIds.Add(7);
-            navigation.SelectedSendKinds.Add(MessagingGroupSendKindModel.Alarm);
+            navigation.SelectedSendKinds.Add(MessagingGroupSendKindModel.Multicast);
 
             Assert.Equal(new[] { 7 }, userFilters.Last().MemberOfModuleIds);
             Assert.Null(userFilters.Last().OrganizationIds);
-            Assert.Equal(MessagingGroupSendKindModel.Alarm, groupFilters.Last().SendKinds.Single());
+            Assert.Equal(MessagingGroupSendKindModel.Multicast, groupFilters.Last().SendKinds.Single());
             navigation.SelectedSendKinds.Clear();
             Assert.Equal(navigation.SendKinds.Select(kind => kind.Model).ToList(), groupFilters.Last().SendKinds.ToList());
         }

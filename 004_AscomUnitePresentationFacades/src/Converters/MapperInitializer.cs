@@ -327,8 +327,11 @@ namespace Ascom.Unite.Presentation.Facades.Converters
 				Mapper.CreateMap<MessagingGroupDataContract, MessagingGroupModel>();
 				// Roles, child groups, parent groups and the access right group are never sent
 				// when a messaging group model is mapped to the contract. Those links are only
-				// read when receiving.
+				// read when receiving. A group nested in another model goes out as its
+				// MessagingGroupConverter would send it: an assignment or response team is a
+				// Sequential group with its team kind.
 				Mapper.CreateMap<MessagingGroupModel, MessagingGroupDataContract>()
+					.ForMember(dest => dest.SendKind, opt => opt.MapFrom(src => src.SendKind == MessagingGroupSendKindModel.AssignmentTeam || src.SendKind == MessagingGroupSendKindModel.ResponseTeam ? MessagingGroupSendKindDataContract.Sequential : (MessagingGroupSendKindDataContract)src.SendKind))
 					.ForMember(dest => dest.AssignmentRoles, opt => opt.Ignore())
 					.ForMember(dest => dest.MessagingGroupChildren, opt => opt.Ignore())
 					.ForMember(dest => dest.MessagingGroupParents, opt => opt.Ignore())

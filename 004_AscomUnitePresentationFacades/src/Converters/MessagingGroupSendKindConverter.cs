@@ -35,9 +35,11 @@ namespace Ascom.Unite.Presentation.Facades.Converters
         /// <returns></returns>
         public static MessagingGroupSendKindDataContract Convert(this MessagingGroupSendKindModel model)
         {
-            // The model values AssignmentTeam and ResponseTeam are mapped here without being
-            // changed to Sequential.
-            return AutoMapper.Mapper.Map<MessagingGroupSendKindDataContract>(model);
+            // AssignmentTeam and ResponseTeam are Sequential groups on the wire; their team kind
+            // travels apart, in MessagingGroupConverter.
+            return model == MessagingGroupSendKindModel.AssignmentTeam || model == MessagingGroupSendKindModel.ResponseTeam
+                ? MessagingGroupSendKindDataContract.Sequential
+                : AutoMapper.Mapper.Map<MessagingGroupSendKindDataContract>(model);
         }
     }
 }

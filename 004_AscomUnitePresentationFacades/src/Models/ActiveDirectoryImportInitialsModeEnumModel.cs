@@ -21,12 +21,6 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// <summary>
     /// Leave empty
     /// </summary>
-    DoNotImportAndLeaveEmpty,
-    /// <summary>
-    /// Names the other parts use; they have no data-contract counterpart.
-    /// </summary>
-    AtAdUserCreationInUnitePlatform,
-    EnabledWithConfigurationField,
-    Force
+    DoNotImportAndLeaveEmpty
   }
 }

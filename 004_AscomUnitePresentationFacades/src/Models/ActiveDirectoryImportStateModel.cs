@@ -30,14 +30,9 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     Failed,
     /// <summary>
-    /// Names the other parts use; they have no data-contract counterpart.
+    /// A state one screen tests for that this version has no group state of: no group carries
+    /// it.
     /// </summary>
-    ActiveDirectoryPermissionIssue,
-    AdvancedSettingsChanged,
-    Busy,
-    CheckingOnActiveDirectory,
-    Configured,
-    Error,
-    GroupSettingsChanged
+    ActiveDirectoryPermissionIssue = 5
   }
 }

@@ -75,11 +75,6 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     NotSet = 255,
 
-    /// <summary>
-    /// No colour; the same value as NotSet.
-    /// </summary>
-    None = NotSet,
-
     Magenta = 13,
 
     LightBlue = 14,

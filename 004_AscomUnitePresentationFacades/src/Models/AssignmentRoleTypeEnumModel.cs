@@ -25,20 +25,18 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     OnCall,
     /// <summary>
-    /// Names the other parts use; they have no data-contract counterpart.
+    /// Names the other parts use for the organization (unit) roles.
     /// </summary>
-    AllOnShift,
-    Assignees,
-    DualModeNotificationReceiver,
-    IndirectPrecedInThisVersionIs2,
-    Individual,
-    NotSet,
-    OnCallRole,
-    ReplyTo,
-    Role,
-    Site,
-    Team,
-    Unit,
-    UnitMemberRole
+    Unit = Organization,
+    UnitMemberRole = Organization,
+    Site = Organization,
+    ReplyTo = Organization,
+    DualModeNotificationReceiver = Organization,
+
+    /// <summary>
+    /// A role type one screen tests for that this version has no role of: no role carries it
+    /// and it is never sent.
+    /// </summary>
+    AllOnShift = 20
   }
 }

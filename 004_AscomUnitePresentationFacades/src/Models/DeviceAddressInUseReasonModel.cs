@@ -35,11 +35,11 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     UserMainDevice,
     /// <summary>
-    /// Names the other parts use; they have no data-contract counterpart.
+    /// Names the other parts use for the reasons above.
     /// </summary>
-    Assign,
-    MessagingGroup,
-    MessagingGroups,
-    WorkShiftsOrCatchNetProcedures
+    MessagingGroup = PartOfMessagingGroup,
+    MessagingGroups = PartOfMessagingGroup,
+    Assign = PartOfWorkShiftAssignment,
+    WorkShiftsOrCatchNetProcedures = PartOfWorkShiftAssignment
   }
 }

@@ -30,42 +30,11 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     SharedWithDeviceExtension,
     /// <summary>
-    /// Names the other parts use; they have no data-contract counterpart.
+    /// Number types some screens test for that this version has no kind for: no address
+    /// carries them and they are never sent.
     /// </summary>
-    Alias,
-    All,
-    Axess,
-    B2,
-    Bluetooth,
-    CallId,
-    Device,
-    DeviceLess,
-    FixedNumber,
-    Function,
-    FunctionalAndSharedWithDeviceExtension,
-    FunctionalNumber,
-    FunctionalPhone,
-    Handset,
-    Individual,
-    InvitedShared,
-    Mobile,
-    NetctUser,
-    NetctUserDevice,
-    None,
-    NumberText,
-    Nurse,
-    NurseCall,
-    OnCall,
-    PersonalNumber,
-    Physical,
-    PublicNumber,
-    SharedDevice,
-    SharedNumber,
-    SharedTerminalPhone,
-    SharedWithUserExtension,
-    SipAddress,
-    Site,
-    Standard,
-    Voice
+    All = 6,
+    SipAddress = 36,
+    Site = 37
   }
 }

@@ -80,11 +80,12 @@ namespace Ascom.Unite.Presentation.Facades.Models
             IdAndNumberAddressOnly,
             WithoutUserImage,
             Small,
+
             /// <summary>
-            /// Names the other parts use; they have no data-contract counterpart.
+            /// Names other parts use for a search that needs the full device addresses.
             /// </summary>
-            FunctionalAndPhysical,
-            Pager
+            FunctionalAndPhysical = Normal,
+            Pager = Normal
         }
 
         /// <summary>

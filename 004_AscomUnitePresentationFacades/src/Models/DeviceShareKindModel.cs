@@ -22,19 +22,21 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     None = NotShared,
     /// <summary>
-    /// Names the other parts use; they have no data-contract counterpart.
+    /// Names the other parts use for the kinds above: a type not shared (numbers of one user or
+    /// one function), one a user logs in to with the user's own extension, and one that keeps
+    /// the device's extension (shared numbers, Axess).
     /// </summary>
-    Axess = 4,
-    Device = 5,
-    Function = 6,
-    Invited = 7,
-    Personal = 8,
-    Protected = 9,
-    Shared = 10,
-    SharedWithDevice = 11,
-    SharedWithUserPhone = 12,
-    System = 13,
-    UnSmartShared = 14,
-    User = 15
+    Function = NotShared,
+    Personal = NotShared,
+    User = SharedWithUserExtension,
+    Invited = SharedWithUserExtension,
+    Protected = SharedWithUserExtension,
+    SharedWithUserPhone = SharedWithUserExtension,
+    Device = SharedWithDeviceExtension,
+    Shared = SharedWithDeviceExtension,
+    SharedWithDevice = SharedWithDeviceExtension,
+    UnSmartShared = SharedWithDeviceExtension,
+    System = SharedWithDeviceExtension,
+    Axess = SharedWithDeviceExtension
   }
 }

@@ -40,23 +40,28 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     FromIntegration,
     /// <summary>
-    /// Names the other parts use; they have no data-contract counterpart.
+    /// Names the other parts use for the kinds above.
     /// </summary>
-    Adaptive,
-    All,
-    AllAssignedInOneRole,
-    AllAssignedRoles,
-    AllAssignedRolesByZone,
-    AllInactive,
-    CatchnetRecipient,
-    CatchnetRecipientAllEvents,
-    Inverted,
-    MainProcedureUser,
-    PreviousAssignees,
-    PreviousLevel,
-    Selected,
-    SenderCatchnet,
-    SpecificRole,
-    Zones
+    SpecificRole = Default,
+    AllAssignedInOneRole = ForAllAssigned,
+    AllAssignedRoles = ForAllAssigned,
+    MainProcedureUser = ForAllAssigned,
+    All = ForAllAssigned,
+    Inverted = ForAllAssigned,
+    Zones = ZoneAssigned,
+    AllAssignedRolesByZone = ZoneAssigned,
+    PreviousAssignees = PreviousLevelAssigned,
+    PreviousLevel = PreviousLevelAssigned,
+    CatchnetRecipientAllEvents = AllEventsAssigned,
+    CatchnetRecipient = EventAssigned,
+    SenderCatchnet = FromIntegration,
+
+    /// <summary>
+    /// Group headers a selection box tests for that this version has no kind of: no level
+    /// carries them and they are never sent.
+    /// </summary>
+    Adaptive = 7,
+    AllInactive = 12,
+    Selected = 19
   }
 }

@@ -14,26 +14,24 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Bed,
         DutyArea,
         Custom,
+
         /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
+        /// The site above the buildings, and a unit, at the numbers the contract gives them.
         /// </summary>
-        Area,
-        CalledLocation,
-        CareProvider,
-        CheckPoint,
-        Department,
-        DepartmentGroup,
-        DoorLocation,
-        Hospital,
-        HospitalGroup,
-        Organization,
-        PillowSpeakerLocation,
-        Root,
-        Site,
-        Stream,
-        ToiletLocation,
-        TrackingArea,
-        Unit,
-        Unknown
+        Site = -1,
+        Unit = 12,
+
+        /// <summary>
+        /// Kinds some screens test for that this version has no location of: no location carries
+        /// them and they are never sent.
+        /// </summary>
+        CareProvider = 18,
+        CheckPoint = 19,
+        Department = 20,
+        Stream = 21,
+        DepartmentGroup = 22,
+        TrackingArea = 23,
+        HospitalGroup = 24,
+        Unknown = 25
     }
 }

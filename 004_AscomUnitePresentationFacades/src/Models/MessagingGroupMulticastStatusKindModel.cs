@@ -7,10 +7,6 @@ namespace Ascom.Unite.Presentation.Facades.Models
     {
         Ok,
         Pending,
-        Error,
-        /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
-        /// </summary>
-        Failure
+        Error
     }
 }

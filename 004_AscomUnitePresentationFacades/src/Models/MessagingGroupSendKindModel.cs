@@ -14,25 +14,17 @@ namespace Ascom.Unite.Presentation.Facades.Models
         License,
         AssignmentTeam,
         ResponseTeam,
+
         /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
+        /// Kinds some screens test for that this version has no group of: no group carries them
+        /// and they are never sent.
         /// </summary>
-        Access,
-        Alarm,
-        Assignment,
-        Audio,
-        Backup,
-        BroadcastArea,
-        Call,
-        Dynamic,
-        ExternalTeamChat,
-        FacilityChat,
-        InternalTeamChat,
-        OpenIdAccessConfig,
-        OpenSound,
-        Paging,
-        PredefinedLicense,
-        Team,
-        Unknown
+        Audio = 12,
+        BroadcastArea = 14,
+        ExternalTeamChat = 17,
+        FacilityChat = 18,
+        InternalTeamChat = 19,
+        OpenSound = 21,
+        Paging = 22
     }
 }

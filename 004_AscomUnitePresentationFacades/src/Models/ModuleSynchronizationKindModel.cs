@@ -24,13 +24,6 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Synchronization,
         User,
         SourceTopology,
-        Licensing,
-        /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
-        /// </summary>
-        BroadcastMessagingGroups,
-        MulticastMessagingGroups,
-        SequentialMessagingGroups,
-        Users
+        Licensing
     }
 }

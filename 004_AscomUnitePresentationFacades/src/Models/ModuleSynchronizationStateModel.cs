@@ -8,10 +8,6 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Initializing,
         InProgress,
         Succeeded,
-        Failed,
-        /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
-        /// </summary>
-        INPROGRESS
+        Failed
     }
 }

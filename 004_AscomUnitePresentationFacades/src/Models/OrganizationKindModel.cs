@@ -8,23 +8,16 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Department,
         Unit,
         Custom,
+
         /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
+        /// The site at the top of the organization tree, at the number the contract gives it.
         /// </summary>
-        Application,
-        CareRelated,
-        CommandChain,
-        Customer,
-        Generic,
-        Global,
-        Group,
-        LocalOperator,
-        Organization,
-        PhysicalSecurity,
-        Root,
-        Site,
-        State,
-        SubNetwork,
-        SubProject
+        Site = 3,
+
+        /// <summary>
+        /// A kind one screen tests for that this version has no organization of: none carries it
+        /// and it is never sent.
+        /// </summary>
+        SubProject = 17
     }
 }

@@ -6,10 +6,6 @@ namespace Ascom.Unite.Presentation.Facades.Models
     public enum PatientInformationLocationTypeEnumModel
     {
         Unite,
-        External,
-        /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
-        /// </summary>
-        Unknown
+        External
     }
 }

@@ -18,9 +18,5 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Diet,
         NotSet,
         Wander,
-        /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
-        /// </summary>
-        None
     }
 }

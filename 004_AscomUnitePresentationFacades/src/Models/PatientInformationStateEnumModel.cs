@@ -7,11 +7,6 @@ namespace Ascom.Unite.Presentation.Facades.Models
     {
         Created,
         Admitted,
-        Discharged,
-        /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
-        /// </summary>
-        Active,
-        Normal
+        Discharged
     }
 }

@@ -7,14 +7,6 @@ namespace Ascom.Unite.Presentation.Facades.Models
     {
         UnOccupied,
         Occupied,
-        NoAccess,
-        /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
-        /// </summary>
-        Active,
-        Hidden,
-        NormalPatientInformation,
-        OK,
-        Registered
+        NoAccess
     }
 }

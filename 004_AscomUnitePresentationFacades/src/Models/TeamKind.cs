@@ -15,23 +15,28 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Brown,
         Red,
         Cerise,
+
         /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
+        /// Names the other parts use. The area's team without a kind (its staff, not a team):
         /// </summary>
-        BureauOfMissingPersons,
-        Calls,
-        CommonTeam,
-        Default,
-        Extra,
-        HisGod,
-        Idle,
-        Local,
-        NoSpecific,
-        NoTeam,
-        PrimaryOnCall,
-        Radio,
-        SecondaryOnCall,
-        Unavailable,
-        WorkShift
+        NoTeam = None,
+        NoSpecific = None,
+        Default = None,
+        CommonTeam = None,
+        Local = None,
+        WorkShift = None,
+
+        /// <summary>
+        /// The nine team kinds a unit picks from when it adds a team, in the order of the colours.
+        /// </summary>
+        PrimaryOnCall = Purple,
+        SecondaryOnCall = Blue,
+        Idle = Yellow,
+        Unavailable = Orange,
+        Extra = Turquoise,
+        Calls = Green,
+        BureauOfMissingPersons = Brown,
+        Radio = Red,
+        HisGod = Cerise
     }
 }

@@ -7,15 +7,17 @@ namespace Ascom.Unite.Presentation.Facades.Models
     {
         Dynamic,
         Static,
+
         /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
+        /// Names the other parts use: the dated shifts of a calendar based unit (Dynamic) and the
+        /// predefined shifts of a day, which repeat every day (Static).
         /// </summary>
-        Consecutive,
-        Ending,
-        Fixed,
-        Read,
-        Read_Write,
-        Regular,
-        Standby
+        Regular = Dynamic,
+        Read_Write = Dynamic,
+        Fixed = Static,
+        Consecutive = Static,
+        Ending = Static,
+        Standby = Static,
+        Read = Static
     }
 }

@@ -39,7 +39,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         /// </summary>
         private static class OrganizationKindEnum
         {
-            public const int WorkGroup = (int)OrganizationKindModel.Group;
+            public const int WorkGroup = (int)OrganizationKindModel.Custom;
         }
     }
 }

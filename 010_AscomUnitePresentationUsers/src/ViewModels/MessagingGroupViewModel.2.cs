@@ -103,7 +103,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 				OnPropertyChanged(() => OpenIdRoleEnabled);
 				// Toggling OpenId role support changes the custom access groups only for OpenId
 				// access groups.
-				if (MessagingGroupModel.SendKind == MessagingGroupSendKindModel.OpenIdAccessConfig)
+				if (MessagingGroupModel.SendKind == MessagingGroupSendKindModel.CustomAccess)
 				{
 					RefreshCustomAccessRightGroups();
 				}
@@ -174,11 +174,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 					// An OpenId access group already on the custom access tab keeps that tab. Any
 					// other access group goes to Members if it has members, or to Users if it has
 					// none.
-					if (SearchMode != SearchModeEnum.CustomAccessConfig || MessagingGroupModel.SendKind != MessagingGroupSendKindModel.OpenIdAccessConfig)
+					if (SearchMode != SearchModeEnum.CustomAccessConfig || MessagingGroupModel.SendKind != MessagingGroupSendKindModel.CustomAccess)
 					{
 						SearchMode = ((MessagingGroupModel.MemberCountInGroup > 0) ? SearchModeEnum.Members : SearchModeEnum.Users);
 					}
-					if (MessagingGroupModel.SendKind == MessagingGroupSendKindModel.OpenIdAccessConfig)
+					if (MessagingGroupModel.SendKind == MessagingGroupSendKindModel.CustomAccess)
 					{
 						RefreshCustomAccessRightGroups();
 					}

@@ -197,9 +197,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 messagingGroupModel.SendKind = MessagingGroupSendKindModel.ResponseTeam;
             }
 
-            if (messagingGroupModel.IsAssignmentTeam && messagingGroupModel.SendKind != MessagingGroupSendKindModel.Assignment)
+            if (messagingGroupModel.IsAssignmentTeam && messagingGroupModel.SendKind != MessagingGroupSendKindModel.AssignmentTeam)
             {
-                messagingGroupModel.SendKind = MessagingGroupSendKindModel.Assignment;
+                messagingGroupModel.SendKind = MessagingGroupSendKindModel.AssignmentTeam;
             }
 
             IsBusy = false;

@@ -33,7 +33,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         private void RefreshSettingsGroupsPrioritiesMember(int id, string name)
         {
             MessagingGroupModel messagingGroupModel = MessagingGroupModel;
-            if (messagingGroupModel == null || messagingGroupModel.SendKind != MessagingGroupSendKindModel.Backup)
+            if (messagingGroupModel == null || messagingGroupModel.SendKind != MessagingGroupSendKindModel.Settings)
             {
                 return;
             }
@@ -325,7 +325,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     MessagingGroupModel messagingGroupModel = MessagingGroupModel;
                     // The priority list is updated only for Backup groups, and only for
                     // notifications whose originator is this session's originator.
-                    if (messagingGroupModel == null || messagingGroupModel.SendKind != MessagingGroupSendKindModel.Backup || data.OriginatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
+                    if (messagingGroupModel == null || messagingGroupModel.SendKind != MessagingGroupSendKindModel.Settings || data.OriginatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
                     {
                         continue;
                     }

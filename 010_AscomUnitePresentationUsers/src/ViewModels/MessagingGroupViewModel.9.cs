@@ -126,7 +126,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     {
                         Id = item.Organization.Id,
                         Name = item.Organization.Name,
-                        Kind = OrganizationKindModel.Global
+                        Kind = OrganizationKindModel.Department
                     })
                     .ToList();
 

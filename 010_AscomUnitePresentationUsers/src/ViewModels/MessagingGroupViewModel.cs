@@ -414,7 +414,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
       {
         // Both conditions must hold: the group is sequential and its module is an assignment
         // module according to ModuleKindCheck.
-        if (MessagingGroupModel.IsSequential && ModuleKindCheck(MessagingGroupModel.ModuleId, ModuleKind.AssignmentModules))
+        if (MessagingGroupModel.IsSequential && ModuleKindCheck(MessagingGroupModel.ModuleId, ModuleKind.UnitePlatformServer))
         {
           return Visibility.Visible;
         }
@@ -439,7 +439,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         // sequential and to belong to an assignment module.
         if (MessagingGroupModel.SendKind != MessagingGroupSendKindModel.FacilityChat)
         {
-          if (!MessagingGroupModel.IsSequential || !ModuleKindCheck(MessagingGroupModel.ModuleId, ModuleKind.AssignmentModules))
+          if (!MessagingGroupModel.IsSequential || !ModuleKindCheck(MessagingGroupModel.ModuleId, ModuleKind.UnitePlatformServer))
             return Visibility.Collapsed;
         }
 
@@ -548,7 +548,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         // OpenSound groups have one only when their module is an assignment module.
         return MessagingGroupModel.IsSettings || MessagingGroupModel.IsAccess || MessagingGroupModel.IsResponseTeam ||
             (MessagingGroupModel.SendKind.OneOf(MessagingGroupSendKindModel.Multicast, MessagingGroupSendKindModel.OpenSound) &&
-             ModuleKindCheck(MessagingGroupModel.ModuleId, ModuleKind.AssignmentModules));
+             ModuleKindCheck(MessagingGroupModel.ModuleId, ModuleKind.UnitePlatformServer));
       }
     }
 

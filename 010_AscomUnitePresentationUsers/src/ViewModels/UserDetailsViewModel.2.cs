@@ -478,7 +478,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         /// </summary>
         public void AddAndConnectDeviceAddress(DeviceTypeWithCategoryModel deviceTypeWithCategory)
         {
-            var deviceAddressKind = deviceTypeWithCategory.IsShared ? DeviceAddressKindModel.InvitedShared : DeviceAddressKindModel.Alias;
+            var deviceAddressKind = deviceTypeWithCategory.IsShared ? DeviceAddressKindModel.Shared : DeviceAddressKindModel.Personal;
 
             SystemSetupFacade.Instance.AddDeviceAddressAndConnectToUser(Model, deviceAddressKind, deviceTypeWithCategory, InputNumber, numberPlan, LocalNumber, PublicNumber, NumberAddress,
             (exception) =>

@@ -176,7 +176,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     // Shared device path: the user is given the device type itself, not a number.
                     // It needs a site and a chosen type. This block does not return, so the number
                     // path below can also run in the same click.
-                    if (this.NumberType == DeviceAddressKindModel.SharedDevice && this.Model.Site != null && deviceTypeWithCategory != null)
+                    if (this.NumberType == DeviceAddressKindModel.SharedWithDeviceExtension && this.Model.Site != null && deviceTypeWithCategory != null)
                     {
                         this.IsBusyAddingDeviceOrCallId = true;
 
@@ -1084,12 +1084,12 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     return;
                 }
 
-                if (this.NumberType == DeviceAddressKindModel.PublicNumber)
+                if (this.NumberType == DeviceAddressKindModel.SharedWithDeviceExtension)
                 {
                     args.Accepted = deviceTypeWithCategory.ShareKind == DeviceShareKindModel.Shared;
                     return;
                 }
-                else if (this.NumberType == DeviceAddressKindModel.SharedDevice)
+                else if (this.NumberType == DeviceAddressKindModel.SharedWithDeviceExtension)
                 {
                     // A shared device type can be offered only if the user does not already have
                     // it.

@@ -176,13 +176,13 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 // device type. If neither exists, no module filter is applied.
                 var moduleId = Model.MainDeviceAddress?.DeviceTypeWithCategory?.Category?.Module?.Id ?? Model.SharedDeviceTypeWithCategories?.FirstOrDefault()?.Category?.Module?.Id;
 
-                DeviceShareKindModel matchingShareKind = NumberType == DeviceAddressKindModel.CallId       ? DeviceShareKindModel.User :
-                                                         NumberType == DeviceAddressKindModel.NumberText ? DeviceShareKindModel.Device :
+                DeviceShareKindModel matchingShareKind = NumberType == DeviceAddressKindModel.Shared       ? DeviceShareKindModel.User :
+                                                         NumberType == DeviceAddressKindModel.SharedWithDeviceExtension ? DeviceShareKindModel.Device :
                                                                                                            DeviceShareKindModel.None;
 
                 // For NumberText, device types the user already shares are excluded, so the same
                 // type cannot be offered twice.
-                IEnumerable<int> alreadyUsed = NumberType != DeviceAddressKindModel.NumberText ? Enumerable.Empty<int>() : Model.SharedDeviceTypeWithCategories.Select(item => item.Id);
+                IEnumerable<int> alreadyUsed = NumberType != DeviceAddressKindModel.SharedWithDeviceExtension ? Enumerable.Empty<int>() : Model.SharedDeviceTypeWithCategories.Select(item => item.Id);
 
                 var filteredDeviceTypesWithCategoryModel = deviceTypeWithCategories.Where(dtwc => !moduleId.HasValue || dtwc.Category.Module.Id == moduleId)
                                                                                    .Where(dtwc => dtwc.ShareKind == matchingShareKind &&
@@ -211,7 +211,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             // The InputNumber error is rebuilt on every evaluation. NumberText input is not
             // validated here.
             RemoveError(() => InputNumber);
-            if (NumberType != DeviceAddressKindModel.NumberText)
+            if (NumberType != DeviceAddressKindModel.SharedWithDeviceExtension)
                 Validate(() => InputNumber);
 
             var deviceTypeWithCategoryModel = deviceTypeWithCategoryViewSource.View.CurrentItem as DeviceTypeWithCategoryModel;
@@ -321,7 +321,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         private void RefreshDeviceAddresses(FilterAsyncParameters param = null)
         {
             // only perform on left side filtering when the right side numbertype is not RFID
-            if (NumberType == DeviceAddressKindModel.NumberText) return;
+            if (NumberType == DeviceAddressKindModel.SharedWithDeviceExtension) return;
 
             deviceAddresses.Clear();
             // An empty filter skips the search. The device type is worked out again against the

@@ -130,7 +130,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             // handlers below can assume a model is present.
             this.RefreshUser(lastUserSelectedEvent.Payload);
 
-            this.numberType = DeviceAddressKindModel.None;
+            this.numberType = DeviceAddressKindModel.Personal;
 
             this.eventAggregator.GetEvent<Ascom.Unite.Presentation.Common.CompositeEvents.SystemSetupNavigationEvent>().Subscribe(this.OnSystemSetupNavigation);
 

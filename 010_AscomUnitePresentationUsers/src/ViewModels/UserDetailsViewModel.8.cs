@@ -413,7 +413,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     return false;
                 }
 
-                return activeDirectory != null && activeDirectory.EnableInitialSetting == ActiveDirectoryImportInitialsModeEnumModel.AtAdUserCreationInUnitePlatform;
+                return activeDirectory != null && activeDirectory.EnableInitialSetting == ActiveDirectoryImportInitialsModeEnumModel.Import;
             }
         }
 
@@ -429,7 +429,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 }
 
                 // AUP sync locks the initials whatever the directory initials mode is.
-                return Model.IsSyncedFromAup || activeDirectory != null && activeDirectory.EnableInitialSetting == ActiveDirectoryImportInitialsModeEnumModel.AtAdUserCreationInUnitePlatform;
+                return Model.IsSyncedFromAup || activeDirectory != null && activeDirectory.EnableInitialSetting == ActiveDirectoryImportInitialsModeEnumModel.Import;
             }
         }
 

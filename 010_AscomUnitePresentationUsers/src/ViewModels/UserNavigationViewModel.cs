@@ -92,14 +92,14 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             this.selectedSendKinds.CollectionChanged += this.GroupFilterCollectionsChanged;
             // Display names are listed in this order. Call, Alarm and Unknown use their enum
             // names.
-            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Team", MessagingGroupSendKindModel.Team));
+            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Team", MessagingGroupSendKindModel.Sequential));
             this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Assignment team", MessagingGroupSendKindModel.AssignmentTeam));
-            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>(MessagingGroupSendKindModel.Call.ToString(), MessagingGroupSendKindModel.Call));
-            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>(MessagingGroupSendKindModel.Alarm.ToString(), MessagingGroupSendKindModel.Alarm));
-            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>(MessagingGroupSendKindModel.Unknown.ToString(), MessagingGroupSendKindModel.Unknown));
+            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>(MessagingGroupSendKindModel.Broadcast.ToString(), MessagingGroupSendKindModel.Broadcast));
+            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>(MessagingGroupSendKindModel.Multicast.ToString(), MessagingGroupSendKindModel.Multicast));
+            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>(MessagingGroupSendKindModel.Settings.ToString(), MessagingGroupSendKindModel.Settings));
             this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Access", MessagingGroupSendKindModel.CustomAccess));
             this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Predefined Access", MessagingGroupSendKindModel.PredefinedAccess));
-            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Predefined License", MessagingGroupSendKindModel.PredefinedLicense));
+            this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Predefined License", MessagingGroupSendKindModel.License));
             this.SendKinds.Add(new GenericListItem<MessagingGroupSendKindModel>("Response Team", MessagingGroupSendKindModel.ResponseTeam));
 
             this.AddUserCommand = new DelegateCommand(
@@ -140,7 +140,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     // assigned, replacing whatever module was chosen.
                     if (this.MessagingGroupModel.SendKind == MessagingGroupSendKindModel.ResponseTeam)
                     {
-                        var module = this.GroupModules.FirstOrDefault(item => item.Kind == ModuleKind.UPS)?.Id;
+                        var module = this.GroupModules.FirstOrDefault(item => item.Kind == ModuleKind.UnitePlatformServer)?.Id;
                         if (!module.HasValue)
                         {
                             CommonDialogHelpers.ShowInformationDialog(
@@ -162,14 +162,14 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
                     // Only Team and ResponseTeam groups keep an organization. For any other kind
                     // it is dropped before sending.
-                    if (!this.MessagingGroupModel.SendKind.OneOf(MessagingGroupSendKindModel.ResponseTeam, MessagingGroupSendKindModel.Team))
+                    if (!this.MessagingGroupModel.SendKind.OneOf(MessagingGroupSendKindModel.ResponseTeam, MessagingGroupSendKindModel.Sequential))
                     {
                         this.MessagingGroupModel.Organization = null;
                     }
 
                     // A group on a UPS module may have an empty call id. This matches the UPS rule
                     // in GroupCallIdIsOptional.
-                    var responseTeam = this.GroupModules.FirstOrDefault(item => item.Id == this.MessagingGroupModel.ModuleId)?.Kind == ModuleKind.UPS;
+                    var responseTeam = this.GroupModules.FirstOrDefault(item => item.Id == this.MessagingGroupModel.ModuleId)?.Kind == ModuleKind.UnitePlatformServer;
 
                     this.MessagingGroupModel.Name = this.MessagingGroupModel.Name.Trim();
                     // Settings and access groups carry no call id, so it is forced to empty.
@@ -392,10 +392,10 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 // needs a call id.
                 if (!this.messagingGroupModel.IsSettings && !this.MessagingGroupModel.IsAccess)
                 {
-                    if (this.messagingGroupModel.SendKind == MessagingGroupSendKindModel.Team)
+                    if (this.messagingGroupModel.SendKind == MessagingGroupSendKindModel.Sequential)
                     {
                         var module = this.GroupModules.FirstOrDefault(item => item.Id == this.messagingGroupModel.ModuleId);
-                        if (module?.Kind == ModuleKind.UPS)
+                        if (module?.Kind == ModuleKind.UnitePlatformServer)
                         {
                             return true;
                         }
@@ -425,7 +425,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         public MessagingGroupSendKindModel SendKind
         {
             // With no model, Team is reported and a set only raises notifications.
-            get => this.messagingGroupModel?.SendKind ?? MessagingGroupSendKindModel.Team;
+            get => this.messagingGroupModel?.SendKind ?? MessagingGroupSendKindModel.Sequential;
 
             set
             {
@@ -641,7 +641,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     {
                         Converter = UserSearchFilterDataContract.ConverterKind.And,
                         MemberOfModuleIds = this.moduleFilterIds.Any() ? this.moduleFilterIds : Enumerable.Empty<int>(),
-                        OrganizationIds = this.filterOrganizations.Any() ? this.filterOrganizations.SelectMany(org => org.Kind != OrganizationKindModel.Group
+                        OrganizationIds = this.filterOrganizations.Any() ? this.filterOrganizations.SelectMany(org => org.Kind != OrganizationKindModel.Custom
                                                                                                ? Seq.One(org)
                                                                                                : org.Organizations).Select(org => org.Id).Distinct().ToList() : null,
                         DeviceTypeWithCategoryIds = this.deviceTypeWithCategoryFilterIds.Any() ? this.deviceTypeWithCategoryFilterIds : Enumerable.Empty<int>(),
@@ -835,7 +835,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                         // filters. Other kinds are dropped, and the server's order
                                         // is kept.
                                         this.UserModules.AddRange(
-                                            task.Result.Where(module => module.Kind == ModuleKind.ADA || module.Kind == ModuleKind.Access || module.Kind == ModuleKind.UPS)
+                                            task.Result.Where(module => module.Kind == ModuleKind.ADA || module.Kind == ModuleKind.Access || module.Kind == ModuleKind.UnitePlatformServer)
                                                 .Select(module => { return new GenericListItem<int>(module.Name, module.Id); }));
                                     });
                         }

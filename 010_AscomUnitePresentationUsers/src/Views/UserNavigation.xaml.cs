@@ -325,7 +325,7 @@ namespace Ascom.Unite.Presentation.Users.Views
             {
                 // Only nodes of the Organization kind are passed on to the filter; other kinds in
                 // the selection are ignored.
-                ViewModel.FilterOrganizations(filter.SelectedOrganizations.Where(org => org.Kind == OrganizationKindModel.Organization).ToArray());
+                ViewModel.FilterOrganizations(filter.SelectedOrganizations.Where(org => org.Kind == OrganizationKindModel.Department).ToArray());
             }
         }
 

@@ -15,7 +15,7 @@ public class DeviceAddressTypeConverter : IValueConverter
             // the binding displays by name.
             return deviceAddress.Kind switch
             {
-                DeviceAddressKindModel.SharedWithUserExtension => "Shared with user ext.",
+                DeviceAddressKindModel.Shared => "Shared with user ext.",
                 DeviceAddressKindModel.SharedWithDeviceExtension => "Shared with device ext.",
                 _ => deviceAddress.Kind
             };

@@ -58,7 +58,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
             {
                 // Only the two user kinds show a name; other kinds show "-", and a user kind
                 // without a user shows empty.
-                if (device.Kind == DeviceAddressKindModel.NetctUser || device.Kind == DeviceAddressKindModel.NetctUserDevice)
+                if (device.Kind == DeviceAddressKindModel.Personal || device.Kind == DeviceAddressKindModel.Shared)
                 {
                     if (device.User == null)
                     {

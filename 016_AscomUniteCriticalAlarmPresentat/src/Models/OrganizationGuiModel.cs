@@ -116,6 +116,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
         /// gives "North:7". A child Ward A under parent North with ParentId 7 gives "North:7:Ward
         /// A", so it sorts right after its parent.
         /// </summary>
-        public string SortName => Kind == OrganizationKindModel.Organization ? Name + ":" + Id : ParentName + ":" + ParentId + ":" + Name;
+        public string SortName => Kind == OrganizationKindModel.Department ? Name + ":" + Id : ParentName + ":" + ParentId + ":" + Name;
     }
 }

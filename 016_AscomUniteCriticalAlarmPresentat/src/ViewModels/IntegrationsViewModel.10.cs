@@ -248,8 +248,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             bool moduleIsNotAdded = false;
             var moduleKind = IntegrationKindDataContractConverter.ConvertToModuleKind(Integration.Template.IntegrationKind);
 
-            // A kind that maps to ModuleKind.None needs no module, so no dialog is shown for it.
-            if (!allModulesCollection.Any(x => x.Kind == moduleKind) && moduleKind != ModuleKind.None)
+            // A kind that maps to ModuleKind.Unknown needs no module, so no dialog is shown for it.
+            if (!allModulesCollection.Any(x => x.Kind == moduleKind) && moduleKind != ModuleKind.Unknown)
             {
                 CommonDialogHelpers.ShowInformationDialog(resourceManager, Integration.Template.IntegrationKind.ToString(), "Error.System.Not.Added.Title", "Error.System.Not.Added.Statement", ModalDialogIconType.Exclamation, () => { });
                 moduleIsNotAdded = true;

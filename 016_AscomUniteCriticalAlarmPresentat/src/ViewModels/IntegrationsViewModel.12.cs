@@ -227,7 +227,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             if (!expanded.Any())
             {
                 // Dashboard also has root sites build without an org so set to expanded
-                integrationOrganizationCollection.Where(org => ((org.Kind == OrganizationKindModel.Root) &&
+                integrationOrganizationCollection.Where(org => ((org.Kind == OrganizationKindModel.Site) &&
                                                                 ((org.Parent == null) || (org.Parent?.Id == 0)))).ForEach(org => org.IsExpanded = true);
             }
             else

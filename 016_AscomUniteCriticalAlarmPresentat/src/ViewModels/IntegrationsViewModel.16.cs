@@ -169,7 +169,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             {
                 // Only application organizations with a non-zero id can receive copied procedures;
                 // anything else is ignored without a message.
-                if (org == null || org.Id == 0 || org.Kind != OrganizationKindModel.Application)
+                if (org == null || org.Id == 0 || org.Kind != OrganizationKindModel.Department)
                     return;
 
                 IsBusy = true;
@@ -246,7 +246,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                                             // An empty result adds a placeholder of kind None so
                                             // the list is never blank; the module selection
                                             // handler treats that entry as no module.
-                                            moduleCollection.Add(new ModuleModel { Name = resourceManager.GetString("Integrations_Template_Module_NotFound"), Kind = ModuleKind.None });
+                                            moduleCollection.Add(new ModuleModel { Name = resourceManager.GetString("Integrations_Template_Module_NotFound"), Kind = ModuleKind.Unknown });
                                         }
                                     }
                                 }, TaskScheduler.FromCurrentSynchronizationContext());
@@ -278,7 +278,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             {
                 // Any selection that is not a real module, including the placeholder, leaves the
                 // new integration without a module.
-                if (modules.View.CurrentItem is ModuleModel selection && selection.Kind != ModuleKind.None)
+                if (modules.View.CurrentItem is ModuleModel selection && selection.Kind != ModuleKind.Unknown)
                     integration.Module = selection;
                 else
                     integration.Module = null;

@@ -107,7 +107,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         /// </summary>
         private void CopyCatchNetToCurrentOrganization(OrganizationModel organization)
         {
-            if (organization == null || organization.Id == 0 || organization.Kind != OrganizationKindModel.Application)
+            if (organization == null || organization.Id == 0 || organization.Kind != OrganizationKindModel.Department)
             {
                 return;
             }
@@ -188,7 +188,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     }
                     else
                     {
-                        moduleCollection.Add(new ModuleModel { Name = resourceManager.GetStringSafe("Integrations_Template_Module_NotFound"), Kind = ModuleKind.None });
+                        moduleCollection.Add(new ModuleModel { Name = resourceManager.GetStringSafe("Integrations_Template_Module_NotFound"), Kind = ModuleKind.Unknown });
                     }
                 }, TaskScheduler.FromCurrentSynchronizationContext());
             }
@@ -196,7 +196,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
         private void SelectedModulePropertyChanged(object sender, EventArgs e)
         {
-            integration.Module = modules.View.CurrentItem is ModuleModel module && module.Kind != ModuleKind.None ? module : null;
+            integration.Module = modules.View.CurrentItem is ModuleModel module && module.Kind != ModuleKind.Unknown ? module : null;
         }
 
         /// <summary>

@@ -291,7 +291,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                                    ? Enumerable.Empty<OrganizationModel>()
                                    : integrationOrganizationCollection
                                    .SelectMany(item => item.FlattenHierarchy(model => model.Organizations))
-                                   .Where(org => org.Kind == OrganizationKindModel.Organization && org.Id != SelectedIntegrationOrganization.Id);
+                                   .Where(org => org.Kind == OrganizationKindModel.Department && org.Id != SelectedIntegrationOrganization.Id);
 
                 // A new collection is built on every read, so bindings only refresh when a
                 // property change is raised for this name.
@@ -323,7 +323,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     {
                         return item.FlattenHierarchy(model => model.Organizations);
                     }).
-                    Where(org => org.Kind == OrganizationKindModel.Organization);
+                    Where(org => org.Kind == OrganizationKindModel.Department);
                 return list;
             }
         }//IntegrationUnits

@@ -41,7 +41,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
 			// Physical security and generic organizations have no location conditions; only the
 			// catch net procedures are cleared.
-			if (this.SelectedIntegrationOrganization.Kind == OrganizationKindModel.PhysicalSecurity || this.SelectedIntegrationOrganization.Kind == OrganizationKindModel.Generic)
+			if (this.SelectedIntegrationOrganization.Kind == OrganizationKindModel.Custom || this.SelectedIntegrationOrganization.Kind == OrganizationKindModel.Custom)
 			{
 				this.eventCatchNetProcedureCollection.ClearWithNotification();
 				return;

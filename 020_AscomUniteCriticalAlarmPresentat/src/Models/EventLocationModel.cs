@@ -438,8 +438,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
             {
                 this.currentPatient = new PatientDemographicsGuiModel(new PatientDemographicsDataModel
                 {
-                    State = PatientInformationStateEnumModel.Normal,
-                    Status = PatientInformationStatusTypeModel.NormalPatientInformation
+                    State = PatientInformationStateEnumModel.Admitted,
+                    Status = PatientInformationStatusTypeModel.Occupied
                 });
 
                 this.patients.Add(this.currentPatient);

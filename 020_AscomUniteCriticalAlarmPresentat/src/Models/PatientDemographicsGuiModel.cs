@@ -25,7 +25,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
       // counts as no patient at all.
       switch (orginalPatientData.Status)
       {
-        case PatientInformationStatusTypeModel.OK:
+        case PatientInformationStatusTypeModel.Occupied:
           // Name parts that are null or empty are skipped so there are no doubled or trailing
           // spaces; e.g. "Ann", "", "Lee" gives "Ann Lee".
           if (!orginalPatientData.FirstName.IsNullOrEmpty())
@@ -56,7 +56,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
           IsEmpty    = false;
           IsHidden   = false;
           break;
-        case PatientInformationStatusTypeModel.Hidden:
+        case PatientInformationStatusTypeModel.NoAccess:
           FullName = null;
           Age      = null;
           Gender   = null;

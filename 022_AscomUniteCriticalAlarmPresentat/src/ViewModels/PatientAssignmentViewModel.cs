@@ -1075,7 +1075,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.ViewModels
                var room = this.AddRoomToCoreModel(location);
                AddLocationAndEventLocations(location, room);
             }
-            else if (location.Kind == LocationKindModel.CalledLocation)
+            else if (location.Kind == LocationKindModel.Room)
             {
                var room = this.AddRoomToCoreModel(location);
                AddLocationAndEventLocations(location, room);
@@ -1786,7 +1786,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.ViewModels
          // When device-less assignments are off, the count is 0, so the "all offline" check below
          // matches only an empty collection.
          var notConnectedCount = WorkShiftFix.AllowDeviceLessAssignments
-            ? this.workShiftAssignmentCollection.Count(wsa => wsa.DeviceAddress is {Kind: DeviceAddressKindModel.Handset} && wsa.DeviceAddress.CurrentUser == null || wsa.DeviceAddress == null && wsa.User?.SharedDeviceAddress() == null)
+            ? this.workShiftAssignmentCollection.Count(wsa => wsa.DeviceAddress is {Kind: DeviceAddressKindModel.Shared} && wsa.DeviceAddress.CurrentUser == null || wsa.DeviceAddress == null && wsa.User?.SharedDeviceAddress() == null)
             : 0;
          // This includes zero rows, so a shift with no rows asks the "all offline" question.
          if (notConnectedCount == this.workShiftAssignmentCollection.Count)

@@ -23,7 +23,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             if (OrganizationEvents.Any())
             {
                 var replyToRoles = roles.Where(r => r.AssignmentRole.AssignmentRoleType == AssignmentRoleTypeEnumModel.ReplyTo);
-                var assignedToRoles = roles.Where(r => r.AssignmentRole.AssignmentRoleType == AssignmentRoleTypeEnumModel.Assignees);
+                var assignedToRoles = roles.Where(r => r.AssignmentRole.AssignmentRoleType == AssignmentRoleTypeEnumModel.Location);
                 var rolesSelection = roles.Select(r => new RoleSelectionItem(r.AssignmentRole)).ToList();
                 // One "All <role>" entry for each assignee role, marked forAllAssigned, next to
                 // the plain entry for the same role.
@@ -43,7 +43,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                     // With no zones, the zone group and its children are left out.
                     if (CurrentAssignmentAreaForUnit.Zones.Count() > 0)
                     {
-                        var zoneRolesList = roles.Where(r => r.AssignmentRole.AssignmentRoleType == AssignmentRoleTypeEnumModel.Assignees).Select(r => new RoleSelectionItem(r.AssignmentRole, "Zone " + r.AssignmentRole.Name, false, KindAssignedEnum.Zones, true, true, 1, null)).ToList();
+                        var zoneRolesList = roles.Where(r => r.AssignmentRole.AssignmentRoleType == AssignmentRoleTypeEnumModel.Location).Select(r => new RoleSelectionItem(r.AssignmentRole, "Zone " + r.AssignmentRole.Name, false, KindAssignedEnum.Zones, true, true, 1, null)).ToList();
                         // The group header holds the zone items as children, and the same items
                         // are added after it as a flat list.
                         var zoneAssigneeRoles = new List<RoleSelectionItem> { new RoleSelectionItem(templateRole, "Zone Assignees", kindAssigned: KindAssignedEnum.Zones, children: zoneRolesList) };

@@ -199,7 +199,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
         {
             // Any type other than on-call, general or unit member falls through to the location
             // list.
-            var collection = role.AssignmentRoleType == AssignmentRoleTypeEnumModel.OnCallRole ? OnCallRoles
+            var collection = role.AssignmentRoleType == AssignmentRoleTypeEnumModel.OnCall ? OnCallRoles
                 : role.AssignmentRoleType == AssignmentRoleTypeEnumModel.General ? GeneralRoles
                 : role.AssignmentRoleType == AssignmentRoleTypeEnumModel.UnitMemberRole ? AssignmentRolesByUnit : AssignmentRolesByLocation;
 
@@ -208,7 +208,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
 
         private void UpdateThisSelectedCollection(AssignmentRoleUiModel role, Func<AssignmentRoleUiModel, IEnumerable<AssignmentRoleUiModel>, IEnumerable<AssignmentRoleUiModel>> fun)
         {
-            var collection = role.AssignmentRoleType == AssignmentRoleTypeEnumModel.OnCallRole ? OnCallRoles
+            var collection = role.AssignmentRoleType == AssignmentRoleTypeEnumModel.OnCall ? OnCallRoles
                 : role.AssignmentRoleType == AssignmentRoleTypeEnumModel.General ? GeneralRoles
                 : role.AssignmentRoleType == AssignmentRoleTypeEnumModel.UnitMemberRole ? AssignmentRolesByUnit : AssignmentRolesByLocation;
 

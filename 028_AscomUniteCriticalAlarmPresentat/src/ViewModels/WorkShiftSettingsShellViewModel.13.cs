@@ -618,7 +618,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                     // come after that, and mappingStates or conflictedShiftRooleMessageIsAllowed
                     // let a spendable-role candidate through. In that case the candidate is stored
                     // and nothing else happens on this call.
-                    if ((templateItem.Id == Guid.Empty ? (listItems.Count > 1 && (uiModel.RepeatableEnd - uiModel.RepeatableStart) > listItems[1].RepeatableEnd - listItems[1].RepeatableStart) : (listItems.Count > 0 && (uiModel.RepeatableEnd - uiModel.RepeatableStart) != (listItems[0].RepeatableEnd - listItems[0].RepeatableStart))) && (listItems.Count == 0 || uiModel.RoleIsSpendable || uiModel.AssignmentRoleTypeEnumModel != AssignmentRoleTypeEnumModel.NotSet)
+                    if ((templateItem.Id == Guid.Empty ? (listItems.Count > 1 && (uiModel.RepeatableEnd - uiModel.RepeatableStart) > listItems[1].RepeatableEnd - listItems[1].RepeatableStart) : (listItems.Count > 0 && (uiModel.RepeatableEnd - uiModel.RepeatableStart) != (listItems[0].RepeatableEnd - listItems[0].RepeatableStart))) && (listItems.Count == 0 || uiModel.RoleIsSpendable || uiModel.AssignmentRoleTypeEnumModel != AssignmentRoleTypeEnumModel.Location)
                         && (listItems.Count == 0 || !listItems[0].RoleIsSpendable || mappingStates || (!mappingStates && conflictedShiftRooleMessageIsAllowed)))
                     {
                         if (templateItem.Id == Guid.Empty)
@@ -642,18 +642,18 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                         }
 
                         ShiftTemplateItemUiModel shiftTemplateItemNotAllySelect = listItems.Count == 0 ? null : ((listItems[0].UserRoleAssignedType != AssignmentRoleTypeEnumModel.AllOnShift))
-                        && ((uiModel.RoleIsSpendable && listItems[0].AssignmentRoleTypeEnumModel == AssignmentRoleTypeEnumModel.NotSet) || (listItems[0].AssignmentRoleTypeEnumModel != AssignmentRoleTypeEnumModel.NotSet && !listItems[0].RoleIsSpendable)) ? shiftTemplateItemsToCheckConflict[0] : null;
+                        && ((uiModel.RoleIsSpendable && listItems[0].AssignmentRoleTypeEnumModel == AssignmentRoleTypeEnumModel.Location) || (listItems[0].AssignmentRoleTypeEnumModel != AssignmentRoleTypeEnumModel.Location && !listItems[0].RoleIsSpendable)) ? shiftTemplateItemsToCheckConflict[0] : null;
 
                         // Role-type values are compared by their order here, and AllOnShift
                         // candidates always go to the warning box.
-                        if (listItems == null || listItems.Count == 0 || ((listItems[0].UserRoleAssignedType != AssignmentRoleTypeEnumModel.AllOnShift) && ((uiModel.RoleIsSpendable && listItems[0].AssignmentRoleTypeEnumModel < AssignmentRoleTypeEnumModel.IndirectPrecedInThisVersionIs2) || (listItems[0].AssignmentRoleTypeEnumModel != AssignmentRoleTypeEnumModel.NotSet && !listItems[0].RoleIsSpendable))))
+                        if (listItems == null || listItems.Count == 0 || ((listItems[0].UserRoleAssignedType != AssignmentRoleTypeEnumModel.AllOnShift) && ((uiModel.RoleIsSpendable && listItems[0].AssignmentRoleTypeEnumModel < AssignmentRoleTypeEnumModel.General) || (listItems[0].AssignmentRoleTypeEnumModel != AssignmentRoleTypeEnumModel.Location && !listItems[0].RoleIsSpendable))))
                         {
                             // If there is no candidate, or the candidate has the same span and
                             // role type as the previous one, nothing more is needed. The screen is
                             // reset and reloaded, and for an add a new template group is also
                             // added.
                             if (listItems.Count == 0 || (shiftTemplepubli != null && (listItems[0].RepeatableStart == shiftTemplepubli.RepeatableStart && listItems[0].RepeatableEnd
-                                == shiftTemplepubli.RepeatableEnd) && shiftTemplateItemNotAllySelect.AssignmentRoleTypeEnumModel == (listItems == null || listItems.Count == 0 ? AssignmentRoleTypeEnumModel.NotSet : listItems[0].AssignmentRoleTypeEnumModel))
+                                == shiftTemplepubli.RepeatableEnd) && shiftTemplateItemNotAllySelect.AssignmentRoleTypeEnumModel == (listItems == null || listItems.Count == 0 ? AssignmentRoleTypeEnumModel.Location : listItems[0].AssignmentRoleTypeEnumModel))
                             )
                             {
                                 UpdateUiState(UiState.None);

@@ -235,7 +235,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
 
                 // Assignment counts as high level only when the unit's assignment area belongs to
                 // a site or subnetwork; with no area it is false.
-                return assignArea.Organization.Kind.OneOf(OrganizationKindModel.Site, OrganizationKindModel.SubNetwork);
+                return assignArea.Organization.Kind.OneOf(OrganizationKindModel.Site, OrganizationKindModel.Department);
             }
         }
 

@@ -46,7 +46,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                 // The strategy field is cached here because OkTeamName, LoadTeams, AddTeam and
                 // DeleteTeam read it rather than the area.
                 strategy = CurrentAssignmentAreaForUnit.WorkShiftStrategy;
-                FixSelectableStrategies(CurrentAssignmentAreaForUnit.WorkShiftStrategy);
                 ((NotificationModel)CurrentAssignmentAreaForUnit).PropertyChanged +=
                     CurrentAssignmentAreaPropertyChanged;
                 IsEnabled = !CurrentAssignmentAreaForUnit.IsReadOnly;

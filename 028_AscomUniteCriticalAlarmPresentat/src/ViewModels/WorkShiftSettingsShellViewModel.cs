@@ -105,14 +105,17 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             // dated shifts; other strategies have no past shifts to clear.
             ClearPastShiftsCommand = new DelegateCommand(TryClearPastShifts, () => CurrentAssignmentAreaForUnit != null && CurrentAssignmentAreaForUnit.WorkShiftStrategy.OneOf(WorkShiftStrategy.Calendar, WorkShiftStrategy.Open));
 
-            // Standard is the starting strategy even though it is not one of the selectable items
-            // below, so the selector starts with no matching entry until a unit's strategy is
-            // loaded.
+            // Standard is the default strategy (Dynamic) until a unit's strategy is loaded. The
+            // selector offers every strategy the service knows.
             strategy = WorkShiftStrategy.Standard;
             SelectableStrategies = new List<GenericListItem<WorkShiftStrategy>>
             {
                 new GenericListItem<WorkShiftStrategy>("Predefined shifts", "Unit uses a fixed set of predefined assignment configurations", WorkShiftStrategy.Fixed),
-                new GenericListItem<WorkShiftStrategy>("Calendar based shifts", "Unit uses assignment configurations based on date and time of day", WorkShiftStrategy.Calendar)
+                new GenericListItem<WorkShiftStrategy>("Calendar based shifts", "Unit uses assignment configurations based on date and time of day", WorkShiftStrategy.Calendar),
+                new GenericListItem<WorkShiftStrategy>("No client", "Unit has no shifts and is not assigned in the assign client", WorkShiftStrategy.Basic),
+                new GenericListItem<WorkShiftStrategy>("Role based", "Unit assigns users to roles in the assign client", WorkShiftStrategy.Role),
+                new GenericListItem<WorkShiftStrategy>("Role based V2, predefined shifts", "Unit assigns roles on the web, with a fixed set of predefined shifts", WorkShiftStrategy.RoleV2Static),
+                new GenericListItem<WorkShiftStrategy>("Role based V2, calendar based shifts", "Unit assigns roles on the web, with shifts based on date and time of day", WorkShiftStrategy.RoleV2Dynamic)
             };
 
             // Both the field initializer and this line set Top, so the docking selector starts on

@@ -552,7 +552,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
                         unitDevicesCollection.Clear();
                         // Standard device addresses are left out, so this list holds only shared
                         // and functional devices of the organization.
-                        unitDevicesCollection.AddRange(task.Result.Item1.Where(item => item.Kind != DeviceAddressKindModel.Standard).Select(item => DeviceAddressGuiConverter.Convert(item)));
+                        unitDevicesCollection.AddRange(task.Result.Item1.Where(item => item.Kind != DeviceAddressKindModel.Personal).Select(item => DeviceAddressGuiConverter.Convert(item)));
                         SetAssignedSharedDevices();
                         FilterSharedDevices();
                         if (task.Result.Item2.More)
@@ -1370,7 +1370,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
                         .Select(user => UserGuiConverter.Convert(user));
                     var devices = searchDeviceAddessesTask.Result.Item1;
                     var deviceCollection = devices
-                            .Where(device => device.User != null && device.User.IsHidden && device.Kind != DeviceAddressKindModel.Standard)
+                            .Where(device => device.User != null && device.User.IsHidden && device.Kind != DeviceAddressKindModel.Personal)
                             .Select(device => DeviceAddressGuiConverter.Convert(device));
 
                     Dispatcher.BeginInvoke(() =>

@@ -140,7 +140,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views
                     // With device-less assignments allowed, a user dropped on a functional phone
                     // is ignored, matching the None effect shown during drag-over.
                     if (!WorkShiftFix.AllowDeviceLessAssignments ||
-                        deviceOnlyAssignment.DeviceAddress.Kind != DeviceAddressKindModel.FunctionalPhone)
+                        deviceOnlyAssignment.DeviceAddress.Kind != DeviceAddressKindModel.Functional)
                     {
                         deviceOnlyAssignment.User = UserGuiConverter.Convert((UserGuiModel)item);
                         this.ViewModel.DoChangeWorkShiftAssignmentUserDevice(deviceOnlyAssignment);
@@ -164,7 +164,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views
                     if (shiftAssignment != null)
                     {
                         if (WorkShiftFix.AllowDeviceLessAssignments &&
-                            shiftAssignment.DeviceAddress.Kind == DeviceAddressKindModel.FunctionalPhone)
+                            shiftAssignment.DeviceAddress.Kind == DeviceAddressKindModel.Functional)
                         {
                             e.Effects = DragDropEffects.None;
                         }
@@ -202,7 +202,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views
                         // A functional-phone assignment keeps its device and only swaps the user,
                         // unless device-less assignments are allowed and the device is a
                         // functional phone.
-                        if (WorkShiftFix.AllowDeviceLessAssignments && standardAssignment.DeviceAddress.Kind == DeviceAddressKindModel.FunctionalPhone)
+                        if (WorkShiftFix.AllowDeviceLessAssignments && standardAssignment.DeviceAddress.Kind == DeviceAddressKindModel.Functional)
                         {
                             return;
                         }
@@ -232,7 +232,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views
                     // change device address
                     if (standardAssignment.DeviceAddress != null ||
                         !WorkShiftFix.AllowDeviceLessAssignments ||
-                        device.DeviceAddressModel.Kind != DeviceAddressKindModel.FunctionalPhone)
+                        device.DeviceAddressModel.Kind != DeviceAddressKindModel.Functional)
                     {
                         standardAssignment.DeviceAddress = DeviceAddressGuiConverter.Convert(device);
                         this.ViewModel.DoChangeWorkShiftAssignmentUserDevice(standardAssignment);
@@ -262,7 +262,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views
 
                         if (shiftAssignment.DeviceAddress != null &&
                             WorkShiftFix.AllowDeviceLessAssignments &&
-                            ((DeviceAddressGuiModel)item).DeviceAddressModel.Kind == DeviceAddressKindModel.FunctionalPhone)
+                            ((DeviceAddressGuiModel)item).DeviceAddressModel.Kind == DeviceAddressKindModel.Functional)
                         {
                             e.Effects = DragDropEffects.None;
                         }
@@ -279,7 +279,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views
                     {
                         if (shiftAssignment.IsFunctionalPhoneAssignment &&
                             WorkShiftFix.AllowDeviceLessAssignments &&
-                            shiftAssignment.DeviceAddress.Kind == DeviceAddressKindModel.FunctionalPhone)
+                            shiftAssignment.DeviceAddress.Kind == DeviceAddressKindModel.Functional)
                         {
                             e.Effects = DragDropEffects.None;
                         }

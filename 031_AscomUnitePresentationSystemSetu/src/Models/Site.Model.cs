@@ -33,7 +33,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.Models
                 EnableDeviceTypeSetting = true,
                 EnableSharedDeviceTypesWithCategorySetting = true,
                 EnableTitleSetting = true,
-                EnableInitialSetting = ActiveDirectoryImportInitialsModeEnumModel.Force,
+                EnableInitialSetting = ActiveDirectoryImportInitialsModeEnumModel.Import,
                 EnableSettingsGroups = true,
             };
 

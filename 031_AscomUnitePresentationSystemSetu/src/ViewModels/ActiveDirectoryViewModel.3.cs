@@ -79,7 +79,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
             // The initials row appears only when initials come from a configuration field. In
             // every other mode this row is not in the table.
-            if (activeDirectoryModel.EnableInitialSetting == ActiveDirectoryImportInitialsModeEnumModel.EnabledWithConfigurationField)
+            if (activeDirectoryModel.EnableInitialSetting == ActiveDirectoryImportInitialsModeEnumModel.Import)
             {
                 var initialsModel = new Models.ActiveDirectoryGroupConfigurationModel()
                 {

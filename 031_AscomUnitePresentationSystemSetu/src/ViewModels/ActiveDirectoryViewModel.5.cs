@@ -434,7 +434,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 SyncTitleWithActiveDirectory = true,
                 SyncThumbnailWithActiveDirectory = false,
                 DefaultAccessRightsGroups = new List<AccessRightGroupModel>(),
-                State = ActiveDirectoryImportStateModel.CheckingOnActiveDirectory
+                State = ActiveDirectoryImportStateModel.InitializingSync
             };
 
             SystemSetupFacade.Instance.AddActiveDirectoryGroup(activeDirectoryGroup, site.ServerEndpoint).ContinueWith(

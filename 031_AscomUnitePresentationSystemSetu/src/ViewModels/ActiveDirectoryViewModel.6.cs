@@ -87,7 +87,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
         // Changing settings marks the group as needing a new import, so the last import time is
         // cleared and the warning is raised.
-        selectedGroupForConfiguration.State = ActiveDirectoryImportStateModel.GroupSettingsChanged;
+        selectedGroupForConfiguration.State = ActiveDirectoryImportStateModel.SyncRequired;
 
         OnPropertyChanged(() => ShowGroupSettingsChangedWarning);
         selectedGroupForConfiguration.ResultDescription = resourceManager.GetString("ActiveDirectory_GroupSettingsChanged");

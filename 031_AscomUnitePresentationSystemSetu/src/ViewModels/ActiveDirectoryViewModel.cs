@@ -111,7 +111,7 @@ public bool ShowGroupSettingsChangedWarning
 
                 // Only a selected group whose state is AdvancedSettingsChanged shows the warning;
                 // with no group it is always false.
-                return this.selectedGroupForConfiguration.State == ActiveDirectoryImportStateModel.AdvancedSettingsChanged;
+                return this.selectedGroupForConfiguration.State == ActiveDirectoryImportStateModel.SyncRequired;
             }
         }
 

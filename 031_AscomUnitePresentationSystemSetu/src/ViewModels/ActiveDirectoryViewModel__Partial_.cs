@@ -99,7 +99,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 			messagingGroupSearchFilterModels = new List<MessagingGroupSearchFilterModel>();
 			messagingGroupSearchFilterModels.Add(new MessagingGroupSearchFilterModel
 			{
-				SendKinds = new List<MessagingGroupSendKindModel>{MessagingGroupSendKindModel.Dynamic}
+				SendKinds = new List<MessagingGroupSendKindModel>{MessagingGroupSendKindModel.Settings}
 			});
 			// Paging starts at index 0 with batches of 1000. The filter limits the search to
 			// dynamic messaging groups.
@@ -361,17 +361,17 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 					existingGroup.ShowWarning = FeedbackType.None;
 					switch (group.State)
 					{
-						case ActiveDirectoryImportStateModel.Configured:
+						case ActiveDirectoryImportStateModel.SyncRequired:
 							{
 								existingGroup.ShowWarning = FeedbackType.Warning;
 								break;
 							}
-						case ActiveDirectoryImportStateModel.Busy:
+						case ActiveDirectoryImportStateModel.InProgress:
 							{
 								busy = true;
 								break;
 							}
-						case ActiveDirectoryImportStateModel.Error:
+						case ActiveDirectoryImportStateModel.Failed:
 							{
 								hasError = true;
 								break;

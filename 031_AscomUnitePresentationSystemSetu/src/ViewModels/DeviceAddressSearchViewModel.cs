@@ -214,7 +214,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             {
                IncludePersonalDevicesWhenFilteringByOrganization = true,
                MemberOfModuleIds = this.moduleFilterIds,
-               OrganizationIds = this.filterOrganizations.Any() ? this.filterOrganizations.SelectMany(org => org.Kind != OrganizationKindModel.Organization ? Seq.One(org) : org.Organizations).Select(org => org.Id).Distinct().ToList() : null,
+               OrganizationIds = this.filterOrganizations.Any() ? this.filterOrganizations.SelectMany(org => org.Kind != OrganizationKindModel.Department ? Seq.One(org) : org.Organizations).Select(org => org.Id).Distinct().ToList() : null,
                DeviceTypeWithCategoryIds = this.deviceTypeWithCategoryFilterIds,
                DeviceAddressKinds = this.numberTypeIds
             }));
@@ -266,20 +266,20 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
          // device types get their own kind further below.
          if (deviceTypesWithCategories.Any(dtwc => dtwc.ShareKind == DeviceShareKindModel.Personal && DeviceAddressViewModel.GetDeviceType(dtwc) != DeviceAddressViewModel.DeviceTypeEnum.Fixed))
          {
-            this.NumberTypes.Add(new GenericListItem<DeviceAddressKindModel>(LocalizationResource.DeviceAddress_NumberPlan_PersonalNumber, DeviceAddressKindModel.PersonalNumber));
+            this.NumberTypes.Add(new GenericListItem<DeviceAddressKindModel>(LocalizationResource.DeviceAddress_NumberPlan_PersonalNumber, DeviceAddressKindModel.Personal));
          }
 
          // The Functional kind is offered only for non-shared device types that are not Fixed,
          // GsmPhone, MailDevice or SmartDeviceOrMyco3.
          if (deviceTypesWithCategories.Any(dtwc => !dtwc.IsShared && !DeviceAddressViewModel.GetDeviceType(dtwc).In(Seq.Many(DeviceAddressViewModel.DeviceTypeEnum.Fixed, DeviceAddressViewModel.DeviceTypeEnum.GsmPhone, DeviceAddressViewModel.DeviceTypeEnum.MailDevice, DeviceAddressViewModel.DeviceTypeEnum.SmartDeviceOrMyco3))))
          {
-            this.NumberTypes.Add(new GenericListItem<DeviceAddressKindModel>(LocalizationResource.DeviceAddress_NumberPlan_FunctionalNumber, DeviceAddressKindModel.FunctionalNumber));
+            this.NumberTypes.Add(new GenericListItem<DeviceAddressKindModel>(LocalizationResource.DeviceAddress_NumberPlan_FunctionalNumber, DeviceAddressKindModel.Functional));
 
          }
 
          if (deviceTypesWithCategories.Any(dtwc => dtwc.ShareKind == DeviceShareKindModel.SharedWithUserPhone))
          {
-            this.NumberTypes.Add(new GenericListItem<DeviceAddressKindModel>(LocalizationResource.DeviceAddress_NumberPlan_SharedPhone, DeviceAddressKindModel.SharedWithUserExtension));
+            this.NumberTypes.Add(new GenericListItem<DeviceAddressKindModel>(LocalizationResource.DeviceAddress_NumberPlan_SharedPhone, DeviceAddressKindModel.Shared));
          }
 
          // The shared-number kind applies only to device-shared types whose category service is
@@ -291,7 +291,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
          if (deviceTypesWithCategories.Any(dtwc => DeviceAddressViewModel.GetDeviceType(dtwc) == DeviceAddressViewModel.DeviceTypeEnum.Fixed))
          {
-            this.NumberTypes.Add(new GenericListItem<DeviceAddressKindModel>(LocalizationResource.DeviceAddress_NumberPlan_Fixed, DeviceAddressKindModel.FixedNumber));
+            this.NumberTypes.Add(new GenericListItem<DeviceAddressKindModel>(LocalizationResource.DeviceAddress_NumberPlan_Fixed, DeviceAddressKindModel.Fixed));
          }
       }
 

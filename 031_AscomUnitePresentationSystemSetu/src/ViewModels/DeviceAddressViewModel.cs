@@ -1094,7 +1094,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
         {
             get
             {
-                return (NumberType == DeviceAddressKindModel.Axess && currentDeviceTypeWithCategoryService.Equals(ServiceAxess, StringComparison.InvariantCultureIgnoreCase));
+                return (NumberType == DeviceAddressKindModel.SharedWithDeviceExtension && currentDeviceTypeWithCategoryService.Equals(ServiceAxess, StringComparison.InvariantCultureIgnoreCase));
             }
         }
 
@@ -1245,7 +1245,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                         else
                         {
                             var deviceManagerModule = modulesTask.Result.FirstOrDefault(item => item.Id == deviceManagerModuleId.Value);
-                            if (deviceManagerModule.Kind == ModuleKind.Ups)
+                            if (deviceManagerModule.Kind == ModuleKind.UnitePlatformServer)
                             {
                                 // This is a blocking wait on the query result inside a dispatcher
                                 // callback.
@@ -1533,9 +1533,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             Validate(() => NumberPattern);
             var noErrors = !HasError(() => NumberPattern) && numberPattern != null;
 
-            if (numberType == DeviceAddressKindModel.Individual
+            if (numberType == DeviceAddressKindModel.Personal
                 || numberType == DeviceAddressKindModel.Fixed
-                || numberType == DeviceAddressKindModel.Axess)
+                || numberType == DeviceAddressKindModel.SharedWithDeviceExtension)
             {
                 result = organization != null;
             }
@@ -1545,7 +1545,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 RemoveError(() => DeviceIdPattern);
                 Validate(() => DeviceIdPattern);
                 // if axess, make sure number count == deviceid count
-                if (NumberType == DeviceAddressKindModel.Axess && !HasError(() => NumberPattern) && !HasError(() => DeviceIdPattern))
+                if (NumberType == DeviceAddressKindModel.SharedWithDeviceExtension && !HasError(() => NumberPattern) && !HasError(() => DeviceIdPattern))
                 {
                     var numberCount = Ascom.Unite.UtilityLibrary.Extensions.StringExtensions.Expand(numberPattern, AddingMaxNumbers).Count();
                     var deviceidCount = Ascom.Unite.UtilityLibrary.Extensions.StringExtensions.Expand(deviceIdPattern, AddingMaxNumbers).Count();
@@ -1600,10 +1600,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 var hasModuleAccess = ClaimsIdentitySessionManager.Current.User.HasAccessToModule(device.Category.Module.Id);
                 switch (NumberType)
                 {
-                    case DeviceAddressKindModel.Function:
+                    case DeviceAddressKindModel.Functional:
                         return device.ShareKind == DeviceShareKindModel.Function && hasModuleAccess;
 
-                    case DeviceAddressKindModel.Individual:
+                    case DeviceAddressKindModel.Personal:
                         {
                             var type = GetDeviceType(device);
 
@@ -1621,7 +1621,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     case DeviceAddressKindModel.Fixed:
                         return GetDeviceType(device) == DeviceTypeEnum.Fixed && hasModuleAccess;
 
-                    case DeviceAddressKindModel.Axess:
+                    case DeviceAddressKindModel.SharedWithDeviceExtension:
                         return device.ShareKind == DeviceShareKindModel.Axess && hasModuleAccess;
 
                     default:

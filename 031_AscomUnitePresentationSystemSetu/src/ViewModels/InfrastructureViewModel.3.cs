@@ -83,7 +83,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 		/// </summary>
 		public bool InvalidModuleKey =>
 			SelectedModuleCapability is not null &&
-			SelectedModuleCapability.ModuleInformation.ModuleKind == ModuleKind.UniteCore &&
+			SelectedModuleCapability.ModuleInformation.ModuleKind == ModuleKind.UnitePlatformServer &&
 			!SelectedModuleCapability.Unite.ValidModuleKey &&
 			SelectedModuleCapability.Unite.ModuleKey != "0";
 
@@ -91,9 +91,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
 		public bool SelectedModuleHasNumberPlanCapabilityAndIsNotSystemsCore =>
 			SelectedModuleHasNumberPlanCapability &&
-			SelectedModule?.Kind != ModuleKind.UniteCore;
+			SelectedModule?.Kind != ModuleKind.UnitePlatformServer;
 
-		public bool SelectedModuleIsPlatformServer => SelectedModule?.Kind == ModuleKind.UniteCore;
+		public bool SelectedModuleIsPlatformServer => SelectedModule?.Kind == ModuleKind.UnitePlatformServer;
 
 		public BitmapImage SelectedModuleImage
 		{
@@ -108,7 +108,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 					{
 						case ModuleKind.CimServer:
 						case ModuleKind.ApplicationServer:
-						case ModuleKind.UniteCore:
+						case ModuleKind.UnitePlatformServer:
 						{
 							return ResourceHelper.GetBitmap(new Uri(ResourcesImagesModulesServer32Png, UriKind.RelativeOrAbsolute), "Ascom.Unite.Presentation.SystemSetup.WPF");
 						}

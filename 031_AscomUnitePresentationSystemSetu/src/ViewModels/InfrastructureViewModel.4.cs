@@ -430,7 +430,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
         private static bool DoesModuleSupportPrefix(ModuleUiModel module)
         {
-            return module.Kind == ModuleKind.None
+            return module.Kind == ModuleKind.Unknown
                    || module.Kind == ModuleKind.OperatorClient
                    || module.Kind == ModuleKind.Rtls;
         }

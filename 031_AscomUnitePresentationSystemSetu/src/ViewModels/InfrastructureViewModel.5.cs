@@ -267,7 +267,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             }
 
             return SelectedModule != null
-                   && SelectedModule.Kind != ModuleKind.UniteCom
+                   && SelectedModule.Kind != ModuleKind.UniteCommunicationServer
                    && SelectedModule.State != ModuleStateKind.Configured
                    && SelectedModule.State != ModuleStateKind.Disabled
                    && SelectedModule.State != ModuleStateKind.Unknown;

@@ -98,7 +98,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                             // Only the in-progress synchronization of each module is kept; when a
                             // module has none, its ModuleSynchronization is set to null.
                             var moduleSync = moduleSyncGroup
-                                .FirstOrDefault(item => item.State == ModuleSynchronizationStateModel.INPROGRESS);
+                                .FirstOrDefault(item => item.State == ModuleSynchronizationStateModel.InProgress);
                             if (module != null)
                             {
                                 module.ModuleSynchronization = moduleSync;
@@ -352,7 +352,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                                 RequestedBy = ServerSessionInfo.Instance.UserDisplayName,
                                 RequestedOn = DateTime.Now,
                                 RespondedOn = null,
-                                State = ModuleSynchronizationStateModel.INPROGRESS
+                                State = ModuleSynchronizationStateModel.InProgress
                             };
                         }
                     }, false);
@@ -429,7 +429,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 this.ModuleSynchronizations.Clear();
                 foreach (var item in moduleSynchronizations.Result)
                 {
-                    if (item.State != ModuleSynchronizationStateModel.INPROGRESS)
+                    if (item.State != ModuleSynchronizationStateModel.InProgress)
                     {
                         continue;
                     }

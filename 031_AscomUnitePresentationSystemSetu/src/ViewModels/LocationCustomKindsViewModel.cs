@@ -181,7 +181,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
 
             // Stream is left out of the choices, matching its removal from the result list.
-            this.LocationTypes.AddRange(((LocationKindModel[])Enum.GetValues(typeof(LocationKindModel))).Where(x=>x!= LocationKindModel.Stream));
+            this.LocationTypes.AddRange(((LocationKindModel[])Enum.GetValues(typeof(LocationKindModel))).Where(x=>x!= LocationKindModel.Stream && Enum.IsDefined(typeof(Ascom.Unite.Services.DataContracts.LocationKindDataContract), (int)x)));
         }
 
         #endregion

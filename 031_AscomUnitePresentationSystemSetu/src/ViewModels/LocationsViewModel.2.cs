@@ -781,7 +781,7 @@ public partial class LocationsViewModel : BindableBase, INotifyServiceFaultInfo,
         {
             // Only locations that have children, and are neither areas nor beds, prompt about
             // linking their children too. A dismissed dialog counts as no.
-            if (selectedLocation.Kind != LocationKindModel.Area &&
+            if (selectedLocation.Kind != LocationKindModel.DutyArea &&
                 selectedLocation.Kind != LocationKindModel.Bed &&
                 this.SelectedLocation.Locations.Any())
             {

@@ -31,7 +31,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 Locations.Clear();
                 // Handlers are detached from local operators before the list is cleared, so stale
                 // nodes stop firing link or unlink commands.
-                Organizations.SelectMany(item => item.FlattenHierarchy(model => model.Organizations)).Where(it => it.Kind == OrganizationKindModel.LocalOperator).ForEach(o => { o.IsCheckedChanged -= OnIsCheckedChanged; });
+                Organizations.SelectMany(item => item.FlattenHierarchy(model => model.Organizations)).Where(it => it.Kind == OrganizationKindModel.Unit).ForEach(o => { o.IsCheckedChanged -= OnIsCheckedChanged; });
                 Organizations.Clear();
                 // With no site there is nothing to paste into, so the pending copy and cut are
                 // dropped.
@@ -151,7 +151,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                                 // the earlier expand state is restored by Id.
                                 if (!expanded.Any())
                                 {
-                                    Organizations.Where(org => org.Kind == OrganizationKindModel.Organization && (org.Parent == null || org.Parent?.Id == 0))
+                                    Organizations.Where(org => org.Kind == OrganizationKindModel.Department && (org.Parent == null || org.Parent?.Id == 0))
                                                   .ForEach(org => org.IsExpanded = true);
                                 }
                                 else
@@ -168,7 +168,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
         {
             // Only local operators can be linked to a location; check state on any other kind is
             // ignored.
-            if (organizationExUiModel?.Kind != OrganizationKindModel.LocalOperator) return;
+            if (organizationExUiModel?.Kind != OrganizationKindModel.Unit) return;
             // IsConnected holds the new check state, so a checked node adds the link and an
             // unchecked one removes it.
             if (organizationExUiModel.IsConnected)

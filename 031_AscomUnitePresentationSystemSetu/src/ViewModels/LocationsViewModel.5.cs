@@ -50,7 +50,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 // Only customer organizations linked to the selected location are marked. The
                 // whole organization hierarchy is flattened, so nested organizations are found
                 // too.
-                foreach (var selected in Organizations.SelectMany(item => item.FlattenHierarchy(model => model.Organizations)).Where(o => SelectedLocation.Organizations.Any(i => i.Id == o.Id && i.Kind == OrganizationKindModel.Customer)))
+                foreach (var selected in Organizations.SelectMany(item => item.FlattenHierarchy(model => model.Organizations)).Where(o => SelectedLocation.Organizations.Any(i => i.Id == o.Id && i.Kind == OrganizationKindModel.Unit)))
                 {
                     // The handler is removed while the flags are set, so these programmatic
                     // changes are not handled as user checks. It is attached again below.
@@ -96,7 +96,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
         /// </summary>
         private void ClearAllOrganizationSelection()
         {
-            foreach (var item in Organizations.SelectMany(item => item.FlattenHierarchy(model => model.Organizations)).Where(it => it.Kind == OrganizationKindModel.Customer))
+            foreach (var item in Organizations.SelectMany(item => item.FlattenHierarchy(model => model.Organizations)).Where(it => it.Kind == OrganizationKindModel.Unit))
             {
                 item.IsCheckedChanged -= OnIsCheckedChanged;
                 item.IsSelected = false;
@@ -288,7 +288,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 var root = new LocationExUiModel()
                 {
                     Id = 0,
-                    Kind = LocationKindModel.Root,
+                    Kind = LocationKindModel.Site,
                     Name = "Locations"
                 };
                 root.Locations.AddRange(branches.OrderBy(org => org.Name, new NaturalSortComparer()));

@@ -199,16 +199,16 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             FilteredLocationKinds.Clear();
             if (selectedLocation != null)
             {
-                if (selectedLocation.Kind == LocationKindModel.Organization)/* Not applicable for Organization */
+                if (selectedLocation.Kind == LocationKindModel.Custom)/* Not applicable for Organization */
                 {
                     // Under an Organization, only kinds whose enum value is below Organization are
                     // offered.
-                    LocationKinds.View.Filter = (ur) => (int)ur < (int)LocationKindModel.Organization;
+                    LocationKinds.View.Filter = (ur) => (int)ur < (int)LocationKindModel.Custom;
                 }
                 else if (selectedLocation.Kind == LocationKindModel.Custom)
                 {
                     // Get only LocationCustomKinds for Custom row kind
-                    FilteredLocationKinds.AddRange(LocationCustomKinds.Where((locKind) => (int)locKind.Kind >= (int)LocationKindModel.Organization));
+                    FilteredLocationKinds.AddRange(LocationCustomKinds.Where((locKind) => (int)locKind.Kind >= (int)LocationKindModel.Custom));
                     // Filter to remove Location Kind enum
                     LocationKinds.View.Filter = (ur) => ur.ToString().StartsWith("c");
                 }

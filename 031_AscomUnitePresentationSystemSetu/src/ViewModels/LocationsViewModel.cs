@@ -129,7 +129,7 @@ public partial class LocationsViewModel : BindableBase, INotifyServiceFaultInfo,
         // The list is filled from the enum once, at construction. Later changes to
         // LocationKindEnumValues do not reach LocationKinds, because its Source is a separate
         // array built from it.
-        this.LocationKindEnumValues = Enum.GetValues(typeof(LocationKindModel)).Cast<LocationKindModel>().ToList();
+        this.LocationKindEnumValues = Enum.GetValues(typeof(LocationKindModel)).Cast<LocationKindModel>().Where(kind => Enum.IsDefined(typeof(Ascom.Unite.Services.DataContracts.LocationKindDataContract), (int)kind)).ToList();
         // TrackingArea and CheckPoint are taken out of the selectable kinds, so they never appear
         // in LocationKinds and cannot be picked when adding locations on this screen.
         this.LocationKindEnumValues.Remove(LocationKindModel.TrackingArea);
@@ -139,8 +139,8 @@ public partial class LocationsViewModel : BindableBase, INotifyServiceFaultInfo,
         // For example, if Organization were 0 and Building were 1, Building would still be listed
         // first. Every other pair keeps numeric order.
         this.LocationKinds.Source = this.LocationKindEnumValues.OrderBy(kind => kind, Comparison.With<LocationKindModel>((kind1, kind2) =>
-                kind1 == LocationKindModel.Building && kind2 == LocationKindModel.Organization ? -1
-                : kind1 == LocationKindModel.Organization && kind2 == LocationKindModel.Building ? 1
+                kind1 == LocationKindModel.Building && kind2 == LocationKindModel.Custom ? -1
+                : kind1 == LocationKindModel.Custom && kind2 == LocationKindModel.Building ? 1
                 : Comparer<int>.Default.Compare((int)kind1, (int)kind2)))
             .ToArray();
 

@@ -407,7 +407,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 							},
 							System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
 				}
-				else if (module.Kind == ModuleKind.EzCare)
+				else if (module.Kind == ModuleKind.EZCare)
 				{
 					RelationalMappingFacade.Instance.AddOwner("EZCARE")
 						.ContinueWith(
@@ -683,7 +683,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 						},
 						System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
 			}
-			else if (module.Kind == ModuleKind.Telligence || module.Kind == ModuleKind.EzCare)
+			else if (module.Kind == ModuleKind.Telligence || module.Kind == ModuleKind.EZCare)
 			{
 				SourceTopologyFacade.Instance.ImportSourceOrganization(
 					toAdd.Select(a => a.Id),

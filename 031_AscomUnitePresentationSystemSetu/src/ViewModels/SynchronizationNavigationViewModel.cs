@@ -46,13 +46,13 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             // logic uses positions in this list.
             stepCollection = new ObservableCollection<SynchronizationStep>(new[]
             {
-                new SynchronizationStep { Kind = ModuleSynchronizationKindModel.Users, NavigateUrl = SynchronizeUsersNavigateUrl },
+                new SynchronizationStep { Kind = ModuleSynchronizationKindModel.User, NavigateUrl = SynchronizeUsersNavigateUrl },
                 new DividerSynchronizationStep { IsVisible = true },
-                new SynchronizationStep { Kind = ModuleSynchronizationKindModel.BroadcastMessagingGroups, NavigateUrl = SynchronizeBroadcastMessagingGroupsNavigateUrl },
+                new SynchronizationStep { Kind = ModuleSynchronizationKindModel.BroadcastMessagingGroup, NavigateUrl = SynchronizeBroadcastMessagingGroupsNavigateUrl },
                 new DividerSynchronizationStep { IsVisible = true },
-                new SynchronizationStep { Kind = ModuleSynchronizationKindModel.MulticastMessagingGroups, NavigateUrl = SynchronizeMulticastMessagingGroupsNavigateUrl },
+                new SynchronizationStep { Kind = ModuleSynchronizationKindModel.MulticastMessagingGroup, NavigateUrl = SynchronizeMulticastMessagingGroupsNavigateUrl },
                 new DividerSynchronizationStep { IsVisible = true },
-                new SynchronizationStep { Kind = ModuleSynchronizationKindModel.SequentialMessagingGroups, NavigateUrl = SynchronizeSequentialMessagingGroupsNavigateUrl }
+                new SynchronizationStep { Kind = ModuleSynchronizationKindModel.SequentialMessagingGroup, NavigateUrl = SynchronizeSequentialMessagingGroupsNavigateUrl }
             });
             steps.Source = stepCollection;
             // Starts with no current step, so the first Navigate never matches a current kind and
@@ -262,19 +262,19 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     var syncStatus = task.Result;
                     if (syncStatus.SyncUserCount > 0)
                     {
-                        Navigate(ModuleSynchronizationKindModel.Users);
+                        Navigate(ModuleSynchronizationKindModel.User);
                     }
                     else if (syncStatus.SyncBroadcastMessagingGroupCount > 0)
                     {
-                        Navigate(ModuleSynchronizationKindModel.BroadcastMessagingGroups);
+                        Navigate(ModuleSynchronizationKindModel.BroadcastMessagingGroup);
                     }
                     else if (syncStatus.SyncMulticastMessagingGroupCount > 0)
                     {
-                        Navigate(ModuleSynchronizationKindModel.MulticastMessagingGroups);
+                        Navigate(ModuleSynchronizationKindModel.MulticastMessagingGroup);
                     }
                     else if (syncStatus.SyncSequentialMessagingGroupCount > 0)
                     {
-                        Navigate(ModuleSynchronizationKindModel.SequentialMessagingGroups);
+                        Navigate(ModuleSynchronizationKindModel.SequentialMessagingGroup);
                     }
                     else
                     {

@@ -228,7 +228,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
                 this.ViewModel.Name = string.Empty;
             }
             else if (this.ViewModel.SelectedOrganization.Id > 0 &&
-                this.ViewModel.SelectedOrganization.Kind == OrganizationKindModel.State)
+                this.ViewModel.SelectedOrganization.Kind == OrganizationKindModel.Department)
             {
                 // Under a State node, the name box of the add popup starts with "Unit" as the
                 // default child name; every other node starts empty.
@@ -511,7 +511,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
                     // The root and non-State nodes get the custom-kind prompt; only a State node
                     // gets the department prompt. With no selection, Kind is null, so this branch
                     // is taken.
-                    if (this.ViewModel.SelectedOrganization?.Id == 0 || this.ViewModel.SelectedOrganization?.Kind != OrganizationKindModel.State)
+                    if (this.ViewModel.SelectedOrganization?.Id == 0 || this.ViewModel.SelectedOrganization?.Kind != OrganizationKindModel.Department)
                     {
                         this.AddText.Text = string.Format(LocalizationResource.Organization_AddTextForCustomKind, this.ViewModel.SelectedOrganization?.Name);
                         return;

@@ -11,7 +11,7 @@ namespace Ascom.Unite.Services.Data.Models
         public const int None = 0;
         public const int Undefined = None;
         public const int CommonTeam = None;
-        public const int Local = 1;
+        public const int Local = None;
     }
 
     /// <summary>
@@ -23,7 +23,7 @@ namespace Ascom.Unite.Services.Data.Models
         public const int Multicast = 1;
         public const int Sequential = 2;
         public const int Settings = 3;
-        public const int ParallelPaging = 7;
+        public const int ParallelPaging = (int)MessagingGroupSendKindDataContract.Parallel;
     }
 
     /// <summary>
@@ -33,7 +33,7 @@ namespace Ascom.Unite.Services.Data.Models
     {
         public const MapKind Location = MapKind.Location;
         public const MapKind Organization = MapKind.Organization;
-        public const MapKind NurseCall = MapKind.Event;
+        public const MapKind NurseCall = MapKind.DepartmentNurseCallIntegration;
     }
 
     /// <summary>
@@ -58,12 +58,13 @@ namespace Ascom.Unite.Services.Data.Models
     }
 
     /// <summary>
-    /// Values stored in ModuleInformation.ModuleKind and returned by Module.GetKind().
+    /// Values stored in ModuleInformation.ModuleKind and returned by Module.GetKind(): the EHR
+    /// integrations run on the Mirth integration engine.
     /// </summary>
     public static class ModuleKind
     {
-        public const int EhrSync = 12;
-        public const int MirthConnect = 13;
+        public const int EhrSync = (int)ModuleTypeDataContract.Mirth;
+        public const int MirthConnect = (int)ModuleTypeDataContract.Mirth;
     }
 
     public static class ApplicationModuleKind

@@ -231,7 +231,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                 {
                     Id = ol.Id,
                     Name = ol.Name,
-                    Kind = OrganizationKindModel.CareRelated
+                    Kind = OrganizationKindModel.Unit
                 }));
             OnPropertyChanged(nameof(ActivatedOrganizations));
 

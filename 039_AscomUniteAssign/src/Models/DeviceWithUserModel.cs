@@ -139,7 +139,7 @@ namespace Ascom.Unite.Assign.Models
                                       && UserMayUseSharedExtension
                                       && TemporaryCallId.IsNullOrEmpty());
 
-        public bool IsSharedExtension => device?.Kind == DeviceAddressKindModel.SharedTerminalPhone;
+        public bool IsSharedExtension => device?.Kind == DeviceAddressKindModel.SharedWithDeviceExtension;
 
         [SuppressMessage("ReSharper", "UnusedMember.Global", Justification = "Used in XAML.")]
         public bool IsPersonalDevice

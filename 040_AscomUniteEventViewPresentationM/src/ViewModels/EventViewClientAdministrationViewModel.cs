@@ -982,7 +982,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                     // nothing to remember, so only Customer roots start expanded.
                     var expandedMemory = organizations.Any() ?
                                              FlattenHierachy().Where(item => item.IsExpanded).Select(item => item.Id).ToArray()
-                                             : task.Result.Where(item => item.Kind == OrganizationKindModel.Customer).Select(item => item.Id).ToArray();
+                                             : task.Result.Where(item => item.Kind == OrganizationKindModel.Unit).Select(item => item.Id).ToArray();
 
                     organizations.Clear();
                     organizations.AddRange(task.Result

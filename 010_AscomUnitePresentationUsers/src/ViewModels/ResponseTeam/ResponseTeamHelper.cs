@@ -87,7 +87,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels.ResponseTeam
             
             var roles = 
                 (await UserAssignmentFacade.Instance.GetAssignmentRolesByAssignmentAreaEx(assignmentAreaId))
-                .Where(ar=>ar.AssignmentRoleType!=AssignmentRoleTypeEnumModel.Individual).ToList();
+                .Where(ar=>ar.AssignmentRoleType!=AssignmentRoleTypeEnumModel.Location).ToList();
             AddToCache(roles);
             return roles;
         }

@@ -457,7 +457,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 // integration without location only map at department level
                 if (!this.selectedIntegration.Template.IntegrationKind.Equals(IntegrationKindModel.CAAXigoSoap) &&
                     !this.selectedIntegration.Template.IntegrationKind.Equals(IntegrationKindModel.CAAXigoREST) &&
-                    department.Kind == OrganizationKindModel.Organization)
+                    department.Kind == OrganizationKindModel.Department)
                 {
                     return;
                 }
@@ -915,7 +915,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
 
             // Telligence maps only at department level. An Organization node is refused with a
             // dialog before any service call.
-            if (this.selectedIntegration.Kind == IntegrationKindModel.Telligence && this.selectedUniteDepartment.Kind == OrganizationKindModel.Organization)
+            if (this.selectedIntegration.Kind == IntegrationKindModel.Telligence && this.selectedUniteDepartment.Kind == OrganizationKindModel.Department)
             {
                 CommonDialogHelpers.ShowInformationDialog(this.resourceManager, this.SelectedIntegrationName, "Mapping.Error.Title", "Departments.Not.Mappable.Statement", ModalDialogIconType.Warning);
                 return;

@@ -263,7 +263,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
             {
                 // Role chat is offered for every role in web assign mode, otherwise only for Team
                 // and OnCall roles.
-                return (parentViewModel.IsWebAssign || this.AssignmentRoleType.OneOf(AssignmentRoleTypeEnumModel.Team, AssignmentRoleTypeEnumModel.OnCall));
+                return (parentViewModel.IsWebAssign || this.AssignmentRoleType.OneOf(AssignmentRoleTypeEnumModel.General, AssignmentRoleTypeEnumModel.OnCall));
             }
         }
 
@@ -302,7 +302,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
         {
             get
             {
-                return (this.AssignmentRoleType == AssignmentRoleTypeEnumModel.Team);
+                return (this.AssignmentRoleType == AssignmentRoleTypeEnumModel.General);
             }
         }
 
@@ -589,7 +589,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
                     // The role is removed from the parent collection that matches its type. Any
                     // type other than OnCall, Team or Unit falls back to the location collection.
                     var collection = this.assignmentRoleType == AssignmentRoleTypeEnumModel.OnCall ? parentViewModel.OnCallRoles :
-                                     this.assignmentRoleType == AssignmentRoleTypeEnumModel.Team ? parentViewModel.GeneralRoles :
+                                     this.assignmentRoleType == AssignmentRoleTypeEnumModel.General ? parentViewModel.GeneralRoles :
                                      this.assignmentRoleType == AssignmentRoleTypeEnumModel.Unit ? parentViewModel.AssignmentRolesByUnit : parentViewModel.AssignmentRolesByLocation;
                     collection.Remove(this);
                     // Removing an item changes which neighbours can move, so both move commands

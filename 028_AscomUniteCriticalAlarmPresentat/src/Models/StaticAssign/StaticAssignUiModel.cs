@@ -1156,7 +1156,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.StaticAssign
             {
                 this.Units = new ObservableCollection<OrganizationModel>(
                     this.Parent.ActiveOrganizations.Where(
-                        org => org.Id != this.Parent.SelectedOrganization.Id && org.Kind == OrganizationKindModel.CommandChain));
+                        org => org.Id != this.Parent.SelectedOrganization.Id && org.Kind == OrganizationKindModel.Unit));
                 this.OnPropertyChanged("Units");
             }
         }

@@ -102,7 +102,7 @@ public class UnitAssignmentReportUIModel : BindableBase
             Background = model.LocationKind switch
             {
                 LocationKindModel.Site or LocationKindModel.HospitalGroup => new SolidColorBrush(new Color() { R = 170, G = 56, B = 153, A = 255 }),
-                LocationKindModel.Hospital => new SolidColorBrush(new Color() { R = 170, G = 85, B = 85, A = 255 }),
+                LocationKindModel.Building => new SolidColorBrush(new Color() { R = 170, G = 85, B = 85, A = 255 }),
                 LocationKindModel.Unit => new SolidColorBrush(new Color() { R = 34, G = 170, B = 34, A = 255 }),
                 LocationKindModel.DepartmentGroup => new SolidColorBrush(new Color() { R = 34, G = 170, B = 204, A = 255 }),
                 LocationKindModel.Department => new SolidColorBrush(new Color() { R = 204, G = 170, B = 34, A = 255 }),

@@ -12,7 +12,7 @@ internal static class AlertColorEnumExtensions
     /// </summary>
     public static AlertColorEnum? Convert(this Facades.Models.AlertColorEnum color)
     {
-        if (color is Facades.Models.AlertColorEnum.None)
+        if (color is Facades.Models.AlertColorEnum.NotSet)
         {
             return null;
         }
@@ -33,7 +33,7 @@ internal static class AlertColorEnumExtensions
     {
         if (color is null)
         {
-            return Facades.Models.AlertColorEnum.None;
+            return Facades.Models.AlertColorEnum.NotSet;
         }
 
         if (Enum.TryParse(color.Value.ToString(), out Facades.Models.AlertColorEnum parsedColor))

@@ -26,6 +26,6 @@ public static class AlertColorViewModelFactory
         new(Facades.Models.AlertColorEnum.LightYellow),
         new(Facades.Models.AlertColorEnum.LightCyan),
         new(Facades.Models.AlertColorEnum.LightMagenta),
-        new(Facades.Models.AlertColorEnum.None)
+        new(Facades.Models.AlertColorEnum.NotSet)
     };
 }

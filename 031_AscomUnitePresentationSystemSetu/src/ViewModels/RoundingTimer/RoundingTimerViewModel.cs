@@ -69,7 +69,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RoundingTimer
             // A null model means create mode: a fresh precaution timer with no precaution chosen.
             if (this.model == null)
             {
-                Model = new RoundingTimerNewModel(null, RoundType.Precaution, PatientInformationPrecautionTypeEnumModel.None) {ActionText = "Create"};
+                Model = new RoundingTimerNewModel(null, RoundType.Precaution, PatientInformationPrecautionTypeEnumModel.NotSet) {ActionText = "Create"};
             }
             else
             {
@@ -153,7 +153,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RoundingTimer
                     && !string.IsNullOrEmpty(EditedModel?.Interval)
                     && int.TryParse(EditedModel.Interval, out _)
             && EditedModel?.Role != null
-            && ((EditedModel.RoundFor == RoundType.Precaution && EditedModel.Precaution != null && EditedModel.Precaution != PatientInformationPrecautionTypeEnumModel.None)
+            && ((EditedModel.RoundFor == RoundType.Precaution && EditedModel.Precaution != null && EditedModel.Precaution != PatientInformationPrecautionTypeEnumModel.NotSet)
                 || EditedModel?.RoundFor == RoundType.All));            
         }
     }

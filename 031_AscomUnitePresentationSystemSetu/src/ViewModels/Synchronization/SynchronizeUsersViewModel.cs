@@ -135,7 +135,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
 
         switch (NumberType)
         {
-          case DeviceAddressKindModel.SharedNumber:
+          case DeviceAddressKindModel.SharedWithDeviceExtension:
             args.Accepted = item.ShareKind == DeviceShareKindModel.Shared;
             break;
           case DeviceAddressKindModel.Shared:
@@ -301,7 +301,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
         if (this.additionalDevicesMode)
         {
           if (this.NumberType == DeviceAddressKindModel.Functional
-            || this.NumberType == DeviceAddressKindModel.SharedNumber)
+            || this.NumberType == DeviceAddressKindModel.SharedWithDeviceExtension)
           {
             this.NumberType = DeviceAddressKindModel.Personal;
           }
@@ -362,7 +362,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
         if (this.selectedUsersHaveAdditionalDevices)
         {
           if (this.NumberType == DeviceAddressKindModel.Functional
-            || this.NumberType == DeviceAddressKindModel.SharedNumber)
+            || this.NumberType == DeviceAddressKindModel.SharedWithDeviceExtension)
           {
             this.NumberType = DeviceAddressKindModel.Personal;
           }
@@ -726,7 +726,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
         return this.ShowDeviceType
                && (this.numberType == DeviceAddressKindModel.Fixed
                    || this.numberType == DeviceAddressKindModel.Functional
-                   || this.numberType == DeviceAddressKindModel.SharedNumber);
+                   || this.numberType == DeviceAddressKindModel.SharedWithDeviceExtension);
       }
     }
 
@@ -985,7 +985,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
       // so it is forced and locked. A null sub-address counts as not shared.
       if (this.selectedSyncUsers.All(su => su.DeviceSubAddress?.StartsWith("SHARED:") ?? false))
       {
-        this.NumberType = DeviceAddressKindModel.SharedNumber;
+        this.NumberType = DeviceAddressKindModel.SharedWithDeviceExtension;
         this.IsNumberTypeSelectable = false;
         return;
       }
@@ -1231,7 +1231,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
         && (!this.ShowNumberType || this.selectedDeviceType != null)
         && (!(this.numberType == DeviceAddressKindModel.Fixed
               || this.numberType == DeviceAddressKindModel.Functional
-              || this.numberType == DeviceAddressKindModel.SharedNumber)
+              || this.numberType == DeviceAddressKindModel.SharedWithDeviceExtension)
             || this.selectedOrganization != null
             || !this.ShowNumberType)) 
       {
@@ -1257,7 +1257,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
         return this.selectedSyncUsers.All(su => string.IsNullOrEmpty(su.DeviceSubAddress));
       }
 
-      if (this.numberType == DeviceAddressKindModel.SharedNumber)
+      if (this.numberType == DeviceAddressKindModel.SharedWithDeviceExtension)
       {
         return this.selectedSyncUsers.All(su => su.DeviceSubAddress?.StartsWith("SHARED:") ?? false);
       }
@@ -1311,7 +1311,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
           case DeviceAddressKindModel.Fixed:
             this.ImportUserWithDeviceAddressFixed(syncUser);
             break;
-          case DeviceAddressKindModel.SharedNumber:
+          case DeviceAddressKindModel.SharedWithDeviceExtension:
             this.ImportUserWithDeviceAddressSharedNumber(syncUser);
             break;
         }

@@ -79,11 +79,11 @@ namespace Ascom.Unite.Assign.ApplicationParts.DeviceBadgeSelector
       {
         Devices.AddRange(new[]
         {
-          new DeviceWithUserModel(new DeviceAddressModel { Id = 1, CallId = "100", Kind = DeviceAddressKindModel.Mobile, User = new UserModel { Id = 1, CallId = "100", IsHidden = true }}),
-          new DeviceWithUserModel(new DeviceAddressModel { Id = 2, CallId = "101", Kind = DeviceAddressKindModel.Mobile, User = new UserModel { Id = 2, CallId = "101", IsHidden = true }}),
-          new DeviceWithUserModel(new DeviceAddressModel { Id = 3, CallId = "102", Kind = DeviceAddressKindModel.Mobile, User = new UserModel { Id = 3, CallId = "102", IsHidden = true }}),
-          new DeviceWithUserModel(new DeviceAddressModel { Id = 4, CallId = "103", Kind = DeviceAddressKindModel.Mobile, User = new UserModel { Id = 4, CallId = "103", IsHidden = true }}),
-          new DeviceWithUserModel(new DeviceAddressModel { Id = 5, CallId = "104", Kind = DeviceAddressKindModel.Mobile, User = new UserModel { Id = 5, CallId = "104", IsHidden = true }})
+          new DeviceWithUserModel(new DeviceAddressModel { Id = 1, CallId = "100", Kind = DeviceAddressKindModel.Personal, User = new UserModel { Id = 1, CallId = "100", IsHidden = true }}),
+          new DeviceWithUserModel(new DeviceAddressModel { Id = 2, CallId = "101", Kind = DeviceAddressKindModel.Personal, User = new UserModel { Id = 2, CallId = "101", IsHidden = true }}),
+          new DeviceWithUserModel(new DeviceAddressModel { Id = 3, CallId = "102", Kind = DeviceAddressKindModel.Personal, User = new UserModel { Id = 3, CallId = "102", IsHidden = true }}),
+          new DeviceWithUserModel(new DeviceAddressModel { Id = 4, CallId = "103", Kind = DeviceAddressKindModel.Personal, User = new UserModel { Id = 4, CallId = "103", IsHidden = true }}),
+          new DeviceWithUserModel(new DeviceAddressModel { Id = 5, CallId = "104", Kind = DeviceAddressKindModel.Personal, User = new UserModel { Id = 5, CallId = "104", IsHidden = true }})
         });
 
         Badges.AddRange(new[]
@@ -361,7 +361,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.DeviceBadgeSelector
 
         if (DeviceWithUserModel.AllowDeviceLessAssignments)
         {
-          devices = devices.Where(d => d.Kind != DeviceAddressKindModel.DeviceLess);
+          devices = devices.Where(d => d.Kind != DeviceAddressKindModel.Functional);
         }
 
         // Devices are ordered by the holder's call id with a natural sort, so "9" comes before

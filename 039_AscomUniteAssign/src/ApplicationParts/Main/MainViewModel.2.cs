@@ -137,23 +137,23 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main {
                     new DeviceTypeWithCategoryModel { Id = 2, DeviceType = new DeviceTypeModel { Id = new Guid("{11C9E337-0C11-4247-B069-3C07B8B734B0}"), Name = "d62 Messenger" } }
                 };
                 var add = new[] {
-                    Tuple.Create (new DeviceAddressModel { Id = 1, Kind = DeviceAddressKindModel.CallId, User = new UserModel {IsHidden = true, CallId = "100"}, DeviceTypeWithCategory = deviceTypes[0], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
+                    Tuple.Create (new DeviceAddressModel { Id = 1, Kind = DeviceAddressKindModel.Shared, User = new UserModel {IsHidden = true, CallId = "100"}, DeviceTypeWithCategory = deviceTypes[0], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
                                   new UserModel { Id = 1, CallId = "100", FirstName ="Carl", LastName="Lewis",
                                       CompetenceTitle = new CompetenceTitleModel { Level = 1, Abbreviation="RN"}, Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95 }}, new RtlsBadgeModel { Id = 1, BadgeId = "GF6743"}),
-                    Tuple.Create (new DeviceAddressModel { Id = 2, Kind = DeviceAddressKindModel.CallId, User = new UserModel {IsHidden = true, CallId = "101"}, DeviceTypeWithCategory = deviceTypes[0], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
+                    Tuple.Create (new DeviceAddressModel { Id = 2, Kind = DeviceAddressKindModel.Shared, User = new UserModel {IsHidden = true, CallId = "101"}, DeviceTypeWithCategory = deviceTypes[0], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
                                   new UserModel { Id = 2, CallId = "101", FirstName ="April", LastName="Summer",
                                       CompetenceTitle = new CompetenceTitleModel { Level = 1, Abbreviation="RN"}, Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95 }}, new RtlsBadgeModel { Id = 2, BadgeId = "NR2076"}),
-                    Tuple.Create (new DeviceAddressModel { Id = 3, Kind = DeviceAddressKindModel.CallId, User = new UserModel {IsHidden = true, CallId = "102"}, DeviceTypeWithCategory = deviceTypes[0], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
+                    Tuple.Create (new DeviceAddressModel { Id = 3, Kind = DeviceAddressKindModel.Shared, User = new UserModel {IsHidden = true, CallId = "102"}, DeviceTypeWithCategory = deviceTypes[0], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
                                   new UserModel { Id = 3, CallId = "102", FirstName ="Lea", LastName="Panagioupoulos",
                                       CompetenceTitle = new CompetenceTitleModel { Level = 1, Abbreviation="RN"}, Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95 }}, new RtlsBadgeModel { Id = 3, BadgeId = "UR3973"}),
 
-                    Tuple.Create (new DeviceAddressModel { Id = 1, Kind = DeviceAddressKindModel.NurseCall, User = new UserModel {CallId = "200", FirstName = "Aron", LastName="Presley"}, DeviceTypeWithCategory = deviceTypes[1], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
+                    Tuple.Create (new DeviceAddressModel { Id = 1, Kind = DeviceAddressKindModel.Functional, User = new UserModel {CallId = "200", FirstName = "Aron", LastName="Presley"}, DeviceTypeWithCategory = deviceTypes[1], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
                                   new UserModel { Id = 4, CallId = "103", FirstName ="Helen", LastName="Janikowski",
                                       CompetenceTitle = new CompetenceTitleModel { Level = 1, Abbreviation="RN"}, Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95 }}, new RtlsBadgeModel { Id = 4, BadgeId = "WP1856"}),
-                    Tuple.Create (new DeviceAddressModel { Id = 2, Kind = DeviceAddressKindModel.NurseCall, User = new UserModel {CallId = "201", FirstName = "Camilla", LastName="Brown"}, DeviceTypeWithCategory = deviceTypes[1], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
+                    Tuple.Create (new DeviceAddressModel { Id = 2, Kind = DeviceAddressKindModel.Functional, User = new UserModel {CallId = "201", FirstName = "Camilla", LastName="Brown"}, DeviceTypeWithCategory = deviceTypes[1], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
                                   new UserModel { Id = 5, CallId = "104", FirstName ="Priscilla", LastName="Presley",
                                       CompetenceTitle = new CompetenceTitleModel { Level = 1, Abbreviation="RN"}, Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95 }}, new RtlsBadgeModel { Id = 5, BadgeId = "CX9851"}),
-                    Tuple.Create (new DeviceAddressModel { Id = 3, Kind = DeviceAddressKindModel.NurseCall, User = new UserModel {CallId = "202", FirstName = "April", LastName="Winters"}, DeviceTypeWithCategory = deviceTypes[1], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
+                    Tuple.Create (new DeviceAddressModel { Id = 3, Kind = DeviceAddressKindModel.Functional, User = new UserModel {CallId = "202", FirstName = "April", LastName="Winters"}, DeviceTypeWithCategory = deviceTypes[1], Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95}},
                                   new UserModel { Id = 6, CallId = "105", FirstName ="Orwille", LastName="Frampton",
                                       CompetenceTitle = new CompetenceTitleModel { Level = 1, Abbreviation="RN"}, Timestamp = new byte[] { 0, 0, 0, 0, 0, 0, 0x65, 0x95 }}, new RtlsBadgeModel { Id = 6, BadgeId = "HL4861"})
                 };
@@ -180,13 +180,13 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main {
                 var roleMain = this.assignmentRoles.Where(role => role.AssignmentRoleType == AssignmentRoleTypeEnumModel.Location).ToList();
                 this.LocationRoles.AddRange(roleMain);
                 var patients = new[] {
-                    new PatientDemographicsDataModel { FirstName = "Isuki", MiddleName = "Komokui", LastName = "Togokama", BirthDate = new DateTime(1976, 4, 21), State = PatientInformationStateEnumModel.Admitted, Status = PatientInformationStatusTypeModel.Active,
+                    new PatientDemographicsDataModel { FirstName = "Isuki", MiddleName = "Komokui", LastName = "Togokama", BirthDate = new DateTime(1976, 4, 21), State = PatientInformationStateEnumModel.Admitted, Status = PatientInformationStatusTypeModel.Occupied,
                            Gender = new PatientInformationGenderDataModel { Text = "Female", Type = PatientInformationGenderTypeEnumModel.Female}},
-                    new PatientDemographicsDataModel { FirstName = "Madz", MiddleName = "Goran", LastName = "Carlson", BirthDate = new DateTime(1952, 7, 8), State = PatientInformationStateEnumModel.Admitted, Status = PatientInformationStatusTypeModel.Active,
+                    new PatientDemographicsDataModel { FirstName = "Madz", MiddleName = "Goran", LastName = "Carlson", BirthDate = new DateTime(1952, 7, 8), State = PatientInformationStateEnumModel.Admitted, Status = PatientInformationStatusTypeModel.Occupied,
                            Gender = new PatientInformationGenderDataModel { Text = "Male", Type = PatientInformationGenderTypeEnumModel.Male}},
-                    new PatientDemographicsDataModel { FirstName = "Helena", MiddleName = "Majgull", LastName = "Eriksson Svensson", BirthDate = new DateTime(1963, 11, 30), State = PatientInformationStateEnumModel.Admitted, Status = PatientInformationStatusTypeModel.Active,
+                    new PatientDemographicsDataModel { FirstName = "Helena", MiddleName = "Majgull", LastName = "Eriksson Svensson", BirthDate = new DateTime(1963, 11, 30), State = PatientInformationStateEnumModel.Admitted, Status = PatientInformationStatusTypeModel.Occupied,
                            Gender = new PatientInformationGenderDataModel { Text = "Female", Type = PatientInformationGenderTypeEnumModel.Female}},
-                    new PatientDemographicsDataModel { FirstName = "Iggy", MiddleName = "", LastName = "Pop", BirthDate = new DateTime(1973, 5, 14), State = PatientInformationStateEnumModel.Admitted, Status = PatientInformationStatusTypeModel.Active,
+                    new PatientDemographicsDataModel { FirstName = "Iggy", MiddleName = "", LastName = "Pop", BirthDate = new DateTime(1973, 5, 14), State = PatientInformationStateEnumModel.Admitted, Status = PatientInformationStatusTypeModel.Occupied,
                            Gender = new PatientInformationGenderDataModel { Text = "Male", Type = PatientInformationGenderTypeEnumModel.Male}}
                 };
 
@@ -194,17 +194,17 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main {
                 // after the first starts a new group, which gives the designer grouped rows to
                 // render.
                 this.LocationsWithRoles.AddRange(new[] {
-                    new LocationWithRolesModel(false, 0, null, new LocationModel { Kind = LocationKindModel.DoorLocation, Name = "Corridor A" }, roleMain, patients[0]) { IsNewGroup = false },
-                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.ToiletLocation, Name = "Toilet A" }, roleMain, null),
-                    new LocationWithRolesModel(false, 0, null, new LocationModel { Kind = LocationKindModel.DoorLocation, Name = "Room 100" }, roleMain, patients[0]) { IsNewGroup = true },
-                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.PillowSpeakerLocation, Name = "Bed 100" }, roleMain, patients[1]),
-                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.ToiletLocation, Name = "Toilet 100" }, roleMain, null),
-                    new LocationWithRolesModel(false, 0, null, new LocationModel { Kind = LocationKindModel.DoorLocation, Name = "Room 101" }, roleMain, patients[2]) { IsNewGroup = true },
-                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.PillowSpeakerLocation, Name = "Bed 101" }, roleMain, null),
-                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.ToiletLocation, Name = "Toilet 101" }, roleMain, null),
-                    new LocationWithRolesModel(false, 0, null, new LocationModel { Kind = LocationKindModel.DoorLocation, Name = "Room 102" }, roleMain, null) { IsNewGroup = true },
-                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.PillowSpeakerLocation, Name = "Bed 102" }, roleMain, patients[3]),
-                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.ToiletLocation, Name = "Toilet 102" }, roleMain, null)
+                    new LocationWithRolesModel(false, 0, null, new LocationModel { Kind = LocationKindModel.Room, Name = "Corridor A" }, roleMain, patients[0]) { IsNewGroup = false },
+                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.Toilet, Name = "Toilet A" }, roleMain, null),
+                    new LocationWithRolesModel(false, 0, null, new LocationModel { Kind = LocationKindModel.Room, Name = "Room 100" }, roleMain, patients[0]) { IsNewGroup = true },
+                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.Bed, Name = "Bed 100" }, roleMain, patients[1]),
+                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.Toilet, Name = "Toilet 100" }, roleMain, null),
+                    new LocationWithRolesModel(false, 0, null, new LocationModel { Kind = LocationKindModel.Room, Name = "Room 101" }, roleMain, patients[2]) { IsNewGroup = true },
+                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.Bed, Name = "Bed 101" }, roleMain, null),
+                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.Toilet, Name = "Toilet 101" }, roleMain, null),
+                    new LocationWithRolesModel(false, 0, null, new LocationModel { Kind = LocationKindModel.Room, Name = "Room 102" }, roleMain, null) { IsNewGroup = true },
+                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.Bed, Name = "Bed 102" }, roleMain, patients[3]),
+                    new LocationWithRolesModel(false, 1, null, new LocationModel { Kind = LocationKindModel.Toilet, Name = "Toilet 102" }, roleMain, null)
                 });
 
                 // First throws on an empty sequence. It is safe here only because Staff was filled

@@ -564,8 +564,8 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             // To update the right selected functional device, if it has lastname Device or OnCall and there are no other.
             if (user.Device == null && selectedFunctionalDevice != null)
             {
-                if (selectedFunctionalDevice.Kind == DeviceAddressKindModel.Device ||
-                    selectedFunctionalDevice.Kind == DeviceAddressKindModel.OnCall)
+                if (selectedFunctionalDevice.Kind == DeviceAddressKindModel.Functional ||
+                    selectedFunctionalDevice.Kind == DeviceAddressKindModel.SharedWithDeviceExtension)
                 {
                     DeviceWithUserModel currentFunctionalDevice = FindFunctionalDevice(selectedFunctionalDevice.Id);
                     if (currentFunctionalDevice != null)

@@ -69,7 +69,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.StaffOverview
                         new DeviceAddressModel
                         {
                             Id = 1,
-                            Kind = DeviceAddressKindModel.Nurse,
+                            Kind = DeviceAddressKindModel.Personal,
                             User = new UserModel {IsHidden = true, CallId = "100"},
                             DeviceTypeWithCategory = deviceTypes[0],
                             Timestamp = new byte[] {0, 0, 0, 0, 0, 0, 101, 149},
@@ -80,7 +80,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.StaffOverview
                         new DeviceAddressModel
                         {
                             Id = 2,
-                            Kind = DeviceAddressKindModel.Nurse,
+                            Kind = DeviceAddressKindModel.Personal,
                             User = new UserModel {IsHidden = true, CallId = "101"},
                             DeviceTypeWithCategory = deviceTypes[0],
                             Timestamp = new byte[] {0, 0, 0, 0, 0, 0, 101, 149},
@@ -91,7 +91,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.StaffOverview
                         new DeviceAddressModel
                         {
                             Id = 3,
-                            Kind = DeviceAddressKindModel.Nurse,
+                            Kind = DeviceAddressKindModel.Personal,
                             User = new UserModel {IsHidden = true, CallId = "102"},
                             DeviceTypeWithCategory = deviceTypes[0],
                             Timestamp = new byte[] {0, 0, 0, 0, 0, 0, 101, 149},
@@ -140,9 +140,9 @@ namespace Ascom.Unite.Assign.ApplicationParts.StaffOverview
 
                 Devices.AddRange(new[]
                 {
-                    new UserOwnedDevice(new DeviceAddressModel {Id = 1, Kind = DeviceAddressKindModel.Nurse, CallId = "100"}),
-                    new UserOwnedDevice(new DeviceAddressModel {Id = 2, Kind = DeviceAddressKindModel.Nurse, CallId = "200"}),
-                    new UserOwnedDevice(new DeviceAddressModel {Id = 3, Kind = DeviceAddressKindModel.Nurse, CallId = "300"}),
+                    new UserOwnedDevice(new DeviceAddressModel {Id = 1, Kind = DeviceAddressKindModel.Personal, CallId = "100"}),
+                    new UserOwnedDevice(new DeviceAddressModel {Id = 2, Kind = DeviceAddressKindModel.Personal, CallId = "200"}),
+                    new UserOwnedDevice(new DeviceAddressModel {Id = 3, Kind = DeviceAddressKindModel.Personal, CallId = "300"}),
                 });
 
                 Badges.AddRange(new[]
@@ -319,7 +319,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.StaffOverview
                 // selectable list.
                 if (DeviceWithUserModel.AllowDeviceLessAssignments)
                 {
-                    devices = devices.Where(d => d.Kind != DeviceAddressKindModel.Voice);
+                    devices = devices.Where(d => d.Kind != DeviceAddressKindModel.Functional);
                 }
 
                 // Each address's user and device type are replaced with full records, one server

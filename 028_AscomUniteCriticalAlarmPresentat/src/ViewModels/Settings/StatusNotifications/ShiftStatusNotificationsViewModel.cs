@@ -223,7 +223,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.S
                                                   rm => new IdNameModel
                                                   {
                                                       Id = rm.Id,
-                                                      Name = rm.AssignmentRoleType == AssignmentRoleTypeEnumModel.Role
+                                                      Name = rm.AssignmentRoleType == AssignmentRoleTypeEnumModel.Location
                                                           ? "All " + rm.Name
                                                           : rm.Name
                                                   }));
