@@ -77,10 +77,5 @@ namespace Ascom.Unite.Services.DataContracts
 
         [EnumMember]
         LoadingZone = 16,
-
-        /// <summary>
-        /// The system setup's name for a toilet; without EnumMember it serializes as Toilet.
-        /// </summary>
-        WashingRoom = Toilet,
     }
 }

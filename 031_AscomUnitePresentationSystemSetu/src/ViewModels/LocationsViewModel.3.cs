@@ -266,11 +266,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
       var inputItems = new List<Tuple<ApiLocationKind, int, string>>
       {
         this.buildingsInputNumber != 0 ? new Tuple<ApiLocationKind, int, string>(ApiLocationKind.Building, this.buildingsInputNumber, this.FilteredLocationCustomKindForBuilding.Name) : null, // Building
-        this.floorsInputNumber != 0 ? new Tuple<ApiLocationKind, int, string>(ApiLocationKind.Level, this.floorsInputNumber, this.FilteredLocationCustomKindForFloor.Name) : null, // Floor
+        this.floorsInputNumber != 0 ? new Tuple<ApiLocationKind, int, string>(ApiLocationKind.Floor, this.floorsInputNumber, this.FilteredLocationCustomKindForFloor.Name) : null, // Floor
         this.corridorsInputNumber != 0 ? new Tuple<ApiLocationKind, int, string>(ApiLocationKind.Corridor, this.corridorsInputNumber, this.FilteredLocationCustomKindForCorridor.Name) : null, // Corridor
         this.roomsInputNumber != 0 ? new Tuple<ApiLocationKind, int, string>(ApiLocationKind.Room, this.roomsInputNumber, this.FilteredLocationCustomKindForRoom.Name) : null, // Room
         this.bedsInputNumber != 0 ? new Tuple<ApiLocationKind, int, string>(ApiLocationKind.Bed, this.bedsInputNumber, this.FilteredLocationCustomKindForBed.Name) : null, // Bed
-        this.toiletsInputNumber != 0 ? new Tuple<ApiLocationKind, int, string>(ApiLocationKind.WashingRoom, this.toiletsInputNumber, this.FilteredLocationCustomKindForToilet.Name) : null, // Toilet
+        this.toiletsInputNumber != 0 ? new Tuple<ApiLocationKind, int, string>(ApiLocationKind.Toilet, this.toiletsInputNumber, this.FilteredLocationCustomKindForToilet.Name) : null, // Toilet
       };
 
       // remove nulls
