@@ -455,7 +455,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 }
 
                 // integration without location only map at department level
-                if (department.Kind == OrganizationKindModel.Organization)
+                if (department.Kind == OrganizationKindModel.Department)
                 {
                     return;
                 }
@@ -913,7 +913,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
 
             // Telligence maps only at department level. An Organization node is refused with a
             // dialog before any service call.
-            if (this.selectedIntegration.Kind == IntegrationKindModel.Telligence && this.selectedUniteDepartment.Kind == OrganizationKindModel.Organization)
+            if (this.selectedIntegration.Kind == IntegrationKindModel.Telligence && this.selectedUniteDepartment.Kind == OrganizationKindModel.Department)
             {
                 CommonDialogHelpers.ShowInformationDialog(this.resourceManager, this.SelectedIntegrationName, "Mapping.Error.Title", "Departments.Not.Mappable.Statement", ModalDialogIconType.Warning);
                 return;
