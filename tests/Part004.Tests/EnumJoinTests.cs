@@ -146,4 +146,11 @@ public class EnumJoinTests
     [InlineData(ModuleStateKind.ERROR, ModuleStateDataContract.Faulted)]
     public void ModuleState_AsTheDirectoryMapSendsIt(ModuleStateKind state, ModuleStateDataContract meant) =>
         OnTheWire(Mapped<ModuleStateKind, ModuleStateDataContract>(state), meant);
+
+    [Theory]
+    [InlineData(SyncActiveDirectoryUserImportStateDataContract.ReadyToImport, SyncActiveDirectoryUserImportStateModel.Success)]
+    [InlineData(SyncActiveDirectoryUserImportStateDataContract.Succeeded, SyncActiveDirectoryUserImportStateModel.ImportSuccess)]
+    [InlineData(SyncActiveDirectoryUserImportStateDataContract.FailedUserCallIdAlreadyInUse, SyncActiveDirectoryUserImportStateModel.CallIdAlreadyExist)]
+    public void SyncActiveDirectoryUserImportState_ServerStatesArriveAsTheNamesTheScreensTest(SyncActiveDirectoryUserImportStateDataContract sent, SyncActiveDirectoryUserImportStateModel meant) =>
+        Assert.Equal(meant, Cast<SyncActiveDirectoryUserImportStateModel>(sent));
 }

@@ -62,7 +62,7 @@ namespace Part010.Tests
             group.Name = " Ward 3 ";
             group.CallId = " 42 ";
             group.Description = " east ";
-            navigation.SendKind = MessagingGroupSendKindModel.Sequential;
+            navigation.SendKind = MessagingGroupSendKindModel.Broadcast;
             navigation.SelectedOrganization = new OrganizationModel { Id = 5 };
 
             navigation.AddMessagingGroupCommand.Execute();

@@ -21,7 +21,7 @@ namespace Part028.Tests
                 Role(1, AssignmentRoleTypeEnumModel.DualModeNotificationReceiver, systemReceiver: true),
                 Role(2, AssignmentRoleTypeEnumModel.DualModeNotificationReceiver),
                 Role(3, AssignmentRoleTypeEnumModel.DualModeNotificationReceiver),
-                Role(4, AssignmentRoleTypeEnumModel.Unit),
+                Role(4, AssignmentRoleTypeEnumModel.Location),
             });
 
             // Only dual-mode receiver roles are offered; the saved receiver starts selected.

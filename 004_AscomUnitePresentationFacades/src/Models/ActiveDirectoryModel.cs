@@ -51,12 +51,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
         {
             Save,
             Delete,
-            Verify,
-            /// <summary>
-            /// Names the other parts use; they have no data-contract counterpart.
-            /// </summary>
-            Update,
-            Validate
+            Verify
         }
 
         /// <summary>

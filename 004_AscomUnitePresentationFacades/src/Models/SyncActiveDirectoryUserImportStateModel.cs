@@ -28,42 +28,47 @@ namespace Ascom.Unite.Presentation.Facades.Models
         MarkedAsPendingGroupFix,
         FailedUserDeviceTypeOnMultipleModules,
         /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
+        /// Names another version's screens use for states this version doesn't have; nothing
+        /// sets them.
         /// </summary>
-        AccessRightsNotSet,
-        CallIdAlreadyExist,
+        AccessRightsNotSet = 100,
         CallIdCreated,
-        CheckingOnActiveDirectoryPending,
         DeviceAndCallIdAlreadyExist,
         DeviceOverwritten,
         DeviceTypeNotValid,
         DeviceWithCallIdAlreadyExist,
-        ImportFailed,
-        ImportFailedCallIdAlreadyInUse,
-        ImportFailedCallIdCollideWithModulePrefix,
-        ImportFailedLicenseCountReached,
-        ImportFailedUserDeviceUpdateDeviceAddressInUse,
-        ImportFailedUserLicenseError,
-        ImportFailedUserNumericalUserIdAlreadyInUse,
-        ImportFailedUserNumericalUserIdMalformed,
         ImportFailedUserOrDeviceCallIdInvalid,
         ImportFailedUserOrDeviceCallIdInvalidCharacters,
-        ImportFailedUserPinMalformed,
-        ImportSuccess,
-        Importing,
-        LicenseNeeded,
         MessagingNumberNotSet,
-        None,
         NotChecked,
-        NumericalUserIdAlreadyExist,
         OrganizationsNotSet,
-        PinIsNotValid,
         SipIdNeeded,
-        Success,
         ThumbnailMissing,
         UserAndDeviceOverwritten,
         UserDisabled,
         UserOverwritten,
-        UsernameAlreadyExist
+        UsernameAlreadyExist,
+
+        /// <summary>
+        /// Names another version's screens use for the states above.
+        /// </summary>
+        None = Unknown,
+        CheckingOnActiveDirectoryPending = ReadyToImport,
+        Success = ReadyToImport,
+        Importing = InProgress,
+        ImportSuccess = Succeeded,
+        ImportFailed = Failed,
+        ImportFailedLicenseCountReached = FailedDeviceTypeLicenseCountReached,
+        LicenseNeeded = FailedDeviceTypeLicenseCountReached,
+        ImportFailedCallIdAlreadyInUse = FailedUserCallIdAlreadyInUse,
+        CallIdAlreadyExist = FailedUserCallIdAlreadyInUse,
+        ImportFailedCallIdCollideWithModulePrefix = FailedUserCallIdCollideWithModulePrefix,
+        ImportFailedUserDeviceUpdateDeviceAddressInUse = FailedUserDeviceUpdateDeviceAddressInUse,
+        ImportFailedUserLicenseError = FailedUserImportLicenseError,
+        ImportFailedUserNumericalUserIdAlreadyInUse = FailedUserNumericalUserIdAlreadyInUse,
+        NumericalUserIdAlreadyExist = FailedUserNumericalUserIdAlreadyInUse,
+        ImportFailedUserNumericalUserIdMalformed = FailedUserNumericalUserIdMalformed,
+        ImportFailedUserPinMalformed = FailedUserPinMalformed,
+        PinIsNotValid = FailedUserPinMalformed
     }
 }

@@ -220,8 +220,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             foreach (var suser in selectedSyncActiveDirectoryUsers)
             {
                 // With automatic sync on, every selected user must carry a status that allows
-                // import; None, CallIdCreated, UserDisabled and all "already exist" states block
-                // it.
+                // import; None, CallIdCreated, UserDisabled, all "already exist" states and users
+                // being imported or deleted block it, while a failed import may be tried again.
                 switch (suser.Status)
                 {
                     case SyncActiveDirectoryUserImportStateModel.None:
@@ -232,6 +232,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     case SyncActiveDirectoryUserImportStateModel.DeviceAndCallIdAlreadyExist:
                     case SyncActiveDirectoryUserImportStateModel.DeviceWithCallIdAlreadyExist:
                     case SyncActiveDirectoryUserImportStateModel.NumericalUserIdAlreadyExist:
+                    case SyncActiveDirectoryUserImportStateModel.InProgress:
+                    case SyncActiveDirectoryUserImportStateModel.PendingDelete:
+                    case SyncActiveDirectoryUserImportStateModel.MarkedAsPendingDelete:
+                    case SyncActiveDirectoryUserImportStateModel.MarkedAsPendingGroupFix:
                         return false;
                     case SyncActiveDirectoryUserImportStateModel.UserOverwritten:
                     case SyncActiveDirectoryUserImportStateModel.DeviceOverwritten:
@@ -245,6 +249,16 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     case SyncActiveDirectoryUserImportStateModel.SipIdNeeded:
                     case SyncActiveDirectoryUserImportStateModel.LicenseNeeded:
                     case SyncActiveDirectoryUserImportStateModel.PinIsNotValid:
+                    case SyncActiveDirectoryUserImportStateModel.Succeeded:
+                    case SyncActiveDirectoryUserImportStateModel.Failed:
+                    case SyncActiveDirectoryUserImportStateModel.FailedUserWithCallIdHasNoDefaultDeviceType:
+                    case SyncActiveDirectoryUserImportStateModel.FailedUserDeviceUpdateDeviceAddressInUse:
+                    case SyncActiveDirectoryUserImportStateModel.FailedUserImportLicenseError:
+                    case SyncActiveDirectoryUserImportStateModel.FailedUserNumericalUserIdMalformed:
+                    case SyncActiveDirectoryUserImportStateModel.FailedUserSysAdminConflict:
+                    case SyncActiveDirectoryUserImportStateModel.FailedUserSyncDelete:
+                    case SyncActiveDirectoryUserImportStateModel.FailedUserCallIdCollideWithModulePrefix:
+                    case SyncActiveDirectoryUserImportStateModel.FailedUserDeviceTypeOnMultipleModules:
                         break;
                     default:
                         // Throws for any status value not listed, so a new enum member fails here

@@ -210,7 +210,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     });
                 });
             }
-            else if (siteUiModel.ActiveDirectory.IsSCIM && siteUiModel.ActiveDirectory.ADActionState == ActiveDirectoryModel.ActionState.Update)
+            else if (siteUiModel.ActiveDirectory.IsSCIM && siteUiModel.ActiveDirectory.ADActionState == ActiveDirectoryModel.ActionState.Save)
             {
                 SystemSetupFacade.Instance.SaveActiveDirectory(siteUiModel.ActiveDirectory, SiteConverter.Convert(siteUiModel))
                 .ContinueWith(task2 =>
@@ -229,7 +229,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     });
                 });
             }
-            else if (siteUiModel.ActiveDirectory.ADActionState == ActiveDirectoryModel.ActionState.Update)
+            else if (siteUiModel.ActiveDirectory.ADActionState == ActiveDirectoryModel.ActionState.Save)
             {
                 // Saving happens only after the domain validates. An invalid result shows its
                 // ValidationInformation as a warning, and nothing is saved.
@@ -285,7 +285,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     });
                 });
             }
-            else if (siteUiModel.ActiveDirectory.ADActionState == ActiveDirectoryModel.ActionState.Validate)
+            else if (siteUiModel.ActiveDirectory.ADActionState == ActiveDirectoryModel.ActionState.Verify)
             {
                 // Validate only reports the outcome; the connection is never saved from this
                 // branch.
