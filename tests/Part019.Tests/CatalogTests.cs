@@ -5,8 +5,6 @@ using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.Primitives;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Threading.Tasks;
 using Ascom.Unite.Presentation;
@@ -73,7 +71,9 @@ public class CatalogTests
     {
         var endpoint = new ServerEndpointModel { Id = 3, Host = "server", Port = 443 };
         var site = new SiteModel { Id = 5 };
-        SystemSetupFacade.Instance = new FacadeProxy(endpoint, site).Object;
+        SystemSetupFacade.Instance = new FacadeProxy(call => call.MethodName == "GetServerEndpoints"
+            ? Task.FromResult<IEnumerable<ServerEndpointModel>>(new[] { endpoint })
+            : (object)Task.FromResult<IEnumerable<SiteModel>>(call.Args[0] == endpoint ? new[] { site } : new SiteModel[0])).Object;
         var eventAggregator = new EventAggregator();
         var locator = new CompositionContainer();
         locator.ComposeExportedValue<IEventAggregator>(eventAggregator);
@@ -119,30 +119,6 @@ public class CatalogTests
         {
             // A member of the type names a WPF type.
             return false;
-        }
-    }
-
-    /// <summary>Answers the endpoint list and the site list of that endpoint.</summary>
-    private class FacadeProxy : RealProxy
-    {
-        private readonly ServerEndpointModel endpoint;
-        private readonly SiteModel site;
-
-        public FacadeProxy(ServerEndpointModel endpoint, SiteModel site) : base(typeof(ISystemSetupFacade))
-        {
-            this.endpoint = endpoint;
-            this.site = site;
-        }
-
-        public ISystemSetupFacade Object => (ISystemSetupFacade)GetTransparentProxy();
-
-        public override IMessage Invoke(IMessage msg)
-        {
-            var call = (IMethodCallMessage)msg;
-            object result = call.MethodName == "GetServerEndpoints"
-                ? Task.FromResult<IEnumerable<ServerEndpointModel>>(new[] { endpoint })
-                : (object)Task.FromResult<IEnumerable<SiteModel>>(call.Args[0] == endpoint ? new[] { site } : new SiteModel[0]);
-            return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
         }
     }
 }

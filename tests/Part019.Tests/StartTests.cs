@@ -18,14 +18,20 @@ public class StartTests
     [Fact]
     public void DynamicModulesAreTheActiveDllApplicationsOfTheServerList()
     {
-        var facade = new FacadeProxy(new[]
+        IEnumerable<ApplicationModel> applications = new[]
         {
             new ApplicationModel { IsActive = true, XapName = "Part019.Tests.dll", ModuleName = "Plugin", ModuleType = "Plugin.Module, Part019.Tests" },
             new ApplicationModel { IsActive = false, XapName = "Part019.Tests.dll", ModuleName = "Inactive" },
             new ApplicationModel { IsActive = true, XapName = "Legacy.xap", ModuleName = "Silverlight" },
             new ApplicationModel { IsActive = true, XapName = null, ModuleName = "Web" },
-        });
-        SystemSetupFacade.Instance = facade.Object;
+        };
+        ServerEndpointModel endpoint = null;
+        SystemSetupFacade.Instance = new FacadeProxy(call =>
+        {
+            Assert.Equal("GetApplications", call.MethodName);
+            endpoint = (ServerEndpointModel)call.Args[0];
+            return Task.FromResult(applications);
+        }).Object;
         SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
         var bootstrapper = new Bootstrapper();
 
@@ -36,7 +42,7 @@ public class StartTests
         Assert.Equal("Plugin", module.ModuleName);
         Assert.Equal(InitializationMode.WhenAvailable, module.InitializationMode);
         Assert.Equal(Path.Combine(Path.GetDirectoryName(typeof(ConfigToolBootStrapper).Assembly.Location), "Part019.Tests.dll"), new Uri(module.Ref).LocalPath);
-        Assert.Equal("127.0.0.1:1", facade.Endpoint.Host + ":" + facade.Endpoint.Port);
+        Assert.Equal("127.0.0.1:1", endpoint.Host + ":" + endpoint.Port);
     }
 
     private class Bootstrapper : ConfigToolBootStrapper
@@ -52,24 +58,20 @@ public class StartTests
 
         protected override void InitializeModules() => this.ModulesInitialized.Set();
     }
+}
 
-    /// <summary>Answers GetApplications with the given list and keeps the endpoint asked for.</summary>
-    private class FacadeProxy : RealProxy
+/// <summary>A system-setup facade whose calls the given function answers.</summary>
+internal class FacadeProxy : RealProxy
+{
+    private readonly Func<IMethodCallMessage, object> answer;
+
+    public FacadeProxy(Func<IMethodCallMessage, object> answer) : base(typeof(ISystemSetupFacade)) => this.answer = answer;
+
+    public ISystemSetupFacade Object => (ISystemSetupFacade)GetTransparentProxy();
+
+    public override IMessage Invoke(IMessage msg)
     {
-        private readonly IEnumerable<ApplicationModel> applications;
-
-        public FacadeProxy(IEnumerable<ApplicationModel> applications) : base(typeof(ISystemSetupFacade)) => this.applications = applications;
-
-        public ServerEndpointModel Endpoint { get; private set; }
-
-        public ISystemSetupFacade Object => (ISystemSetupFacade)GetTransparentProxy();
-
-        public override IMessage Invoke(IMessage msg)
-        {
-            var call = (IMethodCallMessage)msg;
-            Assert.Equal("GetApplications", call.MethodName);
-            Endpoint = (ServerEndpointModel)call.Args[0];
-            return new ReturnMessage(Task.FromResult(applications), null, 0, call.LogicalCallContext, call);
-        }
+        var call = (IMethodCallMessage)msg;
+        return new ReturnMessage(answer(call), null, 0, call.LogicalCallContext, call);
     }
 }
