@@ -347,6 +347,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             {
                 GetCompetenceCredentials();
             }));
+
+            // The directory selected before this view model was made is loaded when its view is
+            // first navigated to (the view is hidden until then, so this only marks the full refresh).
+            RefreshActiveDirectory(activeDirectoryModel);
         }
 
         #region Active Directory

@@ -537,6 +537,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 				}
 			}
 
+			// The module information view holds the platform server regions filled below.
+			this.regionManager.RequestNavigate("ModuleInformationRegion", new Uri("ModuleInformation", UriKind.Relative));
+
 			if (this.SelectedModuleIsPlatformServer)
 			{
 				// The settings and activity viewer views are created and added to their regions
@@ -563,8 +566,6 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 				// platform settings are not left showing.
 				this.applicationSettingsView?.ViewModel.Clear();
 			}
-
-			this.regionManager.RequestNavigate("ModuleInformationRegion", new Uri("ModuleInformation", UriKind.Relative));
 
 			IsActiveDirectory = false;
 			ShowDataSyncConfiguration = false;
