@@ -600,10 +600,12 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             if (isResetting == false)
             {
                 // The confirmation is validated only when the password itself passes, so a
-                // mismatch error never appears next to an invalid password.
+                // mismatch error never appears next to an invalid password; a pair that validates
+                // equal is sent as the new password.
                 Validate(() => Password, () =>
                                          {
                                              Validate(() => PasswordConfirmation, null, null);
+                                             ResetPassword();
                                          }, null);
             }
         }
