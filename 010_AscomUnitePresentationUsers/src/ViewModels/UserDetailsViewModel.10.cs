@@ -253,7 +253,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         }
 
                         // Like the password check, this runs asynchronously. Errors and callbacks
-                        // are applied later, on the continuation's thread.
+                        // are applied later, on the caller's (UI) synchronization context, since
+                        // onSuccess sets Model.UserName and so starts the save.
                         var resetUserNameEvent = new ManualResetEvent(false);
                         UserFacade.Instance.IsUserNameUnique(UserName, Model.Site)
                             .ContinueWith(x =>
@@ -274,7 +275,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                 }
 
                                 resetUserNameEvent.Set();
-                            });
+                            }, TaskScheduler.FromCurrentSynchronizationContext());
 
                         break;
 
