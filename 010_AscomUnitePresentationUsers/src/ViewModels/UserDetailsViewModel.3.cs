@@ -1084,7 +1084,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     return;
                 }
 
-                if (this.NumberType == DeviceAddressKindModel.SharedWithDeviceExtension)
+                if (this.NumberType == DeviceAddressKindModel.Shared)
                 {
                     args.Accepted = deviceTypeWithCategory.ShareKind == DeviceShareKindModel.Shared;
                     return;
