@@ -4,6 +4,7 @@ namespace Prism.Commands
     using System;
     using System.ComponentModel;
     using System.Linq.Expressions;
+    using System.Threading;
     using System.Windows.Input;
     using Prism.Mvvm;
 
@@ -12,12 +13,26 @@ namespace Prism.Commands
     /// </summary>
     public abstract class DelegateCommandBase : ICommand
     {
+        private readonly SynchronizationContext synchronizationContext = SynchronizationContext.Current;
+
         public event EventHandler CanExecuteChanged;
 
         /// <summary>
-        /// Tells bound controls to query <see cref="ICommand.CanExecute"/> again.
+        /// Tells bound controls to query <see cref="ICommand.CanExecute"/> again, on the synchronization context
+        /// that was current when the command was created (posted there when the caller is not on it).
         /// </summary>
-        public void RaiseCanExecuteChanged() => this.CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+        public void RaiseCanExecuteChanged()
+        {
+            var handler = this.CanExecuteChanged;
+            if (handler != null && this.synchronizationContext != null && this.synchronizationContext != SynchronizationContext.Current)
+            {
+                this.synchronizationContext.Post(state => handler(this, EventArgs.Empty), null);
+            }
+            else
+            {
+                handler?.Invoke(this, EventArgs.Empty);
+            }
+        }
 
         void ICommand.Execute(object parameter) => this.Execute(parameter);
 
