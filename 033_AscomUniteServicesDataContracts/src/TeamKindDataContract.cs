@@ -66,6 +66,12 @@ namespace Ascom.Unite.Services.DataContracts
         /// Cerise team kind.
         /// </summary>
         [EnumMember]
-        Cerise
+        Cerise,
+
+        /// <summary>
+        /// A team with its own uploaded icon and no colour.
+        /// </summary>
+        [EnumMember]
+        NoSpecific
     }
 }

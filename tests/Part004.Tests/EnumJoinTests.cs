@@ -62,7 +62,7 @@ public class EnumJoinTests
     [Theory]
     [InlineData(TeamKind.PrimaryOnCall, TeamKindDataContract.Purple)]
     [InlineData(TeamKind.HisGod, TeamKindDataContract.Cerise)]
-    [InlineData(TeamKind.NoSpecific, TeamKindDataContract.None)]
+    [InlineData(TeamKind.NoSpecific, TeamKindDataContract.NoSpecific)]
     public void TeamKind_AsAnAddedTeamGoesOut(TeamKind kind, TeamKindDataContract meant) =>
         OnTheWire(Mapped<TeamKind, TeamKindDataContract>(kind), meant);
 

@@ -17,10 +17,14 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Cerise,
 
         /// <summary>
+        /// A team shown with its own uploaded icon instead of a colour.
+        /// </summary>
+        NoSpecific,
+
+        /// <summary>
         /// Names the other parts use. The area's team without a kind (its staff, not a team):
         /// </summary>
         NoTeam = None,
-        NoSpecific = None,
         Default = None,
         CommonTeam = None,
         Local = None,

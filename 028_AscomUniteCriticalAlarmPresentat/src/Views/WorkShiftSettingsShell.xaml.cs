@@ -28,10 +28,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Views
 
         private void UnitList_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // The unit list shows the site's organizations; the view model works on the unit's id.
+            // The unit list shows the selected site's organizations; the view model works on the
+            // unit's id and saves its settings through the site it was listed under.
             if (((ListBox)sender).SelectedItem is OrganizationModel organization)
             {
-                ViewModel.SelectedOrganization = new OrganizationUiModel { Id = organization.Id, Name = organization.Name };
+                ViewModel.SelectedOrganization = new OrganizationUiModel { Id = organization.Id, Name = organization.Name, Site = ViewModel.SelectedSite };
             }
         }
     }

@@ -96,9 +96,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.ShiftTemplateM
         {
             bool result = this.ValidateCondition(this.NotSameNameAsOtherItem(), () => this.Name, "Shift name must be unique within the shift rule");
 
-            // Start-time checks apply only for the Shift strategy or when the area starts shifts
-            // automatically.
-            if (this.type == WorkShiftStrategy.Shift || this.parentGroup.ParentViewModel.CurrentAssignmentAreaForUnit.UsesAutomaticShiftStart)
+            // Start-time checks apply for the strategies whose shifts need a start time to be
+            // saved (see the shift's own Validate) or when the area starts shifts automatically.
+            if (this.type == WorkShiftStrategy.Shift || this.type == WorkShiftStrategy.Platoon || this.parentGroup.ParentViewModel.CurrentAssignmentAreaForUnit.UsesAutomaticShiftStart)
             {
                 // ValidateCondition appears to return true on error, so results are OR-ed and
                 // negated into a validity flag.
