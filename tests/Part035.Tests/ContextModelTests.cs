@@ -55,5 +55,33 @@ namespace Part035.Tests
                 Assert.Contains(typeof(ZoneLocation), DependencyHelper.GetDependencies<Zone>(context));
             }
         }
+
+        /// <summary>
+        /// Tables (and join tables) the migrations and StoredProcedureHelper's SQL put in
+        /// StaffAllocation.
+        /// </summary>
+        [Theory]
+        [InlineData("AssignmentAreas")]
+        [InlineData("AssignmentAreaOrganizations")]
+        [InlineData("Integrations")]
+        [InlineData("IntegrationOrganizations")]
+        [InlineData("UserAssignments")]
+        [InlineData("IntegrationTemplates")]
+        [InlineData("IntegrationTemplateTemplateLocationKinds")]
+        [InlineData("EventElements")]
+        [InlineData("EventLevels")]
+        [InlineData("EventAssignmentTemplates")]
+        [InlineData("EventConditionTemplates")]
+        [InlineData("TemplateLocationKinds")]
+        public void TableIsWhereTheMigrationsPutIt(string table)
+        {
+            using (var context = CreateOfflineContext())
+            {
+                var workspace = ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
+                var storeSets = workspace.GetItems<EntityContainer>(DataSpace.SSpace).Single().BaseEntitySets;
+
+                Assert.Equal("StaffAllocation", storeSets.Single(set => (set.Table ?? set.Name) == table).Schema);
+            }
+        }
     }
 }

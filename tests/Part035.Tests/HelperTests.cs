@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using Ascom.Unite.Services.Data.DataPopulation;
 using Ascom.Unite.Services.Data.Repositories;
 using Ascom.Unite.Services.DataContracts;
 using Xunit;
@@ -35,6 +38,33 @@ namespace Part035.Tests
 
             var primaryOnly = LocationHelper.FilterLocationsByOrganization(new[] { Location(4, 0, LocationKindDataContract.Room, 2, 1) }, new OrganizationDataContract { Id = 1 }, false);
             Assert.Empty(primaryOnly);
+        }
+
+        /// <summary>
+        /// The seeder's functional phone snapshot keeps the device addresses of kind Phone (1)
+        /// and DIME (4) only.
+        /// </summary>
+        [Theory]
+        [InlineData(0, false)]
+        [InlineData(1, true)]
+        [InlineData(4, true)]
+        public void FunctionalPhoneSnapshotKeepsPhoneAndDimeAddresses(int kind, bool kept)
+        {
+            var infoType = typeof(ContextSeeder).GetNestedType("DeviceAddressInfo", BindingFlags.NonPublic);
+            var info = Activator.CreateInstance(infoType, true);
+            infoType.GetProperty("DeviceAddressId").SetValue(info, 3);
+            infoType.GetProperty("Kind").SetValue(info, kind);
+            infoType.GetProperty("CategoryIp").SetValue(info, "10.0.0.5");
+            var infos = (IDictionary)Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(typeof(int), infoType));
+            infos.Add(3, info);
+
+            using (var context = ContextModelTests.CreateOfflineContext())
+            {
+                typeof(ContextSeeder).GetMethod("AddCurrentFunctionalPhoneUser", BindingFlags.NonPublic | BindingFlags.Static)
+                    .Invoke(null, new object[] { context, 1, new WorkShiftAssignmentLiteDataContract { UserId = 2, DeviceAddressId = 3 }, infos });
+
+                Assert.Equal(kept, context.CurrentFunctionalPhoneUsers.Local.Any());
+            }
         }
 
         [Fact]

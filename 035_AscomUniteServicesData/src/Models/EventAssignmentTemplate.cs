@@ -6,7 +6,7 @@ using Ascom.Unite.UtilityLibrary.EntityFramework;
 
 namespace Ascom.Unite.Services.Data.Models
 {
-    [Schema("Platform")]
+    [Schema("StaffAllocation")]
     public class EventAssignmentTemplate : IAuditedGuidEntity
     {
 

@@ -6,7 +6,7 @@ using Ascom.Unite.UtilityLibrary.EntityFramework;
 
 namespace Ascom.Unite.Services.Data.Models
 {
-    [Schema("Platform")]
+    [Schema("StaffAllocation")]
     public class Integration : IAuditedEntity, IDataLinkExtension
     {
         public string TemplateRevision { get; set; }

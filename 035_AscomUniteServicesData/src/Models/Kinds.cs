@@ -92,8 +92,8 @@ namespace Ascom.Unite.Services.Data.Models
     /// </summary>
     public static class DeviceAddressKind
     {
-        public const int Phone = 0;
-        public const int DimeApp = 1;
+        public const int Phone = 1;
+        public const int DimeApp = 4;
     }
 
     /// <summary>
