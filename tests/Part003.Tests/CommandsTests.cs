@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
 using Ascom.Unite.Services.Commands;
 using Ascom.Unite.Services.Commands.Commands;
+using Ascom.Unite.Services.Commands.Commands.ApplicationSettings;
 using Ascom.Unite.Services.Commands.DataContracts;
 using Ascom.Unite.Services.Commands.QueryResults;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
@@ -33,6 +35,18 @@ namespace Part003.Tests
             var invalid = new UpdateBeaconLocationCommand(0, "  ", 7);
             Assert.False(invalid.Validate());
             Assert.Equal(new[] { "externalIdentifier", "id" }, new SortedSet<string>(invalid.Errors.Keys));
+        }
+
+        [Fact]
+        public void Regular_expression_string_list_is_checked_as_a_json_string_array()
+        {
+            var command = new ApplicationSettingAddOrUpdateCommand(Guid.NewGuid(), "Messaging", "AllowedNumbers", "[\"1234\"]")
+            {
+                ConstraintType = ApplicationSettingConstraintTypeEnum.RegularExpressionStringList,
+                JsonStringArrayConstraintSpecification = new ApplicationSettingCommonParts.JsonStringArrayConstraint { RegExp = "^[0-9]+$" },
+            };
+
+            Assert.True(command.Validate(), string.Join("; ", command.Errors.Values));
         }
 
         [Fact]

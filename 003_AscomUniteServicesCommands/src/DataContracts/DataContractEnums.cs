@@ -86,7 +86,7 @@ namespace Ascom.Unite.Services.Commands.DataContracts
         Integer = Ranges,
         EmailAddressConstraint = EmailAddress,
         RegExpConstraint = RegExp,
-        RegularExpressionStringList = RegExp,
+        RegularExpressionStringList = JsonStringArray,
         EnumConstraint = Enum,
         IpHostnameArrayConstraint = HostNameList,
         ObjectArrayConstraint = ObjectArray,
