@@ -43,6 +43,19 @@ public class DataContractsTests
         Assert.IsAssignableFrom<ServiceFault>(detail);
     }
 
+    /// <summary>
+    /// The kind a client asks for arrives as the name the server's user search switches on.
+    /// </summary>
+    [Theory]
+    [InlineData(UserSearchFilterDataContract.ConverterKind.EverythingButImage, UserSearchFilterDataContract.ConverterKind.Standard)]
+    [InlineData(UserSearchFilterDataContract.ConverterKind.IdNameAndCallIdOnly, UserSearchFilterDataContract.ConverterKind.MessagingForwardTo)]
+    [InlineData(UserSearchFilterDataContract.ConverterKind.IdNameCallIdAndImageOnly, UserSearchFilterDataContract.ConverterKind.MessagingSendTo)]
+    [InlineData(UserSearchFilterDataContract.ConverterKind.Small, UserSearchFilterDataContract.ConverterKind.MeetingAnonymous)]
+    public void UserSearchConverterArrivesAsTheServersCase(UserSearchFilterDataContract.ConverterKind sent, UserSearchFilterDataContract.ConverterKind serverCase)
+    {
+        Assert.Equal(serverCase, RoundTrip(new UserSearchFilterDataContract { Converter = sent }).Converter);
+    }
+
     [Fact]
     public void RouteKeepsItsDerivedNodesWithTheirEntries()
     {
