@@ -65,9 +65,14 @@ namespace Part008.Tests
     {
         public TestBootstrapper(IBootstrapperEngine engine)
         {
+            Wire(this, engine);
+        }
+
+        public static void Wire(BootstrapperApplication application, IBootstrapperEngine engine)
+        {
             var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
             var wrapped = typeof(Engine).GetConstructor(flags, null, new[] { typeof(IBootstrapperEngine) }, null).Invoke(new object[] { engine });
-            typeof(BootstrapperApplication).GetProperty(nameof(Engine)).SetValue(this, wrapped);
+            typeof(BootstrapperApplication).GetProperty(nameof(Engine)).SetValue(application, wrapped);
         }
 
         protected override void Run()

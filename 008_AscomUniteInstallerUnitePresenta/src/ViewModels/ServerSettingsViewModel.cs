@@ -47,7 +47,7 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels
             this.ServerHost = model.Engine.StringVariables["BURN_SERVER_HOST"];
             this.ServerPort = model.Engine.StringVariables["BURN_SERVER_PORT"];
             // Both values are set to false before the stored settings are read;
-            // EnableMultipleServers is restored from them afterwards.
+            // EnableMultipleServers is read afterwards as host and port are.
             this.EnableMultipleServers = this.SkipValidation = false;
             string defaultInstallLocation = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
             System.Diagnostics.Trace.WriteLine("BURN_INSTALLLOCATION " + InstallLocation);
@@ -66,6 +66,7 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels
                 // ServerSettings
                 settings.ServerHost = this.ServerHost = model.Engine.StringVariables["BURN_SERVER_HOST"];
                 settings.ServerPort = this.ServerPort = model.Engine.StringVariables["BURN_SERVER_PORT"];
+                this.EnableMultipleServers = model.Engine.StringVariables["BURN_ENABLE_MULTIPLESERVERS"] == "1";
                 installLocation = model.Engine.StringVariables["BURN_INSTALLLOCATION"];
             }
             else
@@ -77,7 +78,7 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels
                 this.ServerPort = wizardViewModel.CommandLineFirst("BURN_SERVER_PORT", settings.ServerPort);
                 // Removing " (x86)" turns a stored 32-bit Program Files path into the 64-bit one.
                 installLocation = this.settings.InstallLoc.Replace(" (x86)", string.Empty); ;
-                this.EnableMultipleServers = settings.EnableMultipleServers;
+                this.EnableMultipleServers = wizardViewModel.CommandLineFirst("BURN_ENABLE_MULTIPLESERVERS", settings.EnableMultipleServers);
             }
             // An empty or missing location falls back to the client folder under Program Files,
             // ending in a backslash.
