@@ -307,6 +307,12 @@ namespace Ascom.Unite.Presentation.SystemSetup.Resources {
             }
         }
         
+        public static string UniteMessaging_Settings_Widget_Title {
+            get {
+                return ResourceManager.GetString("UniteMessaging_Settings_Widget_Title", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to System Configuration.
         /// </summary>

@@ -35,8 +35,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
             {
                 var viewModel = (NavigationPanelViewModel)DataContext;
                 var selectedItem = (UserControl)listBox.SelectedItem;
-                // A widget shows its title in a TextBlock; one without it keeps the entry's own name.
-                var header = (selectedItem.Content as TextBlock)?.Text ?? "Applications";
+                var header = (string)((TextBlock)selectedItem.Content).Text;
                 var obj = (ApplicationSettingsWidgetViewModel)selectedItem.DataContext;
                 viewModel.SetSelectedApplication(obj, header);
                 var listBoxSelection = sender as ListBox;

@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using Ascom.Unite.Presentation.SystemSetup.Resources;
 using Ascom.Unite.Presentation.SystemSetup.ViewModels;
 using Prism.Regions;
 using Prism.Wpf;
@@ -18,6 +19,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
         public UniteMessagingSettingsWidget()
         {
             InitializeComponent();
+            HeaderText.Text = LocalizationResource.UniteMessaging_Settings_Widget_Title;
         }
 
         /// <summary>

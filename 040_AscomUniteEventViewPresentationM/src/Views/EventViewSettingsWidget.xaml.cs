@@ -1,4 +1,6 @@
 using System.ComponentModel.Composition;
+using System.Reflection;
+using System.Resources;
 using System.Windows.Controls;
 using Ascom.Unite.EventView.Presentation.Module.ViewModels;
 using Ascom.Unite.Presentation;
@@ -20,6 +22,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.Views
             // The widget is only shown to users holding the settings-widget claim, as declared in
             // ClaimsAware.
             this.InitializeComponent();
+            this.HeaderText.Text = new ResourceManager("Ascom.Unite.EventView.Presentation.Module.Resources.LocalizationResource", Assembly.GetExecutingAssembly()).GetString("UniteView_Settings_Widget_Title");
         }
 
         #endregion Constructors
