@@ -1,20 +1,26 @@
 using System;
+using Ascom.Unite.Presentation.Facades.Exceptions;
 
 namespace Ascom.Unite.Assign.Data.Login
 {
     /// <summary>
-    /// Outcome of <see cref="UniteFacade.LoginAsync"/>; converts to true when no check failed.
+    /// Outcome of <see cref="UniteFacade.LoginAsync"/>; converts to true when no check failed and
+    /// no exception is carried. A credentials exception brings its validation flag and texts.
     /// </summary>
     public class LoginResult
     {
+        private readonly Exception exception;
+
         public LoginResult(bool validationFailed, bool accessRightsFailed, bool communicationFailed, bool unitMembershipFail, Exception exception, DateTime? blockTime)
         {
-            ValidationFailed = validationFailed;
+            var credentialsException = exception as CheckCredentialsException;
+            this.exception = exception;
+            ValidationFailed = validationFailed || credentialsException?.ValidationFailed == true;
             AccessRightsFailed = accessRightsFailed;
             CommunicationFailed = communicationFailed;
             UnitMembershipFail = unitMembershipFail;
             Information = exception?.Message;
-            ExtendedInformation = exception?.ToString();
+            ExtendedInformation = credentialsException != null ? credentialsException.ExtendedInformation : exception?.ToString();
             BlockTime = blockTime;
         }
 
@@ -48,7 +54,7 @@ namespace Ascom.Unite.Assign.Data.Login
         public string ExtendedInformation { get; }
 
         public static implicit operator bool(LoginResult result) =>
-            result != null && !result.ValidationFailed && !result.AccessRightsFailed && !result.CommunicationFailed
+            result != null && result.exception == null && !result.ValidationFailed && !result.AccessRightsFailed && !result.CommunicationFailed
             && !result.UnitMembershipFail && !result.BlockTime.HasValue;
     }
 }
