@@ -34,7 +34,11 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// carries them and they are never sent.
     /// </summary>
     All = 6,
+    B2 = 8,
+    Bluetooth = 9,
+    DeviceLess = 12,
     SipAddress = 36,
-    Site = 37
+    Site = 37,
+    Voice = 39
   }
 }

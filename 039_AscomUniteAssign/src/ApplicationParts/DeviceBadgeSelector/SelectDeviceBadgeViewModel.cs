@@ -361,7 +361,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.DeviceBadgeSelector
 
         if (DeviceWithUserModel.AllowDeviceLessAssignments)
         {
-          devices = devices.Where(d => d.Kind != DeviceAddressKindModel.Functional);
+          devices = devices.Where(d => d.Kind != DeviceAddressKindModel.DeviceLess);
         }
 
         // Devices are ordered by the holder's call id with a natural sort, so "9" comes before

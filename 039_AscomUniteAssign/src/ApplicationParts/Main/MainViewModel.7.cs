@@ -54,8 +54,8 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
 
                 var btDevices = (await UniteFacade.DeviceAddresses.GetAll())
                     .Where(phone =>
-                        phone.Kind == DeviceAddressKindModel.Shared
-                         || phone.Kind == DeviceAddressKindModel.Shared)
+                        phone.Kind == DeviceAddressKindModel.Bluetooth
+                         || phone.Kind == DeviceAddressKindModel.B2)
                     .Where(phone =>
                         // bt device is not already known in DataBase
                         Devices.All(item => item.Device.Id != phone.Id))

@@ -319,7 +319,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.StaffOverview
                 // selectable list.
                 if (DeviceWithUserModel.AllowDeviceLessAssignments)
                 {
-                    devices = devices.Where(d => d.Kind != DeviceAddressKindModel.Functional);
+                    devices = devices.Where(d => d.Kind != DeviceAddressKindModel.Voice);
                 }
 
                 // Each address's user and device type are replaced with full records, one server
