@@ -25,11 +25,15 @@ namespace Ascom.Unite.Assign.OldAssignInterface
             // Application registration (headers, help) the modules register with.
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(ApplicationRegistration).Assembly));
 
+            // The region behavior registered below, which fills the shell's regions, and the unit
+            // events beside it.
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.Presentation.Common.CompositeEvents.LastUnitSetupEvent).Assembly));
+
             // The older assign screens: patient assignment, manage staff, and the shells and
             // selectors (unit, work shift) they navigate to.
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.PatientAssignmentModule).Assembly));
-            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views.ManageStaffView).Assembly));
-            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Views.PatientAssignmentShell).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels.ManageStaffViewModel).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.PatientAssignmentShellViewModel).Assembly));
         }
 
         protected override void ConfigureContainer()
