@@ -3,6 +3,7 @@ using System.Windows;
 using Ascom.Unite.CriticalAlarm.Presentation.Events;
 using Ascom.Unite.Presentation;
 using Ascom.Unite.Presentation.Common;
+using Prism.Events;
 using Prism.Mef;
 using Prism.Regions;
 
@@ -58,7 +59,7 @@ namespace Ascom.Unite.Assign.OldAssignInterface
 
         protected override DependencyObject CreateShell()
         {
-            return new OldMainShellUserControl();
+            return new OldMainShellUserControl(this.Container.GetExportedValue<IEventAggregator>());
         }
     }
 }
