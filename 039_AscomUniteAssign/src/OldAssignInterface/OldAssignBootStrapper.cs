@@ -3,6 +3,7 @@ using System.Windows;
 using Ascom.Unite.CriticalAlarm.Presentation.Events;
 using Ascom.Unite.Presentation;
 using Ascom.Unite.Presentation.Common;
+using Prism.Events;
 using Prism.Mef;
 using Prism.Regions;
 
@@ -25,11 +26,15 @@ namespace Ascom.Unite.Assign.OldAssignInterface
             // Application registration (headers, help) the modules register with.
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(ApplicationRegistration).Assembly));
 
+            // The region behavior registered below, which fills the shell's regions, and the unit
+            // events beside it.
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.Presentation.Common.CompositeEvents.LastUnitSetupEvent).Assembly));
+
             // The older assign screens: patient assignment, manage staff, and the shells and
             // selectors (unit, work shift) they navigate to.
             AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.PatientAssignmentModule).Assembly));
-            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.Views.ManageStaffView).Assembly));
-            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Views.PatientAssignmentShell).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels.ManageStaffViewModel).Assembly));
+            AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.PatientAssignmentShellViewModel).Assembly));
         }
 
         protected override void ConfigureContainer()
@@ -54,7 +59,7 @@ namespace Ascom.Unite.Assign.OldAssignInterface
 
         protected override DependencyObject CreateShell()
         {
-            return new OldMainShellUserControl();
+            return new OldMainShellUserControl(this.Container.GetExportedValue<IEventAggregator>());
         }
     }
 }
