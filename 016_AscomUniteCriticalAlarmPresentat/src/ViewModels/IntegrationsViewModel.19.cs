@@ -46,6 +46,42 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             return model != null && !IsEditingLocationConditions;
         }
 
+        /// <summary>
+        /// Sets the selected integration up on the server for the units of the organization that it lacks.
+        /// </summary>
+        private void AddIntegrationOrganization(OrganizationGuiModel organization)
+        {
+            var units = GetUnits(organization, true);
+
+            IsBusy = true;
+            AlarmManagementFacade.Instance.BuildIntegration(units.Select(item => item.Id), SelectedIntegration.Id, HandleBuildIntegrationFault)
+                .ContinueWith(task => OnIntegrationSetUp(task, units), TaskScheduler.FromCurrentSynchronizationContext())
+                .ContinueWith(task => IsBusy = false, TaskScheduler.FromCurrentSynchronizationContext());
+        }
+
+        private bool CanAddIntegrationOrganization(OrganizationGuiModel organization)
+        {
+            return CanTearDownIntegration(organization);
+        }
+
+        /// <summary>
+        /// Tears the selected integration down for the organization's units once the user has confirmed.
+        /// </summary>
+        private void RemoveIntegrationOrganization(OrganizationGuiModel organization)
+        {
+            CommonDialogHelpers.ShowConfirmationDialog(
+                resourceManager,
+                "Integrations.Confirmation.TearDownIntegration.Title",
+                "Integrations.Confirmation.TearDownIntegration.Statement",
+                "Integrations.Confirmation.TearDownIntegration.Question",
+                result => TearDownIntegrationAfterConfirmation(result, organization, FindIntegrationOrganization, task => IsBusy = false));
+        }
+
+        private bool CanRemoveIntegrationOrganization(OrganizationGuiModel organization)
+        {
+            return CanTearDownIntegration(organization);
+        }
+
         private bool CanEditLocationConditions()
         {
             return SelectedIntegration != null && SelectedIntegrationOrganization != null && !IsEditingLocationConditions && ValidLocationLicense;
@@ -192,6 +228,16 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     }
                 }, TaskScheduler.FromCurrentSynchronizationContext());
             }
+
+            // All of the site's modules, which adding checks for a system of the template's kind.
+            SystemSetupFacade.Instance.GetModules(selectedSite).ContinueWith(task =>
+            {
+                if (!task.IsFaulted)
+                {
+                    allModulesCollection.Clear();
+                    allModulesCollection.AddRange(task.Result);
+                }
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void SelectedModulePropertyChanged(object sender, EventArgs e)

@@ -122,8 +122,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             CancelAddIntegrationCommand = new DelegateCommand(() => OnConfirmNavigation(proceed => { CancelAddIntegrationCommandExecute(); }));
             ResetIntegrationCommand = new DelegateCommand<IntegrationUiModel>(ResetIntegration, CanResetIntegration);
             DeleteIntegrationCommand = new DelegateCommand<IntegrationUiModel>(RemoveIntegration, CanRemoveIntegration);
-            AddOrganizationToIntegrationCommand = new DelegateCommand<OrganizationGuiModel>(AddOrganizationToIntegrationOrganizationCollection, CanTearDownIntegration);
-            RemoveOrganizationFromIntegrationCommand = new DelegateCommand<OrganizationGuiModel>(RemoveOrganizationFromIntegrationOrganizationCollection, CanTearDownIntegration);
+            AddOrganizationToIntegrationCommand = new DelegateCommand<OrganizationGuiModel>(AddIntegrationOrganization, CanAddIntegrationOrganization);
+            RemoveOrganizationFromIntegrationCommand = new DelegateCommand<OrganizationGuiModel>(RemoveIntegrationOrganization, CanRemoveIntegrationOrganization);
             EditLocationConditionsCommand = new DelegateCommand(EditLocationConditions, CanEditLocationConditions);
             SaveLocationConditionsCommand = new DelegateCommand(SaveLocationConditions, CanSaveLocationConditions);
             CancelLocationConditionsCommand = new DelegateCommand(CancelLocationConditions, CanCancelLocationConditions);

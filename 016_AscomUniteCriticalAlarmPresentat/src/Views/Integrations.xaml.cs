@@ -1,4 +1,5 @@
 using System.ComponentModel.Composition;
+using System.Windows.Controls;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels;
 using Ascom.Unite.Presentation;
 
@@ -21,6 +22,17 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views
         {
             get { return DataContext as IntegrationsViewModel; }
             set { DataContext = value; }
+        }
+
+        /// <summary>
+        /// A picked unit becomes the view model's current one, which loads its location conditions and CatchNET procedures.
+        /// </summary>
+        private void IntegrationUnits_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.AddedItems.Count > 0)
+            {
+                ViewModel.OnCurrentIntegrationOrganizationChanged(e.AddedItems[0]);
+            }
         }
     }
 }

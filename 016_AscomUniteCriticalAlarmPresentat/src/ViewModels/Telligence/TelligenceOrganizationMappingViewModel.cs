@@ -455,7 +455,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 }
 
                 // integration without location only map at department level
-                if (department.Kind == OrganizationKindModel.Department)
+                if (department.Kind == OrganizationKindModel.Site)
                 {
                     return;
                 }
@@ -911,9 +911,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 return;
             }
 
-            // Telligence maps only at department level. An Organization node is refused with a
-            // dialog before any service call.
-            if (this.selectedIntegration.Kind == IntegrationKindModel.Telligence && this.selectedUniteDepartment.Kind == OrganizationKindModel.Department)
+            // Telligence maps only at department level. A site node is refused with a dialog
+            // before any service call.
+            if (this.selectedIntegration.Kind == IntegrationKindModel.Telligence && this.selectedUniteDepartment.Kind == OrganizationKindModel.Site)
             {
                 CommonDialogHelpers.ShowInformationDialog(this.resourceManager, this.SelectedIntegrationName, "Mapping.Error.Title", "Departments.Not.Mappable.Statement", ModalDialogIconType.Warning);
                 return;

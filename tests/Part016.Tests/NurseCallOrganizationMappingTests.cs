@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Threading;
+using System.Threading.Tasks;
+using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Events;
+using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
+using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Telligence;
+using Ascom.Unite.Presentation.Facades;
+using Ascom.Unite.Presentation.Facades.Models;
+using Ascom.Unite.Services.DataContracts;
+using Microsoft.Practices.ServiceLocation;
+using Prism.Events;
+using Xunit;
+
+namespace Part016.Tests
+{
+    // The nurse-call organisation mapping, through the view model its view binds: the integrations screen
+    // publishes the picked integration and department, the view model loads the department's maps and maps
+    // the picked Telligence department to it on the server. (IntegrationsViewModel holds CollectionViewSource
+    // fields, which Mono cannot load.)
+    public class NurseCallOrganizationMappingTests : IDisposable
+    {
+        private readonly EventAggregator events = new EventAggregator();
+        private readonly List<IMethodCallMessage> calls = new List<IMethodCallMessage>();
+        private readonly SynchronizationContext runnerContext = SynchronizationContext.Current;
+
+        public NurseCallOrganizationMappingTests()
+        {
+            SynchronizationContext.SetSynchronizationContext(new InlineContext());
+            ServiceLocator.SetLocatorProvider(() => new Locator(events));
+            PublishSubscribeFacade.Instance = new LoopbackPubSub();
+            AlarmManagementFacade.Instance = Facade<IAlarmManagementFacade>(call => Task.CompletedTask);
+            RelationalMappingFacade.Instance = Facade<IRelationalMappingFacade>(call => call.MethodName == "GetOwnerById"
+                ? (object)Task.FromResult(new MapOwnerDataContract { Id = 3 })
+                : Task.FromResult(new MapResultDataContract { MapOwner = new MapOwnerDataContract { Id = 3 }, Maps = new RelationalMapDataContract[0] }));
+            // The site's modules (and with them its nurse-call organisations) don't load here: the mapping needs only the
+            // maps the integrations screen hands on.
+            SystemSetupFacade.Instance = Facade<ISystemSetupFacade>(call => Task.FromException<IEnumerable<ModuleModel>>(new TimeoutException()));
+        }
+
+        [Fact]
+        public void A_department_picked_for_a_Telligence_integration_shows_its_maps_and_is_mapped_and_a_site_is_not_taken()
+        {
+            var mapping = new TelligenceOrganizationMappingViewModel();
+            var telligence = new IntegrationUiModel { Id = 7, Kind = IntegrationKindModel.Telligence, Template = new IntegrationTemplateModel { IntegrationKind = IntegrationKindModel.Telligence } };
+            events.GetEvent<NurseCallSelectedIntegrationEvent>().Publish(new NurseCallSelectedIntegrationModel
+            {
+                SelectedIntegration = telligence,
+                SelectedSite = new SiteModel { Id = 1 },
+                MapOwner = new MapOwnerDataContract { Id = 3 },
+                ListOfAllMaps = new List<TelligenceDeptMappingModel> { new TelligenceDeptMappingModel { AscomId = "12", RemoteId = "40", Kind = MapKind.Module } }
+            });
+
+            // The site above the departments is not taken.
+            events.GetEvent<DepartmentSelectedEvent>().Publish(new OrganizationGuiModel { Id = 1, Name = "Site", Kind = OrganizationKindModel.Site, IsEnabled = true });
+            Assert.False(mapping.DepartmentSelected);
+
+            events.GetEvent<DepartmentSelectedEvent>().Publish(new OrganizationGuiModel { Id = 12, Name = "Ward 12", Kind = OrganizationKindModel.Department, IsEnabled = true });
+            Assert.True(mapping.DepartmentSelected);
+            Assert.Equal("40", Assert.Single(mapping.OrganizationMappings).RemoteId);
+
+            var mapped = new List<ICollection<TelligenceDeptMappingModel>>();
+            events.GetEvent<DeparmentMappedEvent>().Subscribe(mapped.Add);
+            mapping.SelectedTelligenceDepartment = new TelligenceDeptMappingModel { Id = 41, RemoteName = "T-Ward" };
+            mapping.SelectedMapping = mapping.OrganizationMappings.Single(map => !map.IsMapped);
+            mapping.AddDeptCommand.Execute();
+
+            var sent = calls.Single(call => call.MethodName == "AddDepartmentToNurseCallIntegration");
+            Assert.Equal(new object[] { 12, 7, "41" }, sent.Args.Take(3));
+            Assert.Contains(Assert.Single(mapped), map => map.AscomId == "12" && map.RemoteId == "41");
+        }
+
+        public void Dispose() => SynchronizationContext.SetSynchronizationContext(runnerContext);
+
+        private T Facade<T>(Func<IMethodCallMessage, object> answer) => (T)new FacadeProxy(typeof(T), call =>
+        {
+            calls.Add(call);
+            return answer(call);
+        }).GetTransparentProxy();
+
+        /// <summary>Runs what is posted at once, so the view model's UI continuations run within the call.</summary>
+        private sealed class InlineContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => d(state);
+        }
+
+        private sealed class Locator : IServiceLocator
+        {
+            private readonly IEventAggregator events;
+
+            public Locator(IEventAggregator events) => this.events = events;
+
+            public object GetInstance(Type serviceType) => serviceType == typeof(IEventAggregator) ? events : throw new ActivationException(serviceType.Name);
+
+            public object GetInstance(Type serviceType, string key) => GetInstance(serviceType);
+
+            public TService GetInstance<TService>() => (TService)GetInstance(typeof(TService));
+
+            public TService GetInstance<TService>(string key) => GetInstance<TService>();
+        }
+
+        /// <summary>A facade whose calls the given function answers.</summary>
+        private sealed class FacadeProxy : RealProxy
+        {
+            private readonly Func<IMethodCallMessage, object> answer;
+
+            public FacadeProxy(Type facade, Func<IMethodCallMessage, object> answer) : base(facade) => this.answer = answer;
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(answer(call), null, 0, call.LogicalCallContext, call);
+            }
+        }
+    }
+}
