@@ -560,7 +560,9 @@ ValidationObject
 
                     if( IsWebAssign )
                     {
-                        StatusNotifications.LoadAssignmentRoles( AssignmentRoles.Select( a => a.AssignmentRole ).ToList() );
+                        // The status notification receivers are bound lists: they are refilled on the UI thread.
+                        var roles = AssignmentRoles.Select( a => a.AssignmentRole ).ToList();
+                        Dispatcher.BeginInvoke( () => StatusNotifications.LoadAssignmentRoles( roles ) );
                     }
 
                     // Auto start counts as off when the setting is missing or has no bool value.
