@@ -301,12 +301,20 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels {
                 // is discarded.
                 if (integrationToRefresh != null) {
                     var index = IntegrationCollection.IndexOf(integrationToRefresh);
+                    // As in OnIntegrationReset, the handler is detached during the swap so the removal
+                    // does not select a neighbour; a selected integration stays selected as its refreshed model.
+                    Integrations.View.CurrentChanged -= IntegrationsViewCurrentChanged;
                     // Replacing at the same index keeps the list order stable for bound views
                     // instead of moving the item to the end.
                     IntegrationCollection.RemoveAt(index);
                     IntegrationCollection.Insert(index, integrationModel);
 
                     SetIntegrationDeviceName(integrationModel);
+                    if (integrationToRefresh == SelectedIntegration) {
+                        Integrations.View.MoveCurrentTo(integrationModel);
+                        SelectedIntegration = integrationModel;
+                    }
+                    Integrations.View.CurrentChanged += IntegrationsViewCurrentChanged;
                     OnPropertyChanged(() => IntegrationCollection);
                 }
             }, TaskScheduler.FromCurrentSynchronizationContext());

@@ -222,6 +222,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             // of the existing items would not raise as a change.
             integrationOrganizationCollection.Clear();
             integrationOrganizationCollection.AddRange(orderedOrgs);
+            OnPropertyChanged(() => IntegrationUnits);
 
             // true if new integration name.
             if (!expanded.Any())

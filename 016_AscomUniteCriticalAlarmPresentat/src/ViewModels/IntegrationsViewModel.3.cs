@@ -537,6 +537,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     this.selectedIntegration.PropertyChanged -= OnSelectedIntegrationPropertyChanged;
                     this.selectedIntegration.Driver?.Settings?.ForEach(s => s.PropertyChanged -= OnDriverSettingPropertyChanged);
                 }
+                // The refreshed model of the same integration is selected without fetching it again.
+                var isSameIntegration = this.selectedIntegration?.Id == value?.Id;
                 this.selectedIntegration = value;
                 if (this.selectedIntegration != null)
                 {
@@ -560,7 +562,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     // refresh the driver settings commands.
                     this.selectedIntegration.Driver?.Settings?.ForEach(s => s.PropertyChanged += OnDriverSettingPropertyChanged);
                     this.selectedIntegration.PropertyChanged += OnSelectedIntegrationPropertyChanged;
-                    this.RefreshIntegrationModel(this.selectedIntegration.Id);
+                    if (!isSameIntegration)
+                    {
+                        this.RefreshIntegrationModel(this.selectedIntegration.Id);
+                    }
                 }
 
 

@@ -127,6 +127,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 			this.SetIsEnabledPropertyChangedEventHandlers();
 			this.SetNbrOfLocationsWithoutCondition();
 			this.SetEventKindsState();
+			this.SaveLocationConditionsCommand.RaiseCanExecuteChanged();
 		}
 
 		private void ChangeLevelForOrphanedLocations(List<LocationWithConditionModel> list)
@@ -275,6 +276,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
 			// Any property change on a condition marks the list as changed, not only IsEnabled.
 			LocationConditionListChanged = true;
+			SaveLocationConditionsCommand.RaiseCanExecuteChanged();
 		}
 
 		private void SetEventKindsState()
