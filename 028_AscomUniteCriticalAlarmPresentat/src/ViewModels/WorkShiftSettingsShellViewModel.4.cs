@@ -152,7 +152,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                     }
                     else
                         SaveWorkShiftTemplateGroup(group);
-                });
+                }, TaskScheduler.FromCurrentSynchronizationContext()); // we're on UI thread here
         }
 
         public void TryDeleteWorkShiftTemplateGroup(ShiftTemplateGroupUiModel group)
@@ -277,10 +277,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
         {
             // Each strategy has its own limit. The warning appears only when the count is above
             // the limit, so with 11 ad hoc items the warning is shown and with 10 it is not. Only
-            // the first group is looked at, so ShiftGroups must not be empty here.
+            // the first group is looked at; with none yet (a group registers before it is added)
+            // there is no warning.
             if (Strategy == WorkShiftStrategy.AdHoc)
             {
-                if (ShiftGroups.First().TemplateItems.Count > 10)
+                if (ShiftGroups.FirstOrDefault()?.TemplateItems.Count > 10)
                 {
                     AddRuleFeedbackType = FeedbackType.Warning;
                     AddRuleFeedbackMessage = "No more than 10 shifts can be created";
@@ -294,7 +295,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
 
             else if (Strategy.OneOf(WorkShiftStrategy.FreeScheduleNoOverlaps, WorkShiftStrategy.FreeSchedulePossibleOverlap))
             {
-                if (ShiftGroups.First().TemplateItems.Count > 20)
+                if (ShiftGroups.FirstOrDefault()?.TemplateItems.Count > 20)
                 {
                     AddRuleFeedbackType = FeedbackType.Warning;
                     AddRuleFeedbackMessage = "No more than 20 shifts can be created";

@@ -68,6 +68,11 @@ ValidationObject
             CurrentTeam = Mapper.Map< TeamWithOptionalIconModel >( team );
             CurrentTeam.MessagingGroup = Mapper.Map< MessagingGroupModel >( team.MessagingGroup );
 
+            // Outside the React strategies AllTeams leaves out the kinds in use; editing offers the
+            // team's own kind too, and cancel or save takes the kinds in use out again.
+            if( !strategy.OneOf( WorkShiftStrategy.WebReact, WorkShiftStrategy.TemplateBasedReact ) )
+                ResetAllTeams( teams.Where( t => t != team ) );
+
             // A team with its own uploaded icon needs an icon entry at the end of AllTeams; one is
             // appended only when the last entry does not already hold uploaded bytes, so there is
             // never more than one.
@@ -87,6 +92,8 @@ ValidationObject
         {
             CurrentTeam = new TeamWithOptionalIconModel();
             CurrentTeamIcon = null;
+            if( !strategy.OneOf( WorkShiftStrategy.WebReact, WorkShiftStrategy.TemplateBasedReact ) )
+                ResetAllTeams( teams );
         }
 
         private void UpdateTeam()
@@ -120,6 +127,8 @@ ValidationObject
 
                             // remove uploaded icon from TeamIcons(working copy of DB team icons)
                             RemoveAnyUploadedIconFromAllTeams();
+                            if( !strategy.OneOf( WorkShiftStrategy.WebReact, WorkShiftStrategy.TemplateBasedReact ) )
+                                ResetAllTeams( teams );
                         }
                     }, TaskScheduler.FromCurrentSynchronizationContext() );
             }
