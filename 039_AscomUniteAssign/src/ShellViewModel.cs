@@ -244,10 +244,8 @@ namespace Ascom.Unite.Assign
                         .Publish(UniteFacade.CurrentSite);
                 }
 
-                // The navigation bar shows the unit handed to the older interface.
-                CurrentUnit = await UniteFacade.Organizations.GetOrganization(unit.Id);
                 mainArea.Content = oldMainShellUserControl;
-                navigationArea.Content = new NavigationBarView();
+                navigationArea.Content = new BlankView();
                 footerArea.Content = null;
                 // Published after the older shell is placed and subscribed, so it can react to the
                 // selection. CheckForRoleBasedUnit also receives this publish, but it ignores the
@@ -259,17 +257,12 @@ namespace Ascom.Unite.Assign
 
         /// <summary>
         /// Lets a role-based unit picked inside the older interface switch back to the newer
-        /// assignment screen; another unit picked there is shown in the navigation bar.
+        /// assignment screen.
         /// </summary>
-        private async void CheckForRoleBasedUnit(OrganizationWithParentLightModel unit)
+        private void CheckForRoleBasedUnit(OrganizationWithParentLightModel unit)
         {
             if (unit != null && unit.Strategy == WorkShiftStrategy.RoleBased)
                 GoToAssignmentsLoading(unit);
-            else if (unit != null && unit.Id != CurrentUnit?.Id && mainArea.Content == oldMainShellUserControl)
-            {
-                CurrentUnit = await UniteFacade.Organizations.GetOrganization(unit.Id);
-                navigationArea.Content = new NavigationBarView();
-            }
         }
 
         /// <summary>
