@@ -1086,7 +1086,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
                 if (this.NumberType == DeviceAddressKindModel.Shared)
                 {
-                    args.Accepted = deviceTypeWithCategory.ShareKind == DeviceShareKindModel.Shared;
+                    args.Accepted = deviceTypeWithCategory.ShareKind == DeviceShareKindModel.SharedWithUserExtension;
                     return;
                 }
                 else if (this.NumberType == DeviceAddressKindModel.SharedWithDeviceExtension)
