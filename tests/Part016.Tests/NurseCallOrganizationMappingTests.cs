@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Threading.Tasks;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Events;
@@ -75,11 +74,11 @@ namespace Part016.Tests
 
         public void Dispose() => SynchronizationContext.SetSynchronizationContext(runnerContext);
 
-        private T Facade<T>(Func<IMethodCallMessage, object> answer) => (T)new FacadeProxy(typeof(T), call =>
+        private T Facade<T>(Func<IMethodCallMessage, object> answer) => new FacadeProxy<T>(call =>
         {
             calls.Add(call);
             return answer(call);
-        }).GetTransparentProxy();
+        }).Object;
 
         /// <summary>Runs what is posted at once, so the view model's UI continuations run within the call.</summary>
         private sealed class InlineContext : SynchronizationContext
@@ -100,20 +99,6 @@ namespace Part016.Tests
             public TService GetInstance<TService>() => (TService)GetInstance(typeof(TService));
 
             public TService GetInstance<TService>(string key) => GetInstance<TService>();
-        }
-
-        /// <summary>A facade whose calls the given function answers.</summary>
-        private sealed class FacadeProxy : RealProxy
-        {
-            private readonly Func<IMethodCallMessage, object> answer;
-
-            public FacadeProxy(Type facade, Func<IMethodCallMessage, object> answer) : base(facade) => this.answer = answer;
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                return new ReturnMessage(answer(call), null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

@@ -71,7 +71,7 @@ public class CatalogTests
     {
         var endpoint = new ServerEndpointModel { Id = 3, Host = "server", Port = 443 };
         var site = new SiteModel { Id = 5 };
-        SystemSetupFacade.Instance = new FacadeProxy(call => call.MethodName == "GetServerEndpoints"
+        SystemSetupFacade.Instance = new FacadeProxy<ISystemSetupFacade>(call => call.MethodName == "GetServerEndpoints"
             ? Task.FromResult<IEnumerable<ServerEndpointModel>>(new[] { endpoint })
             : (object)Task.FromResult<IEnumerable<SiteModel>>(call.Args[0] == endpoint ? new[] { site } : new SiteModel[0])).Object;
         var eventAggregator = new EventAggregator();

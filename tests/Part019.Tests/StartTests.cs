@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Threading.Tasks;
 using Ascom.Unite.Presentation.Facades;
@@ -26,7 +24,7 @@ public class StartTests
             new ApplicationModel { IsActive = true, XapName = null, ModuleName = "Web" },
         };
         ServerEndpointModel endpoint = null;
-        SystemSetupFacade.Instance = new FacadeProxy(call =>
+        SystemSetupFacade.Instance = new FacadeProxy<ISystemSetupFacade>(call =>
         {
             Assert.Equal("GetApplications", call.MethodName);
             endpoint = (ServerEndpointModel)call.Args[0];
@@ -57,21 +55,5 @@ public class StartTests
         public ManualResetEventSlim ModulesInitialized { get; } = new ManualResetEventSlim();
 
         protected override void InitializeModules() => this.ModulesInitialized.Set();
-    }
-}
-
-/// <summary>A system-setup facade whose calls the given function answers.</summary>
-internal class FacadeProxy : RealProxy
-{
-    private readonly Func<IMethodCallMessage, object> answer;
-
-    public FacadeProxy(Func<IMethodCallMessage, object> answer) : base(typeof(ISystemSetupFacade)) => this.answer = answer;
-
-    public ISystemSetupFacade Object => (ISystemSetupFacade)GetTransparentProxy();
-
-    public override IMessage Invoke(IMessage msg)
-    {
-        var call = (IMethodCallMessage)msg;
-        return new ReturnMessage(answer(call), null, 0, call.LogicalCallContext, call);
     }
 }
