@@ -198,6 +198,13 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             get => userModuleAuthorizationKind;
             set
             {
+                // A change to all modules leaves no module to toggle, so the user's module
+                // authorizations are removed here; a load only mirrors the server's state.
+                if (value == UserModuleAuthorizationKindEnum.AllModules && userModuleAuthorizationKind != value && !IsLoadingRights)
+                {
+                    RemoveAllUserModuleAuthorizations();
+                }
+
                 userModuleAuthorizationKind = value;
                 OnPropertyChanged(() => UserModuleAuthorizationKind);
             }

@@ -3,14 +3,15 @@ namespace Ascom.Unite.Presentation.Users.Views.UserDetailsViews
     using System.Windows.Controls;
 
     /// <summary>
-    /// Access configuration shown in CustomAccessConfigRegion for an Access messaging group; it
-    /// hosts the custom access rights list.
+    /// Access configuration shown in CustomAccessConfigRegion for an Access messaging group: the
+    /// group's rights in two columns (RightsViewLeft, RightsViewRight of the messaging group view
+    /// model), each saved when its check box changes.
     /// </summary>
-    public class AccessRightsCommon : UserControl
+    public partial class AccessRightsCommon : UserControl
     {
         public AccessRightsCommon()
         {
-            Content = new CustomAccessRights();
+            InitializeComponent();
         }
     }
 }
