@@ -22,7 +22,8 @@ namespace Ascom.Unite.Assign
 
         /// <summary>
         /// With pending changes the close waits for the user's answer and the close actions, then
-        /// closes again when they agree.
+        /// closes again when they agree. The answer may come within this Closing event (No runs no
+        /// action), where Close throws, so the second close is queued to run after the event.
         /// </summary>
         private async void Window_Closing(object sender, CancelEventArgs e)
         {
@@ -34,7 +35,7 @@ namespace Ascom.Unite.Assign
             if (confirmation)
             {
                 closeConfirmed = true;
-                Close();
+                Dispatcher.BeginInvoke(new Action(Close));
             }
         }
 

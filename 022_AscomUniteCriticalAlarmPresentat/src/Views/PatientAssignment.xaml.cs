@@ -89,6 +89,14 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.Views
         {
         }
 
+        /// <summary>
+        /// The checked radio decides what Copy takes along, whether OK or Return starts it.
+        /// </summary>
+        private void CopyKindChecked(object sender, RoutedEventArgs e)
+        {
+            ViewModel.CopyKind = sender == radioCopyStaff ? WorkShiftCopyKind.Staff : WorkShiftCopyKind.StaffAndAssignments;
+        }
+
         private void CopyButtonCheckedStateChanged(object sender, RoutedEventArgs e)
         {
             // IsChecked is a nullable bool, so the popup is positioned only when it is explicitly
