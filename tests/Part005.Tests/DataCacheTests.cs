@@ -66,6 +66,21 @@ namespace Part005.Tests
         }
 
         [Fact]
+        public async Task AFullRefreshAddsANewUnitToItsDepartmentAndKeepsTheCachedChildren()
+        {
+            cache.CurrentSite = new SiteModel { Id = 1 };
+            var department = await cache.Organizations.GetOrganization(1);
+            var unit = await cache.Organizations.GetOrganization(2);
+            server.Organizations.Add(new OrganizationExModel { Id = 3, Name = "Ward C", Kind = OrganizationKindModel.Unit, ParentId = 1 });
+
+            pubSub.Publish(SiteNotification.OrganizationsRefreshed(1, new byte[0]));
+
+            var added = await cache.Organizations.GetOrganization(3);
+            Assert.Equal(new[] { unit, added }, department.Organizations);
+            Assert.Same(added, department.Organizations.Last());
+        }
+
+        [Fact]
         public async Task AFailedFetchIsReportedAndTheNextReadFetchesAgain()
         {
             var reports = new List<DataAccessEventKind>();
@@ -104,10 +119,14 @@ namespace Part005.Tests
             }
 
             public override Task<OrganizationExModel> GetOrganizationEx(int orgId, SiteModel site)
-                => Task.FromResult(Copies().Single(o => o.Id == orgId));
+                => Task.FromResult(Copy(Organizations.Single(o => o.Id == orgId)));
 
+            // As the server answers: the parentless organizations, each with its children nested.
             private IEnumerable<OrganizationExModel> Copies()
-                => Organizations.Select(o => new OrganizationExModel { Id = o.Id, Name = o.Name, Kind = o.Kind, ParentId = o.ParentId }).ToList();
+                => Organizations.Where(o => o.ParentId == 0).Select(Copy).ToList();
+
+            private OrganizationExModel Copy(OrganizationExModel o)
+                => new OrganizationExModel { Id = o.Id, Name = o.Name, Kind = o.Kind, ParentId = o.ParentId, Organizations = Organizations.Where(c => c.ParentId == o.Id).Select(Copy).ToList() };
         }
 
     }

@@ -123,6 +123,13 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
 			}
 		}
 
+		private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+		{
+			// A password box can't be bound; its text is the setting's string value.
+			var passwordBox = (PasswordBox)sender;
+			((Models.ApplicationSettingModel)passwordBox.DataContext).StringValue = passwordBox.Password;
+		}
+
 		private void Navigation_Click(object sender, RoutedEventArgs e)
 		{
 			// When a help popup is visible, the user presses forward or back navigation

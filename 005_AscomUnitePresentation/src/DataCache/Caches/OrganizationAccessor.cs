@@ -3,6 +3,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
+using Ascom.Unite.UtilityLibrary.Comparers;
+using Ascom.Unite.UtilityLibrary.Extensions;
 using Ascom.Unite.UtilityLibrary.Functional;
 
 namespace Ascom.Unite.Presentation.DataCache.Caches
@@ -42,11 +44,19 @@ namespace Ascom.Unite.Presentation.DataCache.Caches
             to.ExternalIdentifier = from.ExternalIdentifier;
             to.IsAlreadyMappedToAnotherIntegration = from.IsAlreadyMappedToAnotherIntegration;
             to.IsSyncedFromAup = from.IsSyncedFromAup;
+
+            // Children are matched by id: removed ones leave, new ones join, and the others keep
+            // their cached instance, which the cache updates on its own.
+            var byId = Equality.WithId<OrganizationExModel, int>(org => org.Id);
+            to.Organizations.Except(from.Organizations, byId).ToList().ForEach(deleted => to.Organizations.Remove(deleted));
+            from.Organizations.Except(to.Organizations, byId).ToList().ForEach(added => to.Organizations.Add(added));
         }
 
         public virtual async Task<FetchDataResult<OrganizationExModel>> FetchAll(Action<DataAccessProgressEventArgs> progressHandler)
         {
-            var data = (await SystemSetupFacade.Instance.GetOrganizationsEx(facade.CurrentSite)).ToList();
+            // The server returns the parentless organizations with their children nested; the
+            // cache holds every level.
+            var data = (await SystemSetupFacade.Instance.GetOrganizationsEx(facade.CurrentSite)).SelectMany(org => org.FlattenHierarchy(o => o.Organizations)).ToList();
             anySyncedFromAup = data.Any(org => org.IsSyncedFromAup);
 
             return new FetchDataResult<OrganizationExModel>(data);
