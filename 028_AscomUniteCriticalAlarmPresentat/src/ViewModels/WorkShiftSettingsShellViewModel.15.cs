@@ -50,26 +50,44 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             AssignmentRolesByUnit.Clear();
             AssignmentRolesByLocation.Clear();
 
+            bool Add(AssignmentRoleUiModel uiRole, IEnumerable<AssignmentRoleUiModel> collection)
+            {
+                ((Collection<AssignmentRoleUiModel>)collection).Add(uiRole);
+                return true;
+            }
+
             foreach (var role in roles.OrderBy(role => role.SortOrder))
             {
-                ApplyOnThisSelectedCollection(CreateAssignmentRoleUiModel(role), (uiRole, collection) =>
-                {
-                    ((Collection<AssignmentRoleUiModel>)collection).Add(uiRole);
-                    return true;
-                });
+                ApplyOnThisSelectedCollection(CreateAssignmentRoleUiModel(role), Add);
+            }
+
+            // Each list ends with the row a new role of its type is added through.
+            foreach (var type in new[] { AssignmentRoleTypeEnumModel.OnCall, AssignmentRoleTypeEnumModel.General, AssignmentRoleTypeEnumModel.UnitMemberRole, AssignmentRoleTypeEnumModel.Location })
+            {
+                ApplyOnThisSelectedCollection(new AssignmentRoleCreatorUiModel(this) { AssignmentRoleType = type }, Add);
             }
 
             if (CurrentAssignmentAreaForUnit != null)
             {
                 BuildEventEscalations(AssignmentRoles.ToList(), (EventLevels ?? new ObservableCollection<EventLevelModel>()).ToList());
+                SetAvayaIntegrationIsEnabledInAssignmentRolesByUnit();
             }
 
             UpdateAssignmentRoleState();
             FilterUserRoles();
         }
 
+        /// <summary>
+        /// User roles are read for the site's units, so a site without assignment areas has none
+        /// to refresh.
+        /// </summary>
         private async void RefreshUserRoles(NotificationData data)
         {
+            if (!AllAssignmentAreasInOrganization.Any())
+            {
+                return;
+            }
+
             await GetUserRolesIfNecessary();
             FilterUserRoles();
         }

@@ -386,6 +386,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             else
             {
                 SelectedOrganizations = new ObservableCollection<OrganizationModel>();
+                // Without a unit the unit settings have nothing to save to.
+                IsEnabled = false;
             }
         }
 

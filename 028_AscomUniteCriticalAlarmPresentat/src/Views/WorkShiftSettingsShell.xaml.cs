@@ -29,8 +29,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Views
         private void UnitList_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The unit list shows the selected site's organizations; the view model works on the
-            // unit's id and saves its settings through the site it was listed under.
-            if (((ListBox)sender).SelectedItem is OrganizationModel organization)
+            // unit's id and saves its settings through the site it was listed under. The list also
+            // selects the unit the view model already has (its SelectedValue follows it), which is
+            // not a new choice.
+            if (((ListBox)sender).SelectedItem is OrganizationModel organization && organization.Id != ViewModel.SelectedOrganization?.Id)
             {
                 ViewModel.SelectedOrganization = new OrganizationUiModel { Id = organization.Id, Name = organization.Name, Site = ViewModel.SelectedSite };
             }

@@ -121,6 +121,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.Z
                 }
 
                 locations = value;
+                CreateLocationConnections();
 
                 OnPropertyChanged(() => Locations);
             }
@@ -152,6 +153,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.Z
         }
 
         public ZoneLocationConnectionHandler ZoneLocationConnectionHandler { get; }
+
+        /// <summary>
+        /// One row per location of Locations with its connection to each zone, "No Zone" first;
+        /// assigning one places the location in that zone.
+        /// </summary>
+        public ObservableCollection<List<ZoneLocationConnectionViewModel>> LocationConnections { get; } = new ObservableCollection<List<ZoneLocationConnectionViewModel>>();
 
         public DelegateCommand EditCommand { get; }
 
@@ -285,6 +292,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.Z
 
             zoneViewModel.ErrorsChanged += OnErrorsChanged;
             Zones.Add(zoneViewModel);
+            CreateLocationConnections();
         }
 
         private void DeleteZone(ZoneViewModel zone)
@@ -293,6 +301,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.Z
             zone.ErrorsChanged -= OnErrorsChanged;
             ZoneLocationConnectionHandler.UnSetForZone(zone);
             Zones.Remove(zone);
+            CreateLocationConnections();
         }
 
         private bool CanMoveZoneLeft(ZoneViewModel zone)
@@ -343,6 +352,16 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.Z
             // This subscribes again on every rebuild and never unsubscribes, so handlers
             // accumulate. The work they do is idempotent.
             Zones.CollectionChanged += OnZonesCollectionChanged;
+            CreateLocationConnections();
+        }
+
+        private void CreateLocationConnections()
+        {
+            LocationConnections.Clear();
+            foreach (var location in locations ?? new List<LocationModel>())
+            {
+                LocationConnections.Add(Zones.Select(zone => new ZoneLocationConnectionViewModel(zone, location, ZoneLocationConnectionHandler)).ToList());
+            }
         }
 
         private void OnZonesCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
