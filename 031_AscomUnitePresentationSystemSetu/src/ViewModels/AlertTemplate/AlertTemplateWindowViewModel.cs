@@ -359,14 +359,13 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
             {
                 if (SetProperty(ref selectedOrganizationToHighlight, value))
                 {
-                    // Single() throws unless Model.Locations holds exactly one
-                    // LocationTopNodeViewModel, so the highlight can be changed only after the
-                    // locations have loaded.
+                    // Before the locations have loaded there is no tree to highlight (the
+                    // drop-down may clear the value then); the load resets the highlight to "none".
                     Model.Locations
                         .Where(l => l is LocationTopNodeViewModel)
                         .Cast<LocationTopNodeViewModel>()
-                        .Single()
-                        .SetHighlightedOrganization(value);
+                        .SingleOrDefault()
+                        ?.SetHighlightedOrganization(value);
                 }
             }
         }
