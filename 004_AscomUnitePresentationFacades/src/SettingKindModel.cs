@@ -43,10 +43,11 @@ namespace Ascom.Unite.Presentation.Facades
     /// </summary>
     Password,
     /// <summary>
-    /// Names the other parts use; they have no data-contract counterpart.
+    /// Names the other parts use: Attribute has no data-contract counterpart; a Type setting is
+    /// an Enum one and a Value setting a Readonly one.
     /// </summary>
     Attribute,
-    Type,
-    Value
+    Type = Enum,
+    Value = Readonly
   }
 }

@@ -6,6 +6,7 @@ using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Services.DataContracts;
+using AutoMapper;
 using Xunit;
 using FacadeConverters = Ascom.Unite.Presentation.Facades.Converters;
 
@@ -39,6 +40,29 @@ namespace Part016.Tests
 
             // Without a template the driver tells the kind.
             Assert.Equal(IntegrationKindModel.RTLS, Load(null, new DriverDataContract { IntegrationKind = IntegrationKindDataContract.RTLS }));
+        }
+
+        [Fact]
+        public void NurseCallKinds_FindTheModulesThatCarryThem()
+        {
+            // A site's modules get their kind through the enum map 004's MapperInitializer registers; Add
+            // and the nurse-call organisation mapping look for modules of the kind the integration kind gives.
+            Mapper.CreateMap<ModuleTypeDataContract, ModuleKind>();
+            Assert.Equal(Mapper.Map<ModuleTypeDataContract, ModuleKind>(ModuleTypeDataContract.TelligenceConnect), IntegrationKindDataContractConverter.ConvertToModuleKind(IntegrationKindModel.Telligence));
+            Assert.Equal(Mapper.Map<ModuleTypeDataContract, ModuleKind>(ModuleTypeDataContract.SourceTelecareIntegrated), IntegrationKindDataContractConverter.ConvertToModuleKind(IntegrationKindModel.TeleCareIntegrated));
+            Assert.Equal(Mapper.Map<ModuleTypeDataContract, ModuleKind>(ModuleTypeDataContract.EzCare), IntegrationKindDataContractConverter.ConvertToModuleKind(IntegrationKindModel.EzCare));
+
+            // No module carries RTLS or TeleCare, so Add asks for none.
+            Assert.Equal(ModuleKind.Unknown, IntegrationKindDataContractConverter.ConvertToModuleKind(IntegrationKindModel.RTLS));
+            Assert.Equal(ModuleKind.Unknown, IntegrationKindDataContractConverter.ConvertToModuleKind(IntegrationKindModel.TeleCare));
+        }
+
+        [Fact]
+        public void LicensedKinds_ReachTheKindPicker()
+        {
+            // The seeded Custom Event API kind has no base kind; Xprezz.NET is seeded as "Xprezznet".
+            Assert.Equal(IntegrationKindModel.CustomEventAPIIntegration, IntegrationKindDataContractToModelConverter.ConvertToModel(KnownIntegrationKinds.CustomEventAPI));
+            Assert.Equal(IntegrationKindModel.XprezzNet, IntegrationKindDataContractToModelConverter.ConvertToModel(KnownIntegrationKinds.Get(IntegrationKindDataContract.Xprezznet)));
         }
 
         [Fact]

@@ -397,10 +397,10 @@ namespace Ascom.Unite.Presentation.Facades.Converters
 					.ForMember(model => model.CardiomaxCardModel, m => m.MapFrom(contract => contract.EventManager))
 					.ForMember(model => model.Driver, m => m.MapFrom(contract => contract.Driver));
 
-				// Driver settings are skipped in both directions. Image presentation server
-				// settings below are skipped in the same way.
-				Mapper.CreateMap<DriverModel, DriverDataContract>().ForMember(d => d.Settings, opt => opt.Ignore());
-				Mapper.CreateMap<DriverDataContract, DriverModel>().ForMember(d => d.Settings, opt => opt.Ignore());
+				// Driver settings go both ways through the setting map below. Image presentation
+				// server settings below are skipped in both directions.
+				Mapper.CreateMap<DriverModel, DriverDataContract>();
+				Mapper.CreateMap<DriverDataContract, DriverModel>();
 
 				Mapper.CreateMap<ImagePresentationServerModel, ImagePresentationServerDataContract>().ForMember(d => d.Settings, opt => opt.Ignore());
 				Mapper.CreateMap<ImagePresentationServerDataContract, ImagePresentationServerModel>().ForMember(d => d.Settings, opt => opt.Ignore());

@@ -19,6 +19,11 @@ namespace Ascom.Unite.Presentation.Facades.Models
         UnitePlatformServer,
 
         /// <summary>
+        /// The TeleCare source module, which carries TeleCareIntegrated (the contract's SourceTelecareIntegrated).
+        /// </summary>
+        TeleCare = 22,
+
+        /// <summary>
         /// Module kinds some screens test for that this version has no module of: no module
         /// carries them and they are never sent.
         /// </summary>
@@ -42,7 +47,6 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Rtls = 47,
         Standalone = 48,
         SwitchboardUnit = 49,
-        TeleCare = 50,
         Unassigned = 51,
         UniteApiClient = 52,
         Users = 53

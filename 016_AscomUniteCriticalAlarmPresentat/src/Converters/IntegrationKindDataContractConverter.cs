@@ -39,18 +39,15 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters
             return kind == IntegrationKindModel.Telligence || kind == IntegrationKindModel.TeleCareIntegrated || kind == IntegrationKindModel.EzCare;
         }
 
+        /// <summary>
+        /// The module that carries a nurse-call kind, as the server pairs them (TelligenceConnect,
+        /// SourceTelecareIntegrated, EzCare); no module carries the other kinds.
+        /// </summary>
         public static ModuleKind ConvertToModuleKind(IntegrationKindModel kind)
         {
-            var name = Name(kind);
-            foreach (ModuleKind moduleKind in Enum.GetValues(typeof(ModuleKind)))
-            {
-                if (moduleKind != ModuleKind.Unknown && name.StartsWith(moduleKind.ToString(), StringComparison.OrdinalIgnoreCase))
-                {
-                    return moduleKind;
-                }
-            }
-
-            return ModuleKind.Unknown;
+            return kind == IntegrationKindModel.Telligence ? ModuleKind.Telligence
+                : kind == IntegrationKindModel.TeleCareIntegrated ? ModuleKind.TeleCare
+                : kind == IntegrationKindModel.EzCare ? ModuleKind.EZCare : ModuleKind.Unknown;
         }
     }
 
@@ -61,7 +58,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters
         /// </summary>
         public static IntegrationKindModel ConvertToModel(IntegrationKindExtendedDataContract kind)
         {
-            return Enum.TryParse(kind.Name, out IntegrationKindModel model) || Enum.TryParse(kind.BaseKind?.ToString(), out model) ? model : IntegrationKindModel.None;
+            // CustomEventAPI has no base kind; names are matched whatever their case (Xprezznet).
+            return kind.Id == KnownIntegrationKinds.CustomEventAPI.Id ? IntegrationKindModel.CustomEventAPIIntegration
+                : Enum.TryParse(kind.Name, true, out IntegrationKindModel model) || Enum.TryParse(kind.BaseKind?.ToString(), out model) ? model : IntegrationKindModel.None;
         }
     }
 }

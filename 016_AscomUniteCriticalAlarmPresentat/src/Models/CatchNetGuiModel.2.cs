@@ -6,13 +6,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
     public partial class CatchNetGuiModel
     {
         /// <summary>
-        /// Stores the procedure as it now stands (added when it has no id yet, else updated). On success the server's
+        /// Stores the procedure as it now stands (added when it has no id yet or is a placeholder with id -1, else updated). On success the server's
         /// id and timestamp are kept and <paramref name="onSuccess"/> runs; on failure <paramref name="onFailure"/> undoes the change.
         /// Both run on the UI thread.
         /// </summary>
         private void Save(Action onSuccess, Action onFailure)
         {
-            var task = catchNetProcedure.Id == 0
+            var task = catchNetProcedure.Id <= 0
                 ? AlarmManagementFacade.Instance.AddCatchNetProcedure(catchNetProcedure)
                 : AlarmManagementFacade.Instance.UpdateCatchNetProcedure(catchNetProcedure);
 

@@ -557,11 +557,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
 		private bool CanSaveLocationConditions()
 		{
-			// Saving is only offered after editing has finished and there is at least one location
-			// row.
+			// Saving is offered while the conditions are being edited and there is at least one
+			// location row.
 			return this.SelectedIntegration != null
 			       && this.SelectedIntegrationOrganization != null
-			       && this.IsEditingLocationConditions == false
+			       && this.IsEditingLocationConditions
 			       && this.locationsWithConditionCollection.Any();
 		}
 

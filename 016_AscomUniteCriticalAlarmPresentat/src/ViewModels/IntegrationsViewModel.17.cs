@@ -171,7 +171,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             this.integrations.View.MoveCurrentTo(null);
 
             // The index is read before removal so the converted integration goes back into the
-            // same position.
+            // same position; the list hands its items the index lookup first.
+            this.integrations.RaiseIndexPropertyChangedForAllItems();
             var index = model.MyIndex;
             this.integrationCollection.Remove(model);
 
