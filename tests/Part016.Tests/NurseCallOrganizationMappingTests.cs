@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.Remoting.Messaging;
 using System.Threading;
 using System.Threading.Tasks;
+using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Events;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models;
 using Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Telligence;
@@ -25,6 +28,17 @@ namespace Part016.Tests
         private readonly EventAggregator events = new EventAggregator();
         private readonly List<IMethodCallMessage> calls = new List<IMethodCallMessage>();
         private readonly SynchronizationContext runnerContext = SynchronizationContext.Current;
+
+        /// <summary>
+        /// Mono has no PresentationCore. The location mapping view model only holds a field of its
+        /// Visibility enum, which the path tested never sets, so an enum of that name lets it load.
+        /// </summary>
+        static NurseCallOrganizationMappingTests()
+        {
+            var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
+            assembly.DefineDynamicModule("PresentationCore").DefineEnum("System.Windows.Visibility", TypeAttributes.Public, typeof(int)).CreateType();
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => new AssemblyName(args.Name).Name == "PresentationCore" ? assembly : null;
+        }
 
         public NurseCallOrganizationMappingTests()
         {
@@ -70,6 +84,51 @@ namespace Part016.Tests
             var sent = calls.Single(call => call.MethodName == "AddDepartmentToNurseCallIntegration");
             Assert.Equal(new object[] { 12, 7, "41" }, sent.Args.Take(3));
             Assert.Contains(Assert.Single(mapped), map => map.AscomId == "12" && map.RemoteId == "41");
+        }
+
+        // The nurse-call location mapping: the picked department's unit locations fill the flat grid, and a nurse-call
+        // bed is mapped to a bed picked there.
+        [Fact]
+        public void A_department_picked_for_a_Telligence_integration_lists_every_unit_location_and_maps_a_bed()
+        {
+            RelationalMappingCache.Instance = new RelationalMappingCache();
+            SourceTopologyCache.Instance = new SourceTopologyCache();
+            RelationalMappingFacade.Instance = Facade<IRelationalMappingFacade>(call => call.MethodName == "GetOwnerByName"
+                ? (object)Task.FromResult(new MapOwnerDataContract { Id = 5, Name = (string)call.Args[0] })
+                : Task.FromResult(new MapResultDataContract { MapOwner = new MapOwnerDataContract { Id = 5 }, Maps = new RelationalMapDataContract[0] }));
+            var module = new ModuleDataContract { Id = 2 };
+            SourceTopologyFacade.Instance = Facade<ISourceTopologyFacade>(call => Task.FromResult(new SourceOrganizationDataContract
+            {
+                Id = 40, Module = module,
+                Locations = new List<SourceLocationDataContract> { new SourceLocationDataContract { Id = 400, SourceId = 4, Description = "Bed 4", Module = module, Type = SourceLocationTypeDataContract.Bed } }
+            }));
+            var unit = new OrganizationGuiModel { Id = 13, Name = "Unit A" };
+            var room = new LocationModel { Id = 30, Name = "Room 1", Kind = LocationKindModel.Room, PrimaryOrganization = unit };
+            room.Locations.Add(new LocationModel { Id = 31, Name = "Bed 1", Kind = LocationKindModel.Bed, PrimaryOrganization = unit });
+            SystemSetupFacade.Instance = Facade<ISystemSetupFacade>(call => Task.FromResult<IEnumerable<LocationModel>>(new[] { room }));
+
+            var mapping = new TelligenceLocationMappingViewModel();
+            events.GetEvent<NurseCallSelectedIntegrationEvent>().Publish(new NurseCallSelectedIntegrationModel
+            {
+                SelectedIntegration = new IntegrationUiModel { Id = 7, Kind = IntegrationKindModel.Telligence, Template = new IntegrationTemplateModel { IntegrationKind = IntegrationKindModel.Telligence } },
+                SelectedSite = new SiteModel { Id = 1 },
+                MapOwner = new MapOwnerDataContract { Id = 5 },
+                ListOfAllMaps = new List<TelligenceDeptMappingModel> { new TelligenceDeptMappingModel { AscomId = "12", RemoteId = "40", Kind = MapKind.Organization, Organization = new OrganizationDataContract { Id = 12 } } }
+            });
+            var ward = new OrganizationGuiModel { Id = 12, Name = "Ward 12", Kind = OrganizationKindModel.Department, IsEnabled = true };
+            ward.Organizations.Add(unit);
+            events.GetEvent<DepartmentSelectedEvent>().Publish(ward);
+
+            // The unit row, then each of its locations followed by the locations below it.
+            Assert.Equal(new[] { "Unit A", "Room 1", "Bed 1" }, mapping.UniteLocationsList.Select(row => ((LocationUiMappingModel)row.Item).Name));
+
+            mapping.SelectedTelligenceLocation = Assert.Single(mapping.TelligenceLocationsList);
+            mapping.SelectedMap = mapping.UniteLocationsList[2];
+            mapping.AddLocationMapCommand.Execute();
+
+            var map = Assert.Single((IEnumerable<RelationalMapDataContract>)calls.Single(call => call.MethodName == "AddMapsByIntegrationId").Args[0]);
+            Assert.Equal("31", map.AscomId);
+            Assert.Equal("400", map.RemoteId);
         }
 
         public void Dispose() => SynchronizationContext.SetSynchronizationContext(runnerContext);

@@ -9,7 +9,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters
         static EventElementConverter()
         {
             Mapper.CreateMap<EventElementModel, EventElementGuiModel>();
-            Mapper.CreateMap<EventElementGuiModel, EventElementModel>();
+            // The row holds its integration by id only; the server looks the integration up by it.
+            Mapper.CreateMap<EventElementGuiModel, EventElementModel>()
+                .ForMember(element => element.Integration, member => member.MapFrom(row => new IntegrationModel { Id = row.IntegrationId }));
         }
 
         public static EventElementGuiModel Convert(EventElementModel model)

@@ -54,6 +54,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
 
         public int IntegrationId { get => integrationId; set => integrationId = value; }
 
+        public bool IsLocationElement { get; set; }
+
+        public Guid? TemplateId { get; set; }
+
         public string Name
         {
             get => name;

@@ -4,6 +4,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Controls.Telligen
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
+    using Ascom.Unite.UtilityLibrary.Extensions;
 
     /// <summary>
     /// A node of the platform location tree shown next to the nurse-call locations.
@@ -33,7 +34,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Controls.Telligen
     {
         public LocationTreeData(IEnumerable<object> items, Func<object, IEnumerable<object>> getChildren)
         {
-            LocationTreeList = new ObservableCollection<LocationTreeItem>(items.Select(item => Create(item, null, 1, getChildren)));
+            // The flat grid shows every node, each followed by its descendants.
+            LocationTreeList = new ObservableCollection<LocationTreeItem>(items.Select(item => Create(item, null, 1, getChildren)).SelectMany(root => root.FlattenHierarchy(node => node.Children)));
         }
 
         public ObservableCollection<LocationTreeItem> LocationTreeList { get; }

@@ -20,11 +20,21 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters.Tellig
             {
                 Id = model.Id,
                 Name = model.Name,
-                OrganizationId = organizationId
+                OrganizationId = organizationId,
+                PrimaryOrganization = model.PrimaryOrganization,
+                CurrentOrganization = model.CurrentOrganization,
+                Type = Convert(model.Kind)
             };
             result.Locations.AddRange(model.Locations.Select(item => Convert(item, organizationId)));
             result.Locations.ForEach(item => item.Parent = result);
             return result;
+        }
+
+        /// <summary>A duty area is the assignment area; the other kinds go by name.</summary>
+        public static SourceLocationTypeModel Convert(LocationKindModel kind)
+        {
+            return kind == LocationKindModel.DutyArea ? SourceLocationTypeModel.AssignmentArea
+                : Enum.TryParse(kind.ToString(), out SourceLocationTypeModel model) ? model : SourceLocationTypeModel.None;
         }
 
         public static SourceLocationTypeModel Convert(SourceLocationTypeDataContract type)
