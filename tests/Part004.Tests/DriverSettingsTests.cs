@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Converters;
 using Ascom.Unite.Services.DataContracts;
@@ -18,9 +16,7 @@ public class DriverSettingsTests
     /// </summary>
     static DriverSettingsTests()
     {
-        var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-        assembly.DefineDynamicModule("PresentationCore").DefineType("System.Windows.Media.Imaging.BitmapImage", TypeAttributes.Public).CreateType();
-        AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => new AssemblyName(args.Name).Name == "PresentationCore" ? assembly : null;
+        WpfStandIns.Answer("PresentationCore", new[] { "System.Windows.Media.Imaging.BitmapImage" });
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Runtime.Serialization;
 using Ascom.Unite.Installer.Unite.Presentation.Client;
 using Ascom.Unite.Installer.Unite.Presentation.Client.DataContracts;
@@ -19,11 +18,7 @@ namespace Part008.Tests
         /// </summary>
         static ServerSettingsTests()
         {
-            var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
-            var module = assembly.DefineDynamicModule("PresentationFramework");
-            foreach (var type in new[] { "System.Windows.Window", "System.Windows.FrameworkElement", "System.Windows.Controls.UserControl", "System.Windows.Data.CollectionViewSource" })
-                module.DefineType(type, TypeAttributes.Public).CreateType();
-            AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => new AssemblyName(args.Name).Name == "PresentationFramework" ? assembly : null;
+            WpfStandIns.Answer("PresentationFramework", new[] { "System.Windows.Window", "System.Windows.FrameworkElement", "System.Windows.Controls.UserControl", "System.Windows.Data.CollectionViewSource" });
         }
 
         /// <summary>

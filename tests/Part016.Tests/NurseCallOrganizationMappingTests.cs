@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.Runtime.Remoting.Messaging;
 using System.Threading;
 using System.Threading.Tasks;
@@ -35,9 +33,7 @@ namespace Part016.Tests
         /// </summary>
         static NurseCallOrganizationMappingTests()
         {
-            var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationCore"), AssemblyBuilderAccess.Run);
-            assembly.DefineDynamicModule("PresentationCore").DefineEnum("System.Windows.Visibility", TypeAttributes.Public, typeof(int)).CreateType();
-            AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => new AssemblyName(args.Name).Name == "PresentationCore" ? assembly : null;
+            WpfStandIns.Answer("PresentationCore", new string[0], new[] { "System.Windows.Visibility" });
         }
 
         public NurseCallOrganizationMappingTests()

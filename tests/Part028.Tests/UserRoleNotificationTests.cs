@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Runtime.Serialization;
 using System.Threading;
 using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels;
@@ -20,11 +19,7 @@ namespace Part028.Tests
         /// </summary>
         static UserRoleNotificationTests()
         {
-            var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
-            var module = assembly.DefineDynamicModule("PresentationFramework");
-            module.DefineEnum("System.Windows.Controls.Dock", TypeAttributes.Public, typeof(int)).CreateType();
-            module.DefineType("System.Windows.Data.CollectionViewSource", TypeAttributes.Public).CreateType();
-            AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => new AssemblyName(args.Name).Name == "PresentationFramework" ? assembly : null;
+            WpfStandIns.Answer("PresentationFramework", new[] { "System.Windows.Data.CollectionViewSource" }, new[] { "System.Windows.Controls.Dock" });
         }
 
         /// <summary>
