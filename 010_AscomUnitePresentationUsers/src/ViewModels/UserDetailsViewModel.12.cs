@@ -199,8 +199,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             set
             {
                 // A change to all modules leaves no module to toggle, so the user's module
-                // authorizations are removed here; a load only mirrors the server's state.
-                if (value == UserModuleAuthorizationKindEnum.AllModules && userModuleAuthorizationKind != value && !IsLoadingRights)
+                // authorizations are removed here; a load writes the field instead.
+                if (value == UserModuleAuthorizationKindEnum.AllModules && userModuleAuthorizationKind != value)
                 {
                     RemoveAllUserModuleAuthorizations();
                 }

@@ -139,9 +139,12 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                                     // having all modules, but only when the logged-in
                                                     // user also has all modules. Otherwise the kind is
                                                     // MultipleModules, even when the selection is empty.
-                                                    UserModuleAuthorizationKind = (!selectedModuleIds.Any() && HasAllModule)
+                                                    // The field is written, so the load only mirrors the server's
+                                                    // state and removes nothing.
+                                                    userModuleAuthorizationKind = (!selectedModuleIds.Any() && HasAllModule)
                                                     ? UserModuleAuthorizationKindEnum.AllModules
                                                     : UserModuleAuthorizationKindEnum.MultipleModules;
+                                                    OnPropertyChanged(() => UserModuleAuthorizationKind);
 
                                                     ModuleSelections.ForEach(ms => ms.IsSelected = selectedModuleIds.Contains(ms.Element.Model));
 
