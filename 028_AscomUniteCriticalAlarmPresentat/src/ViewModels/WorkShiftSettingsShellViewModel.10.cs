@@ -63,12 +63,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                     userOverrideRoles.Add(new RoleSelectionItem(templateRole, "Selected number(s)", false, KindAssignedEnum.MainProcedureUser, true, false, 0, null));
 
                     // Roles that appear in any level of any event: levels 0 and above, plus level
-                    // -1 entries that name a specific role. Only these roles are offered as
-                    // escalation targets.
-                    var allEventAssigneeRoleLevels = eventLevels.Where(level => level.AssignmentRoleId.HasValue && (level.Level >= 0 || (level.Level == -1 && level.KindAssigned == KindAssignedEnum.SpecificRole))).Select(a => a.AssignmentRoleId).Distinct();
+                    // -1 entries that name a specific role or an "All Assignees" row. Only these
+                    // roles are offered as escalation targets.
+                    var allEventAssigneeRoleLevels = eventLevels.Where(level => level.AssignmentRoleId.HasValue && (level.Level >= 0 || (level.Level == -1 && level.KindAssigned.OneOf(KindAssignedEnum.SpecificRole, KindAssignedEnum.CatchnetRecipientAllEvents)))).Select(a => a.AssignmentRoleId).Distinct();
 
-                    escalationRoles.AddRange(replyToRoles.Where(role => allEventAssigneeRoleLevels.Any(c => c == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, r.AssignmentRole.Name ?? string.Empty, false, KindAssignedEnum.SpecificRole, true, true, 1, null)));
-                    escalationRoles.AddRange(assignedToRoles.Where(role => allEventAssigneeRoleLevels.Any(c => c == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, "All " + r.AssignmentRole.Name, false, KindAssignedEnum.SpecificRole, true, true, 1, null)));
+                    escalationRoles.AddRange(replyToRoles.Where(role => allEventAssigneeRoleLevels.Any(c => c == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, r.AssignmentRole.Name ?? string.Empty, false, KindAssignedEnum.CatchnetRecipientAllEvents, true, true, 1, null)));
+                    escalationRoles.AddRange(assignedToRoles.Where(role => allEventAssigneeRoleLevels.Any(c => c == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, "All " + r.AssignmentRole.Name, false, KindAssignedEnum.CatchnetRecipientAllEvents, true, true, 1, null)));
                 }
                 else
                 {
@@ -124,22 +124,23 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                     {
                         templateEventRole.UsesAllOnShift = false;
                         var allAssigneeRoles = new List<RoleSelectionItem>(escalationRoles);
-                        availableEscalationRoles.Add(new RoleSelectionItem(templateRole, "All Assignees", kindAssigned: KindAssignedEnum.SpecificRole, children: allAssigneeRoles));
+                        availableEscalationRoles.Add(new RoleSelectionItem(templateRole, "All Assignees", kindAssigned: KindAssignedEnum.CatchnetRecipientAllEvents, children: allAssigneeRoles));
                         availableEscalationRoles.AddRange(allAssigneeRoles);
 
                         var zoneAssigneeRoles2 = new List<RoleSelectionItem>();
                         var allRoles = selectedEscalationRoles.Concat(selectedLevelOverrideOwnerRoles).Concat(selectedUserOverrideRoles);
                         // Distinct works on item references, so two items for the same role stay
-                        // separate; the filter keeps only the "all assigned" and zone kinds, whose
-                        // roles become the per-event assignee group.
-                        allRoles = allRoles.Distinct().Where(item => item.KindAssigned == KindAssignedEnum.AllAssignedInOneRole || item.KindAssigned == KindAssignedEnum.AllAssignedRoles || item.KindAssigned == KindAssignedEnum.Zones);
+                        // separate; every role on this event's levels 1 to 3 becomes the per-event
+                        // assignee group, as the levels' handler builds it while editing, so that
+                        // the saved choices in that group come back.
+                        allRoles = allRoles.Distinct();
 
                         // Roles are matched on Id, so a reply-to role and an "All" item for the
                         // same role both count.
-                        zoneAssigneeRoles2.AddRange(replyToRoles.Where(role => allRoles.Any(c => c.Id == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, r.AssignmentRole.Name ?? string.Empty, false, KindAssignedEnum.AllAssignedRolesByZone, true, true, 1, null)));
-                        zoneAssigneeRoles2.AddRange(assignedToRoles.Where(role => allRoles.Any(c => c.Id == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, "All " + r.AssignmentRole.Name, false, KindAssignedEnum.AllAssignedRolesByZone, true, true, 1, null)));
+                        zoneAssigneeRoles2.AddRange(replyToRoles.Where(role => allRoles.Any(c => c.Id == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, r.AssignmentRole.Name ?? string.Empty, false, KindAssignedEnum.CatchnetRecipient, true, true, 1, null)));
+                        zoneAssigneeRoles2.AddRange(assignedToRoles.Where(role => allRoles.Any(c => c.Id == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, "All " + r.AssignmentRole.Name, false, KindAssignedEnum.CatchnetRecipient, true, true, 1, null)));
 
-                        var eventAssigneeRoles = new List<RoleSelectionItem> { new RoleSelectionItem(templateRole, eventModel.Name + " Assignees", kindAssigned: KindAssignedEnum.AllAssignedRolesByZone, children: zoneAssigneeRoles2) };
+                        var eventAssigneeRoles = new List<RoleSelectionItem> { new RoleSelectionItem(templateRole, eventModel.Name + " Assignees", kindAssigned: KindAssignedEnum.CatchnetRecipient, children: zoneAssigneeRoles2) };
                         eventAssigneeRoles.AddRange(zoneAssigneeRoles2);
 
                         availableEscalationRoles = availableEscalationRoles.Concat(eventAssigneeRoles).Concat(replyToAndAssignedToRoles).ToList();

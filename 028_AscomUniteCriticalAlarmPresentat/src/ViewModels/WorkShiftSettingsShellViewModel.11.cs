@@ -155,12 +155,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                 foreach (var eventEscalation in EventEscalations)
                 {
                     eventEscalation.ClearAll();
-                    // Single throws unless exactly one catch net option carries this name, so a
-                    // renamed or duplicated option stops the clear.
-                    var allOnShift = eventEscalation.RolesForCatchnet.Where(c => c.Name == "All on shift").Single();
-                    // Each chain keeps one catch net choice after clearing, which satisfies the
-                    // rule checked in UpdateCatchnetWarningMessageOnSave.
-                    eventEscalation.SelectedRolesLevel4.Add(allOnShift);
+                    // Where the chain offers "All on shift" it keeps that one catch net choice
+                    // after clearing, which satisfies the rule checked in
+                    // UpdateCatchnetWarningMessageOnSave.
+                    eventEscalation.SelectAllOnShift();
                 }
 
                 SaveEventEscalations();

@@ -603,7 +603,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
             SelectedRolesLevel1.AddRange(sourceEventEscalation.SelectedRolesLevel1);
             SelectedRolesLevel2.AddRange(sourceEventEscalation.SelectedRolesLevel2);
             SelectedRolesLevel3.AddRange(sourceEventEscalation.SelectedRolesLevel3);
-            SelectedRolesLevel4.AddRange(sourceEventEscalation.SelectedRolesLevel4);
+            // The catch net headers and some of their rows are built per event, so this row's own
+            // items are selected: an item both rows share where the source chose it, and an own
+            // item by the role and kind of a source choice.
+            SelectedRolesLevel4.AddRange(RolesForCatchnet.Where(item => sourceEventEscalation.RolesForCatchnet.Contains(item)
+                ? sourceEventEscalation.SelectedRolesLevel4.Contains(item)
+                : sourceEventEscalation.SelectedRolesLevel4.Any(source => source.Id == item.Id && source.KindAssigned == item.KindAssigned)));
         }
 
         public override string ToString()

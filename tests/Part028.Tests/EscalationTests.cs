@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models;
+using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRoles;
+using Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels;
+using Ascom.Unite.Presentation.Facades.Models;
+using Prism.Commands;
+using Xunit;
+
+namespace Part028.Tests
+{
+    // Work shift settings, Escalations tab, on a role-V2 unit with a location role and the events
+    // Fire and Help, as the builder makes the rows.
+    public class EscalationTests
+    {
+        static EscalationTests()
+        {
+            WpfStandIns.Answer("PresentationFramework", new[] { "System.Windows.Data.CollectionViewSource" }, new[] { "System.Windows.Controls.Dock" });
+        }
+
+        private static void Set(object target, string field, object value) =>
+            typeof(WorkShiftSettingsShellViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
+        private static ObservableCollection<EventEscalationUiModel> BuildRows()
+        {
+            var viewModel = (WorkShiftSettingsShellViewModel)FormatterServices.GetUninitializedObject(typeof(WorkShiftSettingsShellViewModel));
+            var nurse = new AssignmentRoleModel { Id = 7, Name = "Nurse", AssignmentRoleType = AssignmentRoleTypeEnumModel.Location };
+            var roles = new ObservableCollection<AssignmentRoleUiModel> { new AssignmentRoleUiModel(viewModel, nurse) };
+            Set(viewModel, "<AssignmentRolesByLocation>k__BackingField", roles);
+            foreach (var list in new[] { "AssignmentRolesByUnit", "OnCallRoles", "GeneralRoles" })
+                Set(viewModel, "<" + list + ">k__BackingField", new ObservableCollection<AssignmentRoleUiModel>());
+            Set(viewModel, "<EventEscalations>k__BackingField", new ObservableCollection<EventEscalationUiModel>());
+            Set(viewModel, "<OrganizationEvents>k__BackingField", new ObservableCollection<EventLiteModel>(new[] { "Fire", "Help" }.Select((name, id) => new EventLiteModel { Id = id, Name = name, AssignableLevels = 3, Kind = new EventKindModel() })));
+            Set(viewModel, "<EditEventEscalationsCommand>k__BackingField", new DelegateCommand(() => { }));
+            Set(viewModel, "<ClearAllEscalationsCommand>k__BackingField", new DelegateCommand(() => { }));
+            Set(viewModel, "<CurrentAssignmentAreaForUnit>k__BackingField", new AssignmentAreaModel { WorkShiftStrategy = WorkShiftStrategy.GeographicZonesAssignedToPeople, Zones = new List<ZoneModel>() });
+            Set(viewModel, "selectedOrganization", new OrganizationUiModel());
+            Set(viewModel, "catchNetProcedures", new List<CatchNetProcedureModel>());
+            typeof(WorkShiftSettingsShellViewModel).GetMethod("BuildEventEscalations", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(viewModel, new object[] { roles.ToList(), new List<EventLevelModel>() });
+            return viewModel.EventEscalations;
+        }
+
+        [Fact]
+        public void ARolePickedAtLevelOneGetsItsCatchnetRowUnderBothAssigneeHeaders()
+        {
+            var fire = BuildRows().First();
+
+            fire.SelectedRolesLevel1.Add(fire.Roles.First(item => item.Id == 7));
+
+            Assert.Contains(fire.RolesForCatchnet.Single(item => item.Name == "All Assignees").Children, item => item.Id == 7);
+            Assert.Contains(fire.RolesForCatchnet.Single(item => item.Name == "Fire Assignees").Children, item => item.Id == 7);
+        }
+
+        [Fact]
+        public void CopyingAChainSelectsTheTargetRowsOwnCatchnetItems()
+        {
+            var rows = BuildRows();
+            var fire = rows.First();
+            var help = rows.Last();
+            fire.SelectedRolesLevel4.Add(fire.RolesForCatchnet.Single(item => item.Name == "All Assignees"));
+
+            help.CopyFromCommand.Execute(fire);
+
+            // The selection box throws for a selected value that is not one of its own items.
+            Assert.Contains(help.RolesForCatchnet.Single(item => item.Name == "All Assignees"), help.SelectedRolesLevel4);
+            Assert.All(help.SelectedRolesLevel4, item => Assert.Contains(item, help.RolesForCatchnet));
+        }
+    }
+}
