@@ -128,12 +128,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                         availableEscalationRoles.AddRange(allAssigneeRoles);
 
                         var zoneAssigneeRoles2 = new List<RoleSelectionItem>();
+                        // Every role on this event's levels 1 to 3 becomes the per-event assignee
+                        // group, as the levels' handler builds it while editing, so that the saved
+                        // choices in that group come back.
                         var allRoles = selectedEscalationRoles.Concat(selectedLevelOverrideOwnerRoles).Concat(selectedUserOverrideRoles);
-                        // Distinct works on item references, so two items for the same role stay
-                        // separate; every role on this event's levels 1 to 3 becomes the per-event
-                        // assignee group, as the levels' handler builds it while editing, so that
-                        // the saved choices in that group come back.
-                        allRoles = allRoles.Distinct();
 
                         // Roles are matched on Id, so a reply-to role and an "All" item for the
                         // same role both count.
