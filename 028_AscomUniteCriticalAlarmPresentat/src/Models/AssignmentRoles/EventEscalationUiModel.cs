@@ -444,8 +444,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
 
                                 // If the header is already selected as a safety net, the new child
                                 // is selected too, so that choosing the header still means
-                                // choosing all of its children.
-                                if (SelectedRolesLevel4.Contains(indexPair.value))
+                                // choosing all of its children; a dropped row is not selected.
+                                if (SelectedRolesLevel4.Contains(indexPair.value) && RolesForCatchnet.Contains(addedRoleSelectionItem))
                                 {
                                     SelectedRolesLevel4.Add(addedRoleSelectionItem);
                                 }
@@ -498,7 +498,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
                                     sortedEventItems.Where(all => locationRoles.Any(role => all.Role.Id == role.AssignmentRole.Id)).Select(r => r).ForEach(child => eve.RolesForCatchnet.Insert(eventIndexPair.index + 1, child));
                                     sortedEventItems.Where(all => unitRoles.Any(role => all.Role.Id == role.AssignmentRole.Id)).Select(r => r).ForEach(child => eve.RolesForCatchnet.Insert(eventIndexPair.index + 1, child));
 
-                                    if (eve.SelectedRolesLevel4.Contains(eventIndexPair.value))
+                                    if (eve.SelectedRolesLevel4.Contains(eventIndexPair.value) && eve.RolesForCatchnet.Contains(eventRoleSelectionItem))
                                     {
                                         eve.SelectedRolesLevel4.Add(eventRoleSelectionItem);
                                     }
