@@ -800,7 +800,8 @@ namespace Ascom.Unite.UtilityLibrary.Extensions
 
             foreach (T item in items)
             {
-                seen.Add(item);
+                if (!seen.Add(item))
+                    Debug.Fail("Sequence contains duplicate items");
             }
         }
 
