@@ -18,12 +18,14 @@ namespace Ascom.Unite.Services.Commands
             OriginatorId = Guid.NewGuid();
         }
 
+        [DataMember]
         public Dictionary<string, string> Errors { get; set; }
 
         /// <summary>
         /// Private setter: the id is fixed when the command is created and cannot be changed by
         /// callers.
         /// </summary>
+        [DataMember]
         public Guid OriginatorId { get; private set; }
 
         /// <summary>
