@@ -112,7 +112,7 @@ namespace Ascom.Unite.Services.Commands.Commands.ApplicationSettings
             if(IntValue.HasValue) return IntValue.Value.ToString(CultureInfo.InvariantCulture);
             // A fixed 24-hour pattern with no offset, for example 2021-03-05 14:07:09. The Kind of
             // the value is dropped.
-            if(DateTimeValue.HasValue) return DateTimeValue.Value.ToString("yyyy-MM-dd HH:mm:ss");
+            if(DateTimeValue.HasValue) return DateTimeValue.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             if(TimeSpanValue.HasValue) return TimeSpanValue.Value.ToString();
             return StringValue;
             }
