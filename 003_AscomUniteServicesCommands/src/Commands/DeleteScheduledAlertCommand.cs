@@ -6,9 +6,9 @@ namespace Ascom.Unite.Services.Commands.Commands
     public class DeleteScheduledAlertCommand : Command
     {
         /// <summary>
-        /// Not a data member, so it is not serialized; the value is set only through the
-        /// constructor.
+        /// Data member, so it is serialized; the value is set through the constructor.
         /// </summary>
+        [DataMember]
         public int ScheduledAlertId { get; set; }
 
         public DeleteScheduledAlertCommand(int alertId)
@@ -18,8 +18,8 @@ namespace Ascom.Unite.Services.Commands.Commands
 
         public override bool Validate()
         {
-            // Accepts 0 and adds no error message, so Errors stays untouched.
-            return ScheduledAlertId >= 0;
+            // Rejects 0 and adds no error message, so Errors stays untouched.
+            return ScheduledAlertId > 0;
         }
     }
 }
