@@ -78,7 +78,7 @@ namespace Ascom.Unite.Services.Commands.Commands
                 {
                     if (composite.Ip.IsIPv4() == false)
                     {
-                        Errors.Add(nameof(CompositeParts), "Invalid IP address found");
+                        Errors[nameof(CompositeParts)] = "Invalid IP address found";
                     }
                 }
             }
