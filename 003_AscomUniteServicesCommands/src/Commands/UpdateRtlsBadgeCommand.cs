@@ -5,21 +5,25 @@ using System.Runtime.Serialization;
 namespace Ascom.Unite.Services.Commands.Commands
 {
     /// <summary>
-    /// Changes an existing badge. Only Timestamp and SiteId carry DataMember, so the other
-    /// properties are not part of the data contract.
+    /// Changes an existing badge. All of its properties carry DataMember and are part of the
+    /// data contract.
     /// </summary>
     [DataContract()]
     public class UpdateRtlsBadgeCommand : Command
     {
+        [DataMember]
         public int Id { get; set; }
         
         [DataMember]
         public byte[] Timestamp { get; set; }
         
+        [DataMember]
         public int? UserId { get; set; }
 
+        [DataMember]
         public string BadgeId { get; set; }
 
+        [DataMember]
         public int? OrganizationId { get; set; }
         
         [DataMember]
@@ -64,8 +68,10 @@ namespace Ascom.Unite.Services.Commands.Commands
     [DataContract()]
     public class AddRtlsBadgeToUserCommand : Command
     {
+        [DataMember]
         public int UserId { get; set; }
 
+        [DataMember]
         public int Id { get; set; }
 
         public override string ToString() => GetType().Name;
@@ -93,8 +99,10 @@ namespace Ascom.Unite.Services.Commands.Commands
     [DataContract()]
     public class RemoveRtlsBadgeFromUserCommand : Command
     {
+        [DataMember]
         public int UserId { get; set; }
 
+        [DataMember]
         public int Id { get; set; }
 
         public override string ToString() => GetType().Name;
@@ -122,7 +130,9 @@ namespace Ascom.Unite.Services.Commands.Commands
     [DataContract()]
     public class RemoveRtlsBadgeFromOrganizationCommand : Command
     {
+        [DataMember]
         public int Id { get; set; }
+        [DataMember]
         public int OrganinizationId { get; set; }
 
         public override string ToString() => GetType().Name;
@@ -150,8 +160,10 @@ namespace Ascom.Unite.Services.Commands.Commands
     public class AddRtlsBadgeToOrganizationCommand : Command
     {
 
+        [DataMember]
         public int Id { get; set; }
 
+        [DataMember]
         public int OrganizationId { get; set; }
 
         public override string ToString() => GetType().Name;
@@ -183,6 +195,7 @@ namespace Ascom.Unite.Services.Commands.Commands
             Id = id;
         }
 
+        [DataMember]
         public int Id { get; set; }
         public override string ToString() => GetType().Name;
 
