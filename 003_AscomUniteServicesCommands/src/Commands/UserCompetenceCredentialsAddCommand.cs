@@ -42,6 +42,7 @@ namespace Ascom.Unite.Services.Commands.Commands
         /// <summary>
         /// Should only be used with isDynamic = true. If no time is passed, "dynamic" will never expire unless deleted.
         /// </summary>
+        [DataMember]
         public DateTimeOffset? ExpirationTime { get; set; }
 
         /// <inheritdoc />
