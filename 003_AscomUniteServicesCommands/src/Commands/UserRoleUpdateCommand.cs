@@ -32,9 +32,9 @@ namespace Ascom.Unite.Services.Commands.Commands
                 this.Errors.Add(nameof(this.Id), $"User role id must be specified");
             }
 
-            // Validation therefore requires a timestamp on every update, so every update takes
-            // part in the concurrency check.
-            if (this.Timestamp == null || this.Timestamp.Length == 0)
+            // A timestamp is optional; when one is supplied it must not be empty, and the update
+            // then takes part in the concurrency check.
+            if (this.Timestamp != null && this.Timestamp.Length == 0)
             {
                 this.Errors.Add(nameof(this.Timestamp), $"{nameof(this.Timestamp)} must be specified");
             }
