@@ -139,12 +139,12 @@ namespace Ascom.Unite.Services.Commands.DataContracts
         }
 
         /// <summary>
-        /// Equality goes through DeepEquals with the UserContract type argument. Its behaviour
+        /// Equality goes through DeepEquals with the UserContactContract type argument. Its behaviour
         /// depends on that helper.
         /// </summary>
         public override bool Equals(object obj)
         {
-            return DeepEquals<UserContract>.Instance.Equals(this, obj);
+            return DeepEquals<UserContactContract>.Instance.Equals(this, obj);
         }
 
         [DataContract]
