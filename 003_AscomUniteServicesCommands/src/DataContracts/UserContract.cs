@@ -103,10 +103,12 @@ namespace Ascom.Unite.Services.Commands.DataContracts
         [DataType(DataType.EmailAddress, ErrorMessage = "Email address is not valid")]
         public string EmailAddress { get; set; }
         /// <summary>
-        /// PinHash and PasswordHash2 have no DataMember attribute, unlike the flags beside them.
-        /// Add one only knowing which endpoints would then receive the hashes.
+        /// The class has no DataContract attribute, so every public property is serialized;
+        /// PinHash and PasswordHash2 are ignored so the hashes stay off the wire.
         /// </summary>
+        [IgnoreDataMember]
         public string PinHash { get; set; }
+        [IgnoreDataMember]
         public string PasswordHash2 { get; set; }
         [DataMember]
         public bool HasPassword { get; set; }
