@@ -19,11 +19,13 @@ namespace Ascom.Unite.Services.Commands.DataContracts
         [DataMember] public string CallId { get; set; }
         [DataMember] public string Username { get; set; }
         /// <summary>
-        /// Together with PinHash and SharedServices, this is one of the few members here without
-        /// [DataMember].
+        /// The class has no DataContract attribute, so every public property is serialized;
+        /// PasswordHash2 and PinHash are ignored so the hashes stay off the wire.
         /// </summary>
+        [IgnoreDataMember]
         public string PasswordHash2 { get; set; }
         [DataMember] public string Pin { get; set; }
+        [IgnoreDataMember]
         public string PinHash { get; set; }
         [DataMember] public string SidAd { get; set; }
         [DataMember] public string SipId { get; set; }
