@@ -27,6 +27,7 @@ namespace Ascom.Unite.Services.Commands.DataContracts
         [DataMember] public string SidAd { get; set; }
         [DataMember] public string EmployeeId { get; set; }
         // This is temporary, so it's not part of the rest API
+        [IgnoreDataMember]
         public bool ExistsOnModule { get; set; }
         [DataMember] public int? SiteId { get; set; }
         [DataMember] public bool IsHidden { get; set; }
@@ -45,7 +46,9 @@ namespace Ascom.Unite.Services.Commands.DataContracts
         [DataMember, DataType(DataType.EmailAddress, ErrorMessage = "Email address is not valid")]
         public string EmailAddress { get; set; }
 
+        [IgnoreDataMember]
         public string PinHash { get; set; }
+        [IgnoreDataMember]
         public string PasswordHash2 { get; set; }
         [DataMember]
         public bool HasPassword { get; set; }
@@ -96,7 +99,7 @@ namespace Ascom.Unite.Services.Commands.DataContracts
         /// </summary>
         public override bool Equals(object obj)
         {
-            return DeepEquals<UserContract>.Instance.Equals(this, obj);
+            return DeepEquals<UserWithImageContract>.Instance.Equals(this, obj);
         }
 
         [DataMember] public byte[] Image { get; set; }
