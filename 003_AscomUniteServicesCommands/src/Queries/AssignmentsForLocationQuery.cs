@@ -20,15 +20,19 @@ namespace Ascom.Unite.Services.Commands.Queries
          }
 
         /// <summary>
-        /// These properties carry no DataMember while the class is a DataContract, so the
-        /// serializer leaves them out.
+        /// These properties carry DataMember, so the serializer includes them in the
+        /// DataContract.
         /// </summary>
+        [DataMember]
         public int LocationId { get; set; }
 
+        [DataMember]
         public int OrganizationId { get; set; }
 
+        [DataMember]
         public IEnumerable<int> EventIds { get; set; }
 
+        [DataMember]
         public int AssignmentRoleId { get; set; }
     }
 }
