@@ -22,6 +22,7 @@ namespace Ascom.Unite.Services.Commands.Queries
         /// Gets or sets the user identifier.
         /// </summary>
         /// <value>The user identifier.</value>
+        [DataMember]
         public int UserId { get; set; }
     }
 }
