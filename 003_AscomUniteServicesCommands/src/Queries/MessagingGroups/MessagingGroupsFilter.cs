@@ -34,6 +34,7 @@ namespace Ascom.Unite.Services.Commands.Queries.MessagingGroups
         [DataMember]
         public IEnumerable<string> CallIds { get; set; }
 
+        [DataMember]
         public bool CallIdStartsWith { get; set; }
 
         [DataMember]
