@@ -133,6 +133,7 @@ namespace Ascom.Unite.Services.Commands.Queries.MessagingGroups
         /// <summary>
         /// Sort order
         /// </summary>
+        [DataMember]
         public GroupSortOrderEnum SortOrder { get; set; }
 
         /// <summary>
