@@ -250,6 +250,7 @@ namespace Ascom.Unite.Services.Commands.Queries
         [DataMember]
         public IEnumerable<string> DepartmentNames { get; set; }
 
+        [DataMember]
         public bool CallIdStartsWith { get; set; }
 
         [DataMember]
