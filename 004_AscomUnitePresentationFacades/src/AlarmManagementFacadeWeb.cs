@@ -558,14 +558,13 @@ namespace Ascom.Unite.Presentation.Facades
         }
 
         /// <summary>
-        /// The error callback is accepted but not forwarded to FromAsync, so failures here take the
-        /// default handling.
+        /// The error callback is passed on to FromAsync.
         /// </summary>
         public virtual Task AddDepartmentToNurseCallIntegration(int departmentId, int integrationId, string remoteId, Func<Exception, bool> error = null)
         {
             return FromAsync(
                 (client, callback) => client.BeginAddDepartmentToNurseCallIntegration(departmentId, integrationId, remoteId, callback, null),
-                (client, asyncResult) => client.EndAddDepartmentToNurseCallIntegration(asyncResult));
+                (client, asyncResult) => client.EndAddDepartmentToNurseCallIntegration(asyncResult), error);
         }
 
         public virtual Task RemoveDepartmentFromNurseCallIntegration(int departmentId, int integrationId, int mapId)
