@@ -139,8 +139,9 @@ namespace Ascom.Unite.Presentation
                 // BitmapImage.StreamSource must be in a BeginInit/EndInit block.
                 bitmapImage.BeginInit();
                 bitmapImage.StreamSource = stream;
-                // With the default cache option, decoding may not be finished before the using
-                // block closes the stream.
+                // OnLoad makes EndInit read and decode the whole stream before the using
+                // block closes it.
+                bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
                 bitmapImage.EndInit();
                 return bitmapImage;
             }
