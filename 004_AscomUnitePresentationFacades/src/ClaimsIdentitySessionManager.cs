@@ -246,7 +246,7 @@ namespace Ascom.Unite.Presentation.Facades
 
             // The timer is stopped while the request runs so that ticks do not overlap a slow
             // renewal. Every path restarts it before returning.
-            refreshTokenTimer.Stop();
+            refreshTokenTimer?.Stop();
 
             try
             {
@@ -280,7 +280,7 @@ namespace Ascom.Unite.Presentation.Facades
                 if (!saveTokenInSingelton)
                 {
                     token = channel.Issue(rst);
-                    refreshTokenTimer.Start();
+                    refreshTokenTimer?.Start();
                     return token;
                 }
 
@@ -293,7 +293,7 @@ namespace Ascom.Unite.Presentation.Facades
                 //will happen if the password have expired or the user has been deleted.
             }
 
-            refreshTokenTimer.Start();
+            refreshTokenTimer?.Start();
             return tokenSingelton;
         }
 
@@ -418,7 +418,7 @@ namespace Ascom.Unite.Presentation.Facades
                 // process exits with code 1.
                 if (tokenSingelton.ValidTo < DateTime.UtcNow)
                 {
-                    refreshTokenTimer.Stop();
+                    refreshTokenTimer?.Stop();
 
                     var application = System.Windows.Application.Current as IClaimsIdentityManagerLogout;
                     if (application != null)
