@@ -100,7 +100,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
                 AssignmentRole = Mapper.Map<AssignmentRoleInGroupModel>(dataContract),
             };
 
-            if (result.MessagingGroup != null)
+            if (result.AssignmentRole != null)
             {
                 result.IsMember = dataContract.MessagingGroups?.Any(item => item.Id == parentMessagingGroupId) ?? false;
             }
