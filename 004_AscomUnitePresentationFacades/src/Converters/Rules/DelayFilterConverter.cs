@@ -23,16 +23,16 @@ namespace Ascom.Unite.Presentation.Facades.Converters.Rules
                 throw new ArgumentNullException(nameof(routeNode));
             }
 
-            // A null Conditions or FilterEntries list leaves the ?. chain null, and that null is
-            // passed straight to the ObservableCollection constructor. Each condition and entry is
+            // A null Conditions or FilterEntries list yields an empty ObservableCollection on the
+            // model. Each condition and entry is
             // converted with its own Convert extension. The model gets new collections, so edits
             // on screen do not change the contract's lists.
             var delayFilter = new DelayFilterModel
             {
                 Id = routeNode.Id,
                 Name = routeNode.Name,
-                Conditions = new ObservableCollection<RouteNodeConditionModel>(routeNode.Conditions?.Select(c => c.Convert())),
-                FilterEntries = new ObservableCollection<DelayFilterEntryModel>(routeNode.FilterEntries?.Select(f => f.Convert()))
+                Conditions = new ObservableCollection<RouteNodeConditionModel>(routeNode.Conditions?.Select(c => c.Convert()) ?? Enumerable.Empty<RouteNodeConditionModel>()),
+                FilterEntries = new ObservableCollection<DelayFilterEntryModel>(routeNode.FilterEntries?.Select(f => f.Convert()) ?? Enumerable.Empty<DelayFilterEntryModel>())
             };
 
             return delayFilter;
