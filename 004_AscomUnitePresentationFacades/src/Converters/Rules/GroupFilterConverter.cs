@@ -25,7 +25,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters.Rules
 
             // NumberOfTextRowsInAlarm, GroupFilterTimeLimit and both restart flags are copied with
             // no range checks. A null FilterEntries or Conditions list leaves the ?. chain null,
-            // and that null goes straight to the ObservableCollection constructor.
+            // and that null becomes an empty ObservableCollection.
             var groupFilter = new GroupFilterModel
             {
                 Id = routeNode.Id,
@@ -34,8 +34,8 @@ namespace Ascom.Unite.Presentation.Facades.Converters.Rules
                 GroupFilterTimeLimit = routeNode.GroupFilterTimeLimit,
                 RestartOnAlarmTextChange = routeNode.RestartOnAlarmTextChange,
                 RestartOnHigherPriority = routeNode.RestartOnHigherPriority,
-                FilterEntries = new ObservableCollection<FilterEntryModel>(routeNode.FilterEntries?.Select(f => f.Convert())),
-                Conditions = new ObservableCollection<RouteNodeConditionModel>(routeNode.Conditions?.Select(c => c.Convert()))
+                FilterEntries = new ObservableCollection<FilterEntryModel>(routeNode.FilterEntries?.Select(f => f.Convert()) ?? Enumerable.Empty<FilterEntryModel>()),
+                Conditions = new ObservableCollection<RouteNodeConditionModel>(routeNode.Conditions?.Select(c => c.Convert()) ?? Enumerable.Empty<RouteNodeConditionModel>())
             };
 
             return groupFilter;
