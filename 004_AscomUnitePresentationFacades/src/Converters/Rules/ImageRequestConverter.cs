@@ -33,7 +33,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters.Rules
                 IPAddressIPS = routeNode.ServerIp,
                 Timeout = routeNode.Timeout,
                 Lead = routeNode.Lead,
-                Conditions = new ObservableCollection<RouteNodeConditionModel>(routeNode.Conditions?.Select(c => c.Convert()))
+                Conditions = new ObservableCollection<RouteNodeConditionModel>(routeNode.Conditions?.Select(c => c.Convert()) ?? Enumerable.Empty<RouteNodeConditionModel>())
             };
 
             return imageRequest;
