@@ -24,14 +24,13 @@ namespace Ascom.Unite.Presentation.Facades.Converters.Rules
             }
 
             // Filter entries resolve to PassFilterEntryConverter.Convert by their contract type. A
-            // null list leaves the ?. chain null before it reaches the ObservableCollection
-            // constructor.
+            // null list yields an empty ObservableCollection.
             var passFilter = new PassFilterModel
             {
                 Id = routeNode.Id,
                 Name = routeNode.Name,
-                FilterEntries = new ObservableCollection<FilterEntryModel>(routeNode.FilterEntries?.Select(f => f.Convert())),
-                Conditions = new ObservableCollection<RouteNodeConditionModel>(routeNode.Conditions?.Select(c => c.Convert()))
+                FilterEntries = new ObservableCollection<FilterEntryModel>(routeNode.FilterEntries?.Select(f => f.Convert()) ?? Enumerable.Empty<FilterEntryModel>()),
+                Conditions = new ObservableCollection<RouteNodeConditionModel>(routeNode.Conditions?.Select(c => c.Convert()) ?? Enumerable.Empty<RouteNodeConditionModel>())
             };
 
             return passFilter;
