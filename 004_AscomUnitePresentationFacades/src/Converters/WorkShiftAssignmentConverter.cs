@@ -50,7 +50,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
             // SharedWithDeviceExtension. The reverse step happens in Convert on the model.
             if (assignmentModel?.DeviceAddress?.Kind == DeviceAddressKindModel.Functional)
             {
-                if (assignmentModel.DeviceAddress?.DeviceTypeWithCategory.ShareKind == DeviceShareKindModel.SharedWithDeviceExtension)
+                if (assignmentModel.DeviceAddress.DeviceTypeWithCategory?.ShareKind == DeviceShareKindModel.SharedWithDeviceExtension)
                 {
                     assignmentModel.DeviceAddress.Kind = DeviceAddressKindModel.SharedWithDeviceExtension;
                 }
