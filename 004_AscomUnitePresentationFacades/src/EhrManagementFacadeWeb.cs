@@ -89,7 +89,8 @@ namespace Ascom.Unite.Presentation.Facades
             // only learn that the call finished.
             return FromAsync<bool>(
                 (client, callback) => client.BeginClearMappings(integrationId, callback, null),
-                (client, asyncResult) => client.EndClearMappings(asyncResult));
+                (client, asyncResult) => client.EndClearMappings(asyncResult),
+                error);
         }
     }
 }
