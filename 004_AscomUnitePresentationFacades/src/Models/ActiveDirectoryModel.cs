@@ -519,6 +519,9 @@ namespace Ascom.Unite.Presentation.Facades.Models
                 // unlike the other connection fields.
                 this.SetProperty(ref this.useSecureSocketLayer, value, "UseSecureSocketLayer");
                 this.OnPropertyChanged(() => this.IsDirty);
+                this.OnPropertyChanged(() => this.ConnectToolTip);
+                this.OnPropertyChanged(() => this.ConnectOrSave);
+                this.OnPropertyChanged(() => this.ConnectText);
             }
         }
 
