@@ -179,6 +179,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
                 OnPropertyChanged(() => CanEditLocalNumber);
                 OnPropertyChanged(() => CanEditPublicNumber);
                 OnPropertyChanged(() => CanEditNumberAddress);
+                OnPropertyChanged(() => RowDetailsAvailable);
                 OnPropertyChanged(() => EditLabelCallId);
                 OnPropertyChanged(() => EditLabelLocalNumber);
                 OnPropertyChanged(() => EditLabelPublicNumber);
