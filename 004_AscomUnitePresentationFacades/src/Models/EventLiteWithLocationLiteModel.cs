@@ -237,11 +237,13 @@ namespace Ascom.Unite.Presentation.Facades.Models
             get => this.locationIds;
             set
             {
-                // There is no check for the same instance. Assigning the list returned by the
-                // getter clears it before AddRange reads it, which leaves it empty. A null value
-                // throws after Clear has run.
-                this.locationIds.Clear();
-                this.locationIds.AddRange(value);
+                // Assigning the list returned by the getter leaves its contents as they are.
+                // A null value throws after Clear has run.
+                if (!ReferenceEquals(value, this.locationIds))
+                {
+                    this.locationIds.Clear();
+                    this.locationIds.AddRange(value);
+                }
                 // Raised after the contents are replaced, because the list itself gives no change
                 // notification.
                 this.OnPropertyChanged(() => this.LocationIds);
@@ -257,9 +259,12 @@ namespace Ascom.Unite.Presentation.Facades.Models
             set
             {
                 // The same rule applies as for LocationIds: passing in the current instance
-                // empties it, and null throws after Clear.
-                this.catchNetProcedures.Clear();
-                this.catchNetProcedures.AddRange(value);
+                // keeps it, and null throws after Clear.
+                if (!ReferenceEquals(value, this.catchNetProcedures))
+                {
+                    this.catchNetProcedures.Clear();
+                    this.catchNetProcedures.AddRange(value);
+                }
                 this.OnPropertyChanged(() => this.CatchNetProcedures);
             }
         }
