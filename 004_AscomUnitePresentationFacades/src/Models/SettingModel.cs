@@ -201,15 +201,18 @@ namespace Ascom.Unite.Presentation.Facades.Models
 
       set
       {
-        // The current collection is cleared and refilled before the reference is replaced. A null
-        // current collection or a null value throws here.
+        // The current collection, if any, is cleared and refilled before the reference is replaced. A
+        // null value throws here when a current collection exists.
         if (Equals(value, this.groupSettings))
         {
           return;
         }
 
-        this.groupSettings.Clear();
-        value.ForEach(s => this.groupSettings.Add(s));
+        if (this.groupSettings != null)
+        {
+          this.groupSettings.Clear();
+          value.ForEach(s => this.groupSettings.Add(s));
+        }
 
         this.groupSettings = value;
         this.OnPropertyChanged(() => this.GroupSettings);
