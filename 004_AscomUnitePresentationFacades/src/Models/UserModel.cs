@@ -93,13 +93,14 @@ namespace Ascom.Unite.Presentation.Facades.Models
                     if (string.IsNullOrEmpty(value) || Regex.IsMatch(value, @"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z", RegexOptions.IgnoreCase))
                     {
                         emailAddress = value;
+                        Errors.Remove("EmailAddress");
                         OnPropertyChanged(() => EmailAddress);
                     }
                     else
                     {
                         string errorMsg = resourceManager.GetString("UserModel_Email_Address_Is_Not_Valid");
-                        // The error is recorded only once per key; a later valid address does not
-                        // remove this entry, since only ValidateProperty clears Errors.
+                        // The error is recorded only once per key; a later valid address removes
+                        // this entry.
                         if (!Errors.ContainsKey("EmailAddress"))
                         {
                             Errors.Add("EmailAddress", errorMsg);
@@ -107,6 +108,10 @@ namespace Ascom.Unite.Presentation.Facades.Models
 
                         throw new ValidationException(errorMsg);
                     }
+                }
+                else
+                {
+                    Errors.Remove("EmailAddress");
                 }
             }
         }
