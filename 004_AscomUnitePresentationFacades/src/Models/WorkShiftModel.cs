@@ -108,9 +108,9 @@ namespace Ascom.Unite.Presentation.Facades.Models
         }
 
         /// <summary>
-        /// Dynamic shifts compare full dates. Static shifts compare only the time of day, so a
-        /// shift running past midnight never counts as current after midnight: 02:00 minus 22:00 is
-        /// negative. The exact start instant is also excluded.
+        /// Dynamic shifts compare full dates. Static shifts compare only the time of day, wrapping
+        /// past midnight, so a shift starting at 22:00 still counts as current at 02:00. The exact
+        /// start instant is included.
         /// </summary>
         public bool IsCurrent
         {
@@ -126,7 +126,9 @@ namespace Ascom.Unite.Presentation.Facades.Models
                 {
                     var timeDifference = End - Start;
                     currentTimeOfDay = DateTime.Now.TimeOfDay - Start.TimeOfDay;
-                    return currentTimeOfDay > TimeSpan.Zero && currentTimeOfDay < timeDifference;
+                    if (currentTimeOfDay < TimeSpan.Zero)
+                        currentTimeOfDay = currentTimeOfDay.Add(TimeSpan.FromDays(1));
+                    return currentTimeOfDay >= TimeSpan.Zero && currentTimeOfDay < timeDifference;
                 }
             }
         }
