@@ -309,7 +309,7 @@ namespace Ascom.Unite.Presentation.Facades
         /// <param name="error">The error callback.</param>
         public virtual Task ImportUserWithDeviceAddressSharedWithPin(int syncUserId, int deviceTypeWithCategoryId, string pin, Func<Exception, bool> error)
         {
-            return FromAsync((client, callback) => client.BeginImportUserWithDeviceAddressSharedWithPin(syncUserId, deviceTypeWithCategoryId, pin, callback, null), (client, asyncResult) => client.EndImportUserWithDeviceAddressShared(asyncResult), error);
+            return FromAsync((client, callback) => client.BeginImportUserWithDeviceAddressSharedWithPin(syncUserId, deviceTypeWithCategoryId, pin, callback, null), (client, asyncResult) => client.EndImportUserWithDeviceAddressSharedWithPin(asyncResult), error);
         }
 
         /// <summary>
