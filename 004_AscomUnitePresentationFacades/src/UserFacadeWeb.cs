@@ -776,14 +776,14 @@ namespace Ascom.Unite.Presentation.Facades
         }
 
         /// <summary>
-        /// The error argument goes to the Begin call as the async state object, and FromAsync is
-        /// called without an error delegate.
+        /// The error argument goes to the Begin call as the async state object, and is also
+        /// handed to FromAsync as the error delegate.
         /// </summary>
         public virtual Task<PasswordPolicyModel> GetPasswordPolicy(SiteModel site, Func<Exception, bool> error = null)
         {
             return FromAsync(
                 (client, callback) => client.BeginGetPasswordPolicy(SiteConverter.Convert(site), callback, error),
-                (client, asyncResult) => PasswordPolicyConverter.Convert(client.EndGetPasswordPolicy(asyncResult)));
+                (client, asyncResult) => PasswordPolicyConverter.Convert(client.EndGetPasswordPolicy(asyncResult)), error);
         }
 
         /// <summary>
@@ -795,7 +795,7 @@ namespace Ascom.Unite.Presentation.Facades
         {
             return FromAsync(
                 (client, callback) => client.BeginAddOrUpdatePasswordPolicy(PasswordPolicyConverter.Convert(passwordPolicy), SiteConverter.Convert(site), callback, error),
-                (client, asyncResult) => PasswordPolicyConverter.Convert(client.EndAddOrUpdatePasswordPolicy(asyncResult)));
+                (client, asyncResult) => PasswordPolicyConverter.Convert(client.EndAddOrUpdatePasswordPolicy(asyncResult)), error);
         }
     }
 }
