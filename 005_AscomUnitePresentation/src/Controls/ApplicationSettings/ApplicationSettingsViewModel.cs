@@ -1407,8 +1407,8 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
                             setting.StringArrayList[i].Text = list[i].Text;
                             setting.StringArrayList[i].IsChanged = setting.StringArrayList[i].Text != setting.StringArrayList[i].DbValue;
                         }
-                        // These two loops run one after the other; the second starts at minCount
-                        // again, so rows appended by the first loop also have their Text set to
+                        // These two loops run one after the other; the second starts after the
+                        // new values, so only rows beyond the new list have their Text set to
                         // null.
                         for (int i = minCount; i < list.Count(); i++)
                         {
@@ -1416,7 +1416,7 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
                             list[i].IsChanged = true;
                             setting.StringArrayList.Add(list [i]);
                         }
-                        for (int i = minCount; i < setting.StringArrayList.Count(); i++)
+                        for (int i = list.Count(); i < setting.StringArrayList.Count(); i++)
                         {
                             setting.StringArrayList[i].Text = null;
                             setting.StringArrayList[i].IsChanged = setting.StringArrayList[i].Text != setting.StringArrayList[i].DbValue;
@@ -1517,7 +1517,15 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
                 return;
 
             var notification = SettingsNotification.Parse(obj);
-            await HandleNofication(notification);
+            try
+            {
+                await HandleNofication(notification);
+            }
+            catch (Exception)
+            {
+                // async void: a failed settings query is already reported by the facade and must
+                // not escape to the dispatcher.
+            }
         }
 
         
@@ -1602,12 +1610,12 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
         {
             Facades.Dispatcher.BeginInvoke(() =>
             {
-                // Steps back until the current category differs from the deleted one. This could
-                // keep going if every earlier history entry has that key.
+                // Steps back until the current category differs from the deleted one, or no
+                // earlier history entry remains.
                 do
                 {
                     BackwardNavigateAction();
-                } while (categoryKey.Equals(category?.CategoryKey, StringComparison.InvariantCultureIgnoreCase));
+                } while (navigationHistory.CanNavigateBackward && categoryKey.Equals(category?.CategoryKey, StringComparison.InvariantCultureIgnoreCase));
             });
         }
 
