@@ -202,7 +202,7 @@ namespace Ascom.Unite.Presentation.Controls
             {
                 this.isFocused = value;
 
-                this.dropShadow.Opacity = 0.75;
+                this.dropShadow.Opacity = value ? 0.75 : 0.2;
             }
         }
 
