@@ -144,7 +144,7 @@ namespace Ascom.Unite.Presentation.Controls.ChipControl
 
 		public System.Collections.IEnumerable GetErrors(string propertyName)
 		{
-			return errors.TryGetValue(propertyName, out var rc) ? rc : null;
+			return errors.TryGetValue(propertyName, out var rc) ? new[] { rc } : null;
 		}
 
 		public string EditStringError => errors.TryGetValue(nameof(EditString), out var rc) ? rc : null;
