@@ -123,7 +123,7 @@ namespace Ascom.Unite.Presentation.Controls
             var hc = args.NewValue as IEnumerable<string>;
             foreach (var dataGridColumn in dg.Columns)
             {
-                dataGridColumn.Visibility = hc.Contains(dataGridColumn.Header) ? Visibility.Collapsed : Visibility.Visible;
+                dataGridColumn.Visibility = hc != null && hc.Contains(dataGridColumn.Header) ? Visibility.Collapsed : Visibility.Visible;
             }
         }
 
@@ -416,7 +416,7 @@ namespace Ascom.Unite.Presentation.Controls
             // itself is not tested.
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
             {
-                var child = VisualTreeHelper.GetChild(element, i) as UIElement;
+                var child = VisualTreeHelper.GetChild(element, i);
                 var correctlyTyped = child as T;
                 if (correctlyTyped != null)
                 {
