@@ -187,13 +187,16 @@ namespace Ascom.Unite.Presentation.Controls
         }
 
         /// <summary>
-        /// Handlers are attached on Loaded, not in OnApplyTemplate. Every Loaded event adds them
-        /// again.
+        /// Handlers are attached on Loaded, not in OnApplyTemplate. Every Loaded event removes and
+        /// adds them again, so each is attached once.
         /// </summary>
         private void ControlLoaded(object sender, RoutedEventArgs e)
         {
             if (templateApplied == true)
+            {
+                UnregisterEvents();
                 RegisterEvents();
+            }
         }
 
         private void RegisterEvents()
