@@ -19,6 +19,7 @@ namespace Ascom.Unite.Presentation.Controls
             dynamic selectedRoot = null;
             dynamic inactiveRoot = null;
             dynamic allOnShiftId = null;
+            object allOnShiftItem = null;
             dynamic selectedNumbersId = null;
 
             // The first pass only finds the special entries, so the second pass can use them
@@ -30,7 +31,10 @@ namespace Ascom.Unite.Presentation.Controls
                 dynamic id = GetMemberPathValue(item, SelectedValuePath);
 
                 if (id.KindAssigned == KindAssignedEnum.All && id.Name == "All on shift")
+                {
                     allOnShiftId = id;
+                    allOnShiftItem = item;
+                }
 
                 if (id.KindAssigned == KindAssignedEnum.All && id.Name == "Selected number(s)")
                     selectedNumbersId = id;
@@ -151,7 +155,9 @@ namespace Ascom.Unite.Presentation.Controls
                 if (list.Count > threshold)
 				{
                     list.Remove(allOnShiftId);
-                    (ItemContainerGenerator.ContainerFromItem(allOnShiftId) as MultiSelectionBoxItemExtended).IsChecked = false;
+                    MultiSelectionBoxItemExtended allOnShiftContainer = ItemContainerGenerator.ContainerFromItem(allOnShiftItem) as MultiSelectionBoxItemExtended;
+                    if (allOnShiftContainer != null)
+                        allOnShiftContainer.IsChecked = false;
 				}
             }
             // This runs after the list is final, so the shown text matches the last state.
