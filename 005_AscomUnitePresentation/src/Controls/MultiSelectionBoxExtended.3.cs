@@ -28,9 +28,11 @@ namespace Ascom.Unite.Presentation.Controls
         {
             // update parents unchecked
             MultiSelectionBoxItemExtended parent = this.ItemContainerGenerator.ContainerFromItem(events) as MultiSelectionBoxItemExtended;
-            // The container is not null-checked here, so it must already be generated for this
-            // item.
-            parent.IsChecked = false;
+            // The container may not be generated yet for this item, so it is null-checked here.
+            if (parent != null)
+            {
+                parent.IsChecked = false;
+            }
 
             // The item itself is removed, while the other update methods remove values from
             // SelectedValuePath.
@@ -114,7 +116,10 @@ namespace Ascom.Unite.Presentation.Controls
                     bool wasAdded = selected.Contains(val); // optimization, instead of call remove, which does a search and find ..
                     // The control is unchecked whether or not its value was selected, so stale
                     // check marks are cleared too.
-                    control.IsChecked = false; // unchecking the control
+                    if (control != null)
+                    {
+                        control.IsChecked = false; // unchecking the control
+                    }
                     if (wasAdded)
                     {
                         selected.Remove(val);
