@@ -21,6 +21,8 @@ namespace Ascom.Unite.Presentation.Controls {
     public partial class NotifyServiceFaultControl : UserControl, INotifyPropertyChanged {
         private string message;
 
+        private Action unsubscribeFaultsChanged;
+
         public static readonly DependencyProperty KeyProperty =
             DependencyProperty.Register("Key", typeof(string), typeof(NotifyServiceFaultControl), new PropertyMetadata(null));
 
@@ -131,12 +133,17 @@ namespace Ascom.Unite.Presentation.Controls {
         }
 
         private void RefreshBindings() {
+            if (unsubscribeFaultsChanged != null) {
+                unsubscribeFaultsChanged();
+                unsubscribeFaultsChanged = null;
+            }
+
             var model = DataContext as INotifyServiceFaultInfo;
             if (model != null) {
                 var serviceFaultInfoHandler = model.ServiceFaultInfoHandler;
                 // Key is read each time the event fires, so a change to Key takes effect on the
                 // next event.
-                serviceFaultInfoHandler.FaultsChanged += (sender, args) => {
+                EventHandler<NotifyServiceFaultEventArgs> faultsChangedHandler = (sender, args) => {
                     var faults = serviceFaultInfoHandler
                         .GetFaults(Key)
                         .ToList();
@@ -185,6 +192,8 @@ namespace Ascom.Unite.Presentation.Controls {
                     // by Key. Collapsed, unlike the initial Hidden, gives up the layout space.
                     this.Visibility = serviceFaultInfoHandler.HasFaults ? Visibility.Visible : Visibility.Collapsed;
                 };
+                serviceFaultInfoHandler.FaultsChanged += faultsChangedHandler;
+                unsubscribeFaultsChanged = () => serviceFaultInfoHandler.FaultsChanged -= faultsChangedHandler;
             }
         }
 
