@@ -28,17 +28,17 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
         public static readonly DependencyProperty SelectionLevelProperty = DependencyProperty.Register("SelectionLevel", typeof(OrganizationListbox.SelectionLevels), typeof(OrganizationDropDownList), new PropertyMetadata(OrganizationListbox.SelectionLevels.None));
 
         /// <summary>
-        /// The default collection instance is created once for the property metadata and is
-        /// therefore shared by every control that never sets its own value; additions made through
-        /// OnSelectionChanged land in that shared instance.
+        /// The default collection instance is created once for the property metadata; each control
+        /// sets its own instance in the constructor, so additions made through OnSelectionChanged
+        /// never land in that shared instance.
         /// </summary>
         public static readonly DependencyProperty SelectedOrganizationsProperty = DependencyProperty.Register("SelectedOrganizations", typeof(ObservableCollection<OrganizationModel>),
             typeof(OrganizationDropDownList), new PropertyMetadata(new ObservableCollection<OrganizationModel>(),
                 OnSelectedOrganizationsChanged));
 
         /// <summary>
-        /// Null default: a host that does not bind this property gets no activation sync, and
-        /// OnActivationsChanged would throw on Add or Remove if the view model reports a change.
+        /// Null default in the metadata; each control sets its own empty collection in the
+        /// constructor, so OnActivationsChanged can Add or Remove even when the host does not bind it.
         /// </summary>
         public static readonly DependencyProperty ActivatedOrganizationsProperty = DependencyProperty.Register("ActivatedOrganizations", typeof(ObservableCollection<OrganizationModel>),
             typeof(OrganizationDropDownList), new PropertyMetadata(null,
@@ -186,6 +186,8 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
             viewModel.SelectionChanged += OnSelectionChanged;
             viewModel.ItemPropertyChanged += OnItemPropertyChanged;
             InternalDataContext = viewModel;
+            SetCurrentValue(SelectedOrganizationsProperty, new ObservableCollection<OrganizationModel>());
+            SetCurrentValue(ActivatedOrganizationsProperty, new ObservableCollection<OrganizationModel>());
             InitializeComponent();
         }
 
