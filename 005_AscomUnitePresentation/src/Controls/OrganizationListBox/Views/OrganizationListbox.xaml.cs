@@ -349,6 +349,8 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
 
             internalDataContext = viewModel;
 
+            SetCurrentValue(SelectedOrganizationsProperty, new ObservableCollection<OrganizationModel>());
+
             InitializeComponent();
         }
 
@@ -402,8 +404,8 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
             // The cast is unchecked; the callback is registered only for this control type. The
             // null check on ViewModel covers a callback raised before the constructor assigns it.
             var viewModel = ((OrganizationListbox)d).ViewModel;
-            // The default value is one collection instance shared by every control that never sets
-            // SelectedOrganizations, so additions in one such control show up in the others.
+            // The default value is one collection instance shared by every control, so the
+            // constructor gives each control its own collection as the current value.
             viewModel?.UpdateSelectedOrganizations((ObservableCollection<OrganizationModel>)e.NewValue);
         }
 
@@ -514,6 +516,11 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
 
             ((Storyboard)TryFindResource("cancelAnimationStart")).Begin();
 
+            if (ActivatedOrganizations == null)
+            {
+                return;
+            }
+
             // Additions are appended without a duplicate check, so adding an organization that is
             // already listed produces two entries.
             foreach (var org in e.AddedOrganizations)
@@ -525,8 +532,8 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
             // different instance of the same organization. Each call removes only the first match.
             foreach (var org in e.RemovedOrganizations)
             {
-                // Throws a NullReferenceException when ActivatedOrganizations has never been set,
-                // because its default value is null.
+                // ActivatedOrganizations is not null here; the guard above returns when it has
+                // never been set.
                 var activatedOrg = ActivatedOrganizations.FirstOrDefault(item => item.Id == org.Id);
                 if (activatedOrg != null)
                 {
