@@ -25,6 +25,8 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
             // The view model reads and writes the control's dependency properties through
             // ParentControl, so this must be set before any command runs.
             InternalViewModel.ParentControl = this;
+            // Each instance starts with its own selected collection rather than the shared default.
+            SetCurrentValue(SelectedOrganizationsProperty, new ObservableCollection<OrganizationModel>());
             // Activation changes from the view model are forwarded to outside handlers through the
             // private handler below.
             InternalViewModel.ActivationsChanged += OnActivationsChanged;
@@ -72,8 +74,8 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
 
         #region SelectedOrganizations Dependency Property
         /// <summary>
-        /// This default collection is created once and shared by every instance that never sets its
-        /// own value, so adding to it on one control shows on all of them.
+        /// This default collection is created once; each instance replaces it with its own in the
+        /// constructor, so selections on one control do not show on the others.
         /// </summary>
         public static readonly DependencyProperty SelectedOrganizationsProperty = DependencyProperty.Register(
           "SelectedOrganizations", typeof(ObservableCollection<OrganizationModel>), typeof(OrganizationDualModeTree), new PropertyMetadata(new ObservableCollection<OrganizationModel>()));
