@@ -275,6 +275,8 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
             OnPropertyChanged(() => RadioButtonVisibility);
 
             OnPropertyChanged(() => CheckBoxVisibility);
+
+            OnPropertyChanged(() => ToggleButtonVisibility);
         }
 
         #endregion
