@@ -33,6 +33,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
         int[] enabledMemory = Array.Empty<int>();
         int[] selectedMemory = Array.Empty<int>();
         int[] expandedMemory = Array.Empty<int>();
+        private int disableCount;
 
         public event System.Windows.Controls.SelectionChangedEventHandler SelectionChanged;
         public event EventHandler OrganizationsRefreshed;
@@ -140,7 +141,12 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
                 return;
             }
 
+            // In recursive multiple mode the given list is applied as it is, without the cascade
+            // that a user's check starts.
+            var wasLoading = isLoading;
+            isLoading = wasLoading || (SelectionType == OrganizationListbox.SelectionTypes.Multiple && useRecursiveCheck);
             SetCheckedTreeViewItems(selectedOrganizations, OrganizationTreeViewItems);
+            isLoading = wasLoading;
             RaiseSelectedOrganizationsTextChanged();
         }
 
@@ -185,6 +191,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
         /// </summary>
         public void Disable()
         {
+            disableCount++;
             CacheFacade.Instance.Organizations.Refreshed -= OnOrganizationsRefreshed;
             OrganizationTreeViewItems.SelectMany(item => item.FlattenHierarchy(model => model.Children)).ForEach(item =>
             {
@@ -322,13 +329,19 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
         /// <summary>
         /// Rebuilds the whole tree from the cache root nodes, carrying over the enabled, checked
         /// and expanded state by organization id. The Refreshed handler is taken off during the
-        /// fetch and put back after it, so a cache refresh that fires while this call is waiting
+        /// fetch and put back after it unless Disable ran meanwhile, so a cache refresh that fires while this call is waiting
         /// does not start a second rebuild. Removing first also keeps it from being attached twice.
         /// </summary>
         private async Task RefreshOrganizationsAsync()
         {
+            var disableCountAtStart = disableCount;
             CacheFacade.Instance.Organizations.Refreshed -= OnOrganizationsRefreshed;
             var organizations = await CacheFacade.Instance.Organizations.GetRootNodes();
+            if (disableCountAtStart != disableCount)
+            {
+                return;
+            }
+            CacheFacade.Instance.Organizations.Refreshed -= OnOrganizationsRefreshed;
             CacheFacade.Instance.Organizations.Refreshed += OnOrganizationsRefreshed;
 
             int[] enabled = Array.Empty<int>();
