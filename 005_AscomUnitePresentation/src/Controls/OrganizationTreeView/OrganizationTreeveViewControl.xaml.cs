@@ -21,6 +21,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
             // Subscribed once for the control's lifetime, because the view model comes from this
             // control's own resources.
             InternalViewModel.SelectionChanged += OnSelectionChanged;
+            SetCurrentValue(SelectedOrganizationsProperty, new System.Collections.ObjectModel.ObservableCollection<OrganizationModel>());
         }
 
         public event SelectionChangedEventHandler SelectionChanged;
@@ -52,9 +53,9 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
         }
 
         /// <summary>
-        /// The default collection instance is created once in the metadata and shared by every
-        /// control that never assigns its own, and the changed callback does not run for a default
-        /// value, so that shared collection is not subscribed.
+        /// The default collection instance is created once in the metadata; each control replaces it
+        /// in its constructor with its own collection, so controls never share it. The changed
+        /// callback does not run for a default value, so that shared collection is not subscribed.
         /// </summary>
         public static readonly DependencyProperty SelectedOrganizationsProperty =
             DependencyProperty.Register("SelectedOrganizations", typeof(System.Collections.ObjectModel.ObservableCollection<OrganizationModel>), typeof(OrganizationTreeViewControl), new PropertyMetadata(new System.Collections.ObjectModel.ObservableCollection<OrganizationModel>(), new PropertyChangedCallback(OnSelectedOrganizationsChanged)));
