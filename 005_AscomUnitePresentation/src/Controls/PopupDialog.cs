@@ -153,7 +153,7 @@ namespace Ascom.Unite.Presentation.Controls
             "IsFocusElement",
             typeof(bool),
             typeof(PopupDialog),
-            new PropertyMetadata(null));
+            new PropertyMetadata(false));
 
         /// <summary>
         /// Template parts are captured in OnApplyTemplate. Each stays null when the template has no
