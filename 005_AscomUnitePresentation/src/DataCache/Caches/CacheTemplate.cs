@@ -124,9 +124,8 @@ namespace Ascom.Unite.Presentation.DataCache.Caches
                 if (!IsLoaded)
                     await Refresh(null, progressHandler);
 
-                // Index is changed under the Models lock elsewhere, so locking Index here does not
-                // exclude those writers.
-                lock (Index)
+                // Index is changed under the Models lock elsewhere, so the same lock is taken here.
+                lock (Models)
                 {
                     // An unknown id yields null rather than an exception.
                     Index.TryGetValue(id, out T model);
@@ -233,8 +232,7 @@ namespace Ascom.Unite.Presentation.DataCache.Caches
         {
             lock (Models)
             {
-                // Unlike UpdateCache, the caller supplies cachedModels, and Index is not updated
-                // here.
+                // Unlike UpdateCache, the caller supplies cachedModels.
                 var newModels = currentModels.Except(cachedModels, Equality.WithId<T, object>(Accessor.GetId)).ToList();
                 var deletedModels = cachedModels.Except(currentModels, Equality.WithId<T, object>(Accessor.GetId)).ToList();
                 // No comparer is used, so every model kept by id is copied.
@@ -245,7 +243,10 @@ namespace Ascom.Unite.Presentation.DataCache.Caches
                                       {
                                           var model = Models.FirstOrDefault(model => Equals(Accessor.GetId(model), Accessor.GetId(item)));
                                           if (model is not null)
+                                          {
                                               Models.Remove(model);
+                                              Index.Remove(Accessor.GetId(model));
+                                          }
                                       });
                 // Moddify the context
                 updatedModels.ForEach(item =>
@@ -254,7 +255,11 @@ namespace Ascom.Unite.Presentation.DataCache.Caches
                                           Accessor.Copy(item, model);
                                       });
                 // Modify the list of models (not the context)
-                newModels.ForEach(item => Models.Add(item));
+                newModels.ForEach(item =>
+                                  {
+                                      Models.Add(item);
+                                      Index.Add(Accessor.GetId(item), item);
+                                  });
 
                 if (triggerRefreshed)
                     Refreshed?.Invoke(this, new CacheRefreshEventArgs<T>(originatorId, newModels, updatedModels, deletedModels));
@@ -339,14 +344,6 @@ namespace Ascom.Unite.Presentation.DataCache.Caches
                     throw new ArgumentException("Attempt to call CacheTemplate.Refresh with ids parameter but this is not supported for this cache. The accessor for this cache should Implement the IModelAccessorExtended interface");
 
                 var models = result.Items.ToArray();
-
-                if (ids.Any() && ! deleted)
-                {
-                    // After a partial fetch, ids become the returned ids, so the check below still
-                    // sees a partial refresh unless nothing came back, in which case the cache is
-                    // marked loaded.
-                    ids = models.Select(m => Accessor.GetId(m)).ToArray();
-                }
 
                 // Replace local cache with the list of new items
                 var cacheRefreshEvent = UpdateCache(originatorId, models, selector, updateComparer);
