@@ -155,7 +155,7 @@ namespace Ascom.Unite.Presentation.ServiceFaults
 			{
 				// Listeners are called later on the dispatcher, so the store may have changed
 				// again by the time they run.
-				Dispatcher.BeginInvoke(() => FaultsChanged(this, new NotifyServiceFaultEventArgs(key)));
+				Dispatcher.BeginInvoke(() => { var handler = FaultsChanged; if (handler != null) handler(this, new NotifyServiceFaultEventArgs(key)); });
 			}
 		}
 	}
