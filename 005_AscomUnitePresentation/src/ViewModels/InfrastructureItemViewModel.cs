@@ -78,12 +78,13 @@ namespace Ascom.Unite.Presentation.ViewModels
                 {
                     this.state = value;
                     this.OnPropertyChanged(() => this.State);
+                    this.OnPropertyChanged(() => this.StateImage);
                 }
             }
         }
 
         /// <summary>
-        /// Computed from State, but no change notification is raised for it when State changes.
+        /// Computed from State; a change notification is raised for it when State changes.
         /// </summary>
         public Uri StateImage => ModuleStateImageUri.Get(this.State);
 
