@@ -215,7 +215,7 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client
         {
             StandardLog($"Extracting {msiPath}");
             // /a makes an administrative install, which only unpacks files under TARGETDIR, and
-            // /qn suppresses all UI. The msiexec exit code is not checked.
+            // /qn suppresses all UI. A non-zero msiexec exit code is treated as a failure.
             var arguments = $"/a \"{msiPath}\" /qn TARGETDIR=\"{startupPath}\"";
 
             var processStartInfo = new ProcessStartInfo();
@@ -229,6 +229,10 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client
 
                 var process = Process.Start(processStartInfo);
                 process?.WaitForExit();
+                if (process != null && process.ExitCode != 0)
+                {
+                    throw new InvalidOperationException($"msiexec failed to extract {msiPath} with exit code {process.ExitCode}");
+                }
             }
             catch (Exception ex)
             {
