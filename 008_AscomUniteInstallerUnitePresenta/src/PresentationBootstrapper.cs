@@ -274,7 +274,16 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client
 				// The runas verb asks for elevation, and WaitForExit blocks until the old
 				// uninstaller has finished.
 				Process child = new Process { StartInfo = { FileName = uninstaller, Arguments = arguments, Verb = "runas" } };
-				child.Start();
+				try
+				{
+					child.Start();
+				}
+				catch (System.ComponentModel.Win32Exception startError)
+				{
+					Log( LogLevel.Error, "error The existing version could not be uninstalled: " + startError.Message);
+					exitCode = -1;
+					return true;
+				}
 				child.WaitForExit();
 
 				// Check uninstallation has been successful
