@@ -134,12 +134,12 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels
 		}
 
 		/// <summary>
-		/// Maps a checkbox state to an action: unchecked gives Upgrade, not Ignore, so unchecking
-		/// never produces RequestState.None here.
+		/// Maps a checkbox state to an action: unchecked gives Ignore, so unchecking
+		/// produces RequestState.Absent here.
 		/// </summary>
 		public ActionChoice DoAction(bool choice)
 		{
-			return choice ? ActionChoice.Install : ActionChoice.Upgrade;
+			return choice ? ActionChoice.Install : ActionChoice.Ignore;
 		}
 
 
@@ -169,14 +169,14 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels
 			var packageInformation = _model.Packages[packageId];
 
 			// A null RequestState leaves the decision to the engine's own planning; only Ignore
-			// forces None.
+			// forces Absent.
 			if (DoAction(installActionChoice) || installActionChoice == ActionChoice.KeepVersion)
 			{
 				packageInformation.RequestState = null;
 			}
 			else
 			{
-				packageInformation.RequestState = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.None;
+				packageInformation.RequestState = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RequestState.Absent;
 			}
 			// The entry is assigned back so the change also holds if the package information is a
 			// value type.
