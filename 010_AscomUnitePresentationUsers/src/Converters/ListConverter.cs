@@ -33,12 +33,13 @@ namespace Ascom.Unite.Presentation.Users.Converters
                     stringBuilder.Append(parameter);
                 }
 
-                // An empty list, or one holding only nulls, falls through and returns the list's
-                // own ToString text.
+                // An empty list, or one holding only nulls, returns an empty string.
                 if (stringBuilder.Length > 0)
                 {
                     return stringBuilder.ToString().Substring(0, stringBuilder.Length - parameter.ToString().Length);
                 }
+
+                return string.Empty;
             }
 
             // A value that is not a list is shown with ToString, and a null value throws here.
