@@ -366,6 +366,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 if (this.SetProperty(ref this.name, value))
                 {
                     this.Validate(value);
+                    this.AddCompetenceCredentialCommand?.RaiseCanExecuteChanged();
+                    this.UpdateCompetenceCredentialCommand?.RaiseCanExecuteChanged();
                 }
             }
         }
@@ -385,6 +387,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 if (this.SetProperty(ref this.abbreviation, value))
                 {
                     this.Validate(value);
+                    this.AddCompetenceCredentialCommand?.RaiseCanExecuteChanged();
+                    this.UpdateCompetenceCredentialCommand?.RaiseCanExecuteChanged();
                 }
             }
         }
@@ -404,6 +408,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 if (this.SetProperty(ref this.type, value))
                 {
                     this.Validate(value);
+                    this.AddCompetenceCredentialCommand?.RaiseCanExecuteChanged();
+                    this.UpdateCompetenceCredentialCommand?.RaiseCanExecuteChanged();
                 }
             }
         }
@@ -1687,6 +1693,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                 {
                                     Facades.Dispatcher.BeginInvoke(() =>
                                     {
+                                      try
+                                      {
                                         this.SetBusy(false, busySource);
                                         if (!task.IsFaulted)
                                         {
@@ -1772,6 +1780,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                                     break;
                                             }
                                         }
+                                      }
+                                      catch (Exception ex)
+                                      {
+                                          this.HandleImportFileExceptions(busySource, tempFile, fileStream, mode, ex);
+                                      }
                                     });
                                 }
                                 catch (Exception ex)
@@ -1851,8 +1864,15 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             // It is released before the file is opened.
             this.HandleDelayedConflictWarning();
             // This starts the file with its associated application, for example Excel for .xlsx.
-            // If no association exists, Process.Start throws here.
-            Process.Start(fileName);
+            // If no association exists, the file is simply not opened.
+            try
+            {
+                Process.Start(fileName);
+            }
+            catch (Win32Exception)
+            {
+                // The file stays saved where the user chose.
+            }
         }
 
         private bool includeExisting;
