@@ -611,13 +611,16 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     this.BusyWaiter.SetBusyState($"Exporting{ClaimsIdentitySessionManager.Current.OriginatorId}", false);
                     Dispatcher.BeginInvoke(() =>
                     {
+                        if (result.IsFaulted || result.IsCanceled)
+                            return;
+
                         // OpenFile has to run on the UI thread, so writing is sent back through
                         // the dispatcher.
                         var stream = saveFileDialog.OpenFile();
                         if (stream != null)
                         {
-                            // result.Result throws if the template request failed, and that
-                            // happens inside the dispatched action.
+                            // A failed template request returns above, before the file is
+                            // opened.
                             stream.Write(result.Result, 0, result.Result.Count());
                             stream.Close();
                         }
@@ -882,7 +885,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             }
 
             // Row text is rebuilt on the UI thread because the rows are bound to the grid.
-            Dispatcher.BeginInvoke(() => this.syncActiveDirectoryUsers.ForEach(item => this.FixCompetenceCredentialsString(item)));
+            Dispatcher.BeginInvoke(() => this.syncActiveDirectoryUsers.ForEach(item =>
+            {
+                if (item.CompetenceCredentialIds != null)
+                    this.FixCompetenceCredentialsString(item);
+            }));
         }
 
         private Task GetOrganizations()
@@ -1154,12 +1161,12 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
                 // The existing collection is cleared and refilled rather than replaced, so
                 // bindings to SyncActiveDirectoryUsers stay attached.
-                this.SyncActiveDirectoryUsers.Clear();
-                this.filteredActiveDirectoryUsers.Clear();
-
-                this.SyncActiveDirectoryUsers.AddRange(users);
                 Dispatcher.BeginInvoke(() =>
                 {
+                    this.SyncActiveDirectoryUsers.Clear();
+                    this.filteredActiveDirectoryUsers.Clear();
+
+                    this.SyncActiveDirectoryUsers.AddRange(users);
                     this.BusyWaiter.SetBusyState("FileImport", false);
                     // Runs the search again so the filter and pages match the new list.
                     this.ReSearchCommand.Execute();
