@@ -585,6 +585,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         /// <param name="messagingGroupBroadcastMemberOrCandidate"></param>
         private void AddOrRemoveBroadcastCategory(MessagingGroupBroadcastMemberOrCandidateModel messagingGroupBroadcastMemberOrCandidate)
         {
+            var categoriesBeforeChange = MessagingGroupModel.BroadcastCategories.ToList();
             if (!messagingGroupBroadcastMemberOrCandidate.IsMember)
             {
                 // Adding is skipped if a category with the same Id is already present, which keeps
@@ -619,10 +620,15 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                     }
                                     else
                                     {
-                                        // On failure the checkbox is flipped back, but the
-                                        // category added or removed above stays changed in
-                                        // MessagingGroupModel.BroadcastCategories.
+                                        // On failure the checkbox is flipped back, and
+                                        // MessagingGroupModel.BroadcastCategories is restored to
+                                        // its content from before the change.
                                         messagingGroupBroadcastMemberOrCandidate.IsMember = !messagingGroupBroadcastMemberOrCandidate.IsMember;
+                                        MessagingGroupModel.BroadcastCategories.Clear();
+                                        foreach (var category in categoriesBeforeChange)
+                                        {
+                                            MessagingGroupModel.BroadcastCategories.Add(category);
+                                        }
                                     }
                                 }, TaskScheduler.FromCurrentSynchronizationContext());
         }
