@@ -750,7 +750,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
           // The warning appears only when a non-empty call ID is changed to null, empty or
           // whitespace. The value is still assigned afterwards, so the warning informs but does
           // not block the change.
-          if (MessagingGroupModel.CallId != value && MessagingGroupModel.CallId.Length > 0)
+          if (MessagingGroupModel.CallId != value && !string.IsNullOrEmpty(MessagingGroupModel.CallId))
           {
             if (value == null || value.Trim().Length == 0)
             {
