@@ -155,7 +155,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels.ResponseTeam
             var notification = MessagingGroupNotification.Parse(obj);
             // Updates to this team's own group are skipped, because the copy list only shows other
             // response teams. Notifications that cannot be parsed are skipped too.
-            if (notification == null || notification.MessagingGroupId == parent.MessagingGroupModel.Id)
+            if (notification == null || notification.MessagingGroupId == parent.MessagingGroupModel?.Id)
             {
                 return;
             }
