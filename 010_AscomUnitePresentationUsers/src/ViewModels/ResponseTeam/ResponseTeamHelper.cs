@@ -83,7 +83,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels.ResponseTeam
         {
             // If no area maps to orgId, FirstOrDefault yields a default pair, so the request is
             // made with area id 0.
-            var assignmentAreaId = assignmentAreaIdToOrganizationDict.FirstOrDefault(x=>x.Value.Id==orgId).Key;
+            var assignmentAreaId = assignmentAreaIdToOrganizationDict?.FirstOrDefault(x=>x.Value.Id==orgId).Key ?? 0;
             
             var roles = 
                 (await UserAssignmentFacade.Instance.GetAssignmentRolesByAssignmentAreaEx(assignmentAreaId))
