@@ -323,8 +323,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
                 foreach (var users in notification.Users)
                 {
-                    // Each added user raises the count by one, while any number of removed users
-                    // lowers it by only one.
+                    // Each added user raises the count by one, and the removed users lower it by
+                    // their number.
                     foreach (var userId in users.AddedUsers)
                     {
                         ChangeMemberCountAndMulticastStatusIfInList(users.GroupId, 1, true);
@@ -332,7 +332,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
                     if (users.RemovedUsers.Any())
                     {
-                        ChangeMemberCountAndMulticastStatusIfInList(users.GroupId, -1, false);
+                        ChangeMemberCountAndMulticastStatusIfInList(users.GroupId, -users.RemovedUsers.Count(), false);
                     }
                 }
             });
@@ -387,7 +387,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
                     if (users.RemovedUsers.Any())
                     {
-                        ChangeMemberCountAndMulticastStatusIfInList(users.GroupId, -1, false);
+                        ChangeMemberCountAndMulticastStatusIfInList(users.GroupId, -users.RemovedUsers.Count(), false);
                     }
                 }
             });
