@@ -398,18 +398,21 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         return;
                     }
 
-                    this.ServiceFaultInfoHandler.RemoveFault("ServiceFault");
-                    var username = GetUserNameForLoggedInUser();
-                    // Deleting the signed-in account gets its own confirmation and logs out
-                    // afterwards, in place of the dependency dialogs. The user name is compared
-                    // ignoring case.
-                    if (username != null && this.CurrentUser.UserName.Equals(username, StringComparison.OrdinalIgnoreCase))
+                    Dispatcher.BeginInvoke(() =>
                     {
-                        this.ShowDeleteLoggedInUserConfirmationDialog();
-                        return;
-                    }
+                        this.ServiceFaultInfoHandler.RemoveFault("ServiceFault");
+                        var username = GetUserNameForLoggedInUser();
+                        // Deleting the signed-in account gets its own confirmation and logs out
+                        // afterwards, in place of the dependency dialogs. The user name is compared
+                        // ignoring case.
+                        if (username != null && this.CurrentUser.UserName.Equals(username, StringComparison.OrdinalIgnoreCase))
+                        {
+                            this.ShowDeleteLoggedInUserConfirmationDialog();
+                            return;
+                        }
 
-                    this.ShowDeleteUserConfirmationDialog(user, task.Result);
+                        this.ShowDeleteUserConfirmationDialog(user, task.Result);
+                    });
                 });
             });
             // The multi-delete skips the dependency check and builds one statement listing every
@@ -1188,6 +1191,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             if (exception is FaultException<UsersExistsOnModuleServiceFault>)
             {
                 this.ServiceFaultInfoHandler.AddFault("ServiceFault", new ServiceFaultInfo(ServiceFaultKind.Warning, LocalizationResource.SearchUsersAddressViewModel_DeleteUsers_UserExistsOnModuleServiceFault));
+                return true;
             }
 
             if (exception is not FaultException<UserInUseServiceFault>)
