@@ -298,9 +298,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
         public void RereadTitleIfLockChange(NotificationData notificationData)
         {
-            // Site is read without a null check on Model itself, so this handler expects a title
-            // to have loaded already.
-            if (Model.Site != null)
+            // Model is checked first, because a notification can arrive before a title has
+            // loaded.
+            if (Model != null && Model.Site != null)
             {
                 int userId = Ascom.Unite.Services.DataContracts.Notification.UserNotification.Parse(notificationData).UserId;
                 // The user lookup only gates the title read: a faulted user fetch stops the chain,
@@ -334,7 +334,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
         public void RereadTitle(NotificationData notificationData)
         {
-            if (Model.Site != null)
+            if (Model != null && Model.Site != null)
             {
                 var titleNotification = CompetenceTitleNotification.Parse(notificationData);
 
@@ -466,8 +466,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 Model.Site.ServerEndpoint = Model.ServerEndpoint;
                 // The first continuation runs on the captured UI context, so the model refresh and
                 // feedback changes happen on the UI thread. The second continuation runs whether
-                // or not the save faulted, so IsNotUpdating and UnsavedChanges are reset after
-                // every attempt.
+                // or not the save faulted, so IsNotUpdating is reset after every attempt, while
+                // UnsavedChanges is cleared only after a successful save.
+                IsNotUpdating = false;
                 UserFacade.Instance.UpdateCompetenceTitle(Model, (exception) => false).ContinueWith(task =>
                 {
                     if (!task.IsFaulted)
@@ -475,11 +476,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         // Update Timestamp and clear errors
                         Model.Refresh(task.Result.Timestamp);
                         ClearErrors();
+                        UnsavedChanges = false;
                     }
                 }, TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith(task =>
                 {
                     IsNotUpdating = true;
-                    UnsavedChanges = false;
                 }, TaskScheduler.FromCurrentSynchronizationContext());
             }
         }
