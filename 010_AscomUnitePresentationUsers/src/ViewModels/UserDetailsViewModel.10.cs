@@ -200,10 +200,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                             UserFacade.Instance.IsPasswordValid(Password, Model.Site)
                                 .ContinueWith(x =>
                                 {
-                                    // IsCompleted is also true for a faulted task. Reading Result
-                                    // on a faulted task rethrows inside the continuation, so a
-                                    // service failure does not reach the else branch.
-                                    if (x.IsCompleted && x.Result)
+                                    // Result is read only after a successful run, so a faulted or
+                                    // canceled service call reaches the else branch.
+                                    if (x.Status == TaskStatus.RanToCompletion && x.Result)
                                     {
                                         RemoveError(() => Password);
                                         SetUserAccountFeedback(PasswordField, !openIdEnabled ? BuildPasswordPolicyInfo() : string.Empty, FeedbackType.Information);
@@ -259,11 +258,10 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         UserFacade.Instance.IsUserNameUnique(UserName, Model.Site)
                             .ContinueWith(x =>
                             {
-                                // A faulted task makes IsCompleted true, so reading Result
-                                // rethrows before the else branch is reached. The flattened
-                                // exception message in the else branch applies only if the first
-                                // test fails without throwing.
-                                if (x.IsCompleted && x.Result)
+                                // Result is read only after a successful run, so a faulted task
+                                // reaches the else branch, which reports the flattened exception
+                                // message.
+                                if (x.Status == TaskStatus.RanToCompletion && x.Result)
                                 {
                                     RemoveError(() => UserName);
                                     onSuccess?.Invoke();
