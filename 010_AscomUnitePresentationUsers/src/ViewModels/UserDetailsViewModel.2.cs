@@ -495,8 +495,15 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 {
                     SystemSetupFacade.Instance.GetDeviceAddress(taskAddDeviceAddress.Result.Id, Model.Site).ContinueWith(taskGetDevice =>
                     {
-                        // Result rethrows if the lookup faulted, so this continuation assumes
-                        // GetDeviceAddress succeeded for an Id that was just created.
+                        // Result rethrows if the lookup faulted, so a failed or canceled lookup
+                        // only clears the busy flag and re-evaluates the command.
+                        if (taskGetDevice.IsFaulted || taskGetDevice.IsCanceled)
+                        {
+                            _ = taskGetDevice.Exception;
+                            IsBusyAddingDeviceOrCallId = false;
+                            AddNumberOrDeviceTypeCommand.RaiseCanExecuteChanged();
+                            return;
+                        }
                         DeviceAddressModel currentDeviceAddress = taskGetDevice.Result;
 
                         // Number fields are copied onto the fetched address only when the chosen
