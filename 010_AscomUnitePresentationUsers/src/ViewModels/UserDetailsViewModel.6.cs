@@ -167,10 +167,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 {
                     Validate(() => UserName, () =>
                                              {
-                                                 // The model receives the untrimmed value only when
-                                                 // validation passes; the field itself shows the
-                                                 // trimmed one.
-                                                 Model.UserName = value;
+                                                 // The model receives the trimmed value only when
+                                                 // validation passes, matching what the field shows.
+                                                 Model.UserName = value?.Trim();
                                              }, () =>
                                                 {
                                                     // On failure a previously saved name is put back,
