@@ -546,9 +546,15 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 {
                     // The image is fetched again from the user's endpoint. The continuation runs
                     // on the UI synchronization context because it changes the bound Model.
+                    var requestedModel = Model;
                     UserFacade.Instance.GetUser(user.Id, user.ServerEndpoint)
                         .ContinueWith(userTask =>
                         {
+                            if (userTask.Exception != null || userTask.IsCanceled || Model != requestedModel)
+                            {
+                                return;
+                            }
+
                             // nonUserUpdate is set around the image assignment so that the
                             // refreshed image is not treated as a user edit.
                             nonUserUpdate = true;
