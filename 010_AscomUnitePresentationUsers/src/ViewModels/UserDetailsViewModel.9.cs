@@ -123,6 +123,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                             TaskScheduler.FromCurrentSynchronizationContext())
                             .ContinueWith( task =>
                             {
+                                if (task.IsFaulted)
+                                {
+                                    this.IsNotUpdating = true;
+                                    return;
+                                }
                                 // The mode must be EditNormal before the refreshes and the event
                                 // below. A focus change while they run then updates the user
                                 // instead of adding a second one.
@@ -139,19 +144,19 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
                                 this.eventAggregator.GetEvent<AddedUserEvent>().Publish(Model);
                                 this.IsNotUpdating = true;
-                                // AddUser's result task is not checked for faults here.
-                                // IsNotUpdating and UnsavedChanges are always reset at the end of
-                                // this chain.
+                                // A failed AddUser keeps the create mode and the unsaved changes.
+                                // Otherwise IsNotUpdating and UnsavedChanges are reset at the end
+                                // of this chain.
                                 this.UnsavedChanges = false;
                             },
                             TaskScheduler.FromCurrentSynchronizationContext());
                         break;
-                    // Creating from a unit view needs a site. With no site, IsNotUpdating stays
-                    // false and later saves return early at the guard above.
+                    // Creating from a unit view needs a site. With no site, nothing is sent and
+                    // IsNotUpdating is left as it is.
                     case ModeEnum.CreateUnit:
-                        IsNotUpdating = false;
                         if (Model.Site != null)
                         {
+                            IsNotUpdating = false;
                             UserFacade.Instance.AddUser(Model)
                                 .ContinueWith( (task) =>
                                 {
@@ -160,6 +165,10 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                 TaskScheduler.FromCurrentSynchronizationContext())
                                 .ContinueWith( (task) =>
                                 {
+                                    if (task.IsFaulted)
+                                    {
+                                        return null;
+                                    }
                                     // This uses Model.Id, so it must run after Project has copied
                                     // the server Id into Model. The returned task is not awaited,
                                     // so the next step may run before the link exists on the
@@ -169,6 +178,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                 TaskScheduler.FromCurrentSynchronizationContext())
                                 .ContinueWith( (task) =>
                                 {
+                                    if (!task.IsFaulted && task.Result == null)
+                                    {
+                                        IsNotUpdating = true;
+                                        return;
+                                    }
                                     // Model.Organizations is updated locally instead of being
                                     // reloaded. The Contains check keeps a repeated run from
                                     // adding the unit twice, and the id list and name list are
@@ -545,12 +559,12 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         {
                             // With more than two entries, the list is merged in place, which keeps
                             // existing items and the selection stable. Otherwise it is rebuilt the
-                            // way InitTitles does it. The merge starts at index 2 and assumes both
+                            // way InitTitles does it. The merge starts at index 1 and assumes both
                             // lists are in natural sort order. For example, if the local list
                             // holds B and the server sends A, A is inserted before B.
                             if (CompetenceTitles.Count > 2)
                             {
-                                var index = 2;
+                                var index = 1;
                                 foreach (var competenceTitle in task.Result.Item1)
                                 {
                                     if (CompetenceTitles.Count <= index)
