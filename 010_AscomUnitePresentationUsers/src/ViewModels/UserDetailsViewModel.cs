@@ -92,12 +92,24 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         // This continuation and the user-group continuation run on the UI
                         // synchronization context captured when RefreshRights ran, so they can
                         // touch rights and raise property changes directly.
+                        if (taskGroups.IsFaulted || taskGroups.IsCanceled)
+                        {
+                            IsLoadingRights = false;
+                            return;
+                        }
+
                         var allGroups = taskGroups.Result.ToList();
                         if (CurrentMode == ModeEnum.EditNormal || CurrentMode == ModeEnum.EditUnit)
                         {
                             UserFacade.Instance.GetAccessRightGroupsFromUser(Model.Id, Model.Site.ServerEndpoint).ContinueWith(
                                 taskUserGroups =>
                                 {
+                                    if (taskUserGroups.IsFaulted || taskUserGroups.IsCanceled)
+                                    {
+                                        IsLoadingRights = false;
+                                        return;
+                                    }
+
                                     var userGroups = taskUserGroups.Result.ToList();
                                     var filledOutGroups = AccessRightGroupConnection.GetFilledOutGroups(userGroups, allGroups, false);
 
@@ -167,6 +179,10 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                             });
                                 },
                                 TaskScheduler.FromCurrentSynchronizationContext());
+                        }
+                        else
+                        {
+                            IsLoadingRights = false;
                         }
                     },
                     TaskScheduler.FromCurrentSynchronizationContext());
