@@ -646,7 +646,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                                                                                : org.Organizations).Select(org => org.Id).Distinct().ToList() : null,
                         DeviceTypeWithCategoryIds = this.deviceTypeWithCategoryFilterIds.Any() ? this.deviceTypeWithCategoryFilterIds : Enumerable.Empty<int>(),
                         CompetenceTitleIds = this.competenceTitleFilterIds.Any() ? this.competenceTitleFilterIds : Enumerable.Empty<int>(),
-                        ServerEndpoint = this.site.ServerEndpoint
+                        ServerEndpoint = this.site?.ServerEndpoint
                     });
         }
 
@@ -657,7 +657,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     {
                         ModuleIds = this.groupModuleFilterIds,
                         SendKinds = this.selectedSendKinds.Any() ? this.selectedSendKinds.ToList() : this.SendKinds.Select(item => item.Model).ToList(),
-                        ServerEndpoint = this.site.ServerEndpoint
+                        ServerEndpoint = this.site?.ServerEndpoint
                     });
         }
 
