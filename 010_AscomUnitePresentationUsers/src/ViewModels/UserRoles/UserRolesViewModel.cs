@@ -258,6 +258,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels.UserRoles
                 if (SetProperty(ref name, value))
                 {
                     Validate(value);
+                    AddUserRoleCommand.RaiseCanExecuteChanged();
+                    UpdateUserRoleCommand.RaiseCanExecuteChanged();
                 }
             }
         }
