@@ -390,6 +390,11 @@ namespace Ascom.Unite.Presentation.Common.Controls
 
         private void PrintHelp()
         {
+            if (CurrentOnlineHelpPage == null)
+            {
+                return;
+            }
+
             var printDialog = new PrintDialog();
 
             // ShowDialog returns a nullable bool, so comparing with true treats both cancel and
@@ -420,7 +425,7 @@ namespace Ascom.Unite.Presentation.Common.Controls
 
             var document = new FixedDocument();
             var addHeaderAndmargins = true;
-            // Throws if no page was loaded, because CurrentOnlineHelpPage is null after Clear.
+            // CurrentOnlineHelpPage is not null here, because printing returns early when no page was loaded.
             string headerText = $"{resourceManager.GetStringSafe("Help_Title")} - {CurrentOnlineHelpPage.Title}";
 
             // use do-while because we need at least one page, and GetNextPageElement method resets helpPrintHelper.Template
