@@ -48,7 +48,7 @@ public static class RegionManagerExtensions
         RegisterNavigatedCallback(regionManager.Regions, regionName, callback);
         regionManager.Regions.CollectionChanged += (_, args) =>
         {
-            RegisterNavigatedCallback(args.NewItems.Cast<IRegion>(), regionName, callback);
+            RegisterNavigatedCallback(args.NewItems?.Cast<IRegion>() ?? Enumerable.Empty<IRegion>(), regionName, callback);
         };
     }
     
