@@ -468,9 +468,9 @@ namespace Ascom.Unite.Presentation.Common.Models
 
             if (this.indentionStack.Count > 0)
             {
-                // ToArray returns the stack from top to bottom. Pushing in that order reverses the
+                // The stack is read from bottom to top, so pushing in that order keeps the
                 // nesting on the new page.
-                var currentIndentionArray = this.indentionStack.ToArray();
+                var currentIndentionArray = this.indentionStack.Reverse().ToArray();
                 this.indentionStack.Clear();
                 foreach (var currentIndention in currentIndentionArray)
                 {
@@ -534,8 +534,8 @@ namespace Ascom.Unite.Presentation.Common.Models
             }
 
             // currentHeight is measured again here instead of trusting the running total.
-            this.currentHeight = MeasureCurrentPageHeight();
-            if (elementHeight + this.currentHeight + this.keepWithNextHeight + reserveHeight > this.effectivePageHeight && this.currentHeight > 0)
+            this.currentHeight = this.isPrinting ? MeasureCurrentPageHeight() : this.currentHeight;
+            if (this.isPrinting && elementHeight + this.currentHeight + this.keepWithNextHeight + reserveHeight > this.effectivePageHeight && this.currentHeight > 0)
             {
                 CreatePrintPage();
             }
