@@ -641,7 +641,7 @@ namespace Ascom.Unite.Presentation.Common.ViewModels
                         link.TargetName = "_blank";
                         link.Inlines.Add(new Run
                         {
-                            Text = "Test",
+                            Text = string.IsNullOrEmpty(element.Value) ? linkElement.href : RemoveDoubleSpacingAndConvertBr(element.Value),
                             FontFamily = paragraphContent.FontFamily
                         });
                         link.RequestNavigate += this.link_RequestNavigate;
