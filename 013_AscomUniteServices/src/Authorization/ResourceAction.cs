@@ -63,7 +63,7 @@ namespace Ascom.Unite.Services.Authorization
         /// </returns>
         public override int GetHashCode()
         {
-            return (this.Resource + this.Action).GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(this.Resource + this.Action);
         }
     }
 }
