@@ -150,8 +150,10 @@ namespace Ascom.Unite.Services
 
             try
             {
-                UdpClient c = new UdpClient(ipAddress, 514);
-                c.Send(sendbuf, sendbuf.Length);
+                using (UdpClient c = new UdpClient(ipAddress, 514))
+                {
+                    c.Send(sendbuf, sendbuf.Length);
+                }
             }
             catch (Exception ex)
             {
@@ -300,7 +302,7 @@ namespace Ascom.Unite.Services
                     {
                         try
                         {
-                            UdpClient c = new UdpClient(newBusloggerIp, 514);
+                            new UdpClient(newBusloggerIp, 514).Dispose();
                         }
                         catch (Exception)
                         {

@@ -272,7 +272,7 @@ namespace Ascom.Unite.EventAggregator.UtilityLibrary.Diagnostics
 						// Check that we have a legal IP given by user
 						try
 						{
-							var tempUdp = new UdpClient(newIp, 514);
+							new UdpClient(newIp, 514).Dispose();
 						}
 						catch (Exception)
 						{
