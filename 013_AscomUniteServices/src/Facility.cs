@@ -58,41 +58,41 @@ namespace Ascom.Unite.Services
         /// <summary>
         /// Local use 0 (local0)
         /// </summary>
-        Local0 = 10,
+        Local0 = 16,
 
         /// <summary>
         /// Local use 1 (local1)
         /// </summary>
-        Local1 = 11,
+        Local1 = 17,
 
         /// <summary>
         /// Local use 2 (local2)
         /// </summary>
-        Local2 = 12,
+        Local2 = 18,
 
         /// <summary>
         /// Local use 3 (local3)
         /// </summary>
-        Local3 = 13,
+        Local3 = 19,
 
         /// <summary>
         /// Local use 4 (local4)
         /// </summary>
-        Local4 = 14,
+        Local4 = 20,
 
         /// <summary>
         /// Local use 5 (local5)
         /// </summary>
-        Local5 = 15,
+        Local5 = 21,
 
         /// <summary>
         /// Local use 6 (local6)
         /// </summary>
-        Local6 = 16,
+        Local6 = 22,
 
         /// <summary>
         /// Local use 7 (local7)
         /// </summary>
-        Local7 = 17
+        Local7 = 23
     }
 }
