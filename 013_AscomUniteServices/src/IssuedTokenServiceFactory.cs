@@ -21,6 +21,11 @@ namespace Ascom.Unite.Services
 
         protected static TService CreateChannelWithIssuedToken(SecurityToken token, EndpointAddress address, TimeSpan sendTimeout)
         {
+            return CreateChannelWithIssuedToken(token, address, sendTimeout, null);
+        }
+
+        private static TService CreateChannelWithIssuedToken(SecurityToken token, EndpointAddress address, TimeSpan sendTimeout, IEndpointBehavior endpointBehavior)
+        {
             var binding = new WS2007FederationHttpBinding(WSFederationHttpSecurityMode.TransportWithMessageCredential);
             binding.Security.Message.EstablishSecurityContext = false;
             binding.Security.Message.IssuedKeyType = SecurityKeyType.BearerKey;
@@ -35,6 +40,11 @@ namespace Ascom.Unite.Services
             var factory = new ChannelFactory<TService>(binding, address);
             factory.Credentials.SupportInteractive = false;
             factory.Credentials.UseIdentityConfiguration = true;
+            if (endpointBehavior != null)
+            {
+                factory.Endpoint.Behaviors.Add(endpointBehavior);
+            }
+
             return factory.CreateChannelWithIssuedToken(token);
         }
 
@@ -52,7 +62,7 @@ namespace Ascom.Unite.Services
                 throw new InvalidOperationException("Unable to find bootstrap context. This is normally a configuration error. You will probably want to set identityConfiguration.saveBootstrapContext to true and serviceAuthorization.principalPermissionMode to Always.");
             }
 
-            return CreateChannelWithIssuedToken(context.SecurityToken, new EndpointAddress(endpointAddress));
+            return CreateChannelWithIssuedToken(context.SecurityToken, new EndpointAddress(endpointAddress), TimeSpan.Zero, endpointBehavior);
         }
 
         protected TService CreateChannel(Uri endpointAddress)
