@@ -91,7 +91,7 @@ namespace Ascom.Unite.Services
                 {
                     Topic = notification.Topic,
                     Content = notification.Content,
-                    OriginatorId = GetCurrentOriginator(),
+                    OriginatorId = notification.OriginatorId,
                     JsonContent = notification.JsonContent
                 });
             }
