@@ -368,14 +368,21 @@ namespace Ascom.Unite.Presentation.Header.ViewModels
         private async void GetTestEnvironmentSetting()
         {
             // async void, so an exception from the query or the cast is not returned to the
-            // caller.
-            var queryResult = (ApplicationSettingLiteQueryResult)await CommandFacade.Instance.SendQuery(new CommandsApplicationSettingQueries.ApplicationSettingLiteQuery(CommandsConstants.PlatformApplicationIdentifierGuid, "TestEnvironment", "IsEnabled", false));
-            // No items or a null value means the banner stays collapsed.
-            bool testEnvironment = queryResult.Items.FirstOrDefault()?.BoolValue ?? false;
+            // caller and is handled here.
+            try
+            {
+                var queryResult = (ApplicationSettingLiteQueryResult)await CommandFacade.Instance.SendQuery(new CommandsApplicationSettingQueries.ApplicationSettingLiteQuery(CommandsConstants.PlatformApplicationIdentifierGuid, "TestEnvironment", "IsEnabled", false));
+                // No items or a null value means the banner stays collapsed.
+                bool testEnvironment = queryResult.Items.FirstOrDefault()?.BoolValue ?? false;
 
-            // The continuation may run off the UI thread, so the bound property is set through the
-            // dispatcher.
-            Facades.Dispatcher.Invoke(() => TestEnvironmentVisibility = testEnvironment ? Visibility.Visible : Visibility.Collapsed);
+                // The continuation may run off the UI thread, so the bound property is set through the
+                // dispatcher.
+                Facades.Dispatcher.Invoke(() => TestEnvironmentVisibility = testEnvironment ? Visibility.Visible : Visibility.Collapsed);
+            }
+            catch (Exception)
+            {
+                // The banner keeps its current state when the setting cannot be read.
+            }
         }
 
         public class ServiceMetadata
