@@ -286,6 +286,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache
 
                 await RefreshAllMapsForOwner(sourceMapOwner.Id);
             }
+            catch (Exception)
+            {
+                // A failed lookup or reload leaves the cache as it is; a later notification or
+                // call can load the owner's maps again.
+            }
             finally
             {
                 mapDataSemaphore.Release();
