@@ -24,6 +24,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache
 
         private readonly List<SourceOrganizationDataContract> sourceOrganizations = new List<SourceOrganizationDataContract>();
 
+        private readonly HashSet<int> loadedModuleIds = new HashSet<int>();
+
         public SourceTopologyCache()
         {
             this.Initialize();
@@ -61,12 +63,14 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache
             {
                 foreach (var moduleId in moduleIds)
                 {
-                    // A module counts as cached once any entry carries its id, so a module loaded
-                    // partly by id lookup is not fetched again here.
-                    if (!this.sourceOrganizations.Any(o => moduleId == o.Module?.Id))
+                    // A module counts as cached only once its full list was fetched; entries
+                    // loaded partly by id lookup are replaced by that list.
+                    if (!this.loadedModuleIds.Contains(moduleId))
                     {
                         var organizations = await SourceTopologyFacade.Instance.GetSourceOrganizationsByModule(moduleId);
+                        this.sourceOrganizations.RemoveAll(o => o.Module?.Id == moduleId);
                         this.sourceOrganizations.AddRange(organizations);
+                        this.loadedModuleIds.Add(moduleId);
                     }
                 }
 
@@ -129,12 +133,14 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache
                 // while waiting on the facade.
                 this.sourceOrganizations.RemoveAll(o => o.Module?.Id == moduleId);
                 this.sourceOrganizations.AddRange(organizations);
+                this.loadedModuleIds.Add(moduleId);
             }
             catch (Exception)
             {
                 // On a failed fetch the module's entries are dropped, so the next get call loads
                 // them again on demand.
                 this.sourceOrganizations.RemoveAll(o => o.Module?.Id == moduleId);
+                this.loadedModuleIds.Remove(moduleId);
             }
             finally
             {
