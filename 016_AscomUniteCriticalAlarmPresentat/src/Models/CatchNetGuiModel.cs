@@ -321,9 +321,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
         public void UpdateFrom(CatchNetProcedureModel other)
         {
             catchNetProcedure.UsesAllOnShift = other.UsesAllOnShift;
-            // This shares the other procedure's collection instead of copying it, so later edits
-            // through this model also reach the other one.
-            catchNetProcedure.DeviceAddresses = other.DeviceAddresses;
+            // This copies the other procedure's collection, so later edits through this model do
+            // not reach the other one.
+            catchNetProcedure.DeviceAddresses = new ObservableCollection<DeviceAddressModel>(other.DeviceAddresses);
 
             DeviceAddresses.ClearWithNotification();
             DeviceAddresses.AddRange(other.DeviceAddresses.Select(da => new CatchNetDeviceGuiModel(da)));
@@ -389,23 +389,23 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
 
         private void DeleteDeviceAddress(CatchNetDeviceGuiModel device)
         {
-            // On failure, only the bound list is restored. The device address stays removed from
-            // the procedure model.
+            // On failure, both the bound list and the procedure model are restored.
             var position = DeviceAddresses.IndexOf(device);
 
             RemoveFromDeviceAddresses(device);
 
             Save(null, () =>
             {
+                catchNetProcedure.DeviceAddresses.Add(device.DeviceAddress);
                 DeviceAddresses.Insert(position, device);
             });
         }
 
         private bool IsAssignedDeviceAddress(string callid)
         {
-            // This uses a substring match, not equality, so callid "1234" counts as assigned when
-            // "23" is assigned.
-            return DeviceAddresses.Any(deviceGuiModel => callid.Contains(deviceGuiModel.CallId));
+            // This uses an exact match, so callid "1234" counts as assigned only when "1234" is
+            // assigned.
+            return DeviceAddresses.Any(deviceGuiModel => callid == deviceGuiModel.CallId);
         }
 
         private void SearchForDevices()
