@@ -131,8 +131,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
 
         public void Validate()
         {
-            // Skipping empty conditions leaves any earlier errors in place; they are not cleared
-            // when a condition becomes empty.
+            // Empty conditions are not validated; any earlier errors are cleared when a condition
+            // becomes empty.
             if (!IsEmpty())
             {
                 ValidateComparison(Comparison);
@@ -141,6 +141,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
                 // and this one may replace or clear the outcome of the first.
                 ValidateElementIntegerValue(EventElementValue);
                 ValidateEventElementId(EventElementId);
+            }
+            else
+            {
+                ClearErrors(() => Comparison);
+                ClearErrors(() => EventElementValue);
+                ClearErrors(() => EventElementId);
             }
         }
 
