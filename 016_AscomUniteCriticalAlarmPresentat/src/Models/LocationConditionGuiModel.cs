@@ -51,7 +51,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
             {
                 if (value != eventValue)
                 {
-                    eventValue = value.Trim();
+                    eventValue = value?.Trim();
                 }
 
                 OnPropertyChanged(() => EventValue);
