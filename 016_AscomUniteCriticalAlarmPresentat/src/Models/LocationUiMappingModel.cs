@@ -211,7 +211,15 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Models
             get => locations;
             set
             {
+                if (locations != null)
+                {
+                    locations.CollectionChanged -= LocationCollectionChanged;
+                }
                 locations = value;
+                if (locations != null)
+                {
+                    locations.CollectionChanged += LocationCollectionChanged;
+                }
                 OnPropertyChanged(() => Locations);
             }
         }
