@@ -187,6 +187,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     changedValue.CanSave = true;
                     this.eventAggregator.GetEvent<EhrCategoryElementClearEditEvent>().Publish(this);
                     this.AutoCancel = false;
+                    this.cancelAndEdit = false;
                     this.AssignSelectedEhrElement(changedValue);
                     this.UpdateCommands(changedValue);
                 }
@@ -277,9 +278,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
         private void AllowEdit(EhrElementViewModel itemToEdit)
         {
-            // This uses SelectedEhrElement, not itemToEdit, and throws if nothing is selected or
-            // if more than one other element is in edit.
-            var toBeCanceled = this.EhrElements.SingleOrDefault(e => e.CanEdit == false && !(e.Id == this.SelectedEhrElement.Id));
+            // This uses itemToEdit, or SelectedEhrElement when none is passed, and throws if more
+            // than one other element is in edit.
+            var elementToEdit = itemToEdit ?? this.SelectedEhrElement;
+            var toBeCanceled = this.EhrElements.SingleOrDefault(e => e.CanEdit == false && !(elementToEdit != null && e.Id == elementToEdit.Id));
             // we have to cancel other edits in our category before this one
             if (toBeCanceled != null)
             {
@@ -287,6 +289,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 // cancel has finished.
                 this.cancelAndEdit = true;
                 this.AutoCancel = true;
+                this.SelectedEhrElement = elementToEdit;
                 this.CancelCommand.Execute(toBeCanceled);
             }
             else
@@ -360,7 +363,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             // starts its postponed edit when it receives this event.
             this.eventAggregator.GetEvent<EhrCategoryElementCancelEvent>().Publish(this);
 
-            if (this.cancelAndEdit && this.busyCategory == null)
+            if (this.cancelAndEdit)
             {
                 this.Edit(nextValue);
                 this.cancelAndEdit = false;
