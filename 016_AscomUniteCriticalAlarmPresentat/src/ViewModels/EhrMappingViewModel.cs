@@ -22,10 +22,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
     public class EhrMappingViewModel : BindableBase, INotifyServiceFaultInfo
     {
         /// <summary>
-        /// Static, so every instance of this view model shares one selected integration. The
-        /// parameterless constructor replaces it with an empty model.
+        /// The selected integration of this instance. The
+        /// parameterless constructor sets it to an empty model.
         /// </summary>
-        private static EhrIntegrationModel selectedIntegration;
+        private EhrIntegrationModel selectedIntegration;
         private readonly IEventAggregator eventAggregator;
         private int selectedElementId;
         private MessageFieldModel selectedMessageField;
