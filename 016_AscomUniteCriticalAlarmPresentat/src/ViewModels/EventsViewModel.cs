@@ -289,15 +289,21 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     this.SetDescriptionColumnLength();
                 });
 
-            // The kinds list is loaded once per instance. The continuation has no scheduler
-            // argument, so it runs off the UI thread.
+            // The kinds list is loaded once per instance. The continuation runs on the UI thread.
             AlarmManagementFacade.Instance
                 .GetEventKinds()
                 .ContinueWith(
                     task =>
                     {
+                        if (task.Status != TaskStatus.RanToCompletion)
+                        {
+                            var ignored = task.Exception;
+                            return;
+                        }
+
                         this.allEventKinds.AddRange(task.Result);
-                    });
+                    },
+                    TaskScheduler.FromCurrentSynchronizationContext());
 
             // The action is empty. Only CanExecute matters, so binding elements can enable on a
             // non-Manager integration that has a module.
@@ -876,18 +882,24 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         {
             var headerText = this.resourceManager.GetStringSafe("Integrations.Description");
 
-            // The TextBlock is not added to any visual tree. ActualWidth is read without a layout
+            // The TextBlock is not added to any visual tree. Its width is taken from a measure
             // pass.
-            var headerWidth = new TextBlock { Text = headerText }.ActualWidth;
+            var headerWidth = MeasureTextWidth(headerText);
 
             var descriptionWidth = ((ObservableCollection<EventGuiModel>)this.events.Source).Select(
-                item => new TextBlock { Text = item.Description })
-                .Select(textBlock => textBlock.ActualWidth)
+                item => MeasureTextWidth(item.Description))
                 .Concat(new[] { 0.0 })
                 .Max();
 
             // The column takes the larger of the header width and the widest description.
             this.DescriptionColumnWidth = headerWidth > descriptionWidth ? headerWidth : descriptionWidth;
+        }
+
+        private static double MeasureTextWidth(string text)
+        {
+            var textBlock = new TextBlock { Text = text };
+            textBlock.Measure(new global::System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
+            return textBlock.DesiredSize.Width;
         }
     }
 }
