@@ -403,13 +403,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             // offered only for a non-baseline Critical Alarm Management Software integration.
             if (_parentViewModel.LicensedCustomConnectDesigner)
             {
-                DisplayExportOptions = !_parentViewModel.SelectedIntegration.Template.Baseline &&
+                DisplayExportOptions = _parentViewModel.SelectedIntegration.Template?.Baseline != true &&
                                        _parentViewModel.SelectedIntegration.Kind ==
                                        IntegrationKindModel.CriticalAlarmManagementSoftware;
                 DisplayExportAsOptions = true;
 
                 //If this is the base form the Critical Alarm soft, display no statement
-                DialogStatementTop = _parentViewModel.SelectedIntegration.Template.Baseline ||
+                DialogStatementTop = _parentViewModel.SelectedIntegration.Template?.Baseline == true ||
                                      _parentViewModel.SelectedIntegration.Kind !=
                                      IntegrationKindModel.CriticalAlarmManagementSoftware
                     ? string.Empty
