@@ -100,6 +100,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     Dispatcher.BeginInvoke(() =>
                     {
                         eventCatchNetProcedureCollection.ClearWithNotification();
+                        if (SelectedIntegrationOrganization == null) { return; }
                         var catchNetProcedures = GetCatchNetProceduresForOrganization(SelectedIntegrationOrganization.Id);
 
                         // A negative id marks a default procedure created in
@@ -231,10 +232,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
                 foreach (CatchNetNotification.Item cnProcedureId in notification.CatchNetProcedures)
                 {
-                    // First throws when no event holds this procedure id, for example when it was
+                    // An id that no event holds is skipped, for example when it was
                     // already removed locally or belongs to another integration.
-                    var cnProcedures = SelectedIntegration.Events.First(ev => ev.CatchNetProcedures.Any(cnp => cnp.Id == cnProcedureId.CatchNetProcedureId)).CatchNetProcedures;
-                    cnProcedures.RemoveWhere(cnp => cnp.Id == cnProcedureId.CatchNetProcedureId);
+                    var cnProcedures = SelectedIntegration.Events.FirstOrDefault(ev => ev.CatchNetProcedures.Any(cnp => cnp.Id == cnProcedureId.CatchNetProcedureId))?.CatchNetProcedures;
+                    cnProcedures?.RemoveWhere(cnp => cnp.Id == cnProcedureId.CatchNetProcedureId);
                 }
             }
         }
