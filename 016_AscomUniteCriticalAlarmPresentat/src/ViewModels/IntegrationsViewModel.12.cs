@@ -75,14 +75,15 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         {
             IsBusy = true;
 
-            // Reads through the field, not SelectedIntegration, but writes the result to
-            // SelectedIntegration, whatever is selected when the call returns.
-            AlarmManagementFacade.Instance.GetIntegration(selectedIntegration.Id).ContinueWith(task =>
+            // The result is written only while the integration requested here is still
+            // selected when the call returns.
+            int requestedIntegrationId = selectedIntegration.Id;
+            AlarmManagementFacade.Instance.GetIntegration(requestedIntegrationId).ContinueWith(task =>
             {
                 // Cleared before the fault check, so a failed call also ends the busy state.
                 IsBusy = false;
 
-                if (!task.IsFaulted)
+                if (!task.IsFaulted && SelectedIntegration != null && SelectedIntegration.Id == requestedIntegrationId)
                 {
                     SelectedIntegration.Driver = task.Result.Driver;
 
@@ -134,7 +135,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
             RelationalMapNotification notification = RelationalMapNotification.Parse(data);
 
-            // No null check on mapOwner is made here, unlike in OnRelationalMapsAdded.
+            // With no map owner loaded there are no owner maps to update or remove.
+            if (mapOwner == null)
+            {
+                return;
+            }
+
             if (notification.MapOwnerId == mapOwner.Id)
             {
                 mapOwner.MapVersion = notification.MapVersion;
