@@ -447,9 +447,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
 		private void RemoveIntegration(IntegrationUiModel model)
 		{
-			// Removal is refused while the selected integration still has organizations mapped and
+			// Removal is refused while the integration still has organizations mapped and
 			// the department check is on.
-			if (this.checkForDeptMappings && this.SelectedIntegration.Organizations.Any())
+			if (this.checkForDeptMappings && model.Organizations.Any())
 			{
 				CommonDialogHelpers.ShowInformationDialog(
 					this.resourceManager,
