@@ -152,10 +152,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 // A faulted fetch leaves the list unchanged, so the next call retries.
                 if (!task.IsFaulted)
                 {
-                    assignmentAreas.Clear();
-                    assignmentAreas.AddRange(task.Result);
+                    Dispatcher.BeginInvoke(() =>
+                    {
+                        assignmentAreas.Clear();
+                        assignmentAreas.AddRange(task.Result);
 
-                    AssignmentAreaStatusToIntegrations();
+                        AssignmentAreaStatusToIntegrations();
+                    });
                 }
             });
         }
@@ -273,13 +276,16 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 {
                     if (!task.IsFaulted)
                     {
-                        assignmentAreas.Add(task.Result);
-                        // Catch net procedures are refreshed only when the new area belongs to the
-                        // organisation currently shown.
-                        if (task.Result.Organization.Id == SelectedIntegrationOrganization?.Id)
+                        Dispatcher.BeginInvoke(() =>
                         {
-                            RefreshCatchNetProcedures();
-                        }
+                            assignmentAreas.Add(task.Result);
+                            // Catch net procedures are refreshed only when the new area belongs to the
+                            // organisation currently shown.
+                            if (task.Result.Organization.Id == SelectedIntegrationOrganization?.Id)
+                            {
+                                RefreshCatchNetProcedures();
+                            }
+                        });
                     }
                 });
         }
@@ -288,9 +294,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         {
             // Only the view that has keyboard focus or the mouse over it decides whether the dirty
             // plugin becomes current.
-            object activeView = regionManager.Regions["IntegrationItemsRegion"].ActiveViews.First(v => ((ContentControl)v).IsKeyboardFocusWithin || ((ContentControl)v).IsMouseOver);
+            object activeView = regionManager.Regions["IntegrationItemsRegion"].ActiveViews.FirstOrDefault(v => ((ContentControl)v).IsKeyboardFocusWithin || ((ContentControl)v).IsMouseOver);
 
-            if (plugin == ((ContentControl)activeView).DataContext)
+            if (activeView != null && plugin == ((ContentControl)activeView).DataContext)
             {
                 CurrentPlugin = (IUniteAdminIntegrationItemPlugin)plugin;
             }
