@@ -51,14 +51,17 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 return;
             }
 
+            var integration = SelectedIntegration;
+
             AlarmManagementFacade
                 .Instance
                 .GetEventsByIntegration(SelectedIntegration.Id)
                 .ContinueWith(task =>
                 {
-                    // A failed load leaves the previous integration's events, event kinds and
-                    // lists in place, and no loaded event is published.
-                    if (task.IsFaulted)
+                    // A failed load, or one for an integration no longer selected, leaves the
+                    // current events, event kinds and lists in place, and no loaded event is
+                    // published.
+                    if (task.IsFaulted || integration != SelectedIntegration)
                     {
                         return;
                     }
