@@ -52,7 +52,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 			// The second continuation runs even if loading failed, so the busy indicator is always
 			// reset.
 			AlarmManagementFacade.Instance.GetLocationsWithConditionByOrganization(this.selectedIntegration.Id, this.selectedIntegrationOrganization.Id)
-				.ContinueWith(task => { Dispatcher.BeginInvoke(() => { this.AddLocationsWithCondition(task.Result); }); })
+				.ContinueWith(task => { if (task.Status == TaskStatus.RanToCompletion) { Dispatcher.BeginInvoke(() => { this.AddLocationsWithCondition(task.Result); }); } })
 				.ContinueWith(completed => { Dispatcher.BeginInvoke(() => { this.IsBusy = false; this.RefreshCatchNetProcedures(); }); });
 		}
 
