@@ -277,9 +277,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
 
                     if (treeItem == null)
                     {
-                        // Returns rather than continues, so the first map without a matching tree
-                        // item stops processing for all remaining maps.
-                        return;
+                        // A map without a matching tree item is skipped, and the remaining maps
+                        // are still processed.
+                        continue;
                     }
 
                     MapTopNode(treeItem, locationMap);
@@ -309,10 +309,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 }
             }
 
-            // A top-node map for this root may already exist in listOfLocationMaps. The new one is
-            // added to listOfTopNodesForMapList instead, so the check does not see top nodes added
-            // earlier in the same pass.
+            // A top-node map for this root may already exist in listOfLocationMaps, or may have
+            // been added to listOfTopNodesForMapList earlier in the same pass.
             if (listOfLocationMaps.Any(x =>
+                x.AscomId == selectedUniteLocationsParent.Id.ToString(CultureInfo.InvariantCulture) &&
+                x.IsTopNode) ||
+                listOfTopNodesForMapList.Any(x =>
                 x.AscomId == selectedUniteLocationsParent.Id.ToString(CultureInfo.InvariantCulture) &&
                 x.IsTopNode))
             {
@@ -324,13 +326,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 .SelectMany(itemx => itemx.FlattenHierarchy(model => model.Locations)).ToList().FirstOrDefault(x =>
                     x.PkId.ToString(CultureInfo.InvariantCulture) == locationMap.RemoteId);
 
-            // When topNodeMap is missing, or is itself a root, this stays a fresh model, and
-            // RemoteId takes that model's default PkId.
+            // When topNodeMap is missing, this stays a fresh model, and RemoteId takes that
+            // model's default PkId.
             var selectedTelligenceLocationsParent = new LocationUiMappingModel();
             if (topNodeMap != null)
             {
-                // Unlike the other side of the map, the loop starts at the parent, so a matching
-                // node that is itself a root yields the default model and not the node.
+                // A matching node that is itself a root is its own root.
+                selectedTelligenceLocationsParent = topNodeMap;
                 for (var parent = topNodeMap.Parent; parent != null; parent = parent.Parent)
                 {
                     selectedTelligenceLocationsParent = parent;
