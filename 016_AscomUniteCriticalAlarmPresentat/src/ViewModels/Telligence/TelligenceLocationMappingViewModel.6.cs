@@ -362,7 +362,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
         private async void DeleteSkippedEventMapping(List<int> deleteList)
         {
             // The busy handle stays open until the continuation finishes, because the outer await
-            // waits for the task that ContinueWith returns.
+            // waits for the unwrapped inner task of the continuation.
             using (this.eventAggregator.CreateBusyHandle())
             {
                 await RelationalMappingCache.Instance.DeleteMapsByIntegrationId(deleteList, this.mapOwner,
@@ -396,7 +396,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                             this.UnmappedLocationCounter();
                             this.CheckForSkippedMappings();
                         }
-                    }, TaskScheduler.FromCurrentSynchronizationContext()).ConfigureAwait(true);
+                    }, TaskScheduler.FromCurrentSynchronizationContext()).Unwrap().ConfigureAwait(true);
             }
         }
 
@@ -458,7 +458,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                                 this.listOfLocationMaps.Add(LocationMappingConverter.ConvertToMappingModel(map));
                                 this.SkipVisibleEnableCollapsed = !this.selectedTelligenceLocation.IsSkipped;
                             }
-                        }, TaskScheduler.FromCurrentSynchronizationContext()).ConfigureAwait(true);
+                        }, TaskScheduler.FromCurrentSynchronizationContext()).Unwrap().ConfigureAwait(true);
                 }
             }
         }
