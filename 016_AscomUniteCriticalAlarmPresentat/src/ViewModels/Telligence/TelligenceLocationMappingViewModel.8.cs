@@ -78,9 +78,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
 
         private async Task LoadSelectedDepartmentsLocations(int id)
         {
-            // The busy handle is released once the outer continuation task finishes. Because that
-            // continuation is async, the work after its first await can finish after the handle is
-            // released.
+            // The busy handle is released once the continuation, including its awaited work,
+            // finishes.
             using (BusyWaiterHandleHelper.CreateBusyHandle(eventAggregator))
             {
                 await SourceTopologyCache.Instance.GetSourceOrganizationById(id).ContinueWith(
@@ -111,7 +110,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                                 await CreateUniteLocationLists();
                             }
                         }
-                    }, TaskScheduler.FromCurrentSynchronizationContext());
+                    }, TaskScheduler.FromCurrentSynchronizationContext()).Unwrap();
             }
         }
 
@@ -211,7 +210,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                     sNextLocationToSelect = index < TelligenceLocationsList.Count
                         ? TelligenceLocationsList[index]
                         : TelligenceLocationsList.FirstOrDefault(x => !x.IsSkipped && !x.IsSkipped &&
-                                                                      x.Id != node.Id && x.ModuleId == node.ModuleId);
+                                                                      (x.Id != node.Id || x.ModuleId != node.ModuleId));
                 }
             }
 
