@@ -118,7 +118,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 {
                     await this.RefreshListOfMapsAndOwnerInfo();
                 }
-            });
+            }).Unwrap();
         }
     }
 }
