@@ -168,11 +168,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
             set
             {
                 dataChanged = value;
-                // Mirrors the flag onto the selected integration and throws if no nurse-call
-                // integration is selected. IntegrationSelectedEvent sets that field to null for
-                // other integration kinds, so this setter is only valid after
-                // NurseCallIntegrationSelectedEvent.
-                selectedIntegration.HasPendingChanges = dataChanged;
+                // Mirrors the flag onto the selected integration when a nurse-call integration is
+                // selected. IntegrationSelectedEvent sets that field to null for other integration
+                // kinds, and then only the local flag is kept.
+                if (selectedIntegration != null)
+                {
+                    selectedIntegration.HasPendingChanges = dataChanged;
+                }
                 OnPropertyChanged(() => DataChanged);
                 // Published on every assignment, even when the value is unchanged, so listeners
                 // see each reset as well as each real change.
@@ -399,15 +401,15 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                             // notice; only numeric ids have their locations loaded.
                             if (int.TryParse(item.RemoteId, out int deptId))
                             {
-                                // The lambda passed to ContinueWith is async, so the outer await
-                                // finishes when the lambda reaches this first await, not when all
-                                // departments have loaded, and the busy handle can be released
-                                // while locations are still loading.
+                                // The lambda passed to ContinueWith is async; its task is
+                                // unwrapped, so the outer await finishes only when all
+                                // departments have loaded and the busy handle stays open
+                                // until then.
                                 await LoadSelectedDepartmentsLocations(deptId);
                             }
                         }
                     }
-                }, TaskScheduler.FromCurrentSynchronizationContext());
+                }, TaskScheduler.FromCurrentSynchronizationContext()).Unwrap();
             }
         }
 
