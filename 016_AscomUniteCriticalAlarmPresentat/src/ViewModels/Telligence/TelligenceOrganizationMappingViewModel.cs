@@ -104,7 +104,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
         /// <summary>
         /// list of map.
         /// </summary>
-        private List<TelligenceDeptMappingModel> listOfOrgMaps;
+        private List<TelligenceDeptMappingModel> listOfOrgMaps = new List<TelligenceDeptMappingModel>();
 
         /// <summary>
         /// list of modules.
@@ -1167,7 +1167,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                        {
                            // Published from the cached maps. The refresh triggered by the deletion
                            // notification rebuilds them from the server.
-                           List<TelligenceDeptMappingModel> listOrganization = this.listOfOrgMaps.Where(om => om.AscomId == this.selectedMapping.AscomId).ToList();
+                           List<TelligenceDeptMappingModel> listOrganization = this.listOfOrgMaps.Where(om => om.AscomId == this.selectedMapping.AscomId && om.Id != this.selectedMapping.Id).ToList();
 
                            this.UnmappedCounters.Clear();
                            this.eventAggregator.GetEvent<DeparmentMappedEvent>().Publish(listOrganization);
