@@ -117,9 +117,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views.Telligence
 
         private void SearchExternalEvents_OnGotFocus(object sender, RoutedEventArgs e)
         {
-            // Only the literal "Search" is cleared, while the placeholder comes from resources, so
-            // a translated placeholder stays in the box on focus.
-            if (SearchTelligenceEvents.Text == "Search")
+            // Only the placeholder is cleared; it comes from resources, so a translated
+            // placeholder is cleared on focus as well.
+            if (SearchTelligenceEvents.Text == resourceManager.GetStringSafe("Integrations.Search"))
             {
                 SearchTelligenceEvents.Text = string.Empty;
             }
@@ -138,7 +138,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views.Telligence
 
         private void SearchUniteEvents_OnGotFocus(object sender, RoutedEventArgs e)
         {
-            if (SearchUniteEvents.Text == "Search")
+            if (SearchUniteEvents.Text == resourceManager.GetStringSafe("Integrations.Search"))
             {
                 SearchUniteEvents.Text = string.Empty;
             }
