@@ -108,7 +108,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views.Telligence
 
         private void SearchTelligenceLocations_OnGotFocus(object sender, RoutedEventArgs e)
         {
-            if (SearchTelligenceLocations.Text == "Search")
+            if (SearchTelligenceLocations.Text == resourceManager.GetStringSafe("Integrations.Search"))
             {
                 SearchTelligenceLocations.Text = string.Empty;
             }
@@ -131,7 +131,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views.Telligence
 
         private void SearchUniteLocations_OnGotFocus(object sender, RoutedEventArgs e)
         {
-            if (SearchUniteLocations.Text == "Search")
+            if (SearchUniteLocations.Text == resourceManager.GetStringSafe("Integrations.Search"))
             {
                 SearchUniteLocations.Text = string.Empty;
             }
