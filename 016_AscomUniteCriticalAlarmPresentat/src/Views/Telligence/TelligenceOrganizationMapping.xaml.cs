@@ -88,9 +88,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views.Telligence
 
         private void SearchExternalOrganizations_OnGotFocus(object sender, RoutedEventArgs e)
         {
-            // Only the literal text "Search" is cleared, so a localized placeholder other than
-            // that stays in the box after focus.
-            if (this.SearchExternalOrganizations.Text == "Search")
+            // Only the localized placeholder text is cleared, so text the user typed stays in the
+            // box after focus.
+            if (this.SearchExternalOrganizations.Text == resourceManager.GetStringSafe("Integrations.Search"))
             {
                 this.SearchExternalOrganizations.Text = string.Empty;
             }
