@@ -339,8 +339,8 @@ namespace Ascom.Unite.EventView.Presentation.Facades
 
         /// <summary>
         /// Signs in, retrying every 5 seconds until it succeeds while automaticLoginRetries is
-        /// true. With retries off, a single failure is swallowed and the task still completes
-        /// normally, so awaiting callers go on and hit the API unauthenticated. Any exception,
+        /// true. With retries off, a single failure is rethrown, so the task faults and awaiting
+        /// callers see the error. Any exception,
         /// including a null SAML token, counts as a failed attempt.
         /// </summary>
         private async Task Initialize(bool automaticLoginRetries = true)
@@ -385,9 +385,13 @@ namespace Ascom.Unite.EventView.Presentation.Facades
                 {
                     if (automaticLoginRetries)
                     {
-                        // Delay only when another attempt will follow. Without retries the loop
-                        // exits right away.
+                        // Delay only when another attempt will follow. Without retries the error
+                        // is passed on to the caller.
                         await Task.Delay(5000);
+                    }
+                    else
+                    {
+                        throw;
                     }
                 }
             }
