@@ -163,6 +163,14 @@ namespace Presentation.WPF.ConfigTool
                 .ContinueWith(
                     task =>
                     {
+                        if (task.Status != TaskStatus.RanToCompletion)
+                        {
+                            var error = task.Exception != null ? task.Exception.GetBaseException() : new TaskCanceledException(task);
+                            LoggerSupport.Write(System.Diagnostics.TraceEventType.Critical, EventIds.None, "TryLoadDynamicApplications", error);
+                            ShowDynamicModuleLoadException(error);
+                            return;
+                        }
+
                         //Get the catalog with modulenames, modulypese and module path
                         var dynamicModules = new ModuleCatalog(
                             task.Result
