@@ -378,7 +378,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
                         else
                         {
                             object assignment = bedAssignment.IsTeam ? (object)bedAssignment.Team : bedAssignment.Staff;
-                            ev.AlarmChain.DirectAssign(assignment, bedAssignment.Level, bedAssignment.IsOverride);
+                            if (assignment != null)
+                            {
+                                ev.AlarmChain.DirectAssign(assignment, bedAssignment.Level, bedAssignment.IsOverride);
+                            }
                         }
                     }
                 }
