@@ -169,9 +169,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
 
         /// <summary>
         /// With isFullyAssigned true and numberAssigned 1, both Many flags are false, so this
-        /// property is true whenever at least one term is negated false.
+        /// property is true only when all three negated terms hold.
         /// </summary>
-        public bool IsStaffOrTeam => !IsEmpty || !IsManyAndFullyAssigned || !IsManyButNotFullyAssigned;
+        public bool IsStaffOrTeam => !IsEmpty && !IsManyAndFullyAssigned && !IsManyButNotFullyAssigned;
 
         /// <summary>
         /// Holds for a single assignee as well, whenever the view reports it as not fully assigned.
