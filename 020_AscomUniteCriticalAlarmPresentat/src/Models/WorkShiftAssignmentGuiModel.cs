@@ -114,9 +114,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
 
         public Uri ImageUri
         {
-            // Unlike Title and Initials, this does not guard User, so it throws if both
+            // Like Title and Initials, this guards User, so it is null if both
             // CurrentUser and User are null.
-            get { return CurrentUser?.ImageUri ?? User.ImageUri; }
+            get { return CurrentUser?.ImageUri ?? User?.ImageUri; }
         }
 
         public string Title
