@@ -127,8 +127,10 @@ namespace Ascom.Unite.EventAggregator.UtilityLibrary.Diagnostics
 
 			try
 			{
-				var udpClient = new UdpClient(busLoggerIp, 514);
-				udpClient.Send(logStringArray, logStringArray.Length);
+				using (var udpClient = new UdpClient(busLoggerIp, 514))
+				{
+					udpClient.Send(logStringArray, logStringArray.Length);
+				}
 			}
 			catch (Exception ex)
 			{
