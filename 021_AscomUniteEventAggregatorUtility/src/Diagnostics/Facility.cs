@@ -39,7 +39,7 @@ namespace Ascom.Unite.EventAggregator.UtilityLibrary.Diagnostics
 		News,
 		UUCP,
 		Cron,
-		Local0,
+		Local0 = 16,
 		Local1,
 		Local2,
 		Local3,
