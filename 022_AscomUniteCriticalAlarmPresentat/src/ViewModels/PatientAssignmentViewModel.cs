@@ -1238,7 +1238,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.ViewModels
          this.eventKinds.AddRange(staffAssignmentsModel.GetDistinctEventKinds().OrderBy(kind => kind.Name, new NaturalSortComparer()));
 
          // If all event assignments should be used, add a new AlarmSelectorEventType with every event kind, and choose it by default
-         if (this.settings.UsesAllEventTypeAssignments)
+         if (this.settings == null || this.settings.UsesAllEventTypeAssignments)
          {
             var allEventType = AlarmSelectorEventType.Create(this.resourceManager.GetString("PatientAssignment_AlarmType_All_Header") + " " + this.eventKinds.ToString(kind =>
             {
@@ -1307,8 +1307,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.ViewModels
             WorkShiftFacade.Instance.GetWorkShiftAssignmentsByWorkShift(this.SelectedWorkShift.Id);
          var taskUserAssignments =
             UserAssignmentFacade.Instance.GetUserAssignmentsLiteByWorkShift(this.SelectedWorkShift.Id);
-         // Demographics load only on an area change with patient information in use; a shift
-         // change in the same area shows none.
+         // Demographics load only on an area change with patient information in use; a reload
+         // of the same area keeps the rooms, and Reset leaves their patients as they are.
          var taskPatientDemographics = assignmentAreaChanged && this.isPatientInformationInUse
             ? PatientInformationFacade.Instance.GetPatientDemographicsForAdmittedLocations(patientLocationsIds)
             : emptyList();
@@ -1408,7 +1408,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.ViewModels
                   // core model.
                   this.unitGuiModel.SetAssignments(taskUserAssignments.Result);
 
-                  this.UsesAllEventTypeAssignments = this.settings.UsesAllEventTypeAssignments;
+                  this.UsesAllEventTypeAssignments = this.settings?.UsesAllEventTypeAssignments ?? true;
 
                   this.UpdateViewState();
                });
@@ -1911,6 +1911,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.ViewModels
       {
          // Any integration change marks the shift as changed, without checking the organization or
          // the shift.
+         if (this.SelectedWorkShift == null)
+         {
+            return;
+         }
+
          this.SelectedWorkShift.IsChanged = true;
          this.ActivationState = WorkshiftActivationState.IsActiveChanged;
          this.UpdateViewState();
@@ -2025,10 +2030,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.ViewModels
       {
          var localNot = not = UserDeviceConnectionNotification.Parse(data);
 
-         // item.User is dereferenced without a null check, so every row must have a user.
+         // Rows without an assigned user do not match the notified user.
          userWorkShiftAssignmentToUpdate =
             this.workShiftAssignmentCollection.FirstOrDefault(
-               item => item.User.Id == localNot.UserId);
+               item => item.User?.Id == localNot.UserId);
          deviceWorkShiftAssignmentToUpdate =
             this.workShiftAssignmentCollection.FirstOrDefault(
                item => item.DeviceAddress?.Id == localNot.DeviceAddressId);
