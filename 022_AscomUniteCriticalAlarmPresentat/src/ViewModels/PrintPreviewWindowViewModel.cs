@@ -151,8 +151,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.ViewModels
                 // added to the real page.
                 var heightOfNextLocationRow = Measure(TryBuildRow(nextLocation, currentRow, width), width, height).Height;
                 // A location that fits stays in the list until it is placed, so a row that does
-                // not fit starts the next page instead of being dropped.
-                if (currentPageHeight + heightOfNextLocationRow < maximumPageHeight)
+                // not fit starts the next page instead of being dropped; a row that is first on
+                // its page is placed even when it is taller than the page.
+                if (currentPageHeight + heightOfNextLocationRow < maximumPageHeight || pageGrid.RowDefinitions.Count <= 2)
                 {
                     AddRow(pageGrid, nextLocation, currentRow);
                     currentPageHeight = Measure(pageGrid, width, height).Height;
