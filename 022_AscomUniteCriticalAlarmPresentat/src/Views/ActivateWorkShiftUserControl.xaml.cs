@@ -98,8 +98,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.Views
         }
 
         /// <summary>
-        /// Only the listed transitions animate. An unlisted pair, such as Active to
-        /// ChangedResponsibilities, throws ArgumentOutOfRangeException.
+        /// Only the listed transitions animate. An unlisted pair throws
+        /// ArgumentOutOfRangeException.
         /// </summary>
         private void GoToState(WorkshiftActivationState from, WorkshiftActivationState to)
         {
@@ -132,6 +132,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.Views
                             ((Storyboard)this.LayoutRoot.FindResource("StoryboardActiveToNotActive"))?.Begin();
                             break;
                         case WorkshiftActivationState.ChangedTeam:
+                        case WorkshiftActivationState.ChangedResponsibilities:
+                        case WorkshiftActivationState.OngoingCheckIn:
                             ((Storyboard)this.LayoutRoot.FindResource("StoryboardActiveToChanged"))?.Begin();
                             this.activeChangedGlowTimer.Change(1000, 1000);
                             break;
