@@ -193,8 +193,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Common.Controls
         /// </summary>
         private void SetSelectedAlarmType(AlarmSelectorEventType selectedEventType)
         {
-            // If EventTypes was never set, eventTypes is null here and this call throws.
-            var selected = this.eventTypes.Cast<AlarmSelectorEventType>().FirstOrDefault(et => et == selectedEventType);
+            // If EventTypes was never set, eventTypes is null here and the default list is used.
+            var selected = (this.eventTypes ?? this.EventTypes).Cast<AlarmSelectorEventType>().FirstOrDefault(et => et == selectedEventType);
             if (this.eventsListBoxLeft != null)
             {
                 this.eventsListBoxLeft.SelectedItem = selected;
