@@ -226,7 +226,7 @@ namespace Ascom.Unite.Assign.Data
             // in the source, so each must be set.
             Mapper.CreateMap<UserModel, UserModel>().ForMember(dest => dest.Image, opt => opt.Ignore())
                 .ForMember(dest => dest.OrganizationsByName, opt => opt.Ignore())
-                .ForMember(dest => dest.CompetenceTitle, opt => opt.MapFrom(src => new CompetenceTitleModel { Id = src.Id }))
+                .ForMember(dest => dest.CompetenceTitle, opt => opt.MapFrom(src => src.CompetenceTitle != null ? new CompetenceTitleModel { Id = src.CompetenceTitle.Id } : null))
                 .ForMember(dest => dest.DeviceAddresses, opt => opt.MapFrom(src => src.DeviceAddresses.Select(da => new DeviceAddressModel { Id = da.Id, CallId = da.CallId })))
                 .ForMember(dest => dest.SharedDeviceAddresses, opt => opt.MapFrom(src => src.SharedDeviceAddresses.Select(da => new DeviceAddressModel { Id = da.Id, CallId = da.CallId, User = new UserModel { Id = da.User.Id, CallId = da.User.CallId }  })))
                 .ForMember(dest => dest.MessagingGroups, opt => opt.MapFrom(src => src.MessagingGroups.Select(da => new MessagingGroupModel { Id = da.Id })));
