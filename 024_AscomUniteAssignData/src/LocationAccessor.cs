@@ -26,8 +26,9 @@ namespace Ascom.Unite.Assign.Data
             // replaced so that "to" never shares Site or Organization instances with "from".
             AutoMapper.Mapper.Map<LocationModel, LocationModel>(from, to);
             to.Site = from.Site == null ? null : new SiteModel { Id = from.Site.Id };
+            List<OrganizationModel> fromOrganizations = from.Organizations.NullAsEmpty().ToList();
             to.Organizations.Clear();
-            from.Organizations.NullAsEmpty().ForEach(org => to.Organizations.Add(new OrganizationModel() { Id = org.Id }));
+            fromOrganizations.ForEach(org => to.Organizations.Add(new OrganizationModel() { Id = org.Id }));
             to.PrimaryOrganization = from.PrimaryOrganization == null ? null : new OrganizationModel() { Id = from.PrimaryOrganization.Id };
             to.CurrentOrganization = from.CurrentOrganization == null ? null : new OrganizationModel() { Id = from.CurrentOrganization.Id };
             // Children are matched by Id: ones only in "from" are added as given, ones only in
