@@ -48,12 +48,19 @@ namespace Ascom.Unite.Assign.Data
         }
 
         /// <summary>
-        /// Async void because it runs as a timer callback; an exception thrown by the refresh is
-        /// not observed by any caller.
+        /// Async void because it runs as a timer callback; no caller observes it, so a failed
+        /// refresh is caught here.
         /// </summary>
         private async void DoUpdateDemographics(object e)
         {
-            await this.Facade.Patients.Refresh();
+            try
+            {
+                await this.Facade.Patients.Refresh();
+            }
+            catch (Exception)
+            {
+                // The next timer tick tries the refresh again.
+            }
         }
 
         private List<DriverPatientDemographicsDataModel> GetRandomPatientDemographics(IReadOnlyList<LocationModel> locationsOnUnit, double locationTurnoverProbability)
