@@ -344,9 +344,9 @@ namespace Ascom.Unite.Assign.Data
                 }
 
                 T result;
-                // Index is locked on its own here, while UpdateCache changes it under the Models
-                // lock.
-                lock (this.Index)
+                // Index is read under the Models lock, the same lock under which UpdateCache
+                // changes it.
+                lock (this.Models)
                 {
                     this.Index.TryGetValue(id, out result);
                 }
@@ -457,7 +457,7 @@ namespace Ascom.Unite.Assign.Data
         public virtual void UpdateCacheWithMultipleModels(IReadOnlyList<T> currentModels, IReadOnlyList<T> cachedModels, bool triggerRefreshed)
         {
             // Unlike UpdateCache, the cached side is supplied by the caller, every shared id
-            // counts as updated, and Index is not changed here.
+            // counts as updated, and Index is kept in step with Models.
             lock (this.Models)
             {
                 var added = currentModels.Except(cachedModels, Equality.WithId<T, object>(this.Accessor.GetId)).ToList();
@@ -471,6 +471,7 @@ namespace Ascom.Unite.Assign.Data
                     if (itemX != null)
                     {
                         this.Models.Remove(itemX);
+                        this.Index.Remove(this.Accessor.GetId(itemX));
                     }
                 });
 
@@ -483,6 +484,7 @@ namespace Ascom.Unite.Assign.Data
                 added.ForEach(item =>
                 {
                     this.Models.Add(item);
+                    this.Index[this.Accessor.GetId(item)] = item;
                 });
 
                 if (triggerRefreshed)
