@@ -523,32 +523,33 @@ namespace Ascom.Unite.Assign.Data
                 try
                 {
                     // Site data is reloaded only when not already loaded; repositories are
-                    // initialized, and subscribe, after the data is in place.
+                    // initialized, and subscribe, after the data is in place, even when it failed.
                     if(!IsLoaded)
                         await ReloadSiteData();
-                    Organizations.Initialize();
-                    AssignmentAreas.Initialize();
-                    Users.Initialize();
-                    DeviceAddresses.Initialize();
-                    DeviceTypes.Initialize();
-                    Categories.Initialize();
-                    Locations.Initialize();
-                    EventKinds.Initialize();
-                    Events.Initialize();
-                    Integrations.Initialize();
-                    WorkShifts.Initialize();
-                    Teams.Initialize();
-                    WorkShiftAssignments.Initialize();
-                    UserAssignments.Initialize();
-                    AssignmentRoles.Initialize();
-                    RtlsBadges.Initialize();
-                    Patients.Initialize();
                 }
-                catch
+                catch (Exception ex)
                 {
+                    InvokeDataAccessUpdated(this, new DataAccessEventArgs(DataAccessEventKind.AccessFailed, "reloading site data failed", ex));
                     // Make wait until loaded stop and deliver gracefully
                     IsLoaded = true;
                 }
+                Organizations.Initialize();
+                AssignmentAreas.Initialize();
+                Users.Initialize();
+                DeviceAddresses.Initialize();
+                DeviceTypes.Initialize();
+                Categories.Initialize();
+                Locations.Initialize();
+                EventKinds.Initialize();
+                Events.Initialize();
+                Integrations.Initialize();
+                WorkShifts.Initialize();
+                Teams.Initialize();
+                WorkShiftAssignments.Initialize();
+                UserAssignments.Initialize();
+                AssignmentRoles.Initialize();
+                RtlsBadges.Initialize();
+                Patients.Initialize();
             });
         }
 
