@@ -205,6 +205,11 @@ namespace Ascom.Unite.Assign.Data
                 // Only the changed shift is replaced; other shifts in the cache stay as they are.
                 this.UpdateCache(assignments, ua => ua.WorkShiftId == notification.WorkShiftId);
             }
+            catch (Exception ex)
+            {
+                this.UniteFacade.InvokeDataAccessUpdated(
+                    this, new DataAccessEventArgs(DataAccessEventKind.AccessFailed, $"Failed refresh assignments (work shift: {notification.WorkShiftId})", ex));
+            }
             finally
             {
                 this.RefreshLock.Release();
