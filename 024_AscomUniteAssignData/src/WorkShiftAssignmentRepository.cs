@@ -139,7 +139,14 @@ namespace Ascom.Unite.Assign.Data
 
             if (currentAssignmentArea.Id == notification.AssignmentAreaId)
             {
-                await this.Refresh();
+                try
+                {
+                    await this.Refresh();
+                }
+                catch (Exception)
+                {
+                    // The refresh has already reported the failure; the next notification tries again.
+                }
             }
         }
     }
@@ -168,6 +175,7 @@ namespace Ascom.Unite.Assign.Data
             to.Timestamp = from.Timestamp;
             to.WorkShift = from.WorkShift;
             to.WorkShiftId = from.WorkShiftId;
+            to.RtlsBadgeId = from.RtlsBadgeId;
         }
 
         public virtual async Task<FetchDataResult<WorkShiftAssignmentModel>> FetchAll(Action<DataAccessProgressEventArgs> progressHandler)
