@@ -40,9 +40,8 @@ namespace Ascom.Unite.UtilityLibrary.DotNet
                 if (e.Key.StartsWith(appSettingKeyPrefix))
                 {
                     var baseKey = e.Key.Substring(appSettingKeyPrefix.Length);
-                    var oldVal = ConfigurationManager.AppSettings[baseKey];
                     ConfigurationManager.AppSettings[baseKey] = e.Value;
-                    Console.WriteLine("Change " + baseKey + " from " + oldVal + " to " + ConfigurationManager.AppSettings[baseKey]);
+                    Console.WriteLine("Change " + baseKey);
                 }
 
                 if (e.Key.StartsWith(connectionStringPrefix))
