@@ -73,7 +73,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
 
         /// <summary>
         /// The role gets the next sort order in the list matching its type, e.g. max SortNo 4 gives
-        /// 5; Max throws on an empty list.
+        /// 5; an empty list counts as max 0.
         /// </summary>
         private void DoAdd()
         {
@@ -88,7 +88,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
                 AssignmentAreaId = parentViewModel.CurrentAssignmentAreaForUnit.Id,
                 AssignmentRoleType = AssignmentRoleType,
                 EventLevels = new List<Facades.Models.EventLevelModel>(),
-                SortOrder = list.Max(r => r.SortNo) + 1,
+                SortOrder = list.Select(r => r.SortNo).DefaultIfEmpty().Max() + 1,
                 Name = Name.Trim(),
                 VoiceNumber = voiceNumber?.Trim(),
                 Mandatory = Mandatory,
