@@ -438,10 +438,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
             this.role.AssignmentRoleType = AssignmentRoleType;
             this.role.Mandatory = Mandatory;
             this.role.AllowRoleChat = AllowRoleChat;
-            this.role.MaxNoOfAssignees = MaxNoOfAssignees;
             // Setting VoiceNumber here reruns the setter. A non-empty number forces
-            // MaxNoOfAssignees to 1 after that value has already been copied to the role.
+            // MaxNoOfAssignees to 1 before that value is copied to the role.
             this.role.VoiceNumber = VoiceNumber = voiceNumber?.Trim();
+            this.role.MaxNoOfAssignees = MaxNoOfAssignees;
             // The saving flag disables Save and Cancel until the server replies. This blocks a
             // second save or a cancel against a half-sent update.
             saving = true;
@@ -495,7 +495,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
         {
             this.IsInEditMode = false;
 
-            // AssignmentRoleType and AllowRoleChat are not restored here.
+            this.AssignmentRoleType = role.AssignmentRoleType;
+            this.AllowRoleChat = role.AllowRoleChat;
             this.Name = role.Name;
             this.Mandatory = role.Mandatory;
             this.VoiceNumber = role.VoiceNumber;
@@ -522,9 +523,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.AssignmentRole
                 AssignmentAreaId = AssignmentRole.AssignmentAreaId,
                 AssignmentRoleIds = new[] { AssignmentRole.Id }
             });
-            // A null query result, or one with null Items, is not guarded here, unlike the teams
-            // query below.
-            if (queryResult.Items.Any())
+            // A null query result, or one with null Items, is reported as an error and nothing is
+            // deleted.
+            if (queryResult?.Items == null)
+            {
+                CommonDialogHelpers.ShowInformationDialog("Delete error".ToString, "Server error occured when deleting assignment role.".ToString, ModalDialogIconType.Information);
+            }
+            else if (queryResult.Items.Any())
             {
                 CommonDialogHelpers.ShowInformationDialog("Delete role".ToString, ("The role " + Name + " has users assigned to it.").ToString, ModalDialogIconType.Information);
             }
