@@ -590,8 +590,15 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.ShiftTemplateM
             {
                 if (!task.IsFaulted)
                 {
-                    // OrderAssignmentRoles blocks on .Result while running on the UI context.
-                    ShiftTemplateGroupUiModel.AllRoles = task.Result.Any(role => role.SortOrder == 0) ? ShiftTemplateGroupUiModel.OrderAssignmentRoles(task.Result) : task.Result;
+                    try
+                    {
+                        // OrderAssignmentRoles blocks on .Result while running on the UI context.
+                        ShiftTemplateGroupUiModel.AllRoles = task.Result.Any(role => role.SortOrder == 0) ? ShiftTemplateGroupUiModel.OrderAssignmentRoles(task.Result) : task.Result;
+                    }
+                    catch (AggregateException)
+                    {
+                        // The role update failed, so the previous roles are kept.
+                    }
                 }
 
                 this.BusyWaiter.SetBusyState(nameof(this.LoadAssignmentRoles), false);
