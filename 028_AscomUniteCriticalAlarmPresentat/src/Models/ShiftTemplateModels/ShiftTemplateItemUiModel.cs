@@ -204,14 +204,15 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.ShiftTemplateM
         }
 
         /// <summary>
-        /// Checks the same rules without recording errors; unlike Validate, Platoon alone does not
-        /// trigger the time checks.
+        /// Checks the same rules without recording errors; as in Validate, Platoon alone triggers
+        /// the time checks.
         /// </summary>
         public virtual bool CheckIsValid()
         {
             var isInvalid = HasName().Invoke() || NotSameNameAsOtherItem().Invoke();
             
-            if (type == WorkShiftStrategy.Optimized || parentGroup.ParentViewModel.CurrentAssignmentAreaForUnit.UsesAutomaticShiftStart)
+            if (type == WorkShiftStrategy.Optimized || type == WorkShiftStrategy.Platoon
+                 || parentGroup.ParentViewModel.CurrentAssignmentAreaForUnit.UsesAutomaticShiftStart)
             {
                 isInvalid |= HasInvalidTime().Invoke() || NotSameTimeAsOtherItem().Invoke();
             }
