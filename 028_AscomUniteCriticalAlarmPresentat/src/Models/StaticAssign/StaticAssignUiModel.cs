@@ -1041,8 +1041,15 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.StaticAssign
             var groupedByLocationAndLevel =
                 groupedAssignments.GroupBy(am => Tuple.Create(am.LocationId, am.Level)).ToList();
 
-            var hideResult = await AlarmManagementFacade.Instance.GetHiddenLocationsByOrganization(this.Parent.SelectedOrganization.Id);
-            this.hiddenLocations = new HashSet<int>(hideResult.ToList());
+            try
+            {
+                var hideResult = await AlarmManagementFacade.Instance.GetHiddenLocationsByOrganization(this.Parent.SelectedOrganization.Id);
+                this.hiddenLocations = new HashSet<int>(hideResult.ToList());
+            }
+            catch (Exception)
+            {
+                // Keep the current hidden locations when they cannot be fetched.
+            }
 
             foreach (var loc in this.locations)
             {
@@ -1071,6 +1078,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.StaticAssign
             }
 
             UpdateAssignedLocations();
+            this.ApplyCommand.RaiseCanExecuteChanged();
         }
 
         private int MaxAssignmentLevelsForEvents(List<EventLiteModel> eventList)
