@@ -101,9 +101,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.S
             bool overwritten = false;
             foreach (var setModel in this.settingModels)
             {
-                // Once overwritten is true, the || skips the rest, so later models do not get the
-                // new roles.
-                overwritten = overwritten || setModel.LoadAssignmentRoles(roleModels);
+                // Every model gets the new roles; overwritten records whether any of them reported
+                // an overwrite.
+                overwritten = setModel.LoadAssignmentRoles(roleModels) || overwritten;
             }
 
             if (overwritten)
