@@ -203,7 +203,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.S
         {
             // prevSettings is the incoming receiver flags, unitSelection the flags of the
             // previously loaded roles; a null input becomes an empty set.
-            var prevSettings = assignmentRoleModels?.Where(s => s.IsSystemStatusNotificationReceiver)
+            var prevSettings = assignmentRoleModels?.Where(s => s.IsSystemStatusNotificationReceiver
+                                                        && s.AssignmentRoleType == AssignmentRoleTypeEnumModel.DualModeNotificationReceiver)
                                                    .Select(s => s.Id).ToHashSet()
                                               ?? new HashSet<int>();
 
@@ -219,8 +220,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.S
             var selectionsAreStale = !SelectedSystemStatusReceivers.All(ss => assignmentRoleModels.Any(ar => ar.Id == ss));
             var shouldReset = IsDirtyRoleSelection && (settingsAreNewer || selectionsAreStale);
 
-            // Only dual-mode notification receiver roles can be offered, although prevSettings was
-            // built from all roles.
+            // Only dual-mode notification receiver roles can be offered, matching how prevSettings
+            // was built.
             unitAssignmentRoles = assignmentRoleModels?.Where(ar => ar.AssignmentRoleType == AssignmentRoleTypeEnumModel.DualModeNotificationReceiver)
                                                       .ToList()
                              ?? new List<AssignmentRoleModel>();
@@ -348,13 +349,18 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.S
             var isUseMobileDevicesSettingDirty = UseMobileDevicesForSystemStatusNotifications != useMobileDevicesForSystemStatusNotificationsBak;
             var notifyIfLessThanDirty = NotifyIfLessThan != notifyIfLessThanBak;
             var minAssignedReceiversDirty = MinAssignedReceivers != minAssignedReceiversBak;
+            var savedUseMobileDevices = UseMobileDevicesForSystemStatusNotifications;
+            var savedNotifyIfLessThan = NotifyIfLessThan;
+            var savedMinAssignedReceivers = MinAssignedReceivers;
 
             await parent.SaveSystemStatusNotifications(
                 isUseMobileDevicesSettingDirty,
                 notifyIfLessThanDirty,
                 minAssignedReceiversDirty);
 
-            BackupSettings();
+            useMobileDevicesForSystemStatusNotificationsBak = savedUseMobileDevices;
+            notifyIfLessThanBak = savedNotifyIfLessThan;
+            minAssignedReceiversBak = savedMinAssignedReceivers;
             Refresh();
         }
 
