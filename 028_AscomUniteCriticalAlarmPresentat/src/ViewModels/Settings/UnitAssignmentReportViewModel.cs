@@ -104,8 +104,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings
             this.workShiftAssignments.Clear();
             UserAssignmentFacade.Instance.GetAssignmentReportForUnit(unitId).ContinueWith(task1 =>
             {
-                // On a faulted task nothing is dispatched, so IsBusy stays true and the old report
-                // stays on screen.
+                // On a faulted task the busy state is cleared and the failure is shown in the header.
                 if (!task1.IsFaulted)
                 {
                     this.currentUnitAssignmentReport = task1.Result;
@@ -125,6 +124,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings
                                     this.IsBusy = false;
                                 });
                             }
+                            else
+                            {
+                                Dispatcher.BeginInvoke(() => ShowLoadError(task2.Exception));
+                            }
                         });
                     }
                     else
@@ -138,7 +141,17 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings
                         });
                     }
                 }
+                else
+                {
+                    Dispatcher.BeginInvoke(() => ShowLoadError(task1.Exception));
+                }
             });
+        }
+
+        private void ShowLoadError(Exception error)
+        {
+            this.Header = "Failed to load the assignment report: " + error?.GetBaseException().Message;
+            this.IsBusy = false;
         }
 
         private void Render(UnitAssignmentReportModel unitAssignmentReport)
