@@ -301,6 +301,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.Z
             zone.ErrorsChanged -= OnErrorsChanged;
             ZoneLocationConnectionHandler.UnSetForZone(zone);
             Zones.Remove(zone);
+            SaveCommand.RaiseCanExecuteChanged();
             CreateLocationConnections();
         }
 
