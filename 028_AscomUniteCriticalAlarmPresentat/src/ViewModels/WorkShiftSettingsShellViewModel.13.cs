@@ -468,6 +468,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                         return true;
                     }).ContinueWith(task =>
                     {
+                        Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(new Action(() =>
+                        {
                         if (!task.IsFaulted && task.Result)
                         {
                             CommonDialogHelpers.ShowConfirmationDialog(resourceManager, "Organizations.Confirmation.UpdateRule.Title", "Organizations.Confirmation.DeactivateDayOfRule.Statement", "Organizations.Confirmation.UpdateRule.Question", result =>
@@ -491,6 +493,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                                 SaveWorkShiftTemplateItem(templateItem, operation);
                             }
                         }
+                        }));
                     });
                     return;
                 }
