@@ -96,6 +96,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                         // queued after both, so the view never shows a half-updated list.
                         WorkShiftFacade.Instance.AddWorkshiftTemplateItemsToAssignmentArea(CurrentAssignmentAreaForUnit.Id, newTemplateItems)
                                        .ContinueWith(task => WorkShiftFacade.Instance.UpdateWorkShiftTemplateItems(templateItems))
+                                       .Unwrap()
                                        .ContinueWith(task => this.GetAssignmentAreaForUnit(SelectedOrganization), TaskScheduler.FromCurrentSynchronizationContext());
                         return;
                     }
@@ -128,6 +129,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                                 // only after the other shifts and their assignments are gone.
                                 WorkShiftFacade.Instance.DeleteWorkShiftTemplateItems(templateItems)
                                                .ContinueWith(task => WorkShiftFacade.Instance.UpdateWorkShiftTemplateItems(Seq.One(firstItem)))
+                                               .Unwrap()
                                                .ContinueWith(task => GetAssignmentAreaForUnit(SelectedOrganization), TaskScheduler.FromCurrentSynchronizationContext());
                             }
                             else
