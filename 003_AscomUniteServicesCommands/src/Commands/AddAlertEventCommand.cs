@@ -8,8 +8,11 @@ namespace Ascom.Unite.Services.Commands.Commands
     [DataContract]
     public class AddAlertEventCommand : Command
     {
+        [DataMember]
         public int AlertId { get; set; }
+        [DataMember]
         public int DisciplineId { get; set; }
+        [DataMember]
         public string LogId { get; set; }
 
         public override bool Validate()

@@ -10,8 +10,10 @@ namespace Ascom.Unite.Services.Commands.Commands
     [DataContract]
     public class SyncLocationCommand : Command
     {
+        [DataMember]
         public List<AddLocationExCommand> Locations { get; set; }
 
+        [DataMember]
         public bool PartialUpdate { get; set; }
 
 

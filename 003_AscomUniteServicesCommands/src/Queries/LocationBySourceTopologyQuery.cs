@@ -24,10 +24,12 @@ namespace Ascom.Unite.Services.Commands.Queries
         }
 
         /// <summary>
-        /// Neither property has a DataMember attribute, so neither is serialized.
+        /// Both properties carry DataMember, so both are serialized.
         /// </summary>
+        [DataMember]
         public Guid SourceHost { get; set; }
 
+        [DataMember]
         public int? SourceLocationId { get; set; }
     }
 }

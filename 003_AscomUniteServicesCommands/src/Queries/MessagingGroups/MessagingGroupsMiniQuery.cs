@@ -5,8 +5,8 @@ using System.Text;
 namespace Ascom.Unite.Services.Commands.Queries.MessagingGroups
 {
     /// <summary>
-    /// Same shape as the lite query, without ExpandChildren or FlattenUserLists. SortOrder carries
-    /// no DataMember here either, so it is not part of the data contract.
+    /// Same shape as the lite query, without ExpandChildren or FlattenUserLists. SortOrder is a
+    /// data member here too, so it is part of the data contract.
     /// </summary>
     [DataContract]
     public class MessagingGroupsMiniQuery : PaginatedQuery
@@ -120,6 +120,7 @@ namespace Ascom.Unite.Services.Commands.Queries.MessagingGroups
         /// <summary>
         /// Sort order
         /// </summary>
+        [DataMember]
         public GroupSortOrderEnum SortOrder { get; set; }
 
         /// <summary>
