@@ -46,6 +46,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
             this.Id = model.Id;
             this.Name = model.Name;
             this.Description = model.Description;
+            this.Count = model.Count;
 
             foreach (var condition in model.Conditions)
             {

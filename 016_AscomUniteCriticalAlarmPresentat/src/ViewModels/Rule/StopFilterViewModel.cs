@@ -30,6 +30,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
             Id = model.Id;
             Name = model.Name;
             Description = model.Description;
+            Count = model.Count;
             foreach (var condition in model.Conditions)
             {
                 Conditions.Add(new RouteNodeConditionModel()

@@ -183,7 +183,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
             set
             {
                 dataChanged = value;
-                selectedIntegration.HasPendingChanges = dataChanged;
+                if (selectedIntegration != null)
+                {
+                    selectedIntegration.HasPendingChanges = dataChanged;
+                }
 
                 OnPropertyChanged(() => DataChanged);
                 eventAggregator.GetEvent<CheckDataChangeInEventMappingEvent>().Publish(dataChanged);
