@@ -126,7 +126,14 @@ namespace Ascom.Unite.Assign.Data
             if(notification.OrganizationId != this.UniteFacade.CurrentUnit.Id)
                 return;
 
-            await this.RefreshSomeWithRefreshEvent(notification.WorkShiftId);
+            try
+            {
+                await this.RefreshSomeWithRefreshEvent(notification.WorkShiftId);
+            }
+            catch (Exception)
+            {
+                // The refresh has already reported the failure; the next notification tries again.
+            }
         }
 
         public async Task LoadAndUpdateShiftsForArea(int assignmentAreaId, bool triggerRefreshed = true)

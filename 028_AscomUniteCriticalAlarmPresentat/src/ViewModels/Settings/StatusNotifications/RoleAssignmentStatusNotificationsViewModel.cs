@@ -225,12 +225,17 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.S
             var priorityChanged = assignmentMessagePriority != assignmentMessagePriorityBak;
             var gettingChanged = gettingAssignmentMessageTemplate != gettingAssignmentMessageTemplateBak;
             var losingChanged = losingAssignmentMessageTemplate != losingAssignmentMessageTemplateBak;
+            var savedPriority = assignmentMessagePriority;
+            var savedGetting = gettingAssignmentMessageTemplate;
+            var savedLosing = losingAssignmentMessageTemplate;
 
             // The values are not passed in. The parent is expected to read them from this object.
             await parent.SaveRoleStatusNotifications(priorityChanged, gettingChanged, losingChanged);
-            // The baseline is updated only after the awaited save returns. If the save throws, it
-            // is never reached, and the exception escapes the async void method.
-            BackupSettings();
+            // The baseline becomes the values sent, only after the awaited save returns. If the
+            // save throws, it is never reached, and the exception escapes the async void method.
+            assignmentMessagePriorityBak = savedPriority;
+            gettingAssignmentMessageTemplateBak = savedGetting;
+            losingAssignmentMessageTemplateBak = savedLosing;
             Refresh();
         }
 

@@ -257,16 +257,19 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.S
         /// <summary>
         /// async void: an exception thrown by the parent save is not seen by the caller. The dirty
         /// flags are worked out before the await, so only fields that were changed are sent. The
-        /// backup is taken after the save finishes.
+        /// values sent become the backup after the save finishes.
         /// </summary>
         private async void Save()
         {
             var isMessagePriorityDirty = messagePriority != messagePriorityBak;
             var isMessageTemplateDirty = StatusMessageTemplate != statusMessageTemplateBak;
+            var savedMessagePriority = MessagePriority;
+            var savedStatusMessageTemplate = StatusMessageTemplate;
             
             await parent.SaveShiftStatusNotifications(isMessagePriorityDirty, isMessageTemplateDirty);
             
-            BackupSettings();
+            messagePriorityBak = savedMessagePriority;
+            statusMessageTemplateBak = savedStatusMessageTemplate;
             
             Refresh();
         }
