@@ -307,7 +307,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
       var groupAssignments = assignments.Where(item => item.GroupAssignments != null).SelectMany(item => item.GroupAssignments).Where(item => item.Assignee != null);
 
       var projectedAssignees = userAssignments.Concat(groupAssignments).Where(item => item.Assignee is WorkShiftAssignmentGuiModel &&
-                                                                                       (item.Assignee as WorkShiftAssignmentGuiModel).User.Id == user.Id);
+                                                                                       (item.Assignee as WorkShiftAssignmentGuiModel).User?.Id == user.Id);
       foreach (var projectedAssignee in projectedAssignees)
       {
         projectedAssignee.ProjectConnectedOrDisconnectedUser(user);
