@@ -108,5 +108,41 @@ namespace Part003.Tests
             Assert.Equal(CredentialStatus.TimeSkewError, copy.CredentialStatus);
             Assert.Equal("bad", Assert.IsType<CommandArgumentServiceFault>(copy.ServiceFault).Message);
         }
+
+        [Fact]
+        public void Composite_category_with_two_bad_part_addresses_fails_validation()
+        {
+            var command = new AddCategoryCommand("0.0.0.0", "svc", "ext", "Composite", 1)
+            {
+                IsComposite = true,
+                CompositeParts = new[] { new CategoryCompositePartContract { Ip = "x" }, new CategoryCompositePartContract { Ip = "y" } },
+            };
+
+            Assert.False(command.Validate());
+            Assert.True(command.Errors.ContainsKey("CompositeParts"));
+        }
+
+        [Fact]
+        public void Command_keeps_its_values_and_originator_id_across_the_wire()
+        {
+            var command = new UpdateRtlsBadgeCommand { Id = 4, BadgeId = "badge-4", Timestamp = new byte[] { 1 }, SiteId = 2 };
+
+            var copy = Assert.IsType<UpdateRtlsBadgeCommand>(RoundTrip<Command>(command));
+
+            Assert.Equal(command.OriginatorId, copy.OriginatorId);
+            Assert.True(copy.Validate(), string.Join("; ", copy.Errors.Values));
+        }
+
+        [Fact]
+        public void User_contract_keeps_credential_hashes_off_the_wire()
+        {
+            var user = new UserContract { Firstname = "Ann", PinHash = "pin-hash", PasswordHash2 = "password-hash" };
+
+            var copy = RoundTrip(user);
+
+            Assert.Equal("Ann", copy.Firstname);
+            Assert.Null(copy.PinHash);
+            Assert.Null(copy.PasswordHash2);
+        }
     }
 }

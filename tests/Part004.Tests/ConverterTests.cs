@@ -1,6 +1,8 @@
 using Ascom.Unite.Presentation.Facades.Converters;
+using Ascom.Unite.Presentation.Facades.Converters.Rules;
 using Ascom.Unite.Presentation.Facades.Models;
 using Ascom.Unite.Services.DataContracts;
+using Ascom.Unite.Services.DataContracts.Rules;
 using Xunit;
 
 // The user converter runs through MapperInitializer, which loads models with WPF image fields (DeviceTypeModel,
@@ -26,5 +28,14 @@ public class ConverterTests
         var child = Assert.Single(back.Children);
         Assert.Equal(1, child.ParentId);
         Assert.Equal(LocationKindDataContract.Room, child.Kind);
+    }
+
+    [Fact]
+    public void PassFilter_WithoutEntriesOrConditionsConvertsToEmptyLists()
+    {
+        var node = new PassFilterDataContract { Id = 2, Name = "Pass" }.Convert();
+
+        Assert.Empty(node.FilterEntries);
+        Assert.Empty(node.Conditions);
     }
 }

@@ -95,6 +95,18 @@ namespace Part005.Tests
             Assert.Equal("AccessStarted AccessFailed AccessStarted AccessCompleted", string.Join(" ", reports));
         }
 
+        [Fact]
+        public async Task ARefreshByIdsDropsARequestedUnitTheServerNoLongerHas()
+        {
+            cache.CurrentSite = new SiteModel { Id = 1 };
+            await cache.Organizations.GetAll();
+            server.Organizations.RemoveAt(1);
+
+            await cache.Organizations.RefreshSomeWithoutRefreshEvent(1, 2);
+
+            Assert.Null(await cache.Organizations.GetOrganization(2));
+        }
+
         private class Server : SystemSetupFacadeWeb
         {
             public List<OrganizationExModel> Organizations { get; } = new List<OrganizationExModel>
@@ -120,6 +132,9 @@ namespace Part005.Tests
 
             public override Task<OrganizationExModel> GetOrganizationEx(int orgId, SiteModel site)
                 => Task.FromResult(Copy(Organizations.Single(o => o.Id == orgId)));
+
+            public override Task<IEnumerable<OrganizationExModel>> GetOrganizationsExByIds(ICollection<int> orgIds, SiteModel site)
+                => Task.FromResult<IEnumerable<OrganizationExModel>>(Organizations.Where(o => orgIds.Contains(o.Id)).Select(Copy).ToList());
 
             // As the server answers: the parentless organizations, each with its children nested.
             private IEnumerable<OrganizationExModel> Copies()

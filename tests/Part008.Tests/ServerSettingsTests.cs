@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using Ascom.Unite.Installer.Unite.Presentation.Client;
 using Ascom.Unite.Installer.Unite.Presentation.Client.DataContracts;
 using Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels;
+using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using Xunit;
 
 namespace Part008.Tests
@@ -49,6 +50,25 @@ namespace Part008.Tests
 
             Assert.True(page.EnableMultipleServers);
             Assert.True(wizard.GetApplicationSettings(model.UniteAmAppSettingsName).ClientSettings.EnableMultipleServers);
+        }
+
+        /// <summary>
+        /// Unchecking an application on the selection page keeps the engine from installing it,
+        /// as its checkbox setter records it. The page's refresh builds WPF pages, so only the
+        /// recording step runs.
+        /// </summary>
+        [Fact]
+        public void AnUncheckedApplicationIsPlannedAbsent()
+        {
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            var model = new Model(new PresentationBootstrapper());
+            model.Packages[Model.AssignProductId] = new Model.PackageInformation();
+            var page = (SelectApplicationsViewModel)FormatterServices.GetUninitializedObject(typeof(SelectApplicationsViewModel));
+            typeof(SelectApplicationsViewModel).GetField("_model", flags).SetValue(page, model);
+
+            typeof(SelectApplicationsViewModel).GetMethod("UpdatePackageInstallAction", flags).Invoke(page, new object[] { Model.AssignProductId, page.DoAction(false) });
+
+            Assert.Equal(RequestState.Absent, model.Packages[Model.AssignProductId].RequestState);
         }
     }
 }

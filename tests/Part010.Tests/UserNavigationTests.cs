@@ -71,5 +71,22 @@ namespace Part010.Tests
             navigation.SelectedSendKinds.Clear();
             Assert.Equal(navigation.SendKinds.Select(kind => kind.Model).ToList(), groupFilters.Last().SendKinds.ToList());
         }
+
+        [Fact]
+        public void FiltersChosenBeforeASiteIsSelectedReachTheSearches()
+        {
+            var early = new EventAggregator();
+            var menu = new UserNavigationViewModel(early, new RegionManager(), new LastSiteSelectedEvent(early));
+            var userFilters = new List<UserSearchFilterModel>();
+            var groupFilters = new List<MessagingGroupSearchFilterModel>();
+            early.GetEvent<SearchUserFilterEvent>().Subscribe(userFilters.Add);
+            early.GetEvent<SearchMessageGroupFilterEvent>().Subscribe(groupFilters.Add);
+
+            menu.ModuleFilterIds.Add(7);
+            menu.SelectedSendKinds.Add(MessagingGroupSendKindModel.Multicast);
+
+            Assert.Equal(new[] { 7 }, userFilters.Single().MemberOfModuleIds);
+            Assert.Equal(MessagingGroupSendKindModel.Multicast, groupFilters.Single().SendKinds.Single());
+        }
     }
 }

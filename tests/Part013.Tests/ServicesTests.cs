@@ -158,6 +158,46 @@ namespace Part013.Tests
             Assert.Equal(committed, received.Task.Result);
         }
 
+        [Fact]
+        public async Task PublishClientInProcess_SendsTheOriginatorOfThePublishingUser()
+        {
+            var messageId = Guid.NewGuid();
+            var received = new TaskCompletionSource<string>();
+            PubSubClientInProcess.Instance.Subscribe(PingNotification.PingTopic, data =>
+            {
+                if (PingNotification.Parse(data).MessageId == messageId)
+                {
+                    received.TrySetResult(data.OriginatorId);
+                }
+            }, false);
+
+            var previous = Thread.CurrentPrincipal;
+            try
+            {
+                using (var scope = new TransactionScope())
+                {
+                    var identity = new ClaimsIdentity("Test");
+                    identity.AddClaim(new Claim(ClaimTypes.Hash, "nurse-hash"));
+                    Thread.CurrentPrincipal = new ClaimsPrincipal(identity);
+                    using (var client = new PublishClientInProcess())
+                    {
+                        client.Publish(PingNotification.Ping(Guid.NewGuid(), messageId));
+                    }
+
+                    // The transaction commits after the request's user has gone.
+                    Thread.CurrentPrincipal = new ClaimsPrincipal(new ClaimsIdentity());
+                    scope.Complete();
+                }
+            }
+            finally
+            {
+                Thread.CurrentPrincipal = previous;
+            }
+
+            Assert.Same(received.Task, await Task.WhenAny(received.Task, Task.Delay(5000)));
+            Assert.Equal("nurse-hash", received.Task.Result);
+        }
+
         [Fact(Timeout = 30000)]
         public async Task PublishMessageQueueClient_PublishesNotificationToSubscriber()
         {

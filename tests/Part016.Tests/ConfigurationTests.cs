@@ -47,5 +47,27 @@ namespace Part016.Tests
             Assert.Equal("Bed exit", entry.FilterText);
             Assert.Equal(30, entry.Delay);
         }
+
+        [Fact]
+        public void PassFilter_CancelKeepsItsCount()
+        {
+            var model = new PassFilterModel { Id = 4, Name = "Pass" };
+            model.FilterEntries.Add(new FilterEntryModel { FilterText = "Bed exit" });
+            var filter = (PassFilterViewModel)model.Convert(new EventAggregator(), RuleManagementFacade.Instance);
+
+            filter.EditCommand.Execute(filter);
+            filter.CancelCommand.Execute(filter);
+            Assert.Equal("(1)", filter.Count);
+        }
+
+        [Fact]
+        public void TriggerCondition_ClearedToEmptyDropsItsErrors()
+        {
+            var condition = new EventConditionGuiModel { Comparison = 1 };
+            Assert.True(condition.HasErrors);
+
+            condition.Comparison = 0;
+            Assert.False(condition.HasErrors);
+        }
     }
 }

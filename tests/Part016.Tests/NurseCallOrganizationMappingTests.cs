@@ -127,6 +127,35 @@ namespace Part016.Tests
             Assert.Equal("400", map.RemoteId);
         }
 
+        [Fact]
+        public void Department_mapping_saved_after_another_kind_of_integration_is_picked_is_taken()
+        {
+            RelationalMappingCache.Instance = new RelationalMappingCache();
+            SourceTopologyCache.Instance = new SourceTopologyCache();
+            RelationalMappingFacade.Instance = Facade<IRelationalMappingFacade>(call => call.MethodName == "GetOwnerByName"
+                ? (object)Task.FromResult(new MapOwnerDataContract { Id = 5, Name = (string)call.Args[0] })
+                : Task.FromResult(new MapResultDataContract { MapOwner = new MapOwnerDataContract { Id = 5 }, Maps = new RelationalMapDataContract[0] }));
+            var mapping = new TelligenceLocationMappingViewModel();
+            mapping.DataChanged = true;
+
+            events.GetEvent<SelectedIntegrationEvent>().Publish(new IntegrationUiModel { Id = 8, Kind = IntegrationKindModel.RTLS });
+            events.GetEvent<CheckDataChangeInDepartmentMappingEvent>().Publish(false);
+            Assert.False(mapping.DataChanged);
+        }
+
+        [Fact]
+        public void All_organisations_of_a_module_are_listed_after_one_was_read_by_id()
+        {
+            var module = new ModuleDataContract { Id = 2 };
+            SourceTopologyFacade.Instance = Facade<ISourceTopologyFacade>(call => call.MethodName == "GetSourceOrganizationById"
+                ? (object)Task.FromResult(new SourceOrganizationDataContract { Id = 40, Module = module })
+                : Task.FromResult<IEnumerable<SourceOrganizationDataContract>>(new[] { new SourceOrganizationDataContract { Id = 40, Module = module }, new SourceOrganizationDataContract { Id = 41, Module = module } }));
+            var cache = new SourceTopologyCache();
+
+            cache.GetSourceOrganizationById(40).Wait();
+            Assert.Equal(new[] { 40, 41 }, cache.GetSourceOrganizationsWithoutChildren(new[] { 2 }).Result.Select(org => org.Id));
+        }
+
         public void Dispose() => SynchronizationContext.SetSynchronizationContext(runnerContext);
 
         private T Facade<T>(Func<IMethodCallMessage, object> answer) => new FacadeProxy<T>(call =>

@@ -21,6 +21,14 @@ public partial class EventViewFacadeTests
     }
 
     [Fact]
+    public async Task LoginWithAWrongPasswordAndNoRetriesFails()
+    {
+        await Assert.ThrowsAnyAsync<Exception>(() => facade.LoginWithUsernamePassword("admin", "wrong", false));
+
+        await facade.LoginWithUsernamePassword("admin", "secret", false);
+    }
+
+    [Fact]
     public async Task ActivatedClientIsRecognised_AndItsSettingsAreFoundByItsUserName()
     {
         var id = await facade.NewEventViewClient(Guid.NewGuid(), "Ward 5 desk", "PC5", new Version(2, 1), new Version(1, 0));

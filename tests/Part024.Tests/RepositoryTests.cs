@@ -104,6 +104,18 @@ namespace Part024.Tests
             Assert.True(wardB.HasActivationAccess && !wardB.HasUpdatorAccess);
         }
 
+        [Fact]
+        public async Task ModelsSwappedInByAnAreaReloadAreFoundByIdAndRemovedOnesAreNot()
+        {
+            var wardB = (await facade.Organizations.GetAll()).Where(o => o.Id == 3).ToList();
+            var wardC = new OrganizationModel { Id = 4, Name = "Ward C", Kind = OrganizationKindModel.Unit, ParentId = 1 };
+
+            facade.Organizations.UpdateCacheWithMultipleModels(new[] { wardC }, wardB, false);
+
+            Assert.Same(wardC, await facade.Organizations.Find(4));
+            Assert.Null(await facade.Organizations.Find(3));
+        }
+
         private class Server : SystemSetupFacadeWeb
         {
             public List<OrganizationModel> Organizations { get; } = new List<OrganizationModel>

@@ -47,6 +47,20 @@ namespace Part028.Tests
         }
 
         [Fact]
+        public void AReceiverFlagOnARoleOfAnotherTypeLeavesTheSystemSettingsUnedited()
+        {
+            var system = new SystemStatusNotificationsViewModel(null);
+            system.LoadAssignmentRoles(new[]
+            {
+                Role(1, AssignmentRoleTypeEnumModel.DualModeNotificationReceiver, systemReceiver: true),
+                Role(4, AssignmentRoleTypeEnumModel.Location, systemReceiver: true),
+            });
+
+            Assert.Equal(new[] { 1 }, system.SelectedSystemStatusReceivers);
+            Assert.False(system.IsDirty);
+        }
+
+        [Fact]
         public void AnEditedShiftReceiverChoiceSurvivesAReloadUnlessItsRoleIsGone()
         {
             var shift = new ShiftStatusNotificationsViewModel(null);
