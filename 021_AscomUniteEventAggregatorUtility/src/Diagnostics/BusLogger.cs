@@ -127,8 +127,10 @@ namespace Ascom.Unite.EventAggregator.UtilityLibrary.Diagnostics
 
 			try
 			{
-				var udpClient = new UdpClient(busLoggerIp, 514);
-				udpClient.Send(logStringArray, logStringArray.Length);
+				using (var udpClient = new UdpClient(busLoggerIp, 514))
+				{
+					udpClient.Send(logStringArray, logStringArray.Length);
+				}
 			}
 			catch (Exception ex)
 			{
@@ -272,7 +274,7 @@ namespace Ascom.Unite.EventAggregator.UtilityLibrary.Diagnostics
 						// Check that we have a legal IP given by user
 						try
 						{
-							var tempUdp = new UdpClient(newIp, 514);
+							new UdpClient(newIp, 514).Dispose();
 						}
 						catch (Exception)
 						{
