@@ -128,7 +128,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
                     currentTimeOfDay = DateTime.Now.TimeOfDay - Start.TimeOfDay;
                     if (currentTimeOfDay < TimeSpan.Zero)
                         currentTimeOfDay = currentTimeOfDay.Add(TimeSpan.FromDays(1));
-                    return currentTimeOfDay >= TimeSpan.Zero && currentTimeOfDay < timeDifference;
+                    return currentTimeOfDay < timeDifference;
                 }
             }
         }
