@@ -28,9 +28,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             // The site id is read from SelectedSite, not from the site parameter.
             UserAssignmentFacade.Instance.GetAssignmentAreasBySite(this.SelectedSite.Id, false).ContinueWith(delegate(Task<IEnumerable<AssignmentAreaModel>> result)
             {
-                // On failure the busy state set above is never cleared.
+                // On failure the busy state set above is cleared on the UI thread.
                 if (result.IsFaulted)
                 {
+                    global::Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(delegate
+                    {
+                        this.BusyWaiterOrganizationSelector.SetBusyState("WaitingForOrganizations", false);
+                    });
                     return;
                 }
 
@@ -143,8 +147,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                 return;
             }
 
-            // The strategy is set before the asynchronous load, so template items built in
-            // ResetDynamicShiftGroups are created with this area's strategy.
+            // The strategy is set before the asynchronous load, so the reset is chosen, and its
+            // template items are created, with this area's strategy.
             this.strategy = this.CurrentAssignmentAreaForUnit.WorkShiftStrategy;
 
             WorkShiftFacade.Instance.GetWorkshiftTemplateItemsByAssignmentArea(this.CurrentAssignmentAreaForUnit.Id)
@@ -155,9 +159,17 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                             return;
                         }
 
-                        // Loaded items are always rebuilt as dynamic groups here, whatever the
-                        // area's strategy; the two flag parameters are not read in this method.
-                        this.ResetDynamicShiftGroups(task.Result);
+                        // Loaded items are rebuilt as the single static group for the predefined-shift
+                        // strategies and as weekday groups otherwise; the two flag parameters are not
+                        // read in this method.
+                        if (this.strategy.OneOf(WorkShiftStrategy.Static, WorkShiftStrategy.RoleV2Static))
+                        {
+                            this.ResetStaticShiftGroup(task.Result);
+                        }
+                        else
+                        {
+                            this.ResetDynamicShiftGroups(task.Result);
+                        }
                     },
                 TaskScheduler.FromCurrentSynchronizationContext()); // we're on UI thread here
 
