@@ -60,6 +60,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             }
 
             DecorateRolesWithResponseTeams(AssignmentRolesByUnit, messagingGroups);
+            DecorateRolesWithResponseTeams(AssignmentRolesByLocation, messagingGroups);
             DecorateRolesWithResponseTeams(GeneralRoles, messagingGroups);
             DecorateRolesWithResponseTeams(OnCallRoles, messagingGroups);
         }
@@ -108,7 +109,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
         private void DecorateRolesWithCompetenceCredentials(ObservableCollection<AssignmentRoleUiModel> assignmentRoles, IEnumerable<CompetenceCredentialContract> competenceCredentials,
             List<int> userRoleIds)
         {
-            foreach (var role in assignmentRoles.Where(ar => userRoleIds.Contains(ar.AssignmentRole.UserRole_Id)))
+            foreach (var role in assignmentRoles.Where(ar => ar.AssignmentRole != null && userRoleIds.Contains(ar.AssignmentRole.UserRole_Id)))
             {
                 // Clearing first means a repeated load replaces the credentials instead of adding
                 // a second copy.
