@@ -659,6 +659,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
             WorkShiftFacade.Instance.GetWorkShiftAssignmentsByWorkShift(SelectedWorkShift.Id).ContinueWith(
                 task =>
                 {
+                    if (task.IsFaulted)
+                    {
+                        SearchingWorkShiftAssignments = false;
+                        CommonDialogHelpers.ShowInformationDialog(resourceManager, "ManageStaff_SearchFailedTitle", "ManageStaff_SearchFailedMessage", ModalDialogIconType.Error);
+                        return;
+                    }
+
                     ClearWorkShiftAssignments();
                     var filteredWorkShiftAssignments = task.Result.ToList();
                     // Applied before the rows are wrapped, so shared-extension assignments are
@@ -1294,6 +1301,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
                             .ContinueWith(
                                 task =>
                                 {
+                                    if (task.IsFaulted)
+                                    {
+                                        return;
+                                    }
+
                                     Dispatcher.BeginInvoke(() =>
                                     {
                                         lock (deviceAddressLockObject)
@@ -1730,8 +1742,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
 
         /// <summary>
         /// Calls itself for each page until the server reports no more results, and only then
-        /// finishes. If a page fails, the error dialog is shown and FinishLoadingUsers is never
-        /// called, so the area-loaded wait and busy state are never released.
+        /// finishes. If a page fails, the error dialog is shown and loading finishes with the
+        /// users loaded so far.
         /// </summary>
         private void LoadMoreUsersIfAvailable(SearchStateModel searchState, UserSearchFilterModel filter)
         {
@@ -1754,9 +1766,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
                         }
                         else
                         {
-                            CommonDialogHelpers.ShowInformationDialog(resourceManager,
-                                "ManageStaff_SearchFailedTitle", "ManageStaff_SearchFailedMessage",
-                                ModalDialogIconType.Error);
+                            Dispatcher.BeginInvoke(() =>
+                            {
+                                CommonDialogHelpers.ShowInformationDialog(resourceManager,
+                                    "ManageStaff_SearchFailedTitle", "ManageStaff_SearchFailedMessage",
+                                    ModalDialogIconType.Error);
+                            });
+                            FinishLoadingUsers();
                         }
                     });
             }
