@@ -226,7 +226,10 @@ namespace Ascom.Unite.AutoUpdater
                         Directory.CreateDirectory(Path.Combine(location, destinationDirectoryName));
                     }
 
-                    entry.ExtractToFile(destinationPath);
+                    if (!string.IsNullOrEmpty(entry.Name))
+                    {
+                        entry.ExtractToFile(destinationPath);
+                    }
                     if (progress != null)
                     {
                         progress.Report(new Tuple<int, long>((int)(extractCount++ / (double)totalCount * 100), 0));
@@ -248,7 +251,12 @@ namespace Ascom.Unite.AutoUpdater
                       "msiexec.exe",
                       $@"/a ""{msiFile}"" /qn TARGETDIR=""{location}""");
             startInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            Process.Start(startInfo)?.WaitForExit();           
+            var process = Process.Start(startInfo);
+            process?.WaitForExit();
+            if (process != null && process.ExitCode != 0)
+            {
+                throw new Exception("msiexec failed with exit code " + process.ExitCode + " for " + msiFile);
+            }
         }
 
         /// <summary>
