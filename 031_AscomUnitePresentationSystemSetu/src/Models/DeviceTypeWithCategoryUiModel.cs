@@ -112,12 +112,17 @@ namespace Ascom.Unite.Presentation.SystemSetup.Models
                 {
                     Dispatcher.BeginInvoke(() =>
                     {
+                        // A failed or cancelled load returns before Clear, so the previous list
+                        // is kept.
+                        if (task.Exception != null || task.IsCanceled)
+                        {
+                            return;
+                        }
+
                         this.categories.Clear();
 
                         var result = new ObservableCollection<CategoryModel>();
 
-                        // Reading task.Result rethrows a failed load inside the dispatcher
-                        // callback, after Clear has already emptied the list.
                         result.AddRange(task.Result);
 
                         // Access is checked against the module of the current category: if the
