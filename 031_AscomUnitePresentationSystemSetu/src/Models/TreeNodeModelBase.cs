@@ -116,6 +116,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.Models
         /// </summary>
         private void SetExpandStateRecursive(IList<bool> expandStateList)
         {
+            if (expandStateList.Count == 0)
+            {
+                return;
+            }
+
             if (!expandStateList.First())
             {
                 // All child items will be excluded when the parent node is not expanded
