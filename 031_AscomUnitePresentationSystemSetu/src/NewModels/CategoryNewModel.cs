@@ -146,6 +146,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.NewModels
                 {
                     isComposite = value;
                     OnPropertyChanged(() => IsComposite);
+                    OnPropertyChanged(() => CanUseMulticasting);
+                    OnPropertyChanged(() => CanUseBroadcasting);
                 }
             }
         }
