@@ -305,9 +305,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.NewModels
       set
       {
         this.roundFor = value;
-        // Setting AutoStart through its property raises its change notification; only Location
-        // forces it off, so a switch to All keeps whatever was set.
-        if (this.roundFor == RoundType.Location)
+        // Setting AutoStart through its property raises its change notification; every type but
+        // Precaution forces it off, matching CanAutoStart.
+        if (this.roundFor != RoundType.Precaution)
         {
           this.AutoStart = false;
         }
@@ -437,8 +437,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.NewModels
                 .ForMember(d => d.Years, o => o.UseValue(0))
                 .ForMember(d => d.Months, o => o.UseValue(0))
                 .ForMember(d => d.Hours, o => o.UseValue(0))
-                .ForMember(d => d.Seconds, o => o.UseValue(0))
-                .ForMember(d => d.Minutes, s => s.MapFrom(m => int.Parse(m.Interval)))
+                .ForMember(d => d.Seconds, s => s.MapFrom(m => GetIntervalSeconds(m.Interval) % 60))
+                .ForMember(d => d.Minutes, s => s.MapFrom(m => GetIntervalSeconds(m.Interval) / 60))
                 .ForMember(d => d.AllLocations, s => s.MapFrom(m => m.RoundFor == RoundType.All))
                 .ConstructUsing(r => new UpdateRoundingTimerCommand());
 
@@ -468,9 +468,20 @@ namespace Ascom.Unite.Presentation.SystemSetup.NewModels
       dateBuild = dateBuild.AddSeconds(rt.Seconds);
 
       var timespan = dateBuild - today;
-      // Invariant culture keeps the text parseable by int.Parse in the command mappings; seconds
-      // that are not a whole minute give a fraction such as "1.5", which int.Parse then rejects.
+      // Invariant culture keeps the text parseable in the command mappings; seconds that are not
+      // a whole minute give a fraction such as "1.5", which the update mapping splits into minutes
+      // and seconds.
       return timespan.TotalMinutes.ToString(System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// Gets the interval in whole seconds.
+    /// </summary>
+    /// <param name="interval">The interval in minutes, possibly fractional.</param>
+    /// <returns>The interval in seconds.</returns>
+    private static int GetIntervalSeconds(string interval)
+    {
+      return (int)Math.Round(double.Parse(interval, System.Globalization.CultureInfo.InvariantCulture) * 60);
     }
 
     /// <summary>
