@@ -105,9 +105,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             // Callidcontainer and device type must be selected for extra devices to be valid
             callIdContainerAndDeviceTypeWithCategoryIsSelected = messagingNumberGroupConfiguration.SelectedItemIndex.GetValueOrDefault() > 0 && selectedDeviceType.SelectedItemIndex.GetValueOrDefault() > 0;
 
-            // Reads SelectedItemIndex.Value, so this throws when the messaging number row has no
+            // Reads SelectedItemIndex with a default of 0 when the messaging number row has no
             // selection, and Single throws when that row is missing or appears twice.
-            var callIdAttributeContainer = (CallIdAttributeContainerModel)groupConfiguration.Single(item => item.Index == ConfigurationIndexMessagingNumber).SelectedItemIndex.Value;
+            var callIdAttributeContainer = (CallIdAttributeContainerModel)groupConfiguration.Single(item => item.Index == ConfigurationIndexMessagingNumber).SelectedItemIndex.GetValueOrDefault();
 
             OnPropertyChanged(() => ShowExtraDevices);
             AddExtraDeviceCommand.RaiseCanExecuteChanged();
@@ -116,7 +116,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             {
                 // An extra device collides when the main device has a number, and the extra device
                 // uses a different module but the same service, IP and call-id container.
-                item.ExtraNumberCollidesWithMainDevice = mainDeviceCallIdMapping > 0 && mainDeviceTypeWithCategory.Category != null &&
+                item.ExtraNumberCollidesWithMainDevice = mainDeviceCallIdMapping > 0 && mainDeviceTypeWithCategory.Category != null && item.DeviceTypeWithCategory.Category != null &&
                                                          item.DeviceTypeWithCategory.Category.Module.Id != mainDeviceTypeWithCategory.Category.Module.Id &&
                                                          item.DeviceTypeWithCategory.Category.Service == mainDeviceTypeWithCategory.Category.Service &&
                                                          item.DeviceTypeWithCategory.Category.Ip == mainDeviceTypeWithCategory.Category.Ip &&
@@ -127,7 +127,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             {
                 // Any extra device on a module other than the main device's is flagged once the
                 // main device has a number; either flag blocks UpdateActiveDirectoryGroupCommand.
-                item.ExtraNumberNotSameModuleAsMainDevice = mainDeviceCallIdMapping > 0 && mainDeviceTypeWithCategory.Category != null &&
+                item.ExtraNumberNotSameModuleAsMainDevice = mainDeviceCallIdMapping > 0 && mainDeviceTypeWithCategory.Category != null && item.DeviceTypeWithCategory.Category != null &&
                                                             item.DeviceTypeWithCategory.Category.Module.Id != mainDeviceTypeWithCategory.Category.Module.Id;
             });
 
