@@ -74,6 +74,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             foreach (var extraDevice1 in selectedGroupForConfiguration.ExtraDevices)
             {
                 var deviceType = DeviceTypesWithCategory.FirstOrDefault(item => item.Key == extraDevice1.DeviceTypeWithCategory.Id).Value;
+                if (deviceType.Category == null)
+                {
+                    continue;
+                }
 
                 if (extraDevice.Category.Service == deviceType.Category.Service)
                 {
