@@ -404,7 +404,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                             // "N-N" with any '+' removed. For example, "+4711" searches as
                             // "4711-4711". Any other pattern gets a trailing comma unless it
                             // already has one, so the search treats it as a list.
-                            if (decimal.TryParse(NumberPattern, out decimalNumber))
+                            if (decimal.TryParse(NumberPattern, NumberStyles.Number & ~NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out decimalNumber))
                             {
                                 pattern = string.Format(CultureInfo.InvariantCulture, "{0}-{0}", NumberPattern.Replace("+", string.Empty));
                             }
