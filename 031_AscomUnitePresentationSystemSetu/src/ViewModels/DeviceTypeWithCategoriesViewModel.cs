@@ -119,10 +119,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 {
                     // Only category changes for the current site matter. Both lists are reloaded
                     // because rows point at category instances.
-                    if (CategoryNotification.Parse(data).SiteId == this.selectedSite.Id)
+                    if (this.selectedSite != null && CategoryNotification.Parse(data).SiteId == this.selectedSite.Id)
                     {
                         this.RefreshCategories(true);
-                        this.RefreshDeviceTypeWithCategories();
+                        Dispatcher.BeginInvoke(this.RefreshDeviceTypeWithCategories);
                     }
                 }, false);
 
@@ -133,7 +133,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 "DeviceTypeWithCategoryDeleted FC1FF812-4B81-4B4F-BEA7-5982A2E866CC",
                 data =>
                 {
-                    this.RefreshDeviceTypeWithCategories();
+                    Dispatcher.BeginInvoke(this.RefreshDeviceTypeWithCategories);
                 }, false);
 
             PublishSubscribeFacade.Instance.Subscribe(
@@ -145,7 +145,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     var owner = ClaimsIdentitySessionManager.Current.OriginatorId;
                     if (data.OriginatorId != owner)
                     {
-                        this.RefreshDeviceTypeWithCategories();
+                        Dispatcher.BeginInvoke(this.RefreshDeviceTypeWithCategories);
                     }
                 }, false);
 
@@ -156,7 +156,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     var owner = ClaimsIdentitySessionManager.Current.OriginatorId;
                     if (data.OriginatorId != owner)
                     {
-                        this.RefreshDeviceTypeWithCategories();
+                        Dispatcher.BeginInvoke(this.RefreshDeviceTypeWithCategories);
                     }
                 }, false);
 
@@ -221,6 +221,13 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     Dispatcher.BeginInvoke(
                         () =>
                         {
+                            // A failed or cancelled load returns before Clear, so the previous
+                            // list is kept.
+                            if (task.Exception != null || task.IsCanceled)
+                            {
+                                return;
+                            }
+
                             this.categories.Clear();
                             this.categories.AddRange(task.Result);
 
