@@ -23,6 +23,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
     {
         private readonly ObservableCollection<DeviceTypeUiModel> deviceTypes = new ObservableCollection<DeviceTypeUiModel>();
         private readonly CollectionViewSourceExtended<DeviceTypeUiModel> deviceTypesViewSource = new CollectionViewSourceExtended<DeviceTypeUiModel>();
+        private bool isLoading;
 
         [ImportingConstructor]
         public DeviceTypesListViewModel(IEventAggregator eventAggregator,
@@ -45,16 +46,19 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
         public void RefreshServerEndpoint(ServerEndpointModel endpoint)
         {
-            // A null endpoint is ignored, and once any device types are loaded, switching servers
-            // fetches nothing more.
+            // A null endpoint is ignored, and once any device types are loaded or a load is pending,
+            // switching servers fetches nothing more.
             if (endpoint != null
+                && isLoading == false
                 && deviceTypes.Any() == false)
             {
+                isLoading = true;
                 // The continuation runs on the calling synchronization context so the observable
                 // collection is changed on the UI thread; a faulted task makes Result throw there.
                 SystemSetupFacade.Instance.GetDeviceTypes(endpoint)
                     .ContinueWith(task =>
                     {
+                        isLoading = false;
                         deviceTypes.AddRange(from dt in task.Result
                                              select DeviceTypeConverter.Convert(dt));
 
