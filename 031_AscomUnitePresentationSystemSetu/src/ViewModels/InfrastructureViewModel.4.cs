@@ -548,11 +548,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                         OnPropertyChanged(() => ShowModuleInformation);
                     }));
                     // The in-process synchronization runs on the continuation's thread rather than
-                    // the dispatcher, and it reads the selectedModule field at that moment, which
-                    // may differ from the module passed in.
+                    // the dispatcher, and it uses the module passed in, whatever is selected
+                    // at that moment.
                     if (bool.TryParse(ConfigurationManager.AppSettings.Get("UseInProcessService"), out bool useInProcess) && useInProcess)
                     {
-                        SynchronizationFacade.Instance.RunModuleSynchronization(selectedModule);
+                        SynchronizationFacade.Instance.RunModuleSynchronization(theSelectedModule);
                     }
                 });
         }
