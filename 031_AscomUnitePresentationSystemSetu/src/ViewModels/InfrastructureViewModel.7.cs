@@ -117,7 +117,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                         {
                             // On a fault the module keeps its current values, but the refresh
                             // button and command state are still re-evaluated below.
-                            if (!task.IsFaulted)
+                            if (!task.IsFaulted && task.Result != null)
                             {
                                 // The UI model is updated in place, so existing bindings and the
                                 // instance held as SelectedModule stay valid.
@@ -330,8 +330,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
                             // The synchronize command's availability depends on the directory
                             // state, so it is re-queried once validation has finished.
-                            SynchronizeCommand.RaiseCanExecuteChanged();
                             currentAd.State = validationTask.Result.IsValid ? ModuleStateKind.Available : ModuleStateKind.Unknown;
+                            SynchronizeCommand.RaiseCanExecuteChanged();
                         }, TaskScheduler.FromCurrentSynchronizationContext());
                     
                     // These are raised right after the add or update, without waiting for
@@ -452,6 +452,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                         // collection is marshalled back to the dispatcher.
                         Dispatcher.BeginInvoke(() =>
                         {
+                            if (task.IsFaulted)
+                            {
+                                return;
+                            }
+
                             // add the fault to the related module
                             module.ModuleFaults.Add(task.Result);
                             
