@@ -178,27 +178,30 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     return;
                 }
 
-                this.ActiveDirectories.Clear();
-                // The directory is shown as valid right away and becomes ERROR only if the later
-                // domain validation says so. A failed validation keeps VALID.
-                task.Result.State = ModuleStateKind.VALID;
-                this.ActiveDirectories.Add(task.Result);
-                this.activeDirectoriesViewSource.View.MoveCurrentTo(this.ActiveDirectories.FirstOrDefault());
+                Dispatcher.BeginInvoke(() =>
+                {
+                    this.ActiveDirectories.Clear();
+                    // The directory is shown as valid right away and becomes ERROR only if the later
+                    // domain validation says so. A failed validation keeps VALID.
+                    task.Result.State = ModuleStateKind.VALID;
+                    this.ActiveDirectories.Add(task.Result);
+                    this.activeDirectoriesViewSource.View.MoveCurrentTo(this.ActiveDirectories.FirstOrDefault());
 
-                SystemSetupFacade.Instance.ValidateActiveDirectoryDomain(task.Result, this.selectedSite)
-                    .ContinueWith(
-                        validationTask =>
-                        {
-                            if (validationTask.IsFaulted || validationTask.Result == null)
+                    SystemSetupFacade.Instance.ValidateActiveDirectoryDomain(task.Result, this.selectedSite)
+                        .ContinueWith(
+                            validationTask =>
                             {
-                                return;
-                            }
+                                if (validationTask.IsFaulted || validationTask.Result == null)
+                                {
+                                    return;
+                                }
 
-                            task.Result.State = validationTask.Result.IsValid ? ModuleStateKind.VALID : ModuleStateKind.ERROR;
-                        },
-                        TaskScheduler.FromCurrentSynchronizationContext());
+                                task.Result.State = validationTask.Result.IsValid ? ModuleStateKind.VALID : ModuleStateKind.ERROR;
+                            },
+                            TaskScheduler.FromCurrentSynchronizationContext());
 
-                this.OnPropertyChanged(() => this.ShowActiveDirectoriesCard);
+                    this.OnPropertyChanged(() => this.ShowActiveDirectoriesCard);
+                });
             });
 
             return getModulesTask.ContinueWith(task =>
@@ -208,16 +211,19 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     return;
                 }
 
-                this.Modules.Clear();
-                // Managed integration modules are added first so they lead the list, with the rest
-                // after them in their original order.
-                this.Modules.AddRange(task.Result.Where(m => m.Kind == ModuleKind.ManagedIntegration).Select(m => ModuleConverter.ConvertUi(m)));
-                this.Modules.AddRange(task.Result.Where(m => m.Kind != ModuleKind.ManagedIntegration).Select(m => ModuleConverter.ConvertUi(m)));
-                CheckModulesAndIndicateWichAreMissingPrefix(this.Modules);
-                // Index properties are raised again after the list is rebuilt because items keep
-                // their positions across the reload.
-                this.modulesViewSource.RaiseIndexPropertyChangedForAllItems();
-                this.modulesViewSource.View.MoveCurrentTo(this.Modules.FirstOrDefault());
+                Dispatcher.BeginInvoke(() =>
+                {
+                    this.Modules.Clear();
+                    // Managed integration modules are added first so they lead the list, with the rest
+                    // after them in their original order.
+                    this.Modules.AddRange(task.Result.Where(m => m.Kind == ModuleKind.ManagedIntegration).Select(m => ModuleConverter.ConvertUi(m)));
+                    this.Modules.AddRange(task.Result.Where(m => m.Kind != ModuleKind.ManagedIntegration).Select(m => ModuleConverter.ConvertUi(m)));
+                    CheckModulesAndIndicateWichAreMissingPrefix(this.Modules);
+                    // Index properties are raised again after the list is rebuilt because items keep
+                    // their positions across the reload.
+                    this.modulesViewSource.RaiseIndexPropertyChangedForAllItems();
+                    this.modulesViewSource.View.MoveCurrentTo(this.Modules.FirstOrDefault());
+                });
             });
         }
 
@@ -261,15 +267,24 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
                         // The new copy inherits the state of the current entry, so the card does
                         // not flash while revalidation runs. If no entry has the same Id,
-                        // currentAd is null and this line throws.
+                        // the new copy is added as valid.
                         var currentAd = this.activeDirectories.FirstOrDefault(ad => ad.Id == task.Result.Id);
-                        task.Result.State = currentAd.State;
+                        if (currentAd == null)
+                        {
+                            task.Result.State = ModuleStateKind.VALID;
+                            this.ActiveDirectories.Add(task.Result);
+                            this.OnPropertyChanged(() => this.ShowActiveDirectoriesCard);
+                        }
+                        else
+                        {
+                            task.Result.State = currentAd.State;
 
-                        var index = this.ActiveDirectories.IndexOf(currentAd);
-                        // The entry is replaced at the same index so its position in the view does
-                        // not change.
-                        this.ActiveDirectories.RemoveAt(index);
-                        this.ActiveDirectories.Insert(index, task.Result);
+                            var index = this.ActiveDirectories.IndexOf(currentAd);
+                            // The entry is replaced at the same index so its position in the view does
+                            // not change.
+                            this.ActiveDirectories.RemoveAt(index);
+                            this.ActiveDirectories.Insert(index, task.Result);
+                        }
 
                         SystemSetupFacade.Instance.ValidateActiveDirectoryDomain(task.Result, this.selectedSite)
                             .ContinueWith(
@@ -281,9 +296,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                                     }
 
                                     this.SynchronizeCommand.RaiseCanExecuteChanged();
-                                    // The validation result is written to the entry that was
-                                    // replaced, not to the newly inserted one.
-                                    currentAd.State = validationTask.Result.IsValid ? ModuleStateKind.VALID : ModuleStateKind.ERROR;
+                                    // The validation result is written to the newly inserted entry.
+                                    task.Result.State = validationTask.Result.IsValid ? ModuleStateKind.VALID : ModuleStateKind.ERROR;
                                 },
                                 TaskScheduler.FromCurrentSynchronizationContext());
 
