@@ -385,6 +385,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             // itself, so ContinueWhenAll can finish before the module list is filled.
             var getModules = SystemSetupFacade.Instance.GetModules(this.selectedSite).ContinueWith(task => Dispatcher.BeginInvoke((Action)(() =>
                                                                                                                                         {
+                                                                                                                                            if (task.IsFaulted) return;
                                                                                                                                             this.modules.Clear();
                                                                                                                                             // The list is cleared and refilled, not merged, so
                                                                                                                                             // any module-level state kept in the old items is
