@@ -43,6 +43,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             IsBusy = true;
             var locationTask = SystemSetupFacade.Instance.GetLocationsEx(selectedSite).ContinueWith(task =>
             {
+                if (task.IsFaulted) return;
                 // The continuation runs on a pool thread, so the tree is rebuilt on the dispatcher
                 // because Locations is bound to the UI.
                 Dispatcher.BeginInvoke(new Action(() =>
@@ -119,11 +120,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             Task.Run((Func<Task>)GetLocationCustomKindsIfNecessary);
         }
 
-        private void OrganizationsRefresh(object sender, Presentation.DataCache.CacheRefreshEventArgs<OrganizationExModel> e)
+        private async void OrganizationsRefresh(object sender, Presentation.DataCache.CacheRefreshEventArgs<OrganizationExModel> e)
         {
             if (selectedSite == null) return;
 
-            RefreshOrganizations();
+            await RefreshOrganizations();
             Dispatcher.BeginInvoke(new Action(() =>
             {
                 SetSelectedOrganizaton();
@@ -188,10 +189,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     // therefore compares Ids, not instances. An empty result makes FirstOrDefault
                     // null and the lookup throws.
                     var updates = task.Result.Select(item => LocationExConverter.Convert(item));
-                    Locations.AddRange(updates);
-                    // The copied items are added at the top level, so only top-level matches are
-                    // found.
-                    var selected = Locations.SingleOrDefault(item => item.Id == updates.FirstOrDefault().Id);
+                    SelectedLocation.Locations.AddRange(updates);
+                    // The copied items are added under the selected location, so only its direct
+                    // children are searched.
+                    var selected = SelectedLocation.Locations.SingleOrDefault(item => item.Id == updates.FirstOrDefault().Id);
                     ExpandAndSelectOnUpdate(selected);
                 }, TaskScheduler.FromCurrentSynchronizationContext())
                 .ContinueWith(completed =>
