@@ -75,7 +75,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             // The Custom list is filled first, without a placeholder, for the Custom row choices.
             FilterLocationCustomKindsForLocationType(LocationKindModel.Custom, FilteredLocationCustomKinds);
             // Filter kind
-            FilterLocationKinds();
+            Presentation.Facades.Dispatcher.BeginInvoke(() => FilterLocationKinds());
             // Filter custom kind for Building
             FilterLocationCustomKindsForLocationType(LocationKindModel.Building, FilteredLocationCustomKindsForBuilding);
             // Filter custom kind for Floor
@@ -171,7 +171,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             {
                 // With a saved current selection, that node is expanded to show the updated child.
                 // Otherwise the match itself is expanded.
-                if (SelectedLocation?.Id != 0)
+                if (SelectedLocation != null && SelectedLocation.Id != 0)
                 {
                     SelectedLocation.IsExpanded = true;
                 }
@@ -185,7 +185,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 {
                     match.IsSelected = true;
                 }
-                else
+                else if (SelectedLocation != null)
                 {
                     // select parent
                     SelectedLocation.IsSelected = true;
