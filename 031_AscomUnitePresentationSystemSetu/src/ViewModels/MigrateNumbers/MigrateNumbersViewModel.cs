@@ -93,8 +93,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.MigrateNumbers
             MigrateNumbersCommand = new DelegateCommand(MigrateNumbers, CanMigrateNumbers);
             // Stopping only sets the flag. The command disables itself until the run ends and the
             // flag is reset.
-            StopMigrationCommand = new DelegateCommand(() => StopMigration = true, () => !StopMigration)
-                .ObservesProperty(() => StopMigration);
+            StopMigrationCommand = new DelegateCommand(() => StopMigration = true, () => IsMigrating && !StopMigration)
+                .ObservesProperty(() => StopMigration)
+                .ObservesProperty(() => IsMigrating);
 
             // Any deletion reloads the whole list and ignores the payload.
             PublishSubscribeFacade.Instance.Subscribe(
