@@ -721,9 +721,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 else
                 {
                     // No endpoint was found, the application should be in initialization stage - so go and set the server endpoint.
-                    this.GoToStateServerNotFound();
-
-                    Dispatcher.BeginInvoke(() => this.ParentShell.BusyWaiter.SetBusyState("NavigationPanelViewModel.Refresh", false));
+                    Dispatcher.BeginInvoke(() =>
+                    {
+                        this.GoToStateServerNotFound();
+                        this.ParentShell.BusyWaiter.SetBusyState("NavigationPanelViewModel.Refresh", false);
+                    });
                 }
             });
         }
