@@ -84,12 +84,17 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                             }
 
                             // The continuation runs on the captured synchronization context, so
-                            // the collection and ConnectedServers are changed there. It runs once
-                            // the delete task finishes, whatever state it ends in.
+                            // the collection and ConnectedServers are changed there. A failed or
+                            // cancelled delete leaves the server listed.
                             SystemSetupFacade.Instance.DeleteServerEndpoint(selectedServer.Id).
                                 ContinueWith(
                                     task =>
                                     {
+                                        if (task.IsFaulted || task.IsCanceled)
+                                        {
+                                            return;
+                                        }
+
                                         var localhost = serverCollection.FirstOrDefault(server => server.IsLocalhost == true);
                                         // Localhost keeps a list of the other connected servers,
                                         // so a removed non-localhost server must also leave that
@@ -172,7 +177,12 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
 		    // Ids are unique in the list: selecting an endpoint that is already shown refreshes it
 		    // instead of adding a duplicate.
-		    if (serverCollection.All(s => s.Id != server.Id))
+		    var shown = serverCollection.FirstOrDefault(s => s.Id == server.Id);
+		    if (shown != null)
+		    {
+		        server = shown;
+		    }
+		    else
 		    {
 		        serverCollection.Add(server);
 		    }
@@ -281,12 +291,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                         var addedServerEndpoint = new ServerEndpointUiModel(GetHostNames, serverToAdd);
 					    var t = Task.Factory.StartNew(() =>
                         {
-                            // The UI update and the two loads are chained on t, so version and
-                            // environment are requested only after the update has been queued.
+                            // The UI update starts the two loads once the endpoint has its id and
+                            // trimmed host, so version and environment use the confirmed values.
                             UpdateUiWithServerInfo(addedServerEndpoint, task);
                         });
-                        t.ContinueWith(gv => { GetVersion(addedServerEndpoint); });
-                        t.ContinueWith(ge => { GetEnvironment(addedServerEndpoint); });
                         t.Wait();
 
                     }, TaskContinuationOptions.None)
@@ -372,6 +380,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
                 // Selects the new endpoint so it is the current item in the view.
                 servers.View.MoveCurrentTo(addedServerEndpoint);
+
+                Task.Factory.StartNew(() => GetVersion(addedServerEndpoint));
+                Task.Factory.StartNew(() => GetEnvironment(addedServerEndpoint));
             });
         }
 	}
