@@ -132,6 +132,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.SimCardInformations
                 if (SetProperty(ref simCardInformationIdToAdd, value))
                 {
                     Validate(value);
+                    AddSimCardInformationCommand.RaiseCanExecuteChanged();
                 }
             }
         }
@@ -185,6 +186,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.SimCardInformations
                 if (SetProperty(ref phoneNumber, value))
                 {
                     Validate(value);
+                    AddSimCardInformationCommand.RaiseCanExecuteChanged();
                 }
             }
         }
@@ -690,7 +692,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.SimCardInformations
                                     }
                                     else
                                     {
-                                        HandleTaskFaults("Delete Cellular Number", task.Exception);
+                                        CommandFacade.Instance.HandleKnownAndUnknownServiceFaults(task.Result.ServiceFault, "Delete Cellular Number");
                                     }
                                 }
                                 else
