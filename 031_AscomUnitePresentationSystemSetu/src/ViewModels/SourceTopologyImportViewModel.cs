@@ -96,6 +96,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 							// are ignored.
 							SystemSetupFacade.Instance.GetModule(module.Id, module.Site).ContinueWith(task =>
 								{
+									if (task.IsFaulted || task.IsCanceled)
+									{
+										return;
+									}
+
 									Dispatcher.BeginInvoke(() =>
 										{
 											module = task.Result;
@@ -783,9 +788,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
 		private void SelectedOrganizations_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
 		{
-			// Only additions of OrganizationExModel items re-query the command.
-			if (e.Action is System.Collections.Specialized.NotifyCollectionChangedAction.Add
+			// Additions of OrganizationExModel items, removals and resets re-query the command.
+			if ((e.Action is System.Collections.Specialized.NotifyCollectionChangedAction.Add
 				&& e.NewItems[0] is OrganizationExModel)
+				|| e.Action is System.Collections.Specialized.NotifyCollectionChangedAction.Remove
+				|| e.Action is System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
 			{
 				AddToUniteAdminCommand.RaiseCanExecuteChanged();
 			}
