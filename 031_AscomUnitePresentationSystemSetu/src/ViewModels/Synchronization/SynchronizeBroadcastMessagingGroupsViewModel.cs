@@ -372,7 +372,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
         public void RefreshModule(ModuleModel obj)
         {
             this.StoreModuleAndGetCategories(obj);
-            this.needsResearch = false;
+            this.needsResearch = true;
         }
 
         protected override Task<Tuple<IEnumerable<SyncBroadcastMessagingGroupModel>, SearchStateModel>> Search(string pattern, SearchStateModel searchState)
@@ -399,6 +399,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
 
         private void RefreshSelectionStatus()
         {
+            this.selectedCount = this.selectedSyncBroadcastMessagingGroups.Count;
             this.RefreshAdditionalInformationStatus();
         }
 
@@ -410,7 +411,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
             {
                 SystemSetupFacade.Instance.GetCategories(this.module).ContinueWith(task =>
                     {
-                        if (task.IsCompleted)
+                        if (task.Status == TaskStatus.RanToCompletion)
                         {
                             this.categories.Clear();
                             this.categories.AddRange(task.Result);
@@ -437,6 +438,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
             }
 
             this.AddToUniteAdminCommand.RaiseCanExecuteChanged();
+            this.DeleteInUCMCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
