@@ -174,7 +174,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
             // Default batches are [10, 20, 50, 100] with a default index of 3 (100)
             : this(eventAggregator, lastModuleSelectedEvent, new[] { 10, 20, 50, 100 }, 3)
         {
-            // Only the container constructor sets this, so the first navigation runs a search.
+            // The container constructor sets this, so the first navigation runs a search.
             this.needsResearch = true;
         }
 
@@ -710,9 +710,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
         {
             this.StoreModuleAndGetCategories(obj);
 
-            // After a module change the current results are kept when navigating back here; no new
-            // search is forced.
-            this.needsResearch = false;
+            // After a module change a new search runs when navigating back here.
+            this.needsResearch = true;
         }
 
         /// <summary>
@@ -898,10 +897,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
                 var categoriesTask = Task.Factory.StartNew(() => SystemSetupFacade.Instance.GetCategories(this.module).ContinueWith(
                     task =>
                     {
-                        // IsCompleted is also true for a faulted task, and task.Result then
-                        // rethrows; the else branch is reached only for states other than
-                        // completed.
-                        if (task.IsCompleted)
+                        // Only a task that ran to completion has a Result; a faulted or
+                        // cancelled request leaves the categories empty.
+                        if (task.Status == TaskStatus.RanToCompletion)
                         {
                             this.moduleCategories.Clear();
                             this.moduleCategories.AddRange(task.Result);
@@ -1314,13 +1312,13 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
             // empty; a non-zero id must exist in moduleCategories or Single throws.
             var formatArgs = new object[]
             {
-                this.importingSyncMulticastMessagingGroup.Name, this.importingSyncMulticastMessagingGroupMember.CallId, categoryId != 0 ? this.moduleCategories.Single(item => item.Id == categoryId).Name : string.Empty
+                this.importingSyncMulticastMessagingGroup.Name, this.importingSyncMulticastMessagingGroupMember != null ? this.importingSyncMulticastMessagingGroupMember.CallId : string.Empty, categoryId != 0 ? this.moduleCategories.Single(item => item.Id == categoryId).Name : string.Empty
             };
 
             var additionalInformation =
                 string.Format(
                     LocalizationResource.Infrastructure_Import_MemberMustBeRemoved_Message,
-                    this.importingSyncMulticastMessagingGroupMember.CallId,
+                    this.importingSyncMulticastMessagingGroupMember != null ? this.importingSyncMulticastMessagingGroupMember.CallId : string.Empty,
                     this.importingSyncMulticastMessagingGroup.Name);
             // Set through the dispatcher because the fault handler may run off the UI thread, and
             // the setter refreshes DeleteMemberCommand.
