@@ -258,7 +258,12 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             {
                 Facades.Dispatcher.BeginInvoke(() =>
                 {
-                    // task.Result throws here if the status fetch failed.
+                    // A failed status fetch leaves the status and steps as they were.
+                    if (task.IsFaulted || task.IsCanceled)
+                    {
+                        return;
+                    }
+
                     var syncStatus = task.Result;
                     if (syncStatus.SyncUserCount > 0)
                     {
