@@ -191,9 +191,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 		private void Add(UniteMessagePredefinedNewModel message)
 		{
 			var m = new UniteMessagePredefinedNewModel() { IsEditing = true };
-			// A new message shares the view model's own organization list rather than clones, so
-			// selections made on it write into that shared list.
-			m.Organizations = this.organizations;
+			// A new message gets its own cloned organization list, so selections made on it do
+			// not write into the view model's list.
+			m.Organizations = new ObservableCollection<OrganizationUiModel>(this.organizations.Select(o => o.Clone()));
 			Messages.Add(m);
 
 			// Must be raised after every change to IsEditing so the buttons follow the one-edit
@@ -309,7 +309,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 						// A message still being edited keeps its in-memory instance instead of the
 						// server copy, so a refresh triggered by another client does not discard
 						// unsaved edits. New messages have Id 0 and never match a server item, so
-						// they are dropped by the refresh.
+						// they are added back after the loop.
 						if (newMessages.Any(x => x.Id == mappedItem.Id))
 						{
 							Messages.Add(newMessages.First(x => x.Id == mappedItem.Id));
@@ -319,7 +319,14 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 							Messages.Add(mappedItem);
 						}
 					}
+
+					foreach (var unsaved in newMessages.Where(x => x.Id == 0))
+						Messages.Add(unsaved);
 				}
+
+				AddCommand.RaiseCanExecuteChanged();
+				EditCommand.RaiseCanExecuteChanged();
+				DeleteCommand.RaiseCanExecuteChanged();
 
 				IsBusy = false;
 			}, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
