@@ -575,7 +575,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
         private void OnLostFocus(object sender, RoutedEventArgs e)
         {
             var control = (ComboBox)sender;
-            if (control.SelectedItem != null)
+            if (control.SelectedItem != null || string.IsNullOrEmpty(control.Text))
             {
                 return;
             }
