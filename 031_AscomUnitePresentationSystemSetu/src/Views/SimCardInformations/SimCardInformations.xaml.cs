@@ -39,6 +39,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views.SimCardInformations
             if (e.Key == Key.Return)
             {
                 this.ButtonAdd_Click(null, null);
+                if (this.ViewModel.AddSimCardInformationCommand.CanExecute())
+                {
+                    this.ViewModel.AddSimCardInformationCommand.Execute();
+                }
             }
         }
 
