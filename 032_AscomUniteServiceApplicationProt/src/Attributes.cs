@@ -203,7 +203,7 @@ namespace Ascom.Unite.ServiceApplicationProtocol
 
             // A number that does not fit the property type makes ChangeType throw
             // OverflowException; for example 300 into a byte.
-            object value = Convert.ChangeType(longVal, prop.PropertyType);
+            object value = prop.PropertyType.IsEnum ? Enum.ToObject(prop.PropertyType, longVal) : Convert.ChangeType(longVal, prop.PropertyType);
             prop.SetValue(obj, value);
         }
     }
@@ -266,9 +266,9 @@ namespace Ascom.Unite.ServiceApplicationProtocol
 
             if (SerializeAsNumber)
             {
-                // The IsDefault member is never written, because parsing a missing value gives it
-                // back.
-                if (!(enumMemberAttribute?.IsDefault ?? false))
+                // The IsDefault member is not written unless Required, because parsing a missing
+                // value gives it back.
+                if (Required || !(enumMemberAttribute?.IsDefault ?? false))
                 {
                     // Write the set value unless its enumMemberAttribute indicates to not write it
                     int intValue = (int)Convert.ChangeType(value, typeof(int));
@@ -277,7 +277,7 @@ namespace Ascom.Unite.ServiceApplicationProtocol
             }
             else
             {
-                if (!(enumMemberAttribute?.IsDefault ?? false))
+                if (Required || !(enumMemberAttribute?.IsDefault ?? false))
                 {
                     // The wire name from the member attribute wins over the C# member name.
                     if (!string.IsNullOrEmpty(enumMemberAttribute?.Name))
@@ -647,15 +647,14 @@ namespace Ascom.Unite.ServiceApplicationProtocol
                 {
                     content = ((XElement)item).Value;
                 }
-                // Parsing here is always decimal, even when Format is Hex, and the range is not
-                // checked for FlagValue.
+                // Parsing here follows Format, and the range is not checked for FlagValue.
                 if (string.IsNullOrEmpty(content))
                 {
                     value = FlagValue;
                 }
                 else
                 {
-                    value = long.Parse(content);
+                    value = Format == NumberFormat.Hex ? long.Parse(content, System.Globalization.NumberStyles.AllowHexSpecifier) : long.Parse(content);
                     if (value < Min || value > Max)
                     {
                         throw new ArgumentOutOfRangeException();
@@ -663,7 +662,7 @@ namespace Ascom.Unite.ServiceApplicationProtocol
                 }
             }
 
-            object varValue = Convert.ChangeType(value, prop.PropertyType);
+            object varValue = prop.PropertyType.IsEnum ? Enum.ToObject(prop.PropertyType, value) : Convert.ChangeType(value, prop.PropertyType);
             prop.SetValue(obj, varValue);
         }
     }
