@@ -6,9 +6,9 @@ namespace Ascom.Unite.ServiceApplicationProtocol
 		#region Public Fields
 
 		/// <summary>
-		/// 2 marks the code as not set and falls inside the valid 0 to 99 range.
+		/// -1 marks the code as not set and falls outside the valid 0 to 99 range.
 		/// </summary>
-		public const int IndicationCodeNotSet = 2;
+		public const int IndicationCodeNotSet = -1;
 		public const int TimeToLiveNotSet = 0;
 		/// <summary>
 		/// 6 marks the priority as not set but is a valid value in the 1 to 9 range.
@@ -152,9 +152,9 @@ namespace Ascom.Unite.ServiceApplicationProtocol
 		public bool BreakThrough { get; set; }
 
 		/// <summary>
-		/// A new instance starts at 2, the not-set marker.
+		/// A new instance starts at -1, the not-set marker.
 		/// </summary>
-		[AsapNumber(Path = "IndicCode", Min = 0, Max = 99)]
+		[AsapNumber(Path = "IndicCode", Min = 0, Max = 99, Default = IndicationCodeNotSet)]
 		public int IndicationCode { get; set; } = IndicationCodeNotSet;
 
 		[AsapEnum(Path = "Indic/Colour")]
