@@ -96,11 +96,11 @@ namespace Ascom.Unite.ServiceApplicationProtocol
 
             /// <summary>
             /// -1 marks Time as unset, since 0 lies within the range 0 to 999999; the property
-            /// itself does not start at -1.
+            /// itself starts at -1.
             /// </summary>
             public const int TimeNotSet = -1;
             [AsapNumber(Path = "Time", Min = 0, Max = 999999, Default = TimeNotSet)]
-            public int Time { get; set; }
+            public int Time { get; set; } = TimeNotSet;
 
             [AsapTime(Path = "TimeStamp", Format = AsapTimeAttribute.TimeFormat.FourDigitYear)]
             public DateTime TimeStamp { get; set; }
