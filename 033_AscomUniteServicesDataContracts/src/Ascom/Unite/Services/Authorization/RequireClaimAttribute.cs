@@ -93,7 +93,7 @@ namespace Ascom.Unite.Services.Authorization
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (obj == null)
+            if (obj == null || !(obj is RequireClaimAttribute))
                 return false;
 
             if (ReferenceEquals(this, obj))
