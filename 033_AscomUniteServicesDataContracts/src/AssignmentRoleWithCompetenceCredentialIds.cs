@@ -12,6 +12,7 @@ namespace Ascom.Unite.Services.DataContracts
         /// <summary>
         /// Gets or sets property which holds assignment roles competence credentials ids
         /// </summary>
+        [DataMember]
         public List<int>? CompetenceCredentialIds { get; set; }
     }
 }
