@@ -12,6 +12,7 @@ namespace Ascom.Unite.Services.DataContracts
         /// <summary>
         /// Gets or sets the Id's of the messaging groups.
         /// </summary>
+        [DataMember]
         public List<int>? MessagingGroupIds { get; set; }
     }
 }
