@@ -62,12 +62,11 @@ namespace Ascom.Unite.Services.DataContracts
         public int AssignmentAreaId { get; set; }
 
         /// <summary>
-        /// Throws NullReferenceException when Event is null, so set Event before logging this
-        /// object.
+        /// Event parts are left empty when Event is null.
         /// </summary>
         public override string ToString()
         {
-            return $"L:{Level}, E:{Event.Id} {Event.Name}, {KindAssigned}, R:{AssignmentRoleId}";
+            return $"L:{Level}, E:{Event?.Id} {Event?.Name}, {KindAssigned}, R:{AssignmentRoleId}";
         }
 
         #endregion Public Properties
