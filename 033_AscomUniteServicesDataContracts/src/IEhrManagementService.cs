@@ -55,7 +55,7 @@ namespace Ascom.Unite.Services.DataContracts
         /// <param name="ehrElementDataContract">The EHR element data contract.</param>
         /// <returns>The EHR element, including the new values.</returns>
         [OperationContract]
-        [RequireClaim("urn:claim:unite/service", "EhrManagementDelete", false)]
+        [RequireClaim("urn:claim:unite/service", "EhrManagementWrite", false)]
         [FaultContract(typeof(ModuleOperationServiceFault))]
         [FaultContract(typeof(ModuleCommunicationServiceFault))]
         [FaultContract(typeof(EndpointNotFoundServiceFault))]
