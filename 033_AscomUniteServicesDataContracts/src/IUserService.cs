@@ -385,7 +385,7 @@ namespace Ascom.Unite.Services.DataContracts
         [FaultContract(typeof(SecurityNegotiationServiceFault))]
         [FaultContract(typeof(LicenseValidationServiceFault))]
         [FaultContract(typeof(ClaimElevationServiceFault))]
-        [RequireClaim("urn:claim:unite/service", "UserAccessRoleCreate", false)]
+        [RequireClaim("urn:claim:unite/service", "UserAccessRoleRemove", false)]
         void RemoveAccessRightCustomChild(System.Guid parentId, System.Guid childId, ServerEndpointDataContract endpoint);
 
         /// <summary>
