@@ -28,7 +28,7 @@ namespace Ascom.Unite.Services.DataContracts
 
         /// <summary>
         /// Equal only when both Id and Name match, and the name match is case-sensitive.
-        /// GetHashCode is not overridden, so do not use this type as a hash key.
+        /// GetHashCode is overridden to stay consistent with Equals.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -37,13 +37,17 @@ namespace Ascom.Unite.Services.DataContracts
             {
                 if (o.Id.Equals(this.Id))
                 {
-                    // Throws NullReferenceException when the other instance's Name was set to
-                    // null.
-                    return o.Name.Equals(this.Name);
+                    // Either Name may be null; two null names are equal.
+                    return string.Equals(o.Name, this.Name);
                 }
             }
 
             return false;
+        }
+
+        public override int GetHashCode()
+        {
+            return Id.GetHashCode() ^ (Name?.GetHashCode() ?? 0);
         }
     }
 }
