@@ -135,13 +135,13 @@ namespace Ascom.Unite.Services.DataContracts.Notification
         /// Used in combination with alert notification event kind.
         /// </summary>
         [JsonProperty]
-        public IEnumerable<int> UserIds { get; }
+        public IEnumerable<int> UserIds { get; private set; }
 
         /// <summary>
         /// Used in combination with alert notification event kind.
         /// </summary>
         [JsonProperty]
-        public IEnumerable<int> GroupIds { get; }
+        public IEnumerable<int> GroupIds { get; private set; }
 
         /// <summary>
         /// Used in combination with alert notification event kind.
