@@ -83,11 +83,11 @@ namespace Ascom.Unite.Services.DataContracts.Notification
                 return (T)(object)Guid.Parse(value);
             }
 
-            // DateTime and TimeSpan use the current culture here, while Encode writes DateTime in
-            // the round-trip "O" format.
+            // TimeSpan uses the current culture here, while DateTime is read back with its kind
+            // kept, matching the round-trip "O" format that Encode writes.
             if (t == typeof(DateTime))
             {
-                return (T)(object)DateTime.Parse(value);
+                return (T)(object)DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
             }
 
             if (t == typeof(TimeSpan))
