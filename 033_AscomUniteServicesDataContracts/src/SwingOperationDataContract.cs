@@ -41,15 +41,10 @@ namespace Ascom.Unite.Services.DataContracts
         /// <returns></returns>
         public SwingOperationDataContract Clone()
         {
-            // Clone builds a base-type instance and copies only the three base fields. Called on a
-            // SwingToOrganizationOperationDataContract, it returns a plain
-            // SwingOperationDataContract without OrganizationId.
-            return new SwingOperationDataContract
-                       {
-                           SiteId = SiteId, 
-                           IntegrationId = IntegrationId, 
-                           LocationId = LocationId
-                       };
+            // Clone copies the instance member by member. Called on a
+            // SwingToOrganizationOperationDataContract, it returns that subtype
+            // with OrganizationId included.
+            return (SwingOperationDataContract)MemberwiseClone();
         }
 
         #endregion

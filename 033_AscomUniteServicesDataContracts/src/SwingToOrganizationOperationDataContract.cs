@@ -5,7 +5,7 @@ namespace Ascom.Unite.Services.DataContracts
 {
     /// <summary>
     /// Carries the id of the organization the location swings to. It inherits the site, integration
-    /// and location ids, and the inherited Clone does not copy OrganizationId.
+    /// and location ids, and the inherited Clone copies OrganizationId too.
     /// </summary>
     [DataContract]
     public class SwingToOrganizationOperationDataContract : SwingOperationDataContract
