@@ -138,16 +138,17 @@ namespace Ascom.Unite.Services.DataContracts
         public string PinHash { get; set; }
 
         /// <summary>
-        /// This flag is derived: it is true only when PinHash is non-empty. Clients learn whether a
-        /// PIN exists without receiving the hash.
+        /// This flag is derived from PinHash when PinHash is present, otherwise from the received
+        /// value. Clients learn whether a PIN exists without receiving the hash.
         /// </summary>
+        private bool _hasEncryptedPin;
+
         [DataMember]
         public bool HasEncryptedPin
         {
-            get => !string.IsNullOrEmpty(PinHash);
-            // The empty setter lets deserializers assign the member without error. Any incoming
-            // value is dropped.
-            set { }
+            get => PinHash != null ? PinHash.Length > 0 : _hasEncryptedPin;
+            // The setter keeps the deserialized value for instances that carry no PinHash.
+            set { _hasEncryptedPin = value; }
         }
 
         public bool ExistsOnModule { get; set; }
