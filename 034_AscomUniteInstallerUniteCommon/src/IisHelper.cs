@@ -399,12 +399,14 @@ namespace Ascom.Unite.Installer.Unite.Common
                             port = endpoint.Port;
                             allAss = endpoint.Address.ToString() == "0.0.0.0";
                             Object hash = bindingCertHashProp.GetValue(binding, null);
-                            // Hash bytes are appended for each https binding and never cleared, so
-                            // two bindings that both carry a certificate produce the two hex
-                            // strings joined together.
+                            // The buffer is cleared for each https binding that carries a hash, so
+                            // the thumbprint comes from the last such binding.
                             if (hash != null)
+                            {
+                                buffer.Clear();
                                 foreach (var by in (byte[])hash)
-                                    buffer.AppendFormat("{0:X2}", by);    
+                                    buffer.AppendFormat("{0:X2}", by);
+                            }
                         }
                     }
             return new Tuple<Boolean, String, Int32, Boolean>(isSslEnabled, buffer.ToString(), port, allAss);
