@@ -234,7 +234,7 @@ namespace Ascom.Unite.Services.Data
 
                 // Only exported types with a base type are considered; interfaces and
                 // System.Object have none.
-                foreach (var type in from test in assembly.ExportedTypes where test.BaseType != null && test.BaseType.IsAssignableFrom(typeof(IDataLinkPlugin)) select test)
+                foreach (var type in from test in assembly.ExportedTypes where test.BaseType != null && typeof(IDataLinkPlugin).IsAssignableFrom(test) select test)
                 {
                     // The metadata value must parse as a Guid. A value that does not parse throws
                     // from Guid.Parse, and DeleteRelatedPost rethrows it to the caller.
