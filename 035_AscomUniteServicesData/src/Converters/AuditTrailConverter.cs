@@ -16,7 +16,7 @@ namespace Ascom.Unite.Services.Data.Converters
             {
                 Id = auditTrail.Id,
                 AuditData = auditTrail.AuditData,
-                AuditDataAsObject = JsonConvert.DeserializeObject<AuditTrailObjectDataContract>(auditTrail.AuditData),
+                AuditDataAsObject = string.IsNullOrEmpty(auditTrail.AuditData) ? null : JsonConvert.DeserializeObject<AuditTrailObjectDataContract>(auditTrail.AuditData),
                 AuditEntity = auditTrail.AuditEntity,
                 AuditId = auditTrail.AuditId,
                 OccuredAt = auditTrail.OccuredAt,
