@@ -22,8 +22,8 @@ namespace Ascom.Unite.Services.Data.Converters
         {
             // Kind and Integration are null-checked, but Locations and CatchNetProcedures are
             // always enumerated, and Locations is still read when excludeLocations is false, so
-            // those collections must be loaded and non-null. GroupRef and IconRef both take the
-            // kind's Id, or Guid.Empty when Kind is null.
+            // those collections must be loaded and non-null. GroupRef takes the kind's Id, or
+            // Guid.Empty when Kind is null; IconRef takes the event's own stored IconRef.
             return new EventDataContract
             {
                 Id = @event.Id,
@@ -47,7 +47,7 @@ namespace Ascom.Unite.Services.Data.Converters
                 TemplateId = @event.TemplateId,
                 LogCategory = @event.LogCategory,
                 GroupRef = @event.Kind?.Id ?? default(Guid),
-                IconRef = @event.Kind?.Id ?? default(Guid),
+                IconRef = (Guid?)@event.IconRef ?? default(Guid),
                 UniteId = @event.UniteId
             };
         }
@@ -84,7 +84,7 @@ namespace Ascom.Unite.Services.Data.Converters
                 TemplateId = @event.TemplateId,
                 LogCategory = @event.LogCategory,
                 GroupRef = @event.Kind?.Id ?? default(Guid),
-                IconRef = @event.Kind?.Id ?? default(Guid),
+                IconRef = @event.IconRef,
                 UniteId = @event.UniteId,
                 EventAssignments = @event.EventAssignments != null ? (from eventAssignment in @event.EventAssignments select eventAssignment.Convert()).ToList() : new List<EventAssignmentDataContract>()
             };
@@ -214,8 +214,8 @@ namespace Ascom.Unite.Services.Data.Converters
             target.ShowInMapping = source.ShowInMapping;
             target.AllowMapping = source.AllowMapping;
             target.LogCategory = source.LogCategory;
-            // IconRef on the contract is filled from the kind's Id by Convert, so a round trip
-            // through Convert writes that Id back here.
+            // IconRef on the contract is filled from the event's own IconRef by Convert, so a round
+            // trip through Convert writes the stored value back here.
             target.IconRef = source.IconRef;
         }
 
