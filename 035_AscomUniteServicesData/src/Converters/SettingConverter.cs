@@ -77,6 +77,7 @@ namespace Ascom.Unite.Services.Data.Converters
 
             // Group settings are always rebuilt as new Setting objects, and the previous
             // collection is dropped.
+            var previousGroupSettings = target.GroupSettings;
             target.GroupSettings = new List<Setting>();
 
             // This runs after the enum options have been merged, so a value can refer to a key
@@ -87,9 +88,10 @@ namespace Ascom.Unite.Services.Data.Converters
             {
                 foreach (var s in source.GroupSettings)
                 {
-                    var setting = new Setting();
+                    var previous = previousGroupSettings?.FirstOrDefault(a => a.Id == s.Id);
+                    var setting = new Setting { Value = previous?.Value };
 
-                    setting.Populate(s, context, preserveValue);
+                    setting.Populate(s, context, preserveValue && previous != null);
 
                     target.GroupSettings.Add(setting);
                 }
