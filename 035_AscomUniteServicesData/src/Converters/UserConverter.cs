@@ -309,11 +309,11 @@ namespace Ascom.Unite.Services.Data.Converters
 
             result.MessagingGroups = user.MessagingGroupUsers.Where(item => item.MessagingGroup.SendKind != MessagingGroupSendKind.Settings).Select(item => new MessagingGroupDataContract
             {
-                Id = item.Id
+                Id = item.MessagingGroup.Id
             });
             result.SettingsGroups = user.MessagingGroupUsers.Where(item => item.MessagingGroup.SendKind == MessagingGroupSendKind.Settings).Select(item => new MessagingGroupDataContract
             {
-                Id = item.Id
+                Id = item.MessagingGroup.Id
             });
 
             return result;
