@@ -98,14 +98,21 @@ namespace Ascom.Unite.Services.Data.DataPopulation
 
                         if (currentRoleAssFromDatabase != null)
                         {
-                            // Links are only ever added here, never removed. A role association
-                            // that is dropped from the file stays linked to its group.
+                            // Links are added and removed here. A role association that is
+                            // dropped from the file is unlinked from its group.
                             var existingIds = currentRoleAssFromDatabase.RoleAssociations.Select(item => item.Id);
 
                             //Add new roles
                             foreach (var additionalRoleAssication in parsedGroup.RoleAssociations.Where(item => !existingIds.Contains(item.Id)))
                             {
                                 currentRoleAssFromDatabase.RoleAssociations.Add(additionalRoleAssication);
+                            }
+
+                            //Remove removed roles
+                            var itemsToRemove = currentRoleAssFromDatabase.RoleAssociations.Where(item => parsedGroup.RoleAssociations.All(parsedItem => parsedItem.Id != item.Id)).ToList();
+                            foreach (var itemToRemove in itemsToRemove)
+                            {
+                                currentRoleAssFromDatabase.RoleAssociations.Remove(itemToRemove);
                             }
                         }
                     }
