@@ -189,9 +189,10 @@ namespace Ascom.Unite.Services.Data.DataPopulation
               {
                 foreach (var condition in conditionsToRemove)
                 {
-                  // This removes the condition from the template's collection. The change is saved
+                  // This removes the condition from the template's collection and deletes its row. The change is saved
                   // together with everything else at the end.
                   existing.ConditionTemplates.Remove(condition);
+                  context.EventConditionTemplates.Remove(condition);
                 }
               }
             }
