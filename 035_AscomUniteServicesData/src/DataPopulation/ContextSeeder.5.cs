@@ -174,8 +174,8 @@ namespace Ascom.Unite.Services.Data.DataPopulation
                     var newStaticEventElementValue = new StaticEventElementValueTemplate
                     {
                         Id = Guid.NewGuid(),
-                        EventTemplate = context.EventTemplates.Single(e => e.Id == eventTemplate.Id),
-                        EventElementTemplate = context.EventElementTemplates.Single(e => e.Id == staticEventElementValue.EventElementTemplate.Id),
+                        EventTemplate = context.EventTemplates.Find(eventTemplate.Id) ?? eventTemplate,
+                        EventElementTemplate = context.EventElementTemplates.Find(staticEventElementValue.EventElementTemplate.Id) ?? staticEventElementValue.EventElementTemplate,
                         StaticValue = staticEventElementValue.StaticValue,
                     };
 
