@@ -239,6 +239,7 @@ namespace Ascom.Unite.Services.Data.DataPopulation
                         IsBase = true
                     };
                     context.WorkShifts.Add(baseShift);
+                    context.SaveChanges();
                     var orgId = assignmentArea.Organizations.First().Id;
                     // This may be null when the area has no local team. Work shift assignments
                     // then get no team.
