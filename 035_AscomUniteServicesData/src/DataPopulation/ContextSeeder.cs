@@ -28,8 +28,10 @@ namespace Ascom.Unite.Services.Data.DataPopulation
         public static bool Seed(string connectionString)
         {
             // Turns off auditing for the seed writes. Every step below runs while this static flag
-            // is true, and line 251 turns it back on.
+            // is true, and the finally block at the end turns it back on.
             Context.DoNotAudit = true;
+            try
+            {
             // The version is the file version of this assembly. It is compared with the version
             // stored by the last recorded seed.
             var exeVersion = new Version(FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion);
@@ -270,8 +272,12 @@ namespace Ascom.Unite.Services.Data.DataPopulation
                 }
             }
 
-            Context.DoNotAudit = false;
             return true;
+            }
+            finally
+            {
+                Context.DoNotAudit = false;
+            }
         }
 
         private static void MarkAllActiveDirectoryGroupsForResync(string connectionString)
