@@ -14,7 +14,7 @@ namespace Ascom.Unite.Services.Data.Migrations
                     {
                         Id = c.Int(nullable: false, identity: true),
                         RowVersion = c.Binary(nullable: false, fixedLength: true, timestamp: true, storeType: "rowversion"),
-                        ApplicationIdentifier = c.String(nullable: false),
+                        ApplicationIdentifier = c.String(nullable: false, maxLength: 450),
                         ApplicationClientId = c.Guid(nullable: false),
                         LoginEnabled = c.Boolean(nullable: false),
                     })
