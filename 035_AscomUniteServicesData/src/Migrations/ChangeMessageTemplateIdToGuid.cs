@@ -30,13 +30,13 @@ namespace Ascom.Unite.Services.Data.Migrations
         
         public override void Down()
         {
-            AddColumn("Platform.MessageTemplates", "MessageTemplateId", c => c.Guid(nullable: false));
             DropForeignKey("Platform.DataLinks", "MessageTemplate_Id", "Platform.MessageTemplates");
             DropIndex("Platform.DataLinks", new[] { "MessageTemplate_Id" });
             // Reversing reintroduces an identity key, so templates get new integer ids and
             // existing links are lost.
             DropPrimaryKey("Platform.MessageTemplates");
             RenameColumn(table: "Platform.MessageTemplates", name: "Id", newName: "MessageTemplateId");
+            AlterColumn("Platform.MessageTemplates", "MessageTemplateId", c => c.Guid(nullable: false));
             AddColumn("Platform.MessageTemplates", "Id", c => c.Int(nullable: false, identity: true));
             DropColumn("Platform.DataLinks", "MessageTemplate_Id");
             AddColumn("Platform.DataLinks", "MessageTemplate_Id", c => c.Int());
