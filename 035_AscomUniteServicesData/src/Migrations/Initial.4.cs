@@ -21,7 +21,7 @@ namespace Ascom.Unite.Services.Data.Migrations
                     {
                         Id = c.Int(nullable: false, identity: true),
                         RowVersion = c.Binary(nullable: false, fixedLength: true, timestamp: true, storeType: "rowversion"),
-                        ConfigurationProfileId = c.Guid(nullable: false),
+                        ConfigurationProfileId = c.Int(nullable: false),
                         UserName = c.String(nullable: false, maxLength: 128),
                         PasswordHash = c.String(nullable: false),
                         LastOperation = c.DateTime(nullable: false),
@@ -31,7 +31,7 @@ namespace Ascom.Unite.Services.Data.Migrations
                         AsaAuthLevel = c.Int(nullable: false),
                     })
                 .PrimaryKey(t => t.Id)
-                .ForeignKey("dbo.Profiles", t => t.ConfigurationProfileId, cascadeDelete: true)
+                .ForeignKey("dbo.Profiles", t => t.ConfigurationProfileId, cascadeDelete: false)
                 .ForeignKey("dbo.Profiles", t => t.Id_Profile, cascadeDelete: true)
                 .Index(t => t.ConfigurationProfileId)
                 .Index(t => t.Id_Profile);
@@ -58,7 +58,7 @@ namespace Ascom.Unite.Services.Data.Migrations
                         ResourcesAdministratorCanAccessByRest = c.Boolean(nullable: false),
                         ResourcesAdministratorCanAccessDirectly = c.Boolean(nullable: false),
                         UseAnonymous = c.Boolean(nullable: false),
-                        Owner_Id = c.Guid(),
+                        Owner_Id = c.Int(),
                         LogicalDeviceId = c.String(),
                         ExternalId = c.String(),
                         ObjectUri = c.String(),
@@ -204,7 +204,7 @@ namespace Ascom.Unite.Services.Data.Migrations
                     })
                 .PrimaryKey(t => t.Id)
                 .ForeignKey("Content.Contents", t => t.Owner_Id)
-                .ForeignKey("Content.Contents", t => t.Id_ContainerWithLock, cascadeDelete: true)
+                .ForeignKey("Content.Contents", t => t.Id_ContainerWithLock, cascadeDelete: false)
                 .Index(t => t.URI, unique: true, name: "IX_URI")
                 .Index(t => t.Owner_Id)
                 .Index(t => t.Id_ContainerWithLock);
@@ -226,7 +226,7 @@ namespace Ascom.Unite.Services.Data.Migrations
                     })
                 .PrimaryKey(t => t.Id)
                 .ForeignKey("Content.Contents", t => t.Id_Content, cascadeDelete: true)
-                .ForeignKey("Content.Contents", t => t.Id_ContainerWithLock, cascadeDelete: true)
+                .ForeignKey("Content.Contents", t => t.Id_ContainerWithLock, cascadeDelete: false)
                 .Index(t => t.Id_Content)
                 .Index(t => t.Id_ContainerWithLock);
             
