@@ -17,8 +17,8 @@ namespace Ascom.Unite.Services.Data.Migrations
             // pointing at it (ApplicationSettings, DataLinks) must be removed before its key and
             // table can go.
             DropPrimaryKey("Platform.Applications");
-            // ApplicationSettings is created while the old Applications table still exists, and
-            // its foreign key is declared here against the name Platform.Applications.
+            // ApplicationSettings is created while the old Applications table still exists; its
+            // foreign key to Platform.Applications is added once that table has been recreated.
             CreateTable(
                 "dbo.ApplicationSettings",
                 c => new
@@ -33,7 +33,6 @@ namespace Ascom.Unite.Services.Data.Migrations
                         XmlSettingValue = c.String(storeType: "xml"),
                     })
                 .PrimaryKey(t => new { t.ApplicationIdentifier, t.SettingKey })
-                .ForeignKey("Platform.Applications", t => t.ApplicationIdentifier)
                 .Index(t => t.ApplicationIdentifier);
             
             // Every link column except Application_ApplicationIdentifier cascades on delete, so
@@ -58,7 +57,6 @@ namespace Ascom.Unite.Services.Data.Migrations
                         User_Id = c.Int(nullable: false),
                     })
                 .PrimaryKey(t => t.Id)
-                .ForeignKey("Platform.Applications", t => t.Application_ApplicationIdentifier)
                 .ForeignKey("StaffAllocation.AssignmentAreas", t => t.AssignmentArea_Id, cascadeDelete: true)
                 .ForeignKey("Platform.DeviceAddresses", t => t.DeviceAddress_Id, cascadeDelete: true)
                 .ForeignKey("StaffAllocation.EventKinds", t => t.EventKind_Id, cascadeDelete: true)
@@ -89,6 +87,8 @@ namespace Ascom.Unite.Services.Data.Migrations
                         SortIndex = c.String(nullable: false),
                     })
                 .PrimaryKey(t => t.ApplicationIdentifier);
+            AddForeignKey("dbo.ApplicationSettings", "ApplicationIdentifier", "Platform.Applications", "ApplicationIdentifier");
+            AddForeignKey("Platform.DataLinks", "Application_ApplicationIdentifier", "Platform.Applications", "ApplicationIdentifier");
             
             // IsActive is non-nullable, so each column is added to the freshly created, empty
             // table, where no existing rows need a default.
