@@ -364,14 +364,13 @@ namespace Ascom.Unite.Services.Data.Repositories
                 DriverConverter.Populate(dbDriver, driver);
                 dbDriver.LastUpdate = DateTime.Now;
 
-                // Runs before driver.Settings is null-checked, so a call whose Settings is null
-                // throws here whenever the driver already has settings. Every stored setting whose
+                // A call whose Settings is null leaves the stored settings untouched. Every stored setting whose
                 // Id is absent from the incoming list is marked Deleted, so the incoming list is
                 // the complete set, not a partial patch. ToList takes a snapshot so the loop does
                 // not walk the live collection while entries change state.
                 foreach (var setting in dbDriver.Settings.ToList())
                 {
-                    if (driver.Settings.All(s => s.Id != setting.Id))
+                    if (driver.Settings != null && driver.Settings.All(s => s.Id != setting.Id))
                         db.Entry(setting).State = EntityState.Deleted;
                 }
 
