@@ -98,9 +98,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // It is required to iterate through a list in order to remove setting in database.
                 foreach (var setting in existingIps.Settings.ToList())
                 {
-                    // This dereferences ips.Settings before the null check below, so a client
-                    // sending a null list throws here rather than deleting all settings.
-                    if (ips.Settings.All(s => s.Id != setting.Id))
+                    // A client sending a null list leaves the existing settings in place.
+                    if (ips.Settings != null && ips.Settings.All(s => s.Id != setting.Id))
                     {
                         context.Entry(setting).State = EntityState.Deleted;
                     }
