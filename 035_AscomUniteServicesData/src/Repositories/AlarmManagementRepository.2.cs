@@ -184,10 +184,9 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             using (var context = new Context(this.dtn))
             {
-                // Here the converter is called inside the IQueryable projection. This relies on
-                // the provider accepting the call, unlike the in-memory conversion used by the
-                // other readers.
-                return context.EventElements.Select(item => EventElementConverter.Convert(item)).ToList();
+                // The first ToList runs the query, so the converter is applied in memory, like the
+                // conversion used by the other readers.
+                return context.EventElements.ToList().Select(item => EventElementConverter.Convert(item)).ToList();
             }
         }
 
