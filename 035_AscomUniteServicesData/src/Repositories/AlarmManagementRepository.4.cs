@@ -139,12 +139,12 @@ namespace Ascom.Unite.Services.Data.Repositories
 				{
 					if (integration.Template.EventManagerVersion < 2)
 					{
-						// Version 1 and lower event-manager templates share the first event
-						// manager found; no availability check is made here, so a caller should
-						// run AssertAvailableEventManager first.
+						// Version 1 and lower event-manager templates take the first event
+						// manager not yet linked to an integration, or the first found when none
+						// is free; a caller should run AssertAvailableEventManager first.
 						if (context.EventManagers.Any())
 						{
-							model.EventManager = context.EventManagers.First();
+							model.EventManager = context.EventManagers.FirstOrDefault(e => e.Integration == null) ?? context.EventManagers.First();
 							// The shared event manager's current database is reset to its factory
 							// database, and the save below persists that reset along with the new
 							// integration.
