@@ -67,12 +67,12 @@ namespace Ascom.Unite.Services.Data.Repositories
             using (var context = new Context(dtn))
             {
                 // get the single audit item
-                var audit = context.ConfigAudit.SingleOrDefault();
+                var audit = context.ConfigAudit.SingleOrDefault(item => item.Id == configAuditDataContract.Id);
                 // deserialize each json into <see cref="JsonAuditDataContract"/>, create one if object is empty
-                var auditJson = JsonConvert.DeserializeObject<List<JsonAuditDataContract>>(Encoding.ASCII.GetString(audit.JsonData)) ?? new List<JsonAuditDataContract>();
-                // The incoming JsonData is decoded as ASCII, like the stored value, and a null
+                var auditJson = JsonConvert.DeserializeObject<List<JsonAuditDataContract>>(Encoding.UTF8.GetString(audit.JsonData)) ?? new List<JsonAuditDataContract>();
+                // The incoming JsonData is decoded as UTF-8, like the stored value, and a null
                 // JSON result becomes an empty list, so a body of "null" prepends nothing.
-                var newJson = JsonConvert.DeserializeObject<List<JsonAuditDataContract>>(Encoding.ASCII.GetString(configAuditDataContract.JsonData)) ?? new List<JsonAuditDataContract>();
+                var newJson = JsonConvert.DeserializeObject<List<JsonAuditDataContract>>(Encoding.UTF8.GetString(configAuditDataContract.JsonData)) ?? new List<JsonAuditDataContract>();
                 // create a list of <see cref="JsonAuditDataContract"/> then merge the two objects
                 var combinedJson = new List<JsonAuditDataContract>();
                 // New entries go first so the stored history stays newest-first: stored [A,B] plus
@@ -82,7 +82,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // stored array and never trim it.
                 combinedJson.AddRange(auditJson);
                 // serialize the combined object and then convert it to db model
-                audit.JsonData = Encoding.ASCII.GetBytes(JsonConvert.SerializeObject(combinedJson));
+                audit.JsonData = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(combinedJson));
                 // The whole merged array replaces the old bytes in one save, so the old and new
                 // entries are committed together.
                 context.SaveChanges();
