@@ -77,7 +77,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             using (var killCommand = new SqlCommand(@"
              USE master; 
 
-             DECLARE @databaseName VARCHAR(50);
+             DECLARE @databaseName SYSNAME;
              SET @databaseName = @dbName;
 
              declare @kill varchar(8000) = '';
@@ -88,8 +88,8 @@ namespace Ascom.Unite.Services.Data.Repositories
              exec (@kill);", new SqlConnection(dtn)))
             {
                 killCommand.CommandType = CommandType.Text;
-                // The name is passed to the batch as a parameter and copied into a 50-character
-                // variable, so longer names are cut before db_id looks them up.
+                // The name is passed to the batch as a parameter and copied into a sysname
+                // variable, which holds any database name in full before db_id looks it up.
                 killCommand.Parameters.AddWithValue("@dbName", dbName);
                 killCommand.Connection.Open();
                 killCommand.ExecuteNonQuery();
