@@ -579,12 +579,11 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns></returns>
         public IEnumerable<EhrTranslationTableDataContract> GetUnusedTranslationTables(int ehrIntegrationId)
         {
-            // Returns tables that no mapping uses, across all integrations; the id parameter is
-            // not applied.
+            // Returns tables of the given integration that no mapping uses.
             using (var context = new Context(this.connectionString))
             {
                 return context.TranslationTables
-                    .Where(a => !a.Mappings.Any())
+                    .Where(a => a.EhrIntegration.Id == ehrIntegrationId && !a.Mappings.Any())
                     .ToList()
                     .Select(a => EhrTranslationTableConverter.Convert(a))
                     .ToList();
