@@ -124,8 +124,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         private static void RemoveDuplicateLocations(IEnumerable<LocationDataContract> locations, ICollection<LocationDataContract> join)
         {
-            // Ids are captured up front, so an Id removed earlier can still match and make Single
-            // throw.
+            // Ids are captured up front and dropped as their locations are removed.
             var ids = join.Select(item => item.Id).ToList();
 
             foreach (var item in locations)
@@ -139,6 +138,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                         // dropped.
                         var parent = join.Single(c => c.Id == child.Id);
                         join.Remove(parent);
+                        ids.Remove(child.Id);
                     }
                 }
             }
