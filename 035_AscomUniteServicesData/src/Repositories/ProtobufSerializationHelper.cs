@@ -265,7 +265,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     RealUserId = wsa is { User: not null, User.IsHidden: false } ? wsa.User.Id :
                                  wsa is { DeviceAddress: not null, DeviceAddress.DeviceTypeWithCategory.ShareKind: DeviceShareKindDataContract.Shared } ? wsa.DeviceAddress?.CurrentUser?.Id : default,
                     MessagingUserId = wsa.DeviceAddress is not null ? wsa.DeviceAddress.User.Id :
-                                      wsa.User.SharedDeviceAddresses != null && wsa.User.SharedDeviceAddresses.Any() ? wsa.User.Id : default(int?),
+                                      wsa.User?.SharedDeviceAddresses != null && wsa.User.SharedDeviceAddresses.Any() ? wsa.User.Id : default(int?),
                     DeviceShareKind = (int?)wsa.DeviceAddress?.DeviceTypeWithCategory.ShareKind,
 
                     TeamRoleCombinationBlobItems = wsa.TeamRoleCombinations != null ? wsa.TeamRoleCombinations.Select(trc => new TeamRoleCombinationBlobItem
