@@ -166,9 +166,8 @@ namespace Ascom.Unite.Services.Data.Repositories
             foreach (int orgId in orgIds)
             {
                 // Each organization id must match exactly one organization in this module. An
-                // unknown id gives null from SingleOrDefault and throws on Roles, after the role
-                // has already been saved.
-                context.SourceOrganizations.SingleOrDefault(o => o.SourceId == orgId && o.Module.Id == module.Id).Roles.Add(sourceRoleItem);
+                // unknown id gives null from SingleOrDefault and is skipped.
+                context.SourceOrganizations.SingleOrDefault(o => o.SourceId == orgId && o.Module.Id == module.Id)?.Roles.Add(sourceRoleItem);
             }
             context.SaveChanges();
 
@@ -190,7 +189,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             if (orgIds.IsNullOrEmpty()) orgIds = context.SourceOrganizations.Where(o => o.Module.Id == module.Id).Select(o => o.SourceId).ToArray();
             foreach (int orgId in orgIds)
             {
-                context.SourceOrganizations.SingleOrDefault(o => o.SourceId == orgId && o.Module.Id == module.Id).Needs.Add(sourceNeedItem);
+                context.SourceOrganizations.SingleOrDefault(o => o.SourceId == orgId && o.Module.Id == module.Id)?.Needs.Add(sourceNeedItem);
             }
             context.SaveChanges();
 
@@ -218,13 +217,13 @@ namespace Ascom.Unite.Services.Data.Repositories
             RelatedDeviceConverter.Populate(relatedDeviceItem, Modules.Services.Converters.RelatedDeviceConverter.Convert(relatedDevice));
             context.RelatedDevices.Add(relatedDeviceItem);
             context.SaveChanges();
-            // Each covering location id must exist in this module. An unknown id makes
-            // SingleOrDefault return null and the Add throws.
+            // Each covering location id is looked up in this module. An unknown id makes
+            // SingleOrDefault return null and is skipped.
             if (relatedDevice.CoveringLocIds != null)
             {
                 foreach (int locId in relatedDevice.CoveringLocIds)
                 {
-                    context.SourceLocations.SingleOrDefault(o => o.SourceId == locId && o.Module.Id == module.Id).RelatedDevices.Add(relatedDeviceItem);
+                    context.SourceLocations.SingleOrDefault(o => o.SourceId == locId && o.Module.Id == module.Id)?.RelatedDevices.Add(relatedDeviceItem);
                 }
             }
             // An unknown LocId leaves SourceLocation null instead of throwing.
@@ -280,7 +279,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             if (orgIds.IsNullOrEmpty()) orgIds = context.SourceOrganizations.Where(o => o.Module.Id == module.Id).Select(o => o.SourceId).ToArray();
             foreach (int orgId in orgIds)
             {
-                context.SourceOrganizations.SingleOrDefault(o => o.SourceId == orgId && o.Module.Id == module.Id).Roles.Add(sourceRoleModel);
+                context.SourceOrganizations.SingleOrDefault(o => o.SourceId == orgId && o.Module.Id == module.Id)?.Roles.Add(sourceRoleModel);
             }
             context.SaveChanges();
 
@@ -301,7 +300,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             if (orgIds.IsNullOrEmpty()) orgIds = context.SourceOrganizations.Where(o => o.Module.Id == module.Id).Select(o => o.SourceId).ToArray();
             foreach (int orgId in orgIds)
             {
-                context.SourceOrganizations.SingleOrDefault(o => o.SourceId == orgId && o.Module.Id == module.Id).Needs.Add(sourceNeedModel);
+                context.SourceOrganizations.SingleOrDefault(o => o.SourceId == orgId && o.Module.Id == module.Id)?.Needs.Add(sourceNeedModel);
             }
             context.SaveChanges();
 
@@ -335,7 +334,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 foreach (int locId in relatedDevice.CoveringLocIds)
                 {
-                    context.SourceLocations.SingleOrDefault(o => o.SourceId == locId && o.Module.Id == module.Id).RelatedDevices.Add(relatedDeviceModel);
+                    context.SourceLocations.SingleOrDefault(o => o.SourceId == locId && o.Module.Id == module.Id)?.RelatedDevices.Add(relatedDeviceModel);
                 }
                 context.SaveChanges();
             }
@@ -433,9 +432,9 @@ namespace Ascom.Unite.Services.Data.Repositories
             SourceLocationConverter.Populate(sourceLocationItem, Modules.Services.Converters.SourceLocationConverter.Convert(sourceLocation));
             if (sourceLocation.EventId != null)
             {
-                // Events are matched by source id only, not limited to this module. The update
-                // path further down also filters by module.
-                sourceLocationItem.Events = context.SourceEvents.Where(a => sourceLocation.EventId.Contains(a.SourceId)).ToList();
+                // Events are matched by source id within this module. The update path further
+                // down also filters by module.
+                sourceLocationItem.Events = context.SourceEvents.Where(a => sourceLocation.EventId.Contains(a.SourceId) && a.Module.Id == module.Id).ToList();
             }
             // A negative HostId means no host. An id with no match also leaves Host null.
             sourceLocationItem.Host = null;
@@ -525,9 +524,9 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             using var context = new Context(dtn);
             // Duplicate hosts shared by several locations are removed by grouping on host Id. A
-            // location without a host gives a null here, and a.Id then throws.
+            // location without a host gives a null here, which is skipped.
             return context.SourceLocations.Where(a => sourceLocationIds.Contains(a.Id)).ToList()
-                .Select(b => b.Host).ToList().GroupBy(a => a.Id).Select(b => b.First()).ToList()
+                .Select(b => b.Host).Where(a => a != null).ToList().GroupBy(a => a.Id).Select(b => b.First()).ToList()
                 .Select(a => SourceHostConverter.Convert(a)).ToList();
         }
 
