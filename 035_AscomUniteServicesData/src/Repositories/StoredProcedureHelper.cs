@@ -443,9 +443,9 @@ namespace Ascom.Unite.Services.Data.Repositories
                     }
                 }
 
-                // The secondary check reuses the primary NumberAddress with the secondary device
-                // type. It does not use SecondaryNumberAddress.
-                string secondaryCallNumber = sldau.NumberAddress + "\t" + sldau.SecondaryDeviceTypeWithCategoryId;
+                // The secondary check uses SecondaryNumberAddress with the secondary device
+                // type.
+                string secondaryCallNumber = sldau.SecondaryNumberAddress + "\t" + sldau.SecondaryDeviceTypeWithCategoryId;
                 var userSecondaryDeviceAddresses = allValidDevices[secondaryCallNumber];
                 sldau.SecondaryDeviceWithCallIdAlreadyExistInDatabase = userSecondaryDeviceAddresses.Any() ? 1 : 0;
                 foreach (var sda in userSecondaryDeviceAddresses)
