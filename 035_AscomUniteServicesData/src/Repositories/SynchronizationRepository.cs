@@ -93,7 +93,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             using (var context = new Context(this.dtn))
             {
                 return context.MessagingGroups
-                    .Where(item => item.Module.Id == moduleId)
+                    .Where(item => item.Module.Id == moduleId && item.SendKind == (int)sendKind)
                     .SingleOrDefault(item =>
                         item.ModuleMessagingGroupId == moduleMessagingGroupId) != null;
             }
@@ -1095,8 +1095,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                     }
                 }
 
-                // The group, its category links and the IsImported flag are saved in one call, so
-                // either all of them persist or none do.
+                // The group and its category links are saved in one call, so either all of them
+                // persist or none do. A sync broadcast group has no IsImported flag.
                 context.SaveChanges();
 
                 return MessagingGroupConverter.Convert(created);
@@ -1718,7 +1718,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             using (var context = new Context(this.dtn))
             {
-                var userModel = context.SyncUsers.SingleOrDefault(item => item.CallId == callId);
+                var userModel = context.SyncUsers.SingleOrDefault(item => item.Module.Id == moduleId && item.CallId == callId);
                 if (userModel != null)
                 {
                     user = SyncUserConverter.Convert(userModel);
