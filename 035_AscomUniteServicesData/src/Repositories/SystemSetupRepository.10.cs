@@ -96,16 +96,21 @@ namespace Ascom.Unite.Services.Data.Repositories
                     .SelectMany(item => item.Organizations)
                     .Include(org => org.Parent)
                     .Where(org => org.Site.Id == siteId)
+                    .ToList()
+                    .Distinct()
                     .ToList();
 
                 var organizationsWithParent = new List<OrganizationWithParentLightDataContract>();
                 foreach (var organization in organizationAssignments)
                 {
-                    // A unit can belong to more than one area, and it then shows up once per area
-                    // in the list above. This lookup takes whichever area the database returns
-                    // first, which may include the excluded strategies.
+                    // A unit can belong to more than one area; repeats are removed from the list
+                    // above. This lookup takes the first area with an included strategy that the
+                    // database returns.
                     var assignment = context.AssignmentAreas
-                            .FirstOrDefault(area => area.Organizations.Any(org => org.Id == organization.Id));
+                            .FirstOrDefault(area => area.WorkShiftStrategy != WorkShiftStrategyEnum.Basic
+                                && area.WorkShiftStrategy != WorkShiftStrategyEnum.RoleV2Dynamic
+                                && area.WorkShiftStrategy != WorkShiftStrategyEnum.RoleV2Static
+                                && area.Organizations.Any(org => org.Id == organization.Id));
 
                         if (assignment != null)
                         {
