@@ -64,12 +64,12 @@ namespace Ascom.Unite.Services.Data.Repositories
                     foreach (var location in organization.Locations)
                     {
                         // A location losing its primary organization falls back to any other
-                        // linked organization, or to null if there is none. The current
+                        // linked organization not being deleted, or to null if there is none. The current
                         // organization then follows the primary, so it never points at a deleted
                         // row.
                         if (location.PrimaryOrganization == organization.Id)
                         {
-                            location.PrimaryOrganization = location.Organizations.FirstOrDefault(o => o.Id != organization.Id)?.Id;
+                            location.PrimaryOrganization = location.Organizations.FirstOrDefault(o => o.Id != organization.Id && !organizationsToDelete.Any(d => d.Id == o.Id))?.Id;
                         }
                         if (location.CurrentOrganization == organization.Id)
                         {
