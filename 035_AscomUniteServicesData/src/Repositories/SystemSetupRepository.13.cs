@@ -53,10 +53,11 @@ namespace Ascom.Unite.Services.Data.Repositories
 						!onlyAlarmOrMessageCapable ||
 						item.DeviceType.AlarmCapable ||
 						item.DeviceType.MessageCapable
-					).GroupBy(item => item.Category.Id, (key, group) => new Tuple<int, int>(
-						key,
-						group.SelectMany(item => item.DeviceAddresses).Count(item => !onlyAssignedToUsers || item.User != null)
-					)).ToList();
+					).GroupBy(item => item.Category.Id, (key, group) => new
+					{
+						Key = key,
+						Count = group.SelectMany(item => item.DeviceAddresses).Count(item => !onlyAssignedToUsers || item.User != null)
+					}).ToList().Select(item => new Tuple<int, int>(item.Key, item.Count)).ToList();
 			}
 		}
 
