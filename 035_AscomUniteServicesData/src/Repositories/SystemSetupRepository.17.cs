@@ -273,8 +273,8 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <summary>
         /// Moves a location to the given organization and returns the organization it now points
         /// at, or null when the location has no organizations. When the target equals the primary
-        /// organization nothing is written, but the value is still returned and cascading still
-        /// runs.
+        /// organization and the location already points there, nothing is written, but the value
+        /// is still returned and cascading still runs.
         /// </summary>
         public virtual int? SetSwingLocationToOrganization(int locationId, int toOrganization, bool cascade)
         {
@@ -282,9 +282,9 @@ namespace Ascom.Unite.Services.Data.Repositories
             using (var context = new Context(dtn))
             {
                 var location = context.Locations.Single(l => l.Id == locationId);
-                if (toOrganization == location.PrimaryOrganization)
+                if (toOrganization == location.PrimaryOrganization && location.CurrentOrganization == toOrganization)
                 {
-                    // If the selected organization is the same as primary, no need to waste the server's time
+                    // If the selected organization is the primary and already current, no need to waste the server's time
                     currentOrganization = toOrganization;
                 }
 
