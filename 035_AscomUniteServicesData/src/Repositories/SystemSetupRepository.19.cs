@@ -184,7 +184,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         // Without ids, only departments linked to CareProvider or CRM integrations are used; with
         // ids, any listed organization except a site qualifies.
         IEnumerable<Organization> organizations = organizationIds == null ? context.Integrations.Where(i => i.Template.IntegrationKind == IntegrationKind.CareProvider || i.Template.IntegrationKind == IntegrationKind.CRM).SelectMany(i => i.Organizations.Where(o => (OrganizationKind)o.Kind == OrganizationKind.Department)).Distinct().ToList()
-        : context.Organizations.Where(org => organizationIds.Contains(org.Id) && (OrganizationKind)org.Kind != OrganizationKind.Site);
+        : context.Organizations.Where(org => organizationIds.Contains(org.Id) && (OrganizationKind)org.Kind != OrganizationKind.Site).ToList();
         foreach (var org in organizations)
         {
           var roundingTimerTuple = this.AddDefaultRoundingTimer(context, org);
@@ -252,9 +252,12 @@ namespace Ascom.Unite.Services.Data.Repositories
 
     private void SetCustomKind(Context context, IEnumerable<Organization> newItems, List<OrganizationCustomKind> customKinds, List<int> addedCustomKindIds)
     {
-      foreach (var item in newItems.Where(item => item.CustomKind != null))
+      foreach (var item in newItems)
       {
-        item.CustomKind = this.AddOrGetOrganizationCustomKindFromString(context, item.CustomKind.Name, customKinds, addedCustomKindIds);
+        if (item.CustomKind != null)
+        {
+          item.CustomKind = this.AddOrGetOrganizationCustomKindFromString(context, item.CustomKind.Name, customKinds, addedCustomKindIds);
+        }
 
         // Recurses into children so nested organizations get their custom kind resolved too; the
         // shared cache keeps one kind per name across the whole tree.
