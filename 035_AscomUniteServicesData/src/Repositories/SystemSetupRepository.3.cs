@@ -310,9 +310,9 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 var capability = context.Capabilities.Single(item => item.Module.Id == moduleId);
 
-                if (capability.ModuleApi != null && capability.ModuleApi.User != null)
+                if (capability.ModuleApi != null && capability.ModuleApi.User != null && capability.ModuleApi.User.Any())
                 {
-                    // An empty but non-null User collection makes Max throw, because Max has no
+                    // An empty but non-null User collection is skipped, because Max has no
                     // element to return.
                     result = capability.ModuleApi.User.Max(item => item.Version);
                 }
