@@ -92,6 +92,11 @@ namespace Ascom.Unite.Services.Data.Repositories
                 if ((WorkShiftStrategyV2DataContract)assignmentAreaEntity.WorkShiftStrategy != assignmentArea.WorkShiftStrategyV2)
                 {
                     this.ResetAssignmentArea(assignmentArea);
+                    foreach (var entry in context.ChangeTracker.Entries().ToList())
+                    {
+                        entry.State = EntityState.Detached;
+                    }
+
                     assignmentAreaEntity = context.AssignmentAreas.Include(a => a.Zones.Select(zone => zone.ZoneLocations)).Single(item => item.Id == assignmentArea.Id);
                 }
                 else
@@ -193,9 +198,9 @@ namespace Ascom.Unite.Services.Data.Repositories
 
                 if (assignmentRole.Name != assignmentRoleEntity.UserRole.Name)
                 {
-                    // This filter runs on the incoming levels after placeholders were assigned, so
-                    // it matches the negative ids as well as the stored ones.
-                    var eventIds = assignmentRole.EventLevels.Where(el => el.Id != 0).Select(el => el.Id);
+                    // The event ids are taken from the incoming levels, so every event the role
+                    // refers to is matched.
+                    var eventIds = assignmentRole.EventLevels.Select(el => el.Event.Id).ToList();
 
                     // Update all Event names
                     foreach (var evt in context.Events.Include(e => e.Kind).Where(e => eventIds.Contains(e.Id) && e.Kind.IconRef != Guid.Empty).ToList())
