@@ -189,8 +189,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                         newRecipient.CallId = newRecipient.User.CallId;
                         newRecipient.Recipient = newRecipient.User.Firstname + " " + newRecipient.User.Lastname;
                     }
-                    // unsHost is assigned inside the loop, so once the first recipient sets it,
-                    // later recipients skip this lookup and reuse that host.
+                    // When unsHost is not given, each recipient's host is looked up on its own.
+                    var recipientUnsHost = unsHost;
                     if (string.IsNullOrEmpty(unsHost))
                     {
                         Module module = null; // if UNS is local
@@ -214,16 +214,16 @@ namespace Ascom.Unite.Services.Data.Repositories
                         {
                             // For a UspServer module, the host is built from the first server
                             // endpoint over http instead of from the module's own URL.
-                            unsHost = "http://" + context.ServerEndpoints.First().Host;
+                            recipientUnsHost = "http://" + context.ServerEndpoints.First().Host;
                         }
                         else
                         {
                             // Without a module, the host stays null.
-                            unsHost = module?.Url;
+                            recipientUnsHost = module?.Url;
                         }
                     }
 
-                    newRecipient.UnsHost = unsHost;
+                    newRecipient.UnsHost = recipientUnsHost;
 
                     context.UniteMessageRecipients.Add(newRecipient);
                 }
