@@ -260,7 +260,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // Skip and Take run in the database only because the query is ordered by Id first;
                 // the page is defined by Id order, so index is the number of rows to pass over in
                 // that order.
-                var filteredResult = users.Skip(index).Take(batchCount);
+                var filteredResult = users.Skip(index).Take(fetchBatchCount);
                 var result = new UserSearchResultDataContract
                 {
                     Index = index + filteredResult.Count(),
