@@ -250,9 +250,9 @@ namespace Ascom.Unite.Services.Data.Repositories
 
                     var deviceAddressIds =
                         groupOfItems.Select(item => item.DeviceAddressId).ToList();
-                    // ToDictionary throws on a duplicate key, so two reassigned assignments in one
-                    // work shift on the same device address make this step fail with an exception.
-                    var newUserLookup = groupOfItems.ToDictionary(item => item.DeviceAddressId, item => item.User.Id);
+                    // Reassigned assignments in one work shift on the same device address share one
+                    // entry, since they all move to that device's own user.
+                    var newUserLookup = groupOfItems.GroupBy(item => item.DeviceAddressId).ToDictionary(g => g.Key, g => g.First().User.Id);
 
                     var userAssignments = context.UserAssignments.Where(ua => ua.WorkShift.Id == groupOfItems.Key).ToList();
                     foreach (var userAssignment in userAssignments)
