@@ -170,9 +170,9 @@ namespace Ascom.Unite.Services.Data.Repositories
                 }
 
                 // IsChanged is set only when the shift is active and was not already flagged. If
-                // it was already flagged, it is cleared and ActiveShiftChanged reports false.
+                // it was already flagged, it stays flagged and ActiveShiftChanged reports false.
                 var activeShiftChanged = dbWorkshift.IsActive && !dbWorkshift.IsChanged;
-                dbWorkshift.IsChanged = activeShiftChanged;
+                dbWorkshift.IsChanged = dbWorkshift.IsChanged || activeShiftChanged;
                 // A new version is written on every call, even when nothing changed. Callers must
                 // send this version back on their next call or the version check above throws.
                 dbWorkshift.UserAssignmentsVersion = Guid.NewGuid();
