@@ -269,7 +269,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                             // Shifts are ordered by start; the first one starting after now
                             // follows the one in progress. If it is index 0, every shift is still
                             // in the future, so none is current and null is returned.
-                            return i > 0 ? workShifts[i] : null;
+                            return i > 0 ? workShifts[i - 1] : null;
                         }
                     }
 
