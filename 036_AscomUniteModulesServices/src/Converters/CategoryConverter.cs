@@ -69,9 +69,15 @@ namespace Ascom.Unite.Modules.Services.Converters
         /// <param name="source">The source module category.</param>
         public static void Populate(this Unite.Services.DataContracts.CategoryDataContract target, DataContracts.CategoryDataContract source)
         {
-            // Only the module category id is copied; the other fields of the target are left
-            // unchanged, and a null source or target throws a NullReferenceException.
+            // All module category fields are copied onto the target, and a null source or
+            // target throws a NullReferenceException.
             target.ModuleCategoryId = source.Id;
+            target.Ip = source.Ip;
+            target.Name = source.Name;
+            target.Service = source.Service;
+            target.ServiceExtension = source.ServiceExtension;
+            target.Broadcast = source.Broadcast;
+            target.Multicast = source.Multicast;
         }
     }
 }
