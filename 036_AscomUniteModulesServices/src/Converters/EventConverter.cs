@@ -66,7 +66,7 @@ namespace Ascom.Unite.Modules.Services.Converters
 				       EnableOperatorMode = serviceEvent.OperatorMode, 
 				       RunMessagingEscalation = serviceEvent.RunMessagingEscalation, 
 				       RequiresExternalClear = serviceEvent.ExternalClear, 
-				       IconRef = serviceEvent.Kind == null ? null : serviceEvent.Kind.Id.ToString(), 
+				       IconRef = serviceEvent.IconRef == Guid.Empty ? null : serviceEvent.IconRef.ToString(), 
 				       GroupRef = serviceEvent.Kind == null ? null : serviceEvent.Kind.Id.ToString(), 
 				       UniteId = serviceEvent.UniteId, 
 				       StaticEventElements =
