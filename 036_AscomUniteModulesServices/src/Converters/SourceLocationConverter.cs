@@ -77,7 +77,7 @@ namespace Ascom.Unite.Modules.Services.Converters
 				// duplicates on the module side are ignored.
 				if (serviceLocationEvents.Intersect(moduleLocation.EventId).Count() != serviceLocationEvents.Count())
 					return false;
-				if (serviceLocationEvents.Except(moduleLocation.EventId).Any())
+				if (moduleLocation.EventId.Except(serviceLocationEvents).Any())
 					return false;
 			}
 			// With no service host, only a negative module host id counts as equal; 0, which
