@@ -51,7 +51,7 @@ namespace Ascom.Unite.Modules.Services
     /// <param name="hosts">The array of location data contract.</param>
     /// <param name="organizationId">The organization Id to set locations.</param>
     /// <returns>The dynamically configurable property of this particular operation containing the state of the operation.</returns>
-    [OperationContract(Action = "SetLocations3")]
+    [OperationContract(Action = "SetLocations4")]
     [Description("Sets the location tree for an organization including swing information")]
     ResponseDataContract SetLocationTreeWithSwingInfoForOrganization(string serverId, LocationDataContract[] locations, HostDataContract[] hosts, int organizationId);
 
