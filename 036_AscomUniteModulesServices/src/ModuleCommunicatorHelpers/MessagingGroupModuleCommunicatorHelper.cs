@@ -373,9 +373,9 @@ namespace Ascom.Unite.Modules.Services.ModuleCommunicatorHelpers
                             // The raw module code is kept next to the mapped kind, so the exact
                             // status stays available.
                             userMember.MulticastModuleStatusId = member.Status;
-                            // This is local time in 12-hour format ("hh") with no AM/PM marker, so
-                            // 09:00 and 21:00 both show as 09.
-                            userMember.MulticastStatusTimestamp = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+                            // This is local time in 24-hour format ("HH"), so 09:00 and 21:00
+                            // show as 09 and 21.
+                            userMember.MulticastStatusTimestamp = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                             userMembers.Add(userMember);
                         }
                     }
