@@ -35,6 +35,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
         private OrganizationWithParentLightModel lastSelectedOrganizationWithParentLightModel;
         private readonly HashSet<string> busyWaitFor = new HashSet<string>();
         private readonly object lockObject = new object();
+        private int refreshVersion;
 
         public ObservableCollection<OrganizationModel> ActivatedOrganizations { get; private set; } =
             new ObservableCollection<OrganizationModel>();
@@ -165,6 +166,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             Dispatcher.BeginInvoke(() =>
             {
                 selectedSite = site;
+                var version = ++refreshVersion;
                 selectedByCode = true;
                 assignOrganizations.Clear();
                 ActivatedOrganizations.Clear();
@@ -198,8 +200,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                 {
                     Dispatcher.BeginInvoke(() =>
                     {
-                        // Cleared again because a later refresh may have refilled the list while
-                        // the fetch was pending.
+                        if (version != refreshVersion || task.Exception != null || task.IsCanceled)
+                        {
+                            return;
+                        }
+
+                        // A failed fetch, or one overtaken by a later refresh, is skipped above, so
+                        // only the latest refresh fills the list.
                         assignOrganizations.Clear();
                         assignOrganizations.AddRange(
                             task.Result.Where(item => hasAllOrgs || ids.Contains(item.Id)).Where(item =>
