@@ -503,8 +503,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             
             this.IsBusy = true;
             // Each busy start published under this name has to be matched by a finished event with
-            // the same name on every success path. On the faulted path neither that event nor
-            // IsBusy = false is sent.
+            // the same name on every path, including the faulted one, together with IsBusy = false.
             this.eventAggregator.GetEvent<WaitForAssignmentAreaChangedToCompleteEvent>().Publish(
                 WaitForUpdatesCompleteEventArgs.Create(WaitForUpdateCompletedAssignmentAreaName, false));
             
@@ -516,6 +515,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                     {
                         this.selectedAssignmentArea = null;
                         this.eventAggregator.GetEvent<AssignmentAreaSelectedEvent>().Publish(this.selectedAssignmentArea);
+                        Dispatcher.BeginInvoke(() =>
+                        {
+                            this.eventAggregator.GetEvent<WaitForAssignmentAreaChangedToCompleteEvent>().Publish(
+                                WaitForUpdatesCompleteEventArgs.Create(ShiftSelectorViewModel.WaitForUpdateCompletedAssignmentAreaName, true));
+                            this.IsBusy = false;
+                        });
                         return;
                     }
 
@@ -611,9 +616,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
 
                         // If the active shift falls outside the loaded window, it is appended so
                         // that ToCurrentCommand and the fallback selection can still find it.
-                        // activeIdTask.Result throws if that request faulted; only the first
-                        // task's fault is checked.
+                        // A faulted active-shift request is skipped, so nothing is appended then.
                         if (!workShiftList.Any(ws => ws.IsActive) 
+                         && !activeIdTask.IsFaulted
                          && activeIdTask.Result != null)
                         {
                             workShiftList.Add(activeIdTask.Result);
@@ -735,10 +740,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                 return;
             }
 
-            // IsBusy is set to true here but is cleared only through OnWaitForApplicationUpdates,
-            // once every waited-for source has reported finished.
-            this.IsBusy = true;
-
             // Only a WorkShiftGuiModel triggers a server fetch. Placeholder items such as
             // EmptyWorkShiftModel are ignored.
             object selectedGui = this.WorkShiftsView.CurrentItem;
@@ -751,6 +752,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
 
             if (selectedGui.GetType() == typeof(WorkShiftGuiModel))
             {
+                // IsBusy is set to true here but is cleared only through OnWaitForApplicationUpdates,
+                // once every waited-for source has reported finished.
+                this.IsBusy = true;
                 this.eventAggregator.GetEvent<WaitForAssignmentAreaChangedToCompleteEvent>().Publish(
                     WaitForUpdatesCompleteEventArgs.Create(ShiftSelectorViewModel.WaitForUpdateCompletedWorkShiftName, false));
                 var workshift = WorkShiftGuiConverter.Convert(
