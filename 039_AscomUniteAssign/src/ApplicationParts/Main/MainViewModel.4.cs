@@ -34,7 +34,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                     .OrderBy(ud => ud.DisplayName, new NaturalSortComparer())
                     .ToList();
 
-                newStaff.ForEach(deviceUser => DereferenceStaff(deviceUser, UniteFacade));
+                await Task.WhenAll(newStaff.Select(deviceUser => DereferenceStaff(deviceUser, UniteFacade)));
 
                 // Staff is cleared only after the new list is built, so a failed user fetch leaves
                 // the previous cards in place and the failure is rethrown as
@@ -51,11 +51,11 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
         }
 
         /// <summary>
-        /// async void: LoadStaff's ForEach does not await this, so the cards are added to Staff
-        /// before their device, badge and unit lookups finish, and exceptions thrown here never
-        /// reach LoadStaff's catch block.
+        /// LoadStaff awaits this for every card, so the cards are added to Staff after their
+        /// device, badge and unit lookups finish, and exceptions thrown here reach LoadStaff's
+        /// catch block.
         /// </summary>
-        private async void DereferenceStaff(DeviceWithUserModel staff, IUniteFacade facade)
+        private async Task DereferenceStaff(DeviceWithUserModel staff, IUniteFacade facade)
         {
             if (staff.User.MainDeviceAddress != null)
             {
