@@ -152,11 +152,13 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                 // Add all remaining 'Bed' and 'Toilet', that doesn't have a 'Room' parent
                 foreach (var by in bedsAndToilets.OrderBy(l => l.Name, new NaturalSortComparer()))
                 {
-                    // These rows are created without Initialize, unlike room and child rows.
+                    // These rows are initialized like room and child rows.
                     var model = new LocationWithRolesModel(hiddenLocations.Contains(by.Id), 0, null, by, roles)
                     {
                         IsNewGroup = newGroup
                     };
+
+                    model.Initialize(ShellViewModel, UniteFacade);
 
                     // Later parentless rows continue the same group.
                     newGroup = false;
