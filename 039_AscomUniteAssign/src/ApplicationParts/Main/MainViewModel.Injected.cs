@@ -17,6 +17,9 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
 {
     public partial class MainViewModel
     {
+        // Set while assign-all applies a batch whose swings were already confirmed up front.
+        private bool swingsConfirmedForBatch;
+
         private async void OnShiftSelectorRefresh(object sender, RefreshReason reason)
         {
             // A refresh that arrives while one of the warning dialogs below is still open is
@@ -217,7 +220,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
 
             // The swing confirmation comes first, so declining it leaves the staff list, the
             // history and the assignment untouched.
-            if (!CheckForSwing(assignment))
+            if (!swingsConfirmedForBatch && !CheckForSwing(assignment))
             {
                 return;
             }
@@ -409,9 +412,17 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             assignmentHistory.Record(targetAssignments);
             UndoCommand.RaiseCanExecuteChanged();
 
-            foreach (RoleAssignmentModel assignment in targetAssignments)
+            swingsConfirmedForBatch = true;
+            try
             {
-                DoAssign(assignment, false);
+                foreach (RoleAssignmentModel assignment in targetAssignments)
+                {
+                    DoAssign(assignment, false);
+                }
+            }
+            finally
+            {
+                swingsConfirmedForBatch = false;
             }
         }
 
