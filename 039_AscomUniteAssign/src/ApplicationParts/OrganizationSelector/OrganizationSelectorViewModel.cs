@@ -135,6 +135,8 @@ namespace Ascom.Unite.Assign.ApplicationParts.OrganizationSelector
             Units.Clear();
 
 	        BusyWaiter.SetBusyState(nameof(LoadDataAsync));
+	        try
+	        {
 	        var units = await UniteFacade.Organizations.GetUnitsWithAssignRightsForUser(UniteFacade.CurrentUser);
             var areas = await UniteFacade.AssignmentAreas.GetAll();
 	        // Units are matched to assignment areas by organization id; a unit with no area does
@@ -174,8 +176,12 @@ namespace Ascom.Unite.Assign.ApplicationParts.OrganizationSelector
             // With no current unit, id 0 is looked up, which normally leaves nothing selected and
             // OK disabled.
             SelectedUnit = Units.FirstOrDefault(item => item.Id == (this.ShellViewModel.CurrentUnit?.Id ?? 0));
-	        // Busy is cleared only on success; an exception in the awaits leaves the waiter busy.
-	        BusyWaiter.SetBusyState(nameof(LoadDataAsync), false);
+	        }
+	        finally
+	        {
+	            // Busy is cleared whether loading succeeds or throws.
+	            BusyWaiter.SetBusyState(nameof(LoadDataAsync), false);
+	        }
 	    }
 	}
 }
