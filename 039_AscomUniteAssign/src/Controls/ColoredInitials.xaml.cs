@@ -64,7 +64,7 @@ namespace Ascom.Unite.Assign.Controls
                 // then made non-negative, so it always lands in 0-12. When User is set, the full
                 // name is used instead, so one person keeps the same colour whatever the initials
                 // are. Example: a hash of -27 gives -27 % 13 = -1, which becomes index 1.
-                var hashIndex = Math.Abs(((string) e.NewValue).GetHashCode() % _palette.Count);
+                var hashIndex = Math.Abs(((string) e.NewValue ?? "").GetHashCode() % _palette.Count);
                 // User is read only when Text changes, so setting User after Text leaves the
                 // colour unchanged until Text changes again.
                 if (me.User != null)
@@ -72,7 +72,7 @@ namespace Ascom.Unite.Assign.Controls
                     hashIndex = Math.Abs((me.User.FirstName + me.User.LastName).GetHashCode() % _palette.Count);
                 }
 
-                var initialsText = (string) e.NewValue;
+                var initialsText = (string) e.NewValue ?? "";
 
                 me.ellipse.Fill = new SolidColorBrush(_palette[hashIndex].BackColor);
                 me.text.Foreground = new SolidColorBrush(_palette[hashIndex].TextColor);
