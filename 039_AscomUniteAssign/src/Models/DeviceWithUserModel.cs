@@ -154,10 +154,10 @@ namespace Ascom.Unite.Assign.Models
         public bool IsPersonalBadge => badge != null && !Badge.IsFunctional;
 
         /// <summary>
-        /// Prefers the call id of the device's own user; with no device this reads User.CallId and
-        /// so requires a user.
+        /// Prefers the call id of the device's own user; otherwise this reads User.CallId and is
+        /// null when there is no user.
         /// </summary>
-        public string CallId => device?.User?.CallId ?? User.CallId;
+        public string CallId => device?.User?.CallId ?? User?.CallId;
 
         public string TemporaryCallId 
         {
