@@ -154,9 +154,8 @@ namespace Ascom.Unite.Assign.Models
             if (other == null)
                 return false;
 
-            // Compares only the assigned user and device, not the role, so cells for different
-            // roles with the same assignee are equal though their hashes differ.
-            return Assigned?.User?.Id == other.Assigned?.User?.Id && Assigned?.Device?.Id == other.Assigned?.Device?.Id;
+            // Compares the role and the assigned user and device, matching GetHashCode.
+            return Role?.Id == other.Role?.Id && Assigned?.User?.Id == other.Assigned?.User?.Id && Assigned?.Device?.Id == other.Assigned?.Device?.Id;
         }
 
         public void NotifyChanged()
