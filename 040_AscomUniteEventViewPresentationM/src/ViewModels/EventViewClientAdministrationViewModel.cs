@@ -276,20 +276,21 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                 selectedCopyFromEventViewClient = value;
                 if (SelectedEventViewClient != null && selectedCopyFromEventViewClient != null)
                 {
-                    // Collection properties are assigned by reference, so after a copy the two
-                    // clients share those lists until the next selection or save rebuilds them.
+                    // Collection properties are taken from a deep copy of the source client, so
+                    // the two clients never share those lists.
                     if (selectedCopyFromEventViewClient.ClientId != NoCopyFromClientSelected)
                     {
+                        var copySource = Copy(selectedCopyFromEventViewClient);
                         SelectedEventViewClient.IsAutomatic = selectedCopyFromEventViewClient.IsAutomatic;
                         SelectedEventViewClient.IsDispatchClient = selectedCopyFromEventViewClient.IsDispatchClient;
                         SelectedEventViewClient.IsDispatchClientDefault = selectedCopyFromEventViewClient.IsDispatchClientDefault;
                         SelectedEventViewClient.Settings.EnableCallConnect = selectedCopyFromEventViewClient.Settings.EnableCallConnect;
                         SelectedEventViewClient.Settings.FixedCallConnectCallerUserId = selectedCopyFromEventViewClient.Settings.FixedCallConnectCallerUserId;
-                        SelectedEventViewClient.Settings.Organizations = selectedCopyFromEventViewClient.Settings.Organizations;
-                        SelectedEventViewClient.Settings.Views = selectedCopyFromEventViewClient.Settings.Views;
-                        SelectedEventViewClient.Settings.EventViewClientSettingProperties = selectedCopyFromEventViewClient.Settings.EventViewClientSettingProperties;
-                        SelectedEventViewClient.Settings.Locations = selectedCopyFromEventViewClient.Settings.Locations;
-                        SelectedEventViewClient.Settings.EventKinds = selectedCopyFromEventViewClient.Settings.EventKinds;
+                        SelectedEventViewClient.Settings.Organizations = copySource.Settings.Organizations;
+                        SelectedEventViewClient.Settings.Views = copySource.Settings.Views;
+                        SelectedEventViewClient.Settings.EventViewClientSettingProperties = copySource.Settings.EventViewClientSettingProperties;
+                        SelectedEventViewClient.Settings.Locations = copySource.Settings.Locations;
+                        SelectedEventViewClient.Settings.EventKinds = copySource.Settings.EventKinds;
                         RefreshUI();
                         ActiveClientHasBeenModified = true;
                     }
@@ -1151,6 +1152,10 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                 }
                 OnPropertyChanged(() => EventViewClientsCopyFrom);
             }
+            catch (Exception)
+            {
+                // The list keeps its current entry when the client cannot be fetched.
+            }
             finally
             {
                 BusyWaiter.SetBusyState("RefreshEventViewClientsById", false);
@@ -1259,11 +1264,11 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                 return false;
             }
 
-            // Save is allowed when either the organization rule or the pairing rule holds. Save()
+            // Save is allowed only when both the organization rule and the pairing rule hold. Save()
             // itself checks the organization rule alone.
             var areSelectionsValid = IsUserInterfaceViewsValid
                                      && IsDefaultViewOk 
-                                     && (IsOrganizationSelectionValid || IsPairingValid)
+                                     && (IsOrganizationSelectionValid && IsPairingValid)
                                      && CallConnectVm.CanSave;
 
             return areSelectionsValid;
@@ -1380,7 +1385,18 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
             ApiErrorResponseDataContract res = null;
             if (ex is ApiException apiEx && apiEx.ErrorCode == 500)
             {
-                res = JsonConvert.DeserializeObject<ApiErrorResponseDataContract>(apiEx.ErrorContent as string);
+                try
+                {
+                    res = JsonConvert.DeserializeObject<ApiErrorResponseDataContract>(apiEx.ErrorContent as string);
+                }
+                catch (JsonException)
+                {
+                    res = null;
+                }
+                catch (ArgumentException)
+                {
+                    res = null;
+                }
             }
             if (res == null)
             {
