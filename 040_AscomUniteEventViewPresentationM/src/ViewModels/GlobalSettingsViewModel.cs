@@ -458,9 +458,8 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                     }
                 }
 
-                // A null result is assigned too, and a later property read then dereferences a
-                // null model.
-                GlobalSettings = task.Result;
+                // A null result is replaced by an empty model, as at construction.
+                GlobalSettings = task.Result ?? new GlobalSettingsModel();
                 // The wrapper properties read through GlobalSettings and have no fields of their
                 // own, so each must be re-announced after the model is replaced.
                 OnPropertyChanged( () => EnableRtls );
