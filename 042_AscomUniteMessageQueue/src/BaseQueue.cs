@@ -329,8 +329,12 @@ namespace Ascom.Unite.MessageQueue
                                 break;
                             }
 
-                            // A message reached the buffer before the id changed; it is dropped
-                            // here without an ack or nack.
+                            // A message reached the buffer before the id changed; it is nacked
+                            // back to the broker here.
+                            if (!AutoAck)
+                            {
+                                Nack(deliveryEventArgs.DeliveryTag, true);
+                            }
                             result.HasHadWrongCorrelationId = true;
                         }
                     }
