@@ -87,6 +87,7 @@ namespace Ascom.Unite.MessageQueue
             }
 
             this.Channel.QueueDeleteNoWait(this.QueueName, false, false);
+            this.QueueDeclared = false;
         }
 
         public uint MessageCount()
