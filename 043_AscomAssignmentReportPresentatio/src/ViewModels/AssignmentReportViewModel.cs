@@ -760,12 +760,12 @@ namespace Ascom.AssignmentReport.Presentation.Module.WPF.ViewModels
                     {
                         if (!task.IsFaulted)
                         {
-                            userNameDictionary.Add(userName, task.Result);
+                            userNameDictionary[userName] = task.Result;
                             RenderLastActivationMessagePart2(activationDateTime, GetUserDisplayNameFromUserModel(task.Result));
                         }
                         else
                         {
-                            userNameDictionary.Add(userName, new UserModel { FirstName = userName });
+                            userNameDictionary[userName] = new UserModel { FirstName = userName };
                             RenderLastActivationMessagePart2(activationDateTime, userName);
                         }
                     }));
