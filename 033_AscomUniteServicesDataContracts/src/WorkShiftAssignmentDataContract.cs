@@ -40,9 +40,8 @@ namespace Ascom.Unite.Services.DataContracts
         public bool? ShiftOverlapItem { get; set; }
 
         /// <summary>
-        /// This reads User, DeviceAddress, Team and WorkShift without null checks. Only RtlsBadge
-        /// may be null.
+        /// Parts of related objects that are null are left empty.
         /// </summary>
-        public override string ToString() => $"Id:{Id}, User:{User.Id}, DeviceAddress:{DeviceAddress.Id}, Team:{Team.Name}, WorkShift:{WorkShift.Id}, Badge: {RtlsBadge?.Id}";
+        public override string ToString() => $"Id:{Id}, User:{User?.Id}, DeviceAddress:{DeviceAddress?.Id}, Team:{Team?.Name}, WorkShift:{WorkShift?.Id}, Badge: {RtlsBadge?.Id}";
     }
 }
