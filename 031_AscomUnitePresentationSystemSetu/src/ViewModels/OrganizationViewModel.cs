@@ -2513,7 +2513,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
       if (match != null)
       {
         // ensure tree node is expanded
-        if (this.SelectedOrganization?.Id != 0)
+        if (this.SelectedOrganization != null && this.SelectedOrganization.Id != 0)
         {
           this.SelectedOrganization.IsExpanded = true;
         }
@@ -2527,7 +2527,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
         {
           match.IsSelected = true;
         }
-        else
+        else if (this.SelectedOrganization != null)
         {
           this.SelectedOrganization.IsSelected = true;
         }
