@@ -363,12 +363,11 @@ namespace Ascom.Unite.Services.Data
                         ProcessRelationAuditData(addedRelationships, ref jsonAudits, EntityState.Added.ToString());
                     }
 
-                    // All audit entries from one save go into a single ConfigAudit row, as ASCII
-                    // bytes of the JSON array. Characters outside ASCII come out as '?' in the
-                    // stored JSON.
+                    // All audit entries from one save go into a single ConfigAudit row, as UTF-8
+                    // bytes of the JSON array.
                     var dbChange = new ConfigAudit
                     {
-                        JsonData = System.Text.Encoding.ASCII.GetBytes(JsonConvert.SerializeObject(jsonAudits))
+                        JsonData = System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(jsonAudits))
                     };
 
                     // The audit row itself is written by the final base.SaveChanges, together with
