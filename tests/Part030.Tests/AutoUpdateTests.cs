@@ -96,6 +96,23 @@ namespace Ascom.Unite.AutoUpdater.Tests
             Directory.Delete(location, true);
         }
 
+        [Fact]
+        public void AZipWithFolderEntriesIsApplied()
+        {
+            var location = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(location);
+            File.WriteAllText(Path.Combine(location, "Admin.exe"), "old");
+            var updateFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".zip");
+            // As most zip tools write a folder: an entry of its own, then its files.
+            File.WriteAllBytes(updateFile, Zip(("Admin.exe", "new"), ("Sub/", null), ("Sub/new.txt", "new")));
+
+            var updated = AutoUpdate.PerformUpdate(true, location, updateFile, "Admin", null, null, null);
+
+            Assert.True(updated);
+            Assert.Equal("new", File.ReadAllText(Path.Combine(location, "Sub", "new.txt")));
+            Directory.Delete(location, true);
+        }
+
         private static byte[] Zip(params (string Name, string Text)[] entries)
         {
             using (var stream = new MemoryStream())
@@ -104,6 +121,11 @@ namespace Ascom.Unite.AutoUpdater.Tests
                 {
                     foreach (var entry in entries)
                     {
+                        if (entry.Text == null)
+                        {
+                            archive.CreateEntry(entry.Name);
+                            continue;
+                        }
                         using (var writer = new StreamWriter(archive.CreateEntry(entry.Name).Open()))
                         {
                             writer.Write(entry.Text);

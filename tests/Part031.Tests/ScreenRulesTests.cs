@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Ascom.Unite.Presentation.Events;
 using Ascom.Unite.Presentation.Facades;
 using Ascom.Unite.Presentation.Facades.Models;
+using Ascom.Unite.Presentation.SystemSetup.Models;
 using Ascom.Unite.Presentation.SystemSetup.NewModels;
 using Ascom.Unite.Presentation.SystemSetup.ViewModels;
 using Ascom.Unite.Presentation.SystemSetup.ViewModels.RoundingTimer;
@@ -79,6 +82,24 @@ namespace Part031.Tests
             // Save (which Mono cannot compile: it holds a MessageBox) sends this mapping of the row.
             var added = Mapper.Map<AddUniteMessagePredefinedCommand>(message);
             Assert.Equal(("Lunch", "Break", "Back in 30"), (added.Label, added.Title, added.Message));
+        }
+
+        // The organisations come from the cache, whose answer Mono's missing dispatcher drops.
+        [Fact]
+        public void Ticks_on_a_cancelled_new_message_do_not_reach_the_next_new_message()
+        {
+            var events = new EventAggregator();
+            var messages = new UniteMessagingSettingsShellViewModel(events, new RegionManager(), new LastSiteSelectedEvent(events));
+            var organizations = (ObservableCollection<OrganizationUiModel>)typeof(UniteMessagingSettingsShellViewModel)
+                .GetField("organizations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(messages);
+            organizations.Add(new OrganizationUiModel { Id = 2, Name = "Ward 2" });
+
+            messages.AddCommand.Execute(null);
+            messages.CurrentEditMessage.Organizations.Single().IsSelected = true;
+            messages.CancelEditCommand.Execute(messages.CurrentEditMessage);
+            messages.AddCommand.Execute(null);
+
+            Assert.False(messages.CurrentEditMessage.Organizations.Single().IsSelected);
         }
 
         // The server's answer to the dialog's role query; everything else is the real facade.

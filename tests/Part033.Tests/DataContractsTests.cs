@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -136,5 +137,40 @@ public class DataContractsTests
         Assert.Empty(AccessGroupsNotification.Parse(new NotificationData { JsonContent = "{\"Groups\":[]}" }).Users);
 
         Assert.Equal(3, ActiveDirectoryNotification.Parse(new NotificationData { JsonContent = "{\"SiteId\":3}" }).SiteId);
+    }
+
+    [Fact]
+    public void ServerSideValuesReachTheClientThroughTheWire()
+    {
+        Assert.True(RoundTrip(new UserDataContract { PinHash = "hash" }).HasEncryptedPin);
+        Assert.Equal(new[] { 4, 5 }, RoundTrip(new AssignmentRoleWithCompetenceCredentialIds { CompetenceCredentialIds = new List<int> { 4, 5 } }).CompetenceCredentialIds);
+        Assert.Equal(new[] { 6 }, RoundTrip(new AssignmentRoleWithMessagingGroupIds { MessagingGroupIds = new List<int> { 6 } }).MessagingGroupIds);
+    }
+
+    [Fact]
+    public void EqualIdNamesAreOneKey()
+    {
+        var names = new HashSet<IdNameDataContract> { new IdNameDataContract { Id = 1, Name = "Ward" }, new IdNameDataContract { Id = 1, Name = "Ward" } };
+
+        Assert.Single(names);
+        Assert.False(new IdNameDataContract { Id = 1, Name = "Ward" }.Equals(new IdNameDataContract { Id = 1, Name = null }));
+    }
+
+    [Fact]
+    public void ContractsWithoutTheirRelatedObjectsStillFormat()
+    {
+        Assert.Contains("R:3", new EventLevelDataContract { AssignmentRoleId = 3 }.ToString());
+        Assert.Contains("Id:7", new WorkShiftAssignmentDataContract { Id = 7, User = new UserDataContract(), DeviceAddress = new DeviceAddressDataContract(), WorkShift = new WorkShiftDataContract() }.ToString());
+    }
+
+    [Fact]
+    public void RedirectedAlertKeepsItsTargetsWhenParsed()
+    {
+        var sent = AlertNotification.AlertRedirectionOccurred(3, new[] { 1, 2 }, new[] { 4 });
+
+        var received = AlertNotification.Parse(new NotificationData { JsonContent = sent.JsonContent });
+
+        Assert.Equal(new[] { 1, 2 }, received.UserIds);
+        Assert.Equal(new[] { 4 }, received.GroupIds);
     }
 }

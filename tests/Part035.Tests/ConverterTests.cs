@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Ascom.Unite.Services.Data.Converters;
 using Ascom.Unite.Services.Data.Models;
@@ -67,6 +68,34 @@ namespace Part035.Tests
             back.Populate(contract);
             Assert.Equal(("Day", "400", "day team", (int?)2, true, "9"),
                 (back.Name, back.CallId, back.Description, back.SettingGroupPriority, back.PermitDiversion, back.MulticastMessagingGroupNumber));
+        }
+
+        [Fact]
+        public void EventKeepsItsOwnIconRefThroughConvertAndPopulate()
+        {
+            var kindId = Guid.NewGuid();
+            var iconRef = Guid.NewGuid();
+            var stored = new Event { Id = 9, Name = "Call", Kind = new EventKind { Id = kindId, Name = "Nurse" }, IconRef = iconRef };
+
+            var contract = stored.Convert();
+            Assert.Equal((kindId, iconRef), (contract.GroupRef, contract.IconRef));
+            Assert.Equal(iconRef, stored.ConvertEventWithEventAssignment().IconRef);
+
+            stored.Populate(contract);
+            Assert.Equal(iconRef, stored.IconRef);
+        }
+
+        [Fact]
+        public void SmallUserCarriesTheIdsOfItsGroups()
+        {
+            var user = new User { Id = 11, Username = "ann" };
+            user.MessagingGroupUsers.Add(new MessagingGroupUser { Id = 100, User = user, MessagingGroup = new MessagingGroup { Id = 4, SendKind = MessagingGroupSendKind.Sequential } });
+            user.MessagingGroupUsers.Add(new MessagingGroupUser { Id = 101, User = user, MessagingGroup = new MessagingGroup { Id = 5, SendKind = MessagingGroupSendKind.Settings } });
+
+            var contract = user.ConvertSmall();
+
+            Assert.Equal(4, Assert.Single(contract.MessagingGroups).Id);
+            Assert.Equal(5, Assert.Single(contract.SettingsGroups).Id);
         }
     }
 }

@@ -130,5 +130,19 @@ namespace Part035.Tests
             Assert.Equal((9, (int?)10), (shift.TeamRoleCombinations.Single().TeamId, shift.TeamRoleCombinations.Single().RoleId));
             Assert.Empty(dynamicUsers);
         }
+
+        [Fact]
+        public void TeamOnlyShiftAssignmentSurvivesTheProtobufBlob()
+        {
+            var teamOnly = new List<WorkShiftAssignmentSmallDataContract> { new WorkShiftAssignmentSmallDataContract { Id = 4, WorkShiftId = 3, Team = new TeamDataContract { Id = 9 } } };
+
+            var bytes = ProtobufSerializationHelper.SerializeActivatedAssignments(null, teamOnly, null, null, null, null, null);
+
+            var shifts = new List<WorkShiftAssignmentLiteDataContract>();
+            ProtobufSerializationHelper.DeserializeActivatedAssignments(bytes, 3, new List<UserAssignmentLiteDataContract>(), shifts, 0, new List<UserAssignmentLiteDataContract>(), new List<WorkShiftAssignmentLiteDataContract>(), 0,
+                new List<UserAssignmentLiteDataContract>(), new List<WorkShiftAssignmentLiteDataContract>(), new List<UserAssignmentLiteDataContract>());
+            var shift = shifts.Single();
+            Assert.Equal((4, 9, 0, (int?)null), (shift.Id, shift.TeamId, shift.UserId, shift.MessagingUserId));
+        }
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
 using Ascom.Unite.Modules.Services;
 using Ascom.Unite.Modules.Services.Converters;
 using Ascom.Unite.Modules.Services.DataContracts;
@@ -10,6 +13,7 @@ using Ascom.Unite.Services.Exceptions;
 using Xunit;
 using ModuleUser = Ascom.Unite.Modules.Services.DataContracts.UserDataContract;
 using ModuleCategory = Ascom.Unite.Modules.Services.DataContracts.CategoryDataContract;
+using ModuleLocation = Ascom.Unite.Modules.Services.DataContracts.LocationDataContract;
 using ServiceUser = Ascom.Unite.Services.DataContracts.UserDataContract;
 using ServiceCategory = Ascom.Unite.Services.DataContracts.CategoryDataContract;
 using Commands = Ascom.Unite.Services.Commands.DataContracts;
@@ -48,6 +52,44 @@ namespace Part036.Tests
             public void DeleteAllMulticastMessagingGroups(ModuleDataContract module) => throw new NotSupportedException();
         }
 
+        // Records which location operation the module host dispatched a call to.
+        [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
+        private class RecordingLocationService : ILocationService
+        {
+            public string Called;
+            public ResponseDataContract SetLocationTreeV1(string serverId, LocationDataContractV1[] locations) => throw new NotSupportedException();
+            public ResponseDataContract SetLocationTree(string serverId, LocationDataContractV3And4[] locations, HostDataContract[] hosts) => throw new NotSupportedException();
+            public ResponseDataContract SetLocationTreeForOrganization(string serverId, LocationDataContractV5[] locations, HostDataContract[] hosts, int organizationId) { Called = "organization"; return new ResponseDataContract(); }
+            public ResponseDataContract SetLocationTreeWithSwingInfoForOrganization(string serverId, ModuleLocation[] locations, HostDataContract[] hosts, int organizationId) { Called = "swing"; return new ResponseDataContract(); }
+            public ResponseDataContract UpdateLocations(string serverId, ModuleLocation[] locations) => throw new NotSupportedException();
+            public ResponseDataContract SetSwingLocations(string serverId, SwingLocationDataContract[] swingLocations) => throw new NotSupportedException();
+        }
+
+        [Fact]
+        public void Module_host_serves_the_organization_and_the_swing_location_trees_apart()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var address = new Uri($"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/LocationService");
+            listener.Stop();
+            var service = new RecordingLocationService();
+            var host = new ServiceHost(service);
+            host.AddServiceEndpoint(typeof(ILocationService), new BasicHttpBinding(), address);
+            host.Open();
+            try
+            {
+                var channel = new ChannelFactory<ILocationService>(new BasicHttpBinding(), new EndpointAddress(address)).CreateChannel();
+                channel.SetLocationTreeWithSwingInfoForOrganization("server", new ModuleLocation[0], new HostDataContract[0], 1);
+                Assert.Equal("swing", service.Called);
+                channel.SetLocationTreeForOrganization("server", new LocationDataContractV5[0], new HostDataContract[0], 1);
+                Assert.Equal("organization", service.Called);
+            }
+            finally
+            {
+                host.Close();
+            }
+        }
+
         [Fact]
         public void Category_converts_to_the_server_form_and_back_keeping_the_module_id()
         {
@@ -60,6 +102,21 @@ namespace Part036.Tests
             ModuleCategory back = server.Convert();
             Assert.Equal(new object[] { 12, "Dect", "127.0.0.1", "DECT", "x", true, true },
                 new object[] { back.Id, back.Name, back.Ip, back.Service, back.ServiceExtension, back.Broadcast, back.Multicast });
+        }
+
+        [Fact]
+        public void Server_records_take_every_change_a_module_reports()
+        {
+            // A category whose name, ip and flags changed on the module is updated in full.
+            var stored = new ServiceCategory { Id = 3, ModuleCategoryId = 12, Name = "Old" };
+            stored.Populate(new ModuleCategory { Id = 12, Name = "Dect", Ip = "127.0.0.1", Service = "DECT", ServiceExtension = "x", Broadcast = true, Multicast = true });
+            Assert.Equal(new object[] { 3, 12, "Dect", "127.0.0.1", "DECT", "x", true, true },
+                new object[] { stored.Id, stored.ModuleCategoryId, stored.Name, stored.Ip, stored.Service, stored.ServiceExtension, stored.Broadcast, stored.Multicast });
+
+            // A location to which the module added an event counts as changed.
+            var serviceLocation = new SourceLocationDataContract { SourceId = 5, Host = new SourceHostDataContract { Id = 4 }, Events = new[] { new SourceEventDataContract { SourceId = 1 } } };
+            Assert.True(new SourceLocationModuleDataContract { Id = 5, HostId = 4, EventId = new[] { 1 } }.Compare(serviceLocation));
+            Assert.False(new SourceLocationModuleDataContract { Id = 5, HostId = 4, EventId = new[] { 1, 2 } }.Compare(serviceLocation));
         }
 
         [Fact]

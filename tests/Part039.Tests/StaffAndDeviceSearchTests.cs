@@ -38,6 +38,16 @@ namespace Part039.Tests
         }
 
         [Fact]
+        public void CardOfABadgeAloneShowsItsBadgeWithoutACallId()
+        {
+            var card = new DeviceWithUserModel(new RtlsBadgeModel { BadgeId = "B7" });
+
+            Assert.Null(card.GenericName);
+            Assert.Equal("", card.Tooltip);
+            Assert.Equal("<, , B7>", card.ToString());
+        }
+
+        [Fact]
         public void UserWhoMayOnlyHandleThemselvesGetsTheMenuOfTheirOwnCardOnly()
         {
             var own = new DeviceWithUserModel(new UserModel { Id = 7 });

@@ -55,6 +55,20 @@ namespace Part042.Tests
             }
         }
 
+        [Fact]
+        public void WorkQueue_DeletedQueueIsDeclaredAgainOnTheNextEnqueue()
+        {
+            using (var queue = new WorkQueue(Unique("redeclared"), connection))
+            {
+                queue.Enqueue("job 1");
+                queue.DeleteQueue();
+
+                queue.Enqueue("job 2");
+                Assert.Equal(1u, queue.MessageCount());
+                queue.DeleteQueue();
+            }
+        }
+
         [Fact(Timeout = 30000)]
         public async Task PubSubQueue_ReceivesSubscribedTopicOnly()
         {
