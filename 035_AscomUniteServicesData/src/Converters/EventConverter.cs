@@ -47,7 +47,7 @@ namespace Ascom.Unite.Services.Data.Converters
                 TemplateId = @event.TemplateId,
                 LogCategory = @event.LogCategory,
                 GroupRef = @event.Kind?.Id ?? default(Guid),
-                IconRef = (Guid?)@event.IconRef ?? default(Guid),
+                IconRef = @event.IconRef,
                 UniteId = @event.UniteId
             };
         }
