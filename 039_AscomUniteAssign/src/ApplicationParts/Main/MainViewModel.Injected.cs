@@ -17,9 +17,6 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
 {
     public partial class MainViewModel
     {
-        // Set while assign-all applies a batch whose swings were already confirmed up front.
-        private bool swingsConfirmedForBatch;
-
         private async void OnShiftSelectorRefresh(object sender, RefreshReason reason)
         {
             // A refresh that arrives while one of the warning dialogs below is still open is
@@ -203,7 +200,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             }
         }
 
-        private void DoAssign(RoleAssignmentModel assignment, bool addToHistory = true)
+        private void DoAssign(RoleAssignmentModel assignment, bool addToHistory = true, bool swingConfirmed = false)
         {
             // A user limited to handling only themselves cannot take over an assignment that
             // already belongs to someone else.
@@ -219,8 +216,8 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             }
 
             // The swing confirmation comes first, so declining it leaves the staff list, the
-            // history and the assignment untouched.
-            if (!swingsConfirmedForBatch && !CheckForSwing(assignment))
+            // history and the assignment untouched. Assign-all confirms its swings up front.
+            if (!swingConfirmed && !CheckForSwing(assignment))
             {
                 return;
             }
@@ -412,17 +409,9 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             assignmentHistory.Record(targetAssignments);
             UndoCommand.RaiseCanExecuteChanged();
 
-            swingsConfirmedForBatch = true;
-            try
+            foreach (RoleAssignmentModel assignment in targetAssignments)
             {
-                foreach (RoleAssignmentModel assignment in targetAssignments)
-                {
-                    DoAssign(assignment, false);
-                }
-            }
-            finally
-            {
-                swingsConfirmedForBatch = false;
+                DoAssign(assignment, false, true);
             }
         }
 
