@@ -14,13 +14,13 @@ namespace Part035.Tests
     /// command ends in a <see cref="SqlReached"/> that carries its text. A query that LINQ to
     /// Entities cannot translate fails before that.
     /// </summary>
-    public class MendsRepositoryTests : IDisposable
+    public class RepositoryQueryTests : IDisposable
     {
         private const string Catalog = "OfflineQueries";
         private const string ConnectionString = "Data Source=localhost,1;Initial Catalog=" + Catalog + ";Connect Timeout=1";
         private readonly OfflineConnection interceptor = new OfflineConnection();
 
-        public MendsRepositoryTests()
+        public RepositoryQueryTests()
         {
             ContextModelTests.CreateOfflineContext().Dispose();
             DbInterception.Add(this.interceptor);

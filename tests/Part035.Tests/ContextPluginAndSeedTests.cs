@@ -24,13 +24,13 @@ namespace Part035.Tests
     }
 
     /// <summary>Context.DoNotAudit is process-wide and every offline Context resets it, so these run alone.</summary>
-    [CollectionDefinition(nameof(MendsContextTests), DisableParallelization = true)]
-    public class MendsContextCollection
+    [CollectionDefinition(nameof(ContextPluginAndSeedTests), DisableParallelization = true)]
+    public class ContextPluginAndSeedCollection
     {
     }
 
-    [Collection(nameof(MendsContextTests))]
-    public class MendsContextTests
+    [Collection(nameof(ContextPluginAndSeedTests))]
+    public class ContextPluginAndSeedTests
     {
         [Fact]
         public void PluginOnAnAbstractBaseIsFoundInItsDll()
