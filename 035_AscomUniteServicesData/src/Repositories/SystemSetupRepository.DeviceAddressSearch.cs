@@ -41,7 +41,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             var filterList = filters == null ? new List<DeviceAddressSearchFilterDataContract>() : filters.ToList();
             // Only the first filter supplies the flags and the Converter kind; later filters add
             // only their id lists.
-            var id = filterList.Count == 0 ? new DeviceAddressSearchFilterDataContract() : filterList[0];
+            var firstFilter = filterList.Count == 0 ? new DeviceAddressSearchFilterDataContract() : filterList[0];
 
             //OrganizationPredicate
             var predicateOrganization = organizationIds == null
@@ -57,7 +57,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     predicateOrganization = predicateOrganization.Or(deviceAddress => deviceAddress.Organization.Id == id1);
                     // This Or already contains the plain organization match above, so it only adds
                     // the personal main-address case.
-                    if (id.IncludePersonalDevicesWhenFilteringByOrganization)
+                    if (firstFilter.IncludePersonalDevicesWhenFilteringByOrganization)
                     {
                         predicateOrganization = predicateOrganization.Or(deviceAddress => (deviceAddress.Organization.Id == id1 ||
                                                                                    (deviceAddress.IsUserMainDeviceAddress &&
@@ -85,7 +85,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     predicateOrgInFilter = PredicateBuilder.False<DeviceAddress>();
                     predicateOrgInFilter = predicateOrgInFilter
                         .Or(deviceAddress => filterOrganizationIds.Any(orgId => deviceAddress.Organization != null && deviceAddress.Organization.Id == orgId));
-                    if (id.IncludePersonalDevicesWhenFilteringByOrganization)
+                    if (firstFilter.IncludePersonalDevicesWhenFilteringByOrganization)
                     {
                         // Adds one Or per filter organization, so an address passes if its own
                         // organization or any of its user's organizations is listed.
@@ -97,7 +97,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                                         deviceAddress.User.Organizations.Any(organization => organization.Id == id1)));
                     }
                 }
-                else if (id.ExcludeUnusedDevicesWhenNotFilteringByOrganization)
+                else if (firstFilter.ExcludeUnusedDevicesWhenNotFilteringByOrganization)
                 {
                     // With no organization ids in the filters, this option keeps only addresses
                     // that are a user's main address.
@@ -259,8 +259,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                             {
                                 // A leading plus is dropped so "+4612" and "4612" both match the
                                 // stored value with or without a plus.
-                                string tempComma = item.StartsWith("+") ? item.Substring(1) : item;
-                                var possibleMatch = orderedQuery.Where(item1 => item1.NumberAddress == tempComma || item1.NumberAddress == "+" + tempComma || item1.InputNumber == tempComma || item1.InputNumber == "+" + tempComma);
+                                string numberWithoutPlus = item.StartsWith("+") ? item.Substring(1) : item;
+                                var possibleMatch = orderedQuery.Where(item1 => item1.NumberAddress == numberWithoutPlus || item1.NumberAddress == "+" + numberWithoutPlus || item1.InputNumber == numberWithoutPlus || item1.InputNumber == "+" + numberWithoutPlus);
                                 returnListFindByNumber.AddRange(possibleMatch);
                             }
                         }
@@ -297,7 +297,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                         var ids = idList.Select(da => da.Id).ToArray();
                         // The converter kind decides which navigation properties are eagerly
                         // loaded, so they match what the converter reads later.
-                        switch ((DeviceAddressSearchFilterDataContract.ConverterKind)id.Converter)
+                        switch ((DeviceAddressSearchFilterDataContract.ConverterKind)firstFilter.Converter)
                         {
                             case DeviceAddressSearchFilterDataContract.ConverterKind.IdAndCallIdAndNumberAddressOnly:
                                 deviceAddresses = AddDefaultIncludes(deviceAddresses);
@@ -342,7 +342,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                             .OrderBy(item => item.CallId, new NaturalSortComparer()).Skip(index)
                             .Take(limitedBatchCount);
                     int[] ids = idList.Select(da=>da.Id).ToArray();
-                    switch ((DeviceAddressSearchFilterDataContract.ConverterKind)id.Converter)
+                    switch ((DeviceAddressSearchFilterDataContract.ConverterKind)firstFilter.Converter)
                     {
                         case DeviceAddressSearchFilterDataContract.ConverterKind.IdAndCallIdAndNumberAddressOnly:
                             deviceAddresses = AddDefaultIncludes(deviceAddresses);
@@ -372,7 +372,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // The converter kind chosen here must match the includes added above; a converter
                 // that reads properties that were not included would fall back to lazy loading or
                 // find null.
-                switch ((DeviceAddressSearchFilterDataContract.ConverterKind) id.Converter)
+                switch ((DeviceAddressSearchFilterDataContract.ConverterKind) firstFilter.Converter)
                 {
                     case DeviceAddressSearchFilterDataContract.ConverterKind.IdAndNumberAddressOnly:
                         dcResultList = resultList.Select(item => DeviceAddressConverter.ConvertIdAndNumberAddressOnly(item)).ToList();

@@ -391,8 +391,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                     }
                     else if (!string.IsNullOrEmpty(user.PasswordHash2))
                     {
-                        var as2 = user.PasswordHash2.Substring(0, 2);
-                        result.IsAuthenticated = password.Length < 9 && user.PasswordHash2 == HashHelper.GenerateCrypt3Hash(as2, password);
+                        var crypt3Salt = user.PasswordHash2.Substring(0, 2);
+                        result.IsAuthenticated = password.Length < 9 && user.PasswordHash2 == HashHelper.GenerateCrypt3Hash(crypt3Salt, password);
                     }
                     else
                     {
@@ -545,8 +545,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                         return result;
                     }
 
-                    var as1 = HashHelper.GenerateCrypt3Hash("at", user.UusId.ToStringInvariant()).Substring(11);
-                    result.IsAuthenticated = user.PinHash == HashHelper.GenerateCrypt3Hash(as1, pin);
+                    var crypt3Salt = HashHelper.GenerateCrypt3Hash("at", user.UusId.ToStringInvariant()).Substring(11);
+                    result.IsAuthenticated = user.PinHash == HashHelper.GenerateCrypt3Hash(crypt3Salt, pin);
 
                     if (result.IsAuthenticated)
                     {
