@@ -144,10 +144,10 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // uses the per-module sequential/multicast limit and a fixed limit of 50 for
                 // multicast and for broadcast groups.
                 var maxNoSeqAndMultiGroupsPerUps = module != null
-                    ? (module.GetKind() == 11 ? MessagingGroupMaxNoOfSequentialAndMulticastGroupsPerUPS : MessagingGroupMaxNoOfSequentialAndMulticastGroupsPerModule)
+                    ? (module.GetKind() == (int)ModuleTypeDataContract.UnitePlatformServer ? MessagingGroupMaxNoOfSequentialAndMulticastGroupsPerUPS : MessagingGroupMaxNoOfSequentialAndMulticastGroupsPerModule)
                     : MessagingGroupMaxNoOfSequentialAndMulticastGroupsPerUPS;
-                var maxNoMultiGroupsPerUps = module != null ? (module.GetKind() == 11 ? MessagingGroupMaxNoOfMulticastGroupsPerUPS : 50) : MessagingGroupMaxNoOfMulticastGroupsPerUPS;
-                var maxNoBroadcastGroupsPerUps = module != null ? (module.GetKind() == 11 ? MessagingGroupMaxNoOfBroadcastGroupsPerUPS : 50) : MessagingGroupMaxNoOfBroadcastGroupsPerUPS;
+                var maxNoMultiGroupsPerUps = module != null ? (module.GetKind() == (int)ModuleTypeDataContract.UnitePlatformServer ? MessagingGroupMaxNoOfMulticastGroupsPerUPS : MessagingGroupMaxNoOfMulticastGroupsPerModule) : MessagingGroupMaxNoOfMulticastGroupsPerUPS;
+                var maxNoBroadcastGroupsPerUps = module != null ? (module.GetKind() == (int)ModuleTypeDataContract.UnitePlatformServer ? MessagingGroupMaxNoOfBroadcastGroupsPerUPS : MessagingGroupMaxNoOfBroadcastGroupsPerModule) : MessagingGroupMaxNoOfBroadcastGroupsPerUPS;
                 switch (messagingGroup.SendKind)
                 {
                     case MessagingGroupSendKindDataContract.Broadcast:
@@ -270,7 +270,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 var messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
                 // Module is dereferenced here before the null check on the next line.
-                var moduleIsUps = messagingGroup.Module.GetKind() == 11;
+                var moduleIsUps = messagingGroup.Module.GetKind() == (int)ModuleTypeDataContract.UnitePlatformServer;
                 var maxNoMemInCastGroup = messagingGroup.Module != null ? (moduleIsUps ? MessagingGroupInternalMaxLimitDefaultUPS : MessagingGroupInternalMaxLimitDefault) : MessagingGroupInternalMaxLimitDefaultUPS;
                 // First check member type compatibility
                 if (messagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Broadcast)
