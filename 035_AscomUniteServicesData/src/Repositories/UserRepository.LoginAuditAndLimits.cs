@@ -282,7 +282,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     var moduleApi = context.Capabilities.Single(item => item.Module.Id == messagingGroup.Module.Id).ModuleApi;
                     if (moduleApi != null)
                     {
-                        switch ((int)messagingGroup.SendKind)
+                        switch (messagingGroup.SendKind)
                         {
                             case (int)MessagingGroupSendKindDataContract.Multicast:
                                 // UPS modules keep the internal UPS default; only other modules
@@ -295,7 +295,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                                 }
                                 // Counts users across all multicast groups of the module, while
                                 // the sequential total below also counts related groups.
-                                noOfMembersInGroup = context.MessagingGroupUsers.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && (int)item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Multicast);
+                                noOfMembersInGroup = context.MessagingGroupUsers.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Multicast);
                                 break;
                             case (int)MessagingGroupSendKindDataContract.Sequential:
                                 if (!moduleIsUps && moduleApi.SequentialMessagingGroup.Any())
@@ -304,8 +304,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                                         .First()
                                         .Limitation.MaxNoSeqGroupMembers;
                                 }
-                                noOfMembersInGroup = context.MessagingGroupUsers.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && (int)item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Sequential)
-                                                   + context.RelatedMessagingGroups.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && (int)item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Sequential);
+                                noOfMembersInGroup = context.MessagingGroupUsers.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Sequential)
+                                                   + context.RelatedMessagingGroups.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Sequential);
                                 break;
                         }
                     }
@@ -317,7 +317,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     // Only multicast and sequential groups reach this point, so one of the cases
                     // always sets the message.
                     var unsupportedMemberException = string.Empty;
-                    switch ((int)messagingGroup.SendKind)
+                    switch (messagingGroup.SendKind)
                     {
                         case (int)MessagingGroupSendKindDataContract.Multicast:
                             unsupportedMemberException = $"A new member could not be added to the Multicast messaging group with id {messagingGroup.Name} since the max No of members for all Multicast is set to {maxNoMemInCastGroup}.";
