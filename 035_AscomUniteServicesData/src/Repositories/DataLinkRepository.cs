@@ -424,8 +424,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 			// inside the EF query.
 			return links.ToList().Select(u =>
 			{
-			   var convertedLink = DataLinkConverter.ConvertLite(u);
-			   return convertedLink;
+			   return DataLinkConverter.ConvertLite(u);
 		   }).ToList();
 		}
 
@@ -452,8 +451,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 					&& link.Event == null
 					&& link.MessageTemplate == null).ToList().Select(link =>
 					{
-						 var aLink = DataLinkConverter.ConvertLite(link);
-						 return aLink;
+						 return DataLinkConverter.ConvertLite(link);
 					  }).ToList();
 			}
 		}

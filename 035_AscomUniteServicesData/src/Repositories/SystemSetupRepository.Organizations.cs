@@ -40,9 +40,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
                     Result = organisations.ToList().Select((item) =>
                     {
-                        var organisation = OrganizationConverter.Convert(item);
-
-                        return organisation;
+                        return OrganizationConverter.Convert(item);
                     }).ToList(),
                 };
 
@@ -73,9 +71,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
                     Result = organisations.ToList().Select((item) =>
                     {
-                        var organisation = OrganizationExConverter.ConvertEx(item);
-
-                        return organisation;
+                        return OrganizationExConverter.ConvertEx(item);
                     }).ToList(),
                 };
 

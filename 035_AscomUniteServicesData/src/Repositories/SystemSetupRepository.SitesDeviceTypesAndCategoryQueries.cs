@@ -191,9 +191,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             using (var context = new Context(this.dtn))
             {
                 var site = context.Sites.Single(item => item.Id == id);
-                var result = site.Convert();
-
-                return result;
+                return site.Convert();
             }
         }
 
@@ -246,9 +244,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // is converted for the caller.
                 context.SaveChanges();
 
-                var result = entity.Convert();
-
-                return result;
+                return entity.Convert();
             }
         }
 
@@ -279,9 +275,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 entity.Populate(site);
                 context.SaveChanges();
 
-                var result = entity.Convert();
-
-                return result;
+                return entity.Convert();
             }
         }
 
@@ -309,8 +303,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 // ToList loads the rows before Convert runs, so the conversion happens in memory
                 // rather than in the database query.
-                var result = context.ModuleServices.ToList().Select(item => item.Convert()).ToList();
-                return result;
+                return context.ModuleServices.ToList().Select(item => item.Convert()).ToList();
             }
         }
 
@@ -355,9 +348,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             using (var context = new Context(this.dtn))
             {
                 var deviceType = context.DeviceTypes.Single(deviceType1 => deviceType1.Id == id);
-                var response = deviceType.Convert();
-
-                return response;
+                return deviceType.Convert();
             }
         }
 
@@ -503,8 +494,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             using (var context = new Context(this.dtn))
             {
                 var category = context.Categories.Single(category1 => category1.Id == id);
-                var result = category.Convert();
-                return result;
+                return category.Convert();
             }
         }
 
@@ -525,8 +515,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // Single throws on no match or on duplicates.
                 var category =
                     context.Categories.Single(item => item.ModuleCategoryId == moduleCategoryId && item.Module.Id == moduleId);
-                var result = category.Convert();
-                return result;
+                return category.Convert();
             }
         }
     }

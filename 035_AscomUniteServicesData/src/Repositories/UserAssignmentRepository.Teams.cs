@@ -25,8 +25,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     .Include(t => t.AssignmentArea.Organizations.Select(o => o.Parent))
                     .Include(t => t.AssignmentArea.Organizations.Select(o => o.Children))
                     .Single(item => item.Id == id);
-                var convert = TeamConverter.Convert(team);
-                return convert;
+                return TeamConverter.Convert(team);
             }
         }
 

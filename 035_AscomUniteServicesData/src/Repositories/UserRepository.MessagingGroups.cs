@@ -157,9 +157,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             // The list of shifted priorities is discarded here; callers that need to republish
             // renumbered groups use UpdateSettingsGroup.
-            var result = UpdateMessagingGroupInternal(currentMessagingGroup, out IEnumerable<(int id, int settingGroupPriority)> _);
-
-            return result;
+            return UpdateMessagingGroupInternal(currentMessagingGroup, out IEnumerable<(int id, int settingGroupPriority)> _);
         }
 
         /// <summary>
@@ -171,9 +169,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <exception cref="UpdateConflictException">Thrown if the messaging group was modified in the meantime.</exception>
         public virtual MessagingGroupDataContract UpdateSettingsGroup(MessagingGroupDataContract currentMessagingGroup, out IEnumerable<(int id, int settingGroupPriority)> updatedGroupPriorities)
         {
-            var result = UpdateMessagingGroupInternal(currentMessagingGroup, out updatedGroupPriorities);
-            
-            return result;
+            return UpdateMessagingGroupInternal(currentMessagingGroup, out updatedGroupPriorities);
         }
 
         /// <summary>
