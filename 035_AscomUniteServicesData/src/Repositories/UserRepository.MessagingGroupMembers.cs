@@ -63,9 +63,9 @@ namespace Ascom.Unite.Services.Data.Repositories
 							// The S900 service exemption is checked first, so those main devices
 							// have no multicast cap. For others, "< 8" counts existing multicast
 							// memberships: with 7 the add passes and makes the 8th, with 8 it
-							// throws. Keep 8 in step with the number in the message below.
+							// throws.
 							if (mainDevice.DeviceTypeWithCategory.Category.Service != null && mainDevice.DeviceTypeWithCategory.Category.Service.Equals("S900", StringComparison.OrdinalIgnoreCase)
-								|| user.MessagingGroupUsers.Count(item => item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Multicast) < 8)
+								|| user.MessagingGroupUsers.Count(item => item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Multicast) < MessagingGroupMaxNoOfMulticastMembershipsForDevice)
 							{
 								break;
 							}
@@ -76,7 +76,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 										"The user (with id {0}) could not be added to the Multicast messaging group (with id {1}) since the max No of multicast group memberships limit (of {2}) was reached.",
 										user.Id,
 										messagingGroup.Id,
-										8));
+										MessagingGroupMaxNoOfMulticastMembershipsForDevice));
 						}
 
 					case MessagingGroupSendKindDataContract.Tactical:
