@@ -350,7 +350,7 @@ namespace Ascom.Unite.Services.Data.DataPopulation
                                 Location = context.Locations.Single(l => l.Id == staticAssignment.LocationId),
                                 WorkShift = baseShift,
                                 AssignmentsBlob = serializedAssignment,
-                                AssignmentsBlobKind = 1
+                                AssignmentsBlobKind = AssignmentsBlobKind.AssignmentDataContractListProtobuf
                             });
                     }
 

@@ -150,7 +150,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 							}
 
 							existingAssignment.AssignmentsBlob = ProtobufSerializationHelper.SerializeUserAssignments(Enumerable.Empty<UserAssignmentLiteDataContract>());
-							existingAssignment.AssignmentsBlobKind = 1;
+							existingAssignment.AssignmentsBlobKind = AssignmentsBlobKind.AssignmentDataContractListProtobuf;
 						}
 					}
 				}
@@ -176,7 +176,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 							Location = locationToAdd,
 							WorkShift = workShift,
 							AssignmentsBlob = blob,
-							AssignmentsBlobKind = 1,
+							AssignmentsBlobKind = AssignmentsBlobKind.AssignmentDataContractListProtobuf,
 						};
 						db.UserAssignments.Add(userAssignment);
 					}
@@ -243,7 +243,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 						var blob = ProtobufSerializationHelper.SerializeUserAssignments(userAssignmentAction == UserAssignmentAction.Replace ? newAssignments : oldAssignments);
 						existingAssignment.AssignmentsBlob = blob;
-						existingAssignment.AssignmentsBlobKind = 1;
+						existingAssignment.AssignmentsBlobKind = AssignmentsBlobKind.AssignmentDataContractListProtobuf;
 					}
 				}
 
