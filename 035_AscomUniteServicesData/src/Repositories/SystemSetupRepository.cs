@@ -71,7 +71,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     // Single throws unless exactly one module state has Value 4. The lookup runs
                     // once for each module whose state is null, so every such module gets that
                     // same state row.
-                    item.State = context.ModuleStates.Single(item2 => item2.Value == 4);
+                    item.State = context.ModuleStates.Single(item2 => item2.Value == (int)ModuleStateDataContract.Operating);
                 }
 
                 context.SaveChanges();
