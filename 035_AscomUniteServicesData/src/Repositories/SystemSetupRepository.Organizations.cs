@@ -193,12 +193,12 @@ namespace Ascom.Unite.Services.Data.Repositories
 
                 // Relational maps link source-location row ids (kept as RemoteId strings) to local
                 // location ids (kept as AscomId strings), hence the ToString on Id above.
-                var lss = context.RelationalMaps
+                var locationAscomIds = context.RelationalMaps
                     .Where(rm => rm.Kind == RelationalMapKind.Location && idList.Contains(rm.RemoteId))
                     .Select(rm => rm.AscomId).ToList();
 
                 // int.Parse throws FormatException if any mapped AscomId is not a decimal integer.
-                IEnumerable<int> locations = lss.Select(ls => int.Parse(ls));
+                IEnumerable<int> locations = locationAscomIds.Select(ls => int.Parse(ls));
 
                 // PrimaryOrganization.Value throws if a matched location has no primary
                 // organisation.

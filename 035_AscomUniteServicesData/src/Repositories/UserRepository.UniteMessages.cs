@@ -96,8 +96,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // AsExpandable lets the PredicateBuilder expressions built above be translated by
                 // Entity Framework; without it the combined Or/And predicates cannot be turned
                 // into SQL.
-                var autreMessagingGroups = context.MessagingGroups.AsExpandable();
-                var filteredMessagingGroups = autreMessagingGroups.Where(moduleFilteringPredicate).Where(messagingGroupsFilteringPredicate);
+                var expandableMessagingGroups = context.MessagingGroups.AsExpandable();
+                var filteredMessagingGroups = expandableMessagingGroups.Where(moduleFilteringPredicate).Where(messagingGroupsFilteringPredicate);
                 // Zero means no group is excluded, so a group can be left out of a search for
                 // itself.
                 if (messagingGroupIdToSkip != 0)

@@ -92,15 +92,15 @@ namespace Ascom.Unite.Services.Data.Repositories
                         dbUser.UusId = this.GetFreeUusid();
                     }
 
-                    var asInUa = HashHelper
+                    var crypt3Hash = HashHelper
                         .GenerateCrypt3Hash(HashHelper.GenerateCrypt3Hash("at", user.UusId.ToStringInvariant()).Substring(11), password);
 
                     var saltOfUa = HashHelper.CreateRandomSalt(192);
-                    var uaDa = HashHelper.GeneratePkcs5Hash(saltOfUa, password);
+                    var passwordHash = HashHelper.GeneratePkcs5Hash(saltOfUa, password);
 
-                    dbUser.PasswordHash = HashHelper.ByteArrayToString(uaDa);
+                    dbUser.PasswordHash = HashHelper.ByteArrayToString(passwordHash);
                     dbUser.PasswordSalt = HashHelper.ByteArrayToString(saltOfUa);
-                    dbUser.PasswordHash2 = asInUa;
+                    dbUser.PasswordHash2 = crypt3Hash;
                 }
                 else
                 {
@@ -138,15 +138,15 @@ namespace Ascom.Unite.Services.Data.Repositories
                     dbUser.UusId = this.GetFreeUusid();
                 }
 
-                var asInUa = HashHelper
+                var crypt3Hash = HashHelper
                     .GenerateCrypt3Hash(HashHelper.GenerateCrypt3Hash("at", dbUser.UusId.ToStringInvariant()).Substring(11), newPassword);
 
                 var saltOfUa = HashHelper.CreateRandomSalt(192);
-                var uaDa = HashHelper.GeneratePkcs5Hash(saltOfUa, newPassword);
+                var passwordHash = HashHelper.GeneratePkcs5Hash(saltOfUa, newPassword);
 
-                dbUser.PasswordHash = HashHelper.ByteArrayToString(uaDa);
+                dbUser.PasswordHash = HashHelper.ByteArrayToString(passwordHash);
                 dbUser.PasswordSalt = HashHelper.ByteArrayToString(saltOfUa);
-                dbUser.PasswordHash2 = asInUa;
+                dbUser.PasswordHash2 = crypt3Hash;
 
                 db.SaveChanges();
             }
