@@ -146,7 +146,7 @@ namespace Ascom.Unite.Services.Data.DataPopulation
             /*
              * I should only include the device addresses of kind: Phone (1) or DIME (4). Ignore the rest.
              */
-            if (deviceAddressInfo.Kind != (int)DeviceAddressKind.Phone && deviceAddressInfo.Kind != (int)DeviceAddressKind.DimeApp)
+            if (deviceAddressInfo.Kind != DeviceAddressKind.Phone && deviceAddressInfo.Kind != DeviceAddressKind.DimeApp)
             {
                 // Every other device address kind is left out of the snapshot.
                 return;

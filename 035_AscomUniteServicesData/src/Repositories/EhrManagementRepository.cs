@@ -491,7 +491,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             using (var context = new Context(this.connectionString))
             {
-                return context.Modules.Where(x => x.Capability.ModuleInformation.ModuleKind == (int)ModuleKind.MirthConnect).ToList().Select(m => ModuleConverter.Convert(m)).ToList();
+                return context.Modules.Where(x => x.Capability.ModuleInformation.ModuleKind == ModuleKind.MirthConnect).ToList().Select(m => ModuleConverter.Convert(m)).ToList();
             }
         }
 

@@ -297,7 +297,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                         var ids = idList.Select(da => da.Id).ToArray();
                         // The converter kind decides which navigation properties are eagerly
                         // loaded, so they match what the converter reads later.
-                        switch ((DeviceAddressSearchFilterDataContract.ConverterKind)firstFilter.Converter)
+                        switch (firstFilter.Converter)
                         {
                             case DeviceAddressSearchFilterDataContract.ConverterKind.IdAndCallIdAndNumberAddressOnly:
                                 deviceAddresses = AddDefaultIncludes(deviceAddresses);
@@ -342,7 +342,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                             .OrderBy(item => item.CallId, new NaturalSortComparer()).Skip(index)
                             .Take(limitedBatchCount);
                     int[] ids = idList.Select(da=>da.Id).ToArray();
-                    switch ((DeviceAddressSearchFilterDataContract.ConverterKind)firstFilter.Converter)
+                    switch (firstFilter.Converter)
                     {
                         case DeviceAddressSearchFilterDataContract.ConverterKind.IdAndCallIdAndNumberAddressOnly:
                             deviceAddresses = AddDefaultIncludes(deviceAddresses);
@@ -372,7 +372,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // The converter kind chosen here must match the includes added above; a converter
                 // that reads properties that were not included would fall back to lazy loading or
                 // find null.
-                switch ((DeviceAddressSearchFilterDataContract.ConverterKind) firstFilter.Converter)
+                switch (firstFilter.Converter)
                 {
                     case DeviceAddressSearchFilterDataContract.ConverterKind.IdAndNumberAddressOnly:
                         dcResultList = resultList.Select(item => DeviceAddressConverter.ConvertIdAndNumberAddressOnly(item)).ToList();

@@ -50,7 +50,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     // descendants, so a location shared by two parents can appear twice before
                     // Distinct.
                     locationIds.AddRange(location.Children
-                        .Where(a => a.Kind.OneOf((int)LocationKinds.Area, (int)LocationKinds.Group))
+                        .Where(a => a.Kind.OneOf(LocationKinds.Area, LocationKinds.Group))
                         .Select(l => l.Id));
                 }
 

@@ -316,7 +316,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 // Only the protobuf list format can be read. Any other kind stops the whole call,
                 // and nothing is returned for the entries already read.
-                if (userAssignment.AssignmentsBlobKind != (int)AssignmentsBlobKind.AssignmentDataContractListProtobuf)
+                if (userAssignment.AssignmentsBlobKind != AssignmentsBlobKind.AssignmentDataContractListProtobuf)
                 {
                     throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "Serialization kind {0} for user assignment {1} is not supported.", userAssignment.AssignmentsBlobKind, userAssignment.Id));
                 }

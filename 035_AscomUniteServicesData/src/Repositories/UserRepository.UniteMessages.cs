@@ -210,7 +210,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                                 Select(user => user.DeviceAddresses.FirstOrDefault(device => device.IsUserMainDeviceAddress).Modules.FirstOrDefault()).First();
                         }
                         if (module!=null
-                            && module.GetKind() == (int)ApplicationModuleKind.UspServer)
+                            && module.GetKind() == ApplicationModuleKind.UspServer)
                         {
                             // For a UspServer module, the host is built from the first server
                             // endpoint over http instead of from the module's own URL.
