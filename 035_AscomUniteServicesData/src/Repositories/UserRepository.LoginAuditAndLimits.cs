@@ -144,10 +144,10 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // uses the per-module sequential/multicast limit and a fixed limit of 50 for
                 // multicast and for broadcast groups.
                 var maxNoSeqAndMultiGroupsPerUps = module != null
-                    ? (module.GetKind() == 11 ? MessagingGroupMaxNoOfSequentialAndMulticastGroupsPerUPS : MessagingGroupMaxNoOfSequentialAndMulticastGroupsPerModule)
+                    ? (module.GetKind() == (int)ModuleTypeDataContract.UnitePlatformServer ? MessagingGroupMaxNoOfSequentialAndMulticastGroupsPerUPS : MessagingGroupMaxNoOfSequentialAndMulticastGroupsPerModule)
                     : MessagingGroupMaxNoOfSequentialAndMulticastGroupsPerUPS;
-                var maxNoMultiGroupsPerUps = module != null ? (module.GetKind() == 11 ? MessagingGroupMaxNoOfMulticastGroupsPerUPS : 50) : MessagingGroupMaxNoOfMulticastGroupsPerUPS;
-                var maxNoBroadcastGroupsPerUps = module != null ? (module.GetKind() == 11 ? MessagingGroupMaxNoOfBroadcastGroupsPerUPS : 50) : MessagingGroupMaxNoOfBroadcastGroupsPerUPS;
+                var maxNoMultiGroupsPerUps = module != null ? (module.GetKind() == (int)ModuleTypeDataContract.UnitePlatformServer ? MessagingGroupMaxNoOfMulticastGroupsPerUPS : MessagingGroupMaxNoOfMulticastGroupsPerModule) : MessagingGroupMaxNoOfMulticastGroupsPerUPS;
+                var maxNoBroadcastGroupsPerUps = module != null ? (module.GetKind() == (int)ModuleTypeDataContract.UnitePlatformServer ? MessagingGroupMaxNoOfBroadcastGroupsPerUPS : MessagingGroupMaxNoOfBroadcastGroupsPerModule) : MessagingGroupMaxNoOfBroadcastGroupsPerUPS;
                 switch (messagingGroup.SendKind)
                 {
                     case MessagingGroupSendKindDataContract.Broadcast:
@@ -270,7 +270,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 var messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
                 // Module is dereferenced here before the null check on the next line.
-                var moduleIsUps = messagingGroup.Module.GetKind() == 11;
+                var moduleIsUps = messagingGroup.Module.GetKind() == (int)ModuleTypeDataContract.UnitePlatformServer;
                 var maxNoMemInCastGroup = messagingGroup.Module != null ? (moduleIsUps ? MessagingGroupInternalMaxLimitDefaultUPS : MessagingGroupInternalMaxLimitDefault) : MessagingGroupInternalMaxLimitDefaultUPS;
                 // First check member type compatibility
                 if (messagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Broadcast)
@@ -282,7 +282,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     var moduleApi = context.Capabilities.Single(item => item.Module.Id == messagingGroup.Module.Id).ModuleApi;
                     if (moduleApi != null)
                     {
-                        switch ((int)messagingGroup.SendKind)
+                        switch (messagingGroup.SendKind)
                         {
                             case (int)MessagingGroupSendKindDataContract.Multicast:
                                 // UPS modules keep the internal UPS default; only other modules
@@ -295,7 +295,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                                 }
                                 // Counts users across all multicast groups of the module, while
                                 // the sequential total below also counts related groups.
-                                noOfMembersInGroup = context.MessagingGroupUsers.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && (int)item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Multicast);
+                                noOfMembersInGroup = context.MessagingGroupUsers.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Multicast);
                                 break;
                             case (int)MessagingGroupSendKindDataContract.Sequential:
                                 if (!moduleIsUps && moduleApi.SequentialMessagingGroup.Any())
@@ -304,8 +304,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                                         .First()
                                         .Limitation.MaxNoSeqGroupMembers;
                                 }
-                                noOfMembersInGroup = context.MessagingGroupUsers.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && (int)item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Sequential)
-                                                   + context.RelatedMessagingGroups.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && (int)item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Sequential);
+                                noOfMembersInGroup = context.MessagingGroupUsers.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Sequential)
+                                                   + context.RelatedMessagingGroups.Count(item => item.MessagingGroup.Module.Id == messagingGroup.Module.Id && item.MessagingGroup.SendKind == (int)MessagingGroupSendKindDataContract.Sequential);
                                 break;
                         }
                     }
@@ -317,7 +317,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     // Only multicast and sequential groups reach this point, so one of the cases
                     // always sets the message.
                     var unsupportedMemberException = string.Empty;
-                    switch ((int)messagingGroup.SendKind)
+                    switch (messagingGroup.SendKind)
                     {
                         case (int)MessagingGroupSendKindDataContract.Multicast:
                             unsupportedMemberException = $"A new member could not be added to the Multicast messaging group with id {messagingGroup.Name} since the max No of members for all Multicast is set to {maxNoMemInCastGroup}.";

@@ -92,15 +92,15 @@ namespace Ascom.Unite.Services.Data.Repositories
                         dbUser.UusId = this.GetFreeUusid();
                     }
 
-                    var asInUa = HashHelper
+                    var crypt3Hash = HashHelper
                         .GenerateCrypt3Hash(HashHelper.GenerateCrypt3Hash("at", user.UusId.ToStringInvariant()).Substring(11), password);
 
                     var saltOfUa = HashHelper.CreateRandomSalt(192);
-                    var uaDa = HashHelper.GeneratePkcs5Hash(saltOfUa, password);
+                    var passwordHash = HashHelper.GeneratePkcs5Hash(saltOfUa, password);
 
-                    dbUser.PasswordHash = HashHelper.ByteArrayToString(uaDa);
+                    dbUser.PasswordHash = HashHelper.ByteArrayToString(passwordHash);
                     dbUser.PasswordSalt = HashHelper.ByteArrayToString(saltOfUa);
-                    dbUser.PasswordHash2 = asInUa;
+                    dbUser.PasswordHash2 = crypt3Hash;
                 }
                 else
                 {
@@ -138,15 +138,15 @@ namespace Ascom.Unite.Services.Data.Repositories
                     dbUser.UusId = this.GetFreeUusid();
                 }
 
-                var asInUa = HashHelper
+                var crypt3Hash = HashHelper
                     .GenerateCrypt3Hash(HashHelper.GenerateCrypt3Hash("at", dbUser.UusId.ToStringInvariant()).Substring(11), newPassword);
 
                 var saltOfUa = HashHelper.CreateRandomSalt(192);
-                var uaDa = HashHelper.GeneratePkcs5Hash(saltOfUa, newPassword);
+                var passwordHash = HashHelper.GeneratePkcs5Hash(saltOfUa, newPassword);
 
-                dbUser.PasswordHash = HashHelper.ByteArrayToString(uaDa);
+                dbUser.PasswordHash = HashHelper.ByteArrayToString(passwordHash);
                 dbUser.PasswordSalt = HashHelper.ByteArrayToString(saltOfUa);
-                dbUser.PasswordHash2 = asInUa;
+                dbUser.PasswordHash2 = crypt3Hash;
 
                 db.SaveChanges();
             }
@@ -391,8 +391,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                     }
                     else if (!string.IsNullOrEmpty(user.PasswordHash2))
                     {
-                        var as2 = user.PasswordHash2.Substring(0, 2);
-                        result.IsAuthenticated = password.Length < 9 && user.PasswordHash2 == HashHelper.GenerateCrypt3Hash(as2, password);
+                        var crypt3Salt = user.PasswordHash2.Substring(0, 2);
+                        result.IsAuthenticated = password.Length < 9 && user.PasswordHash2 == HashHelper.GenerateCrypt3Hash(crypt3Salt, password);
                     }
                     else
                     {
@@ -545,8 +545,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                         return result;
                     }
 
-                    var as1 = HashHelper.GenerateCrypt3Hash("at", user.UusId.ToStringInvariant()).Substring(11);
-                    result.IsAuthenticated = user.PinHash == HashHelper.GenerateCrypt3Hash(as1, pin);
+                    var crypt3Salt = HashHelper.GenerateCrypt3Hash("at", user.UusId.ToStringInvariant()).Substring(11);
+                    result.IsAuthenticated = user.PinHash == HashHelper.GenerateCrypt3Hash(crypt3Salt, pin);
 
                     if (result.IsAuthenticated)
                     {
