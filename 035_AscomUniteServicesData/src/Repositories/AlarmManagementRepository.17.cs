@@ -1,6 +1,0 @@
-namespace Ascom.Unite.Services.Data.Repositories
-{
-    public partial class AlarmManagementRepository : Repository
-    {
-    }
-}
