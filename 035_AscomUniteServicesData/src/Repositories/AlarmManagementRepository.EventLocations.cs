@@ -137,18 +137,18 @@ namespace Ascom.Unite.Services.Data.Repositories
                     // because a disabled location should have no event locations. For example,
                     // turning off one of three kinds queues that one kind, while disabling the
                     // condition queues all three.
-                    var azureEventsToRemove = locationCondition.IsEnabled ? eventKindIdsToRemove : integrationEventIds;
-                    if (azureEventsToRemove.Any())
+                    var eventKindIdsToQueue = locationCondition.IsEnabled ? eventKindIdsToRemove : integrationEventIds;
+                    if (eventKindIdsToQueue.Any())
                     {
                         // Several conditions can point at the same location, so their lists are
                         // merged without repeating ids.
                         if (!eventKindIdsToRemoveAtLocation.ContainsKey(localLocationCondition.Location.Id))
                         {
-                            eventKindIdsToRemoveAtLocation.Add(localLocationCondition.Location.Id, new List<Guid>(azureEventsToRemove));
+                            eventKindIdsToRemoveAtLocation.Add(localLocationCondition.Location.Id, new List<Guid>(eventKindIdsToQueue));
                         }
                         else
                         {
-                            foreach (var eventKindId in azureEventsToRemove.Where(_ => !eventKindIdsToRemoveAtLocation[localLocationCondition.Location.Id].Contains(_)))
+                            foreach (var eventKindId in eventKindIdsToQueue.Where(_ => !eventKindIdsToRemoveAtLocation[localLocationCondition.Location.Id].Contains(_)))
                             {
                                 eventKindIdsToRemoveAtLocation[localLocationCondition.Location.Id].Add(eventKindId);
                             }

@@ -44,18 +44,18 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 // Both id lists are materialized so organizations not linked to the integration
                 // are skipped instead of causing a removal of an unlinked entity.
-                List<int> list1 = organizationIds.ToList();
+                List<int> requestedOrganizationIds = organizationIds.ToList();
                 Integration integration = context.Integrations.Single(item => item.Id == integrationId);
-                List<int> list2 = integration.Organizations.Select(item => item.Id).ToList();
-                List<Organization> source = new List<Organization>();
-                foreach (int organizationId in list1)
+                List<int> linkedOrganizationIds = integration.Organizations.Select(item => item.Id).ToList();
+                List<Organization> organizationsToRemove = new List<Organization>();
+                foreach (int organizationId in requestedOrganizationIds)
                 {
-                    if (list2.Contains(organizationId))
-                        source.Add(context.Organizations.Single(item => item.Id == organizationId));
+                    if (linkedOrganizationIds.Contains(organizationId))
+                        organizationsToRemove.Add(context.Organizations.Single(item => item.Id == organizationId));
                 }
                 // Removal happens after collection so the Organizations collection is not modified
                 // while being searched.
-                foreach (Organization organization in source)
+                foreach (Organization organization in organizationsToRemove)
                     integration.Organizations.Remove(organization);
                 context.SaveChanges();
             }
@@ -166,7 +166,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         internal int GetEventUseCount(
           int eventId, int integrationId, Context context, List<int> workShiftIds)
         {
-            int num = 0;
+            int useCount = 0;
             foreach (UserAssignment userAssignment in this.GetUserAssignmentsForIntegration(
                 integrationId, context))
             {
@@ -183,10 +183,10 @@ namespace Ascom.Unite.Services.Data.Repositories
                     int workShiftId = list.First().WorkShiftId;
                     if (workShiftIds.All(id => id != workShiftId))
                         workShiftIds.Add(workShiftId);
-                    num += count;
+                    useCount += count;
                 }
             }
-            return num;
+            return useCount;
         }
 
         internal void DeleteUserAssignmentsForIntegration(int integrationId)
@@ -287,10 +287,10 @@ namespace Ascom.Unite.Services.Data.Repositories
                     GetLocationsByIntegration(context.Integrations.Single(item => item.Id == integrationId),
                     context, false);
                 IEnumerable<int> erroneousLocationIds = locationsByIntegration.Item3;
-                foreach (UserAssignment item1 in context.UserAssignments
+                foreach (UserAssignment userAssignment in context.UserAssignments
                     .Where(item => erroneousLocationIds.Contains(item.Location.Id)))
                 {
-                    context.Entry(item1).State = EntityState.Deleted;
+                    context.Entry(userAssignment).State = EntityState.Deleted;
                 }
                 context.SaveChanges();
             }

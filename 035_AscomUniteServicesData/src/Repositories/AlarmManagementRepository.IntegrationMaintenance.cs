@@ -235,11 +235,11 @@ namespace Ascom.Unite.Services.Data.Repositories
 		{
 			// Materialized once because the ids are enumerated twice, once to attach organizations
 			// and once to add location conditions.
-			var idc = organizationIds.ToList();
+			var organizationIdList = organizationIds.ToList();
 			// Organizations are attached before their location conditions are added, so those
 			// conditions can refer to an existing link.
-			AddOrganizationToIntegration(idc, integrationId);
-			foreach (var organizationId in idc)
+			AddOrganizationToIntegration(organizationIdList, integrationId);
+			foreach (var organizationId in organizationIdList)
 			{
 				AddLocationConditions(integrationId, organizationId);
 			}

@@ -57,11 +57,11 @@ namespace Ascom.Unite.Services.Data.Repositories
                 {
                     var foundLocationIdList = lcs.Select(item => item.Location.Id).Distinct().ToList();
 
-                    var str1 = string.Format(CultureInfo.InvariantCulture, "The operation cannot be performed since locations {0} have {1}location conditions.", string.Join(", ", foundLocationIdList), enabled ? "enabled " : string.Empty);
+                    var message = string.Format(CultureInfo.InvariantCulture, "The operation cannot be performed since locations {0} have {1}location conditions.", string.Join(", ", foundLocationIdList), enabled ? "enabled " : string.Empty);
 
                     // The exception carries condition ids, location ids and distinct integration
                     // ids, so callers can report exactly what blocks the operation.
-                    throw new LocationInUseException(enabled ? LocationInUseReason.ExistsEnabled : LocationInUseReason.Exists, operation, lcs.Select(item => item.Id).ToList(), foundLocationIdList, lcs.Select(item => item.Integration.Id).Distinct().ToList(), str1);
+                    throw new LocationInUseException(enabled ? LocationInUseReason.ExistsEnabled : LocationInUseReason.Exists, operation, lcs.Select(item => item.Id).ToList(), foundLocationIdList, lcs.Select(item => item.Integration.Id).Distinct().ToList(), message);
                 }
             }
         }

@@ -281,21 +281,21 @@ namespace Ascom.Unite.Services.Data.Repositories
 				{
 					// Only the team and the badge are updated. User, device and owner stay as they
 					// are stored.
-					var dbUa = context.WorkShiftAssignments.Single(item => item.Id == workShiftAssignment.Id);
+					var storedAssignment = context.WorkShiftAssignments.Single(item => item.Id == workShiftAssignment.Id);
 					var teamModel = context.Teams.Single(item => item.Id == workShiftAssignment.Team.Id);
-					dbUa.Team = teamModel;
+					storedAssignment.Team = teamModel;
 					if (workShiftAssignment.RtlsBadge != null)
 					{
 						// SingleOrDefault means an unknown badge id clears the badge instead of
 						// throwing.
 						var rtlsModel = context.RtlsBadges.SingleOrDefault(item => item.Id == workShiftAssignment.RtlsBadge.Id);
-						dbUa.RtlsBadge = rtlsModel;
+						storedAssignment.RtlsBadge = rtlsModel;
 					}
 					else
 					{
-						dbUa.RtlsBadge = null;
+						storedAssignment.RtlsBadge = null;
 					}
-					workShiftAssignmentModels.Add(dbUa);
+					workShiftAssignmentModels.Add(storedAssignment);
 				}
 
 				// If we reach this statement the WorkShift can be modified and the modification needs to be propagated locally

@@ -107,7 +107,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // User assignments are filtered to the team's assignment area in the database,
                 // then deserialized and filtered by team in memory, because the team id is only
                 // visible after deserializing.
-                var list1 = DeserializeUserAssignments(context.UserAssignments
+                var userAssignmentShiftIds = DeserializeUserAssignments(context.UserAssignments
                         .Where(ua => ua.WorkShift.AssignmentArea.Id == assignmentAreaId)
                         .ToList())
                     .Where(ua => ua.TeamId == teamId)
@@ -115,13 +115,13 @@ namespace Ascom.Unite.Services.Data.Repositories
                     .Distinct();
                 // A shift counts as busy for the team when an assignment names the team directly
                 // or through any of its team/role combinations.
-                var list2 = context.WorkShiftAssignments
+                var workShiftAssignmentShiftIds = context.WorkShiftAssignments
                     .Where(assignment => assignment.Team.Id == teamId || assignment.TeamRoleCombinations.Any(trc => trc.Team.Id == teamId))
                     .Select(assignment => assignment.WorkShift.Id)
                     .Distinct();
                 // Shift ids from both sources are merged so that a shift found in both appears
                 // once.
-                var workShiftIds = list1.Union(list2).Distinct().ToList();
+                var workShiftIds = userAssignmentShiftIds.Union(workShiftAssignmentShiftIds).Distinct().ToList();
                 return context.WorkShifts
                     .Where(ws => workShiftIds.Contains(ws.Id))
                     .ToList()
@@ -148,11 +148,11 @@ namespace Ascom.Unite.Services.Data.Repositories
             using (var context = new Context(dtn))
             {
                 WorkShiftAssignment assignment;
-                int workShiftId1;
+                int activeWorkShiftChangedId;
                 // The overload called here returns the shift id to report as changed through its
                 // out parameter.
-                AddWorkShiftAssignment(workShiftId, userId, teamId, deviceAddressId, rtlsBadgeId, context, out assignment, out workShiftId1);
-                return new Tuple<WorkShiftAssignmentLiteDataContract, int>(WorkShiftAssignmentConverter.ConvertToLite(assignment), workShiftId1);
+                AddWorkShiftAssignment(workShiftId, userId, teamId, deviceAddressId, rtlsBadgeId, context, out assignment, out activeWorkShiftChangedId);
+                return new Tuple<WorkShiftAssignmentLiteDataContract, int>(WorkShiftAssignmentConverter.ConvertToLite(assignment), activeWorkShiftChangedId);
             }
         }
 
@@ -162,14 +162,14 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 // Single throws when no work shift has workShiftId.
                 var workShift = context.WorkShifts.Single(item => item.Id == workShiftId);
-                var lst = new List<WorkShiftAssignment>();
+                var addedAssignments = new List<WorkShiftAssignment>();
 
                 // An empty input still gives a new version Guid and may mark the shift as changed.
                 foreach (WorkShiftAssignmentLiteDataContract workShiftAssignment in workShiftAssignments)
                 {
                     WorkShiftAssignment assignment;
                     AddWorkShiftAssignment(workShiftAssignment.UserId, workShiftAssignment.TeamId, workShiftAssignment.DeviceAddressId, workShiftAssignment.RtlsBadgeId, workShift, context, out assignment);
-                    lst.Add(assignment);
+                    addedAssignments.Add(assignment);
                 }
 
                 // One new version Guid is set for the whole batch, not one per assignment.
@@ -188,7 +188,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // stores none of them.
                 context.SaveChanges();
 
-                return new Tuple<IEnumerable<WorkShiftAssignmentLiteDataContract>, int>(lst.Select(wsa => WorkShiftAssignmentConverter.ConvertToLite(wsa)).ToList(), changedWorkshiftId);
+                return new Tuple<IEnumerable<WorkShiftAssignmentLiteDataContract>, int>(addedAssignments.Select(wsa => WorkShiftAssignmentConverter.ConvertToLite(wsa)).ToList(), changedWorkshiftId);
             }
         }
 

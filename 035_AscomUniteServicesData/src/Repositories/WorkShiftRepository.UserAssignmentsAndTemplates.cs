@@ -64,13 +64,13 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 var workShiftAssignments = context.WorkShiftAssignments.Where(item => item.WorkShift.Id == workShiftAssignment.WorkShift.Id && item.Team.Id == workShiftAssignment.Team.Id);
                 var filteredDataContratcts = siblingUserAssignmentLiteDataContracts.Where(item => item.TeamId != workShiftAssignment.Team.Id).ToList();
-                var removed2 = filteredDataContratcts.Count != siblingUserAssignmentLiteDataContracts.Count;
+                var teamEntriesRemoved = filteredDataContratcts.Count != siblingUserAssignmentLiteDataContracts.Count;
 
                 // Removes all assignments for a team with only one team member.
                 if (workShiftAssignments.Count() < 2)
                 {
                     // This is true only if the lone member's team actually had entries to drop.
-                    emptyTeam = removed2;
+                    emptyTeam = teamEntriesRemoved;
                     siblingUserAssignmentLiteDataContracts = filteredDataContratcts;
                 }
             }
