@@ -27,7 +27,7 @@ namespace Ascom.Unite.Services.Data.Converters
                 Timestamp = activeDirectoryModel.Timestamp,
                 Domain = activeDirectoryModel.Domain,
                 DomainContainer = activeDirectoryModel.DomainContainer,
-                DomainContextType = (int)activeDirectoryModel.DomainContextType,
+                DomainContextType = activeDirectoryModel.DomainContextType,
                 Site = activeDirectoryModel.Site.Convert(),
                 Username = activeDirectoryModel.Username,
                 Password = activeDirectoryModel.Password != null

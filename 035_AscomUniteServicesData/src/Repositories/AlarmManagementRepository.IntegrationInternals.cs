@@ -66,7 +66,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             // Runs without change detection because the work done is the stored procedure call;
             // only the work shift ids are read from the context.
-            this.UsingContextWithoutDetectChanges((Action<Context>)(context => StoredProcedureHelper.DeleteUserAssignmentsForOrganizations(GetWorkShiftsByOrganizations(organizationIds, context).Select(item => item.Id).ToList<int>(), context)));
+            this.UsingContextWithoutDetectChanges(context => StoredProcedureHelper.DeleteUserAssignmentsForOrganizations(GetWorkShiftsByOrganizations(organizationIds, context).Select(item => item.Id).ToList<int>(), context));
         }
 
         internal virtual void DeleteUserAssignmentsForEventKind(
@@ -79,7 +79,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 List<int> eventIds = new List<int>();
                 foreach (Guid eventKindId in dict[key].ToList())
-                    eventIds.AddRange((IEnumerable<int>)this.GetEventIds(eventKindId, integrationId));
+                    eventIds.AddRange(this.GetEventIds(eventKindId, integrationId));
                 this.DeleteUserAssignmentsForEventsAtLocation(eventIds, key, integrationId);
             }
         }
@@ -115,8 +115,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // Skips the record only when no entry matched and entries remain; an empty decoded
                 // list still falls through so the record gets deleted.
                 if (list.RemoveAll(
-                        (Predicate<UserAssignmentLiteDataContract>)
-                        (a => eventIds.Contains(a.EventId))) <= 0
+                        a => eventIds.Contains(a.EventId)) <= 0
                     && list.Any())
                     continue;
                 // A record left with no entries is deleted rather than saved with an empty blob.
@@ -128,7 +127,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // Re-serializes the reduced list so only the matched event entries are dropped;
                 // other events in the same record are kept.
                 ua.AssignmentsBlob = ProtobufSerializationHelper.SerializeUserAssignments(
-                    (IEnumerable<UserAssignmentLiteDataContract>)list);
+                    list);
             }
         }
 
@@ -197,13 +196,13 @@ namespace Ascom.Unite.Services.Data.Repositories
             using (Context context = new Context(dtn))
                 organizationIds = (from item in context.Integrations.Single(item => item.Id == integrationId).Organizations
                                    select item.Id).ToList<int>();
-            this.DeleteUserAssignmentsForOrganizations((IEnumerable<int>)organizationIds);
+            this.DeleteUserAssignmentsForOrganizations(organizationIds);
         }
 
         internal virtual void UpdateWorkShiftUserAssignmentVersionForOrganizations(
           IEnumerable<int> organizationIds)
         {
-            this.UsingContextWithSaveWithoutDetectChanges((Action<Context>)(context =>
+            this.UsingContextWithSaveWithoutDetectChanges(context =>
             {
                 foreach (WorkShift workShift in GetWorkShiftsByOrganizations(organizationIds, context))
                 {
@@ -218,7 +217,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                             workShift.IsChanged = true;
                     }
                 }
-            }));
+            });
         }
 
         internal virtual void AddMissingLocationConditions(int integrationId)
@@ -321,7 +320,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                         }
                     }
                 }
-                foreach (int locationId in (IEnumerable<int>)list)
+                foreach (int locationId in list)
                 {
                     // Single throws if a location has no condition or more than one in this
                     // integration.
@@ -378,9 +377,9 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // The data link is handled for each event before its translation maps and the
                 // events themselves are removed.
                 eventIds?.ForEach(e => repository.AssertAndEffectuateDataLink<EventDataContract>(int.Parse(e)));
-                foreach (RelationalMap relationalMap in context.RelationalMaps.Where((Expression<Func<RelationalMap, bool>>)
-                    (a => a.Kind == MapKind.EventTranslation
-                    && eventIds.Contains(a.AscomId))).ToList())
+                foreach (RelationalMap relationalMap in context.RelationalMaps.Where(
+                    a => a.Kind == MapKind.EventTranslation
+                    && eventIds.Contains(a.AscomId)).ToList())
                 {
                     context.Entry(relationalMap).State = EntityState.Deleted;
                 }

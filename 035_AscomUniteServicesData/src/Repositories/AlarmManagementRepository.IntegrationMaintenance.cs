@@ -106,7 +106,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 					// Nurse-call integrations are added without a module, so Module is saved as
 					// null for them; for other kinds the module must exist, belong to the same
 					// site and not be used by another integration.
-					if (template.IntegrationKind != (int)IntegrationKind.NurseCall)
+					if (template.IntegrationKind != IntegrationKind.NurseCall)
 					{
 						module = context.Modules.Single(item => item.Id == integration.Module.Id);
 

@@ -163,9 +163,9 @@ namespace Ascom.Unite.Services.Data.Repositories
                 .Where(locationCondition => locationCondition.Location.PrimaryOrganization == organizationId ||
                                                             locationCondition.Location.Parent != null &&
                                                             locationCondition.Location.Parent.Kind ==
-                                                            (int)LocationKind.Floor &&
+                                                            LocationKind.Floor &&
                                                             locationCondition.Location.Parent.PrimaryOrganization == organizationId ||
-                                                            locationCondition.Location.Kind == (int)LocationKind.MessagingDevice &&
+                                                            locationCondition.Location.Kind == LocationKind.MessagingDevice &&
                                                             locationCondition.Location.Parent != null &&
                                                             locationCondition.Location.Parent.PrimaryOrganization == organizationId)
                 .ToList();

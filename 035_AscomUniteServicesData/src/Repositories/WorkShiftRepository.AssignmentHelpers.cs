@@ -122,7 +122,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                     userAssignmentChanged = true;
                     userAssignment.AssignmentsBlob = ProtobufSerializationHelper.SerializeUserAssignments(assignments);
                     // Once rewritten, the blob is marked with the client-only export kind.
-                    userAssignment.AssignmentsBlobKind = (int)AssignmentsBlobKind.ExportedVersionForClientOnly;
+                    userAssignment.AssignmentsBlobKind = AssignmentsBlobKind.ExportedVersionForClientOnly;
                 }
             }
 
