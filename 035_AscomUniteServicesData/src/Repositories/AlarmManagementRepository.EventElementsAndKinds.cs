@@ -567,9 +567,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                     .Include(i => i.Driver.Settings)
                     .Include(i => i.Driver.Settings.Select(e => e.EnumOptions))
                     .Single(item => item.Id == id);
-                var convertedIntegration = IntegrationConverter.Convert(integration);
 
-                return convertedIntegration;
+                return IntegrationConverter.Convert(integration);
             }
         }
 
@@ -585,9 +584,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                 var integration = context.Integrations
                     .Include(i => i.EventManager)
                     .Single(item => item.Id == id);
-                var convertIntegration = IntegrationConverter.ConvertWithModule(integration);
 
-                return convertIntegration;
+                return IntegrationConverter.ConvertWithModule(integration);
             }
         }
 

@@ -216,8 +216,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // Single throws if the organization is not attached to this integration.
                 var locations = GetLocationsSmallWithoutChildrenByOrganization(integration.Organizations.Single(item => item.Id==organizationId), ctx, onlyPrimary);
 
-                var answer = ConvertToLocationsWithCondition(locations, integration, ctx);
-                return answer;
+                return ConvertToLocationsWithCondition(locations, integration, ctx);
             }
         }
 
