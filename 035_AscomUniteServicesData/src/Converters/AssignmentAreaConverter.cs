@@ -35,7 +35,7 @@ namespace Ascom.Unite.Services.Data.Converters
                 IsReadOnly = assignmentArea.IsReadOnly,
                 IsCatchNetChanged = assignmentArea.IsCatchNetChanged,
                 UnavailableIntegrationIds = assignmentArea.UnavailableIntegrationIds,
-                WorkShiftStrategy = (WorkShiftStrategyDataContract)Math.Min(3, (int)assignmentArea.WorkShiftStrategy),
+                WorkShiftStrategy = (WorkShiftStrategyDataContract)Math.Min((int)WorkShiftStrategyDataContract.Role, (int)assignmentArea.WorkShiftStrategy),
                 WorkShiftStrategyV2 = (WorkShiftStrategyV2DataContract)assignmentArea.WorkShiftStrategy,
             };
 

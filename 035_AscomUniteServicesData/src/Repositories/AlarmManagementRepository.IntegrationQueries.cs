@@ -78,7 +78,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 				// context is disposed before the converted contracts leave this method and lazy
 				// loading would then fail.
 				return dbContext.Integrations.Where(item => item.Site.Id == siteId)
-					.Where(item => item.Template.IntegrationKind != 21)
+					.Where(item => item.Template.IntegrationKind != (int)IntegrationKindDataContract.AssignAdapterIntegration)
 					.Include(i => i.EventManager)
 					.Include(i => i.Driver)
 					.Include(i => i.Driver.Settings)
@@ -118,7 +118,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 			using (var dbContext = new Context(dtn))
 			{
 				return dbContext.Integrations.Where(item => item.Site.Id == siteId)
-					.Where(item => item.Template.IntegrationKind != 21)
+					.Where(item => item.Template.IntegrationKind != (int)IntegrationKindDataContract.AssignAdapterIntegration)
 					.Include(i => i.EventManager)
 					.ToList()
 					.Select(item => IntegrationConverter.ConvertWithModule(item))
@@ -158,7 +158,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 				return dbContext.Integrations
 					.Include(i => i.EventManager)
 					.Where(item => item.Organizations.Any(org => org.Id == organizationId))
-					.Where(item => item.Template.IntegrationKind != 21)
+					.Where(item => item.Template.IntegrationKind != (int)IntegrationKindDataContract.AssignAdapterIntegration)
 					.ToList()
 					.Select(item => IntegrationConverter.ConvertWithModule(item))
 					.ToList();
@@ -189,7 +189,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 				return dbContext.Integrations
 					.Include(i => i.EventManager)
 					.Where(item => item.Organizations.Any(org => org.Id == organizationId))
-					.Where(item => item.Template.IntegrationKind != 21)
+					.Where(item => item.Template.IntegrationKind != (int)IntegrationKindDataContract.AssignAdapterIntegration)
 					.ToList()
 					.Select(item => IntegrationConverter.ConvertWithModule(item))
 					.ToList();
