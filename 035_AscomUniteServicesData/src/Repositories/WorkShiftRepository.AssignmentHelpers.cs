@@ -335,8 +335,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 // Each removed team is checked against what is left after earlier removals. A team
                 // is reported as affected only if it actually removed entries.
-                var removedTeamIdAsObject = removedTeamId;
-                var newList = newUserAssignments.Where(item => item.TeamId != removedTeamIdAsObject).ToList();
+                var newList = newUserAssignments.Where(item => item.TeamId != removedTeamId).ToList();
                 if (newList.Count != newUserAssignments.Count())
                 {
                     newUserAssignments = newList;
