@@ -57,11 +57,11 @@ namespace Ascom.Unite.Services.Data.Repositories
                 {
                     var foundLocationIdList = lcs.Select(item => item.Location.Id).Distinct().ToList();
 
-                    var str1 = string.Format(CultureInfo.InvariantCulture, "The operation cannot be performed since locations {0} have {1}location conditions.", string.Join(", ", foundLocationIdList), enabled ? "enabled " : string.Empty);
+                    var message = string.Format(CultureInfo.InvariantCulture, "The operation cannot be performed since locations {0} have {1}location conditions.", string.Join(", ", foundLocationIdList), enabled ? "enabled " : string.Empty);
 
                     // The exception carries condition ids, location ids and distinct integration
                     // ids, so callers can report exactly what blocks the operation.
-                    throw new LocationInUseException(enabled ? LocationInUseReason.ExistsEnabled : LocationInUseReason.Exists, operation, lcs.Select(item => item.Id).ToList(), foundLocationIdList, lcs.Select(item => item.Integration.Id).Distinct().ToList(), str1);
+                    throw new LocationInUseException(enabled ? LocationInUseReason.ExistsEnabled : LocationInUseReason.Exists, operation, lcs.Select(item => item.Id).ToList(), foundLocationIdList, lcs.Select(item => item.Integration.Id).Distinct().ToList(), message);
                 }
             }
         }
@@ -216,8 +216,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // Single throws if the organization is not attached to this integration.
                 var locations = GetLocationsSmallWithoutChildrenByOrganization(integration.Organizations.Single(item => item.Id==organizationId), ctx, onlyPrimary);
 
-                var answer = ConvertToLocationsWithCondition(locations, integration, ctx);
-                return answer;
+                return ConvertToLocationsWithCondition(locations, integration, ctx);
             }
         }
 
