@@ -24,8 +24,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
         {
             // The count shown is the repetitions plus the first indication. Example:
             // RepetitionsMaxNumber 2 shows "3". Without an indication, both fields stay empty.
-            dest.NumberOfIndications = ((SendAlertCommand)src).Indication.HasValue ? (((SendAlertCommand)src).RepetitionsMaxNumber + 1).ToString() : string.Empty;
-            dest.SecondsInbetweenIndications = ((SendAlertCommand)src).Indication.HasValue ? ((SendAlertCommand)src).RepetitionsIntervalTime.ToString() : string.Empty;
+            dest.NumberOfIndications = src.Indication.HasValue ? (src.RepetitionsMaxNumber + 1).ToString() : string.Empty;
+            dest.SecondsInbetweenIndications = src.Indication.HasValue ? src.RepetitionsIntervalTime.ToString() : string.Empty;
         }
 
         private static void CheckIfRecipientsHasBeenRemoved(AlertTemplateContract source, AlertTemplateViewModel destination)
@@ -34,9 +34,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
             // and group id. If this differs from the recipients resolved for the form, some of
             // them could not be looked up and are treated as removed. Example: a team, 2 users and
             // 1 group give 4, and 3 resolved recipients make this true.
-            destination.RecipientsHasBeenRemoved = ((((SendAlertCommand)source).TeamRecipientId.HasValue ? 1 : 0) 
-                                                    + ((SendAlertCommand)source).UserRecipientIds.Count 
-                                                    + ((SendAlertCommand)source).GroupRecipientIds.Count) 
+            destination.RecipientsHasBeenRemoved = ((source.TeamRecipientId.HasValue ? 1 : 0) 
+                                                    + source.UserRecipientIds.Count 
+                                                    + source.GroupRecipientIds.Count) 
                                                     != destination.Recipients.Count;
         }
         
