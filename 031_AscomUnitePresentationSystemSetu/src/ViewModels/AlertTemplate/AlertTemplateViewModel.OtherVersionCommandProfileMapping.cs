@@ -50,7 +50,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
                 .ForMember(cmd => cmd.RecipientGroupIds,
                     opt => opt.MapFrom(src =>
                         src.Recipients.Where(r => r.GetType() == typeof(RecipientSearchHitGroupViewModel) 
-                                                  && (int)(r as RecipientSearchHitGroupViewModel).SendKind != 8)
+                                                  && (r as RecipientSearchHitGroupViewModel).SendKind != Facades.Models.MessagingGroupSendKindModel.ResponseTeam)
                             .Select(r => r.Id as int?)))
                 .ForMember(cmd => cmd.Priority,
                     opt => opt.MapFrom(src => src.Priority == null
