@@ -273,7 +273,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                    && SelectedModule.State != ModuleStateKind.Unknown;
         }
 
-        private void ActiveDirectoryDeleted(Ascom.Unite.Services.DataContracts.Notification.NotificationData obj)
+        private void ActiveDirectoryDeleted(Ascom.Unite.Services.DataContracts.Notification.NotificationData data)
         {
             // The site is refreshed only while a directory connection is the current selection.
             // The list is cleared either way, so the card reloads.

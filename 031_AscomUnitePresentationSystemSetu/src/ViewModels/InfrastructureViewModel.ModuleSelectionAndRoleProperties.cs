@@ -304,9 +304,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 			}
 		}
 
-		public void Refresh(SiteModel obj)
+		public void Refresh(SiteModel site)
 		{
-			selectedSite = obj;
+			selectedSite = site;
 			// The site-changed command runs only for a non-null site. The add command is
 			// re-evaluated in both cases.
 			if (selectedSite is not null)

@@ -682,20 +682,20 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
         #region Private methods
         public void OnEndpointAdded(NotificationData data)
         {
-            var n = ServerEndpointNotification.Parse(data);
+            var notification = ServerEndpointNotification.Parse(data);
             // An added endpoint triggers a reload only when it differs from the current one by id
             // or timestamp. A repeat notification for the endpoint already shown is ignored.
-            if (!this.IsCurrentEndpoint(n.ServerEndpointId, n.Timestamp))
+            if (!this.IsCurrentEndpoint(notification.ServerEndpointId, notification.Timestamp))
             {
-                this.GetServerEndpointAndSite(n.ServerEndpointId);  
+                this.GetServerEndpointAndSite(notification.ServerEndpointId);  
             }
         }
         public void OnEndpointDeleted(NotificationData data)
         {
-            var n = ServerEndpointNotification.Parse(data);
+            var notification = ServerEndpointNotification.Parse(data);
             // A delete reloads only when it hits the current endpoint. Passing null sends the
             // panel to the server-not-found state and releases the busy flag.
-            if (this.IsCurrentEndpoint(n.ServerEndpointId, n.Timestamp))
+            if (this.IsCurrentEndpoint(notification.ServerEndpointId, notification.Timestamp))
             {
                 this.GetServerEndpointAndSite(null);
             }

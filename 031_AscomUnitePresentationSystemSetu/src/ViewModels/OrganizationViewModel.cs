@@ -1824,7 +1824,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
     /// <param name="up">if set to <c>true</c> [up].</param>
     private async void MoveTimer(bool up)
     {
-      int tmpId = this.SelectedRoundingTimer.Id;
+      int selectedTimerId = this.SelectedRoundingTimer.Id;
       var command = Mapper.Map<UpdateRoundingTimerCommand>(this.SelectedRoundingTimer);
       if (up)
       {
@@ -1848,7 +1848,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
       {
         this.RefreshRoundingTimers();
         // The refresh creates new model instances, so the selection is restored by the saved Id.
-        this.SelectedRoundingTimer = this.RoundingTimers.FirstOrDefault(rt => rt.Id == tmpId);
+        this.SelectedRoundingTimer = this.RoundingTimers.FirstOrDefault(rt => rt.Id == selectedTimerId);
       }
 
       this.BusyWaiter.SetBusyState("MoveTimer", false);
@@ -2195,8 +2195,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
     private void OnRoundingTimerChange(NotificationData data)
     {
-      var not = RoundingTimerNotification.Parse(data);
-      if (this.SelectedOrganization != null && not.OrganizationId == this.SelectedOrganization.Id)
+      var notification = RoundingTimerNotification.Parse(data);
+      if (this.SelectedOrganization != null && notification.OrganizationId == this.SelectedOrganization.Id)
       {
         this.RefreshRoundingTimers();
 

@@ -36,8 +36,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
                 var viewModel = (NavigationPanelViewModel)DataContext;
                 var selectedItem = (UserControl)listBox.SelectedItem;
                 var header = (string)((TextBlock)selectedItem.Content).Text;
-                var obj = (ApplicationSettingsWidgetViewModel)selectedItem.DataContext;
-                viewModel.SetSelectedApplication(obj, header);
+                var applicationSettingsWidget = (ApplicationSettingsWidgetViewModel)selectedItem.DataContext;
+                viewModel.SetSelectedApplication(applicationSettingsWidget, header);
                 var listBoxSelection = sender as ListBox;
                 if (listBoxSelection != null)
                 {
