@@ -35,7 +35,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
             {
                 var viewModel = (NavigationPanelViewModel)DataContext;
                 var selectedItem = (UserControl)listBox.SelectedItem;
-                var header = (string)((TextBlock)selectedItem.Content).Text;
+                var header = ((TextBlock)selectedItem.Content).Text;
                 var applicationSettingsWidget = (ApplicationSettingsWidgetViewModel)selectedItem.DataContext;
                 viewModel.SetSelectedApplication(applicationSettingsWidget, header);
                 var listBoxSelection = sender as ListBox;
