@@ -19,15 +19,14 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
         /// </summary>
         private void FillLocation(int locationId, bool sort)
         {
-            var t1 = SystemSetupFacade.Instance.GetLocationEx(locationId, this.selectedSite);
-            t1.ContinueWith(t2 =>
+            SystemSetupFacade.Instance.GetLocationEx(locationId, this.selectedSite).ContinueWith(task =>
                             {
-                                if (t2.IsFaulted)
+                                if (task.IsFaulted)
                                 {
                                     // A faulted fetch is reported and leaves the tree untouched,
                                     // so the node keeps its previous data.
                                     SystemSetupFacade.Instance.HandleUnknownExceptions(
-                                        t2.Exception,
+                                        task.Exception,
                                         MethodBase.GetCurrentMethod().Name);
                                     return;
                                 }
@@ -46,7 +45,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                                                                // The callback lets the converter set
                                                                // subscribeUpdating while it writes into the node.
                                                                LocationExConverter.Project(
-                                                                   t2.Result,
+                                                                   task.Result,
                                                                    updatedLocation,
                                                                    protect => subscribeUpdating = protect);
                                                                if (sort)
