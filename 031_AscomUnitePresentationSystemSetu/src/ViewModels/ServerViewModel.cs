@@ -289,13 +289,12 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                         }
 
                         var addedServerEndpoint = new ServerEndpointUiModel(GetHostNames, serverToAdd);
-					    var t = Task.Factory.StartNew(() =>
+					    Task.Factory.StartNew(() =>
                         {
                             // The UI update starts the two loads once the endpoint has its id and
                             // trimmed host, so version and environment use the confirmed values.
                             UpdateUiWithServerInfo(addedServerEndpoint, task);
-                        });
-                        t.Wait();
+                        }).Wait();
 
                     }, TaskContinuationOptions.None)
                     .ContinueWith(completed =>

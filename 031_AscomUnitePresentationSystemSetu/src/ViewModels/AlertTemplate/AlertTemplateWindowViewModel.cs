@@ -534,8 +534,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
             var hasChildrenWithLinkedLocations = accessedOrganizationKeys.Contains(source.Id);
             var nodes = source.Organizations.Select(om => ConvertOrganization(om, accessedOrganizationKeys, selectDeselectAllChildLocationsAction)).ToArray();
 
-            var organizationNodeModel = new OrganizationNodeViewModel(source.Id, source.Name, hasChildrenWithLinkedLocations, nodes, selectDeselectAllChildLocationsAction);
-            return organizationNodeModel;
+            return new OrganizationNodeViewModel(source.Id, source.Name, hasChildrenWithLinkedLocations, nodes, selectDeselectAllChildLocationsAction);
         }
 
         private LocationNodeViewModel ConvertLocation(LocationModel source, KeyAccessTrackingDictionary<int, OrganizationModel> organizations)
