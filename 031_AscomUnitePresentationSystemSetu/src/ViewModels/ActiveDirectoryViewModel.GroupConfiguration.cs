@@ -38,7 +38,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 RowHeader = resourceManager.GetStringSafe("ActiveDirectory.Header.Sid"),
                 StringContent = "securityIdentifier",
                 IsTextField = true,
-                Index = 0,
+                Index = ConfigurationIndexSid,
             };
             this.GroupConfiguration.Add(securityIdentifier);
 
@@ -47,7 +47,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 RowHeader = resourceManager.GetStringSafe("ActiveDirectory.Header.UserName"),
                 StringContent = "samAccountName",
                 IsTextField = true,
-                Index = 1,
+                Index = ConfigurationIndexUserName,
             };
             this.GroupConfiguration.Add(userName);
             var firstName = new Models.ActiveDirectoryGroupConfigurationModel()
@@ -55,7 +55,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 RowHeader = resourceManager.GetStringSafe("ActiveDirectory.Header.FirstName"),
                 StringContent = "givenName",
                 IsTextField = true,
-                Index = 2,
+                Index = ConfigurationIndexFirstName,
             };
             this.GroupConfiguration.Add(firstName);
 
@@ -64,7 +64,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 RowHeader = resourceManager.GetStringSafe("ActiveDirectory.Header.MiddleName"),
                 StringContent = "middleName",
                 IsTextField = true,
-                Index = 3,
+                Index = ConfigurationIndexMiddleName,
             };
             this.GroupConfiguration.Add(middleName);
 
@@ -73,7 +73,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 RowHeader = resourceManager.GetStringSafe("ActiveDirectory.Header.LastName"),
                 StringContent = "sn",
                 IsTextField = true,
-                Index = 4,
+                Index = ConfigurationIndexLastName,
             };
             this.GroupConfiguration.Add(lastName);
 
@@ -86,7 +86,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     RowHeader = resourceManager.GetStringSafe("ActiveDirectory.Header.Initials"),
                     StringContent = "initials",
                     IsTextField = true,
-                    Index = 5,
+                    Index = ConfigurationIndexInitials,
                 };
                 this.GroupConfiguration.Add(initialsModel);
             }
@@ -96,7 +96,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 RowHeader = resourceManager.GetStringSafe("ActiveDirectory.Header.EmployeeId"),
                 StringContent = "employeeID",
                 IsTextField = true,
-                Index = 7,
+                Index = ConfigurationIndexEmployeeId,
             };
             this.GroupConfiguration.Add(employeeId);
 
@@ -105,7 +105,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 RowHeader = resourceManager.GetStringSafe("ActiveDirectory_Header_Email"),
                 StringContent = "mail",
                 IsTextField = true,
-                Index = 8,
+                Index = ConfigurationIndexEmail,
             };
             this.GroupConfiguration.Add(email);
 
@@ -237,7 +237,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             var title = new Models.ActiveDirectoryGroupConfigurationModel()
             {
                 RowHeader = resourceManager.GetStringSafe("ActiveDirectory.Header.Title"),
-                Index = 9,
+                Index = ConfigurationIndexTitle,
                 IsComboBox = true,
                 ComboBoxItems = new Dictionary<int, string>(),
                 SelectedItemIndex =

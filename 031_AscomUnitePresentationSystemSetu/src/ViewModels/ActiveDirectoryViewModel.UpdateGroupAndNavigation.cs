@@ -146,7 +146,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
         if (activeDirectoryModel?.EnableTitleSetting ?? false)
         {
-          selectedGroupForConfiguration.SyncTitleWithActiveDirectory = groupConfiguration.Single(item => item.Index == 9).SelectedItemIndex.GetValueOrDefault() == 1;
+          selectedGroupForConfiguration.SyncTitleWithActiveDirectory = groupConfiguration.Single(item => item.Index == ConfigurationIndexTitle).SelectedItemIndex.GetValueOrDefault() == 1;
         }
 
         selectedGroupForConfiguration.SyncThumbnailWithActiveDirectory =

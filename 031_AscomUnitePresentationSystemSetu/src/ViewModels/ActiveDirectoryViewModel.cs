@@ -221,7 +221,7 @@ public ActiveDirectoryGroupModel SelectedGroupForConfiguration
                         // Single throws unless exactly one configuration row has the given index.
                         // The same holds for every Single lookup below, so each enabled setting
                         // needs its row present.
-                        groupConfiguration.Single(item => item.Index == 9).SelectedItemIndex = selectedGroupForConfiguration.SyncTitleWithActiveDirectory == true ? 1 : 0;
+                        groupConfiguration.Single(item => item.Index == ConfigurationIndexTitle).SelectedItemIndex = selectedGroupForConfiguration.SyncTitleWithActiveDirectory == true ? 1 : 0;
                     }
 
                     groupConfiguration.Single(item => item.Index == ConfigurationIndexThumbnail).SelectedItemIndex = selectedGroupForConfiguration.SyncThumbnailWithActiveDirectory == true ? 1 : 0;

@@ -172,7 +172,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 			{
 				// Categories are editable only when the capability lists an interface with Version
 				// 4. A null capability, Api or Interface list means not editable.
-				return (SelectedModuleCapability is not null && SelectedModuleCapability.Api is not null && SelectedModuleCapability.Api.Interface is not null && SelectedModuleCapability.Api.Interface.Any((item) => item.Version == 4));
+				return (SelectedModuleCapability is not null && SelectedModuleCapability.Api is not null && SelectedModuleCapability.Api.Interface is not null && SelectedModuleCapability.Api.Interface.Any((item) => item.Version == CategoriesCanBeEditedApiVersion));
 			}
 		}
 
