@@ -66,7 +66,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 				if (task.Result.Item2.Index < task.Result.Item2.TotalCount)
 				{
 					settingsGroupsSearchState.Index = task.Result.Item2.Index;
-					GetSettingsGroupsPart2();
+					SearchSettingsGroupsBatch();
 					return;
 				}
 
@@ -111,10 +111,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
 			Dispatcher.BeginInvoke(() => { BusyWaiter.SetBusyState(nameof(GetSettingsGroups), true); });
 			isGettingSettingsGroups = true;
-			return GetSettingsGroupsPart2();
+			return SearchSettingsGroupsBatch();
 		}
 
-		private Task GetSettingsGroupsPart2()
+		private Task SearchSettingsGroupsBatch()
 		{
 			// The continuation runs on the captured UI context, so this must be called from the UI
 			// thread.

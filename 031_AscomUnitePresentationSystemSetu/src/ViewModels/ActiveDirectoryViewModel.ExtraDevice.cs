@@ -71,9 +71,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
             // Checked only after the main device passes, so the main-device warning takes
             // precedence over the extra-device one.
-            foreach (var extraDevice1 in selectedGroupForConfiguration.ExtraDevices)
+            foreach (var existingExtraDevice in selectedGroupForConfiguration.ExtraDevices)
             {
-                var deviceType = DeviceTypesWithCategory.FirstOrDefault(item => item.Key == extraDevice1.DeviceTypeWithCategory.Id).Value;
+                var deviceType = DeviceTypesWithCategory.FirstOrDefault(item => item.Key == existingExtraDevice.DeviceTypeWithCategory.Id).Value;
                 if (deviceType.Category == null)
                 {
                     continue;
