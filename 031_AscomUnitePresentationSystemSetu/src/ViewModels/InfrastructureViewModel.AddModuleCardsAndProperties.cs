@@ -87,13 +87,13 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
     /// </summary>
     private bool AddUnitePlatformServerErrorHandler(Exception exception)
     {
-      var exceptionInformation = ((IFacadeBase)SystemSetupFacade.Instance).CheckForKnownExceptions(exception);
+      var exceptionInformation = SystemSetupFacade.Instance.CheckForKnownExceptions(exception);
 
       var errorText =
         (exceptionInformation.IsKnown ? "The following " : "An unexpected ") +
         " error was reported while trying to add Unite Platform Server. " +
         (exceptionInformation.IsKnown
-          ? $"Try to fix and then restart this program.{Environment.NewLine}{Environment.NewLine}{((IFacadeBase)SystemSetupFacade.Instance).GetFacadeExceptionStatement(exceptionInformation)}"
+          ? $"Try to fix and then restart this program.{Environment.NewLine}{Environment.NewLine}{SystemSetupFacade.Instance.GetFacadeExceptionStatement(exceptionInformation)}"
           : "Please restart this program");
 
       CommonDialogHelpers.ShowInformationDialog(() => "Error", () => errorText.ToString(), ModalDialogIconType.Error);
@@ -176,7 +176,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                 CheckModulesAndIndicateWichAreMissingPrefix(Modules);
 
                 // Scroll to our new module and raise new index change events.
-                ((CollectionViewSource)modulesViewSource).View.MoveCurrentTo(newModule);
+                modulesViewSource.View.MoveCurrentTo(newModule);
                 modulesViewSource.RaiseIndexPropertyChangedForAllItems();
                 OnPropertyChanged(() => ShowModuleInformation);
                 OnPropertyChanged(() => ShowRefreshButton);
@@ -416,7 +416,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
           {
             SelectedModule = null;
 
-            ((CollectionViewSource)modulesViewSource).View.MoveCurrentTo(SelectedModule);
+            modulesViewSource.View.MoveCurrentTo(SelectedModule);
           }
           else if (SelectedActiveDirectory != null)
           {
@@ -449,7 +449,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
         if (value != null)
         {
           SelectedModule = null;
-          ((CollectionViewSource)modulesViewSource).View.MoveCurrentTo(SelectedModule);
+          modulesViewSource.View.MoveCurrentTo(SelectedModule);
           SelectedActiveDirectory = null;
           activeDirectoriesViewSource.View.MoveCurrentTo(SelectedActiveDirectory);
 
@@ -560,7 +560,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
           {
             SelectedModule = null;
 
-            ((CollectionViewSource)modulesViewSource).View.MoveCurrentTo(SelectedModule);
+            modulesViewSource.View.MoveCurrentTo(SelectedModule);
           }
 
           SelectedCard = null;

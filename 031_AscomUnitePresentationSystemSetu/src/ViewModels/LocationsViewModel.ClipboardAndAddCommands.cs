@@ -245,7 +245,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             {
               // Read before Project overwrites the name, so a rename can trigger a re-sort of the
               // parent's branch.
-              var hasNameChanged = viewModel.Name != ((LocationModel)task.Result).Name;
+              var hasNameChanged = viewModel.Name != task.Result.Name;
               // The callback lets the converter set subscribeUpdating while it writes values into
               // the view model.
               LocationExConverter.Project(task.Result, viewModel, protect => { this.subscribeUpdating = protect; });

@@ -193,7 +193,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             {
                 if (task.IsFaulted)
                 {
-                    ((IFacadeBase)SystemSetupFacade.Instance).HandleUnknownExceptions(task.Exception, MethodBase.GetCurrentMethod().Name);
+                    SystemSetupFacade.Instance.HandleUnknownExceptions(task.Exception, MethodBase.GetCurrentMethod().Name);
                     RevertLocationChanges(location.Id, sort);
                 }
                 else
