@@ -35,9 +35,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.Views
             {
                 var viewModel = (NavigationPanelViewModel)DataContext;
                 var selectedItem = (UserControl)listBox.SelectedItem;
-                var header = (string)((TextBlock)selectedItem.Content).Text;
-                var obj = (ApplicationSettingsWidgetViewModel)selectedItem.DataContext;
-                viewModel.SetSelectedApplication(obj, header);
+                var header = ((TextBlock)selectedItem.Content).Text;
+                var applicationSettingsWidget = (ApplicationSettingsWidgetViewModel)selectedItem.DataContext;
+                viewModel.SetSelectedApplication(applicationSettingsWidget, header);
                 var listBoxSelection = sender as ListBox;
                 if (listBoxSelection != null)
                 {
