@@ -34,11 +34,11 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
         // The busy key is this method's name, so the clear in the continuation must use the same
         // name or the busy state stays on.
         BusyWaiter.SetBusyState(nameof (TrySaveDefaultOverrideEventId), true);
-        Task saveEventIdTask = eventId > 0 ? SystemSetupFacade.Instance.AddOrUpdateApplicationIntSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetDefaultOverrideEventIdSettingsKey(this.CurrentAssignmentAreaForUnit.Id), eventId, (string) null, this.selectedOrganization.Site.ServerEndpoint, (Func<Exception, bool>) null) : SystemSetupFacade.Instance.DeleteApplicationSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetDefaultOverrideEventIdSettingsKey(this.CurrentAssignmentAreaForUnit.Id), this.selectedOrganization.Site.ServerEndpoint, (Func<Exception, bool>) null);
+        Task saveEventIdTask = eventId > 0 ? SystemSetupFacade.Instance.AddOrUpdateApplicationIntSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetDefaultOverrideEventIdSettingsKey(this.CurrentAssignmentAreaForUnit.Id), eventId, null, this.selectedOrganization.Site.ServerEndpoint, null) : SystemSetupFacade.Instance.DeleteApplicationSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetDefaultOverrideEventIdSettingsKey(this.CurrentAssignmentAreaForUnit.Id), this.selectedOrganization.Site.ServerEndpoint, null);
         Task.Factory.ContinueWhenAll(new Task[]
         {
             saveEventIdTask
-        }, (Action<Task[]>) (tasks =>
+        }, tasks =>
         {
             // Busy is cleared on both success and failure, before any dialog is shown.
             BusyWaiter.SetBusyState(nameof (TrySaveDefaultOverrideEventId), false);
@@ -48,16 +48,16 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
                 // ContinueWhenAll has no scheduler argument, so the continuation runs on the
                 // default (thread-pool) scheduler. The bound field and its change notification are
                 // therefore marshalled to the dispatcher.
-                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() =>
+                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() =>
                 {
                     // This writes the backing field and raises the notification by hand, so the UI
                     // returns to the previous event without going back through the SelectedEvent
                     // property.
                     this.selectedEvent = oldEvent;
-                    this.OnPropertyChanged<EventLiteModel>((System.Linq.Expressions.Expression<Func<EventLiteModel>>) (() => this.SelectedEvent));
-                }));
+                    this.OnPropertyChanged<EventLiteModel>(() => this.SelectedEvent);
+                });
             }
-        }));
+        });
     }
 
     /// <summary>
@@ -68,13 +68,13 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
     private void TrySaveUsesAllAssignmentsTab(bool usesAllAssignmentsTab, bool oldValue)
     {
         BusyWaiter.SetBusyState(nameof (TrySaveUsesAllAssignmentsTab), true);
-        Task saveSettingTask = usesAllAssignmentsTab ? SystemSetupFacade.Instance.DeleteApplicationSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetUsesAllEventTypeAssignmentsSettingsKey(this.CurrentAssignmentAreaForUnit.Id), this.selectedOrganization.Site.ServerEndpoint, (Func<Exception, bool>) null) : SystemSetupFacade.Instance.AddOrUpdateApplicationBoolSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetUsesAllEventTypeAssignmentsSettingsKey(this.CurrentAssignmentAreaForUnit.Id), usesAllAssignmentsTab, (string) null, this.selectedOrganization.Site.ServerEndpoint, (Func<Exception, bool>) null);
-        Task deleteEventAssignmentsTask = UserAssignmentFacade.Instance.ClearWorkShiftAssignmentsByAssignmentArea(this.CurrentAssignmentAreaForUnit.Id, (Func<Exception, bool>) null);
+        Task saveSettingTask = usesAllAssignmentsTab ? SystemSetupFacade.Instance.DeleteApplicationSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetUsesAllEventTypeAssignmentsSettingsKey(this.CurrentAssignmentAreaForUnit.Id), this.selectedOrganization.Site.ServerEndpoint, null) : SystemSetupFacade.Instance.AddOrUpdateApplicationBoolSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetUsesAllEventTypeAssignmentsSettingsKey(this.CurrentAssignmentAreaForUnit.Id), usesAllAssignmentsTab, null, this.selectedOrganization.Site.ServerEndpoint, null);
+        Task deleteEventAssignmentsTask = UserAssignmentFacade.Instance.ClearWorkShiftAssignmentsByAssignmentArea(this.CurrentAssignmentAreaForUnit.Id, null);
         Task.Factory.ContinueWhenAll(new Task[]
         {
             saveSettingTask,
             deleteEventAssignmentsTask
-        }, (Action<Task[]>) (tasks =>
+        }, tasks =>
         {
             BusyWaiter.SetBusyState(nameof (TrySaveUsesAllAssignmentsTab), false);
             // The two tasks run independently. If one faults, the UI rolls back even though the
@@ -82,23 +82,23 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
             if (saveSettingTask.IsFaulted || deleteEventAssignmentsTask.IsFaulted)
             {
                 CommonDialogHelpers.ShowInformationDialog(this.resourceManager, "Settings_SaveUsesAllEventAssignments_Error_Title", "Settings_SaveUsesAllEventAssignments_Error_Text", ModalDialogIconType.Error);
-                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() =>
+                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() =>
                 {
                     this.usesAllEventTypesTab = oldValue;
-                    this.OnPropertyChanged<bool>((System.Linq.Expressions.Expression<Func<bool>>) (() => this.UsesAllAssignmentsTab));
-                }));
+                    this.OnPropertyChanged<bool>(() => this.UsesAllAssignmentsTab);
+                });
             }
             else
             {
                 // On success the field is set only once the server calls finish. Until then the UI
                 // keeps showing the old value.
-                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() =>
+                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() =>
                 {
                     this.usesAllEventTypesTab = usesAllAssignmentsTab;
-                    this.OnPropertyChanged<bool>((System.Linq.Expressions.Expression<Func<bool>>) (() => this.UsesAllAssignmentsTab));
-                }));
+                    this.OnPropertyChanged<bool>(() => this.UsesAllAssignmentsTab);
+                });
             }
-        }));
+        });
     }
 
     /// <summary>
@@ -110,27 +110,27 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
         BusyWaiter.SetBusyState(nameof (TrySaveAlertTypeDock), true);
         // ContinueWith without a scheduler runs off the UI thread. Only the field update below is
         // posted to the dispatcher.
-        SystemSetupFacade.Instance.AddOrUpdateApplicationStringSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAlertTypeDockSettingsKey(this.CurrentAssignmentAreaForUnit.Id), dock.ToString(), (string) null, this.selectedOrganization.Site.ServerEndpoint, (Func<Exception, bool>) null).ContinueWith((Action<Task<string>>) (task =>
+        SystemSetupFacade.Instance.AddOrUpdateApplicationStringSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAlertTypeDockSettingsKey(this.CurrentAssignmentAreaForUnit.Id), dock.ToString(), null, this.selectedOrganization.Site.ServerEndpoint, null).ContinueWith(task =>
         {
             BusyWaiter.SetBusyState(nameof (TrySaveAlertTypeDock), false);
             if (task.IsFaulted)
             {
                 CommonDialogHelpers.ShowInformationDialog(this.resourceManager, "Settings_SaveUsesAllEventAssignments_Error_Title", "Settings_SaveUsesAllEventAssignments_Error_Text", ModalDialogIconType.Error);
-                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() =>
+                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() =>
                 {
                     this.alertTypeDock = oldValue;
-                    this.OnPropertyChanged<Dock>((System.Linq.Expressions.Expression<Func<Dock>>) (() => this.SelectedAlertTypeDock));
-                }));
+                    this.OnPropertyChanged<Dock>(() => this.SelectedAlertTypeDock);
+                });
             }
             else
             {
-                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() =>
+                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() =>
                 {
                     this.alertTypeDock = dock;
-                    this.OnPropertyChanged<Dock>((System.Linq.Expressions.Expression<Func<Dock>>) (() => this.SelectedAlertTypeDock));
-                }));
+                    this.OnPropertyChanged<Dock>(() => this.SelectedAlertTypeDock);
+                });
             }
-        }));
+        });
     }
 
     /// <summary>
@@ -140,27 +140,27 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
     private void TrySaveExpandRoomsInRoleBasedAssign(bool value)
     {
         BusyWaiter.SetBusyState(nameof (TrySaveExpandRoomsInRoleBasedAssign), true);
-        SystemSetupFacade.Instance.AddOrUpdateApplicationBoolSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetExpandRoomsInRoleBasedAssignSettingsKey(this.CurrentAssignmentAreaForUnit.Id), value, (string) null, this.selectedOrganization.Site.ServerEndpoint, (Func<Exception, bool>) null).ContinueWith((Action<Task<bool>>) (task =>
+        SystemSetupFacade.Instance.AddOrUpdateApplicationBoolSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetExpandRoomsInRoleBasedAssignSettingsKey(this.CurrentAssignmentAreaForUnit.Id), value, null, this.selectedOrganization.Site.ServerEndpoint, null).ContinueWith(task =>
         {
             BusyWaiter.SetBusyState(nameof (TrySaveExpandRoomsInRoleBasedAssign), false);
             if (task.IsFaulted)
             {
-                CommonDialogHelpers.ShowInformationDialog((Func<string>) (() => "Save error"), (Func<string>) (() => "Server error when saving the setting whether to 'Show beds and toilets in their containing location'."), ModalDialogIconType.Error);
-                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() =>
+                CommonDialogHelpers.ShowInformationDialog(() => "Save error", () => "Server error when saving the setting whether to 'Show beds and toilets in their containing location'.", ModalDialogIconType.Error);
+                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() =>
                 {
                     this.expandRoomsInRoleBasedAssign = !value;
-                    this.OnPropertyChanged<bool>((System.Linq.Expressions.Expression<Func<bool>>) (() => this.ExpandRoomsInRoleBasedAssign));
-                }));
+                    this.OnPropertyChanged<bool>(() => this.ExpandRoomsInRoleBasedAssign);
+                });
             }
             else
             {
-                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() =>
+                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() =>
                 {
                     this.expandRoomsInRoleBasedAssign = value;
-                    this.OnPropertyChanged<bool>((System.Linq.Expressions.Expression<Func<bool>>) (() => this.ExpandRoomsInRoleBasedAssign));
-                }));
+                    this.OnPropertyChanged<bool>(() => this.ExpandRoomsInRoleBasedAssign);
+                });
             }
-        }));
+        });
     }
 
     /// <summary>
@@ -179,16 +179,16 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
         {
             // This call is awaited, so control resumes on the captured context. Exceptions from
             // the returned task land in the catch below.
-            num = await SystemSetupFacade.Instance.AddOrUpdateApplicationBoolSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, (string) null, this.selectedOrganization.Site.ServerEndpoint, (Func<Exception, bool>) null);
+            num = await SystemSetupFacade.Instance.AddOrUpdateApplicationBoolSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, null, this.selectedOrganization.Site.ServerEndpoint, null);
         }
         catch (Exception)
         {
             num = setting;
-            CommonDialogHelpers.ShowInformationDialog((Func<string>) (() => "Save error"), (Func<string>) (() => "Server error when saving the setting '" + valueName + "'."), ModalDialogIconType.Error);
+            CommonDialogHelpers.ShowInformationDialog(() => "Save error", () => "Server error when saving the setting '" + valueName + "'.", ModalDialogIconType.Error);
         }
         // Clearing busy is posted to the dispatcher. The literal must match
         // nameof(TrySaveBoolSetting) used above.
-        Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() => BusyWaiter.SetBusyState("TrySaveBoolSetting", false)));
+        Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() => BusyWaiter.SetBusyState("TrySaveBoolSetting", false));
         return num;
     }
 
@@ -205,14 +205,14 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
         BusyWaiter.SetBusyState(nameof (TrySaveIntSetting), true);
         try
         {
-            num = await SystemSetupFacade.Instance.AddOrUpdateApplicationIntSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, (string)null, this.selectedOrganization.Site.ServerEndpoint, (Func<Exception, bool>)null);
+            num = await SystemSetupFacade.Instance.AddOrUpdateApplicationIntSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, null, this.selectedOrganization.Site.ServerEndpoint, null);
         }
         catch (Exception)
         {
             num = setting;
-            CommonDialogHelpers.ShowInformationDialog((Func<string>) (() => "Save error"), (Func<string>) (() => "Server error when saving the setting '" + valueName + "'."), ModalDialogIconType.Error);
+            CommonDialogHelpers.ShowInformationDialog(() => "Save error", () => "Server error when saving the setting '" + valueName + "'.", ModalDialogIconType.Error);
         }
-        Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() => BusyWaiter.SetBusyState("TrySaveIntSetting", false)));
+        Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() => BusyWaiter.SetBusyState("TrySaveIntSetting", false));
         return num;
     }
 
@@ -229,14 +229,14 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
         BusyWaiter.SetBusyState(nameof (TrySaveStringSetting), true);
         try
         {
-            num = await SystemSetupFacade.Instance.AddOrUpdateApplicationStringSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, (string) null, this.selectedOrganization.Site.ServerEndpoint, (Func<Exception, bool>) null);
+            num = await SystemSetupFacade.Instance.AddOrUpdateApplicationStringSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, null, this.selectedOrganization.Site.ServerEndpoint, null);
         }
         catch (Exception)
         {
             num = setting;
-            CommonDialogHelpers.ShowInformationDialog((Func<string>) (() => "Save error"), (Func<string>) (() => "Server error when saving the setting '" + valueName + "'."), ModalDialogIconType.Error);
+            CommonDialogHelpers.ShowInformationDialog(() => "Save error", () => "Server error when saving the setting '" + valueName + "'.", ModalDialogIconType.Error);
         }
-        Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() => BusyWaiter.SetBusyState("TrySaveStringSetting", false)));
+        Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() => BusyWaiter.SetBusyState("TrySaveStringSetting", false));
         return num;
     }
 
@@ -255,7 +255,7 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
             SettingKey = nameof (AutoLockMinutes),
             IntValue = new int?(this.autoLockMinutes)
         };
-        CommandFacade.Instance.SendCommand((Services.Commands.Command) updateCommand, (Func<Exception, bool>) null).ContinueWith((Action<Task<Services.Commands.CommandResult>>) (task => Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() => BusyWaiter.SetBusyState(nameof (SaveAutoLockMinutes), false)))));
+        CommandFacade.Instance.SendCommand(updateCommand, null).ContinueWith(task => Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() => BusyWaiter.SetBusyState(nameof (SaveAutoLockMinutes), false)));
     }
 
     /// <summary>
@@ -266,8 +266,8 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
     {
         BusyWaiter.SetBusyState(nameof (GetCommonSettings), true);
         string categoryKey = "uniteassign";
-        CommandFacade.SendQuery<ApplicationSettingCategoryQueryResult>((Ascom.Unite.Services.Commands.Query) new ApplicationSettingCategoryQuery(Constants.PlatformApplicationIdentifierGuid, categoryKey))
-            .ContinueWith((Action<Task<ApplicationSettingCategoryQueryResult>>) (task => Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() =>
+        CommandFacade.SendQuery<ApplicationSettingCategoryQueryResult>(new ApplicationSettingCategoryQuery(Constants.PlatformApplicationIdentifierGuid, categoryKey))
+            .ContinueWith(task => Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() =>
             {
                 // task.IsFaulted is tested first, so task.Result, which would throw on a faulted
                 // task, is read only on success.
@@ -300,7 +300,7 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
                     CommonDialogHelpers.ShowInformationDialog(new Func<string>("Error".ToString),
                         new Func<string>(("Cannot load category with key " + categoryKey).ToString), ModalDialogIconType.Error);
                 }
-            }))));
+            }));
     }
 
     /// <summary>
@@ -312,7 +312,7 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
         BusyWaiter.SetBusyState(nameof (GetAvayaIntegrationSettings), true);
         string categoryKey = "AvayaIntegration";
         CommandFacade.SendQuery<ApplicationSettingLiteQueryResult>(new ApplicationSettingLiteQuery(Constants.PlatformApplicationIdentifierGuid, categoryKey)).ContinueWith( 
-            (Action<Task<ApplicationSettingLiteQueryResult>>) (task => Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() =>
+            task => Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() =>
             {
                 if (!task.IsFaulted && task.Result.Items.NullAsEmpty<ApplicationSettingLiteContract>().Any<ApplicationSettingLiteContract>())
                 {
@@ -338,8 +338,8 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
                 // Items is null-coalesced to empty, so a null list is reported the same way as an
                 // empty one.
                 if (task.IsFaulted || !task.Result.Items.NullAsEmpty<ApplicationSettingLiteContract>().Any<ApplicationSettingLiteContract>())
-                    CommonDialogHelpers.ShowInformationDialog((Func<string>) (() => "Error"), (Func<string>) (() => "Cannot load category with key " + categoryKey), ModalDialogIconType.Information);
-            }))));
+                    CommonDialogHelpers.ShowInformationDialog(() => "Error", () => "Cannot load category with key " + categoryKey, ModalDialogIconType.Information);
+            }));
     }
 
     /// <summary>
@@ -361,7 +361,7 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
                 // The field is written on the notification thread. Only the property-changed event
                 // is posted to the dispatcher.
                 this.extendedAutoStartIsAllowed = notification.BoolValue.GetValueOrDefault();
-                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() => this.OnPropertyChanged<bool>((System.Linq.Expressions.Expression<Func<bool>>) (() => this.AutoStartIsAllowed))));
+                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() => this.OnPropertyChanged<bool>(() => this.AutoStartIsAllowed));
             }
             else
             {
@@ -377,7 +377,7 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
             {
                 // A missing BoolValue turns the integration off.
                 this.isAvayaIntegrationEnabled = notification.BoolValue.GetValueOrDefault();
-                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke((Action) (() => this.SetAvayaIntegrationIsEnabledInAssignmentRolesByUnit()));
+                Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() => this.SetAvayaIntegrationIsEnabledInAssignmentRolesByUnit());
             }
             else
             {
@@ -411,15 +411,15 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
     private void CheckNamesOfExternalEvents()
     {
         IEnumerable<AssignmentRoleModel> allAssignmentRoles = this.GetAllAssignmentRoles();
-        foreach (EventLiteModel externalEvent in this.OrganizationEvents.Where<EventLiteModel>((Func<EventLiteModel, bool>) (e => e.Kind.IconRef != Guid.Empty)))
+        foreach (EventLiteModel externalEvent in this.OrganizationEvents.Where<EventLiteModel>(e => e.Kind.IconRef != Guid.Empty))
         {
             // First throws InvalidOperationException if no role has an event level for this event.
             // Every external event must therefore be referenced by some role.
-            AssignmentRoleModel assignmentRoleModel = allAssignmentRoles.First<AssignmentRoleModel>((Func<AssignmentRoleModel, bool>) (r => r.EventLevels.Any<EventLevelModel>((Func<EventLevelModel, bool>) (el => el.Event.Id == externalEvent.Id))));
+            AssignmentRoleModel assignmentRoleModel = allAssignmentRoles.First<AssignmentRoleModel>(r => r.EventLevels.Any<EventLevelModel>(el => el.Event.Id == externalEvent.Id));
             externalEvent.Name = externalEvent.Kind.Name + "-" + assignmentRoleModel.Name;
             // Only the first StaticAssign event with a matching id gets the new name.
-            if (this.StaticAssign.Events.Any<EventLiteModel>((Func<EventLiteModel, bool>) (e => e.Id == externalEvent.Id)))
-                this.StaticAssign.Events.First<EventLiteModel>((Func<EventLiteModel, bool>) (e => e.Id == externalEvent.Id)).Name = externalEvent.Name;
+            if (this.StaticAssign.Events.Any<EventLiteModel>(e => e.Id == externalEvent.Id))
+                this.StaticAssign.Events.First<EventLiteModel>(e => e.Id == externalEvent.Id).Name = externalEvent.Name;
         }
     }
 }
