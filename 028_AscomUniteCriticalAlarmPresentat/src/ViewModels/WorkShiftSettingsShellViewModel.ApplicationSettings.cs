@@ -173,23 +173,23 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
     bool setting,
     bool newValue)
     {
-        bool num = newValue;
+        bool result = newValue;
         BusyWaiter.SetBusyState(nameof (TrySaveBoolSetting), true);
         try
         {
             // This call is awaited, so control resumes on the captured context. Exceptions from
             // the returned task land in the catch below.
-            num = await SystemSetupFacade.Instance.AddOrUpdateApplicationBoolSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, null, this.selectedOrganization.Site.ServerEndpoint, null);
+            result = await SystemSetupFacade.Instance.AddOrUpdateApplicationBoolSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, null, this.selectedOrganization.Site.ServerEndpoint, null);
         }
         catch (Exception)
         {
-            num = setting;
+            result = setting;
             CommonDialogHelpers.ShowInformationDialog(() => "Save error", () => "Server error when saving the setting '" + valueName + "'.", ModalDialogIconType.Error);
         }
         // Clearing busy is posted to the dispatcher. The literal must match
         // nameof(TrySaveBoolSetting) used above.
         Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() => BusyWaiter.SetBusyState("TrySaveBoolSetting", false));
-        return num;
+        return result;
     }
 
     /// <summary>
@@ -201,19 +201,19 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
     int setting,
     int newValue)
     {
-        var num = newValue;
+        var result = newValue;
         BusyWaiter.SetBusyState(nameof (TrySaveIntSetting), true);
         try
         {
-            num = await SystemSetupFacade.Instance.AddOrUpdateApplicationIntSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, null, this.selectedOrganization.Site.ServerEndpoint, null);
+            result = await SystemSetupFacade.Instance.AddOrUpdateApplicationIntSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, null, this.selectedOrganization.Site.ServerEndpoint, null);
         }
         catch (Exception)
         {
-            num = setting;
+            result = setting;
             CommonDialogHelpers.ShowInformationDialog(() => "Save error", () => "Server error when saving the setting '" + valueName + "'.", ModalDialogIconType.Error);
         }
         Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() => BusyWaiter.SetBusyState("TrySaveIntSetting", false));
-        return num;
+        return result;
     }
 
     /// <summary>
@@ -225,19 +225,19 @@ public partial class WorkShiftSettingsShellViewModel : ValidationObject
     string setting,
     string newValue)
     {
-        string num = newValue;
+        string result = newValue;
         BusyWaiter.SetBusyState(nameof (TrySaveStringSetting), true);
         try
         {
-            num = await SystemSetupFacade.Instance.AddOrUpdateApplicationStringSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, null, this.selectedOrganization.Site.ServerEndpoint, null);
+            result = await SystemSetupFacade.Instance.AddOrUpdateApplicationStringSetting(Constants.PlatformApplicationIdentifierGuid, Constants.AssignApplication.GetAssignmentAreaSettingsKey(this.CurrentAssignmentAreaForUnit.Id, valueName), newValue, null, this.selectedOrganization.Site.ServerEndpoint, null);
         }
         catch (Exception)
         {
-            num = setting;
+            result = setting;
             CommonDialogHelpers.ShowInformationDialog(() => "Save error", () => "Server error when saving the setting '" + valueName + "'.", ModalDialogIconType.Error);
         }
         Ascom.Unite.Presentation.Facades.Dispatcher.BeginInvoke(() => BusyWaiter.SetBusyState("TrySaveStringSetting", false));
-        return num;
+        return result;
     }
 
     /// <summary>

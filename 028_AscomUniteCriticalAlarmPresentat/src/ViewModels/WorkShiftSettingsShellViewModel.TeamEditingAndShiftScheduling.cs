@@ -542,11 +542,11 @@ ValidationObject
 
         private void LoadEventsAndAssignmentRoles( int orgId )
         {
-            var task1 = AlarmManagementFacade.Instance.GetLocationWithEventsByOrganization( orgId );
+            var eventsTask = AlarmManagementFacade.Instance.GetLocationWithEventsByOrganization( orgId );
 
             // The query reads all settings whose key starts with this assignment area's prefix, so
             // every per area setting arrives in one call.
-            var task2to5new = CommandFacade.SendQuery< ApplicationSettingLiteQueryResult >(
+            var settingsTask = CommandFacade.SendQuery< ApplicationSettingLiteQueryResult >(
                                                 new ApplicationSettingLiteQuery()
                                                 {
                                                     ApplicationIdentifier = Constants.PlatformApplicationIdentifierGuid,
@@ -555,14 +555,14 @@ ValidationObject
                                                     SettingKeyStartsWith = true
                                                 }, null, null );
             
-            var task5 = GetUserRolesIfNecessary();
+            var userRolesTask = GetUserRolesIfNecessary();
 
             BusyWaiter.SetBusyState( "LoadEventsAndSettings", true );
 
             // Runs once the location events, the area settings and the user roles have all
             // finished. Reading Result on a faulted task throws, and the continuation below then
             // still clears the busy state.
-            Task.Factory.ContinueWhenAll( new[] { task1, task2to5new, task5 }, ( tasks ) =>
+            Task.Factory.ContinueWhenAll( new[] { eventsTask, settingsTask, userRolesTask }, ( tasks ) =>
                 {
                     var eventsResult = ( (Task<IEnumerable<LocationWithEventModel>>)tasks[ 0 ] ).Result;
                     var settingsResult = ( (Task<ApplicationSettingLiteQueryResult>)tasks[ 1 ] ).Result;
