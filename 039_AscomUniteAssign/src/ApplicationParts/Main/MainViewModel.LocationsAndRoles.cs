@@ -273,12 +273,11 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             var currentUserAssignments = (await UniteFacade.UserAssignments.GetUserAssignments(baseWorkShift.Id))
                 .ToList();
 
-            var eventIdsWithEventOverrides = currentUserAssignments
+            return currentUserAssignments
                 .Where(ua => ua.IsOverride)
                 .Select(ua => ua.EventId)
                 .Distinct()
                 .ToList();
-            return eventIdsWithEventOverrides;
         }
 
         #endregion Properties

@@ -415,13 +415,12 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
 
             if (require)
             {
-                var d = ShellViewModel.ShowConfirmationDialog(
+                return ShellViewModel.ShowConfirmationDialog(
                     LanguageResources.Strings.ApplicationName,
                     LanguageResources.Strings.MainView_UsersOffline_Statement,
                     "",
                     FeedbackKind.Warning,
-                    LanguageResources.Strings.CommonDialog_SaveAnyway);
-                return d.Accepted;
+                    LanguageResources.Strings.CommonDialog_SaveAnyway).Accepted;
             }
 
             return true;
@@ -462,8 +461,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             // The work has no known length, so this is an asymptotic estimate rather than real
             // progress; SaveShiftCompleteCount is the value the bar is scaled against.
             var complete = (double)SaveShiftCompleteCount;
-            var one = 1;
-            var when_infinity = one;
+            var when_infinity = 1;
             var decay_pr_second = 20d;
             // Progress follows complete * (1 - e^(-t/20)) with t the number of timer ticks since
             // start, so it approaches but never reaches 500 on its own: 10 ticks give about 197,
