@@ -266,11 +266,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                 }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
-        private void OnAssignmentRoleAdded(NotificationData obj)
+        private void OnAssignmentRoleAdded(NotificationData data)
         {
             // Changes made by another client need a full reload, while this client's own changes
             // are already in memory and only need the user role filter refreshed.
-            if (obj.OriginatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
+            if (data.OriginatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
             {
                 LoadAssignmentRoles();
             }
@@ -280,9 +280,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             }
         }
 
-        private void OnAssignmentRoleDeleted(NotificationData obj)
+        private void OnAssignmentRoleDeleted(NotificationData data)
         {
-            if (obj.OriginatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
+            if (data.OriginatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
             {
                 LoadAssignmentRoles();
             }
@@ -292,9 +292,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             }
         }
 
-        private void OnAssignmentRoleUpdated(NotificationData obj)
+        private void OnAssignmentRoleUpdated(NotificationData data)
         {
-            if (obj.OriginatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
+            if (data.OriginatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
             {
                 LoadAssignmentRoles();
             }
@@ -307,9 +307,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             }
         }
 
-        private void OnAssignmentAreaChanged(NotificationData obj)
+        private void OnAssignmentAreaChanged(NotificationData data)
         {
-            var assignmentAreaChangedNotification = AssignmentAreaNotification.Parse(obj);
+            var assignmentAreaChangedNotification = AssignmentAreaNotification.Parse(data);
 
             // The area is fetched again only for the current unit's area when another client
             // changed it; otherwise only the organization list is refreshed.
