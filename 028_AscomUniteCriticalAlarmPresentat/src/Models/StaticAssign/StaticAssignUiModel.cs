@@ -1093,7 +1093,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.StaticAssign
 
         private int MaxAssignmentLevelsForEvent(EventLiteModel @event)
         {
-            return Math.Min(this.Parent.CurrentAssignmentAreaForUnit?.MaxEscalationLevels ?? 3, @event.AssignableLevels);
+            return Math.Min(this.Parent.CurrentAssignmentAreaForUnit?.MaxEscalationLevels ?? MaxLevels, @event.AssignableLevels);
         }
 
         private void CopyFromUnit(OrganizationModel unitToCopyFrom)
