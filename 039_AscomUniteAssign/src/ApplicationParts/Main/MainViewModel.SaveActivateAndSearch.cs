@@ -398,12 +398,12 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
 
         private bool ConfirmNotLoggedInStatus()
         {
-            var (require, require2) = ValidateLoggedInUsers(
+            var (someNeedLogOn, allNeedLogOn) = ValidateLoggedInUsers(
               UnitRoles, LocationsWithRoles.SelectMany(lwr => lwr.Roles).ToList());
 
             // The "all offline" case is checked first and takes precedence, so only one dialog is
             // ever shown.
-            if (require2)
+            if (allNeedLogOn)
             {
                 return ShellViewModel.ShowConfirmationDialog(
                     LanguageResources.Strings.ApplicationName,
@@ -413,7 +413,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                     LanguageResources.Strings.CommonDialog_SaveAnyway).Accepted;
             }
 
-            if (require)
+            if (someNeedLogOn)
             {
                 return ShellViewModel.ShowConfirmationDialog(
                     LanguageResources.Strings.ApplicationName,
