@@ -127,7 +127,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                         availableEscalationRoles.Add(new RoleSelectionItem(templateRole, "All Assignees", kindAssigned: KindAssignedEnum.CatchnetRecipientAllEvents, children: allAssigneeRoles));
                         availableEscalationRoles.AddRange(allAssigneeRoles);
 
-                        var zoneAssigneeRoles2 = new List<RoleSelectionItem>();
+                        var thisEventAssigneeRoles = new List<RoleSelectionItem>();
                         // Every role on this event's levels 1 to 3 becomes the per-event assignee
                         // group, as the levels' handler builds it while editing, so that the saved
                         // choices in that group come back.
@@ -135,11 +135,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
 
                         // Roles are matched on Id, so a reply-to role and an "All" item for the
                         // same role both count.
-                        zoneAssigneeRoles2.AddRange(replyToRoles.Where(role => allRoles.Any(c => c.Id == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, r.AssignmentRole.Name ?? string.Empty, false, KindAssignedEnum.CatchnetRecipient, true, true, 1, null)));
-                        zoneAssigneeRoles2.AddRange(assignedToRoles.Where(role => allRoles.Any(c => c.Id == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, "All " + r.AssignmentRole.Name, false, KindAssignedEnum.CatchnetRecipient, true, true, 1, null)));
+                        thisEventAssigneeRoles.AddRange(replyToRoles.Where(role => allRoles.Any(c => c.Id == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, r.AssignmentRole.Name ?? string.Empty, false, KindAssignedEnum.CatchnetRecipient, true, true, 1, null)));
+                        thisEventAssigneeRoles.AddRange(assignedToRoles.Where(role => allRoles.Any(c => c.Id == role.AssignmentRole.Id)).Select(r => new RoleSelectionItem(r.AssignmentRole, "All " + r.AssignmentRole.Name, false, KindAssignedEnum.CatchnetRecipient, true, true, 1, null)));
 
-                        var eventAssigneeRoles = new List<RoleSelectionItem> { new RoleSelectionItem(templateRole, eventModel.Name + " Assignees", kindAssigned: KindAssignedEnum.CatchnetRecipient, children: zoneAssigneeRoles2) };
-                        eventAssigneeRoles.AddRange(zoneAssigneeRoles2);
+                        var eventAssigneeRoles = new List<RoleSelectionItem> { new RoleSelectionItem(templateRole, eventModel.Name + " Assignees", kindAssigned: KindAssignedEnum.CatchnetRecipient, children: thisEventAssigneeRoles) };
+                        eventAssigneeRoles.AddRange(thisEventAssigneeRoles);
 
                         availableEscalationRoles = availableEscalationRoles.Concat(eventAssigneeRoles).Concat(replyToAndAssignedToRoles).ToList();
 

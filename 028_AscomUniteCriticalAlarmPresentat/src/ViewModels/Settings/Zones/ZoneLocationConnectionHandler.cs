@@ -65,9 +65,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels.Settings.Z
         {
             lock (this.connectionsLock)
             {
-                if (this.connections.TryGetValue(locationId, out var z1))
+                if (this.connections.TryGetValue(locationId, out var connectedZone))
                 {
-                    return z1 == zoneViewModel;
+                    return connectedZone == zoneViewModel;
                 }
 
                 return false;
