@@ -150,10 +150,10 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                 }
 
                 // Add all remaining 'Bed' and 'Toilet', that doesn't have a 'Room' parent
-                foreach (var by in bedsAndToilets.OrderBy(l => l.Name, new NaturalSortComparer()))
+                foreach (var bedOrToilet in bedsAndToilets.OrderBy(l => l.Name, new NaturalSortComparer()))
                 {
                     // These rows are initialized like room and child rows.
-                    var model = new LocationWithRolesModel(hiddenLocations.Contains(by.Id), 0, null, by, roles)
+                    var model = new LocationWithRolesModel(hiddenLocations.Contains(bedOrToilet.Id), 0, null, bedOrToilet, roles)
                     {
                         IsNewGroup = newGroup
                     };
