@@ -387,15 +387,15 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
         {
             deleteTeamsIsAllowed = true;
             // Iterates over a copy because teams is changed inside the loop.
-            var pairs = new List<TeamWithOptionalIconModel>(teams);
-            foreach (var p in pairs)
+            var teamsToDelete = new List<TeamWithOptionalIconModel>(teams);
+            foreach (var team in teamsToDelete)
             {
                 // A failed delete leaves that team in teams and moves on to the next one, so the
                 // loop never stops early.
                 try
                 {
-                    await UserAssignmentFacade.Instance.DeleteTeam(p.Id);
-                    teams.Remove(p);
+                    await UserAssignmentFacade.Instance.DeleteTeam(team.Id);
+                    teams.Remove(team);
                 }
                 catch
                 {

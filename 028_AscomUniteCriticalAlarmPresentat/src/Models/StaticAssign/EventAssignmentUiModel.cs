@@ -28,8 +28,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.Models.StaticAssign
             // 3 screen levels and an event allowing 2, level index 2 is the ownerless one.
             for (int level = 0; level < assignableLevels; ++level)
             {
-                var wasLvl = level < eventAssignableLevels;
-                var lvl = wasLvl switch
+                var withinEventLevels = level < eventAssignableLevels;
+                var lvl = withinEventLevels switch
                 {
                     true  => new LevelAssignmentsModel(this, level),
                     false => new LevelAssignmentsModel(level),
