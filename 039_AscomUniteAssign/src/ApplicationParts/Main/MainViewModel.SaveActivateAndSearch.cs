@@ -398,12 +398,12 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
 
         private bool ConfirmNotLoggedInStatus()
         {
-            var (require, require2) = ValidateLoggedInUsers(
+            var (someNeedLogOn, allNeedLogOn) = ValidateLoggedInUsers(
               UnitRoles, LocationsWithRoles.SelectMany(lwr => lwr.Roles).ToList());
 
             // The "all offline" case is checked first and takes precedence, so only one dialog is
             // ever shown.
-            if (require2)
+            if (allNeedLogOn)
             {
                 return ShellViewModel.ShowConfirmationDialog(
                     LanguageResources.Strings.ApplicationName,
@@ -413,15 +413,14 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
                     LanguageResources.Strings.CommonDialog_SaveAnyway).Accepted;
             }
 
-            if (require)
+            if (someNeedLogOn)
             {
-                var d = ShellViewModel.ShowConfirmationDialog(
+                return ShellViewModel.ShowConfirmationDialog(
                     LanguageResources.Strings.ApplicationName,
                     LanguageResources.Strings.MainView_UsersOffline_Statement,
                     "",
                     FeedbackKind.Warning,
-                    LanguageResources.Strings.CommonDialog_SaveAnyway);
-                return d.Accepted;
+                    LanguageResources.Strings.CommonDialog_SaveAnyway).Accepted;
             }
 
             return true;
@@ -462,8 +461,7 @@ namespace Ascom.Unite.Assign.ApplicationParts.Main
             // The work has no known length, so this is an asymptotic estimate rather than real
             // progress; SaveShiftCompleteCount is the value the bar is scaled against.
             var complete = (double)SaveShiftCompleteCount;
-            var one = 1;
-            var when_infinity = one;
+            var when_infinity = 1;
             var decay_pr_second = 20d;
             // Progress follows complete * (1 - e^(-t/20)) with t the number of timer ticks since
             // start, so it approaches but never reaches 500 on its own: 10 ticks give about 197,
