@@ -35,7 +35,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual ActiveDirectoryDataContract SaveActiveDirectory(ActiveDirectoryDataContract activeDirectory)
         {
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dbActiveDirectory = context.ActiveDirectories.Include("Site").SingleOrDefault(
                     ad => ((ad.Id == activeDirectory.Id || ad.Site.Id == activeDirectory.Site.Id) && ad.ActiveDirectorySourceKind == ActiveDirectorySourceKindEnum.ActiveDirectory));
@@ -67,7 +67,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual ActiveDirectoryDataContract SaveFileImport(ActiveDirectoryDataContract activeDirectory)
         {
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dbActiveDirectory = context.ActiveDirectories.Include("Site").SingleOrDefault(
                     ad => ((ad.Id == activeDirectory.Id || ad.Site.Id == activeDirectory.Site.Id) && ad.ActiveDirectorySourceKind == ActiveDirectorySourceKindEnum.File));
@@ -103,7 +103,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             var groupsToBeDeleted = GetActiveDirectoryGroupsByActiveDirectoryId(activeDirectoryId);
             DeleteGroups(groupsToBeDeleted.Select(g => g.Id));
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var activeDirectory = context.ActiveDirectories.SingleOrDefault(ad => ad.Id == activeDirectoryId);
 
@@ -125,7 +125,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual ActiveDirectoryGroupDataContract SaveGroup(ActiveDirectoryGroupDataContract activeDirectoryGroup)
         {
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var group = context.ActiveDirectoryGroups
                     .Include("ActiveDirectory")
@@ -251,7 +251,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void DeleteGroups(IEnumerable<int> activeDirectoryGroupIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 foreach (var groupId in activeDirectoryGroupIds)
                 {
@@ -279,7 +279,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void SaveSyncActiveDirectoryUsers(IEnumerable<SyncActiveDirectoryUserDataContract> syncUsers, bool saveThumbnail = true, bool saveTitle = true)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 foreach (var syncUser in syncUsers)
                 {
@@ -292,7 +292,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncActiveDirectoryUserDataContract SaveSyncActiveDirectoryUser(SyncActiveDirectoryUserDataContract syncUser, bool saveThumbnail = true, bool saveTitle = true)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return DoSaveSyncActiveDirectoryUser(context, syncUser, saveThumbnail, saveTitle);
             }
@@ -303,7 +303,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void SaveSyncActiveDirectoryUserNoReturn(SyncActiveDirectoryUserDataContract syncUser, bool saveThumbnail = true, bool saveTitle = true)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 DoSaveSyncActiveDirectoryUser(context, syncUser, saveThumbnail, saveTitle, true, true);
             }
@@ -531,7 +531,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void SetSyncActiveDirectoryUserStatus(SyncActiveDirectoryUserImportStateDataContract status, List<int> syncUsersBatch)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 StoredProcedureHelper.BatchUpdateSyncActiveDirectoryUsersStatus((int)status, syncUsersBatch, context);
             }
@@ -545,7 +545,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var results = new Dictionary<int, SyncActiveDirectoryUserDataContract>();
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var queryResults = StoredProcedureHelper.GetSyncActiveDirectoryUsers(groupIds, includeAll, includeOrphans, context);
 
@@ -645,7 +645,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // An empty statuses array matches no user.
             var statusList = statuses.Select(s => (int)s).ToList();
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var syncActiveDirectoryUser = context.SyncActiveDirectoryUsers
                         .Include("DeviceTypeWithCategory")
@@ -678,7 +678,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var statusList = statuses.Select(s => (int)s).ToList();
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var syncActiveDirectoryUser = context.SyncActiveDirectoryUsers
                     .Where(u => statusList.Contains(u.Status) && (u.Status == (int)SyncActiveDirectoryUserImportStateDataContract.PendingDelete || u.ActiveDirectoryGroups.Any(g => g.ActiveDirectory.Id == activeDirectory.Id)))
@@ -690,7 +690,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<ActiveDirectoryDataContract> GetAllActiveDirectories()
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var activeDirectories = context.ActiveDirectories.Include("Site")
                     .ToList()
@@ -702,7 +702,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         
         public virtual void DeleteSyncActiveDirectoryUser(int syncActiveDirectoryUserId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var syncUser = context.SyncActiveDirectoryUsers.SingleOrDefault(u => u.Id == syncActiveDirectoryUserId);
 
@@ -716,7 +716,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         
         public virtual void DeleteSyncActiveDirectoryUsers(IEnumerable<int> syncActiveDirectoryUserIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Ids that are not found are skipped, and all removals are saved together.
                 context.SyncActiveDirectoryUsers.Where(u => syncActiveDirectoryUserIds.Contains(u.Id))
@@ -731,7 +731,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ActiveDirectoryDataContract GetActiveDirectoryBySiteId(int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // At most one ActiveDirectory-kind source per site is expected, since a second one
                 // makes SingleOrDefault throw.
@@ -749,7 +749,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             bool isNewAdFile = false;
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var activeDirectory = context.ActiveDirectories.Include("Site").Where(item => item.Site.Id == siteId && item.ActiveDirectorySourceKind == ActiveDirectorySourceKindEnum.File).SingleOrDefault();
 
@@ -781,7 +781,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ActiveDirectoryGroupDataContract GetActiveDirectoryGroupById(int activeDirectoryGroupId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var group = context.ActiveDirectoryGroups
                 .Include("ActiveDirectory")
@@ -799,7 +799,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual List<ActiveDirectoryGroupDataContract> GetActiveDirectoryGroupsByActiveDirectoryId(int activeDirectoryId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return context.ActiveDirectoryGroups.Include("ActiveDirectory")
                         .Include("ActiveDirectory.Site")
@@ -829,7 +829,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // are returned, in the same order as GetActiveDirectoryGroupsByActiveDirectoryId.
             List<int> groupIds;
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 groupIds =
                     context.SyncActiveDirectoryUsers.Where(u => u.Status == (int)SyncActiveDirectoryUserImportStateDataContract.PendingGroupFix)
@@ -862,7 +862,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns></returns>
         public Dictionary<string/*Sid Ad*/, Tuple<DateTime?/*Last Import Date*/, bool/*is still pending auto Group update*/>> GetSyncActiveDirectoryUsersConnectedToThisGroup(ActiveDirectoryGroupDataContract group, bool syncIsTriggedAutomatically)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // ToDictionary throws if two linked users share a SidAd, and the null key it gets
                 // from a null SidAd also throws.
@@ -892,7 +892,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var usersStillsPendingAutoGroupUpdate = new List<string>();
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Each user loses only the link to groupId. What remains decides the new status.
                 foreach (var syncUser in context.SyncActiveDirectoryUsers.Include("ActiveDirectoryGroups").Where(u => syncUsersToRemoveFromGroup.Contains(u.SidAd)))

@@ -18,7 +18,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         
         public virtual IEnumerable<CopyCatchNetProceduresResultDataContract> CopyIntegrationCatchNetProceduresForOrganization(int integrationId, int orgIdFrom, int orgIdTo)
 		{
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // get integration
                 var integration = context.Integrations.Single(i => i.Id == integrationId);

@@ -16,7 +16,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     {
         public virtual IEnumerable<CatchNetProcedureDataContract> GetCatchNetProceduresByDeviceAddresses (params int[] deviceAddressIds)
         {
-            using (Context c = new Context(dtn))
+            using (Context c = new Context(connectionString))
             {
                 // The first ToList runs the query and loads the includes while the context is
                 // still open. Conversion then happens in memory, where the converter call cannot
@@ -35,7 +35,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual CatchNetProcedureDataContract AddCatchNetProcedure(CatchNetProcedureDataContract catchNetProcedure)
         {
-            using (Context c = new Context(dtn))
+            using (Context c = new Context(connectionString))
             {
                 var dbCatchNetProc = new CatchNetProcedure();
                 CatchNetProcedureConverter.Populate(dbCatchNetProc, catchNetProcedure);
@@ -92,7 +92,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteCatchNetProcedure(int id)
         {
-            using (Context c = new Context(dtn))
+            using (Context c = new Context(connectionString))
             {
                 // Single throws for an unknown id, so deleting a missing procedure fails instead
                 // of doing nothing.
@@ -111,7 +111,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<CatchNetProcedureDataContract> DeleteCatchNetProceduresForOrganization(int orgId)
         {
-            using (Context c = new Context(dtn))
+            using (Context c = new Context(connectionString))
             {
 
                 var allAssociatedCatchNetProcedures = c.CatchNetProcedures
@@ -156,7 +156,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual CatchNetProcedureDataContract UpdateCatchNetProcedure(CatchNetProcedureDataContract catchNetProcedure)
         {
-            using (Context c = new Context(dtn))
+            using (Context c = new Context(connectionString))
             {
                 var dbCatchNetProc = c.CatchNetProcedures
                     .Include(e => e.Event)

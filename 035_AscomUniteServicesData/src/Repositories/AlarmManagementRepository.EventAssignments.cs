@@ -23,7 +23,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The list of available module.</returns>
         public virtual IEnumerable<ModuleDataContract> GetNonUsedModulesByTemplate(IntegrationTemplateDataContract template, int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // A null template yields an empty list instead of an exception. The context is
                 // still created and disposed.
@@ -70,7 +70,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The module template.</returns>
         public virtual byte[] GetModuleTemplate(IntegrationTemplateDataContract integrationTemplate)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws when no template has this id. A null integrationTemplate throws
                 // before the query runs.
@@ -85,7 +85,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The new object.</returns>
         public virtual EventElementDataContract AddEventElement(EventElementDataContract eventElement)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dataObject = new EventElement();
                 EventElementConverter.Populate(dataObject, eventElement);
@@ -105,7 +105,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The new object.</returns>
         public virtual EventAssignmentDataContract AddEventAssignment(EventAssignmentDataContract eventAssignment)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dataObject = new EventAssignment();
                 EventAssignmentConverter.Populate(dataObject, eventAssignment);
@@ -135,7 +135,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The new object.</returns>
         public virtual EventAssignmentDataContract AddTemplateEventAssignment(EventAssignmentDataContract eventAssignment)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 var dataObject = new EventAssignment();
                 EventAssignmentConverter.Populate(dataObject, eventAssignment);
@@ -164,7 +164,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The updated object.</returns>
         public virtual EventAssignmentDataContract UpdateEventAssignment(EventAssignmentDataContract eventAssignment)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dataObject = context.EventAssignments.Single(item => item.Id == eventAssignment.Id);
                 var removedConditions = dataObject.Conditions
@@ -206,7 +206,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // then be deleted on its own.
             DeleteEventAssignmentConditions(id);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dataObject = context.EventAssignments.Single(item => item.Id == id);
                 // Marking the entity Deleted removes only this row. Related rows are not loaded or
@@ -223,7 +223,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>A list of DataContract Objects.</returns>
         public virtual IEnumerable<EventAssignmentDataContract> GetEventAssignmentsByIntegration(int integrationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The rows are materialized before conversion, so the converter runs in memory
                 // while the context is still open. The second ToList makes the result complete
@@ -239,7 +239,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>A list of DataContract Objects.</returns>
         public virtual IEnumerable<EventAssignmentDataContract> GetEventAssignmentsByEvent(int eventId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The rows are loaded first and converted in memory before the context closes. An
                 // unknown eventId gives an empty list.
@@ -254,7 +254,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The DataContract object.</returns>
         public virtual EventAssignmentDataContract GetEventAssignment(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return EventAssignmentConverter.Convert(context.EventAssignments.Single(item => item.Id == id));
             }
@@ -267,7 +267,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Catch net procedure data contract.</returns>
         public virtual CatchNetProcedureDataContract GetCatchNetProcedure(int id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Event, Organization, DeviceAddresses and MessagingGroups are loaded eagerly so
                 // the converter has them without lazy loads. Single throws when the id does not
@@ -290,7 +290,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Catch net procedure data contract collection.</returns>
         public virtual IEnumerable<CatchNetProcedureDataContract> GetCatchNetProcedures(params int[] ids)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // An empty ids array yields an empty list. Duplicate ids return each procedure
                 // only once. The Include calls serve the same purpose as in GetCatchNetProcedure.
@@ -313,7 +313,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Catch net procedure data contract collection.</returns>
         public virtual IEnumerable<CatchNetProcedureDataContract> GetCatchNetProceduresByEvent(int eventId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Procedures whose Event is null never match. An unknown eventId gives an empty
                 // list.
@@ -336,7 +336,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Catch net procedure data contract collection.</returns>
         public virtual IEnumerable<CatchNetProcedureDataContract> GetCatchNetProceduresByOrganization(int orgId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Procedures whose Organization is null never match. An unknown orgId gives an
                 // empty list.

@@ -27,7 +27,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // steps below need the converted event's integration and id.
             Ascom.Unite.Services.DataContracts.EventDataContract updatedEvent;
             
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The kind is checked before the database read so that an event without a kind
                 // fails without loading anything. Line 57 also dereferences @event.Kind.Id, so
@@ -140,7 +140,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventElementDataContract GetEventElement(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return
                     EventElementConverter.Convert(
@@ -159,7 +159,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual IEnumerable<EventElementDataContract> GetEventElementsByIntegration(int integrationId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The first ToList runs the query, so the converter is applied in memory and not
                 // inside the Entity Framework expression tree.
@@ -182,7 +182,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual IEnumerable<EventElementDataContract> GetEventElements()
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The first ToList runs the query, so the converter is applied in memory, like the
                 // conversion used by the other readers.
@@ -201,7 +201,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventElementDataContract AddEventElements(EventElementDataContract eventElement)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var newEventElement = new EventElement();
                 EventElementConverter.Populate(newEventElement, eventElement);
@@ -230,7 +230,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual StaticEventElementValueDataContract AddStaticEventElementValue(
                 StaticEventElementValueDataContract staticEventElementValue)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var newStaticEventElementValue = new StaticEventElementValue();
                 StaticEventElementValueConverter.Populate(newStaticEventElementValue, staticEventElementValue);
@@ -274,7 +274,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventElementDataContract UpdateEventElement(EventElementDataContract eventElement)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 //// Check if the element exists
                 var eventElementModelUpdate =
@@ -309,7 +309,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual StaticEventElementValueDataContract UpdateStaticEventElementValue(
             StaticEventElementValueDataContract staticEventElementValue)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var staticEventElementValueToUpdate = context.StaticEventElementValues.Single(item => item.Id == staticEventElementValue.Id);
 
@@ -333,7 +333,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </param>
         public virtual void DeleteEventElement(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var eventElement =
                         context.EventElements.Single(item => item.Id == id);
@@ -353,7 +353,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </param>
         public virtual void DeleteStaticEventElementValue(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var staticEventElementValue =
                         context.StaticEventElementValues.Single(item => item.Id == id);
@@ -365,7 +365,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         private void DeleteStaticEventElementValues(int eventId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The e.Event != null test keeps values that have no event out of the match.
                 var toRemoveStaticEventElemetValues =
@@ -393,7 +393,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventKindDataContract AddEventKind(EventKindDataContract eventKind)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The id is generated here rather than by the database, so the key is known before
                 // SaveChanges.
@@ -417,7 +417,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventKindDataContract UpdateEventKind(EventKindDataContract eventKind)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var eventKindToUpdate = context.EventKinds.Single(item => item.Id == eventKind.Id);
 
@@ -446,7 +446,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // kind is only deleted after that check has been passed.
             dataLinkRepository.AssertAndEffectuateDataLink<EventKindDataContract>(id);
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var eventKind =
                         context.EventKinds.Single(item => item.Id == id);
@@ -467,7 +467,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual EventKindDataContract GetEventKind(Guid id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var eventKind = context.EventKinds.Single(item => item.Id == id);
 
@@ -483,7 +483,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual IEnumerable<EventKindDataContract> GetEventKinds()
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var result =
                         context.EventKinds.Where(item => item.IconRef == Guid.Empty)
@@ -497,7 +497,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<EventKindDataContract> GetEventKinds(int integrationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var integration = context.Integrations
                     .Single(a => a.Id == integrationId);
@@ -519,7 +519,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var result = new List<EventKindDataContract>();
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The site filter runs in the database. The organization test and the walk through
                 // events run in memory on lazily loaded collections, so they need the open
@@ -557,7 +557,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual IntegrationDataContract GetIntegration(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Driver settings and their enum options are loaded eagerly so that
                 // IntegrationConverter can read them without a live context.
@@ -579,7 +579,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The specified integration</returns>
         public virtual IntegrationLiteWithModuleDataContract GetIntegrationLite(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var integration = context.Integrations
                     .Include(i => i.EventManager)
@@ -591,7 +591,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ModuleDataContract GetModuleByIntegration(int integrationId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var integration = context.Integrations
                     .Single(item => item.Id == integrationId);

@@ -24,7 +24,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         internal virtual Tuple<IEnumerable<LocationConditionDataContract>, Dictionary<int, IList<Guid>>>
             UpdateLocationConditions(IEnumerable<LocationConditionDataContract> locationConditions, int integrationId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var addedLocationConditions = new List<LocationCondition>();
 
@@ -173,7 +173,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Reviewed. Suppression is OK here.")]
         internal virtual void AddMissingEventLocationsForEnabledEventKinds(int integrationId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Events with no assignable levels are never given locations.
                 var eventsWithAssignableLevels = context.Events.Where(item => item.Integration.Id == integrationId && item.AssignableLevels > 0);
@@ -212,7 +212,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         internal virtual void RemoveExistingEventLocationsForDisabledEventKinds(int integrationId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 StoredProcedureHelper.RemoveExistingEventLocationsForDisabledEventKinds(integrationId, context);
             }
@@ -220,7 +220,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         internal virtual void RemoveExistingEventLocationsForDisabledLocationConditions(int integrationId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 StoredProcedureHelper.RemoveExistingEventLocationsForDisabledLocationConditions(integrationId, context);
             }
@@ -232,7 +232,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         internal virtual void UpdateWorkShiftUserAssignmentVersionForDisabledEventKinds(IEnumerable<int> locationIds)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // An empty locationIds matches no assignments, so nothing is saved.
                 var userAssignments = context.UserAssignments.Where(item => locationIds.Contains(item.Location.Id));

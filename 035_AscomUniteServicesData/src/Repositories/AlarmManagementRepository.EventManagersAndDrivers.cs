@@ -26,7 +26,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         ///-------------------------------------------------------------------------------------
         public virtual Boolean IsIntegrationC4CS82(Int32 integrationId)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 // Counts as this kind only when the template's event manager version is above 1.
                 // For example, version 1 gives false and version 2 gives true. An unknown id also
@@ -42,7 +42,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         ///-------------------------------------------------------------------------------------
         public virtual Boolean IsIntegrationNurseCall(Int32 integrationId)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 return db.Integrations.Any(item => item.Id == integrationId && item.Template.IntegratedNurseCall);
             }
@@ -55,7 +55,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         ///-------------------------------------------------------------------------------------
         public virtual Boolean IsIntegrationRtls(Int32 integrationId)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 // Unlike the other checks, an unknown id throws from Single instead of returning
                 // false.
@@ -71,7 +71,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         ///-------------------------------------------------------------------------------------
         public virtual IEnumerable<CatchNetProcedureDataContract> AddOrUpdateCatchNetProcedures(params CatchNetProcedureDataContract[] catchNetProcedures)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 // Check for update conflicts.
                 foreach (CatchNetProcedureDataContract catchNetProcedure in catchNetProcedures)
@@ -123,7 +123,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         ///-------------------------------------------------------------------------------------
         public virtual IEnumerable<IntegrationModuleMappingDataContract> GetIntegrationModuleMappings()
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 // The rows are materialized first, so the converter runs in memory and not inside
                 // the LINQ to Entities query.
@@ -137,7 +137,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         ///-------------------------------------------------------------------------------------
         public virtual List<TemplateLocationKind> GetTemplateLocationKinds()
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 return db.TemplateLocationKinds.Select(item => item).ToList();
             }
@@ -149,7 +149,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         ///-------------------------------------------------------------------------------------
         public virtual void DeleteLocationConditions(IEnumerable<Int32> ids)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 // Deletion goes through a stored procedure helper and does not use the change
                 // tracker, so no SaveChanges is needed. The ids are buffered into a list once
@@ -179,7 +179,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         ///-------------------------------------------------------------------------------------
         public virtual void AssertEventUnchangedTypeOrNotInUse(EventDataContract @event)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 // Checked before the lookup because the kind comparison below needs the incoming
                 // Kind. A null Kind would otherwise fail there with a null reference instead of a
@@ -220,7 +220,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Added event manager.</returns>
         public virtual EventManagerDataContract AddEventManager(EventManagerDataContract eventManager)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 EventManager dbEventManager = new EventManager();
                 EventManagerConverter.Populate(dbEventManager, eventManager);
@@ -247,7 +247,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>updated event manager.</returns>
         public virtual EventManagerDataContract UpdateEventManager(EventManagerDataContract eventManager)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 EventManager dbEventManager = db.EventManagers.Single(item => item.Id == eventManager.Id);
                 // Optimistic concurrency: the caller must send back the timestamp it read. Any
@@ -271,7 +271,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Requested event manager.</returns>
         public virtual EventManagerDataContract GetEventManager(Int32 eventManagerId)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 return EventManagerConverter.Convert(db.EventManagers.Single(item => item.Id == eventManagerId));
             }
@@ -282,7 +282,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="eventManagerId">Id of event manager to delete.</param>
         public virtual void DeleteEventManager(Int32 eventManagerId)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 EventManager dbEventManager = db.EventManagers.Single(item => item.Id == eventManagerId);
                 // The entity is marked Deleted and removed when SaveChanges runs. An unknown id
@@ -300,7 +300,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns> added driver.</returns>
         public virtual DriverDataContract AddDriver(DriverDataContract driver)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 Driver dbDriver = new Driver();                
                 DriverConverter.Populate(dbDriver, driver);
@@ -346,7 +346,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>updated driver.</returns>
         public virtual DriverDataContract UpdateDriver(DriverDataContract driver)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 // Settings and their GroupSettings are loaded eagerly so the settings comparison
                 // below works on the full stored set.
@@ -410,7 +410,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>updated driver.</returns>
         public virtual DriverDataContract UpdateDriverSettings(DriverDataContract driver)
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 // EnumOptions are loaded as well, unlike in UpdateDriver, presumably so
                 // PopulateValue can use them.
@@ -446,7 +446,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>all the drivers</returns>
         public virtual IEnumerable<DriverDataContract> GetDrivers()
         {
-            using (Context db = new Context(dtn))
+            using (Context db = new Context(connectionString))
             {
                 return db.Drivers.
                     Include(a => a.Integration).                    

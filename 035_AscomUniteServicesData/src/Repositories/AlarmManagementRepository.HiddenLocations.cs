@@ -22,7 +22,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// <param name="id">The event element module id.</param>
     /// <param name="integrationId">The integration id.</param>
     public virtual EventElementDataContract GetEventElementByModuleId(int id, int integrationId) {
-      using (var context = new Context(this.dtn)) {
+      using (var context = new Context(this.connectionString)) {
         // Single throws when no element, or more than one element, matches the module id within
         // the integration. A module id is therefore expected to be unique per integration, not
         // globally.
@@ -40,7 +40,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// </summary>
     /// <param name="integrationId">The integration id.</param>
     public void DeleteEventAssignmentConditionsByIntegration(int integrationId) {
-      using (var context = new Context(this.dtn)) {
+      using (var context = new Context(this.connectionString)) {
         // SaveChanges here only saves tracked changes; the delete itself is carried out by the
         // stored procedure the helper calls.
         StoredProcedureHelper.DeleteEventAssignmentConditionsByIntegration(integrationId, context);
@@ -57,7 +57,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// </summary>
     /// <returns>List of EventManagerDataContract.</returns>
     public virtual IEnumerable<EventManagerDataContract> GetEventManagers() {
-      using (var context = new Context(this.dtn)) {
+      using (var context = new Context(this.connectionString)) {
         // The first ToList loads the rows from the database so that the converter runs in memory
         // rather than inside the LINQ to Entities query. The second ToList builds the result
         // before the context is disposed.
@@ -75,7 +75,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// <param name="siteId">The site id.</param>
     /// <returns>IEnumerable&lt;IntegrationDataContract&gt;.</returns>
     public virtual IEnumerable<IntegrationDataContract> GetIntegrationsUsingEventManager(int siteId) {
-      using (var context = new Context(this.dtn)) {
+      using (var context = new Context(this.connectionString)) {
         // The null checks on EventManager and Site are translated into the SQL filter.
         // Integrations without a manager or without a site are left out of the result.
         return context.Integrations
@@ -94,7 +94,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// Gets the hidden locations.
     /// </summary>
     public virtual IEnumerable<int> GetHiddenLocations() {
-      using (Context context = new Context(dtn)) {
+      using (Context context = new Context(connectionString)) {
         // ToList runs the query while the context is still open. Returning the deferred query
         // would fail once the context is disposed.
         return context.HiddenLocations.Select(x => x.Location.Id).ToList();
@@ -106,7 +106,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// </summary>
     /// <param name="organizationId">The organization identifier.</param>
     public virtual IEnumerable<int> GetHiddenLocationsByOrganization(int organizationId) {
-      using (var context = new Context(dtn)) {
+      using (var context = new Context(connectionString)) {
         return context.HiddenLocations.Where(l => l.Location.PrimaryOrganization == organizationId)
                                       .Select(x => x.Location.Id)
                                       .ToList();
@@ -118,7 +118,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// </summary>
     /// <param name="locationIds">The location ids.</param>
     public virtual void AddHiddenLocations(params int[] locationIds) {
-      using (Context context = new Context(dtn)) {
+      using (Context context = new Context(connectionString)) {
         foreach (var locationId in locationIds) {
           // AddOrUpdate with no key selector matches on the entity key, so ids that are already
           // hidden are updated rather than inserted twice. The set stays free of duplicates, and
@@ -135,7 +135,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// </summary>
     /// <param name="locationIds">The location ids.</param>
     public virtual void DeleteHiddenLocations(params int[] locationIds) {
-      using (Context context = new Context(dtn)) {
+      using (Context context = new Context(connectionString)) {
         foreach (var locationId in locationIds) {
           // SingleOrDefault returns null for ids that are not hidden, and those ids are skipped.
           // All removals are saved in one SaveChanges call.
@@ -157,7 +157,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// </summary>
     /// <param name="assignmentId">The assignment id.</param>
     private void DeleteEventAssignmentConditions(int assignmentId) {
-      using (var context = new Context(this.dtn)) {
+      using (var context = new Context(this.connectionString)) {
         // The condition ids are read through the assignment's Conditions navigation before the
         // helper runs. Single throws when no assignment has this id, so nothing is deleted for an
         // unknown assignment.

@@ -19,7 +19,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public virtual DriverDataContract GetDriver(int driverId)
 		{
-			using(var context = new Context(this.dtn))
+			using(var context = new Context(this.connectionString))
 			{
 				// Single throws if the Id is unknown. Settings and their enum options and group
 				// settings are loaded eagerly because the context is disposed before the caller
@@ -36,7 +36,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public virtual void DeleteDriver(int driverId)
 		{
-			using(var context = new Context(this.dtn))
+			using(var context = new Context(this.connectionString))
 			{
 				// The entity is loaded first so the context tracks it; a missing Id throws before
 				// anything is deleted.
@@ -48,7 +48,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ImagePresentationServerDataContract AddImagePresentationServer(ImagePresentationServerDataContract ips)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var newIps = new ImagePresentationServer();
                 // Settings are built one by one so each one is populated against this context and
@@ -76,7 +76,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ImagePresentationServerDataContract UpdateImagePresentationServer(ImagePresentationServerDataContract ips)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var existingIps = context.ImagePresentationServers.Include(a => a.Settings)
                     .Include(a => a.Settings.Select(b => b.GroupSettings))
@@ -139,7 +139,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<ImagePresentationServerDataContract> GetImagePresentationServers()
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The first ToList runs the query while the context is still open; conversion then
                 // works on fully loaded entities, and the second ToList stops deferred execution
@@ -154,7 +154,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ImagePresentationServerDataContract GetImagePresentationServer(int ipsId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var ipsModel = context.ImagePresentationServers.Include(a => a.Settings)
                     .Include(a => a.Settings.Select(b => b.EnumOptions))
@@ -168,7 +168,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteImagePresentationServer(int ipsId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var ips = context.ImagePresentationServers.Single(item => item.Id == ipsId);
                 context.Entry(ips).State = EntityState.Deleted;
@@ -181,7 +181,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void AssertEventNotInUse(EventDataContract @event)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var workShifts = new List<int>();
 				// GetEventUseCount fills workShifts as a side effect; the list is only used for

@@ -24,7 +24,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="integrationId">Integration id</param>
         internal virtual void AddOrganizationToIntegration(IEnumerable<int> organizationIds, int integrationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var organizationIdList = organizationIds.ToList();
                 var integration = context.Integrations.Single(item => item.Id == integrationId);
@@ -103,7 +103,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="organizationId">Organization id (should already exist on the integration)</param>
         internal virtual void AddLocationConditions(int integrationId, int organizationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var integration = context.Integrations.Single(item => item.Id == integrationId);
                 var organization = context.Organizations.Include(o => o.Locations).Include(o => o.Locations.Select(l => l.Children)).Include(o => o.Locations.Select(l => l.Organizations)).Single(item => item.Id == organizationId);
@@ -134,7 +134,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="conditions">The conditions.</param>
         internal virtual void AddLocationConditionsToIntegration(int integrationId, IEnumerable<LocationConditionDataContract> conditions)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var integration = context.Integrations.Single(item => item.Id == integrationId);
                 var locationIds = conditions.Select(a => a.LocationId);
@@ -167,7 +167,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Updated event</returns>
         internal virtual EventDataContract UpdateEventAndAssignableLevels(EventDataContract @event)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var eventToUpdate = context.Events.Single(item => item.Id == @event.Id);
                 // This is an optimistic concurrency check. The caller's timestamp must match the
@@ -193,7 +193,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         internal virtual
         void RemoveExistingEventLocationsForNonAssignableEvents(int integrationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var integration = context.Integrations.Single(item => item.Id == integrationId);
                 var locationConditions = integration.LocationConditions;
@@ -224,7 +224,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="integrationId">Integration id.</param>
         internal virtual void RemoveMissingEventKindsFromLocationConditions(int integrationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var integration = context.Integrations.Single(item => item.Id == integrationId);
                 var locationConditions = integration.LocationConditions;
@@ -257,7 +257,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         internal virtual
         void AddMissingEventLocationsForAssignableEvent(int integrationId, int eventId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var integration = context.Integrations
                                        .Include(a => a.LocationConditions)
@@ -296,7 +296,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Resulting Integration id and newly created Event database id</returns>
         internal virtual EventDataContract AddEvent(EventDataContract @event)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var eventToCreate = new Event();
                 eventToCreate.Populate(@event);
@@ -383,7 +383,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             UpdateWorkShiftUserAssignmentVersionForIntegration(integrationId);
             DeleteUserAssignmentsForEvent(eventId, integrationId);
             DeleteStaticEventElementValues(eventId);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var itemToDelete = context.Events.Single(item => item.Id == eventId);
                 context.Entry(itemToDelete).State = EntityState.Deleted;

@@ -30,7 +30,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         internal virtual void RemoveAllEventLocationsForLocationConditionsToBeDeleted(
           IEnumerable<int> locationConditionIds, int integrationId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 StoredProcedureHelper.RemoveAllEventLocationsForLocationConditionsToBeDeleted(
                     locationConditionIds.ToList(), integrationId, context);
@@ -40,7 +40,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         internal virtual void RemoveOrganizationFromIntegration(
           IEnumerable<int> organizationIds, int integrationId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Both id lists are materialized so organizations not linked to the integration
                 // are skipped instead of causing a removal of an unlinked entity.
@@ -89,7 +89,7 @@ namespace Ascom.Unite.Services.Data.Repositories
           int locationId,
           int integrationId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Filters by location only, not by integration, so every assignment at the
                 // location is checked against the given event ids.
@@ -133,7 +133,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         internal void DeleteUserAssignmentsForEvent(int eventId, int integrationId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 IQueryable<UserAssignment> userAssignmentsForIntegration = 
                     this.GetUserAssignmentsForIntegration(integrationId, context);
@@ -193,7 +193,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             List<int> organizationIds;
             // Reads the organization ids in a short context, then deletes through a separate
             // context opened by the called method.
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
                 organizationIds = (from item in context.Integrations.Single(item => item.Id == integrationId).Organizations
                                    select item.Id).ToList<int>();
             this.DeleteUserAssignmentsForOrganizations(organizationIds);
@@ -222,7 +222,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         internal virtual void AddMissingLocationConditions(int integrationId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 Integration integration = context.Integrations.Single(item => item.Id == integrationId);
                 // Item2 of the tuple holds the locations that still lack a condition; passing true
@@ -252,7 +252,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         internal virtual void UpdateWorkShiftUserAssignmentVersionForErroneousLocationConditions(
   int integrationId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 Tuple<IEnumerable<int>, IEnumerable<int>,
                     IEnumerable<int>> locationsByIntegration =
@@ -279,7 +279,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         internal virtual void DeleteUserAssignmentsForErroneousLocationConditions(
   int integrationId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 Tuple<IEnumerable<int>, IEnumerable<int>,
                     IEnumerable<int>> locationsByIntegration =
@@ -297,7 +297,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         internal virtual void DeleteErroneousLocationConditions(int integrationId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 Integration integration = context.Integrations.Single(item => item.Id == integrationId);
                 Tuple<IEnumerable<int>, IEnumerable<int>,
@@ -333,7 +333,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         internal void EnableEvent(int locationconditionId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 LocationCondition locationCondition = context.LocationConditions.Single(item => item.Id == locationconditionId);
                 // Adds whichever event kind the database returns first; First throws when there
@@ -346,7 +346,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         internal virtual void DeleteIntegrationInternal(int id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Assignments are cleared by the stored procedure before the integration row is
                 // deleted.
@@ -360,7 +360,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         internal virtual void UpdateWorkShiftUserAssignmentVersionForIntegration(
           int integrationId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 StoredProcedureHelper.UpdateWorkShiftUserAssignmentVersionForIntegration(
                     integrationId, context);
@@ -369,7 +369,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         internal virtual IntegrationDataContract ResetIntegrationInternal(int id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Kept as a query of id strings because RelationalMap.AscomId is compared as text.
                 var eventIds = context.Events.Where(a => a.Integration.Id == id).Select(a => a.Id.ToString());

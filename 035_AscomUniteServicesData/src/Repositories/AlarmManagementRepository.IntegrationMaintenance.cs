@@ -23,7 +23,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns></returns>
 		public virtual IntegrationDataContract GetIntegrationWithLimitedData(int integrationId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				return context.Integrations.Include(i => i.EventManager).Include(i => i.Module)
 					.Include(i => i.Organizations)
@@ -42,7 +42,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns></returns>
 		public virtual IEnumerable<IntegrationDataContract> GetIntegrationsWithLimitedData(int siteId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				return context.Integrations.Include(i => i.EventManager).Include(i => i.Module)
 					.Include(i => i.Organizations)
@@ -61,7 +61,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns></returns>
 		public virtual IntegrationLiteWithModuleDataContract GetIntegrationLiteByModuleId(int moduleId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// The list is materialized before conversion; if several integrations share the
 				// module only the first is returned, and null when none matches.
@@ -73,7 +73,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual IEnumerable<ModuleDataContract> GetIntegrationModulesByOrganization(int siteId, int organizationId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Integrations with no module yield a null entry, so the result can contain nulls.
 				return context.Integrations
@@ -92,7 +92,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns></returns>
 		public virtual IntegrationDataContract AddIntegration(IntegrationDataContract integration)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var template = context.IntegrationTemplates.Single(item => item.Id == integration.Template.Id);
 				var site = context.Sites.Single(item => item.Id == integration.Site.Id);
@@ -195,7 +195,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <param name="hasPendingChanges"></param>
 		public virtual void UpdateIntegrationHasPendingChanges(int integrationId, bool hasPendingChanges)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var model = context.Integrations.Single(item => item.Id == integrationId);
 				model.HasPendingChanges = hasPendingChanges;
@@ -211,7 +211,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns></returns>
 		public virtual IntegrationDataContract UpdateIntegration(IntegrationDataContract integration)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var persisted = context.Integrations.Single(item => item.Id == integration.Id);
 
@@ -312,7 +312,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		{
 			if (integration.Template.UsesEventManager && integration.Template.EventManagerVersion == 1)
 			{
-				using (var context = new Context(dtn))
+				using (var context = new Context(connectionString))
 				{
 					// Passes only if at least one event manager is not yet linked to an
 					// integration; the check applies to version 1 templates only.
@@ -327,7 +327,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void AssertRequiredPlugins(IntegrationDataContract integration)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var template = context.IntegrationTemplates
 					.Single(t => t.Id == integration.Template.Id);

@@ -11,7 +11,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 	{
 		public virtual IntegrationDataContract GetIntegrationByModule(int moduleId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				var result = dbContext.Integrations.SingleOrDefault(i => i.Module.Id == moduleId);
 				// SingleOrDefault returns null when no integration has this module and throws when
@@ -22,7 +22,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual IntegrationTemplateDataContract GetTemplateByIntegration(int integrationId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				// Single throws when the integration id is unknown. A null template is passed to
 				// the converter unchanged.
@@ -34,7 +34,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		public virtual System.Collections.Generic.IEnumerable<OrganizationDataContract> GetOrganizationsByIntegration(
 			int integrationId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				// Single throws when no integration has this id, unlike GetIntegrationByModule,
 				// which returns null. The first ToList loads the organizations while the context
@@ -50,7 +50,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		public virtual System.Collections.Generic.IEnumerable<OrganizationDataContract>
 			GetOrganizationIdAndNamesByIntegration(int integrationId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				return
 					dbContext.Integrations.Single(item => item.Id == integrationId)
@@ -62,7 +62,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual System.Collections.Generic.IEnumerable<int> GetOrganizationIdsByIntegration(int integrationId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				// Organization ids are projected straight from the lazily loaded navigation
 				// collection, inside the context's lifetime.
@@ -72,7 +72,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual System.Collections.Generic.IEnumerable<IntegrationDataContract> GetIntegrations(int siteId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				// Every related collection the converter reads is eager-loaded here, since the
 				// context is disposed before the converted contracts leave this method and lazy
@@ -94,7 +94,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		internal virtual System.Collections.Generic.IEnumerable<Tuple<int, string>> GetIntegrationIdsAndEventManagerAddresses(int siteId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				// EventManager is read in the projection itself, so the Include has no effect
 				// here. Only templates that use an event manager at version 1 or lower are
@@ -115,7 +115,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual System.Collections.Generic.IEnumerable<IntegrationLiteWithModuleDataContract> GetIntegrationsLite(int siteId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				return dbContext.Integrations.Where(item => item.Site.Id == siteId)
 					.Where(item => item.Template.IntegrationKind != (int)IntegrationKindDataContract.AssignAdapterIntegration)
@@ -128,7 +128,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual int GetIntegrationCountByTemplateIds(int siteId, System.Collections.Generic.IEnumerable<Guid> templateIds)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				// ToList pulls every matching row into memory before counting. An empty
 				// templateIds yields zero.
@@ -138,7 +138,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual System.Collections.Generic.IEnumerable<IntegrationDataContract> GetIntegrationsByOrganization(int siteId, int organizationId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				// Only the site and organization filters apply here, with no eager loading, so
 				// IntegrationKind 21 is not excluded.
@@ -152,7 +152,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual System.Collections.Generic.IEnumerable<IntegrationLiteWithModuleDataContract> GetIntegrationsLiteByOrganization(int organizationId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				// Unlike GetIntegrationsLiteByLocation, this query is not limited to one site.
 				return dbContext.Integrations
@@ -167,7 +167,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual System.Collections.Generic.IEnumerable<IntegrationLiteWithModuleDataContract> GetIntegrationsLiteByLocation(int siteId, int locationId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				// An integration matches when any of its organizations contains the location.
 				// IntegrationKind 21 is not excluded here.
@@ -183,7 +183,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual System.Collections.Generic.IEnumerable<IntegrationLiteWithModuleDataContract> GetIntegrationByOrganizationWithoutSite(int organizationId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				// The query is identical to GetIntegrationsLiteByOrganization.
 				return dbContext.Integrations
@@ -198,7 +198,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual SiteDataContract GetSiteByIntegrationId(int integrationId)
 		{
-			using (var dbContext = new Context(dtn))
+			using (var dbContext = new Context(connectionString))
 			{
 				// Single throws when the integration id does not exist.
 				return SiteConverter.Convert(

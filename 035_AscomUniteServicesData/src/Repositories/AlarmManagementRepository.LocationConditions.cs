@@ -19,7 +19,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void AssertLocationCondition(int locationId, LocationInUseOperation operation, bool enabled = false)
         {
-            using (var ctx = new Context(dtn))
+            using (var ctx = new Context(connectionString))
             {
                 var location = LocationConverter.Convert(ctx.Locations.Single(item => item.Id == locationId));
                 IEnumerable<int> locationIds;
@@ -73,7 +73,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             List<int> locationconditionIds = new List<int>();
 
-            using (var ctx = new Context(dtn))
+            using (var ctx = new Context(connectionString))
             {
                 var location = LocationConverter.Convert(ctx.Locations.Single(item => item.Id == locationId));
                 // Unlike AssertLocationCondition, this always walks the whole subtree, whatever
@@ -133,7 +133,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual IEnumerable<int> GetOrganizationsWithEmptyLocationConditions(int integrationId)
         {
-            using (var ctx = new Context(dtn))
+            using (var ctx = new Context(connectionString))
             {
                 //Enabled LC with empty event values
                 var locationconditionWithEmptyEventKindValueForAnswerableLocation = 
@@ -164,7 +164,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual LocationConditionDataContract GetLocationCondition(int id)
         {
-            using (var ctx = new Context(dtn))
+            using (var ctx = new Context(connectionString))
             {
                 LocationCondition lc = ctx.LocationConditions.Single(item => item.Id == id);
 
@@ -174,7 +174,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<LocationConditionDataContract> GetLocationConditionsUsingLocationId(int locationId)
         {
-            using (var ctx = new Context(dtn))
+            using (var ctx = new Context(connectionString))
             {
                 // ToList runs the query first so the converter works on loaded entities rather
                 // than inside the LINQ to Entities query.
@@ -184,7 +184,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual LocationWithConditionResultDataContract GetLocationsWithCondition(int integrationId, bool onlyPrimary = false)
         {
-            using (var ctx = new Context(dtn))
+            using (var ctx = new Context(connectionString))
             {
                 // The navigations used by GetLocationsByIntegration and the converter are loaded
                 // eagerly here; Single throws if the integration does not exist.
@@ -209,7 +209,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         //Gets location with condition by organization
         public virtual IEnumerable<LocationWithConditionDataContract> GetLocationsWithCondition(int integrationId, int organizationId, bool onlyPrimary = false)
         {
-            using (var ctx = new Context(dtn))
+            using (var ctx = new Context(connectionString))
             {
                 var integration = ctx.Integrations.Single(item => item.Id == integrationId);
 
@@ -227,7 +227,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual IEnumerable<LocationConditionDataContract> GetLocationConditions(int integrationId)
         {
-            using (var ctx = new Context(dtn))
+            using (var ctx = new Context(connectionString))
             {
                 // EventKinds are included so the converter does not need the context to load them.
                 IEnumerable<LocationCondition> lc = ctx.LocationConditions.Include(item => item.EventKinds).Where(item => item.Integration.Id.Equals(integrationId));
@@ -238,7 +238,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool HasLocationConditions(int locationId)
         {
-            using (var ctx = new Context(dtn))
+            using (var ctx = new Context(connectionString))
                 return ctx.LocationConditions.Any(item => item.Location.Id.Equals(locationId));
         }
 
@@ -250,7 +250,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // Only enabled conditions that have at least one event kind count, and a location
             // covered by several integrations or conditions is counted once; an empty templateIds
             // gives zero.
-            using (var ctx = new Context(dtn))
+            using (var ctx = new Context(connectionString))
                 return ctx.Integrations.Include(item => item.Template).Include(item => item.LocationConditions).Include(item => item.LocationConditions.Select(a => a.EventKinds))
                     .Include(item => item.LocationConditions.Select(a => a.Location))
                     .Where(item => item.Site.Id == siteId && templateIds.Contains(item.Template.Id))

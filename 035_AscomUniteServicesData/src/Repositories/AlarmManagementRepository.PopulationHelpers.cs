@@ -33,7 +33,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns> The List of users.</returns>
         internal virtual IEnumerable<UserDataContract> GetUsersByOrganization(int orgId)
         {
-            using (var ctx = new Context(this.dtn))
+            using (var ctx = new Context(this.connectionString))
             {
                 // Single throws if the organization does not exist. The users are materialized
                 // before conversion so that the converter runs outside the query.
@@ -329,7 +329,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns> The <see cref="IEnumerable"/>.</returns>
         public virtual IEnumerable<IntegrationDataContract> GetIntegrationsByLocation(int siteId, int locationId)
         {
-            using (var ctx = new Context(this.dtn))
+            using (var ctx = new Context(this.connectionString))
             {
                 // Only integrations of the site with an organization that owns the location are
                 // returned.
@@ -349,7 +349,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual List<int> GetLocationIdsInIntegration(int integrationId)
         {
             var list = new List<int>();
-            using (var ctx = new Context(this.dtn))
+            using (var ctx = new Context(this.connectionString))
             {
                 // Single throws if the integration id is unknown.
                 var organizations = ctx.Integrations.Single(item => item.Id == integrationId).Organizations;

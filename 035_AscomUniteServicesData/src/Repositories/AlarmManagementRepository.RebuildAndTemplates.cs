@@ -15,7 +15,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     {
         public virtual int GetLocationCount(int siteId, IntegrationKindDataContract integrationKind)
         {
-            using (var dataContractContext = new Context(this.dtn))
+            using (var dataContractContext = new Context(this.connectionString))
             {
                 // Only enabled location conditions with at least one event kind count. A location
                 // used by several such conditions or integrations is counted once by the Distinct
@@ -38,7 +38,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual int GetLocationCount(int integrationId)
         {
-            using (var dataContractContext = new Context(this.dtn))
+            using (var dataContractContext = new Context(this.connectionString))
             {
                 // Same rule as the site-wide count, but limited to a single integration.
                 var locationIds =
@@ -58,7 +58,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<LocationConditionDataContract> GetLocationConditions(int integrationId, int organizationId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The conditions are materialized while the context is open, then converted in
                 // memory.
@@ -68,7 +68,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetOrganizationIdsByLocationConditions(IEnumerable<int> locationConditionIds)
         {
-            using (var dataContext = new Context(this.dtn))
+            using (var dataContext = new Context(this.connectionString))
             {
                 // The ids are materialized so that Contains is evaluated against a plain list
                 // inside the query.
@@ -138,7 +138,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetOrganizationsUpdatedByRebuildIntegration(int integrationId)
         {
-            using (var dataContext = new Context(this.dtn))
+            using (var dataContext = new Context(this.connectionString))
             {
                 // Single throws when no integration has this id.
                 var integration = dataContext.Integrations.Single(item => item.Id == integrationId);
@@ -167,7 +167,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IntegrationTemplateDataContract GetTemplate(Guid id)
         {
-            using (var dataContext = new Context(this.dtn))
+            using (var dataContext = new Context(this.connectionString))
             {
                 // Single throws when no template has this id.
                 var integrationTemplate = dataContext.IntegrationTemplates
@@ -179,7 +179,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<IntegrationTemplateDataContract> GetTemplatesByIntegrationKind(IntegrationKindDataContract integrationKind)
         {
-            using (var dataContext = new Context(this.dtn))
+            using (var dataContext = new Context(this.connectionString))
             {
                 var integrationTemplates = dataContext.IntegrationTemplates
                                                     .Where(item => item.IntegrationKind == (int)integrationKind)
@@ -190,7 +190,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         internal virtual IEnumerable<IntegrationTemplateDataContract> GetTemplatesWithIdNameAndLicenseInfoByIntegrationKind(IntegrationKindDataContract integrationKind)
         {
-            using (var dataContext = new Context(this.dtn))
+            using (var dataContext = new Context(this.connectionString))
             {
                 // Templates without license info, null or empty, are left out.
                 var integrationTemplates = dataContext.IntegrationTemplates
@@ -203,7 +203,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<IntegrationTemplateDataContract> GetTemplates()
         {
-            using (var dataContext = new Context(this.dtn))
+            using (var dataContext = new Context(this.connectionString))
             {
                 var integrationTemplates = dataContext.IntegrationTemplates.ToList();
                 return integrationTemplates.Select(item => IntegrationTemplateConverter.Convert(item)).ToList();
@@ -212,7 +212,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<IntegrationTemplateDataContract> GetTemplatesWithLimitedData()
         {
-            using (var dataContext = new Context(this.dtn))
+            using (var dataContext = new Context(this.connectionString))
             {
                 var integrationTemplates = dataContext.IntegrationTemplates.ToList();
                 // Same set as GetTemplates, converted with the limited-data converter.
@@ -222,7 +222,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IntegrationTemplateDataContract AddOrUpdateTemplate(IntegrationTemplateDataContract integrationTemplate, XElement xml, bool doNotUpdateLicenseInfo = false)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The whole SignedLicenseInfo element, markup included, is stored as a string.
                 // When the element is absent this is the empty string.
@@ -265,7 +265,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IntegrationTemplateDataContract AddTemplate(IntegrationTemplateDataContract integrationTemplate)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var integration = new IntegrationTemplate();
                 IntegrationTemplateConverter.Populate(integration, integrationTemplate, context);
@@ -277,7 +277,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<ModuleDataContract> GetNonUsedModulesByIntegrationKind(IntegrationKindDataContract integrationKind, int siteId)
         {
-            using (var dataContext = new Context(this.dtn))
+            using (var dataContext = new Context(this.connectionString))
             {
                 // This counts modules used by any integration at the site, whatever its kind.
                 var usedModuleIds = dataContext.Integrations

@@ -99,7 +99,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<EventDataContract> GetModuleEventEventKinds()
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // ToList loads the entities before conversion, so the converter runs in memory
                 // rather than being translated to SQL.
@@ -114,7 +114,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var returnValue = new List<Tuple<int, int, int>>();
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Locations without a current organization are left out of the result.
                 foreach (var locationModel in context.Locations)
@@ -130,7 +130,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<EventDataContract> GetEvents(int integrationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return
                     context.Events.Include(e => e.Integration)
@@ -144,7 +144,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<EventDataContract> GetEventsWithEventAssignments(int integrationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return
                     context.Events.Include(e => e.EventAssignments)
@@ -157,7 +157,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<EventLiteDataContract> GetEventsBySite(int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var result = new List<EventLiteDataContract>();
                 // ToList ends the integration query before each integration's Events collection is
@@ -172,7 +172,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetEventIds(Guid eventKindId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return (from item in context.Events where item.Kind.Id == eventKindId select item.Id).ToList();
             }
@@ -180,7 +180,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetEventIds(Guid eventKindId, int integrationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return (from item in context.Events where item.Kind.Id == eventKindId && item.Integration.Id == integrationId select item.Id).ToList();
             }
@@ -190,7 +190,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual IEnumerable<EventLiteWithLocationsLiteDataContract> GetEventsLiteWithLocationsLiteForLocations(
             IEnumerable<LocationDataContract> locations)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // This stays a deferred sequence. Entity Framework turns its Contains into a list
                 // of ids inside the query below.
@@ -218,7 +218,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>A collection of all Location results containing the organization.</returns>
         public virtual IEnumerable<LocationWithEventDataContract> GetLocationWithEventsByOrganization(int organizationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws when no organization has this id.
                 var organization = context.Organizations.Single(item => item.Id == organizationId);
@@ -237,7 +237,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<EventLiteWithLocationsLiteDataContract> GetEventLiteWithLocationsLite()
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Every event in the table is loaded and converted.
                 return context.Events.ToList()
@@ -248,7 +248,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual int GetCurrentOrganizationIdForLocation(int locationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var locationCurrentOrganisationId =
                     context.Locations.Single(l => l.Id == locationId).CurrentOrganization;
@@ -259,7 +259,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual EventDataContract GetEvent(int eventId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // A missing event throws ItemNotFoundException instead of returning null.
                 var eventModel = context.Events.SingleOrDefault(dbEvent => dbEvent.Id == eventId);
@@ -273,7 +273,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual EventLiteWithLocationsLiteDataContract GetEventLite(int eventId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var eventModel = context.Events.SingleOrDefault(dbEvent => dbEvent.Id == eventId);
                 if (eventModel != null)
@@ -286,7 +286,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<EventDataContract> GetEventsForLocationsDistinct(IEnumerable<int> locationIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Distinct keeps an event that is linked to several of the given locations from
                 // appearing more than once.
@@ -300,7 +300,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddEventsToLocations(IEnumerable<int> eventIds, IEnumerable<int> locationIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var eventModels = context.Events.Where(model => eventIds.Contains(model.Id));
                 var locationModels = context.Locations.Where(model => locationIds.Contains(model.Id));
@@ -322,7 +322,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveEventsFromLocations(IEnumerable<int> eventIds, IEnumerable<int> locationIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var eventModels = context.Events.Where(model => eventIds.Contains(model.Id));
                 var locationModels = context.Locations.Where(model => locationIds.Contains(model.Id));

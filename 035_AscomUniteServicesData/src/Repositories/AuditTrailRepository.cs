@@ -39,7 +39,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The id of the saved audit trail</returns>
         public virtual int AddAuditTrail(char operation, string auditEntity, string auditId, string auditData)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // OccuredAt is stored in UTC so records written from different time zones sort and
                 // compare consistently.
@@ -67,7 +67,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
            var auditDataJson = JsonConvert.SerializeObject(auditData,
                     new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 AuditTrail auditTrail = new AuditTrail
                 {
@@ -86,7 +86,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public AuditTrailDataContract GetAuditTrail(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // SingleOrDefault throws if more than one row has this id, and returns null when
                 // none does; the caller then gets null instead of an exception.
@@ -98,7 +98,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public IEnumerable<AuditTrailDataContract> GetAuditTrails()
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var result = new LinkedList<AuditTrailDataContract>();
                 // Loads and converts every audit row while the context is open; the returned list
@@ -113,7 +113,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public IEnumerable<AuditTrailDataContract> GetAuditTrails(string auditId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var result = new LinkedList<AuditTrailDataContract>();
                 // Equality against a null auditId does not match rows whose AuditId is null, so
@@ -128,7 +128,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public IEnumerable<AuditTrailDataContract> GetAuditTrails(char operation)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var result = new LinkedList<AuditTrailDataContract>();
                 // EF cannot translate char.ToString() inside the query, so the string is built

@@ -42,7 +42,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // The caller gets a new list each time; an empty table yields an empty list, not null.
             var configAuditDataContracts = new List<ConfigAuditDataContract>();
             // Disposing the context ends the connection before the converted list is returned.
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
 			{
                 // get audits based on batch size
                 foreach (var item in context.ConfigAudit.Take(batchSize).ToList())
@@ -64,7 +64,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             // One context per call; the record is read and written inside it so change tracking
             // sees the JsonData assignment.
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // get the single audit item
                 var audit = context.ConfigAudit.SingleOrDefault(item => item.Id == configAuditDataContract.Id);
@@ -100,7 +100,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             // The lookup, removal and save share one context, so Remove acts on the tracked entity
             // it just loaded.
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // find the audit based on the DataContract Id
                 var audit = context.ConfigAudit.SingleOrDefault(item => item.Id == configAuditDataContract.Id);
@@ -118,7 +118,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns></returns>
         internal ConfigAuditDataContract CreateConfigAudit(ConfigAuditDataContract configAuditDataContract)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 //convert data contract to db model
                 var configAudit = new ConfigAudit();

@@ -41,7 +41,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public void AddLink<T>(int id, string foreignObjectType, string foreignId, Guid applicationIdentifier, DataLinkKindDataContract linkKind) where T : IDataExtension
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Single throws when the application identifier is unknown, so no link is ever
 				// stored without an application.
@@ -114,7 +114,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public void AddLink<T>(Guid id, string foreignObjectType, string foreignId, Guid applicationIdentifier, DataLinkKindDataContract linkKind) where T : IDataExtensionGuid
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var link = new Data.Models.DataLink { 
 					Application = context.Applications.Single(app => app.ApplicationIdentifier == applicationIdentifier), 
@@ -154,7 +154,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public void RemoveLink(string foreignObjectType, string foreignId, Guid applicationIdentifier)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				RemoveLink(foreignObjectType, foreignId, applicationIdentifier, context);
 				context.SaveChanges();
@@ -175,7 +175,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public void RemoveLink<T>(int objectId, Guid applicationIdentifier)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				RemoveLink<T>(objectId, applicationIdentifier, context);
 				context.SaveChanges();
@@ -188,7 +188,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public void SetDeleteAllowedOnAllLinks()
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var dataLinks = context.DataLinks.ToList();
 				foreach (var dataLink in dataLinks)
@@ -205,7 +205,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		
 		public void RemoveLink<T>(Guid objectId, Guid applicationIdentifier)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				RemoveLink<T>(objectId, applicationIdentifier, context);
 				context.SaveChanges();
@@ -218,7 +218,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public T GetObjectByLink<T>(string foreignObjectType, string foreignId, Guid applicationIdentifier) where T : class
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var link = context.DataLinks.FirstOrDefault(item => item.Application.ApplicationIdentifier == applicationIdentifier
 					&& item.ForeignObjectType == foreignObjectType
@@ -354,7 +354,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void AssertAndEffectuateDataLink<T>(int id) where T : IDataExtension
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				AssertAndEffectuateDataLink<T>(id, context);
 				context.SaveChanges();
@@ -363,7 +363,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void AssertAndEffectuateDataLink<T>(Guid id) where T : IDataExtensionGuid
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				AssertAndEffectuateDataLink<T>(id, context);
 				context.SaveChanges();
@@ -435,7 +435,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public IEnumerable<DataLinkDataContract> GetBrokenLinks(string foreignObjectType, Guid applicationIdentifier)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				//This conversion is being performed because of GuidConverter issue in EF when calling .ToList()
 				return context.DataLinks.Where(link => link.Application.ApplicationIdentifier == applicationIdentifier
@@ -462,7 +462,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public IEnumerable<int> GetLinkedPlatformIdsByApplicationIdentifier<T>(Guid applicationIdentifier, string foreignObjectType) where T : class
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var links = context.DataLinks.Where(link => link.Application.ApplicationIdentifier == applicationIdentifier);
 
@@ -537,7 +537,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public IEnumerable<Guid> GetLinkedPlatformGuidsByApplicationIdentifier<T>(Guid applicationIdentifier, string foreignObjectType) where T : class
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var links = context.DataLinks.Where(link => link.Application.ApplicationIdentifier == applicationIdentifier);
 
@@ -566,7 +566,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public IEnumerable<DataLinkSmallDataContract> GetDataLinks(Guid applicationIdentifier)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				//this is an important rewrite, since ef tries to convert all guid types into DBNull.dbvalue 
 				//https://connect.microsoft.com/VisualStudio/feedback/details/3140157/efbindingconversion2-throws-an-exception-when-accessing-objects-with-guid-primary-ke

@@ -37,7 +37,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // get datbase name
             var dbName = GetDatabaseName();
             // form the command to back up database
-			var sqlCommand = new SqlCommand($"BACKUP DATABASE [{dbName.Replace("]", "]]")}] TO DISK = @path", new SqlConnection(dtn));
+			var sqlCommand = new SqlCommand($"BACKUP DATABASE [{dbName.Replace("]", "]]")}] TO DISK = @path", new SqlConnection(connectionString));
 			// The backup target goes in as a parameter, not text; a null path is sent as an empty
 			// string.
 			sqlCommand.Parameters.AddWithValue("@path", (object)path ?? string.Empty);
@@ -62,7 +62,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             var dbName = String.Empty;
             // The database name is read from the server rather than parsed from the connection
             // string, so it matches whatever the connection actually attaches to.
-            using (var getCommand = new SqlCommand($"SELECT DB_NAME() AS [Current Database]", new SqlConnection(dtn)))
+            using (var getCommand = new SqlCommand($"SELECT DB_NAME() AS [Current Database]", new SqlConnection(connectionString)))
             {
                 getCommand.Connection.Open();
                 using (var reader = getCommand.ExecuteReader())
@@ -85,7 +85,7 @@ namespace Ascom.Unite.Services.Data.Repositories
              from master..sysprocesses 
              where dbid=db_id(@databaseName);
 
-             exec (@kill);", new SqlConnection(dtn)))
+             exec (@kill);", new SqlConnection(connectionString)))
             {
                 killCommand.CommandType = CommandType.Text;
                 // The name is passed to the batch as a parameter and copied into a sysname
@@ -97,7 +97,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             }
             
             // create master connection
-            var connectSB = new SqlConnectionStringBuilder(dtn);
+            var connectSB = new SqlConnectionStringBuilder(connectionString);
             // Clearing AttachDBFilename keeps this connection from attaching the file again, so
             // the DROP does not run against a database this connection holds open.
             connectSB.AttachDBFilename = String.Empty;
@@ -118,7 +118,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		public void RestoreDatabase(string backupFilePath)
         {
             // get default connection to master db
-            var masterSB = new SqlConnectionStringBuilder(dtn);
+            var masterSB = new SqlConnectionStringBuilder(connectionString);
             // The attached file path is kept before it is cleared; it is used as the existence
             // check, the restore target and the base of the log path.
             var firstDatabasePath = masterSB.AttachDBFilename;
@@ -198,7 +198,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // first column to string.
             string dbName;
             // get dbName from servre
-            using (var getCommand = new SqlCommand($"SELECT DB_NAME() AS [Current Database]", new SqlConnection(dtn)))
+            using (var getCommand = new SqlCommand($"SELECT DB_NAME() AS [Current Database]", new SqlConnection(connectionString)))
             {
                 getCommand.Connection.Open();
                 using (var reader = getCommand.ExecuteReader())

@@ -36,7 +36,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // The recorded version is the file version of this data assembly, not of the host
                 // application.
                 string version = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion;
-                using (Context context = new Context(dtn))
+                using (Context context = new Context(connectionString))
                 {
                     // Once rows exist, the stored id is reused and input is ignored, so every row
                     // keeps one UniqueId. Single throws if the stored rows hold more than one
@@ -64,7 +64,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             Lock.EnterReadLock();
             try
             {
-                using (Context context = new Context(dtn))
+                using (Context context = new Context(connectionString))
                 {
                     // Single throws when no installation has been added, or when the stored rows
                     // hold more than one distinct id.

@@ -27,7 +27,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public JobDataContract AddJob(JobDataContract jobDataContract)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var model = new Job();
                 JobConverter.Populate(model, jobDataContract);
@@ -44,7 +44,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public IEnumerable<JobDataContract> AddJobs(params JobDataContract[] jobDataContracts)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var modelList = new List<Job>();
                 foreach (var jobDataContract in jobDataContracts)
@@ -65,7 +65,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public void DeleteJob(int jobId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var job = context.Jobs.Find(jobId);
                 if (job != null)
@@ -82,7 +82,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public void DeleteJobs(params int[] jobIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 foreach (var jobId in jobIds)
                 {
@@ -98,7 +98,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public void DeleteJobsByGroup(string group)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 
                 // Entities are only marked as deleted while the query is enumerated. The rows are
@@ -113,7 +113,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public void DeleteJobsByType(string type)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 
                 // Same pattern as the group delete: matching jobs are marked, then removed
@@ -128,7 +128,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public JobDataContract GetJob(int jobId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var job = context.Jobs.Find(jobId);
                 // Returns default(JobDataContract) when no job has this id.
@@ -138,7 +138,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public IEnumerable<JobDataContract> GetJobs()
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 
                 // The first ToList loads the rows so Convert runs in memory rather than being
@@ -150,7 +150,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public IEnumerable<JobDataContract> GetJobsByType(string type)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Filtering runs in the database. Conversion is forced before the context closes,
                 // because a lazy result would fail after disposal.
@@ -160,7 +160,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public IEnumerable<JobDataContract> GetJobsByGroup(string group)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return context.Jobs.Where(job => job.Group == group).ToList().Select(job => JobConverter.Convert(job)).ToList();
             }

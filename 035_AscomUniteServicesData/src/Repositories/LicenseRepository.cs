@@ -52,7 +52,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
         throw new InvalidLicenseContentException( "The license content does not contain a Key element with a name attribute with value bLicType." );
       }
 
-      using( Context context = new Context( dtn ) ) {
+      using( Context context = new Context( connectionString ) ) {
         Site site = GetLicensedSiteFromDocument( context, licenseDocument );
 
         // Get the product codes from the license.
@@ -91,7 +91,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// </summary>
     /// <returns>returns all available LicenseDataContract's in the database</returns>
     public virtual IEnumerable<LicenseDataContract> GetLicenses() {
-      using( Context context = new Context( dtn ) ) {
+      using( Context context = new Context( connectionString ) ) {
         foreach( License item in context.Licenses.ToList() ) {
           if( !ByteArrayCompare( item.Signature, ComputeSignatureHash( item ) ) ) {
             bool isOk = true;
@@ -121,7 +121,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// <param name="id">id of the datacontract to get from the database</param>
     /// <returns>returns the LicenseDataContract</returns>
     public virtual LicenseDataContract GetLicense( int id ) {
-      using( Context context = new Context( dtn ) ) {
+      using( Context context = new Context( connectionString ) ) {
         return LicenseConverter.Convert( context.Licenses.Single( license => license.Id == id ) );
       }
     }
@@ -131,7 +131,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// </summary>
     /// <param name="licenseId">id of license</param>
     public virtual void DeleteLicense( int licenseId ) {
-      using( Context context = new Context( dtn ) ) {
+      using( Context context = new Context( connectionString ) ) {
         License licenseToRemove = context.Licenses.Single( license => license.Id == licenseId );
         context.Entry( licenseToRemove ).State = EntityState.Deleted;
         context.SaveChanges();
@@ -144,7 +144,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// <param name="id">id of the datacontract to get from the database</param>
     /// <returns>returns the LicenseDataContract</returns>
     public virtual LicenseDataContract UpdateLastValidated( int id ) {
-      using(Context context = new Context(dtn)) {
+      using(Context context = new Context(connectionString)) {
         License license = context.Licenses.Single(item => item.Id == id);
 
         license.LastValidatedDate = RoundToSeconds( DateTime.UtcNow );
@@ -164,7 +164,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// <param name="licenseId">unique id of license to update</param>
     /// <param name="document">license from which site is obtained</param>
     public virtual void UpdateLicensedSiteFromDocument( int licenseId, Ascom.Unite.License.Utilities.LicenseDocument document ) {
-      using( Context context = new Context( dtn ) ) {
+      using( Context context = new Context( connectionString ) ) {
         License license = context.Licenses.Single( item => item.Id == licenseId );
         Site site = GetLicensedSiteFromDocument( context, document );
 
@@ -183,7 +183,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// <param name="licenseKey"></param>
     /// <param name="consumedCount"></param>
     public virtual void StoreConsumedCount( string softwareType, string licenseKey, int consumedCount, int siteId ) {
-      using( Context context = new Context( dtn ) ) {
+      using( Context context = new Context( connectionString ) ) {
         // Update the consumed count of the record exists: else, create a new record
         LicenseUtilizationRecord licenseUtilizationRecord = context.LicenseUtilizationRecords.Include( "Site" ).SingleOrDefault( item => item.SoftwareType.Equals( softwareType, StringComparison.InvariantCultureIgnoreCase ) && item.LicenseKey.Equals( licenseKey, StringComparison.InvariantCultureIgnoreCase ) && item.Site.Id == siteId );
 
@@ -211,7 +211,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// <param name="licenseKey"></param>
     /// <param name="consumedCount"></param>
     public virtual void StoreConsumedCount( string softwareType, string licenseKey, int consumedCount ) {
-      using( Context context = new Context( dtn ) ) {
+      using( Context context = new Context( connectionString ) ) {
         // Update the consumed count of the record exists: else, create a new record
         LicenseUtilizationRecord licenseUtilizationRecord = context.LicenseUtilizationRecords.SingleOrDefault( item => item.SoftwareType.Equals( softwareType, StringComparison.InvariantCultureIgnoreCase ) && item.LicenseKey.Equals( licenseKey, StringComparison.InvariantCultureIgnoreCase ) && item.Site == null );
 
@@ -232,7 +232,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     /// </summary>
     /// <returns>returns all available LicenseUtilizationRecordDataContract's in the database</returns>
     public virtual IEnumerable<LicenseUtilizationRecordDataContract> GetLicenseUtilizationRecords() {
-      using( Context context = new Context( dtn ) ) {
+      using( Context context = new Context( connectionString ) ) {
         return context.LicenseUtilizationRecords.Include( "Site" ).ToList().Select( item => LicenseUtilizationRecordConverter.Convert( item ) );
       }
     }
@@ -247,7 +247,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
     public virtual LicenseUtilizationRecordDataContract GetLicenseUtilizationRecord( string softwareType, string licenseKey, int? siteId ) {
       LicenseUtilizationRecord licenseUtilizationRecord = null;
 
-      using( Context context = new Context( dtn ) ) {
+      using( Context context = new Context( connectionString ) ) {
         if ( siteId != null ) {
           licenseUtilizationRecord = context.LicenseUtilizationRecords.Include( "Site" ).SingleOrDefault( item => item.Site != null && item.Site.Id == siteId && item.SoftwareType.Equals( softwareType, StringComparison.InvariantCultureIgnoreCase ) && item.LicenseKey.Equals( licenseKey, StringComparison.InvariantCultureIgnoreCase ) );
         }

@@ -44,7 +44,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual DateTime StartRun()
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var runCount = context.ModuleSyncRuns.Count();
 
@@ -74,7 +74,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual DateTime? GetLatestRun()
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Returns null when no run has been recorded.
                 if (context.ModuleSyncRuns.Any())
@@ -94,7 +94,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // The requested size is capped at maxBatchCount but not raised, so zero or a negative
             // request passes through unchanged.
             var validBatchCount = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var items = context.ModuleSyncRuns;
                 var result = items.OrderBy(item => item.DateTime).Skip(index).Take(validBatchCount);

@@ -43,7 +43,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<MapOwnerDataContract> GetOwners()
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var items = from owner in context.MapOwners.ToList()
                             select MapOwnersConverter.Convert(owner);
@@ -57,7 +57,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual MapOwnerDataContract GetOwnerById(int ownerId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var owner = context.MapOwners.First(x => x.Id == ownerId);
                 return new MapOwnerDataContract
@@ -75,7 +75,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual MapOwnerDataContract GetOwnerByName(string ownerName)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var owner = context.MapOwners.FirstOrDefault(x => x.Name == ownerName);
 
@@ -97,7 +97,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual MapOwnerDataContract AddOwner(string ownerName)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The lookup runs in its own context, separate from the context used for the
                 // insert below.
@@ -138,7 +138,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void DeleteOwner(int ownerId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var owner = context.MapOwners.Single(item => item.Id == ownerId);
                 context.Entry(owner).State = System.Data.Entity.EntityState.Deleted;
@@ -156,7 +156,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual MapResultDataContract GetMapsByKind(int ownerId, MapKind kind, int index, int batchCount)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var owner = context.MapOwners.FirstOrDefault(x => x.Id == ownerId);
                 var maps = context.RelationalMaps
@@ -181,7 +181,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual MapResultDataContract GetMapsByKindForOrgs(int ownerId, MapKind kind, IEnumerable<int> orgIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var owner = context.MapOwners.FirstOrDefault(x => x.Id == ownerId);
                 var maps = context.RelationalMaps
@@ -205,7 +205,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual IEnumerable<RelationalMapDataContract> GetMapsByRemoteId(string remoteId, MapKind kind, int ownerId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var maps = context.RelationalMaps
                     .Include(a => a.Organization)
@@ -223,7 +223,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual IEnumerable<RelationalMapDataContract> GetMapsByAscomId(string ascomId, MapKind kind, int ownerId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var maps = context.RelationalMaps
                     .Include(a => a.Organization)
@@ -238,7 +238,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual MapResultDataContract GetMaps(int ownerId, int index, int batchCount)
         {
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var owner = context.MapOwners.FirstOrDefault(x => x.Id == ownerId);
                 var maps = context.RelationalMaps
@@ -263,7 +263,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual MapResultDataContract AddMaps(IEnumerable<RelationalMapDataContract> mapsToAdd, MapOwnerDataContract mapOwner, int organizationId, int integrationId)
         {
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var owner = context.MapOwners.Single(a => a.Id == mapOwner.Id);
                 var org = context.Organizations.Single(a => a.Id == organizationId);
@@ -323,7 +323,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual MapResultDataContract GetMapsByKind(MapKind kind, int index, int batchCount)
         {
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var maps = context.RelationalMaps
                     .Include(a => a.Organization)
@@ -346,7 +346,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual MapResultDataContract DeleteMaps(IEnumerable<int> mapIdList, MapOwnerDataContract mapOwner, int integrationId)
         {
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var owner = context.MapOwners.Single(a => a.Id == mapOwner.Id);
 
@@ -395,7 +395,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual MapResultDataContract DeleteOwnedMapsByOrg(int orgId, MapOwnerDataContract mapOwner, bool keepThisOrgMaps)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var owner = context.MapOwners.Single(a => a.Id == mapOwner.Id);
 
@@ -440,7 +440,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual MapOwnerDataContract DeleteMapsByAscomIdAndKind(string ascomId, MapKind kind, MapOwnerDataContract mapOwner)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var owner = context.MapOwners.Single(a => a.Id == mapOwner.Id);
 
@@ -475,7 +475,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual MapOwnerDataContract DeleteMapsByRemoteIdAndKind(string remoteId, MapKind kind, MapOwnerDataContract mapOwner)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var owner = context.MapOwners.Single(a => a.Id == mapOwner.Id);
                 var modelObjects = new List<RelationalMap>();
@@ -507,7 +507,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void AssertIsMapped(int id, MapKind mapKind)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var ascomId = id.ToString(CultureInfo.InvariantCulture);
                 if (context.RelationalMaps.Where(x => x.AscomId == ascomId && (int)x.Kind == (int)mapKind).Any())
@@ -627,7 +627,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>List of Location Maps for the Modules</returns>
         public IEnumerable<Ascom.Unite.Modules.Services.DataContracts.LocationMapDataContract> GetLocationMaps(IEnumerable<RelationalMapDataContract> locationMaps)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Loads every SourceLocation into the context before the loop.
                 context.SourceLocations.ToList();

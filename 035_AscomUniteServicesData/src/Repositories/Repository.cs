@@ -10,7 +10,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// Stays null when the parameterless constructor is used, so every Context is then built
         /// with a null connection string.
         /// </summary>
-        protected readonly string dtn = null;
+        protected readonly string connectionString = null;
 
         protected Repository()
         {
@@ -23,12 +23,12 @@ namespace Ascom.Unite.Services.Data.Repositories
         protected Repository(string connectionString)
         {
 
-            dtn = connectionString;
+            this.connectionString = connectionString;
         }
 
         protected TResult UsingContextWithSaveWithoutDetectChanges<TModel, TResult>(Func<Context, TModel> func, Func<TModel, TResult> convert)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 try
                 {
@@ -53,7 +53,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         protected void UsingContextWithSaveWithoutDetectChanges(Action<Context> action)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 try
                 {
@@ -71,7 +71,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         protected void UsingContextWithoutDetectChanges(Action<Context> action)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 try
                 {
@@ -87,7 +87,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         protected TResult UsingContextWithoutDetectChanges<TModel, TResult>(Func<Context, TModel> func, Func<TModel, TResult> convert)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 try
                 {

@@ -31,7 +31,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void StoreShiftActivation(int assignmentAreaId, string activatedByUserAccount, List<UserAssignmentLiteDataContract> baseUserAssignments, List<WorkShiftAssignmentSmallDataContract> baseWorkShiftAssignments, List<UserAssignmentLiteDataContract> dynamicUserAssignments, List<WorkShiftAssignmentSmallDataContract> dynamicWorkShiftAssignments, List<UserAssignmentLiteDataContract> staticUserAssignments, List<WorkShiftAssignmentSmallDataContract> staticWorkShiftAssignments, List<UserAssignmentLiteDataContract> pushedUserAssignments, DateTime activationDateTime)
         {
-            using (var dbcontext = new Context(dtn))
+            using (var dbcontext = new Context(connectionString))
             {
                 // The blob holds every assignment list of the activation. BlobKind 1 marks this
                 // protobuf layout, and GetActivatedAssignments only reads blobs of that kind.
@@ -69,7 +69,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ShiftActivationLiteDataContract GetActivatedAssignments(int assignmentAreaId, int baseWorkShiftId, int dynamicWorkShiftId, int staticWorkShiftId)
         {
-            using (var dbcontext = new Context(dtn))
+            using (var dbcontext = new Context(connectionString))
             {
                 // All lists start empty, so callers get empty lists rather than nulls when the
                 // area has no activation or an unknown BlobKind.
@@ -115,7 +115,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual IEnumerable<int> ActivatedAssignmentAreasForUsersOrDeviceAddresses(int[] userIds, int[] deviceAddressIds)
         {
             List<int> assignmentAreaIds;
-            using (var dbcontext = new Context(dtn))
+            using (var dbcontext = new Context(connectionString))
             {
                 assignmentAreaIds = dbcontext.AssignmentAreas.Select(aa => aa.Id).ToList();
             }
@@ -138,7 +138,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool IsTeamUsedInActivatedShift(int teamId)
         {
-            using (var dbcontext = new Context(dtn))
+            using (var dbcontext = new Context(connectionString))
             {
                 // First throws when the team does not exist. The team's own assignment area is the
                 // only one searched.
@@ -162,7 +162,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var result = new List<WorkShiftAssignmentLiteDataContract>();
             List<AssignmentArea> assignmentAreaIds;
-            using (var dbcontext = new Context(dtn))
+            using (var dbcontext = new Context(connectionString))
             {
                 assignmentAreaIds = dbcontext.AssignmentAreas.ToList();
             }
@@ -202,7 +202,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 .Select(assignment => ToFunctionalPhoneAssignmentLogEntry(assignment, activationDateTime))
                 .Concat(removed.Select(assignment => ToFunctionalPhoneAssignmentLogEntry(assignment, activationDateTime, true)));
 
-            using (var dbcontext = new Context(dtn))
+            using (var dbcontext = new Context(connectionString))
             {
                 dbcontext.FunctionalPhoneAssignmentLogEntries.AddRange(newEntries);
                 dbcontext.SaveChanges();
@@ -231,7 +231,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             //Remove currentPhoneUsers that are no longer in linked phones
             removed = removed.Where(removedAssignment => modifiedInShift.All(modified => modified.User.Id != removedAssignment.User.Id));
 
-            using (var dbcontext = new Context(dtn))
+            using (var dbcontext = new Context(connectionString))
             {
                 if (removed.Any())
                 {
@@ -292,7 +292,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         private void LogCurrentlyAssignedUsersWithRoles(int assignmentAreaId, List<UserWithRole> currentlyAssignedUsersWithRoles, int organizationId)
         {
-            using (var dbcontext = new Context(dtn))
+            using (var dbcontext = new Context(connectionString))
             {
                 // Loads only the key pairs for this area, so removed and added can be worked out
                 // in memory by comparing (UserId, UserRoleIdOrZero) pairs.

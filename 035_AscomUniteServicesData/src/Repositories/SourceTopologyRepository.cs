@@ -46,7 +46,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual IEnumerable<SourceEventDataContract> GetSourceEvents(int siteId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var notificationScenariosCollection = context.SourceEvents.Include(sn => sn.Module).ToList();
             foreach (var notificationScenario in notificationScenariosCollection)
             {
@@ -66,7 +66,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // not the requested one.
             var limitedBatchCount = LimitBatchCount(batchCount);
 
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // Single throws when the module does not exist, so an unknown moduleId fails instead
             // of returning an empty page.
             var module = context.Modules.Single(a => a.Id == moduleId);
@@ -91,7 +91,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSourceEvent(int id)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var item = context.SourceEvents.Single(item => item.Id == id);
             context.Entry(item).State = EntityState.Deleted;
             context.SaveChanges();
@@ -99,7 +99,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSourceRole(int id)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var item = context.SourceRoles.Single(item => item.Id == id);
             context.Entry(item).State = EntityState.Deleted;
             context.SaveChanges();
@@ -107,7 +107,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSourceNeed(int id)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var item = context.SourceNeeds.Single(item => item.Id == id);
             context.Entry(item).State = EntityState.Deleted;
             context.SaveChanges();
@@ -115,7 +115,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteRelatedDevice(int id)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var item = context.RelatedDevices.Single(item => item.Id == id);
             context.Entry(item).State = EntityState.Deleted;
             context.SaveChanges();
@@ -127,7 +127,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void DeleteAllSourceEvents(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             foreach (var item in context.SourceEvents.Where(item => item.Module.Id == moduleId))
             {
                 context.Entry(item).State = EntityState.Deleted;
@@ -137,7 +137,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceEventDataContract AddSourceEvent(Ascom.Unite.Modules.Services.DataContracts.SourceEventModuleDataContract sourceEvent, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceEventItem = new Models.SourceEvent();
             // The module must exist, otherwise Single throws before anything is added.
             sourceEventItem.Module = context.Modules.Single(a => a.Id == module.Id);
@@ -150,7 +150,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceRoleDataContract AddSourceRole(Ascom.Unite.Modules.Services.DataContracts.SourceRoleModuleDataContract sourceRole, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceRoleItem = new Models.SourceRole();
             sourceRoleItem.Module = context.Modules.Single(a => a.Id == module.Id);
             SourceRoleConverter.Populate(sourceRoleItem, Modules.Services.Converters.SourceRoleConverter.Convert(sourceRole));
@@ -176,7 +176,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceNeedDataContract AddSourceNeed(Ascom.Unite.Modules.Services.DataContracts.SourceNeedModuleDataContract sourceNeed, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceNeedItem = new Models.SourceNeed();
             sourceNeedItem.Module = context.Modules.Single(a => a.Id == module.Id);
             SourceNeedConverter.Populate(sourceNeedItem, Modules.Services.Converters.SourceNeedConverter.Convert(sourceNeed));
@@ -198,7 +198,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceNeedDataContract AddSourceNeed(SourceNeedDataContract sourceNeed)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceNeedItem = new SourceNeed();
             SourceNeedConverter.Populate(sourceNeedItem, sourceNeed);
             // Module is set after Populate, so the tracked module from this context is used
@@ -211,7 +211,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual RelatedDeviceDataContract AddRelatedDevice(Ascom.Unite.Modules.Services.DataContracts.RelatedDeviceModuleDataContract relatedDevice, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var relatedDeviceItem = new RelatedDevice();
             relatedDeviceItem.Module = context.Modules.Single(a => a.Id == module.Id);
             RelatedDeviceConverter.Populate(relatedDeviceItem, Modules.Services.Converters.RelatedDeviceConverter.Convert(relatedDevice));
@@ -239,7 +239,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void AddSourceEvents(IEnumerable<Ascom.Unite.Modules.Services.DataContracts.SourceEventModuleDataContract> sourceEvents, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var moduleItem = context.Modules.Single(a => a.Id == module.Id);
             foreach (var sourceEvent in sourceEvents)
             {
@@ -253,7 +253,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceEventDataContract UpdateSourceEventByModuleSourceId(Ascom.Unite.Modules.Services.DataContracts.SourceEventModuleDataContract sourceEvent, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // Records are matched by the source system's id within the module, not by the local
             // key. Single requires that exactly one such record exists.
             var sourceEventItem = context.SourceEvents.Single(item => item.Module.Id == module.Id && item.SourceId == sourceEvent.Id);
@@ -266,7 +266,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceRoleDataContract UpdateSourceRoleByModuleSourceId(Ascom.Unite.Modules.Services.DataContracts.SourceRoleModuleDataContract sourceRole, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceRoleModel = context.SourceRoles.Single(item => item.Module.Id == module.Id && item.SourceId == sourceRole.Id);
             var sourceRoleDataContract = Modules.Services.Converters.SourceRoleConverter.Convert(sourceRole);
             // Existing organization links are cleared before Populate and the first save, so the
@@ -289,7 +289,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceNeedDataContract UpdateSourceNeedByModuleSourceId(Ascom.Unite.Modules.Services.DataContracts.SourceNeedModuleDataContract sourceNeed, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceNeedModel = context.SourceNeeds.Single(item => item.Module.Id == module.Id && item.SourceId == sourceNeed.Id);
             var sourceNeedDataContract = Modules.Services.Converters.SourceNeedConverter.Convert(sourceNeed);
             sourceNeedModel.Organizations.Clear();
@@ -309,7 +309,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceNeedDataContract UpdateSourceNeed(SourceNeedDataContract sourceNeed)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var update = context.SourceNeeds.Include(sn => sn.Module).Single(sn => sn.Id == sourceNeed.Id);
             SourceNeedConverter.Populate(update, sourceNeed);
             // The module is reloaded only when it changed, which avoids a query in the common
@@ -322,7 +322,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual RelatedDeviceDataContract UpdateRelatedDeviceByModuleSourceId(Ascom.Unite.Modules.Services.DataContracts.RelatedDeviceModuleDataContract relatedDevice, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var relatedDeviceModel = context.RelatedDevices.Single(item => item.Module.Id == module.Id && item.SourceId == relatedDevice.Id);
             var relatedDeviceDataContract = Modules.Services.Converters.RelatedDeviceConverter.Convert(relatedDevice);
             // Covering-location links are cleared before repopulating, so a null CoveringLocIds
@@ -346,7 +346,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceRoleDataContract GetSourceRoleByModuleSourceId(int sourceId, int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var model = context.SourceRoles.SingleOrDefault(item => item.Module.Id == moduleId && item.SourceId == sourceId);
             return model == null ? null : SourceRoleConverter.Convert(model);
         }
@@ -357,31 +357,31 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual bool GetDoesSourceEventExistByModuleSourceId(int sourceId, int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceEvents.SingleOrDefault(item => item.Module.Id == moduleId && item.SourceId == sourceId) != null;
         }
 
         public virtual bool GetDoesSourceRoleExistByModuleSourceId(int sourceId, int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceRoles.SingleOrDefault(item => item.Module.Id == moduleId && item.SourceId == sourceId) != null;
         }
 
         public virtual bool GetDoesSourceNeedExistByModuleSourceId(int sourceId, int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceNeeds.SingleOrDefault(item => item.Module.Id == moduleId && item.SourceId == sourceId) != null;
         }
 
         public virtual bool GetDoesRelatedDeviceExistByModuleSourceId(int sourceId, int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.RelatedDevices.SingleOrDefault(item => item.Module.Id == moduleId && item.SourceId == sourceId) != null;
         }
 
         public virtual SourceEventDataContract GetSourceEventByModuleSourceId(int sourceId, int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return SourceEventConverter.Convert(context.SourceEvents.Single(item => item.Module.Id == moduleId && item.SourceId == sourceId));
         }
 
@@ -389,7 +389,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var limitedBatchCount = LimitBatchCount(batchCount);
 
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var module = context.Modules.Single(a => a.Id == moduleId);
             var queryableSourceLocations = context.SourceLocations.Where(sourceLocations => sourceLocations.Module.Id == moduleId);
             var sourceLocationDataModels = queryableSourceLocations.OrderBy(item => item.Id).Skip(index).Take(limitedBatchCount);
@@ -408,7 +408,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSourceLocation(int id)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var item = context.SourceLocations.Single(item => item.Id == id);
             context.Entry(item).State = EntityState.Deleted;
             context.SaveChanges();
@@ -416,7 +416,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteAllSourceLocations(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             foreach (var item in context.SourceLocations.Where(item => item.Module.Id == moduleId))
             {
                 context.Entry(item).State = EntityState.Deleted;
@@ -426,7 +426,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceLocationDataContract AddSourceLocation(Ascom.Unite.Modules.Services.DataContracts.SourceLocationModuleDataContract sourceLocation, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceLocationItem = new SourceLocation();
             sourceLocationItem.Module = context.Modules.Single(a => a.Id == module.Id);
             SourceLocationConverter.Populate(sourceLocationItem, Modules.Services.Converters.SourceLocationConverter.Convert(sourceLocation));
@@ -451,7 +451,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceLocationDataContract UpdateSourceLocationByModuleSourceId(Ascom.Unite.Modules.Services.DataContracts.SourceLocationModuleDataContract sourceLocation, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceLocationItem = context.SourceLocations.Single(item => item.Module.Id == module.Id && item.SourceId == sourceLocation.Id);
             var updatedSourceLocation = Modules.Services.Converters.SourceLocationConverter.Convert(sourceLocation);
             SourceLocationConverter.Populate(sourceLocationItem, updatedSourceLocation);
@@ -475,7 +475,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceLocationDataContract UpdateSourceLocation(SourceLocationDataContract sourceLocation)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var update = context.SourceLocations.Include("Module").Single(item => item.Id == sourceLocation.Id);
             SourceLocationConverter.Populate(update, sourceLocation);
             update.Host = null;
@@ -493,25 +493,25 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool GetDoesSourceLocationExistByModuleSourceId(int sourceId, int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceLocations.SingleOrDefault(item => item.Module.Id == moduleId && item.SourceId == sourceId) != null;
         }
 
         public virtual SourceLocationDataContract GetSourceLocationByModuleSourceId(int sourceId, int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return SourceLocationConverter.Convert(context.SourceLocations.Single(item => item.Module.Id == moduleId && item.SourceId == sourceId));
         }
 
         public virtual SourceLocationDataContract GetSourceLocation(int id)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return SourceLocationConverter.Convert(context.SourceLocations.Include("Module").Single(item => item.Id == id));
         }
 
         public virtual IEnumerable<SourceLocationDataContract> GetSourceLocations(params int[] ids)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceLocations.Where(a => ids.Contains(a.Id))
             .Include(a => a.Module)
             .Include(a => a.Module.Site)
@@ -522,7 +522,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<SourceHostDataContract> GetSourceHostsForSourceLocations(IEnumerable<int> sourceLocationIds)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // Duplicate hosts shared by several locations are removed by grouping on host Id. A
             // location without a host gives a null here, which is skipped.
             return context.SourceLocations.Where(a => sourceLocationIds.Contains(a.Id)).ToList()
@@ -532,7 +532,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<SourceOrganizationDataContract> GetSourceOrganizations(IEnumerable<int> ids)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceOrganizations
                 .Include(o => o.Module)
                 .Include(o => o.Locations)
@@ -544,7 +544,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceOrganizationDataContract GetSourceOrganization(int id)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return SourceOrganizationConverter.Convert(context.SourceOrganizations
                 .Include(o => o.Module)
                 .Include(o => o.Locations)
@@ -556,7 +556,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var limitedBatchCount = LimitBatchCount(batchCount);
 
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // SingleOrDefault here lets an unknown module return an empty page with Module null,
             // unlike the event and location paging.
             var module = context.Modules.SingleOrDefault(a => a.Id == moduleId);
@@ -588,7 +588,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             int totalIndex = 0;
             int totalCount = 0;
             var organizations = new List<SourceOrganization>();
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             foreach (var moduleId in moduleIdList)
             {
                 var module = context.Modules.SingleOrDefault(a => a.Id == moduleId);
@@ -615,7 +615,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSourceOrganization(int id)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var item = context.SourceOrganizations.Single(item => item.Id == id);
             context.Entry(item).State = EntityState.Deleted;
             context.SaveChanges();
@@ -623,7 +623,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteAllSourceOrganizations(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             foreach (var item in context.SourceOrganizations.Where(item => item.Module.Id == moduleId))
             {
                 context.Entry(item).State = EntityState.Deleted;
@@ -633,7 +633,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceOrganizationDataContract AddSourceOrganization(Ascom.Unite.Modules.Services.DataContracts.SourceOrganizationModuleDataContract sourceOrganization, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceOrganizationItem = new SourceOrganization();
             sourceOrganizationItem.Module = context.Modules.Single(a => a.Id == module.Id);
             SourceOrganizationConverter.Populate(sourceOrganizationItem, Modules.Services.Converters.SourceOrganizationConverter.Convert(sourceOrganization));
@@ -653,7 +653,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceOrganizationDataContract UpdateSourceOrganizationByModuleSourceId(Ascom.Unite.Modules.Services.DataContracts.SourceOrganizationModuleDataContract sourceOrganization, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceOrganizationItem = context.SourceOrganizations.Single(item => item.Module.Id == module.Id && item.SourceId == sourceOrganization.Id);
             var updatedSourceOrganization = Modules.Services.Converters.SourceOrganizationConverter.Convert(sourceOrganization);
             SourceOrganizationConverter.Populate(sourceOrganizationItem, updatedSourceOrganization);
@@ -675,19 +675,19 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool GetDoesSourceOrganizationExistByModuleSourceId(int sourceId, int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceOrganizations.SingleOrDefault(item => item.Module.Id == moduleId && item.SourceId == sourceId) != null;
         }
 
         public virtual SourceOrganizationDataContract GetSourceOrganizationByModuleSourceId(int sourceId, int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return SourceOrganizationConverter.Convert(context.SourceOrganizations.Single(item => item.Module.Id == moduleId && item.SourceId == sourceId));
         }
 
         public virtual void DeleteSourceHost(int id)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var item = context.SourceHosts.Include("Module").Single(item => item.Id == id);
             // Locations referencing the host are detached first, so deleting the host does not
             // leave locations pointing at a deleted row.
@@ -698,7 +698,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteAllSourceHosts(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             foreach (var item in context.SourceHosts.Include("Module").Where(item => item.Module.Id == moduleId))
             {
                 RemoveHostFromAllLocations(context, item);
@@ -709,7 +709,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteAllRelatedDevices(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             foreach (var item in context.RelatedDevices.Include("Module").Where(item => item.Module.Id == moduleId))
             {
                 context.Entry(item).State = EntityState.Deleted;
@@ -719,7 +719,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteAllSourceRoles(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             foreach (var item in context.SourceRoles.Include("Module").Where(item => item.Module.Id == moduleId))
             {
                 context.Entry(item).State = EntityState.Deleted;
@@ -729,7 +729,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteAllSourceNeeds(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             foreach (var item in context.SourceNeeds.Include("Module").Where(item => item.Module.Id == moduleId))
             {
                 context.Entry(item).State = EntityState.Deleted;
@@ -749,7 +749,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceHostDataContract AddSourceHost(Ascom.Unite.Modules.Services.DataContracts.SourceHostModuleDataContract sourceHost, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceHostItem = new SourceHost();
             sourceHostItem.Module = context.Modules.Single(a => a.Id == module.Id);
             SourceHostConverter.Populate(sourceHostItem, Modules.Services.Converters.SourceHostConverter.Convert(sourceHost));
@@ -761,7 +761,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SourceHostDataContract UpdateSourceHostByModuleSourceId(Ascom.Unite.Modules.Services.DataContracts.SourceHostModuleDataContract sourceHost, ModuleDataContract module)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceHostItem = context.SourceHosts.Single(item => item.Module.Id == module.Id && item.SourceId == sourceHost.Id);
             var updatedSourceHost = Modules.Services.Converters.SourceHostConverter.Convert(sourceHost);
             SourceHostConverter.Populate(sourceHostItem, updatedSourceHost);
@@ -772,26 +772,26 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool GetDoesSourceHostExistByModuleSourceId(int sourceId, int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceHosts.SingleOrDefault(item => item.Module.Id == moduleId && item.SourceId == sourceId) != null;
         }
 
         public virtual IEnumerable<SourceHostDataContract> GetSourceHosts(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceHosts.Include(a => a.Module).Where(a => a.Module.Id == moduleId).ToList()
                 .Select(a => SourceHostConverter.Convert(a)).ToList();
         }
 
         public virtual IEnumerable<SourceHostDataContract> GetSourceHosts()
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceHosts.Include(a => a.Module).ToList().Select(a => SourceHostConverter.Convert(a)).ToList();
         }
 
         public virtual IEnumerable<SourceHostDataContract> GetSourceHostsWithLocation()
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // Distinct runs in the database. Locations without a host may add a null entry, and
             // the converter then receives that null.
             return context.SourceLocations.Select(a => a.Host).Include(a => a.Module).Distinct().ToList()
@@ -799,7 +799,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         }
         public virtual IEnumerable<SourceHostDataContract> GetSourceHostsByIntegrationId(int integrationId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // Ascom organizations of the integration are mapped through RelationalMaps to source
             // organization ids. RemoteId is stored as text and parsed with int.Parse, so a
             // non-numeric RemoteId throws.
@@ -822,13 +822,13 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<SourceHostDataContract> GetSourceHosts(IEnumerable<int> ids)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceHosts.Include(a => a.Module).Where(a => ids.Contains(a.Id)).ToList().Select(a => SourceHostConverter.Convert(a)).ToList();
         }
 
         public virtual SourceNeedDataContract GetSourceNeed(int needId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var model = context.SourceNeeds.Include(sn => sn.Module).Single(sn => sn.Id == needId);
             var output = SourceNeedConverter.Convert(model);
             var sourceOrganizationsIds = model.Organizations.Select(o => o.Id);
@@ -843,7 +843,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<SourceNeedDataContract> GetSourceNeeds(int sourceOrganizationId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // Needs with no organizations at all count as applying to every organization, and are
             // returned together with those linked to the given source id.
             List<SourceNeed> sourceNeeds = context.SourceNeeds.Any() ? context.SourceNeeds.Where(a => !a.Organizations.Any() || a.Organizations.Any(o => o.SourceId == sourceOrganizationId)).ToList() : new List<SourceNeed>();
@@ -853,7 +853,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual int GetImtRelatedToConnectModule(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var org = context.Integrations.SingleOrDefault(i => i.Module.Id == moduleId)?.Organizations?.FirstOrDefault();
             if (org != null)
             {
@@ -875,7 +875,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<SourceNeedDataContract> GetSourceNeedsByModule(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var sourceNeeds = context.SourceNeeds.Where(sn => sn.Module.Id == moduleId).ToList();
 
             return GetSourceNeedDataContracts(context, sourceNeeds);
@@ -883,7 +883,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<SourceNeedDataContract> GetSourceNeedsBySite(int siteId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // All needs are loaded, then filtered by site in memory.
             var sourceNeeds = context.SourceNeeds.Include(sn => sn.Module).ToList().Where(sourceNeed => sourceNeed.Module.Site.Id == siteId).ToList();
 
@@ -912,7 +912,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<SourceRoleDataContract> GetSourceRolesBySite(int siteId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var roles = context.SourceRoles.Include(sr => sr.Module).ToList().Where(sourceRole => sourceRole.Module.Site.Id == siteId).ToList();
 
             return GetSourceRoleDataContracts(context, roles);
@@ -920,7 +920,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<SourceRoleDataContract> GetSourceRolesByModule(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var roles = context.SourceRoles.Where(sr => sr.Module.Id == moduleId).ToList();
 
             return GetSourceRoleDataContracts(context, roles);
@@ -928,7 +928,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<SourceRoleDataContract> GetSourceRoles(int sourceOrganizationId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // Roles with no organizations are treated as global and included for any organization.
             List<SourceRole> sourceRoles = context.SourceRoles.Any() ? context.SourceRoles.Where(a => !a.Organizations.Any() || a.Organizations.Any(o => o.SourceId == sourceOrganizationId)).ToList() : new List<SourceRole>();
 
@@ -937,7 +937,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<SourceRoleDataContract> GetAllSourceRoles()
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             var roles = context.SourceRoles.ToList();
 
             return GetSourceRoleDataContracts(context, roles);
@@ -963,7 +963,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<RelatedDeviceDataContract> GetRelatedDevicesByModule(int moduleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // The Any check only avoids the filtered query when the table is empty. The result is
             // the same either way.
             var relatedDevices = context.RelatedDevices.Any() ? context.RelatedDevices.Include(a => a.Module).Include(rd => rd.SourceLocation).Include(rd => rd.SourceLocation.Host).Where(d => d.Module.Id == moduleId).ToList() : new List<RelatedDevice>();
@@ -972,13 +972,13 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<RelatedDeviceDataContract> GetAllRelatedDevices()
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.RelatedDevices.Include(rd => rd.Module).Include(rd => rd.SourceLocation).Include(rd => rd.SourceLocation.Host).ToList().Select(a => RelatedDeviceConverter.Convert(a)).ToList();
         }
 
         public virtual IEnumerable<SourceNeedDataContract> GetAllSourceNeeds()
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             return context.SourceNeeds.ToList().Select(a => SourceNeedConverter.Convert(a)).ToList();
         }
 
@@ -986,7 +986,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var limitedBatchCount = LimitBatchCount(batchCount);
 
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // All of the module's devices are loaded and paged in memory, so the cost grows with
             // the module size, not with the page size.
             var relatedDevices = context.RelatedDevices.Any() ? context.RelatedDevices.Where(d => d.Module.Id == moduleId).ToList() : new List<RelatedDevice>();
@@ -1005,7 +1005,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual string GetRelatedDeviceDescription(Guid deviceId, string consoleId)
         {
-            using var context = new Context(dtn);
+            using var context = new Context(connectionString);
             // The console id is matched against SourceId as a string and the device Guid against
             // the host's UniqueSourceIdString. If there is no match, an empty string is returned.
             // More than one match throws.

@@ -14,13 +14,13 @@ namespace Ascom.Unite.Services.Data.Repositories {
     internal void ExecuteSql(string sql) {
       // Each call opens its own context and disposes it after the command, so calls share no
       // connection or transaction.
-      using (var context = new Context(this.dtn)) {
+      using (var context = new Context(this.connectionString)) {
         context.Database.ExecuteSqlCommand(sql);
       }
     }
 
     internal void ExecuteSql(string sql, object[] parameters) {
-      using (var context = new Context(this.dtn)) {
+      using (var context = new Context(this.connectionString)) {
         context.Database.ExecuteSqlCommand(sql, parameters);
       }
     }

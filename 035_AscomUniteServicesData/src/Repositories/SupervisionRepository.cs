@@ -32,7 +32,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 // Any failure to open, insert, read or delete lands in the catch, so the caller
                 // gets a message rather than an exception.
-                using (var context = new Context(dtn))
+                using (var context = new Context(connectionString))
                 {
                     databaseName = context.Database.Connection.Database;
                     var idGuid = Guid.NewGuid();

@@ -51,7 +51,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncUserDataContract GetSyncUser(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncUserConverter.Convert(context.SyncUsers.Single(item => item.Id == id));
             }
@@ -59,7 +59,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool GetDoesUserExistByModuleUserId(int moduleUserId, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // SingleOrDefault throws if more than one user with this UusId has devices on the
                 // module.
@@ -74,7 +74,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UserDataContract GetUserByModuleUserId(int moduleUserId, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return UserConverter.ConvertWithoutImage(context.Users
                     .Where(item => item.UusId == moduleUserId)
@@ -90,7 +90,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool GetDoesMessagingGroupExistByModuleMessagingGroupId(string moduleMessagingGroupId, MessagingGroupSendKindDataContract sendKind, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.MessagingGroups
                     .Where(item => item.Module.Id == moduleId && item.SendKind == (int)sendKind)
@@ -101,7 +101,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool GetDoesSyncUserExistByModuleUserId(int moduleUserId, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.SyncUsers
                     .SingleOrDefault(item =>
@@ -112,7 +112,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncUserDataContract GetSyncUserByModuleUserId(int moduleUserId, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncUserConverter.Convert(context.SyncUsers
                     .Single(item =>
@@ -123,7 +123,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncUserDataContract AddSyncUser(SyncUserDataContract syncUser, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = new SyncUser();
                 SyncUserConverter.Populate(model, syncUser);
@@ -140,7 +140,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncUserDataContract UpdateSyncUser(SyncUserDataContract syncUser)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The row is found by the contract's Id, then overwritten from the contract.
                 var model = context.SyncUsers.Single(item => item.Id == syncUser.Id);
@@ -153,7 +153,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSyncUserSyncDevices(int syncUserId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The ids are copied to a list before entities are marked deleted, so the
                 // navigation collection is not enumerated while it changes.
@@ -169,7 +169,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSyncDevice(int syncDeviceId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncDevices.Single(item => item.Id == syncDeviceId);
                 context.Entry(model).State = EntityState.Deleted;
@@ -179,7 +179,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSyncUser(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncUsers.Single(item => item.Id == id);
                 context.Entry(model).State = EntityState.Deleted;
@@ -193,7 +193,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncDeviceDataContract GetSyncDevice(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncDeviceConverter.Convert(context.SyncDevices.Single(item => item.Id == id));
             }
@@ -201,7 +201,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncDeviceDataContract AddSyncDevice(SyncDeviceDataContract syncDevice, int syncUserId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = new SyncDevice();
                 SyncDeviceConverter.Populate(model, syncDevice);
@@ -227,7 +227,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual bool UsersExist(int siteId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.Users.Any(item => item.Site.Id == siteId);
             }
@@ -244,7 +244,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual bool DeviceAddressesExist(int siteId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.DeviceAddresses.Any(item => item.Site.Id == siteId);
             }
@@ -264,7 +264,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual bool MessagingGroupsExist(MessagingGroupSendKindDataContract sendKind, int siteId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.MessagingGroups.Where(item => item.Module.Site.Id == siteId).Any(item => item.SendKind == (int)sendKind);
             }
@@ -272,7 +272,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool UserHasExistingDevices(int syncUserId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The known categories are collected across all modules. A device whose category
                 // id exists on any module counts as existing.
@@ -286,7 +286,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AssertModuleSynchronizationFaults(int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var faults = context.ModuleFaults.Where(item => item.Module.Id == moduleId).Where(item => item.Kind == (int)ModuleFaultKindDataContract.Synchronization);
                 // Any fault of kind Synchronization on the module blocks every import. The count
@@ -300,7 +300,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UserDataContract ImportUser(int syncUserId, bool isHidden)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var syncUser = context.SyncUsers.Single(item => item.Id == syncUserId);
 
@@ -347,7 +347,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual DeviceAddressDataContract ImportDeviceAddress(int syncDeviceId, int syncUserId, int userId, int deviceTypeWithCategoryId, DeviceAddressKindDataContract deviceAddressKind)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var syncDevice = context.SyncDevices.Single(item => item.Id == syncDeviceId);
                 var syncUser = context.SyncUsers.Single(item => item.Id == syncUserId);
@@ -423,7 +423,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UserDataContract UpdateUserUusIdAndCallId(int userId, int syncUserId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var syncUser = context.SyncUsers.Single(item => item.Id == syncUserId);
                 var user = context.Users.Single(item => item.Id == userId);
@@ -439,7 +439,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UserDataContract UpdateUserPin(int userId, string pin)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var user = context.Users.Single(item => item.Id == userId);
                 user.Pin = pin;
@@ -452,7 +452,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncDeviceDataContract UpdateSyncDevice(SyncDeviceDataContract syncDevice, int syncUserId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncDevices.Single(item => item.Id == syncDevice.Id);
                 SyncDeviceConverter.Populate(model, syncDevice);
@@ -469,7 +469,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncUserDataContract SetIsImported(int syncUserId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var syncUser = context.SyncUsers.Single(item => item.Id == syncUserId);
                 syncUser.IsImported = true;
@@ -481,7 +481,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual DeviceAddressDataContract UpdateDeviceAddressDeviceTypeWithCategory(int deviceAddressId, int deviceTypeWithCategoryId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
                 // Only unassigned addresses, with no user and no module, may change their device
@@ -524,7 +524,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncStatusDataContract GetSyncStatusByModule(int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return new SyncStatusDataContract
                 {
@@ -538,7 +538,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual int[] GetRemainingDeviceModuleCategoryIdsByModule(int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // These are the main-device categories of users not yet imported.
                 return context.SyncDevices
@@ -551,7 +551,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual int[] GetRemainingAdditionalDeviceModuleCategoryIdsByModule(int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // These are the categories of additional devices, meaning every device except the
                 // main one. Imported users are included.
@@ -565,7 +565,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual int GetNumberOfSyncUsersWithoutDeviceByModule(int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var categoryIds = context.Categories.Where(c => c.Module.Id == moduleId).Select(c => c.ModuleCategoryId).ToList();
                 // The result counts users with no devices, or with at least one device whose
@@ -589,7 +589,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             else if (moduleCategoryIdFilter == -1)
             {
                 List<int> ids;
-                using (var context = new Context(this.dtn))
+                using (var context = new Context(this.connectionString))
                 {
                     // The ids are loaded first because the predicate below is expanded into SQL
                     // and needs them as a local list. Categories of every module are included.
@@ -611,7 +611,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 categoryPredicate = PredicateBuilder.And(categoryPredicate, user => user.SyncDevices.FirstOrDefault(item => item.CallId == user.MainDeviceCallId).ModuleCategoryId == moduleCategoryIdFilter);
             }
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var localBatchCount = this.LimitBatchCount(batchCount);
 
@@ -670,7 +670,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 categoryPredicate = PredicateBuilder.And(categoryPredicate, user => user.SyncDevices.Any(item => item.CallId != user.MainDeviceCallId && item.ModuleCategoryId == moduleCategoryIdFilter));
             }
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var localBatchCount = this.LimitBatchCount(batchCount);
 
@@ -741,7 +741,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 }
             }
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var localBatchCount = this.LimitBatchCount(batchCount);
 
@@ -769,7 +769,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncSequentialMessagingGroupDataContract GetSyncSequentialMessagingGroup(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncSequentialMessagingGroupConverter.Convert(context.SyncSequentialMessagingGroups.Single(item => item.Id == id));
             }
@@ -777,7 +777,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncSequentialMessagingGroupMemberDataContract GetSyncSequentialMessagingGroupMember(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncSequentialMessagingGroupMemberConverter.Convert(context.SyncSequentialMessagingGroupMembers.Single(item => item.Id == id));
             }
@@ -785,7 +785,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<SyncSequentialMessagingGroupMemberDataContract> GetSyncSequentialMessagingGroupMembersByCallId(string callId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.SyncSequentialMessagingGroupMembers.Where(x => x.CallId == callId).ToList().Select(x => SyncSequentialMessagingGroupMemberConverter.Convert(x)).ToList();
             }
@@ -793,7 +793,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncSequentialMessagingGroupDataContract AddSyncSequentialMessagingGroup(SyncSequentialMessagingGroupDataContract syncSequentialMessagingGroup, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = new SyncSequentialMessagingGroup();
                 SyncSequentialMessagingGroupConverter.Populate(model, syncSequentialMessagingGroup);
@@ -812,7 +812,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncSequentialMessagingGroupMemberDataContract AddSyncSequentialMessagingGroupMember(SyncSequentialMessagingGroupMemberDataContract syncSequentialMessagingGroupMember, int syncSequentialMessagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var group = context.SyncSequentialMessagingGroups.Single(item => item.Id == syncSequentialMessagingGroupId);
 
@@ -846,7 +846,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual Dictionary<int, List<int>> RemoveMulticastGroupUsersByCategory(int id)
         {
             var syncCategoryUsers = new Dictionary<int, List<int>>();
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var users = context.DeviceAddresses.Where(da => da.DeviceTypeWithCategory.Category != null && da.DeviceTypeWithCategory.Category.Id == id && da.User != null).Select(da => da.User.Id).ToArray();
                 // Multicast memberships of users with any device address in the category are
@@ -871,7 +871,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveAllMembersFromSyncSequentialMessagingGroup(int groupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 foreach (var item in context.SyncSequentialMessagingGroupMembers.Where(item => item.SyncSequentialMessagingGroup.Id == groupId))
                 {
@@ -884,7 +884,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncSequentialMessagingGroupDataContract UpdateSyncSequentialMessagingGroup(SyncSequentialMessagingGroupDataContract syncSequentialMessagingGroup)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncSequentialMessagingGroups.Single(item => item.Id == syncSequentialMessagingGroup.Id);
                 SyncSequentialMessagingGroupConverter.Populate(model, syncSequentialMessagingGroup);
@@ -896,7 +896,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSyncSequentialMessagingGroup(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncSequentialMessagingGroups.Single(item => item.Id == id);
                 context.Entry(model).State = EntityState.Deleted;
@@ -906,7 +906,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSyncSequentialMessagingGroupMember(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncSequentialMessagingGroupMembers.Single(item => item.Id == id);
                 context.Entry(model).State = EntityState.Deleted;
@@ -925,7 +925,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual bool SequentialMessagingGroupsExist(int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.MessagingGroups.Any(item => item.Module.Id == moduleId && item.SendKind == (int)MessagingGroupSendKindDataContract.Sequential);
             }
@@ -933,7 +933,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool GetDoesSyncSequentialMessagingGroupExistByModuleIdAndModuleMessagingGroupId(int moduleId, string moduleSequentialMessagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.SyncSequentialMessagingGroups
                     .SingleOrDefault(item =>
@@ -944,7 +944,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncSequentialMessagingGroupDataContract GetSyncSequentialMessagingGroupByModuleIdAndModuleMessagingGroupId(int moduleId, string moduleSequentialMessagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncSequentialMessagingGroupConverter.Convert(context.SyncSequentialMessagingGroups
                     .Single(item =>
@@ -994,7 +994,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 }
             }
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var localBatchCount = this.LimitBatchCount(batchCount);
 
@@ -1029,7 +1029,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual MessagingGroupDataContract ImportSequentialMessagingGroup(int syncSequentialMessagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var syncSequentialMessagingGroup = context.SyncSequentialMessagingGroups.Single(item => item.Id == syncSequentialMessagingGroupId);
 
@@ -1056,7 +1056,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual MessagingGroupDataContract ImportBroadcastMessagingGroup(int syncBroadcastMessagingGroupId, string name, out List<CategoryDataContract> nonBroadcastCategoriesInSyncBroadcastMessagingGroup)
         {
             nonBroadcastCategoriesInSyncBroadcastMessagingGroup = new List<CategoryDataContract>();
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var syncBroadcastMessagingGroup = context.SyncBroadcastMessagingGroups.Single(item => item.Id == syncBroadcastMessagingGroupId);
                 var created = new MessagingGroup
@@ -1105,7 +1105,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncMulticastMessagingGroupDataContract AddSyncMulticastMessagingGroup(SyncMulticastMessagingGroupDataContract syncMulticastMessagingGroup, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = new SyncMulticastMessagingGroup();
                 SyncMulticastMessagingGroupConverter.Populate(model, syncMulticastMessagingGroup);
@@ -1123,7 +1123,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncMulticastMessagingGroupDataContract UpdateSyncMulticastMessagingGroup(SyncMulticastMessagingGroupDataContract syncMulticastMessagingGroup)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncMulticastMessagingGroups.Single(item => item.Id == syncMulticastMessagingGroup.Id);
                 SyncMulticastMessagingGroupConverter.Populate(model, syncMulticastMessagingGroup);
@@ -1135,7 +1135,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncMulticastMessagingGroupDataContract GetSyncMulticastMessagingGroup(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncMulticastMessagingGroupConverter.Convert(context.SyncMulticastMessagingGroups.Single(item => item.Id == id));
             }
@@ -1143,7 +1143,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSyncMulticastMessagingGroup(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncMulticastMessagingGroups.Single(item => item.Id == id);
                 context.Entry(model).State = EntityState.Deleted;
@@ -1153,7 +1153,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncMulticastMessagingGroupMemberDataContract AddSyncMulticastMessagingGroupMember(SyncMulticastMessagingGroupMemberDataContract syncMulticastMessagingGroupMember, int syncMulticastMessagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var group = context.SyncMulticastMessagingGroups.Single(item => item.Id == syncMulticastMessagingGroupId);
 
@@ -1180,7 +1180,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncMulticastMessagingGroupMemberDataContract UpdateSyncMulticastMessagingGroupMember(SyncMulticastMessagingGroupMemberDataContract syncMulticastMessagingGroupMember)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncMulticastMessagingGroupMembers.Single(item => item.Id == syncMulticastMessagingGroupMember.Id);
                 SyncMulticastMessaingGroupMemberConverter.Populate(model, syncMulticastMessagingGroupMember);
@@ -1192,7 +1192,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncSequentialMessagingGroupMemberDataContract UpdateSyncSequentialMessagingGroupMember(SyncSequentialMessagingGroupMemberDataContract syncSequentialMessagingGroupMember)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncSequentialMessagingGroupMembers.Single(item => item.Id == syncSequentialMessagingGroupMember.Id);
                 SyncSequentialMessagingGroupMemberConverter.Populate(model, syncSequentialMessagingGroupMember);
@@ -1204,7 +1204,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncMulticastMessagingGroupMemberDataContract GetSyncMulticastMessagingGroupMember(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncMulticastMessaingGroupMemberConverter.Convert(context.SyncMulticastMessagingGroupMembers.Single(item => item.Id == id));
             }
@@ -1212,7 +1212,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSyncMulticastMessagingGroupMember(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncMulticastMessagingGroupMembers.Single(item => item.Id == id);
                 context.Entry(model).State = EntityState.Deleted;
@@ -1222,7 +1222,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool GetDoesSyncMulticastMessagingGroupExistByModuleMessagingGroupId(string moduleMessagingGroupId, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.SyncMulticastMessagingGroups
                     .SingleOrDefault(item =>
@@ -1233,7 +1233,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncMulticastMessagingGroupDataContract GetSyncMulticastMessagingGroupByModuleMessagingGroupId(string moduleMessagingGroupId, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncMulticastMessagingGroupConverter.Convert(context.SyncMulticastMessagingGroups
                     .Single(item =>
@@ -1244,7 +1244,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool TryGetSyncMulticastMessagingGroupByModuleMessagingGroupId(string moduleMessagingGroupId, int moduleId, out SyncMulticastMessagingGroupDataContract syncMulticastMessagingGroup)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var syncMulticastMessagingGroupModel = context.SyncMulticastMessagingGroups
                     .Where(item => item.Module.Id == moduleId)
@@ -1257,7 +1257,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool TryGetSyncSequentialMessagingGroupByModuleMessagingGroupId(string moduleMessagingGroupId, int moduleId, out SyncSequentialMessagingGroupDataContract syncSequentialMessagingGroup)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var syncSequentialMessagingGroupModel = context.SyncSequentialMessagingGroups
                     .Where(item => item.Module.Id == moduleId)
@@ -1270,7 +1270,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<string> GetMulticastMessagingGroupUserModuleMessagingGroupMemberIds(int messagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
                 // Only multicast groups are accepted, and any other send kind throws.
@@ -1294,7 +1294,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<string> GetMessagingGroupUserModuleMessagingGroupMemberIds(int messagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Unlike the multicast variant, null member ids are kept in this result.
                 return context.MessagingGroups
@@ -1307,7 +1307,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<string> GetMessagingGroupMessagingGroupModuleMessagingGroupMemberIds(int messagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.MessagingGroups
                     .Single(item => item.Id == messagingGroupId)
@@ -1319,7 +1319,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool GetDoesSyncMulticastMessagingGroupMemberExistByModuleMessagingGroupMemberId(string moduleMessagingGroupMemberId, int syncMulticastMessagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.SyncMulticastMessagingGroupMembers
                     .SingleOrDefault(item =>
@@ -1330,7 +1330,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncMulticastMessagingGroupMemberDataContract GetSyncMulticastMessagingGroupMemberByModuleMessagingGroupMemberId(string moduleMessagingGroupMemberId, int syncMulticastMessagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncMulticastMessaingGroupMemberConverter.Convert(context.SyncMulticastMessagingGroupMembers
                     .SingleOrDefault(item =>
@@ -1341,7 +1341,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncSequentialMessagingGroupMemberDataContract GetSyncSequentialMessagingGroupMemberByModuleMessagingGroupMemberId(string moduleMessagingGroupMemberId, int syncMulticastMessagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncSequentialMessagingGroupMemberConverter.Convert(context.SyncSequentialMessagingGroupMembers
                     .SingleOrDefault(item =>
@@ -1352,7 +1352,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual MessagingGroupDataContract ImportMulticastMessagingGroup(int syncMulticastMessagingGroupId, string name)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var syncMulticastMessagingGroup = context.SyncMulticastMessagingGroups.Single(item => item.Id == syncMulticastMessagingGroupId);
                 var created = new MessagingGroup
@@ -1379,7 +1379,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AssertUserCategoryForSyncMulticastGroup(int userId, int syncMulticastMessagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var user = context.Users.Single(item => item.Id == userId);
                 var syncMulticastMessagingGroup = context.SyncMulticastMessagingGroups.Single(item => item.Id == syncMulticastMessagingGroupId);
@@ -1405,7 +1405,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AssertUserPagingCategories(int syncMulticastMessagingGroupId, IEnumerable<int> userIds)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var syncMulticastMessagingGroup = context.SyncMulticastMessagingGroups.Single(item => item.Id == syncMulticastMessagingGroupId);
                 var syncMulticastMessagingGroupModuleCategoryIds = SyncMulticastMessagingGroupConverter.Convert(syncMulticastMessagingGroup).ModuleCategoryIds;
@@ -1478,7 +1478,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 }
             }
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var localBatchCount = this.LimitBatchCount(batchCount);
 
@@ -1517,7 +1517,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncBroadcastMessagingGroupDataContract GetSyncBroadcastMessagingGroup(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncBroadcastMessagingGroupConverter.Convert(context.SyncBroadcastMessagingGroups.Single(item => item.Id == id));
             }
@@ -1525,7 +1525,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncBroadcastMessagingGroupDataContract AddSyncBroadcastMessagingGroup(SyncBroadcastMessagingGroupDataContract syncBroadcastMessagingGroup, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = new SyncBroadcastMessagingGroup();
                 SyncBroadcastMessagingGroupConverter.Populate(model, syncBroadcastMessagingGroup);
@@ -1542,7 +1542,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncBroadcastMessagingGroupDataContract UpdateSyncBroadcastMessagingGroup(SyncBroadcastMessagingGroupDataContract syncBroadcastMessagingGroup)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncBroadcastMessagingGroups.Single(item => item.Id == syncBroadcastMessagingGroup.Id);
                 SyncBroadcastMessagingGroupConverter.Populate(model, syncBroadcastMessagingGroup);
@@ -1554,7 +1554,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteSyncBroadcastMessagingGroup(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var model = context.SyncBroadcastMessagingGroups.Single(item => item.Id == id);
                 context.Entry(model).State = EntityState.Deleted;
@@ -1573,7 +1573,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual bool BroadcastMessagingGroupsExist(int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.MessagingGroups.Any(item => item.Module.Id == moduleId && item.SendKind == (int)MessagingGroupSendKindDataContract.Broadcast);
             }
@@ -1581,7 +1581,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool GetDoesSyncBroadcastMessagingGroupExistByModuleIdAndModuleMessagingGroupId(int moduleId, string moduleBroadcastMessagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.SyncBroadcastMessagingGroups
                     .SingleOrDefault(item =>
@@ -1592,7 +1592,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual SyncBroadcastMessagingGroupDataContract GetSyncBroadcastMessagingGroupByModuleIdAndModuleMessagingGroupId(int moduleId, string moduleBroadcastMessagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return SyncBroadcastMessagingGroupConverter.Convert(context.SyncBroadcastMessagingGroups
                     .Single(item =>
@@ -1603,7 +1603,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool TryGetDeviceAddressByCallId(string callId, int moduleId, out DeviceAddressDataContract deviceAddress)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // SingleOrDefault throws if two addresses on the module share the call id. A
                 // duplicate is never silently picked.
@@ -1626,7 +1626,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool TryGetDeviceAddressByNumberAddressAndCategoryName(string numberAddress, string categoryName, int moduleId, out DeviceAddressDataContract deviceAddress)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var deviceAddressknownWithCategory = context.DeviceAddresses
                     .Where(item => item.DeviceTypeWithCategory.Category.Module.Id == moduleId)
@@ -1648,7 +1648,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool TryGetUserByCallId(string callId, int moduleId, out UserDataContract user)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Only users whose main device belongs to the module are considered.
                 var userModel = context.Users.Where(item => item.DeviceAddresses.Any(x => x.IsUserMainDeviceAddress && x.DeviceTypeWithCategory.Category.Module.Id == moduleId)).SingleOrDefault(item => item.CallId == callId);
@@ -1667,7 +1667,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool TryGetUserByCallIdFromSequentialMessagingGroupMember(string callId, int moduleId, out UserDataContract user)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var userModel = context.Users.Where(item => item.CallId == callId).Where(item => item.DeviceAddresses.Any(x => x.IsUserMainDeviceAddress && x.DeviceTypeWithCategory.Category.Module.Id == moduleId)).SingleOrDefault();
                 // The first lookup only matches users whose main device belongs to this module.
@@ -1716,7 +1716,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool TryGetSyncUserByCallId(string callId, int moduleId, out SyncUserDataContract user)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var userModel = context.SyncUsers.SingleOrDefault(item => item.Module.Id == moduleId && item.CallId == callId);
                 if (userModel != null)
@@ -1734,7 +1734,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool TryGetMessagingGroupByCallId(string callId, int moduleId, out MessagingGroupDataContract messagingGroup)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Call ids are looked up per module, and SingleOrDefault throws on duplicates.
                 var messagingGroupModel = context.MessagingGroups.Where(item => item.Module.Id == moduleId).SingleOrDefault(item => item.CallId == callId);
@@ -1753,7 +1753,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool TryGetMessagingGroupByCallIdFromSequentialMessagingGroupMember(string callId, int moduleId, out MessagingGroupDataContract messagingGroup)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var messagingGroupModel = context.MessagingGroups.Where(x => x.Module.Id == moduleId).SingleOrDefault(x => x.CallId == callId);
                 if (messagingGroupModel == null)
@@ -1793,7 +1793,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool TryGetMessagingGroupByModuleMessagingGroupId(string moduleMessagingGroupId, MessagingGroupSendKindDataContract sendKind, int moduleId, out MessagingGroupDataContract messagingGroup)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Send kind narrows the lookup, so equal module ids of different kinds do not
                 // clash.
@@ -1805,7 +1805,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UserDataContract GetMessagingGroupUserMemberByModuleMessagingGroupMemberId(string moduleMessagingGroupMemberId, int messagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return UserConverter.Convert(context.MessagingGroupUsers
                     .Where(item => item.MessagingGroup.Id == messagingGroupId)
@@ -1816,7 +1816,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual MessagingGroupDataContract GetMessagingGroupMessagingGroupMemberByModuleMessagingGroupMemberId(string moduleMessagingGroupMemberId, int messagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return MessagingGroupConverter.Convert(context.RelatedMessagingGroups
                     .Where(item => item.MessagingGroup.Id == messagingGroupId)
@@ -1835,7 +1835,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new CallIdIsWhitespaceOrEmptyException(string.Format(CultureInfo.InvariantCulture, "Assert of CallId ({0}) failed for module ({1}), since the CallId contains only whitespace or is empty.", callId, moduleId));
             }
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var module = context.Modules.Single(item => item.Id == moduleId);
                 var moduleNumberPlan = context.NumberPlans.Single(item => item.Sites.Any(site => site.Id == module.Site.Id));

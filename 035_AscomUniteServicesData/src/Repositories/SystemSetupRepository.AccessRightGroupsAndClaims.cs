@@ -17,7 +17,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // The requested size is capped before use, so the returned BatchCount may be smaller
             // than the one asked for.
             batchCount = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var query = context.AccessRightGroups.Include(arg => arg.RoleAssociations.Select(ra => ra.Roles))
                                                            .Include(arg => arg.RoleAssociations.Select(ra => ra.OrganizationScopes.Select(os => os.Organizations.Select(o => o.Children))));
@@ -46,7 +46,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual AccessRightGroupDataContract AddAccessRightGroup(AccessRightGroupDataContract accessRightGroup)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var accessRightGroupToAdd = new AccessRightGroup();
                 AccessRightGroupConverter.Populate(accessRightGroupToAdd, accessRightGroup);
@@ -60,7 +60,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual AccessRightGroupDataContract UpdateAccessRightGroup(AccessRightGroupDataContract accessRightGroup)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws when no group has this Id, so an unknown Id fails instead of
                 // creating a row.
@@ -83,7 +83,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteAccessRightGroup(Guid id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var group = context.AccessRightGroups.Single(group1 => group1.Id == id);
                 // Marking the tracked entity deleted removes the row on SaveChanges; how linked
@@ -95,7 +95,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ClaimDataContract GetClaim(Guid id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return ClaimConverter.Convert(context.Claims.Single(claim => claim.Id == id));
             }
@@ -104,7 +104,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual ClaimResultDataContract GetClaims(int index, int batchCount)
         {
             batchCount = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dbSet = context.Claims;
 
@@ -126,7 +126,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddClaimToRole(Guid claimId, Guid roleId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Both lookups use Single, so an unknown claim or role id throws before the link
                 // is changed.
@@ -140,7 +140,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveClaimFromRole(Guid claimId, Guid roleId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var claim = context.Claims.Single(item => item.Id == claimId);
                 var role = context.Roles.Single(item => item.Id == roleId);
@@ -174,7 +174,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddRoleAssociationToAccessRightGroup(Guid roleAssociationId, Guid accessRightGroupId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var roleAssociation = context.RoleAssociations.Single(item => item.Id == roleAssociationId);
                 var accessRightGroup = context.AccessRightGroups.Single(item => item.Id == accessRightGroupId);
@@ -188,7 +188,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveRoleAssociationFromAccessRightGroup(Guid roleAssociationId, Guid accessRightGroupId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var roleAssociation = context.RoleAssociations.Single(item => item.Id == roleAssociationId);
                 var accessRightGroup = context.AccessRightGroups.Single(item => item.Id == accessRightGroupId);
@@ -200,7 +200,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddRoleToRoleAssociation(Guid roleId, Guid roleAssociationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var role = context.Roles.Single(item => item.Id == roleId);
                 var roleAssoc = context.RoleAssociations.Single(item => item.Id == roleAssociationId);
@@ -211,7 +211,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         }
         public virtual void RemoveRoleFromRoleAssociation(Guid roleId, Guid roleAssociationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var role = context.Roles.Single(item => item.Id == roleId);
                 var roleAssoc = context.RoleAssociations.Single(item => item.Id == roleAssociationId);
@@ -223,7 +223,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual OrganizationDataContract GetOrganization(int id, int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The lookup is scoped by site, so an id that exists only on another site throws.
                 // Children are included so the converter can read them after the query.
@@ -234,7 +234,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual OrganizationExDataContract GetOrganizationEx(int id, int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var organization = context.Organizations.Include(o => o.Children).Single(item => item.Site.Id == siteId && item.Id == id);
                 return OrganizationExConverter.ConvertEx(organization);
@@ -243,7 +243,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual OrganizationDataContract GetOrganizationByName(string name, int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws when no organisation has this name on the site, or when several
                 // do; the name must be unique per site. Children are not included here.
@@ -258,7 +258,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // matches nothing.
             if (orgIds == null)
                 return new List<OrganizationDataContract>();
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The ids become an IN filter in SQL; ids not found on the site are skipped
                 // silently, so the result can be shorter than the input. The list is materialised
@@ -272,7 +272,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             if (orgIds == null)
                 return new List<OrganizationExDataContract>();
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var organizations = context.Organizations.Include(o => o.Children).Where(item => item.Site.Id == siteId && orgIds.Contains(item.Id)).ToList();
                 return organizations.Select(item => OrganizationExConverter.ConvertEx(item)).ToList();

@@ -21,7 +21,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="category">The category data contract to save.</param>
         public virtual CategoryDataContract AddCategory(CategoryDataContract category)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var newCategory = new Category();
                 CategoryConverter.Populate(newCategory, category);
@@ -45,7 +45,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="category">The category to update.</param>
         public virtual CategoryDataContract UpdateCategory(CategoryDataContract category)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var accessor = context.Categories.Single(item => item.Id == category.Id);
                 // Optimistic concurrency check. The caller's timestamp must match the stored row
@@ -69,7 +69,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual CategoryDataContract UpdateCategoryByModuleCategoryId(CategoryDataContract category, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // No timestamp check happens here. The row is found by the module's own category
                 // id within one module, and exactly one match is required, so a missing or
@@ -90,7 +90,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="categoryId">The ID of the category</param>
         public virtual void AssertCategoryNotInUse(int categoryId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The usage check opens its own context. The category is loaded only when it is in
                 // use, to put its name and module id into the exception.
@@ -109,7 +109,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>True if the category is in use, false if is not in use</returns>
         public virtual bool ValidateCategoryInUse(int categoryId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // A category counts as in use if any device type with category points to it, or if
                 // any messaging group lists it among its broadcast categories.
@@ -125,7 +125,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="id">The id of the category to be deleted.</param>
         public virtual void DeleteCategory(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // No in-use check is made here. Callers that need one call AssertCategoryNotInUse
                 // first, and an unknown id throws from Single.
@@ -146,7 +146,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>True if one category exists, false otherwise.</returns>
         public virtual bool CategoryExists(int moduleCategoryId, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.Categories.Any(category => category.ModuleCategoryId == moduleCategoryId && category.Module.Id == moduleId);
             }
@@ -161,7 +161,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The DeviceTypeWithCategory.</returns>
         public virtual DeviceTypeWithCategoryDataContract GetDeviceTypeWithCategory(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return DeviceTypeWithCategoryConverter.Convert(context.DeviceTypeWithCategories.Single(device => device.Id == id));
             }
@@ -177,7 +177,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual DeviceTypeWithCategoryResultDataContract GetDeviceTypeWithCategories(int siteId, int index, int batchCount)
         {
             int limitBatchCount = LimitBatchCount(batchCount);
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The Where runs before Skip and Take, and ordering by Id keeps pages stable
                 // between calls. Entity Framework requires OrderBy before Skip.
@@ -210,7 +210,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The saved DeviceTypeWithCategory.</returns>
         public virtual DeviceTypeWithCategoryDataContract AddDeviceTypeWithCategory(DeviceTypeWithCategoryDataContract deviceTypeWithCategory)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Create a new device type with category and update the contents
                 var newDeviceTypeWithCategory = new DeviceTypeWithCategory();
@@ -238,7 +238,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The saved DeviceTypeWithCategory.</returns>
         public virtual DeviceTypeWithCategoryDataContract UpdateDeviceTypeWithCategory(DeviceTypeWithCategoryDataContract deviceTypeWithCategory)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // We need the original instance to convert it.
                 var accessor = context.DeviceTypeWithCategories.Single(item => item.Id == deviceTypeWithCategory.Id);
@@ -270,7 +270,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="id">The DeviceTypeWithCategory id.</param>
         public virtual void DeleteDeviceTypeWithCategory(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // An unknown id is ignored, so deleting twice does not throw.
                 var accessor = context.DeviceTypeWithCategories
@@ -310,7 +310,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>True if there's any DeviceTypeWithCategory, false otherwise.</returns>
         public virtual bool HasDeviceTypeWithCategoriesByModuleCategoryId(int moduleCategoryId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.DeviceTypeWithCategories.Any(item => item.Category.ModuleCategoryId == moduleCategoryId);
             }
@@ -323,7 +323,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>True if there's any deviceAddress, false otherwise.</returns>
         public virtual bool HasDeviceAddresses(int deviceTypeWithCategoryId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.DeviceAddresses.Any(item => item.DeviceTypeWithCategory.Id == deviceTypeWithCategoryId);
             }
@@ -336,7 +336,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>True if there's any user, false otherwise.</returns>
         public virtual bool HasUsers(int deviceTypeWithCategoryId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.Users.Any(u => u.SharedDeviceTypeWithCategories.Any(dt => dt.Id == deviceTypeWithCategoryId));
             }
@@ -352,7 +352,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The matching location.</returns>
         public virtual LocationDataContract GetLocation(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var rootLocation = LocationConverter.Convert(context.Locations.Single(item => item.Id == id));
                 // Task support flags are set on the converted tree, not stored on the entity, so
@@ -372,7 +372,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var retval = new Dictionary<int, List<int>>();
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Locations whose ids are not found are left out of the result. A duplicate in ids
                 // is harmless, because each location is returned once, so Add never sees the same
@@ -394,7 +394,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The organizations for the specified location.</returns>
         public virtual IEnumerable<OrganizationDataContract> GetLocationOrganizationsByNode(int locationId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Single throws for an unknown location. The organizations are copied to a list
                 // before the context is disposed.
@@ -425,7 +425,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         private LocationResultDataContract GetAndConvertLocationsByFilter(int siteId, int index, int limitBatchCount, Func<Location, LocationDataContract> converter, Func<Location, bool> filter)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return GetAndConvertLocationsByFilter(context, siteId, index, limitBatchCount, converter, filter);
             }

@@ -14,7 +14,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     {
         public virtual DeviceAddressDataContract SetMainDeviceAddressForUser(int deviceAddressId, int userId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 var deviceAdresses = context.DeviceAddresses.Where(item => item.User.Id == userId);
 
@@ -67,7 +67,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddDeviceAddressToOrganization(int deviceAddressId, int organizationId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 DeviceAddress deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
                 Organization organization = context.Organizations.Single(item => item.Id == organizationId);
@@ -80,7 +80,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveDeviceAddressFromOrganization(int deviceAddressId, int organizationId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 DeviceAddress deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
                 Organization organization = context.Organizations.Single(item => item.Id == organizationId);
@@ -95,7 +95,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddModuleToDeviceAddress(int moduleId, int deviceAddressId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 var module = context.Modules.Single(item => item.Id == moduleId);
                 var deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
@@ -108,7 +108,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveModuleFromDeviceAddress(int moduleId, int deviceAddressId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 var module = context.Modules.Single(item => item.Id == moduleId);
                 var deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
@@ -123,7 +123,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var batchSize = LimitBatchCount(batchCount);
 
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 var numberPlans = context.NumberPlans;
 
@@ -151,7 +151,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual NumberPlanDataContract GetNumberPlan(int numberPlanId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 return NumberPlanConverter.Convert(context.NumberPlans.Single(item => item.Id == numberPlanId));
             }
@@ -159,7 +159,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual NumberPlanDataContract GetNumberPlanBySite(int siteId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // SingleOrDefault throws if more than one plan contains the site; no plan gives
                 // null.
@@ -176,7 +176,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Number plan must have one or more sites."));
             }
 
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 var newNumberPlan = new NumberPlan();
 
@@ -199,7 +199,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteNumberPlan(int numberPlanId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 var numberPlan = context.NumberPlans.Single(item => item.Id == numberPlanId);
 
@@ -212,7 +212,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetOrganizationIdsFromOrganization(int orgId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // First throws if the organization does not exist.
                 var organizationsPage = context.Organizations.First(o => o.Id == orgId);

@@ -12,7 +12,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     {
         public virtual IEnumerable<string> GetConflictingDeviceAddressesIfPrefixIsChangedForModule(int moduleId, string newPrefix)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws when the module ID does not exist.
                 var module = context.Modules.Single(m => m.Id == moduleId);
@@ -98,7 +98,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual DeviceAddressDataContract GetDeviceAddress(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws when no device address has this ID; use GetDeviceAddressIfExist
                 // for a null result instead.
@@ -108,7 +108,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual byte[] GetDeviceAddressTimestamp(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return context.DeviceAddresses.Single(item => item.Id == id).Timestamp;
             }
@@ -116,7 +116,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual DeviceAddressDataContract GetDeviceAddressByCallId(string callId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // SingleOrDefault returns null when nothing matches but throws if two addresses
                 // share a call ID.
@@ -127,7 +127,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual DeviceAddressDataContract GetDeviceAddressIfExist(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var deviceAddress = AddDefaultIncludes(context.DeviceAddresses).FirstOrDefault(item => item.Id == id);
                 return deviceAddress == null ? null : DeviceAddressConverter.Convert(deviceAddress);
@@ -139,7 +139,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // The requested batch size is capped before paging, and the capped value is returned
             // so callers can see the size actually used.
             var boundedBatchCount = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var deviceAddressesOfSite = AddDefaultIncludes(context.DeviceAddresses.AsQueryable())
                     .Where(da => da.Site.Id == siteId);
@@ -166,7 +166,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<DeviceAddressDataContract> GetDeviceAddresses(IEnumerable<int> ids)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // ids is sent to the database as an IN list. IDs with no match are dropped
                 // silently, and the results follow the database order, not the order of ids.

@@ -195,7 +195,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 }
 
             }
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The page size requested by the caller is capped here; the capped value is also
                 // reported back as BatchCount.

@@ -13,7 +13,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 	{
 		public virtual int GetDeviceLicenceCountByLicenseClaimOrServices(string licenseClaim, IEnumerable<string> services)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Without a licence claim, users are counted per service and the per-service
 				// counts are summed. A user holding addresses under two services counts twice;
@@ -44,7 +44,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual IEnumerable<Tuple<int, int>> GetDeviceAddressesByCategoryIdCount(bool onlyAssignedToUsers, bool onlyAlarmOrMessageCapable)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Categories that hold several device types give one tuple per category id. When
 				// onlyAssignedToUsers is set only addresses with a user are counted; a category
@@ -67,7 +67,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public virtual IEnumerable<DeviceAddressDataContract> GetMainDeviceAddressesByOrganization(int organizationId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 				return AddDefaultIncludes(context.DeviceAddresses).Where(
 					deviceAddress => deviceAddress.Organization.Id == organizationId ||
 						 deviceAddress.IsUserMainDeviceAddress &&
@@ -81,7 +81,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// </summary>
 		public virtual IEnumerable<DeviceAddressDataContract> GetMainDeviceAddressesNotBelongingToAnyOfTheseOrganizations(IEnumerable<int> orgIds, SiteDataContract site)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 				return AddDefaultIncludes(context.DeviceAddresses).Where(
 					deviceAddress => deviceAddress.Site.Id == site.Id &&
 						 deviceAddress.IsUserMainDeviceAddress &&
@@ -91,7 +91,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual IEnumerable<int> GetDeviceAddressesByOrganization(int organizationId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Single throws when the organization id is unknown. The result covers the
 				// organization and all its descendants.
@@ -102,7 +102,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual DeviceAddressDataContract AddDeviceAddress(DeviceAddressDataContract deviceAddress, int numberPlanId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var addressForStorage = new DeviceAddress();
 				DeviceAddressConverter.Populate(addressForStorage, deviceAddress);
@@ -122,7 +122,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual DeviceAddressDataContract UpdateDeviceAddress(DeviceAddressDataContract deviceAddress)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var addressForStorage = context.DeviceAddresses.Single(item => item.Id == deviceAddress.Id);
 				// Optimistic concurrency: a stale timestamp from the caller raises a conflict
@@ -137,7 +137,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void DeleteDeviceAddresses(IEnumerable<int> deviceAddresses, int siteId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var dataLinkRepository = new DataLinkRepository();
 				deviceAddresses.ToList().ForEach(remove =>
@@ -157,7 +157,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 			// Runs before the delete and outside the context, so its effects are not part of this
 			// method's save.
 			new DataLinkRepository().AssertAndEffectuateDataLink<DeviceAddressDataContract>(id);
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var deviceAddress = context.DeviceAddresses.Single(item => item.Id == id);
 				context.Entry(deviceAddress).State = System.Data.Entity.EntityState.Deleted;
@@ -167,7 +167,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void AddDeviceAddressToUser(int deviceAddressId, int userId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
 				var user = context.Users.Single(item => item.Id == userId);
@@ -180,7 +180,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void RemoveDeviceAddressFromUser(int deviceAddressId, int userId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
 				var user = context.Users.Single(item => item.Id == userId);
@@ -205,7 +205,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void AddDeviceTypeWithCategoryToUser(int deviceTypeWithCategoryId, int userId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var deviceTypeWithCategory = context.DeviceTypeWithCategories.Single(item => item.Id == deviceTypeWithCategoryId);
 				var user = context.Users.Single(item => item.Id == userId);
@@ -218,7 +218,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void RemoveDeviceTypeWithCategoryFromUser(int deviceTypeWithCategoryId, int userId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var deviceTypeWithCategory = context.DeviceTypeWithCategories.Single(item => item.Id == deviceTypeWithCategoryId);
 				var user = context.Users.Single(item => item.Id == userId);

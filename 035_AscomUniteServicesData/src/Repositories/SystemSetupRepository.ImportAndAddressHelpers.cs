@@ -22,7 +22,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         throw new ArgumentOutOfRangeException($"Parent id {parentId} is not a positive number");
       }
 
-      using (var context = new Context(this.dtn))
+      using (var context = new Context(this.connectionString))
       {
         var site = context.Sites.Single(item => item.Id == siteId);
         var createdItems = new List<LocationDataContract>();
@@ -48,7 +48,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         throw new ArgumentOutOfRangeException($"Parent id {parentId} is not a positive number");
       }
 
-      using (var context = new Context(this.dtn))
+      using (var context = new Context(this.connectionString))
       {
         var site = context.Sites.Single(item => item.Id == siteId);
         var createdItems = new List<OrganizationDataContract>();
@@ -84,7 +84,7 @@ namespace Ascom.Unite.Services.Data.Repositories
           throw new ArgumentOutOfRangeException($"Parent id {parentId} is a negative number");
       }
 
-      using (var context = new Context(this.dtn))
+      using (var context = new Context(this.connectionString))
       {
         var site = context.Sites.Single(item => item.Id == siteId);
         var createdItems = new List<OrganizationExDataContract>();
@@ -179,7 +179,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     public IEnumerable<Tuple<int, int>> AddDefaultRoundingTimer(IEnumerable<int> organizationIds = null)
     {
       var result = new List<Tuple<int, int>>();
-      using (var context = new Context(this.dtn))
+      using (var context = new Context(this.connectionString))
       {
         // Without ids, only departments linked to CareProvider or CRM integrations are used; with
         // ids, any listed organization except a site qualifies.

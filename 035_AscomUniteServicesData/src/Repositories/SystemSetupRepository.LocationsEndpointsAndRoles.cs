@@ -83,7 +83,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new ArgumentException("Location must specify a site", nameof(location));
             }
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Stub entities carrying only an id are attached so the site and parent can be
                 // referenced without loading them.
@@ -130,7 +130,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<OrganizationDataContract> GetLocationOrganizations(int id, int siteId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Single throws when the location does not exist or belongs to another site. A
                 // null organization collection yields an empty sequence.
@@ -153,7 +153,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual LocationDataContract UpdateLocation(LocationDataContract location)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 Location l = context.Locations.Single(item => item.Id == location.Id);
                 // Optimistic concurrency: the caller's timestamp must match the stored one byte
@@ -173,7 +173,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual LocationDataContract MoveLocation(LocationDataContract location)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 Location l = context.Locations.Single(item => item.Id == location.Id);
                 if (!l.Timestamp.SequenceEqual(location.Timestamp))
@@ -199,7 +199,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // stops the delete early.
             dataLinkRepository.AssertAndEffectuateDataLink<LocationDataContract>(id);
 
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 List<Location> locations = new List<Location>();
                 // Collects the location and its descendants to delete in one SaveChanges.
@@ -219,7 +219,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<ServerEndpointDataContract> GetServerEndpoints()
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Endpoints are materialised first so the conversion runs in memory rather than
                 // being translated to SQL.
@@ -229,7 +229,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ServerEndpointDataContract GetServerEndpoint(int id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 return ServerEndpointConverter.Convert(context.ServerEndpoints.Single(endpoint => endpoint.Id == id));
             }
@@ -237,7 +237,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ServerEndpointDataContract AddServerEndpoint(ServerEndpointDataContract endpoint)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 ServerEndpoint endpointModel = new ServerEndpoint();
                 ServerEndpointConverter.Populate(endpointModel, endpoint);
@@ -252,7 +252,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ServerEndpointDataContract UpdateServerEndpoint(ServerEndpointDataContract endpoint)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 ServerEndpoint endpointModel = context.ServerEndpoints.Single(item => item.Id == endpoint.Id);
                 // Conflicting edits are detected by comparing timestamps, the same way as for
@@ -272,7 +272,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteServerEndpoint(int id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 ServerEndpoint item = context.ServerEndpoints.Single(endpoint => endpoint.Id == id);
 
@@ -286,7 +286,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual RoleDataContract GetRole(Guid id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 return RoleConverter.Convert(context.Roles.Single(role => role.Id == id));
             }
@@ -295,7 +295,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual RoleResultDataContract GetRoles(int index, int batchCount)
         {
             int limitBatchCount = LimitBatchCount(batchCount);
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Ordering by Id gives Skip and Take a stable order between pages.
                 IQueryable<Role> query = context.Roles
@@ -318,7 +318,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual RoleDataContract AddRole(RoleDataContract role)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 Role roleModel = new Role();
                 RoleConverter.Populate(roleModel, role);
@@ -333,7 +333,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual RoleDataContract UpdateRole(RoleDataContract role)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 Role roleModel = context.Roles.Single(item => item.Id == role.Id);
                 // The update is refused when the stored role has changed since the caller read it.
@@ -352,7 +352,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteRole(Guid id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 Role roleModel = context.Roles.Single(role => role.Id == id);
                 context.Entry(roleModel).State = EntityState.Deleted;
@@ -362,7 +362,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual RoleAssociationDataContract GetRoleAssociation(Guid id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 return RoleAssociationConverter.Convert(context.RoleAssociations.Single(roleAssociation => roleAssociation.Id == id));
             }
@@ -371,7 +371,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual RoleAssociationResultDataContract GetRoleAssociations(int index, int batchCount)
         {
             int limitBatchCount = LimitBatchCount(batchCount);
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Uses the same paging scheme as GetRoles: a stable order by Id and Index moved
                 // past the page.
@@ -392,7 +392,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual RoleAssociationDataContract AddRoleAssociation(RoleAssociationDataContract roleAssociation)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 RoleAssociation roleAssociationModel = new RoleAssociation();
                 RoleAssociationConverter.Populate(roleAssociationModel, roleAssociation);
@@ -407,7 +407,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual RoleAssociationDataContract UpdateRoleAssociation(RoleAssociationDataContract roleAssociation)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 RoleAssociation roleAssociationModel = context.RoleAssociations.Single(item => item.Id == roleAssociation.Id);
                 // The caller must send back the timestamp it read; a mismatch raises
@@ -427,7 +427,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteRoleAssociation(Guid id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 RoleAssociation roleAssociation = context.RoleAssociations.Single(role => role.Id == id);
                 context.Entry(roleAssociation).State = EntityState.Deleted;

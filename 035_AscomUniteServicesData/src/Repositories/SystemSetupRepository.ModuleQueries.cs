@@ -15,7 +15,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		{
 			int limitedBatchCount = LimitBatchCount(batchCount);
 
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Ordering by Id gives Skip and Take a stable order so consecutive pages neither
 				// overlap nor skip rows.
@@ -37,7 +37,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<ModuleDataContract> GetRtlsModules(int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Only integrations of the RTLS kind that have a linked module count as
                 // location-tracking modules.
@@ -54,7 +54,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		{
 			int limitedBatchCount = LimitBatchCount(batchCount);
 
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
                 // Kind is only known after conversion, so all modules of the site are loaded and
                 // filtered in memory; paging then happens on the converted list.
@@ -76,7 +76,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             int limitedBatchCount = LimitBatchCount(batchCount);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var modules = context.Modules.Where(item => item.Site.Id == siteId).Where(item => item.Capability.ModuleApi.User.Any()).ToList().Select(a => ModuleConverter.Convert(a)).ToList();
                 var modulesSubset = modules.OrderBy(item => item.Id).Skip(index).Take(limitedBatchCount).ToList();
@@ -96,7 +96,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             int limitedBatchCount = LimitBatchCount(batchCount);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 DbSet<Module> modules = context.Modules;
                 var modulesSubset = modules.OrderBy(item => item.Id).Skip(index).Take(limitedBatchCount);
@@ -116,7 +116,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		{
 			int limitedBatchCount = LimitBatchCount(batchCount);
 
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Keeps one module per distinct Url; TotalCount counts those groups, not all
 				// modules.
@@ -136,7 +136,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual ModuleDataContract GetModule(int id)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Single throws when no module has this id; capability information and site are
 				// loaded eagerly so conversion works after the context is disposed.
@@ -151,7 +151,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Module requested.</returns>
         public virtual ModuleDataContract GetModuleByModuleKey(string moduleKey)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Leading zeros are ignored on both sides, so "00A1" matches a stored "A1". A key
                 // of only zeros becomes empty here.
@@ -173,7 +173,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		{
 			int limitedBatchCount = LimitBatchCount(batchCount);
 
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Single throws if the sync-required state is not present exactly once in the
 				// state table.
@@ -241,7 +241,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 					}
 			}
 
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Candidates are all modules of the same kind whose name starts with the base
 				// name; with an empty base name every named module of that kind matches.

@@ -31,7 +31,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns>The newly created ModuleSynchronization</returns>
 		public virtual ModuleSynchronizationDataContract AddModuleSynchronization(ModuleSynchronizationDataContract moduleSynchronization)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var newModuleSynchronization = new Models.ModuleSynchronization();
 
@@ -59,7 +59,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns>The updated ModuleSynchronization</returns>
 		public virtual ModuleSynchronizationDataContract UpdateModuleSynchronization(ModuleSynchronizationDataContract moduleSynchronization)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Single throws InvalidOperationException when no row or more than one row has
 				// this id. The same applies to every Single lookup in this class.
@@ -79,7 +79,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <param name="id">The id of the ModuleSynchronization to delete</param>
 		public virtual void DeleteModuleSynchronization(int id)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var moduleSynchronization = context.ModuleSynchronizations.Single(item => item.Id == id);
 				
@@ -98,7 +98,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <param name="id">The ModuleSynchronization's id</param>
 		public virtual void UpdateModuleSynchronizationTotalCount(int totalCount, int id)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var moduleSynchronization = context.ModuleSynchronizations.Single(item => item.Id == id);
 			
@@ -118,7 +118,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <param name="id">The ModuleSynchronization's id</param>
 		public virtual void UpdateModuleSynchronizationCurrentCount(int currentCount, int id)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var moduleSynchronization = context.ModuleSynchronizations.Single(item => item.Id == id);
 
@@ -135,7 +135,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns>module fault</returns>
 		public virtual ModuleFaultDataContract GetModuleFault(int id)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var faults = context.ModuleFaults.Single(item => item.Id == id);
 				
@@ -155,7 +155,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 			// The page size used is the value returned by LimitBatchCount, not the raw request,
 			// and it is echoed back as BatchCount.
 			var batchSize = LimitBatchCount(batchCount);
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var filteredFaults = context.ModuleFaults
 										.Where(item => item.Module.Id == moduleId);
@@ -192,7 +192,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		{
 
 			var batchSize = LimitBatchCount(batchCount);
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var filteredFaults = context.ModuleFaults
 										.Where(item => item.Module.Id == moduleId)
@@ -224,7 +224,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		public virtual ModuleFaultResultDataContract GetModuleFaultsBySite(int siteId, int index, int batchCount){
 
 			var batchSize = LimitBatchCount(batchCount);
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var filteredFaults = context.ModuleFaults
 										.Where(item => item.Module.Site.Id == siteId);
@@ -252,7 +252,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns>Module fault</returns>
 		public virtual ModuleFaultDataContract AddModuleFault(ModuleFaultDataContract moduleFault)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var newModuleFault = new Models.ModuleFault();
 
@@ -273,7 +273,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <param name="id">The id of the module fault to be deleted</param>
 		public virtual void DeleteModuleFault(int id)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var moduleFault = context.ModuleFaults.Single(item => item.Id == id);
 				
@@ -291,7 +291,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns>The module that has the given role or null if no module has the given role</returns>
 		public virtual ModuleDataContract GetModuleWithUniqueRole(int siteId, string roleKey)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Role key matching ignores case. There is no ordering, so if several modules in
 				// the site hold the key, which one FirstOrDefault returns is not defined.
@@ -312,7 +312,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns>The list of modules roles for the given module or empty list if the module has no roles defined.</returns>
 		public virtual IEnumerable<ModuleRoleDataContract> GetModuleRoles(int moduleId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Returns an empty list when the module has no roles.
 				return context.ModuleRoles.Where(item => item.Module.Id == moduleId).ToList().Select(item => Converters.ModuleRoleConverter.Convert(item)).ToList();
@@ -325,7 +325,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns>The list of module roles with the given key for the modules defined in the given siteId</returns>
 		public virtual IEnumerable<ModuleRoleDataContract> GetModuleRolesBySiteAndRoleKey(int siteId, string roleKey)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var moduleRoles = (from item in context.ModuleRoles.Where(item => item.Module.Site.Id == siteId && item.RoleKey.Equals(roleKey, StringComparison.InvariantCultureIgnoreCase))
 									select item);
@@ -340,7 +340,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns>The list of modules roles for the description of modules in the given site.</returns>
 		public virtual IEnumerable<ModuleRoleDataContract> GetModuleRolesBySite(int siteId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var moduleRoles = (from item in context.ModuleRoles
 								   where item.Module.Site.Id == siteId
@@ -362,7 +362,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <exception cref="ArgumentException">Thrown if an instance of the given role is already set to a different module.</exception>
 		public virtual ModuleRoleDataContract AddOrUpdateModuleRoleMultipleAllowed(ModuleRoleDataContract moduleRole, out bool justAdded)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// The module is resolved and checked before any role rows are read or changed.
 				Models.Module module = GetAndAssertModuleByModuleRole(context, moduleRole);
@@ -407,7 +407,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <exception cref="ArgumentException">Thrown if an instance of the given role is already set to a different module.</exception>
 		public virtual ModuleRoleDataContract AddOrUpdateModuleRoleRemoveFromExisting(ModuleRoleDataContract moduleRole, int siteId, List<int> deletedModuleIds, out bool justAdded)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				Models.Module module = GetAndAssertModuleByModuleRole(context, moduleRole);
 
@@ -464,7 +464,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		/// <returns>true if the role was found and deleted.  false if the role was not found and therefore was not deleted.</returns>
 		public virtual bool DeleteModuleRole(ModuleRoleDataContract moduleRole)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var moduleRoles = (from item in context.ModuleRoles
 					where item.ModuleId == moduleRole.ModuleId && item.RoleKey.Equals(moduleRole.RoleKey.Key, StringComparison.InvariantCultureIgnoreCase)

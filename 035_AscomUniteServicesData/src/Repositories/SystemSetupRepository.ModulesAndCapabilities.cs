@@ -19,7 +19,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>the added module</returns>
         public virtual ModuleDataContract AddModule(ModuleDataContract module)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // A new module always starts in the RegisteredOffline state, whatever state the
                 // caller passes; the converter runs afterwards and may copy other fields.
@@ -49,7 +49,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // The requested batch size is capped before querying, and the capped value is reported
             // back as BatchCount.
             var batchCountLimited = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var modulesUnordered = context.Modules.Where(module => module.Site.Id == siteId);
                 // Ordering by Id gives Skip/Take a stable page order. Index is the position after
@@ -77,7 +77,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual ModuleResultDataContract GetModulesByLocation(int locationId, int index, int batchCount)
         {
             var batchCountLimited = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Paging runs over location conditions rather than modules, so a module linked to
                 // the location through several conditions appears once per condition, and
@@ -105,7 +105,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns><c>true</c> if the module was found; otherwise <c>false</c></returns>
         public virtual bool TryGetModuleByHostnameAndSite(string hostname, int siteId, out ModuleDataContract module)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Contains is only a coarse filter the database can run; the exact match compares
                 // the parsed URI host, ignoring case, in memory. A URL that Uri cannot parse
@@ -125,7 +125,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <inheritdoc />
         public virtual IEnumerable<ModuleDataContract> GetModulesByModuleKeyAndSite(string moduleKey, int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Leading zeros are ignored on both sides, so "00123" and "123" name the same key.
                 // The database filter only narrows candidates; the in-memory comparison decides. A
@@ -148,7 +148,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>the updated module</returns>
         public virtual ModuleDataContract UpdateModule(ModuleDataContract module)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var modelModule = context.Modules.Single(item => item.Id == module.Id);
                 // Optimistic concurrency check: the caller's timestamp must match the stored one
@@ -174,7 +174,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>the updated module</returns>
         public virtual ModuleDataContract SetModuleState(int moduleId, ModuleStateDataContract state)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var module = context.Modules.Single(item => item.Id == moduleId);
                 module.State = context.ModuleStates.Single(item => item.Value == (int)state);
@@ -201,7 +201,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void SetModuleLicensingRole(int moduleId, LicensingRoleDataContract licensingRole)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var module = context.Modules.Single(item => item.Id == moduleId);
                 // The licensing role is stored as its integer value; no check is made that the
@@ -221,7 +221,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual ModuleResultDataContract GetModulesByLicensingRole(LicensingRoleDataContract licensingRole, int siteId, int index, int batchCount)
         {
             var batchCountLimited = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Both filters apply: site first, then licensing role compared as an integer.
                 var modulesWithLicensingRoleUnordered = context.Modules.Where(module => module.Site.Id == siteId).Where(module => module.LicensingRole == (int)licensingRole);
@@ -245,7 +245,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>the updated module</returns>
         public virtual ModuleDataContract UpdateModuleCapability(int moduleId, CapabilityDataContract capability)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var module = context.Modules.Single(item => item.Id == moduleId);
                 // The key file is captured before the capabilities are deleted, because the
@@ -276,7 +276,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>the capability</returns>
         public virtual CapabilityDataContract GetCapability(int moduleId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Capability parts are loaded eagerly so the converter can read them after the
                 // query; a module without a capability makes Single throw.
@@ -290,7 +290,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="moduleId">the module ID</param>
         public virtual bool HasCapability(int moduleId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Returns false instead of throwing when no capability exists, unlike
                 // GetCapability.
@@ -306,7 +306,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var result = 0;
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var capability = context.Capabilities.Single(item => item.Module.Id == moduleId);
 
@@ -323,7 +323,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual ModuleSynchronizationDataContract GetModuleSynchronization(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // An unknown id throws rather than returning null.
                 return ModuleSynchronizationConverter.Convert(context.ModuleSynchronizations.Single(item => item.Id == id));
@@ -340,7 +340,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual ModuleSynchronizationResultDataContract GetModuleSynchronizationsBySite(int siteId, int index, int batchCount)
         {
             var batchCountLimited = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Synchronizations are filtered by the site of their module and paged in the same
                 // way as modules.
@@ -367,7 +367,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual ModuleSynchronizationResultDataContract GetModuleSynchronizations(int moduleId, int index, int batchCount)
         {
             var batchCountLimited = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var synchronizationsUnordered = context.ModuleSynchronizations.Where(item => item.Module.Id == moduleId);
                 var synchronizations = synchronizationsUnordered.OrderBy(item => item.Id).Skip(index).Take(batchCountLimited);

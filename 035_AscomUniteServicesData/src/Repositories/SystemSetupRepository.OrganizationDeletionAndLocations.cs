@@ -13,7 +13,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     {
         public virtual OrganizationExDataContract MoveOrganizationEx(OrganizationExDataContract organization)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var databaseOrganization = context.Organizations.Single(item => item.Id == organization.Id);
                 // Optimistic concurrency check: the caller's timestamp must match the stored row,
@@ -51,7 +51,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // opened, so a refusal stops the delete before anything is loaded.
             dataLinkRepository.AssertAndEffectuateDataLink<OrganizationDataContract>(id);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var organizationsToDelete = new List<Organization>();
                 // The list is filled with the organization and the organizations collected under
@@ -86,7 +86,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         #region Locations and organizations
         public virtual void AddLocationToOrganization(int locationId, int organizationId, bool cascade)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var location = context.Locations.Single(item => item.Id == locationId);
                 var organization = context.Organizations.Single(item => item.Id == organizationId);
@@ -115,7 +115,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveLocationFromOrganization(int locationId, int organizationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var location = context.Locations.Single(item => item.Id == locationId);
                 var organization = context.Organizations.Single(item => item.Id == organizationId);
@@ -142,7 +142,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void ClearLocationFromOrganizations(int locationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 ClearLocationFromOrganizations(context.Locations.Single(item => item.Id == locationId));
                 context.SaveChanges();
@@ -151,7 +151,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void ClearAndAddLocationToOrganization(int locationId, int organizationId, bool cascade)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var location = context.Locations.Single(item => item.Id == locationId);
                 var organization = context.Organizations.Single(item => item.Id == organizationId);
@@ -182,7 +182,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         #region GetUserByDeviceAddress
         public virtual UserDataContract GetUserByDeviceAddress(int deviceAddressId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var deviceAddress = context.DeviceAddresses.Single(item => item.Id == deviceAddressId);
                 // Single throws when the device address does not exist. A device address with no
@@ -213,7 +213,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             busyUsers = new List<UserDataContract>();
             busyCentralPhonebookNumber = null;
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var module = context.Modules.Single(m => m.Id == moduleId);
                 var siteId = module.Site.Id;

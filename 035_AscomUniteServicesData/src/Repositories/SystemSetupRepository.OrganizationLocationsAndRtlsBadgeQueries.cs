@@ -29,7 +29,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetLocationIdsByOrganization(int organizationId, bool onlyPrimary = false)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var locationIds = new List<int>();
                 // Single throws when no organization has this id (or more than one does);
@@ -71,7 +71,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             Func<Location, LocationDataContract> converter,
             bool setTaskSupport = true)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var batch = LimitBatchCount(batchCount);
 
@@ -103,7 +103,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // most once before being used in Contains.
             var orgIdList = organizationIds as List<int> ?? organizationIds.ToList();
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var locations = context.Locations
                     .Include(location => location.Site)
@@ -122,7 +122,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual Dictionary<int, int> GetLocationIdsWithParentIds(int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Only locations with a parent are returned; ToDictionary throws on duplicate
                 // keys, which cannot happen here since ids are unique.
@@ -136,7 +136,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var batch = LimitBatchCount(batchCount);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var badges = context.RtlsBadges.Where(x => x.Site.Id.Equals(siteId));
 
@@ -168,7 +168,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual RtlsBadgeDataContract GetRtlsBadge(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws when no badge has this id.
                 var badge = context.RtlsBadges.Single(item => item.Id == id);
@@ -180,7 +180,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var batch = LimitBatchCount(batchCount);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Only badges already assigned to a user are loaded here.
                 var badges = context.RtlsBadges.Where(x => x.Site.Id.Equals(site.Id) && x.User != null).ToList();
@@ -216,7 +216,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var batch = LimitBatchCount(batchCount);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // All badges of the site are loaded before paging, so each page costs a full read.
                 var badges = context.RtlsBadges.Where(x => x.Site.Id.Equals(siteId)).ToList();
@@ -242,7 +242,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual IEnumerable<RtlsBadgeDataContract> GetRtlsBadgesByUser(int userId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Converted to a list inside the using block so nothing is enumerated after the
                 // context is disposed.
@@ -256,7 +256,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual int GetRtlsBadgeCountByUsers(int[] userIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The null check guards the navigation only in the expression; userIds becomes an
                 // IN list in SQL, so a null array throws.
@@ -266,7 +266,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<RtlsBadgeDataContract> GetRtlsBadgesByOrganizations(List<int> organizationIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Badges without an organization are never returned.
                 return context.RtlsBadges

@@ -33,7 +33,7 @@ namespace Ascom.Unite.Services.Data.Repositories
       // the value requested.
       var limitedBatchCount = LimitBatchCount(batchCount);
 
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         var query = context.OrganizationScopes;
 
@@ -69,7 +69,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     /// </returns>
     public virtual OrganizationScopeDataContract GetOrganizationScope(Guid id)
     {
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         // Single throws if the id is unknown or matches more than one row, so callers never
         // receive null.
@@ -91,7 +91,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     /// </returns>
     public virtual OrganizationScopeDataContract AddOrganizationScope(OrganizationScopeDataContract organizationScope)
     {
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         var model = new OrganizationScope();
         OrganizationScopeConverter.Populate(model, organizationScope);
@@ -115,7 +115,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     /// </returns>
     public virtual OrganizationScopeDataContract UpdateOrganizationScope(OrganizationScopeDataContract organizationScope)
     {
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         var model = context.OrganizationScopes.Single(item => item.Id == organizationScope.Id);
 
@@ -142,7 +142,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     /// </param>
     public virtual void DeleteOrganizationScope(Guid id)
     {
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         var model = context.OrganizationScopes.Single(organizationScope => organizationScope.Id == id);
 
@@ -164,7 +164,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     /// </param>
     public virtual void AddOrganizationScopeToRoleAssociation(Guid organizationScopeId, Guid roleAssociationId)
     {
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         var organizationScope = context.OrganizationScopes.Single(item => item.Id == organizationScopeId);
 
@@ -188,7 +188,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     /// </param>
     public virtual void RemoveOrganizationScopeFromRoleAssociation(Guid organizationScopeId, Guid roleAssociationId)
     {
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         var organizationScope = context.OrganizationScopes.Single(item => item.Id == organizationScopeId);
 
@@ -212,7 +212,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     /// </param>
     public virtual void AddOrganizationToOrganizationScope(int organizationId, Guid organizationScopeId)
     {
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         var organization = context.Organizations.Single(item => item.Id == organizationId);
 
@@ -233,7 +233,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     /// </param>
     public virtual void AssertOrganizationNotInUse(int organizationId)
     {
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         var organization = context.Organizations.Single(item => item.Id == organizationId);
 
@@ -300,7 +300,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     /// </param>
     public virtual void RemoveOrganizationFromOrganizationScope(int organizationId, Guid organizationScopeId)
     {
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         var organization = context.Organizations.Single(item => item.Id == organizationId);
 
@@ -324,7 +324,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     /// </returns>
     public virtual AccessRightGroupDataContract GetAccessRightGroup(Guid id)
     {
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         var accessRightGroup =
           context.AccessRightGroups
@@ -346,7 +346,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     /// </returns>
     public virtual IEnumerable<AccessRightGroupDataContract> GetAccessRightGroups(IEnumerable<Guid> ids)
     {
-      using (var context = new Context(dtn))
+      using (var context = new Context(connectionString))
       {
         // The list is materialized inside the using block, so the returned sequence does not
         // depend on the disposed context.

@@ -15,7 +15,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual OrganizationResultDataContract GetOrganizations(int siteId, int index, int batchCount)
         {
             var limitedBatchCount = this.LimitBatchCount(batchCount);
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Lists only units of the Organisation kind, whatever their depth in the tree.
                 IQueryable<Organization> organisationsQuery = context.Organizations
@@ -51,7 +51,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual OrganizationExResultDataContract GetOrganizationsEx(int siteId, int index, int batchCount)
         {
             var limitedBatchCount = this.LimitBatchCount(batchCount);
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Unlike GetOrganizations, this lists root units (no parent) of any kind.
                 IQueryable<Organization> organisationsQuery = context.Organizations
@@ -81,7 +81,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<OrganizationWithParentLightDataContract> GetOrganizationsWithAssign(int siteId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Areas using the Basic or either RoleV2 strategy are left out, so only units
                 // under the other work-shift strategies are returned.
@@ -127,7 +127,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetOrganizationIdsByDeviceGuidAndConsoleIds(Guid deviceId, string consoleId, IEnumerable<string> capturedConsoleIds = null)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Single throws when no source host, or more than one, matches the device guid.
                 // The guid is compared in its default "D" string form.
@@ -220,7 +220,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new ArgumentException("Organisation must specify a site", nameof(organization));
             }
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var o = new Organization();
                 OrganizationConverter.Populate(o, organization);
@@ -253,7 +253,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new ArgumentException("Organisation must specify a site", nameof(organization));
             }
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var o = new Organization();
                 OrganizationExConverter.Populate(o, organization);
@@ -303,7 +303,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual OrganizationDataContract UpdateOrganization(OrganizationDataContract organization)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var o = context.Organizations.Single(item => item.Id == organization.Id);
 
@@ -333,7 +333,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual OrganizationExDataContract UpdateOrganizationEx(OrganizationExDataContract organization)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var o = context.Organizations.Single(item => item.Id == organization.Id);
 
@@ -367,7 +367,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual OrganizationDataContract MoveOrganization(OrganizationDataContract organization)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var o = context.Organizations.Single(item => item.Id == organization.Id);
 

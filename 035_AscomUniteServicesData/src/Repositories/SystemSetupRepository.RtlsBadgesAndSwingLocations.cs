@@ -26,7 +26,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         private void SetSwingLocationCascading(int locationId, int primaryOrganizationId, int currentOrganizationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var parent = context.Locations.Single(l => l.Id == locationId);
                 if (parent.PrimaryOrganization == primaryOrganizationId && parent.Organizations.Any(o => o.Id == currentOrganizationId))
@@ -130,7 +130,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new CommandArgumentException("Cannot add rtls badge to both user and organization");
             }
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var model = new RtlsBadge();
                 RtlsBadgeConverter.Populate(model, rtlsBadge);
@@ -149,7 +149,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddRtlsBadgeToUser(int rtlsBadgeId, int userId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var badge = context.RtlsBadges.Single(item => item.Id == rtlsBadgeId);
                 var user = context.Users.Single(item => item.Id == userId);
@@ -160,7 +160,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddRtlsBadgeToOrganization(int rtlsBadgeId, int organizationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var badge = context.RtlsBadges.Single(item => item.Id == rtlsBadgeId);
                 var organization = context.Organizations.Single(item => item.Id == organizationId);
@@ -171,7 +171,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveRtlsBadgeFromUser(int rtlsBadgeId, int userId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
 
                 var badge = context.RtlsBadges.Single(item => item.Id == rtlsBadgeId);
@@ -186,7 +186,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveRtlsBadgeFromOrganization(int rtlsBadgeId, int organizationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
 
                 // Throws unless the badge currently belongs to that organization, so a mismatched
@@ -200,7 +200,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual RtlsBadgeDataContract UpdateRtlsBadge(RtlsBadgeDataContract badge)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var model = context.RtlsBadges.Single(item => item.Id == badge.Id);
                 // Optimistic concurrency: the caller's row version must match the stored one byte
@@ -217,7 +217,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteRtlsBadge(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var badge = context.RtlsBadges.Single(item => item.Id == id);
                 context.Entry(badge).State = EntityState.Deleted;
@@ -227,7 +227,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteAllRtlsBadges(int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var itemsToDelete = context.RtlsBadges.Where(x => x.Site.Id.Equals(siteId)).ToList();
 
@@ -279,7 +279,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual int? SetSwingLocationToOrganization(int locationId, int toOrganization, bool cascade)
         {
             int? currentOrganization = null;
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var location = context.Locations.Single(l => l.Id == locationId);
                 if (toOrganization == location.PrimaryOrganization && location.CurrentOrganization == toOrganization)
@@ -328,7 +328,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual int? SetSwingLocation(int locationId, bool cascade)
         {
             int? currentOrganization = null;
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var location = context.Locations.Single(l => l.Id == locationId);
                 // A location whose current organization is set and differs from its primary counts
@@ -377,7 +377,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual int? ClearSwingLocation(int locationId, bool cascade)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var location = context.Locations.Single(l => l.Id == locationId);
                 if (location.CurrentOrganization == location.PrimaryOrganization && !cascade)
@@ -407,7 +407,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void SetRtlsBatteryCondition(BatteryConditionDataContract batteryConditionDataContract)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // At most one battery condition exists per integration. SingleOrDefault throws if
                 // the data holds more than one.
@@ -431,7 +431,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual BatteryConditionDataContract GetRtlsBatteryCondition(int integrationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var batteryCondition = context.BatteryConditions.SingleOrDefault(x => x.Integration.Id.Equals(integrationId));
                 // A missing record gives an empty contract instead of null.
@@ -485,7 +485,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The IP of the active UNA or an empty string if there is no coordinator.</returns>
         public string GetUnaAddress(int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Filtering on Kind happens in memory after conversion, because it depends on the
                 // converted contract. The first UNA or VoIP module with an API user is used, and

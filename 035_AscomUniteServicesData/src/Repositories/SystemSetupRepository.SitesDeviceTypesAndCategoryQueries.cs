@@ -23,7 +23,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="id">A value that reference an existing module</param>
         public virtual void DeleteModule(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Single throws when no module has this id, so a missing module fails before any
                 // dependency check runs.
@@ -141,7 +141,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // what the query takes and what BatchCount reports back to the caller.
             var rBatchCount = this.LimitBatchCount(batchCount);
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var query = context.Sites;
                 // Paging is ordered by Id so that Skip and Take return stable, non-overlapping
@@ -169,7 +169,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Enumerable Integer (prim) containing all existing Site IDs contained in the DB.</returns>
         public virtual IEnumerable<int> GetSiteIds()
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.Sites.Select(s => s.Id).ToList();
             }
@@ -188,7 +188,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual SiteDataContract GetSite(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var site = context.Sites.Single(item => item.Id == id);
                 return site.Convert();
@@ -207,7 +207,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var rBatchCount = this.LimitBatchCount(batchCount);
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // An empty or null pattern matches every site; otherwise Name must contain the
                 // pattern.
@@ -234,7 +234,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Returns the added site created.</returns>
         public virtual SiteDataContract AddSite(SiteDataContract site)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var entity = new Site();
                 entity.Populate(site);
@@ -255,7 +255,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Returns the updated version of the site.</returns>
         public virtual SiteDataContract UpdateSite(SiteDataContract site)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Single throws if the site no longer exists, before the timestamp comparison.
                 var entity = context.Sites.Single(item => item.Id == site.Id);
@@ -285,7 +285,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="id">The id of the site to be deleted.</param>
         public virtual void DeleteSite(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var site = context.Sites.Single(s => s.Id == id);
                 context.Entry(site).State = EntityState.Deleted;
@@ -299,7 +299,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>This process will return a list of strings containing services</returns>
         public virtual IEnumerable<string> GetModuleServices()
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // ToList loads the rows before Convert runs, so the conversion happens in memory
                 // rather than in the database query.
@@ -318,7 +318,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var rBatchCount = this.LimitBatchCount(batchCount);
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var query = context.DeviceTypes;
                 var deviceTypes = query.OrderBy(item => item.Id).Skip(index).Take(rBatchCount);
@@ -345,7 +345,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual DeviceTypeDataContract GetDeviceType(Guid id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var deviceType = context.DeviceTypes.Single(deviceType1 => deviceType1.Id == id);
                 return deviceType.Convert();
@@ -359,7 +359,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Image in bytes, null if image does not exist or if device type does not exist.</returns>
         public virtual byte[] GetDeviceTypeImageIfExists(Guid id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // SingleOrDefault returns null for an unknown id, so a missing device type yields
                 // null here rather than an exception.
@@ -375,7 +375,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The process returns a Device Type record.</returns>
         public Guid AddDeviceType(DeviceTypeDataContract deviceType)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var deviceTypeModel = new DeviceType();
                 deviceTypeModel.Populate(deviceType);
@@ -403,7 +403,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="deviceType">DeviceType in the form of a device type.</param>
         public void UpdateDeviceType(DeviceTypeDataContract deviceType)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Unlike UpdateSite, there is no timestamp check here, so the last writer wins.
                 var entity = context.DeviceTypes.Single(item => item.Id == deviceType.Id);
@@ -418,7 +418,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="id">Deletes the a device type that matches the guid provided.</param>
         public void DeleteDeviceType(Guid id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var deviceType = context.DeviceTypes.Single(deviceType1 => deviceType1.Id == id);
                 context.Entry(deviceType).State = EntityState.Deleted;
@@ -438,7 +438,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var rBatchCount = this.LimitBatchCount(batchCount);
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Only categories belonging to the given module are counted and paged; an unknown
                 // module id gives an empty page with TotalCount 0.
@@ -466,7 +466,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var rBatchCount = this.LimitBatchCount(batchCount);
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // A category is matched to a site through its module's site.
                 var query = context.Categories.Where(category => category.Module.Site.Id == siteId);
@@ -491,7 +491,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>A data contract containing the details associated with the Category entity.</returns>
         public virtual CategoryDataContract GetCategory(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var category = context.Categories.Single(category1 => category1.Id == id);
                 return category.Convert();
@@ -509,7 +509,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>A data contract containing the details associated with the Category entity.</returns>
         public virtual CategoryDataContract GetCategoryByModuleCategoryId(int moduleCategoryId, int moduleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // A module category id is unique only within its module, so both ids are needed;
                 // Single throws on no match or on duplicates.

@@ -64,7 +64,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public void SetNullModuleStateToOperating()
         {
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 foreach (var item in context.Modules.Where(item => item.State == null))
                 {
@@ -89,7 +89,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>The new application info</returns>
         public virtual ApplicationDataContract AddOrUpdateApplication(ApplicationDataContract application)
         {
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 // An empty identifier is refused before anything is written, so no row can be
                 // keyed on an empty Guid.
@@ -117,7 +117,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="applicationIdentifier">Application identifier</param>
         public virtual void DeleteApplication(Guid applicationIdentifier)
         {
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 // Single throws when no application has this identifier. Deleting an unknown
                 // application is an error, unlike deleting a missing setting.
@@ -136,7 +136,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>True if found, false if not</returns>
         public virtual bool TryGetApplicationByIdentifier(Guid applicationIdentifier, out ApplicationDataContract application)
         {
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 Models.Application data = context.Applications.SingleOrDefault(item => item.ApplicationIdentifier == applicationIdentifier);
                 application = data != null ? ApplicationConverter.Convert(data) : null;
@@ -150,7 +150,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Applications info</returns>
         public virtual IEnumerable<ApplicationDataContract> GetApplications()
         {
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 // ToList runs the query first, so the conversion happens in memory. The second
                 // ToList makes the whole result exist before the context is disposed.
@@ -172,7 +172,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
             List<Models.Application> applications;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 // Only active applications are loaded. They are materialised here so the URL
                 // building below runs after the context is closed.
@@ -231,7 +231,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // takes a category can store a setting under another category.
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 // The match is on application, category and key, with category and key compared
                 // ignoring case. Settings whose keys differ only in case are found as the same
@@ -288,7 +288,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 ApplicationSetting setting = context.ApplicationSettings.Include(a => a.Application).FirstOrDefault(
                     s => s.ApplicationIdentifier == applicationIdentifier &&
@@ -336,7 +336,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 ApplicationSetting setting = context.ApplicationSettings.Include(a => a.Application).FirstOrDefault(
                     s => s.ApplicationIdentifier == applicationIdentifier &&
@@ -384,7 +384,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 ApplicationSetting setting = context.ApplicationSettings.Include(a => a.Application).FirstOrDefault(
                     s => s.ApplicationIdentifier == applicationIdentifier &&
@@ -440,7 +440,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // overloads without a category.
             string theCategoryKey = categoryKey ?? string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 ApplicationSetting setting = context.ApplicationSettings.Include(a => a.Application).FirstOrDefault(
                     s => s.ApplicationIdentifier == applicationIdentifier &&
@@ -488,7 +488,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 ApplicationSetting setting = context.ApplicationSettings.FirstOrDefault(
                     s => s.ApplicationIdentifier == applicationIdentifier &&
@@ -512,7 +512,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 ApplicationSetting setting = context.ApplicationSettings.FirstOrDefault(
                     s => s.ApplicationIdentifier == applicationIdentifier &&
@@ -534,7 +534,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 ApplicationSetting setting = context.ApplicationSettings.FirstOrDefault(
                     s => s.ApplicationIdentifier == applicationIdentifier &&
@@ -556,7 +556,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 ApplicationSetting setting = context.ApplicationSettings.FirstOrDefault(
                     s => s.ApplicationIdentifier == applicationIdentifier &&
@@ -578,7 +578,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 ApplicationSetting setting = context.ApplicationSettings.FirstOrDefault(
                     s => s.ApplicationIdentifier == applicationIdentifier &&
@@ -598,7 +598,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 // The result is null both when the row is missing and when it has no description.
                 return context.ApplicationSettings.FirstOrDefault(
@@ -615,7 +615,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 ApplicationSetting setting = context.ApplicationSettings.FirstOrDefault(
                     s => s.ApplicationIdentifier == applicationIdentifier &&
@@ -644,7 +644,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             string theCategoryKey = string.Empty;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 // The returned entity outlives its context. Application is included so it can
                 // still be read after disposal.
@@ -661,7 +661,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Settings</returns>
         public virtual IEnumerable<ApplicationSetting> GetApplicationSettings(Guid? appIdentifier)
         {
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 // A null identifier returns settings for all applications.
                 return context.ApplicationSettings.Include(a => a.Application).Where(a => !appIdentifier.HasValue || a.ApplicationIdentifier == appIdentifier).ToList();
@@ -677,7 +677,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Categories</returns>
         public virtual IEnumerable<ApplicationSettingCategory> GetApplicationSettingCategories(Guid? appIdentifier)
         {
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 // A null identifier returns categories for all applications. The rows are ordered
                 // by ParentId, with Parent loaded with each one.
@@ -696,7 +696,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             IEnumerable<ModuleDataContract> queryResult = null;
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 // Only the messaging-group role is handled. Any other role gives null without
                 // touching the database.

@@ -20,7 +20,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public void AddSourceLocations(IEnumerable<SourceLocation> sourceLocations, Dictionary<int, int> sourceOrganizationLookup)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The location with SourceId 6705 supplies the module and host given to every
                 // location; if it is absent, first is null and the next line throws.
@@ -55,7 +55,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public void AddSourceOrganizations(List<SourceOrganization> sourceOrganizations)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The organization with SourceId 30 supplies the module for all of them; if it is
                 // missing, first is null and the next line throws.
@@ -76,7 +76,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public void DeleteSourceOrganizations()
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 foreach (var item in context.SourceOrganizations)
                 {
@@ -88,7 +88,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public void DeleteSourceHosts()
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 foreach (var item in context.SourceHosts)
                 {
@@ -100,7 +100,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public void DeleteSourceLocations()
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 foreach (var item in context.SourceLocations)
                 {
@@ -112,7 +112,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public void DeleteOrganizations(SiteDataContract site)
         {
-            using ( var context = new Context(dtn) )
+            using ( var context = new Context(connectionString) )
             {
                 foreach (var org in context.Organizations.Where(o=>o.Site.Id == site.Id))
                 {

@@ -16,7 +16,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 	{
 		private void AddUpdateOrDeleteUserAssignments(IEnumerable<UserAssignmentLiteDataContract> userAssignments, IEnumerable<int> locationIds, int workShiftId, int ownerId, UserAssignmentAction userAssignmentAction, bool checkForWorkShiftAssignments)
 		{
-			using (var db = new Context(dtn))
+			using (var db = new Context(connectionString))
 			{
 				// The assignments are materialized once so the sequence is not enumerated again by
 				// each check below.

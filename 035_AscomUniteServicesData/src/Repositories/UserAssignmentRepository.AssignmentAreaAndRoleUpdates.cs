@@ -28,7 +28,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual int[] GetJustGottenUnusedUserRoles(params int[] userRoleIds)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // A role counts as unused only if it is among the given ids and has no assignment
                 // roles. Ids that match no row are left out, and an empty input gives an empty
@@ -66,7 +66,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual AssignmentAreaDataContract UpdateAssignmentArea(AssignmentAreaDataContract assignmentArea)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Zones are allowed only with the mobile full-time-only or mobile part-time-only
                 // strategies, and a null zone list counts as empty.
@@ -121,7 +121,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         private void ResetAssignmentArea(AssignmentAreaDataContract assignmentArea)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var assignmentAreaEntity = context.AssignmentAreas.Single(item => item.Id == assignmentArea.Id);
                 context.WorkShifts.RemoveRange(context.WorkShifts.Where(item => item.AssignmentArea.Id == assignmentArea.Id));
@@ -144,7 +144,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual AssignmentRoleDataContract UpdateAssignmentRole(AssignmentRoleDataContract assignmentRole)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var maxEscalationLevels = context.AssignmentAreas.Single(aa => aa.Id == assignmentRole.AssignmentAreaId).MaxEscalationLevels;
                 var eventLevels = assignmentRole.EventLevels.ToList();
@@ -254,7 +254,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
             // A fresh context reads the role back, so the result shows the event levels written by
             // the helpers, along with their events and kinds.
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return AssignmentRoleConverter.Convert(context.AssignmentRoles.Include(ar => ar.EventLevels.Select(el => el.Event.Kind)).Single(item => item.Id == assignmentRole.Id));
             }

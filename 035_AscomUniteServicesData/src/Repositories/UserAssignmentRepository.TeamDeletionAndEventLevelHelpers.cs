@@ -33,7 +33,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new ArgumentException($"Team name must have 1-40 characters - '{team.Name}' is not OK.");
             }
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var ent = context.Teams.Include(t => t.AssignmentArea).Include(t => t.UploadedIcon)
                     .Single(item => item.Id == team.Id);
@@ -87,7 +87,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="id">Unique identifier of the team to delete.</param>
         public virtual void DeleteTeam(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Just delete related relationships (if any) and not blobs related to the team.
                 var team = context.Teams.Single(item => item.Id == id);
@@ -171,7 +171,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>If the assignment area is in use <c>true</c>; <c>false</c> otherwise.</returns>
         public virtual bool CheckUnitUsesAssign(int organizationId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The check returns true when an assignment area uses the organization.
                 var found = context.AssignmentAreas
@@ -189,7 +189,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>List of assignment areas.</returns>
         public virtual IEnumerable<AssignmentAreaDataContract> GetAssignmentAreasBySite(int siteId, bool withTemplateItems)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var query = context.AssignmentAreas
                     .Include(a => a.Organizations)
@@ -219,7 +219,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="eventLevel">The EventLevel that is to be checked for validity.</param>
         private void CheckThatEventLevelIsOk(EventLevelDataContract eventLevel)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var assignmentAreaId = context.AssignmentRoles
                     .Single(ar => ar.Id == eventLevel.AssignmentRoleId).AssignmentAreaId;
@@ -262,7 +262,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="eventLevel">The EventLevel to be updated</param>
         private EventLevelDataContract DoUpdateEventLevel(EventLevelDataContract eventLevel)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var entity = context.EventLevels.Single(item => item.Id == eventLevel.Id);
                 EventLevelConverter.Populate(entity, eventLevel);
@@ -289,7 +289,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="eventLevel">The EventLevel to be added</param>
         private EventLevelDataContract DoAddEventLevel(EventLevelDataContract eventLevel)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var newEventLevel = new EventLevel();
                 EventLevelConverter.Populate(newEventLevel, eventLevel);

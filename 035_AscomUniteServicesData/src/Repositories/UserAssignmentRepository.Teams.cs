@@ -16,7 +16,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         // TEAM Functions
         public virtual TeamDataContract GetTeam(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws when no team has this id; GetTeamWithOptionalIcon returns null
                 // instead.
@@ -31,7 +31,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<TeamDataContract> GetTeams(int assignmentAreaId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // ToList runs the query while the context is open; the conversion then works on
                 // the loaded entities in memory. The final ToList also keeps the result from being
@@ -51,7 +51,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<TeamDataContract> GetTeamsBySite(int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var items = context.Teams
                     .Include(t => t.AssignmentArea.Organizations.Select(o => o.Site))
@@ -68,7 +68,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual TeamWithOptionalIconDataContract GetTeamWithOptionalIcon(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var team = context.Teams
                                     .Include(t => t.AssignmentArea.Organizations.Select(o => o.Site))
@@ -86,7 +86,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<TeamWithOptionalIconDataContract> GetTeamsWithOptionalIcons(int assignmentAreaId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var items = context.Teams
                     .Include(t => t.AssignmentArea.Organizations.Select(o => o.Site))
@@ -104,7 +104,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<TeamWithOptionalIconDataContract> GetTeamsWithOptionalIconsBySite(int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var items = context.Teams
                     .Include(t => t.AssignmentArea.Organizations.Select(o => o.Site))
@@ -129,7 +129,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Team must specify an assignment area"), "team");
             }
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var teamEntity = new Team();
                 TeamConverter.Populate(teamEntity, team);
@@ -163,7 +163,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new ArgumentException("Team name must have 1-40 characters - '" + team.Name + "' is not OK.");
             }
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Loaded first so that an unknown area id fails here, and so its name is at hand
                 // for the duplicate message.
@@ -203,7 +203,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual TeamDataContract UpdateTeam(TeamDataContract team)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var teamEntity = context.Teams.Single(item => item.Id == team.Id);
                 // Optimistic concurrency check: the stored row version must match the one the

@@ -12,7 +12,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 	{
 		public virtual void FixAssignAdapterEventNames()
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// The filter runs in the database, but it is repeated in memory after ToList
 				// because a role can hold both matching and non-matching event levels; only level
@@ -58,7 +58,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual EventLevelDataContract UpdateEventLevel(EventLevelDataContract eventLevel)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Single throws when no event level has this Id, so an unknown Id fails before any
 				// validation or write.
@@ -77,7 +77,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 			// delete that follows fails.
 			dataLinkRepository.AssertAndEffectuateDataLink<AssignmentAreaDataContract>(assignmentAreaId);
 
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var assignmentArea = context.AssignmentAreas.Single(item => item.Id == assignmentAreaId);
 				context.Entry(assignmentArea).State = EntityState.Deleted;
@@ -91,7 +91,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual int DeleteAssignmentRole(int assignmentRoleId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var assignmentRole = context.AssignmentRoles.Single(item => item.Id == assignmentRoleId);
 
@@ -118,7 +118,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void DeleteEventLevel(int eventLevelId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var eventLevel = context.EventLevels.Single(item => item.Id == eventLevelId);
 				context.Entry(eventLevel).State = EntityState.Deleted;
@@ -128,7 +128,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual int GetSiteIdByAssignmentArea(int assignmentAreaId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var assignmentArea = context.AssignmentAreas.Single(item => item.Id == assignmentAreaId);
 				// Throws when the area has no organizations; with several, the first one decides
@@ -139,7 +139,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual IEnumerable<UserAssignmentLiteDataContract> GetUserAssignmentsLiteByWorkShift(int workShiftId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				return GetUserAssignmentsLiteFromUserAssignments(
 					context.UserAssignments
@@ -150,7 +150,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual IEnumerable<UserAssignmentLiteDataContract> GetExternalUserAssignmentsLiteByWorkShift(int workShiftId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// Only assignments with a non-zero OwnerId are returned; zero is the owner the
 				// overloads without ownerId pass.
@@ -161,7 +161,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		public virtual IEnumerable<UserAssignmentLiteDataContract> GetUserAssignmentsLiteByWorkShiftAndLocation(
 			int workShiftId, int locationId)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				return GetUserAssignmentsLiteFromUserAssignments(
 					context.UserAssignments.Where(item => item.WorkShift.Id == workShiftId)
@@ -172,7 +172,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual IEnumerable<UserAssignmentLiteDataContract> GetUserAssignmentsLiteByLocation(int locationId, bool removeInvalid = true)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				return GetUserAssignmentsLiteFromUserAssignments(
 					context.UserAssignments

@@ -30,7 +30,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual AssignmentAreaDataContract GetAssignmentArea(int assignmentAreaId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var assignmentArea = context.AssignmentAreas.
                     Include(a => a.Organizations).
@@ -44,7 +44,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual AssignmentAreaDataContract GetAssignmentAreaByOrganization(int organizationId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var assignmentArea = context.AssignmentAreas.
                     Include(a => a.Organizations).
@@ -58,7 +58,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<AssignmentAreaDataContract> GetAssignmentAreasByOrganizations(ICollection<int> organizationIds)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The ids go into the query as a plain array, which EF translates into an IN list;
                 // an array passed in is used without copying.
@@ -78,7 +78,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual AssignmentAreaDataContract GetAssignmentAreaByShiftActivation(int shiftActivationId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Throws if no shift activation has this Id, because AssignmentArea is read from a
                 // null result. Teams and zones are not loaded here, unlike in the other area
@@ -92,7 +92,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual int GetOrganizationIdByAssignmentArea(int assignmentAreaId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Returns 0 when the area does not exist or has no organizations; with several
                 // organizations only the first one loaded is returned.
@@ -103,7 +103,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetAssignmentAreaIdsByUser(int userId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Returns one area Id per work shift assignment of the user, so the same area can
                 // appear several times.
@@ -113,7 +113,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual int GetAssignmentAreaCount(int siteId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // An area is counted for a site by the site of its first organization only; areas
                 // without organizations never match.
@@ -123,7 +123,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<OrganizationDataContract> GetOrganizationsWithAssignmentArea(int siteId, bool andAnyWorkShiftTemplates = false)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // With templates requested, organizations come only from areas used by work shift
                 // template items and duplicates are removed; otherwise an organization appears
@@ -147,7 +147,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual AssignmentRoleDataContract GetAssignmentRole(int assignmentRoleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var assignmentRole = context.AssignmentRoles.
                     Include(ar => ar.EventLevels.Select(el => el.Event.Kind)).
@@ -159,7 +159,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual AssignmentRoleDataContract GetAssignmentRoleOrDefault(int assignmentRoleId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var assignmentRole = context.AssignmentRoles.
                     Include(ar => ar.EventLevels.Select(el => el.Event.Kind)).
@@ -172,7 +172,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetUserRoleIdsFromAssignmentRoleIds(params int[] assignmentRoleIds)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Duplicate or unknown assignment role Ids do not raise; the result has one entry
                 // per matching role, with repeats when roles share a user role.
@@ -182,7 +182,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<AssignmentRoleDataContract> GetAssignmentRolesByAssignmentArea(int assignmentAreaId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.AssignmentRoles.
                     Include(ar => ar.EventLevels.Select(el => el.Event.Kind)).
@@ -197,7 +197,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual EventLevelDataContract GetEventLevel(int eventLevelId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var eventLevel = context.EventLevels.
                 Single(item => item.Id == eventLevelId);
@@ -208,7 +208,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual AssignmentAreaDataContract AddAssignmentArea(AssignmentAreaDataContract assignmentArea)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The last argument controls whether the area is created with a team none;
                 // AddAssignmentAreaWithTeamNone passes true.
@@ -218,7 +218,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual AssignmentAreaDataContract AddAssignmentAreaWithTeamNone(AssignmentAreaDataContract assignmentArea)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return CreateAssignmentArea(assignmentArea, context, true);
             }
@@ -226,7 +226,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual AssignmentRoleDataContract AddAssignmentRole(AssignmentRoleDataContract assignmentRole)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var assignmentRoleResult = new AssignmentRole();
                 AssignmentRoleConverter.Populate(assignmentRoleResult, assignmentRole);
@@ -279,7 +279,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual int[] GetJustGottenUsedUserRoles(params int[] userRoleIds)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 return context.
                     UserRoles.

@@ -15,7 +15,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     {
         public virtual TitleSearchResultDataContract SearchCompetenceTitles(string pattern, int index = 0, int batchCount = 10, IEnumerable<CompetenceTitleSearchFilterDataContract> filters = null)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var actualBatchCount = LimitBatchCount(batchCount);
 
@@ -86,7 +86,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual TitleSearchResultDataContract GetCompetenceTitles(int siteId, int index = 0, int batchCount = 100)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var actualBatchCount = LimitBatchCount(batchCount);
 
@@ -119,7 +119,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual CompetenceTitleUsageUpdatedResult AddCompetenceTitleToUser(int userId, int? titleId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var user = context.Users.Single(item => item.Id == userId);
                 // The previous title is captured before reassignment so its usage can be reported
@@ -166,7 +166,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual PasswordPolicyDataContract GetPasswordPolicy(int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var passwordPolicy = context.PasswordPolicies.SingleOrDefault(item => item.Site.Id == siteId);
                 // A site without a stored policy gets an unsaved default policy tied to the site,
@@ -192,7 +192,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new PasswordPolicyArgumentException("Password Policy Minimum total length must be at least 1.");
             }
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 PasswordPolicy passwordPolicyModel;
                 if (passwordPolicy.Id > 0)
@@ -233,7 +233,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public void UpdatePasswordHash(int userId, string passwordHash, string passwordSalt, string passwordHash2)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var user = context.Users.Single(item => item.Id == userId);
 
@@ -248,7 +248,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         internal void UniteMessagingWinServiceTestSetOldCreationServerUtcTime(int uniteMessageId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var uniteMessage = context.UniteMessages.Single(item => item.Id == uniteMessageId);
 
@@ -260,7 +260,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         }
         internal UserDataContract AddUserOld(UserDataContract user, string password)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var userModel = new User();
 

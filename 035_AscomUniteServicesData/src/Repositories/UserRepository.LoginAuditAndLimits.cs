@@ -72,7 +72,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             if (SkipLoginAuditSystemUsers(userName) && authenticated)
                 return;
 
-            var auditTrailRepository = new AuditTrailRepository(this.dtn);
+            var auditTrailRepository = new AuditTrailRepository(this.connectionString);
             var auditTrailData = new AuditTrailData();
             auditTrailData.Add("Authenticated", null, authenticated ? "Success" : "Failure");
             auditTrailData.Add("Status", null, status);
@@ -85,7 +85,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         private void AuditNumericalLoginAttempt(string numericalUserId, bool authenticated, string status)
         {
-            var auditTrailRepository = new AuditTrailRepository(this.dtn);
+            var auditTrailRepository = new AuditTrailRepository(this.connectionString);
             var auditTrailData = new AuditTrailData();
             auditTrailData.Add("Authenticated", null, authenticated ? "Success" : "Failure");
             auditTrailData.Add("Status", null, status);
@@ -137,7 +137,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         private void VerifyMaxNoOfGroupsLimit(MessagingGroupDataContract messagingGroup)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var module = context.Modules.FirstOrDefault(item => item.Id == messagingGroup.ModuleId);
                 // Module kind 11 and a missing module both use the UPS limits; every other kind
@@ -196,7 +196,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         private void VerifyMaxNoOfMembersLimit(int messagingGroupId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Starts with the internal default; a module capability can replace it with the
                 // limit from its highest-ordered multicast or sequential API entry.
@@ -266,7 +266,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // Stays 0 when the module has no capability or no module API, so the total-member
             // limit can only be reached when those exist.
             var noOfMembersInGroup = 0;
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
                 // Module is dereferenced here before the null check on the next line.
@@ -346,7 +346,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // draw the same free value.
             var uusId = this.randomizer.Next(10, int.MaxValue);
             bool freeUusid;
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 freeUusid = context.Users.FirstOrDefault(user => user.UusId == uusId) == null;
             }

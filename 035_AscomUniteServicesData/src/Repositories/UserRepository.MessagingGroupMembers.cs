@@ -19,7 +19,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 			// fail inside these calls rather than at the Single below.
 			this.VerifyMaxNoOfMembersLimit(messagingGroupId);
 			this.VerifyMaxNoOfMembersInAllGroupsLimit(messagingGroupId);
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var messagingGroup =
 					context.MessagingGroups.Single(item => item.Id == messagingGroupId);
@@ -88,7 +88,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		}
 		public virtual void AddUserToMessagingGroup(int userId, int messagingGroupId, string moduleMessagingGroupMemberId)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var messagingGroup =
 					context.MessagingGroups.Single(item => item.Id == messagingGroupId);
@@ -109,7 +109,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		}
 		public virtual void SetExistsOnModule(int userId, bool value)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				context.Users.Single(u => u.Id == userId).ExistsOnModule = value;
 				context.SaveChanges();
@@ -117,7 +117,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		}
 		public virtual byte[] SetDeviceRelatedProperties(int userId, bool existsOnModule, string callId, int uusId, string passwordHash2, string pinHash)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var user = context.Users.Single(u => u.Id == userId);
 				user.ExistsOnModule = existsOnModule;
@@ -133,7 +133,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		}
 		public virtual void EmptyPasswordHash2AndPin(int userId)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var user = context.Users.Single(u => u.Id == userId);
 				// Both hashes are cleared together, and all other user fields are left as they
@@ -145,7 +145,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		}
 		public virtual void SetModuleMessagingGroupMemberIdForUserMember(int userId, int messagingGroupId, string moduleMessagingGroupMemberId)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var messagingGroupUser =
 					context.MessagingGroupUsers.SingleOrDefault(
@@ -161,7 +161,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		}
 		public virtual void RemoveUserFromMessagingGroup(int userId, int messagingGroupId)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var messagingGroupUser =
 					context.MessagingGroupUsers.SingleOrDefault(
@@ -177,7 +177,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		}
 		public virtual string GetMessagingGroupModuleMessagingGroupMemberId(int memberId, int groupId)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				return
 					context.RelatedMessagingGroups.Single(
@@ -191,7 +191,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 			// back in BatchCount.
 			var limitedBatchCount = LimitBatchCount(batchCount);
 
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var allMessagingGroupsCollection =
 					context.MessagingGroups.Single(item => item.Id == messagingGroupId).RelatedMessagingGroups;
@@ -216,7 +216,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		{
 			this.VerifyMaxNoOfMembersLimit(groupId);
 			this.VerifyMaxNoOfMembersInAllGroupsLimit(groupId);
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var group =
 					context.MessagingGroups.Single(item => item.Id == groupId);
@@ -234,7 +234,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		}
 		public virtual void SetModuleMessagingGroupMemberIdForMessagingGroupMember(int memberId, int groupId, string moduleMessagingGroupMemberId)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var relatedMessagingGroup =
 					context.RelatedMessagingGroups.SingleOrDefault(
@@ -249,7 +249,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		}
 		public virtual void RemoveMessagingGroupFromMessagingGroup(int memberId, int groupId)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var relatedMessagingGroup =
 					context.RelatedMessagingGroups.Single(
@@ -261,7 +261,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		}
 		public virtual string GetUserModuleMessagingGroupMemberId(int userId, int groupId)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				return
 					context.MessagingGroupUsers.Single(
@@ -272,7 +272,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual MessagingGroupMulticastUserDataContract[] GetMessagingGroupUsersAsMulticastUser(int groupId)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				// The first ToArray runs the filtered query. The conversion then runs in memory,
 				// so the converter never has to be translated to SQL. Members with a null or empty
@@ -292,7 +292,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		{
 			var limitedBatchCount = LimitBatchCount(batchCount);
 
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var allCategoryCollection =
 					context.MessagingGroups.Single(item => item.Id == messagingGroupId).BroadcastCategories;
@@ -312,7 +312,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void UpdateBroadcastCategoriesForBroadcastMessagingGroup(MessagingGroupDataContract messagingGroup)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var existingMessagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroup.Id);
 				// Groups that are not Broadcast are ignored silently and their categories are left
@@ -336,7 +336,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void AddBroadcastCategoryToMessagingGroup(int categoryId, int messagingGroupId)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
 				var category = context.Categories.Single(item => item.Id == categoryId);
@@ -349,7 +349,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void RemoveBroadcastCategoryFromMessagingGroup(int categoryId, int messagingGroupId)
 		{
-			using (var context = new Context(this.dtn))
+			using (var context = new Context(this.connectionString))
 			{
 				var messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
 				var category = context.Categories.Single(item => item.Id == categoryId);

@@ -33,7 +33,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             var modulesWithSequentialGroups =
                 new Dictionary<int, Dictionary<string, Tuple<SequentialMessagingGroupHeadDataContract, List<SequentialMessagingGroupMemberDataContract>>>>();
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var sequentialGroupMembersQueryResults =
                     StoredProcedureHelper.GetSequentialGroupMembersForModules(modules.Select(x => x.Id).ToList(), context);
@@ -97,7 +97,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns><c>true</c> if there exists a messaging group by the specified moduleId and callId; otherwise, <c>false</c>.</returns>
         public virtual bool MessagingGroupExistsByModuleIdAndCallId(int moduleId, string callId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Only the argument is trimmed, so stored call ids are compared as saved. A null
                 // callId throws.
@@ -116,7 +116,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // no rows.
             VerifyMaxNoOfGroupsLimit(messagingGroup);
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 if (messagingGroup.SendKind == MessagingGroupSendKindDataContract.Settings)
                 {
@@ -183,7 +183,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var newGroupPriorities = new List<(int id, int settingGroupPriority)>();
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var existingMessagingGroup = context.MessagingGroups.Single(item => item.Id == currentMessagingGroup.Id);
 
@@ -272,7 +272,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             int messagingGroupId,
             bool needToCheckMulticastStatus)
         {
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 MessagingGroup messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
 
@@ -298,7 +298,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             MessagingGroupDataContract messagingGroup,
             string moduleMessagingGroupId)
         {
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 MessagingGroup messagingGroupModel = context.MessagingGroups.Single(item => item.Id == messagingGroup.Id);
 
@@ -349,7 +349,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // assertion leaves the group and its relations in place.
             dataLinkRepository.AssertAndEffectuateDataLink<MessagingGroupDataContract>(id);
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Rows that list this group as a member of another group are removed and saved
                 // first, so the group itself is no longer referenced when it is deleted.
@@ -401,7 +401,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             int safeBatchCount = this.LimitBatchCount(batchCount);
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 var messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
                 // The navigation collection is loaded in full and paged in memory, so every member
@@ -439,7 +439,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             int safeBatchCount = this.LimitBatchCount(batchCount);
 
-            using (Context context = new Context(this.dtn))
+            using (Context context = new Context(this.connectionString))
             {
                 MessagingGroup messagingGroup = context.MessagingGroups.Single(item => item.Id == messagingGroupId);
 

@@ -21,7 +21,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             if (users == null)
                 return;
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The ids are materialized into a list so that Contains becomes an SQL IN clause.
                 // Duplicate ids match the same row only once.
@@ -65,7 +65,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 out Expression<Func<User, string>> rankOrder,
                 out UserSearchFilterDataContract searchFilter);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 int count = LimitBatchCount(batchCount);
                 IQueryable<User> query = context.Users.AsQueryable();
@@ -146,7 +146,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddUserToAccessRightGroup(int userId, Guid accessRightGroupId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Single throws if the user id or group id does not exist. AccessRightGroups is
                 // included so that Add and Remove work against the loaded collection.
@@ -165,7 +165,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveUserFromAccessRightGroup(int userId, Guid accessRightGroupId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 User user = context.Users.Include(u => u.AccessRightGroups).Single(item => item.Id == userId);
                 AccessRightGroup accessRightGroup = context.AccessRightGroups.Single(item => item.Id == accessRightGroupId);
@@ -184,7 +184,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual List<KeyValuePair<int, Guid>> GetAccessRightGroupsForAllUsers()
         {
             var keyValuePairs = new List<KeyValuePair<int, Guid>>();
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Returns one pair for each user–group membership. A user in several groups
                 // appears once per group, and users with no groups do not appear at all.
@@ -201,7 +201,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var count = LimitBatchCount(batchCount);
 
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // The included roles, claims and organization scopes are loaded even though only
                 // group ids are returned. Single throws when the user id is unknown.

@@ -21,7 +21,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     {
         public virtual void UpdateUniteMessageRecipientStatus(int uniteMessageId, string recipientCallId, UniteMessageStatusKindDataContract status, int responseCode, DateTime responseReceived, string uspId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var uniteMessage = context.UniteMessages.Single(item => item.Id == uniteMessageId);
                 // The UspId is set on the message itself, so each call overwrites it for all of
@@ -42,7 +42,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var result = false;
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // An alarm is a candidate only when no recipient is Sent or Failed. Any other
                 // message kind is a candidate once no recipient is Sent. A message with no
@@ -141,7 +141,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         }
         public virtual void DeleteArchivedUniteMessages(int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var archiveItemsToDelete = context.UniteMessageArchiveItems.Where(item => item.Site.Id == siteId);
 
@@ -158,7 +158,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // default and bound limiting batch count 
             var limitedBatchCount = LimitBatchCount(batchCount);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var archiveItemsBySenderUser = context.UniteMessageArchiveItems
                     .Where(item => item.SenderUser.Id == senderUserId);
@@ -261,7 +261,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 }
             }
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // default and bound limiting batch count 
                 var limitedBatchCount = LimitBatchCount(batchCount);
@@ -335,7 +335,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         }
         public virtual CompetenceTitleDataContract GetCompetenceTitle(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The used flag reports whether any user currently refers to this title.
                 var used = context.Users.Any(user => user.CompetenceTitle.Id == id);
@@ -345,7 +345,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         }
         public virtual CompetenceTitleDataContract UpdateCompetenceTitle(CompetenceTitleDataContract title)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var updatedTitle = context.CompetenceTitles.Single(item => item.Id == title.Id);
 
@@ -367,7 +367,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         }
         public virtual void DeleteCompetenceTitle(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                var deletedTitle = context.CompetenceTitles.Single(item => item.Id == id);
                // Single throws if the id is unknown. Any database constraint raised by users still
@@ -378,7 +378,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         }
         public virtual CompetenceTitleDataContract AddCompetenceTitle(CompetenceTitleDataContract title)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var createdTitle = new CompetenceTitle();
                 CompetenceTitleConverter.Populate(createdTitle, title);

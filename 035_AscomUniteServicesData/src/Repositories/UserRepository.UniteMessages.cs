@@ -87,7 +87,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 }
             }
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The requested batch size is clamped before it is used in Take and before it is
                 // reported back in the result.
@@ -138,7 +138,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual UniteMessageDataContract AddUniteMessage(UniteMessageDataContract uniteMessage, string unsHost = null)
         {
             UniteMessageDataContract returnValue;
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var newUniteMessage = new UniteMessage { CreationTimeServerUtc = DateTime.UtcNow };
                 if (uniteMessage.Site != null)
@@ -235,7 +235,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UniteMessageDataContract GetUniteMessage(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return UniteMessageConverter.Convert(context.UniteMessages.Single(item => item.Id == id));
             }
@@ -243,7 +243,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UniteMessageDataContract GetUniteMessageWithoutUser(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return
                     UniteMessageConverter.ConvertWithoutUser(context.UniteMessages.Single(item => item.Id == id));
@@ -261,7 +261,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             UniteMessageDataContract returnValue;
             //determine UnsHost once
             string unsHost;
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 returnValue = UniteMessageConverter.Convert(
                     context.UniteMessages.Single(item => item.Id == uniteMessage.Id));
@@ -280,7 +280,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual UniteMessageDataContract AddUpdateUniteMessageFromUniteMessageArchiveItem(UniteMessageDataContract uniteMessage)
         {
             UniteMessageDataContract returnValue = null;
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var uniteMessageArchiveItems =
                     context.UniteMessageArchiveItems.Where(item => item.UniteMessageId == uniteMessage.Id).ToArray();
@@ -338,7 +338,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             UniteMessageDataContract existingMessage;
             string unsHost;
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 existingMessage = UniteMessageConverter.Convert(
                     context.UniteMessages.Single(item => item.Id == uniteMessageId));
@@ -357,7 +357,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual UniteMessageDataContract AddDeleteUniteMessageFromUniteMessageArchiveItem(int uniteMessageId)
         {
             UniteMessageDataContract returnValue = null;
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var uniteMessageArchiveItems =
                     context.UniteMessageArchiveItems.Where(item => item.UniteMessageId == uniteMessageId).ToArray();
@@ -411,7 +411,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual UniteMessageResultDataContract GetUniteMessagesByUser(int senderUserId, int index, int batchCount)
         {
             var validatedBatchCount = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var uniteMessages = context.UniteMessages.Where(item => item.User.Id == senderUserId);
                 // Ordered by id so that paging is stable between calls.
@@ -434,7 +434,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual IEnumerable<UniteMessageDataContract> GetUniteMessageWithRecipientOfStatus(
             UniteMessageStatusKindDataContract status)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Returns every message that has at least one recipient in the given status. There
                 // is no paging, so all matches are loaded.

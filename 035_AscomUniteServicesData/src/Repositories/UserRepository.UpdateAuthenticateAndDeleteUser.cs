@@ -34,7 +34,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </returns>
         public virtual UserDataContract UpdateUser(UserDataContract user)
         {
-            using (var db = new Context(dtn))
+            using (var db = new Context(connectionString))
             {
                 var dbUser = db.Users.Single(item => item.Id == user.Id);
 
@@ -81,7 +81,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="password">The password.</param>
         public virtual void ResetPassword(UserDataContract user, string password)
         {
-            using (var db = new Context(dtn))
+            using (var db = new Context(connectionString))
             {
                 var dbUser = db.Users.Single(u => u.Username == user.UserName);
 
@@ -124,7 +124,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <exception cref="System.UnauthorizedAccessException">Invalid username or password</exception>
         public virtual void ChangePassword(string userName, string oldPassword, string newPassword)
         {
-            using (var db = new Context(dtn))
+            using (var db = new Context(connectionString))
             {
                 if (!this.Authenticate(userName, oldPassword).IsAuthenticated)
                 {
@@ -159,7 +159,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <exception cref="Ascom.Unite.Services.Exceptions.ItemNotFoundException">User with username: {0} does not exist in database.</exception>
         public void ResetFailedLoginAttempts(string username)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var user = context.Users.FirstOrDefault(u => u.Username == username);
                 if (user == null)
@@ -199,7 +199,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <exception cref="Ascom.Unite.Services.Exceptions.ItemNotFoundException">User with username: {0} does not exist in database.</exception>
         public bool IsUserBlocked(string username, PasswordPolicy pol)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 if (pol == null)
                 {
@@ -242,7 +242,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </exception>
         public DateTime GetBlockedUntilTime(string username)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var user = context.Users.FirstOrDefault(u => u.Username == username);
                 if (user == null)
@@ -302,7 +302,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             var result = new AuthenticateResult();
             try
             {
-                using (var context = new Context(dtn))
+                using (var context = new Context(connectionString))
                 {
                     if (string.IsNullOrEmpty(userName) || string.IsNullOrEmpty(password))
                     {
@@ -481,7 +481,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             var result = new AuthenticateResult();
             try
             {
-                using (var context = new Context(dtn))
+                using (var context = new Context(connectionString))
                 {
                     if (string.IsNullOrWhiteSpace(numericalUserId) || string.IsNullOrWhiteSpace(pin))
                     {
@@ -658,7 +658,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <param name="result">The result.</param>
         public virtual void AddUserModuleAuthorizationsIfAny(int userId, List<Claim> result)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var userModuleAuthorizationsForUser = context.UserModuleAuthorizations.Where(uma => uma.UserId == userId).Select(uma => uma.ModuleId).ToList();
 
@@ -678,7 +678,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             List<UserDependenciesDataContract> dependencies = new List<UserDependenciesDataContract>();
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Get the user
                 var user = context.Users.First(u => u.Id == id);
@@ -704,7 +704,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var dataLinkRepo = new DataLinkRepository();
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return dataLinkRepo.GetLinks<UserDataContract>(id, context);
             }
@@ -719,7 +719,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             var dataLinkRepo = new DataLinkRepository();
             dataLinkRepo.AssertAndEffectuateDataLink<UserDataContract>(id);
 
-            using (var db = new Context(dtn))
+            using (var db = new Context(connectionString))
             {
                 ClearAnyUserReferencesInUniteMessageArchiveItems(id, db);
 

@@ -21,7 +21,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     {
         public virtual UserDataContract GetUserByCallId(string callId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var users = context.Users.Include("DeviceAddresses").Where(u => u.CallId == callId).ToList();
                 if (users.Count == 1)
@@ -36,7 +36,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<UserDataContract> GetUsersByCallId(IEnumerable<string> callIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var users = context.Users
                     .Where(user => callIds.Contains(user.CallId) && user.DeviceAddresses.Count > 0 && (
@@ -51,25 +51,25 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool IsUserNameUnique(string userName)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
                 return !context.Users.Any(x => x.Username.Equals(userName, StringComparison.Ordinal));
         }
 
         public virtual bool IsNumericalUserIdUnique(string numericalUserId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
                 return !context.Users.Any(x => x.NumericalUserId.Equals(numericalUserId, StringComparison.Ordinal));
         }
 
         public virtual bool DoCallIdsCollideWithPrefix(int siteId, params string[] callIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
                 return context.Modules.Any(m => callIds.Any(c => c.StartsWith(m.Prefix)) && m.Prefix != string.Empty && m.Site.Id == siteId);
         }
 
         public virtual bool DoPrefixCollideWithCallIds(string prefix)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
                 return !string.IsNullOrEmpty(prefix) && (context.Users.Any(u => u.CallId.StartsWith(prefix)) || context.MessagingGroups.Any(g => g.CallId.StartsWith(prefix)));
         }
 
@@ -85,7 +85,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         private bool IsCallIdUniqueBase(string callId, int moduleId, int siteId, bool checkDeviceAddresses)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 string centralContactRobinNumber = context.ApplicationSettings.AsNoTracking()
                     .FirstOrDefault(x =>
@@ -152,7 +152,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
             try
             {
-                using (var context = new Context(dtn))
+                using (var context = new Context(connectionString))
                 {
                     if (context.Users.FirstOrDefault(item => item.Username == userName) != null)
                     {
@@ -178,7 +178,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
             try
             {
-                using (var context = new Context(dtn))
+                using (var context = new Context(connectionString))
                 {
                     var userModel = context.Users.FirstOrDefault(item => item.Username == userName);
                     if (userModel != null)
@@ -208,7 +208,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
             try
             {
-                using (var context = new Context(dtn))
+                using (var context = new Context(connectionString))
                 {
                     var userDataContract = context.Users.Include(u => u.Organizations).Where(item => item.Username == userName).Select(u => new UserDataContract
                     {
@@ -240,7 +240,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             try
             {
-                using (var context = new Context(dtn))
+                using (var context = new Context(connectionString))
                 {
                     var userModel = context.Users.Where(u => u.DeviceAddresses.Any(da => da.IsUserMainDeviceAddress && da.DeviceTypeWithCategory.Category.Module.Id == moduleId)).ToList().FirstOrDefault(u => u.CallId.Equals(callId, StringComparison.Ordinal));
                     if (userModel != null)
@@ -262,7 +262,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual bool TryGetUserBySid(string sid, out UserDataContract user)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var userModel = context.Users.FirstOrDefault(item => item.Sid == sid);
                 if (userModel != null)
@@ -279,7 +279,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual UserSearchResultDataContract GetUsersByModule(int moduleId, int index, int batchCount)
         {
             var actualbatchCount = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var all = context.Users
                     .Where(user =>
@@ -298,7 +298,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<UserDataContract> GetUsersByOrganization(int orgId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return context.Users
                     .Include("Organizations")
@@ -312,7 +312,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual UserSearchResultDataContract GetUsersWithoutSite(int index, int batchCount)
         {
             var actualbatchCount = LimitBatchCount(batchCount);
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var all = context.Users
                     .Where(user => user.Site == null).OrderBy(user => user.Id);
@@ -329,7 +329,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UserDataContract AddUser(UserDataContract user, string password)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var userInDb = new User();
 

@@ -32,7 +32,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // reported back as BatchCount.
             var maxBatchCount = LimitBatchCount(batchCount);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The total is counted in its own query before paging, so TotalCount covers every
                 // matching role association and not just the current page.
@@ -79,7 +79,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddUserToOrganization(int userId, int organizationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws if the user or organization id does not exist. Organizations are
                 // included so that the Add operates on the loaded collection.
@@ -94,7 +94,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void AddToOrganizationsToUser(int userId, IEnumerable<int> organizationIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var user = context.Users.Include(u => u.Organizations).Single(item => item.Id == userId);
                 // Except drops ids the user already has and also collapses duplicate ids in the
@@ -112,7 +112,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveUserFromOrganization(int userId, int organizationId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws if either id is unknown. Removing an organization the user does
                 // not belong to changes nothing.
@@ -127,7 +127,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void RemoveOrganizationsFromUser(int userId, IEnumerable<int> organizationIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var user = context.Users.Include(u => u.Organizations).Single(item => item.Id == userId);
                 // Intersect keeps only ids the user actually has, so unknown or unassigned ids are
@@ -147,7 +147,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>list of module category ids</returns>
         public virtual IEnumerable<int> GetMulticastModuleCategoriesByMessagingGroup(int messagingGroupId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The send kind is checked after loading, so an unknown id throws from Single
                 // before this guard is reached.
@@ -178,7 +178,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Data contract of MessagingGroup</returns>
         public virtual MessagingGroupDataContract GetMessagingGroup(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var messagingGroup = context.MessagingGroups
                     .Include(g => g.MessagingGroupUsers)
@@ -248,7 +248,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Data contract of MessagingGroup</returns>
         public virtual MessagingGroupDataContract GetMessagingGroupMinimal(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var messagingGroup = context.MessagingGroups.Single(item => item.Id == id);
 
@@ -263,7 +263,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// <returns>Data contract list of MessagingGroup</returns>
         public virtual IEnumerable<MessagingGroupDataContract> GetMessagingGroupsMinimal(IEnumerable<int> groupIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The ids are materialized once so that the Contains filter translates to an SQL
                 // IN list. An empty input yields an empty result.
@@ -292,7 +292,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var maxBatchCount = LimitBatchCount(batchCount);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var filteredMessagingGroups = context.MessagingGroups.Where(messagingGroup => messagingGroup.Module.Site.Id == siteId);
                 // allFromRange remains a query. It is executed by the conversion below and again
@@ -331,7 +331,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var maxBatchCount = LimitBatchCount(batchCount);
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var filteredMessagingGroups = context.MessagingGroups
                     .Where(messagingGroup => messagingGroup.Module.Id == moduleId)

@@ -107,7 +107,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual UserDataContract GetUser(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var user = AddIncludes(context.Users).FirstOrDefault(u => u.Id == id);
                 if (user != null)
@@ -123,7 +123,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var sqlQuery = "SELECT COUNT(*) FROM [Unite].[Platform].[Users] WHERE CompetenceTitle_Id = @competenceTitleId";
 
-            using (var connection = new SqlConnection(this.dtn))
+            using (var connection = new SqlConnection(this.connectionString))
             {
                 var command = new SqlCommand(sqlQuery, connection);
                 // The id is passed as a parameter, not joined into the SQL text.
@@ -175,7 +175,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual string GetUserCallId(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // No includes are needed because only the scalar CallId is read.
                 var user = context.Users.FirstOrDefault(u => u.Id == id);
@@ -191,7 +191,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual UserDataContract GetUserIfExists(int id)
         {
             UserDataContract user = null;
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var dbUser = AddIncludes(context.Users).FirstOrDefault(u => u.Id == id);
                 if (dbUser != null)
@@ -206,7 +206,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual UserDataContract GetCurrentUserFromDeviceAddressIdIfExists(int deviceAddressId)
         {
             UserDataContract user = null;
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Matches on shared device addresses only, so a user linked through
                 // DeviceAddresses alone is not returned; if several users share the address,
@@ -226,7 +226,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual UserDataContract GetUserImageDataIfExists(int id)
         {
             UserDataContract userDataContract = null;
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // SingleOrDefault throws if more than one user has this id, unlike the
                 // FirstOrDefault lookups elsewhere.
@@ -248,7 +248,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UserSearchResultDataContract GetUsers(int siteId, int index, int batchCount)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var fetchBatchCount = LimitBatchCount(batchCount);
 
@@ -277,7 +277,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UserDataContract GetUserWithoutImagesGroupsAndOrganizations(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var user = AddIncludesExceptGroupsAndOrganizations(context.Users).FirstOrDefault(u => u.Id == id);
                 if (user != null)
@@ -295,7 +295,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual UserDataContract GetUserWithoutGroupsAndDevices(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var user =
                     context.Users.Include(u => u.Site)
@@ -314,7 +314,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UserDataContract GetUserByUserName(string userName)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Only DeviceAddresses is loaded, so the converted user has no related data beyond
                 // that; if user names repeat, the first match is returned.
@@ -330,7 +330,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual string GetUserNameByUser(int id)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var user = context.Users.FirstOrDefault(u => u.Id == id);
                 if (user != null)
@@ -344,7 +344,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual UserDataContract GetUserByuusId(int uusId)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Like GetUserByUserName, only DeviceAddresses is loaded before conversion.
                 var user = context.Users.Include("DeviceAddresses").FirstOrDefault(u => u.UusId == uusId);

@@ -22,7 +22,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		{
 			activeChanged = false;
 
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var workShiftAssignmentTeamRoleCombination = context.WorkShiftAssignmentTeamRoleCombinations
 																	.Include(trc => trc.WorkShift)
@@ -69,7 +69,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual Tuple<WorkShiftAssignmentDataContract, int> AddWorkShiftAssignment(UserDataContract user, TeamDataContract team, DeviceAddressDataContract deviceAddress, RtlsBadgeDataContract rtlsBadge, WorkShiftDataContract workShift)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				// A missing device or badge is passed as id 0.
 				AddWorkShiftAssignment(workShift.Id, user.Id, team.Id, deviceAddress?.Id ?? 0, rtlsBadge?.Id ?? 0, context, out var modelAssignment, out var ownerId);
@@ -81,7 +81,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 		public virtual IEnumerable<WorkShiftAssignmentDataContract> AddWorkShiftAssignments(WorkShiftDataContract workShift, IEnumerable<WorkShiftAssignmentDataContract> assignments)
 		{
 			var assignmentsAdded = new List<WorkShiftAssignment>();
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var workShiftModel = context.WorkShifts.Single(item => item.Id == workShift.Id);
 
@@ -148,7 +148,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual void AddWorkShiftAssignments(int workShiftId, IEnumerable<WorkShiftAssignmentLiteDataContract> workShiftAssignments)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var workShiftAssignmentsList = workShiftAssignments.ToList();
 				// The workShiftId argument is what gets used, and the WorkShiftId on the items is
@@ -187,7 +187,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
 		public virtual Tuple<WorkShiftAssignmentUpdateResultDataContract, int, WorkShiftDataContract> UpdateWorkShiftAssignments(IEnumerable<WorkShiftAssignmentDataContract> workShiftAssignments, bool cascadeDelete, int ownerId = 0)
 		{
-			using (var context = new Context(dtn))
+			using (var context = new Context(connectionString))
 			{
 				var workShiftAssignmentsList = workShiftAssignments.ToList();
 

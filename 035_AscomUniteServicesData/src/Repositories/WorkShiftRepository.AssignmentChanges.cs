@@ -24,7 +24,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             var assignedUsersIds = allUserAssignmentsOnWorkshift.Select(ua => ua.UserId).Distinct().ToList();
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var currentWorkshiftAssignments = context.WorkShiftAssignments.Where(wsa => wsa.WorkShift.Id == workshift.Id).ToList();
                 // Assignments whose user is no longer in the list are removed. An empty list
@@ -97,7 +97,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual System.Tuple<WorkShiftAssignmentOperationResultDataContract, int, WorkShiftDataContract> DeleteWorkShiftAssignment(int id, bool cascadeDelete, int ownerId = 0)
         {
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 var wsaResult = new WorkShiftAssignmentOperationResultDataContract();
 
@@ -164,7 +164,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual (WorkShiftAssignmentDataContract, bool, bool) ChangeWorkShiftAssignmentUserDevice(WorkShiftAssignmentDataContract workShiftAssignment)
         {
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // The final flag is false here and true in the lite overload; its effect is
                 // decided in the shared routine.
@@ -199,7 +199,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                             : new RtlsBadgeDataContract {Id = workShiftAssignmentLite.RtlsBadgeId.Value}
                 };
 
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 ChangeWorkShiftAssignmentUserDeviceCommon(workShiftAssignment, context, out var userChanged, out var deviceChanged, out var workShiftAssignmentModel, true);
 
@@ -218,7 +218,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         public virtual int DisconnectUsersFromSharedExtensionAssignments()
         {
             var disconnectedShifts = 0;
-            using (var context = new Context(this.dtn))
+            using (var context = new Context(this.connectionString))
             {
                 // Only assignments on a shared device whose user differs from the device's own
                 // user are picked, so a second run finds nothing left to change.

@@ -15,7 +15,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     {
         public virtual IEnumerable<WorkShiftAssignmentLiteDataContract> GetWorkShiftAssignmentsLite(IEnumerable<int> ids)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Related entities are included before ToList so the converter can read them after
                 // the context is disposed.
@@ -33,7 +33,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftAssignmentLiteDataContract> GetWorkShiftAssignmentsLiteByWorkShift(int workShiftId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return context.WorkShiftAssignments
                     .Where(workShiftAssignment => workShiftAssignment.WorkShift.Id == workShiftId)
@@ -49,7 +49,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftAssignmentSmallDataContract> GetWorkShiftAssignmentsSmallByWorkShift(int workShiftId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // No navigation properties are included, so the small converter must rely only on
                 // scalar columns.
@@ -63,7 +63,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetWorkShiftAssignmentsByDeviceAddress(int deviceAddressId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return context.WorkShiftAssignments
                     .Where(assignment => assignment.DeviceAddress.Id == deviceAddressId)
@@ -73,7 +73,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftAssignmentLiteDataContract> GetWorkShiftAssignmentsByUserIds(params int[] userIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return context.WorkShiftAssignments
                     .Where(assignment => userIds.Contains(assignment.User.Id))
@@ -86,7 +86,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftAssignmentDataContract> GetWorkShiftAssignmentsByUserOrDeviceAddresses(int userId, int[] deviceAddressIds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return context.WorkShiftAssignments
                     .Where(assignment => deviceAddressIds.Contains(assignment.DeviceAddress.Id) || assignment.User.Id == userId)
@@ -98,7 +98,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftLiteDataContract> GetWorkShiftsByBusyTeam(int teamId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // First throws when no team has teamId, unlike the FirstOrDefault checks elsewhere
                 // in this class.
@@ -132,7 +132,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftAssignmentLiteDataContract> GetExternalWorkShiftAssignmentsLite(int workShiftId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return context.WorkShiftAssignments
                     .Where(workShiftAssignment => workShiftAssignment.OwnerId != 0 && workShiftAssignment.WorkShift.Id == workShiftId)
@@ -145,7 +145,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual Tuple<WorkShiftAssignmentLiteDataContract, int> AddWorkShiftAssignmentLite(int workShiftId, int userId, int teamId, int deviceAddressId, int rtlsBadgeId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 WorkShiftAssignment assignment;
                 int activeWorkShiftChangedId;
@@ -158,7 +158,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual Tuple<IEnumerable<WorkShiftAssignmentLiteDataContract>, int> AddWorkShiftAssignmentsLite(int workShiftId, IEnumerable<WorkShiftAssignmentLiteDataContract> workShiftAssignments)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws when no work shift has workShiftId.
                 var workShift = context.WorkShifts.Single(item => item.Id == workShiftId);
@@ -198,7 +198,7 @@ namespace Ascom.Unite.Services.Data.Repositories
             // workShiftId and userAssignmentVersion are only set on success.
             activeChanged = false;
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
 				var workShiftAssignment = context.WorkShiftAssignments.Include(wsa => wsa.WorkShift).FirstOrDefault(item => item.Id == workShiftAssignmentId);
 

@@ -34,7 +34,7 @@ namespace Ascom.Unite.Services.Data.Repositories
                 throw new ArgumentException($"All work shift assignments must have the same owner! work shift: {workshift.Id}, owners: {assignmentOwnerIds.ToString((id) => id.ToString())}");
             }
 
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Single throws when no shift has this id, so the null check below never runs.
                 var dbWorkshift = context.WorkShifts.Single(item => item.Id == workshift.Id);

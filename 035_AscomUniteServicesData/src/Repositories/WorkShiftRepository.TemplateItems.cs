@@ -18,7 +18,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
         #region AssignmentArea work shifts
 
         public virtual void ClearWorkShiftAssignments(int workShiftId) {
-            using (var context = new Context(dtn)) {
+            using (var context = new Context(connectionString)) {
                 // Single throws when the shift does not exist, so an unknown id fails before
                 // anything is changed.
                 var workShift = context.WorkShifts.Single(item => item.Id == workShiftId);
@@ -39,7 +39,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
         }
 
         public virtual IEnumerable<WorkShiftTemplateItemDataContract> GetWorkShiftTemplateItems(int assignmentAreaId) {
-            using (var context = new Context(dtn)) {
+            using (var context = new Context(connectionString)) {
                 return context.WorkShiftTemplateItems.Where(wsti => wsti.AssignmentArea.Id == assignmentAreaId).ToList().Select(item  => {
                     return WorkShiftTemplateItemConverter.Convert(item);
                 }).ToList();
@@ -47,7 +47,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
         }
 
         public virtual IEnumerable<WorkShiftTemplateItemDataContract> GetWorkShiftTemplateItemsBySite(int siteId) {
-            using (var context = new Context(dtn)) {
+            using (var context = new Context(connectionString)) {
                 return context.WorkShiftTemplateItems.Where(wsti => wsti.AssignmentArea.Organizations.Any() && 
                     wsti.AssignmentArea.Organizations.FirstOrDefault().Site.Id == siteId).ToList().Select(item => {
                     return WorkShiftTemplateItemConverter.Convert(item);
@@ -57,7 +57,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
 
         public virtual IEnumerable<WorkShiftTemplateItemDataContract> AddWorkShiftTemplateItems(int assignmentAreaId, IEnumerable<WorkShiftTemplateItemDataContract> workShiftTemplateItems) {
             var addedItems = new List<WorkShiftTemplateItem>();
-            using (var context = new Context(dtn)) {
+            using (var context = new Context(connectionString)) {
                 var assignmentArea = context.AssignmentAreas.Single(area => area.Id == assignmentAreaId);
                 foreach (var workShiftTemplateItem in workShiftTemplateItems as IList<WorkShiftTemplateItemDataContract> ?? workShiftTemplateItems.ToList()) {
                     var item = new WorkShiftTemplateItem();
@@ -100,7 +100,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
                 throw new ArgumentException("All work shift template items must come from the same assignment area!");
             }
         
-            using (var context = new Context(dtn)) {
+            using (var context = new Context(connectionString)) {
                 var assignmentAreaId = assignmentAreaIdList[0];
                 var dynamicShifts = context.WorkShifts.Where(shift => shift.AssignmentArea.Id == assignmentAreaId && shift.WorkShiftKind == WorkShiftKindEnum.Dynamic)
                     .OrderBy(shift => shift.Start).ToList();
@@ -166,7 +166,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
                 throw new ArgumentException("All work shift template items must come from the same assignment area!");
             }
         
-            using (var context = new Context(dtn)) {
+            using (var context = new Context(connectionString)) {
                 var assignmentAreaId = assignmentAreaIdList[0];
                 // Unlike the update path, this query leaves out shifts that have already started,
                 // so an active or past shift is never deleted here.
@@ -203,7 +203,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
         }
 
         public virtual bool CheckAssignmentAreaHasWorkShifts(int assignmentAreaId, DateTime checkFrom) {
-            using (var context = new Context(dtn)) {
+            using (var context = new Context(connectionString)) {
                 var assignmentArea = context.AssignmentAreas.Single(area => area.Id == assignmentAreaId);
                 // For the Static strategy this looks for dynamic shifts from checkFrom onward; for
                 // any other strategy it looks for non-base static shifts, and checkFrom is
@@ -221,7 +221,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
         /// returns 3.
         /// </summary>
         public virtual int GetPositionRelativeToActiveWorkShift(int workShiftId, int assignmentAreaId) {
-            using (var context = new Context(dtn)) {
+            using (var context = new Context(connectionString)) {
                 var workShift = context.WorkShifts.Where(item => item.AssignmentArea.Id == assignmentAreaId && item.WorkShiftKind == WorkShiftKindEnum.Dynamic).Single(item => item.Id == workShiftId);
                 // SingleOrDefault throws if more than one dynamic shift in the area is active.
                 var activeWorkShift = context.WorkShifts.Where(item => item.AssignmentArea.Id == assignmentAreaId && item.WorkShiftKind == WorkShiftKindEnum.Dynamic).SingleOrDefault(item => item.IsActive);
@@ -245,7 +245,7 @@ namespace Ascom.Unite.Services.Data.Repositories {
         }
 
         public virtual IEnumerable<WorkShiftDataContract> GetPastWorkshifts(int assignmentAreaId, DateTime beforeWhen) {
-            using (var context = new Context(dtn)) {
+            using (var context = new Context(connectionString)) {
                 var workShifts = context.WorkShifts.Where(ws => ws.AssignmentArea.Id == assignmentAreaId && ws.WorkShiftKind == WorkShiftKindEnum.Dynamic)
                     .OrderBy(ws => ws.Start).ToList();
                 // Past shifts are whatever WhithoutPastShifts drops for beforeWhen; the list is

@@ -122,7 +122,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         private void UpdateUserAssignmentsForTeams(WorkShift workShift)
         {
             int areaWorkShiftId = workShift.AssignmentArea.Id;
-            using (var ctx = new Context(dtn))
+            using (var ctx = new Context(connectionString))
             {
                 var userAssignments = ctx.UserAssignments.Where(item => item.WorkShift.Id == workShift.Id);
 

@@ -19,7 +19,7 @@ namespace Ascom.Unite.Services.Data.Repositories
     {
         public virtual WorkShiftResultDataContract GetWorkShifts(int index, int batchCount = 100)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The requested page size is capped at BatchLimit, and the capped value is what is
                 // reported back as BatchCount.
@@ -44,7 +44,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftAssignmentDataContract> GetTeamAssignments(int teamId, int workShiftId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 return context.WorkShiftAssignments.Where(assignment => assignment.WorkShift.Id == workShiftId && assignment.Team.Id == teamId).ToList()
                     .Select(item => WorkShiftAssignmentConverter.Convert(item)).ToList();
@@ -53,7 +53,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual WorkShiftDataContract AddWorkShift(WorkShiftDataContract workShift)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 WorkShift entity = new WorkShift();
                 WorkShiftConverter.Populate(entity, workShift);
@@ -74,7 +74,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual WorkShiftDataContract UpdateWorkShift(WorkShiftDataContract workShift)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 WorkShift entity = context.WorkShifts.Single(item => item.Id == workShift.Id);
 
@@ -95,7 +95,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual WorkShiftDataContract UpdateWorkShiftLite(WorkShiftLiteDataContract workShift)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 WorkShift entity = context.WorkShifts.Single(item => item.Id == workShift.Id);
 
@@ -113,7 +113,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual void DeleteWorkShift(int id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Assignments are removed first because they reference the shift; deleting the
                 // shift row on its own would leave them pointing at a missing shift.
@@ -132,7 +132,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual void ActivateWorkShift(int id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 WorkShift shift = context.WorkShifts.Single(item => item.Id == id);
 
@@ -159,7 +159,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual WorkShiftAssignmentDataContract GetWorkShiftAssignment(int id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Single throws when no assignment has this id.
                 return
@@ -171,7 +171,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftAssignmentDataContract> GetWorkShiftAssignmentsBySite(int siteId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Assignments whose User has no site, or no user, do not match the site id and are
                 // left out.
@@ -182,7 +182,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftAssignmentDataContract> GetWorkShiftAssignments(IEnumerable<int> ids)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // The related entities are loaded eagerly so the conversion, which runs after
                 // ToList, can read them without lazy loading.
@@ -199,7 +199,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftAssignmentDataContract> GetWorkShiftAssignmentsByWorkShift(int workShiftId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 // Deep includes pull in users' devices, availability and organisations up front,
                 // so converting many assignments does not issue a query per assignment.
@@ -226,7 +226,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual WorkShiftAssignmentLiteDataContract GetWorkShiftAssignmentLite(int id)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 return
                     WorkShiftAssignmentConverter.ConvertToLite(
@@ -242,7 +242,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftAssignmentLiteDataContract> GetWorkShiftAssignmentsLiteBySite(int siteId)
         {
-            using (Context context = new Context(dtn))
+            using (Context context = new Context(connectionString))
             {
                 return context.WorkShiftAssignments
                     .Include(wsa => wsa.WorkShift) // For null check

@@ -28,7 +28,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual WorkShiftDataContract GetWorkShift(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dbWorkShift = context.WorkShifts.Find(id);
                 if (dbWorkShift == null)
@@ -47,7 +47,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual WorkShiftLiteDataContract GetWorkShiftLite(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dbWorkShift = context.WorkShifts.Find(id);
                 if (dbWorkShift == null)
@@ -64,7 +64,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual WorkShiftDataContract GetWorkShiftWithOutLength(int id)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dbWorkShift = context.WorkShifts.Find(id);
                 if (dbWorkShift == null)
@@ -78,7 +78,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftDataContract> GetWorkShiftsByDate(int assignmentAreaId, DateTime startDate, DateTime endDate)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var result = context.WorkShifts
                     .Where(shift => shift.AssignmentArea.Id == assignmentAreaId && shift.Start >= startDate && shift.Start < endDate && shift.WorkShiftKind == WorkShiftKindEnum.Dynamic)
@@ -91,7 +91,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public int GetWorkShiftIdFromWorkShiftTemplateItemIdAndDate(int workShiftTemplateItemId, DateTime date)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Throws InvalidOperationException when the template item or the generated shift
                 // does not exist.
@@ -106,7 +106,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftDataContract> GetWorkShiftsBySite(int siteId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var listShiftsDataContracts = context.WorkShifts
                     .Where(shift => shift.AssignmentArea.Organizations.Any() &&
@@ -127,7 +127,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftDataContract> GenerateAndGetWorkShiftsByDate(int assignmentAreaId, DateTime startDate, DateTime endDate, bool withCleaning)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dataContracts = GenerateWorkShiftsByDate(assignmentAreaId, startDate, endDate, withCleaning, context).Select(o => WorkShiftConverter.Convert(o)).ToList();
 
@@ -137,7 +137,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<WorkShiftLiteDataContract> GenerateAndGetWorkShiftsLiteByDate(int assignmentAreaId, DateTime startDate, DateTime endDate, bool withCleaning)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // The list is materialized before the context is disposed because the conversion
                 // may read navigation properties.
@@ -151,7 +151,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public IEnumerable<WorkShiftDataContract> GetWorkShiftsByWorkShiftKinds(int assignmentAreaId, IEnumerable<WorkShiftKindDataContract> workShiftKinds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // Deferred projection; EF translates Contains on the materialized int sequence
                 // into an IN clause.
@@ -175,7 +175,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual WorkShiftDataContract GetBaseWorkShiftByAssignmentArea(int assignmentAreaId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // SingleOrDefault throws if an area has more than one base shift, so at most one
                 // base shift per area is expected.
@@ -189,7 +189,7 @@ namespace Ascom.Unite.Services.Data.Repositories
         /// </summary>
         public virtual WorkShiftDataContract GetActiveWorkShiftByAssignmentArea(int assignmentAreaId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dbAssignmentArea = context.AssignmentAreas.Find(assignmentAreaId);
                 if (dbAssignmentArea == null)
@@ -211,7 +211,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public IEnumerable<WorkShiftLiteDataContract> GetWorkShiftsLiteByWorkShiftKinds(int assignmentAreaId, IEnumerable<WorkShiftKindDataContract> workShiftKinds)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var workShiftKindInts = workShiftKinds.Select(wsk => (int)wsk);
                 return context.WorkShifts
@@ -225,7 +225,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual WorkShiftLiteDataContract GetBaseWorkShiftLiteByAssignmentArea(int assignmentAreaId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var workShift = context.WorkShifts.SingleOrDefault(shift => shift.AssignmentArea.Id == assignmentAreaId && shift.IsBase);
                 return workShift != null ? WorkShiftConverter.ConvertLite(workShift) : null;
@@ -234,7 +234,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual WorkShiftLiteDataContract GetActiveCurrentOrFirstWorkShiftLiteByAssignmentArea(int assignmentAreaId)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 var dbAssignmentArea = context.AssignmentAreas.Find(assignmentAreaId);
                 if (dbAssignmentArea == null)
@@ -287,7 +287,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
         public virtual IEnumerable<int> GetActiveWorkShiftIdsByWorkShiftIds(int[] workShiftIds, bool includeBase)
         {
-            using (var context = new Context(dtn))
+            using (var context = new Context(connectionString))
             {
                 // An empty id array yields an empty list. Base shifts are excluded unless
                 // includeBase is true.
