@@ -31,13 +31,13 @@ namespace Ascom.Unite.ServiceApplicationProtocol
 
         public override string ToString()
         {
-            XDocument temp = new XDocument();
-            ToXml(temp);
+            XDocument document = new XDocument();
+            ToXml(document);
             using (MemoryStream ms = new MemoryStream())
             {
                 using (StreamWriter writer = new StreamWriter(ms, new UTF8Encoding(false)))
                 {
-                    temp.Save(writer, SaveOptions.DisableFormatting);
+                    document.Save(writer, SaveOptions.DisableFormatting);
                 }
 
                 return Encoding.UTF8.GetString(ms.ToArray());
@@ -74,17 +74,17 @@ namespace Ascom.Unite.ServiceApplicationProtocol
         {
             string uspClass = usp.Class;
             var uspClassSplit = uspClass.Split(new[] { '+' });
-            XElement tempElement = rootElement;
+            XElement currentElement = rootElement;
             for (int i = 1; i < uspClassSplit.Length; i++)
             {
-                XElement next = tempElement.Element(uspClassSplit[i]);
+                XElement next = currentElement.Element(uspClassSplit[i]);
                 if (next == null)
                     throw new ArgumentException("Unable to find matching xml structure for the class '" + uspClass +
                                                 "', could not locate '" + uspClassSplit[i] + "'");
-                tempElement = next;
+                currentElement = next;
             }
 
-            return tempElement;
+            return currentElement;
         }
     }
 }

@@ -217,16 +217,16 @@ namespace Ascom.Unite.ServiceApplicationProtocol
             uspElement.SetAttributeValue("type", "message");
             uspElement.SetAttributeValue("class", uspClass);
             var uspClassSplit = uspClass.Split(new[] { '+' });
-            XElement tempElement = uspElement;
+            XElement currentElement = uspElement;
             for (int i = 1; i < uspClassSplit.Length; i++)
             {
                 var nextElement = new XElement(uspClassSplit[i]);
                 nextElement.SetAttributeValue("type", "class");
-                tempElement.Add(nextElement);
-                tempElement = nextElement;
+                currentElement.Add(nextElement);
+                currentElement = nextElement;
             }
 
-            return tempElement;
+            return currentElement;
         }
 
         internal static T GetAttributeOfType<T>(this Enum enumVal) where T : Attribute
