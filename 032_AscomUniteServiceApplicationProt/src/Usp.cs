@@ -54,8 +54,7 @@ namespace Ascom.Unite.ServiceApplicationProtocol
 
         public static Usp Parse(string value)
         {
-            XDocument tempDoc = XDocument.Parse(value, LoadOptions.None);
-            return Parse(tempDoc.Root);
+            return Parse(XDocument.Parse(value, LoadOptions.None).Root);
         }
 
         public static Usp Parse(XElement value)
