@@ -31,8 +31,7 @@ namespace Ascom.Unite.Services.Commands.QueryResults
         {
             var retVal = new StringBuilder("{ ");
             // Count() enumerates SourceNeeds, so a lazy sequence is evaluated here.
-            var tc = $"TC: {TotalCount} BC: {BatchCount} I: {Index} UC: {SourceNeeds?.Count() ?? 0}";
-            retVal.Append(tc);
+            retVal.Append($"TC: {TotalCount} BC: {BatchCount} I: {Index} UC: {SourceNeeds?.Count() ?? 0}");
             retVal.Append(" }");
             return retVal.ToString();
         }
