@@ -24,8 +24,8 @@ namespace Ascom.Unite.Services.Commands.QueryResults
         /// </summary>
         public RelationalMapQueryResult(ICollection<RelationalMapContract> relationalMaps)
         {
-            // Status is set to 0 explicitly for a result built from a list of maps.
-            this.Status = 0;
+            // Status is set to Success explicitly for a result built from a list of maps.
+            this.Status = OperationStatus.Success;
             this.RelationalMaps = relationalMaps;
         }
 
