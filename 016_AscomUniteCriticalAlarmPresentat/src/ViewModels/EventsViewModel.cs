@@ -841,11 +841,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 // Status values 101, 103 and 108 each select their own text, and any other value
                 // uses the generic text. The status itself is passed as format argument {0}.
                 var faultText =
-                    moduleOperationException.Detail.OperationStatus == 101
+                    moduleOperationException.Detail.OperationStatus == ModuleOperationStatus.ModuleUsedByOtherServer
                         ? this.resourceManager.GetStringSafe("IntegrationsViewModel_ModuleOperationServiceFault_OtherConnected")
-                        : moduleOperationException.Detail.OperationStatus == 103
+                        : moduleOperationException.Detail.OperationStatus == ModuleOperationStatus.InternalErrorServerModuleNotAvailable
                             ? this.resourceManager.GetStringSafe("IntegrationsViewModel_ModuleOperationServiceFault_InternalError")
-                            : moduleOperationException.Detail.OperationStatus == 108
+                            : moduleOperationException.Detail.OperationStatus == ModuleOperationStatus.SerialNumberLimitReached
                                 ? this.resourceManager.GetStringSafe("IntegrationsViewModel_ModuleOperationServiceFault_CapacityLimitReached")
                                 : this.resourceManager.GetStringSafe("IntegrationsViewModel_ModuleOperationServiceFault_Generic");
 
