@@ -22,12 +22,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
     {
         #region Methods
 
-        private void GetLocationOrgs(OrganizationModel integrationOrganization, List<OrganizationModel> locationOrgs, ObservableCollection<OrganizationModel> integrationOrganizations, IEnumerable<OrganizationGuiModel> tempOrganizations)
+        private void GetLocationOrgs(OrganizationModel integrationOrganization, List<OrganizationModel> locationOrgs, ObservableCollection<OrganizationModel> integrationOrganizations, IEnumerable<OrganizationGuiModel> allOrganizations)
         {
             // The parent is looked up anywhere in the full organization tree, not only among the
             // top-level nodes, and converted into a new model so its children can be rewritten
             // without touching the source tree.
-            var parentOrganization = tempOrganizations.SelectMany(item => item.FlattenHierarchy(model => model.Organizations))
+            var parentOrganization = allOrganizations.SelectMany(item => item.FlattenHierarchy(model => model.Organizations))
                                         .Where(item => item.Id == integrationOrganization.ParentId)
                                         .Select(OrganizationGuiConverter.Convert)
                                         .FirstOrDefault();
@@ -97,7 +97,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 }
                 // Otherwise climb one level, with the parent (now holding this node) as the node
                 // to attach, until an existing ancestor or a root is reached.
-                GetLocationOrgs(parentOrganization, locationOrgs, integrationOrganizations, tempOrganizations);
+                GetLocationOrgs(parentOrganization, locationOrgs, integrationOrganizations, allOrganizations);
             }
 
             // No parent found means this node is a root; it is appended to the location list

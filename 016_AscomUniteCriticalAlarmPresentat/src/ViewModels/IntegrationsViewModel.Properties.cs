@@ -477,8 +477,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     // one exists, the message shows both the overall usage and this integration's
                     // share. For example, with 50 total and 8 left: "42 out of 50 licenses used in
                     // all integrations." plus this integration's allocated count.
-                    List<IntegrationUiModel> tmp = integrationCollection.Where(i => i.Kind.Equals(selectedIntegration.Kind)).ToList();
-                    if (tmp.Count() > 1)
+                    List<IntegrationUiModel> integrationsOfSameKind = integrationCollection.Where(i => i.Kind.Equals(selectedIntegration.Kind)).ToList();
+                    if (integrationsOfSameKind.Count() > 1)
                     {
                         LicenseFeedbackMessageMargin = MultipleIntegrationLicenseFeedbackMessageMargin;
                         LicenseFeedbackMessage = string.Format(
