@@ -130,7 +130,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 return;
             }
 
-            var tempOrgs = organizations;
             // The current tree is converted into fresh models, extended, then converted back and
             // sorted, so the bound collection is rebuilt from the result instead of being edited
             // in place.
@@ -143,7 +142,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     LocationOrgs.Add(OrganizationGuiConverter.Convert(x));
                 });
 
-            GetLocationOrgs(organization, LocationOrgs, SelectedIntegration.Organizations, tempOrgs);
+            GetLocationOrgs(organization, LocationOrgs, SelectedIntegration.Organizations, organizations);
 
             SortIntegrationOrganizations(LocationOrgs.Select(OrganizationGuiConverter.Convert));
         }

@@ -175,8 +175,7 @@ public partial class TelligenceLocationMappingViewModel : BindableBase
 
         foreach (var item in listOfLocationTypesInUse)
         {
-            var item1 = item;
-            var categoryLocations = locationFlatternList.Where(x => x.Type == item1).ToList();
+            var categoryLocations = locationFlatternList.Where(x => x.Type == item).ToList();
 
             int countOfUnmappedItems = 0;
             var itemsUnmappedBuilder = string.Empty;
