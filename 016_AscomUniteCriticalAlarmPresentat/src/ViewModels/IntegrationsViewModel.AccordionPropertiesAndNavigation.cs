@@ -794,7 +794,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         /// <summary>
         /// Event Handler for RtlsEhrView Component For indicating LoadingCompleted event
         /// </summary>
-        public void EhrIntegrationLoadingCompleted(bool obj)
+        public void EhrIntegrationLoadingCompleted(bool loadingCompleted)
         {
             // Clearing this busy key re-enables the EHR dirty check in OnConfirmNavigation. The
             // argument is not used.

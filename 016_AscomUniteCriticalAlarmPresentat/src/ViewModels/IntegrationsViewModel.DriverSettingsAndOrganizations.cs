@@ -68,8 +68,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         /// <summary>
         /// Called when an integration event is added.
         /// </summary>
-        /// <param name="obj">The object.</param>
-        private void OnIntegrationEventAdded(NotificationData obj)
+        /// <param name="data">The notification data.</param>
+        private void OnIntegrationEventAdded(NotificationData data)
         {
             this.RefreshEvents();
             this.RefreshCatchNetProcedures();
@@ -99,8 +99,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
         /// <summary>
         /// Called when an integration event is deleted.
         /// </summary>
-        /// <param name="obj">The object.</param>
-        private void OnIntegrationEventDeleted(NotificationData obj)
+        /// <param name="data">The notification data.</param>
+        private void OnIntegrationEventDeleted(NotificationData data)
         {
             this.RefreshEvents();
             this.RefreshCatchNetProcedures();

@@ -59,11 +59,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
         /// </summary>
         public DelegateCommand<DelayFilterEntryViewModel> ClearCommand { get; private set; }
 
-        private void Clear(DelayFilterEntryViewModel obj)
+        private void Clear(DelayFilterEntryViewModel entry)
         {
             // Only the text is cleared; the delay keeps its value, and an entry left with empty
             // text is dropped by the parent's CleanUp before save.
-            obj.FilterText = string.Empty;
+            entry.FilterText = string.Empty;
         }
 
         private bool CanClear(DelayFilterEntryViewModel arg)

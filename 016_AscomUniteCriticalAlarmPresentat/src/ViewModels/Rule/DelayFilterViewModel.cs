@@ -157,17 +157,17 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
         /// Check if the delayfilter viewmodel can be edited, and in that case make
         /// a copy of the current viewmodel, enable edit for the node, and add a new empty tag entry
         /// </summary>
-        /// <param name="obj">
-        /// The obj.
+        /// <param name="node">
+        /// The node.
         /// </param>
-        protected override void Edit(RouteNodeViewModel obj)
+        protected override void Edit(RouteNodeViewModel node)
         {
             // Base first leaves edit mode on; the snapshot is taken before the blank entry is
             // added so it does not include that entry.
-            base.Edit(obj);
+            base.Edit(node);
 
             // keep a copy of the viewmodel in case of cancel + preserve the underlying model in an unedited state
-            this.OriginalModel = new DelayFilterViewModel((DelayFilterViewModel)obj);
+            this.OriginalModel = new DelayFilterViewModel((DelayFilterViewModel)node);
             // A blank trailing row gives the user somewhere to type a new entry.
             this.FilterEntries.Add(new DelayFilterEntryViewModel());
         }

@@ -24,10 +24,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
         /// </summary>
         public DelegateCommand<FilterEntryViewModel> ClearCommand { get; private set; }
 
-        private void Clear(FilterEntryViewModel obj)
+        private void Clear(FilterEntryViewModel entry)
         {
             // The emptied entry is removed by the parent's CleanUp when the node is saved.
-            obj.FilterText = string.Empty;
+            entry.FilterText = string.Empty;
         }
 
         private bool CanClear(FilterEntryViewModel arg)

@@ -249,17 +249,17 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
         /// Check if the viewmodel can be edited, and in that case make
         /// a copy of the current viewmodel, enable edit for the node, and add a new empty filter entry
         /// </summary>
-        /// <param name="obj">
-        /// The obj.
+        /// <param name="node">
+        /// The node.
         /// </param>
-        protected override void Edit(RouteNodeViewModel obj)
+        protected override void Edit(RouteNodeViewModel node)
         {
             // The snapshot is taken after base.Edit but before the blank row is added, so the
             // blank row is not captured.
-            base.Edit(obj);
+            base.Edit(node);
 
             // keep a copy of the viewmodel if edit is cancelled
-            this.OriginalModel = new GroupFilterViewModel((GroupFilterViewModel)obj);
+            this.OriginalModel = new GroupFilterViewModel((GroupFilterViewModel)node);
             // Adds the trailing blank row used to type a new entry.
             this.FilterEntries.Add(new FilterEntryViewModel());
         }

@@ -199,14 +199,14 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
         /// <summary>
         /// Copy the viewmodel for entering cancel mode and enable view in edit mode
         /// </summary>
-        /// <param name="obj">
-        /// The obj.
+        /// <param name="node">
+        /// The node.
         /// </param>
-        protected override void Edit(RouteNodeViewModel obj)
+        protected override void Edit(RouteNodeViewModel node)
         {
             // keep a copy of the viewmodel in case of cancel is pressed
-            this.OriginalModel = new ImageRequestViewModel((ImageRequestViewModel)obj);
-            base.Edit(obj);
+            this.OriginalModel = new ImageRequestViewModel((ImageRequestViewModel)node);
+            base.Edit(node);
         }
 
         /// <summary>

@@ -139,16 +139,16 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
         /// <summary>
         /// Copy the current viewmodel if user enters cancel mode and enable view for editing
         /// </summary>
-        /// <param name="obj">
-        /// The obj.
+        /// <param name="node">
+        /// The node.
         /// </param>
-        protected override void Edit(RouteNodeViewModel obj)
+        protected override void Edit(RouteNodeViewModel node)
         {
             // The snapshot is taken before the blank row is appended, so that row is left out.
-            base.Edit(obj);
+            base.Edit(node);
 
             // keep a copy of the viewmodel in case cancel is pressed
-            this.OriginalModel = new PassFilterViewModel((PassFilterViewModel)obj);
+            this.OriginalModel = new PassFilterViewModel((PassFilterViewModel)node);
             this.FilterEntries.Add(new FilterEntryViewModel());
         }
 

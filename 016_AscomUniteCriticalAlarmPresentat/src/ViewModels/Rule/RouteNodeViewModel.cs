@@ -80,13 +80,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
 
         /// <summary>
         /// Event handler for the route node edit action
-        /// <param name="obj">The route node view model</param>
+        /// <param name="node">The route node view model</param>
         /// </summary>
-        public void NodeEditEvent(RouteNodeViewModel obj)
+        public void NodeEditEvent(RouteNodeViewModel node)
         {
             // DisableEdit is false only when another node has entered edit mode; any other event,
             // including this node's own, sets it to true.
-            if (obj != this && obj.CanEdit == false)
+            if (node != this && node.CanEdit == false)
             {
                 this.DisableEdit = false;
             }
@@ -204,10 +204,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
         /// <summary>
         /// Saves the current node view model.
         /// </summary>
-        /// <param name="obj">
-        /// The obj.
+        /// <param name="node">
+        /// The node.
         /// </param>
-        protected virtual void Save(RouteNodeViewModel obj)
+        protected virtual void Save(RouteNodeViewModel node)
         {
             // Leaves edit mode before the service call, so the node is not editable while the save
             // is in progress.
@@ -219,7 +219,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
 
             // The continuation runs on the captured UI context, so a UI synchronization context is
             // required when Save is called.
-            this.ruleManagementFacade.UpdateRouteNode(obj.Convert()).ContinueWith(
+            this.ruleManagementFacade.UpdateRouteNode(node.Convert()).ContinueWith(
                 task =>
                     {
                         // After a failure the node is still out of edit mode and the commands are
@@ -269,12 +269,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
         /// <summary>
         /// Cancel the current view model mode and revert to old state.
         /// </summary>
-        /// <param name="obj">
-        /// The obj.
+        /// <param name="node">
+        /// The node.
         /// </param>
-        protected virtual void Cancel(RouteNodeViewModel obj)
+        protected virtual void Cancel(RouteNodeViewModel node)
         {
-            obj.Restore(this.OriginalModel);
+            node.Restore(this.OriginalModel);
             this.SaveCommand.RaiseCanExecuteChanged();
             this.EditCommand.RaiseCanExecuteChanged();
             this.CancelCommand.RaiseCanExecuteChanged();
@@ -299,10 +299,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
         /// <summary>
         /// Enter edit mode for the current viewmodel.
         /// </summary>
-        /// <param name="obj">
-        /// The obj.
+        /// <param name="node">
+        /// The node.
         /// </param>
-        protected virtual void Edit(RouteNodeViewModel obj)
+        protected virtual void Edit(RouteNodeViewModel node)
         {
             // Setting CanEdit publishes the edit event, so the other nodes update their
             // DisableEdit.

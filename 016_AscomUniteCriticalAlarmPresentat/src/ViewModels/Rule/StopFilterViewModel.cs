@@ -106,13 +106,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Rule
             Mapper.Map(((StopFilterViewModel)viewModel).FilterEntries, FilterEntries);
         }
 
-        protected override void Edit(RouteNodeViewModel obj)
+        protected override void Edit(RouteNodeViewModel node)
         {
-            base.Edit(obj);
+            base.Edit(node);
 
             // The snapshot is taken before the blank entry is appended, so undo does not restore
             // it.
-            this.OriginalModel = new StopFilterViewModel((StopFilterViewModel)obj);
+            this.OriginalModel = new StopFilterViewModel((StopFilterViewModel)node);
             this.FilterEntries.Add(new FilterEntryViewModel());
         }
 
