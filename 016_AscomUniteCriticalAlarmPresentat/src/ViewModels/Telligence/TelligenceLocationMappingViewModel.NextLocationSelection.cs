@@ -128,12 +128,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 // A root is a location whose parent is not in the loaded set for the same module,
                 // so ids are matched by SourceId together with Module.Id. Example: parent 7 of
                 // module 2 is a root parent if no location of module 2 has SourceId 7.
-                var res = telligenceLocations.Where(a => telligenceLocations.All(b => b.SourceId != a.ParentSourceId || b.Module.Id != a.Module.Id)).ToList();
+                var rootLocations = telligenceLocations.Where(a => telligenceLocations.All(b => b.SourceId != a.ParentSourceId || b.Module.Id != a.Module.Id)).ToList();
 
                 // If every location has a loaded parent (a cycle), the default parent id 0 is
                 // kept, so only locations whose parent is 0 become roots.
-                if (res.Any())
-                    ParentSourceIds = res.Select(l => l.ParentSourceId).Distinct().ToArray();
+                if (rootLocations.Any())
+                    ParentSourceIds = rootLocations.Select(l => l.ParentSourceId).Distinct().ToArray();
 
                 telligenceLocationsReferenceList.Clear();
                 // The reference list is built before the sort below, so it follows the source
@@ -170,10 +170,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
             {
                 var ParentSourceIds = new[] { 0 };
 
-                var res = telligenceLocations.Where(a => telligenceLocations.All(b => b.SourceId != a.ParentSourceId || b.Module.Id != a.Module.Id)).ToList();
+                var rootLocations = telligenceLocations.Where(a => telligenceLocations.All(b => b.SourceId != a.ParentSourceId || b.Module.Id != a.Module.Id)).ToList();
 
-                if (res.Any())
-                    ParentSourceIds = res.Select(l => l.ParentSourceId).Distinct().ToArray();
+                if (rootLocations.Any())
+                    ParentSourceIds = rootLocations.Select(l => l.ParentSourceId).Distinct().ToArray();
 
                 telligenceLocationsReferenceList.Clear();
                 BuildTreeViewReferenceList(telligenceLocations, null, ParentSourceIds);

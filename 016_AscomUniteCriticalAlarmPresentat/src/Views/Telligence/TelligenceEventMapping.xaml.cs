@@ -224,26 +224,26 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Views.Telligence
         private void UniteTelligenceMaps_OnMouseEnter(object sender, MouseEventArgs e)
         {
             //Setup text on hover of map node over row
-            var targetDataContext1 = (sender as FrameworkElement)?.DataContext as TelligenceDeptMappingModel;
-            if (targetDataContext1 == null)
+            var targetMapping = (sender as FrameworkElement)?.DataContext as TelligenceDeptMappingModel;
+            if (targetMapping == null)
             {
                 return;
             }
 
             // Rows that already have a remote id are mapped, so no hint is shown for them.
-            if(!string.IsNullOrEmpty(targetDataContext1.RemoteId))
+            if(!string.IsNullOrEmpty(targetMapping.RemoteId))
             {
                 return;
             }
             
             string mapText;
-            if (!targetDataContext1.AllowMapping)
+            if (!targetMapping.AllowMapping)
             {
                 mapText = resourceManager.GetStringSafe("Integration.Event.Cannot.Be.Mapped");
             }
             else if (ViewModel.SelectedTelligenceEvent != null)
             {
-                var mapToGroup = targetDataContext1.Group;
+                var mapToGroup = targetMapping.Group;
                 var mapFrom = ViewModel.SelectedTelligenceEvent.RemoteName;
                 // Example text: "Click to map Bed exit to Ward 3."
                 mapText = $"Click to map {mapFrom} to {mapToGroup}.";
