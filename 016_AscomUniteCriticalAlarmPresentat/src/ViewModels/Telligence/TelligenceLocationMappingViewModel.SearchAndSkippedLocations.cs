@@ -167,8 +167,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 {
                     if (item.IsSkipped)
                     {
-                        var loc1 = item;
-                        this.TelligenceLocationsList.RemoveWhere(x => x.Id == loc1.Id && x.ModuleId == loc1.ModuleId);
+                        this.TelligenceLocationsList.RemoveWhere(x => x.Id == item.Id && x.ModuleId == item.ModuleId);
                     }
                 }
             }
