@@ -221,9 +221,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
         public void ClearMappingsWithoutConfirmation()
         {
-            var categories = EhrCategories;
-
-            foreach (var category in categories)
+            foreach (var category in EhrCategories)
             {
                 foreach (var element in category.EhrElements)
                 {

@@ -39,8 +39,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
                 // is always re-added.
                 if (!string.IsNullOrEmpty(telligenceSearchPattern))
                 {
-                    var itemx = skippedItem;
-                    var existingITem = listOfMappedLocations.FirstOrDefault(x => x.PkId.ToString(CultureInfo.InvariantCulture) == itemx.RemoteId);
+                    var existingITem = listOfMappedLocations.FirstOrDefault(x => x.PkId.ToString(CultureInfo.InvariantCulture) == skippedItem.RemoteId);
 
                     if (existingITem != null && !existingITem.Name.StartsWith(telligenceSearchPattern, StringComparison.InvariantCultureIgnoreCase))
                     {
