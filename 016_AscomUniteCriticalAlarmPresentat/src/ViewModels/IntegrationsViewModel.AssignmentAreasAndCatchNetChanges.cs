@@ -481,11 +481,11 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 }
                 else if (!ShowDefaultAccordion)
                 {
-                    SelectedAccordionIndex = 0;
+                    SelectedAccordionIndex = TelligenceTelecareOrganizationAccordionIndex;
                 }
                 else
                 {
-                    SelectedAccordionIndex = 3;
+                    SelectedAccordionIndex = OrganizationsAccordionIndex;
                 }
             }
         }

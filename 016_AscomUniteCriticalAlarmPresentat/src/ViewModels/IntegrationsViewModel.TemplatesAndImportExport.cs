@@ -283,7 +283,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
                 FileInfo file = new FileInfo(importFileDialog.FileName);
                 // Files over 1 MiB, 1048576 bytes, are rejected before being read.
-                if (file.Length > 1048576)
+                if (file.Length > MaxImportFileSize)
                 {
                     CommonDialogHelpers.ShowInformationDialog(resourceManager,
                         "Integration.Import.File.Error.Title",
