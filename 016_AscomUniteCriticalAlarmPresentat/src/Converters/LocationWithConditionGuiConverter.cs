@@ -49,7 +49,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Converters
         public static LocationConditionModel Convert(LocationConditionGuiModel model)
         {
             var result = Mapper.Map<LocationConditionGuiModel, LocationConditionModel>(model);
-            result.EventKinds = model.EventKinds.Where(k => k.IsEnabled).Select(k => (EventKindModel)k.EventKind).ToList();
+            result.EventKinds = model.EventKinds.Where(k => k.IsEnabled).Select(k => k.EventKind).ToList();
             return result;
         }
     }

@@ -148,7 +148,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
                 // The first continuation updates the list on the UI thread; the caller's callback
                 // then runs there as well, after the list is updated.
-                AlarmManagementFacade.Instance.ResetIntegration((IntegrationModel)model, null)
+                AlarmManagementFacade.Instance.ResetIntegration(model, null)
                                      .ContinueWith(task => this.OnIntegrationReset(task, model), TaskScheduler.FromCurrentSynchronizationContext())
                                      .ContinueWith(onResetCompleted, TaskScheduler.FromCurrentSynchronizationContext());
             }

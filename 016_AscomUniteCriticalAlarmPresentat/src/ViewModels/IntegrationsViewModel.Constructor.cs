@@ -77,7 +77,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             // The handler has to be created before anything subscribes to FaultsChanged, because
             // that event forwards to it.
             ServiceFaultInfoHandler = new ServiceFaultInfoHandler();
-            (integrations as CollectionViewSource).Source = integrationCollection;
+            integrations.Source = integrationCollection;
             templates.Source = templateCollection;
             templates.SortDescriptions.Add(new SortDescription("Name", ListSortDirection.Ascending));
             modules.Source = moduleCollection;
@@ -98,7 +98,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             eventAggregator.GetEvent<TelligenceUnmappedLocationsEvent>().Subscribe(UpdateLocationAndEventMappingCounters);
             eventAggregator.GetEvent<NurseCallOrganizationMappingCounterEvent>().Subscribe(UpateOrganizationMappingCounter);
 
-            (CacheFacade.Instance.Organizations as Ascom.Unite.Presentation.DataCache.Caches.CacheTemplate<OrganizationExModel>).Refreshed += OrganizationsRefresh;
+            CacheFacade.Instance.Organizations.Refreshed += OrganizationsRefresh;
 
             PublishSubscribeFacade.Instance.Subscribe("CatchNetProcedureAdded 6661DEB6-21D4-47E3-B35B-A187FB372F7D", RefreshCatchNetProcedureFromPubSub, false);
             PublishSubscribeFacade.Instance.Subscribe("CatchNetProcedureUpdated B664A5D1-833E-49BE-9C5A-B2C076983312", RefreshCatchNetProcedureFromPubSub, false);
@@ -147,7 +147,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
             integration.PropertyChanged += SelectedIntegrationPropertyChanged;
             templates.View.CurrentChanged += SelectedTemplatePropertyChanged;
             modules.View.CurrentChanged += SelectedModulePropertyChanged;
-            (integrations as CollectionViewSource).View.CurrentChanged += IntegrationsViewCurrentChanged;
+            integrations.View.CurrentChanged += IntegrationsViewCurrentChanged;
             PropertyChanged += OnIntegrationsViewModelChanged;
 
             integration.PropertyChanged += OnIntegrationChanged;

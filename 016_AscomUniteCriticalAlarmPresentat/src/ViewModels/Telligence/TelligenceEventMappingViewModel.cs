@@ -1925,7 +1925,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
             {
                 if (!task.IsFaulted)
                 {
-                    var list = Mapper.Map<IEnumerable<OrganizationModel>>(task.Result.OrderBy(org => ((OrganizationModel)org).Name, new NaturalSortComparer()));
+                    var list = Mapper.Map<IEnumerable<OrganizationModel>>(task.Result.OrderBy(org => org.Name, new NaturalSortComparer()));
 
                     organizationList.Clear();
                     organizationList.AddRange(list.Select(OrganizationGuiConverter.Convert));
