@@ -22,12 +22,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
     {
         #region Methods
 
-        private void GetLocationOrgs(OrganizationModel integrationOrganization, List<OrganizationModel> locationOrgs, ObservableCollection<OrganizationModel> integrationOrganizations, IEnumerable<OrganizationGuiModel> tempOrganizations)
+        private void GetLocationOrgs(OrganizationModel integrationOrganization, List<OrganizationModel> locationOrgs, ObservableCollection<OrganizationModel> integrationOrganizations, IEnumerable<OrganizationGuiModel> allOrganizations)
         {
             // The parent is looked up anywhere in the full organization tree, not only among the
             // top-level nodes, and converted into a new model so its children can be rewritten
             // without touching the source tree.
-            var parentOrganization = tempOrganizations.SelectMany(item => item.FlattenHierarchy(model => model.Organizations))
+            var parentOrganization = allOrganizations.SelectMany(item => item.FlattenHierarchy(model => model.Organizations))
                                         .Where(item => item.Id == integrationOrganization.ParentId)
                                         .Select(OrganizationGuiConverter.Convert)
                                         .FirstOrDefault();
@@ -97,7 +97,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 }
                 // Otherwise climb one level, with the parent (now holding this node) as the node
                 // to attach, until an existing ancestor or a root is reached.
-                GetLocationOrgs(parentOrganization, locationOrgs, integrationOrganizations, tempOrganizations);
+                GetLocationOrgs(parentOrganization, locationOrgs, integrationOrganizations, allOrganizations);
             }
 
             // No parent found means this node is a root; it is appended to the location list
@@ -130,7 +130,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                 return;
             }
 
-            var tempOrgs = organizations;
             // The current tree is converted into fresh models, extended, then converted back and
             // sorted, so the bound collection is rebuilt from the result instead of being edited
             // in place.
@@ -143,7 +142,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
                     LocationOrgs.Add(OrganizationGuiConverter.Convert(x));
                 });
 
-            GetLocationOrgs(organization, LocationOrgs, SelectedIntegration.Organizations, tempOrgs);
+            GetLocationOrgs(organization, LocationOrgs, SelectedIntegration.Organizations, organizations);
 
             SortIntegrationOrganizations(LocationOrgs.Select(OrganizationGuiConverter.Convert));
         }
