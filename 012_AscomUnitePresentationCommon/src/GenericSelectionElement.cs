@@ -3,7 +3,7 @@ using Prism.Mvvm;
 namespace Ascom.Unite.Presentation.Common
 {
     /// <summary>
-    /// An element with a selection flag, e.g. a module in the access rights editor (010).
+    /// An element with a selection flag, e.g. a module in the access rights editor.
     /// </summary>
     public class GenericSelectionElement<T> : BindableBase
     {

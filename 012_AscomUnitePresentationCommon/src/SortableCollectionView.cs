@@ -23,7 +23,7 @@ namespace Ascom.Unite.Presentation.Common
 
     /// <summary>
     /// A collection that is its own view: sorting does not reorder the items here but sets
-    /// SortDescriptions and raises OnRefresh, so the server can return them sorted (010, 031).
+    /// SortDescriptions and raises OnRefresh, so the server can return them sorted.
     /// </summary>
     public class SortableCollectionView<T> : ObservableCollection<T>, ICollectionView
     {

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace Ascom.Unite.Presentation.Common.Controls
 {
     /// <summary>
-    /// List of groups (029 UnitStaffUserControl).
+    /// List of groups, as in the unit staff view.
     /// </summary>
     public class GroupList : ItemsControl
     {

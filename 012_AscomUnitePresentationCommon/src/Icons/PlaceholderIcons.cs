@@ -2,7 +2,7 @@ using System.Windows.Controls;
 
 namespace Ascom.Unite.Presentation.Common.Icons
 {
-    // Icons that 019 (SplitterIcon) and 022 (location kinds in print) create; blank placeholders.
+    // Icons for the help splitter (SplitterIcon) and the location kinds in print; blank.
     public class ToiletIcon : UserControl
     {
     }
