@@ -1846,7 +1846,6 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.ViewModels
          // client's own.
          this.IsWorkshiftActivator = true;
 
-         // BUG Id: 62266 - Missing updates in assignments for other clients
          UserAssignmentFacade.Instance.ActivateAssignments(this.SelectedWorkShift.Id,
                 this.SelectedWorkShift.UserAssignmentsVersion)
              .ContinueWith(task =>
