@@ -45,12 +45,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.Views
             var report = ((PatientAssignmentViewModel)DataContext).Unit;
             var dataContext = PrintPreviewWindowViewModel.RenderUnit(report);
             var popup = new PrintPreviewWindow { DataContext = dataContext };
-            var mainWindow = (Window)Application.Current.MainWindow;
+            var mainWindow = Application.Current.MainWindow;
             Rectangle workingArea = Screen.FromHandle(new WindowInteropHelper(mainWindow).EnsureHandle()).WorkingArea;
             // Screen.WorkingArea is in device pixels while WPF window geometry is in
             // device-independent units, so every value is divided by the horizontal DPI scale; 1.0
             // is used when no presentation source exists yet.
-            var dpi = ((HwndSource)PresentationSource.FromVisual((Visual)Application.Current.MainWindow))?.CompositionTarget?.TransformToDevice.M11 ?? 1.0;
+            var dpi = ((HwndSource)PresentationSource.FromVisual(Application.Current.MainWindow))?.CompositionTarget?.TransformToDevice.M11 ?? 1.0;
             popup.WindowState = WindowState.Normal;
             // Example: a 1080 pixel tall working area at 150% scaling gives a 720 unit tall
             // window, so the width is min(width / 1.5, 576).
@@ -73,9 +73,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.PatientAssignment.Views
             var popup = new ExcelExportWindow();
             popup.DataContext = new ExcelExportViewModel(report, () => popup.DialogResult = true);
 
-            var mainWindow = (Window)Application.Current.MainWindow;
+            var mainWindow = Application.Current.MainWindow;
             Rectangle workingArea = Screen.FromHandle(new WindowInteropHelper(mainWindow).EnsureHandle()).WorkingArea;
-            var dpi = ((HwndSource)PresentationSource.FromVisual((Visual)Application.Current.MainWindow))?.CompositionTarget?.TransformToDevice.M11 ?? 1.0;
+            var dpi = ((HwndSource)PresentationSource.FromVisual(Application.Current.MainWindow))?.CompositionTarget?.TransformToDevice.M11 ?? 1.0;
             popup.WindowState = WindowState.Normal;
             // Centering reads Height and Width as they stand before the window is shown, so only
             // values the window already has take effect.
