@@ -183,12 +183,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
             int maxNumberOfAssignments = CalculateAssignableLevels(kind);
             var assignmentViews = AssignmentView.CreateEmptyAssignmentViews(maxNumberOfAssignments);
 
-            AssignmentView[][] roomViewsERGH = (from room in Rooms select room.GetAssignments(kind, bedMode).ToArray()).ToArray();
+            AssignmentView[][] roomViews = (from room in Rooms select room.GetAssignments(kind, bedMode).ToArray()).ToArray();
             for (int i = 0; i < maxNumberOfAssignments; i++)
             {
                 // Rooms with fewer levels than i are skipped, so a slot is judged only by rooms
                 // that actually have that level.
-                AssignmentView[][] roomViewsWithAssignment = (from view in roomViewsERGH
+                AssignmentView[][] roomViewsWithAssignment = (from view in roomViews
                                                               where view.Length > i
                                                               select view).ToArray();
                 // A level counts as fully assigned only when every room that has it has at least
@@ -413,22 +413,22 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
                         room.RoomEventLocation.Events.ToList().Select(e => e.EventKind).Distinct().ToList();
                     foreach (var eloc in normalEventLocations)
                     {
-                        var  gah = eloc.GetAssignments(null).ToList();
-                        for (int i = 0; i < gah.Count(); i++)
+                        var  assignments = eloc.GetAssignments(null).ToList();
+                        for (int i = 0; i < assignments.Count(); i++)
                         {
-                            foreach (var staff in gah[i].ExpandedAssignments)
+                            foreach (var staff in assignments[i].ExpandedAssignments)
                             {
 
                             }
                         }
                         foreach (var overridable in overridables)
                         {
-                           gah = eloc.GetAssignments(overridable).ToList();
-                            var gah2 = room.RoomEventLocation.GetAssignments(overridable).ToList();
+                           assignments = eloc.GetAssignments(overridable).ToList();
+                            var roomAssignments = room.RoomEventLocation.GetAssignments(overridable).ToList();
 
-                            for (int i = 0; i < gah.Count(); i++)
+                            for (int i = 0; i < assignments.Count(); i++)
                             {
-                                foreach (var eloca in gah[i].ExpandedAssignments)
+                                foreach (var staff in assignments[i].ExpandedAssignments)
                                 {
 
                                 }
