@@ -119,7 +119,7 @@ namespace Ascom.Unite.Assign.Data
             // Locations count as unchanged only when both Id and timestamp bytes match, so an
             // edited location with the same Id is still treated as changed. Hashing by Id alone
             // agrees with this equality.
-            await this.Refresh(Equality.With((LocationModel x, LocationModel y) => x.Id == y.Id && ((TimestampModel)x).Timestamp.SequenceEqual(((TimestampModel)y).Timestamp), x => x.Id.GetHashCode()));
+            await this.Refresh(Equality.With((LocationModel x, LocationModel y) => x.Id == y.Id && x.Timestamp.SequenceEqual(y.Timestamp), x => x.Id.GetHashCode()));
         }
     }
 }
