@@ -57,8 +57,7 @@ namespace Ascom.Unite.Assign.Data
         {
             var fetchedItems = await FetchAll(null).ConfigureAwait(false);
             var whereQuery = fetchedItems.Items.Where(area => forIds.Contains(GetId(area)));
-            IEnumerable<AssignmentAreaModel> result = whereQuery;
-            return new FetchDataResult<AssignmentAreaModel>(result);
+            return new FetchDataResult<AssignmentAreaModel>(whereQuery);
         }
 
         public virtual object GetId(AssignmentAreaModel item)
