@@ -598,8 +598,7 @@ namespace Ascom.Unite.UtilityLibrary.Extensions
             // Zero or a negative count takes every item; a null sequence gives an empty string
             // rather than throwing.
             var itemsToTake = itemsToInclude > 0 ? items.Take(itemsToInclude) : items;
-            var commaSeparatedString = string.Join(itemSeparator, itemsToTake.Select(itemToStringAction));
-            return commaSeparatedString;
+            return string.Join(itemSeparator, itemsToTake.Select(itemToStringAction));
 
         }
 
