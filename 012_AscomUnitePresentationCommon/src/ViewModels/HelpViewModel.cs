@@ -376,8 +376,7 @@ namespace Ascom.Unite.Presentation.Common.ViewModels
             var whiteSpaceRemoved = Regex.Replace(value, @"\s+", " ");
             // This matches "<br>", "<br/>" and "<br />" exactly as written; it does not match
             // other spacing or upper case.
-            var brConverted = Regex.Replace(whiteSpaceRemoved, @"(<br)(( \/)|(\/)){0,1}(>)", Environment.NewLine);
-            return brConverted;
+            return Regex.Replace(whiteSpaceRemoved, @"(<br)(( \/)|(\/)){0,1}(>)", Environment.NewLine);
         }
 
         /// <summary>
