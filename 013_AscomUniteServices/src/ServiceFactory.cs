@@ -170,9 +170,7 @@ namespace Ascom.Unite.Services
                     loadedAssembly => (loadedAssembly.ManifestModule.Name == dllName)) ??
                 Assembly.LoadFrom(path);
 
-            var service = (T)Activator.CreateInstance(dataServicesAssembly.GetType(serviceName));
-
-            return service;
+            return (T)Activator.CreateInstance(dataServicesAssembly.GetType(serviceName));
         }
     }
 }
