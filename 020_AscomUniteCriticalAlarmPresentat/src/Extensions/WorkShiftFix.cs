@@ -105,9 +105,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Extensions
       if (user == null)
         return null;
 
-      var result = user.SharedDeviceAddresses.NullAsEmpty().FirstOrDefault();
-
-      return result;
+      return user.SharedDeviceAddresses.NullAsEmpty().FirstOrDefault();
     }
 
     /// <summary>
