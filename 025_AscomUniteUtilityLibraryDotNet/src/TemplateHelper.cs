@@ -118,9 +118,7 @@ namespace Ascom.Unite.UtilityLibrary.DotNet
         {
             var element = new XElement("Content", content);
             var sign = GetSignature(element);
-            var returnValue = new XElement("SignedContent", element, sign);
-
-            return returnValue;
+            return new XElement("SignedContent", element, sign);
         }
 
         private static XElement GetSignature(XElement xelement)
