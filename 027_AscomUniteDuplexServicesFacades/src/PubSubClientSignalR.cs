@@ -41,7 +41,7 @@ namespace Ascom.Unite.DuplexServices.Facades
         private bool isStoping;
         private Task startTask;
 
-        public PubSubClientSignalR(string baseUrl, bool connectOnDisconnect = true, int connectInterval = 3000, bool useLongPolling = false, int messageLostLimit = 2, int pingInterval = 30000)
+        public PubSubClientSignalR(string baseUrl, bool connectOnDisconnect = true, int connectInterval = 3000, bool useLongPolling = false, int messageLostLimit = 2, int pingInterval = SignalRSettings.PingInterval)
         {
             this.connectOnDisconnect = connectOnDisconnect;
             this.connectInterval = connectInterval;
