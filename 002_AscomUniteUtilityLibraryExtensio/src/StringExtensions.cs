@@ -469,9 +469,9 @@ namespace Ascom.Unite.UtilityLibrary.Extensions
             return Expand(pattern, addingMaxNumbers, false);
         }
 
-        public static string Truncate(this string invar, int length, string elipsis)
+        public static string Truncate(this string value, int length, string elipsis)
         {
-            return invar.Length <= length ? invar : (invar.Substring(0, length) + elipsis);
+            return value.Length <= length ? value : (value.Substring(0, length) + elipsis);
         }
 
         private static void TryAddAlphaNumeric(string comma, List<string> result, int addingMaxNumbers)
