@@ -729,7 +729,7 @@ namespace Presentation.WPF.ConfigTool.ViewModels
                 return false; // Invoke simple test of token refresh and end
             }
 
-            await LoginPart2();
+            await CompleteLogin();
             return true;
         }
 
@@ -754,10 +754,10 @@ namespace Presentation.WPF.ConfigTool.ViewModels
                 return;
             }
 
-            await LoginPart2();
+            await CompleteLogin();
         }
 
-        private async Task LoginPart2()
+        private async Task CompleteLogin()
         {
             // The selected server is remembered only after a successful login, under the same
             // value that GetMultiServerUrls reads.
