@@ -37,7 +37,7 @@ namespace Ascom.Unite.EventAggregator.UtilityLibrary
 		/// <returns>Task status of delayed operation.</returns>
 		public static Task UntilCancelled(CancellationToken cancellationToken)
 		{
-			return Task.Delay(-1, cancellationToken)
+			return Task.Delay(Timeout.Infinite, cancellationToken)
 				.ContinueWith(task => { }, TaskContinuationOptions.OnlyOnCanceled);
 		}
 
