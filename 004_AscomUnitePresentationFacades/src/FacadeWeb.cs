@@ -93,8 +93,7 @@ namespace Ascom.Unite.Presentation.Facades
 
         protected EndpointAddress CreateEndpointAddress()
         {
-            var endpointAddress = new EndpointAddress(Endpoint);
-            return endpointAddress;
+            return new EndpointAddress(Endpoint);
         }
 
         /// <summary>

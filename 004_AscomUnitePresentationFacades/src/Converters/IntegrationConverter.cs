@@ -19,8 +19,7 @@ namespace Ascom.Unite.Presentation.Facades.Converters
 
         public static IntegrationModel Convert(this IntegrationDataContract dataContract)
         {
-            var integrationModel = Mapper.Map<IntegrationModel>(dataContract);
-            return integrationModel;
+            return Mapper.Map<IntegrationModel>(dataContract);
         }
 
         /// <summary>
