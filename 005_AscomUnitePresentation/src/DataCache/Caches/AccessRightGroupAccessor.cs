@@ -37,16 +37,12 @@ namespace Ascom.Unite.Presentation.DataCache.Caches
         {
             // Needs CurrentSite to be set; with no site selected this dereferences null.
             var data = await SystemSetupFacade.Instance.GetAccessRightGroups(facade.CurrentSite.ServerEndpoint);
-            var result = new FetchDataResult<AccessRightGroupModel>(data.ToList());
-
-            return result;
+            return new FetchDataResult<AccessRightGroupModel>(data.ToList());
         }
         public virtual async Task<FetchDataResult<AccessRightGroupModel>> FetchOne(object id)
         {
             var data = await SystemSetupFacade.Instance.GetAccessRightGroup((System.Guid)id, facade.CurrentSite.ServerEndpoint);
-            var result = new FetchDataResult<AccessRightGroupModel>(data.One());
-
-            return result;
+            return new FetchDataResult<AccessRightGroupModel>(data.One());
         }
         /// <summary>
         /// One request per id, in sequence; total time grows with the number of ids.
