@@ -148,7 +148,7 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
                 }
                 string simpleStringArrayItemsString = JsonConvert.SerializeObject(stringItems);
 
-                string test = "Line 1\r\nLine 2\r\nLine 3\r\nLine 4\r\nLine 5\r\nLine 6";
+                string sixLineText = "Line 1\r\nLine 2\r\nLine 3\r\nLine 4\r\nLine 5\r\nLine 6";
 
                 category.Settings.AddRange(new[]
                 {
@@ -269,7 +269,7 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
                         SortOrder = 85,
                         ReadOnly = false,
                         SettingKey = "Multiline",
-                        StringValue = test,
+                        StringValue = sixLineText,
                         Description = "Multiline",
                         HelpText = "Multiline help",
                         ConstraintType = ApplicationSettingConstraintTypeEnum.Multiline,
@@ -381,7 +381,7 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
                         SortOrder = 175,
                         ReadOnly = true,
                         SettingKey = "Multiline",
-                        StringValue = test,
+                        StringValue = sixLineText,
                         Description = "Multiline readonly",
                         HelpText = "Multiline help",
                         ConstraintType = ApplicationSettingConstraintTypeEnum.Multiline,
@@ -656,11 +656,11 @@ namespace Ascom.Unite.Presentation.Controls.ApplicationSettings
             // Format is "visibility+header". For "admin+Users", visibility is "admin" and the
             // header "Users". An empty or missing header falls back to the category header, and a
             // parent menu header found for the key is then put in front.
-            var tmp = visibilityAndOptionalHeader.Split('+');
-            this.visibility = tmp[0];
-            if (tmp.Length > 1 && !string.IsNullOrEmpty(tmp[1]))
+            var visibilityAndHeader = visibilityAndOptionalHeader.Split('+');
+            this.visibility = visibilityAndHeader[0];
+            if (visibilityAndHeader.Length > 1 && !string.IsNullOrEmpty(visibilityAndHeader[1]))
             {
-                ViewHeader = tmp[1];
+                ViewHeader = visibilityAndHeader[1];
             }
             else
             {
