@@ -792,41 +792,41 @@ namespace Ascom.Unite.Presentation.Facades
 
             lock (claimLock)
             {
-                var tmpUserClaims = (ClaimsIdentity)Thread.CurrentPrincipal.Identity;
+                var currentIdentity = (ClaimsIdentity)Thread.CurrentPrincipal.Identity;
 
-                if (tmpUserClaims.Claims.Any(item => item.Type == "urn:claim:unite/service"))
+                if (currentIdentity.Claims.Any(item => item.Type == "urn:claim:unite/service"))
                 {
                     // Service identity is already set. Update claims.
-                    foreach (var claim in tmpUserClaims.Claims.ToList())
+                    foreach (var claim in currentIdentity.Claims.ToList())
                     {
-                        tmpUserClaims.TryRemoveClaim(claim);
+                        currentIdentity.TryRemoveClaim(claim);
                     }
 
                     // A random hash claim is added whenever none is supplied, so the identity
                     // always carries one. Its value changes on each registration.
                     if (!claims.Any(claim => claim.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/hash"))
                     {
-                        tmpUserClaims.AddClaim(new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/hash",
+                        currentIdentity.AddClaim(new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/hash",
                             Guid.NewGuid().ToString()));
                     }
 
-                    tmpUserClaims.AddClaims(claims);
+                    currentIdentity.AddClaims(claims);
                 }
                 else
                 {
                     // Update claims of user.
-                    foreach (var claim in tmpUserClaims.Claims.ToList())
+                    foreach (var claim in currentIdentity.Claims.ToList())
                     {
-                        tmpUserClaims.TryRemoveClaim(claim);
+                        currentIdentity.TryRemoveClaim(claim);
                     }
 
                     if (!claims.Any(claim => claim.Type == "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/hash"))
                     {
-                        tmpUserClaims.AddClaim(new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/hash",
+                        currentIdentity.AddClaim(new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/hash",
                             Guid.NewGuid().ToString()));
                     }
 
-                    tmpUserClaims.AddClaims(claims);
+                    currentIdentity.AddClaims(claims);
 
                     // Create a new identity and apply all the claims from old identity plus the new claims.
                     try
@@ -834,7 +834,7 @@ namespace Ascom.Unite.Presentation.Facades
                         // For a user identity, a new principal is built and set both on this
                         // thread and as the AppDomain default, so threads created later get the
                         // same claims.
-                        var newUserClaims = new ClaimsPrincipal(new ClaimsIdentity(tmpUserClaims.Claims, "Password"));
+                        var newUserClaims = new ClaimsPrincipal(new ClaimsIdentity(currentIdentity.Claims, "Password"));
 
                         Thread.CurrentPrincipal = newUserClaims;
                         // A PolicyException raised here skips the AppDomain default principal; the

@@ -99,10 +99,10 @@ namespace Ascom.Unite.Presentation.Facades.Converters
         {
             // Procedures are emptied for the mapping so they are not sent, then restored on the
             // model. If the mapping throws, the model is left with an empty list.
-            var temp = model.CatchNetProcedures;
+            var savedCatchNetProcedures = model.CatchNetProcedures;
             model.CatchNetProcedures = new List<CatchNetProcedureModel>();
             var result = Mapper.Map<EventDataContract>(model);
-            model.CatchNetProcedures = temp;
+            model.CatchNetProcedures = savedCatchNetProcedures;
             // Integration is rebuilt by hand with only Id and UsesEventManager. A null Integration
             // or Template throws here.
             result.Integration = new IntegrationDataContract { Id = model.Integration.Id, Template = new IntegrationTemplateDataContract { UsesEventManager = model.Integration.Template.UsesEventManager} };// do not use automapper since it does not work in device category
