@@ -110,9 +110,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels.ResponseTeam
 
             EditDisciplineCommand = new DelegateCommand(() =>
             {
-                var primaryRole = SelectedDiscipline.FacadeModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == 1)?.AssignmentRole;
-                var backup1Role = SelectedDiscipline.FacadeModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == 2)?.AssignmentRole;
-                var backup2Role = SelectedDiscipline.FacadeModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == 3)?.AssignmentRole;
+                var primaryRole = SelectedDiscipline.FacadeModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == RPRMessagingGroupDisciplineAssignmentRoleLevel.Primary)?.AssignmentRole;
+                var backup1Role = SelectedDiscipline.FacadeModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup1)?.AssignmentRole;
+                var backup2Role = SelectedDiscipline.FacadeModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup2)?.AssignmentRole;
 
                 // Setting null first raises a change with no editor, so the view lets go of the
                 // old instance before the new one is bound.
@@ -132,9 +132,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels.ResponseTeam
 
             CopyDisciplineCommand = new DelegateCommand(() =>
             {
-                var primaryRole = SelectedCopyDiscipline.DisciplineModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == 1)?.AssignmentRole;
-                var backup1Role = SelectedCopyDiscipline.DisciplineModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == 2)?.AssignmentRole;
-                var backup2Role = SelectedCopyDiscipline.DisciplineModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == 3)?.AssignmentRole;
+                var primaryRole = SelectedCopyDiscipline.DisciplineModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == RPRMessagingGroupDisciplineAssignmentRoleLevel.Primary)?.AssignmentRole;
+                var backup1Role = SelectedCopyDiscipline.DisciplineModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup1)?.AssignmentRole;
+                var backup2Role = SelectedCopyDiscipline.DisciplineModel.MessagingGroupDisciplineRoles?.FirstOrDefault(da => da.Level == RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup2)?.AssignmentRole;
 
                 // No id is passed, unlike the edit command, so the copy is not tied to the source
                 // discipline. Only its name and roles carry over.
