@@ -52,21 +52,20 @@ namespace Ascom.Unite.Presentation.Users.ViewModels.ResponseTeam
         public string Name => facadeModel.Name;
 
         /// <summary>
-        /// Levels are cast to int so they can be compared with the Level stored on each discipline
-        /// role entry.
+        /// Levels are compared with the Level stored on each discipline role entry.
         /// </summary>
-        public string PrimaryRoleName => GetAssignedRoleName((int)RPRMessagingGroupDisciplineAssignmentRoleLevel.Primary);
-        public string PrimaryRoleOrganization => GetAssignedOrgName((int)RPRMessagingGroupDisciplineAssignmentRoleLevel.Primary);
-        public string PrimaryRoleToolTip => GetToolTip((int) RPRMessagingGroupDisciplineAssignmentRoleLevel.Primary);
+        public string PrimaryRoleName => GetAssignedRoleName(RPRMessagingGroupDisciplineAssignmentRoleLevel.Primary);
+        public string PrimaryRoleOrganization => GetAssignedOrgName(RPRMessagingGroupDisciplineAssignmentRoleLevel.Primary);
+        public string PrimaryRoleToolTip => GetToolTip(RPRMessagingGroupDisciplineAssignmentRoleLevel.Primary);
 
-        public bool HasBackup1 => GetAssignmentRole((int)RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup1) != null;
-        public string Backup1RoleName => GetAssignedRoleName((int)RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup1);
-        public string Backup1RoleOrganization => GetAssignedOrgName((int)RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup1);
-        public string Backup1RoleToolTip => GetToolTip((int)RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup1);
-        public bool HasBackup2 => GetAssignmentRole((int)RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup2) != null;
-        public string Backup2RoleName => GetAssignedRoleName((int)RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup2);
-        public string Backup2RoleOrganization => GetAssignedOrgName((int)RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup2);
-        public string Backup2RoleToolTip => GetToolTip((int)RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup2);
+        public bool HasBackup1 => GetAssignmentRole(RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup1) != null;
+        public string Backup1RoleName => GetAssignedRoleName(RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup1);
+        public string Backup1RoleOrganization => GetAssignedOrgName(RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup1);
+        public string Backup1RoleToolTip => GetToolTip(RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup1);
+        public bool HasBackup2 => GetAssignmentRole(RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup2) != null;
+        public string Backup2RoleName => GetAssignedRoleName(RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup2);
+        public string Backup2RoleOrganization => GetAssignedOrgName(RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup2);
+        public string Backup2RoleToolTip => GetToolTip(RPRMessagingGroupDisciplineAssignmentRoleLevel.Backup2);
 
 
         /// <summary>
