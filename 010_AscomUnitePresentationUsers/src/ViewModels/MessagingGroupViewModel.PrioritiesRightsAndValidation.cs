@@ -147,12 +147,12 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
         private void RefreshOpenIdSettings()
         {
-            ApplicationSettingLiteQuery obj = new ApplicationSettingLiteQuery
+            ApplicationSettingLiteQuery query = new ApplicationSettingLiteQuery
             {
                 ApplicationIdentifier = Constants.PlatformApplicationIdentifierGuid,
                 CategoryKey = "OpenIdIntegrationParameters"
             };
-            CommandFacade.SendQuery<ApplicationSettingLiteQueryResult>(obj).ContinueWith(delegate (Task<ApplicationSettingLiteQueryResult> task)
+            CommandFacade.SendQuery<ApplicationSettingLiteQueryResult>(query).ContinueWith(delegate (Task<ApplicationSettingLiteQueryResult> task)
             {
                 // When the query faults, OpenIdRoleEnabled keeps its previous value.
                 if (!task.IsFaulted)
@@ -344,13 +344,13 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         /// </summary>
         private void RefreshMessagingGroupPriorities()
         {
-            SettingGroupPriorityQuery obj = new SettingGroupPriorityQuery
+            SettingGroupPriorityQuery query = new SettingGroupPriorityQuery
             {
                 SendKind = 3
             };
             // This blocks on .Result until the backend answers, so the calling thread waits for
             // the query to finish.
-            List<SettingGroupPriorityDataContract> list = ((SettingGroupPriorityQueryResult)CommandFacade.Instance.SendQuery(obj).Result).SettingGroups.OrderBy((SettingGroupPriorityDataContract x) => x.SettingGroupPriority).ToList();
+            List<SettingGroupPriorityDataContract> list = ((SettingGroupPriorityQueryResult)CommandFacade.Instance.SendQuery(query).Result).SettingGroups.OrderBy((SettingGroupPriorityDataContract x) => x.SettingGroupPriority).ToList();
             // With an empty result no placeholder is added and the priority list simply ends up
             // empty.
             if (list != null && list.Count() > 0)
