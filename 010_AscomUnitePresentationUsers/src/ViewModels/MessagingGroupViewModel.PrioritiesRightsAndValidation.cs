@@ -346,7 +346,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             SettingGroupPriorityQuery query = new SettingGroupPriorityQuery
             {
-                SendKind = 3
+                SendKind = (int)MessagingGroupSendKindModel.Settings
             };
             // This blocks on .Result until the backend answers, so the calling thread waits for
             // the query to finish.
