@@ -52,7 +52,7 @@ namespace Ascom.Unite.Presentation.Controls
         /// </summary>
         public static readonly DependencyProperty PageItemsProperty =
                 DependencyProperty.Register("PageItems", typeof(ICollection), typeof(GenericPagingControl),
-                new PropertyMetadata(null, new PropertyChangedCallback(CollectionChanged2)));
+                new PropertyMetadata(null, new PropertyChangedCallback(PageItemsChanged)));
 
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Ascom.Unite.Presentation.Controls
             pagination.Navigate(PageChanges.Init);
         }
 
-        private static void CollectionChanged2(DependencyObject obj, DependencyPropertyChangedEventArgs e)
+        private static void PageItemsChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             var pagination = (GenericPagingControl)obj;
         }
