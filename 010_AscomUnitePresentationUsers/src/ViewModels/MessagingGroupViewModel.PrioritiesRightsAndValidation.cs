@@ -125,11 +125,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 // Entries of kind Group are left out, so only the other access right kinds are
                 // shown as assignable rights.
                 rights.AddRange(filledOutGroups.Where((AccessRightGroupConnection r) => r.AccessRightGroup.Kind != AccessRightGroupModel.GroupKind.Group));
-                foreach (AccessRightGroupConnection right2 in rights)
+                foreach (AccessRightGroupConnection right in rights)
                 {
                     // The handler is attached only after the list has been filled, so building the
                     // list does not trigger backend calls.
-                    right2.PropertyChanged += RightPropertyChanged;
+                    right.PropertyChanged += RightPropertyChanged;
                 }
                 // A right counts as conflicting when it is disabled and Exists is true or null;
                 // disabled rights with Exists explicitly false are ignored.

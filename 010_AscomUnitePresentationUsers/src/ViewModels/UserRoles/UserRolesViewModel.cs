@@ -927,9 +927,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels.UserRoles
             var selected = new ObservableCollection<int>(selectedCompetenceCredentials);
 
             // get all competence credentials for site
-            var query1 = new CompetenceCredentialQuery { IncludeAssignmentRoleOrganizations = false };
+            var query = new CompetenceCredentialQuery { IncludeAssignmentRoleOrganizations = false };
 
-            var result = await CommandFacade.SendQuery<CompetenceCredentialQueryResult>(query1);
+            var result = await CommandFacade.SendQuery<CompetenceCredentialQueryResult>(query);
 
             AllCompetenceCredentials.Clear();
             AllCompetenceCredentials.AddRange(result.Items.OrderBy(item => item.Name, new NaturalSortComparer())
