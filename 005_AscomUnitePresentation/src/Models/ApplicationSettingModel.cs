@@ -662,20 +662,20 @@ namespace Ascom.Unite.Presentation.Models
                 .ForMember(dest => dest.IntegrationId, opt => opt.MapFrom(source => source.Integration_Id)); ;
         }
 
-        private void AfterToMapping(ApplicationSettingFullContract arg1, ApplicationSettingModel arg2)
+        private void AfterToMapping(ApplicationSettingFullContract source, ApplicationSettingModel target)
         {
             // After the first mapping pass, mapping onto the same instance does not rebuild the
             // edit text or the lists.
-            if (arg2.afterMapToDone) // Make sure we don't execute this more than once. It happens in UI when it saves and the page refreshes. Points to the same object containing old state.
+            if (target.afterMapToDone) // Make sure we don't execute this more than once. It happens in UI when it saves and the page refreshes. Points to the same object containing old state.
             {
                 return;
             }
 
-            SetEditStringIfNecessary(arg1, arg2);
+            SetEditStringIfNecessary(source, target);
 
-            DeserializeStringValueIfNecessary(arg1, arg2);
+            DeserializeStringValueIfNecessary(source, target);
 
-            arg2.afterMapToDone = true;
+            target.afterMapToDone = true;
         }
 
         private void SetEditStringIfNecessary(ApplicationSettingFullContract source, ApplicationSettingModel target)
