@@ -420,16 +420,16 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     // The removal runs only in the refresh callback, after the model reflects the
                     // server's tree. Running it earlier would edit collections that the refresh
                     // then replaces.
-                    this.HandleMessagingGroupDeletedPart2(messagingGroupId);
+                    this.RemoveDeletedMessagingGroupFromParents(messagingGroupId);
                 });
             }
             else
             {
-                Dispatcher.BeginInvoke(() => { this.HandleMessagingGroupDeletedPart2(messagingGroupId); });
+                Dispatcher.BeginInvoke(() => { this.RemoveDeletedMessagingGroupFromParents(messagingGroupId); });
             }                
         }
 
-        private void HandleMessagingGroupDeletedPart2(int messagingGroupId)
+        private void RemoveDeletedMessagingGroupFromParents(int messagingGroupId)
         {
             // Remove the group from possible direct parents, i.e. Users
             foreach (var user in this.messagingGroupModel.Users)
