@@ -59,7 +59,7 @@ namespace Ascom.Unite.Presentation.Controls
 
         public object FeedbackContent
         {
-            get { return (object)this.GetValue(FeedbackContentProperty); }
+            get { return this.GetValue(FeedbackContentProperty); }
             set { this.SetValue(FeedbackContentProperty, value); }
         }
         /// <summary>
