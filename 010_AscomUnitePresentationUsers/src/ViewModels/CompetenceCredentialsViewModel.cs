@@ -1364,8 +1364,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 return;
             }
 
-            var @not = AssignmentAreasNotification.Parse(data);
-            if (@not.ChangedEntityType != "CompetenceCredential")
+            var notification = AssignmentAreasNotification.Parse(data);
+            if (notification.ChangedEntityType != "CompetenceCredential")
             {
                 return;
             }
@@ -1374,26 +1374,26 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             // earlier stored notification is overwritten.
             if (this.protectSuccessfullImportDialog)
             {
-                this.delayedConflictNotification = @not;
+                this.delayedConflictNotification = notification;
             }
             else
             {
-                WarnAboutCompetenceCredentialsConflict(@not);
+                WarnAboutCompetenceCredentialsConflict(notification);
             }
         }
 
         /// <summary>
         /// Shows the information about changed competence credentials.
         /// </summary>
-        /// <param name="not">The notification data.</param>
-        internal static void WarnAboutCompetenceCredentialsConflict(AssignmentAreasNotification not)
+        /// <param name="notification">The notification data.</param>
+        internal static void WarnAboutCompetenceCredentialsConflict(AssignmentAreasNotification notification)
         {
             // Show the message box asynchronously to avoid excessive synchronisation.
             CacheFacade.Instance.Organizations.GetAll().ContinueWith(task =>
             {
                 // This runs as a plain continuation without a scheduler. If fetching the
                 // organizations faults, task.Result throws and no dialog appears.
-                var organizationNames = string.Join(", ", task.Result.Where(o => not.OrganizationIds.Contains(o.Id)).Select(o => o.Name));
+                var organizationNames = string.Join(", ", task.Result.Where(o => notification.OrganizationIds.Contains(o.Id)).Select(o => o.Name));
                 var finalText = ResourceLocalizationResource.CompetenceCredentials_CompetenceCredentialsConflict_Message + Environment.NewLine + Environment.NewLine + organizationNames;
 
                 CommonDialogHelpers.ShowInformationDialog(

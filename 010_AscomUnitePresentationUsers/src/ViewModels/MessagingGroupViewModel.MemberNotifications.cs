@@ -37,11 +37,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             return data =>
             {
-                var not = MessagingGroupNotification.Parse(data);
+                var notification = MessagingGroupNotification.Parse(data);
                 // The shown group is affected when it is the parent, the removed child, or when
                 // the parent is one of its sibling groups. Only then is the group reloaded from
                 // the server.
-                if (not.MessagingGroupId == this.messagingGroupModel.Id || not.MemberId == this.messagingGroupModel.Id || this.messagingGroupModel.AllSiblingGroupIds.Contains(not.MessagingGroupId))
+                if (notification.MessagingGroupId == this.messagingGroupModel.Id || notification.MemberId == this.messagingGroupModel.Id || this.messagingGroupModel.AllSiblingGroupIds.Contains(notification.MessagingGroupId))
                 {
                     // A change made by another session is not merged into local state.
                     // ExternalChangeOccurred takes over, and nothing is refreshed or adjusted
@@ -61,11 +61,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                             // A direct child of the shown group is dropped from the member list.
                             // For a sibling parent, the row stays and only its membership state
                             // and parent list are reset.
-                            if (not.MessagingGroupId == this.messagingGroupModel.Id)
+                            if (notification.MessagingGroupId == this.messagingGroupModel.Id)
                             {
                                 // SingleOrDefault throws if the member list holds the same child
                                 // group twice, so the list must keep group ids unique.
-                                var removedMessagingGroup = this.messagingGroupMemberList.SingleOrDefault(item => item.MessagingGroup.Id == not.MemberId);
+                                var removedMessagingGroup = this.messagingGroupMemberList.SingleOrDefault(item => item.MessagingGroup.Id == notification.MemberId);
                                 if (removedMessagingGroup != null)
                                 {
                                     this.messagingGroupMemberList.Remove(removedMessagingGroup);
@@ -75,26 +75,26 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                             {
                                 // MemberId.Value throws when a group notification carries no
                                 // member id.
-                                this.ResetIsMemberEnableInGuiAndTryToRemoveParentMessagingGroup(this.messagingGroupMemberList, not.MessagingGroupId, not.MemberId.Value);
+                                this.ResetIsMemberEnableInGuiAndTryToRemoveParentMessagingGroup(this.messagingGroupMemberList, notification.MessagingGroupId, notification.MemberId.Value);
                             }
                         }
 
-                        this.ResetIsMemberEnableInGuiAndTryToRemoveParentMessagingGroup(this.messagingGroupGroupsMemberOrCandidateCollectionView, not.MessagingGroupId, not.MemberId.Value);
+                        this.ResetIsMemberEnableInGuiAndTryToRemoveParentMessagingGroup(this.messagingGroupGroupsMemberOrCandidateCollectionView, notification.MessagingGroupId, notification.MemberId.Value);
 
                         // Each list gets one decrement for the parent row, if that row is present.
                         // For example, a parent showing 5 members shows 4 afterwards.
-                        this.ChangeMemberCountIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, not.MessagingGroupId, -1);
-                        this.ChangeMemberCountIfInList(this.messagingGroupMemberList, not.MessagingGroupId, -1);
+                        this.ChangeMemberCountIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, notification.MessagingGroupId, -1);
+                        this.ChangeMemberCountIfInList(this.messagingGroupMemberList, notification.MessagingGroupId, -1);
 
                         this.eventAggregator.GetEvent<MessagingGroupMembersDataGridNeedsFocusEvent>().Publish(0);
                     });
                 }
-                else if (not.MessagingGroupId != this.messagingGroupModel.Id)
+                else if (notification.MessagingGroupId != this.messagingGroupModel.Id)
                 {
-                    this.ResetIsMemberEnableInGuiAndTryToRemoveParentMessagingGroup(this.messagingGroupGroupsMemberOrCandidateCollectionView, not.MessagingGroupId, not.MemberId.Value);
+                    this.ResetIsMemberEnableInGuiAndTryToRemoveParentMessagingGroup(this.messagingGroupGroupsMemberOrCandidateCollectionView, notification.MessagingGroupId, notification.MemberId.Value);
 
-                    this.ChangeMemberCountIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, not.MessagingGroupId, -1);
-                    this.ChangeMemberCountIfInList(this.messagingGroupMemberList, not.MessagingGroupId, -1);
+                    this.ChangeMemberCountIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, notification.MessagingGroupId, -1);
+                    this.ChangeMemberCountIfInList(this.messagingGroupMemberList, notification.MessagingGroupId, -1);
                 }
             };
         }
@@ -165,8 +165,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             return data =>
             {
-                var not = MessagingGroupNotification.Parse(data);
-                this.HandleUserRemovedFromMessagingGroupNotification(data.OriginatorId, not);
+                var notification = MessagingGroupNotification.Parse(data);
+                this.HandleUserRemovedFromMessagingGroupNotification(data.OriginatorId, notification);
             };
         }
 
@@ -176,9 +176,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         /// </summary>
         private void HandleAssignmentRoleRemovedFromMessagingGroup(NotificationData data)
         {
-            var not = MessagingGroupNotification.Parse(data);
-            if (not.MessagingGroupId == this.messagingGroupModel.Id ||
-                this.messagingGroupModel.AllSiblingGroupIds.Contains(not.MessagingGroupId))
+            var notification = MessagingGroupNotification.Parse(data);
+            if (notification.MessagingGroupId == this.messagingGroupModel.Id ||
+                this.messagingGroupModel.AllSiblingGroupIds.Contains(notification.MessagingGroupId))
             {
                 if (data.OriginatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
                 {
@@ -190,11 +190,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 {
                     // The candidate row is updated in place so its parent columns refresh without
                     // a reload. FirstOrDefault tolerates a role that is not listed.
-                    var removedAssignmentRole = this.messagingGroupAssignmentRolesMemberOrCandidateCollectionView.FirstOrDefault(item => item.AssignmentRole.Id == not.MemberId);
+                    var removedAssignmentRole = this.messagingGroupAssignmentRolesMemberOrCandidateCollectionView.FirstOrDefault(item => item.AssignmentRole.Id == notification.MemberId);
                     if (removedAssignmentRole != null)
                     {
                         removedAssignmentRole.IsMember = false;
-                        removedAssignmentRole.AssignmentRole.MessagingGroups.RemoveWhere(item => item.Id == not.MessagingGroupId);
+                        removedAssignmentRole.AssignmentRole.MessagingGroups.RemoveWhere(item => item.Id == notification.MessagingGroupId);
                         removedAssignmentRole.RaiseMessagingGroupParentsPropertiesChanged();
                     }
 
@@ -212,9 +212,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 
         private void HandleAssignmentRoleAddedToMessagingGroup(NotificationData data)
         {
-            var not = MessagingGroupNotification.Parse(data);
-            if (not.MessagingGroupId == this.messagingGroupModel.Id ||
-                this.messagingGroupModel.AllSiblingGroupIds.Contains(not.MessagingGroupId))
+            var notification = MessagingGroupNotification.Parse(data);
+            if (notification.MessagingGroupId == this.messagingGroupModel.Id ||
+                this.messagingGroupModel.AllSiblingGroupIds.Contains(notification.MessagingGroupId))
             {
                 if (data.OriginatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
                 {
@@ -227,12 +227,12 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                                          // The role's group set is copied from the refreshed
                                                          // model, because only that model reflects the server
                                                          // state after the add.
-                                                         var changedAssignmentRole = this.messagingGroupAssignmentRolesMemberOrCandidateCollectionView.FirstOrDefault(item => item.AssignmentRole.Id == not.MemberId);
+                                                         var changedAssignmentRole = this.messagingGroupAssignmentRolesMemberOrCandidateCollectionView.FirstOrDefault(item => item.AssignmentRole.Id == notification.MemberId);
                                                          if (changedAssignmentRole != null)
                                                          {
                                                              changedAssignmentRole.IsEnabledInGui = true;
 
-                                                             var changedMessagingGroupAssignment = this.messagingGroupModel.AssignmentRoles.FirstOrDefault(item => item.Id == not.MemberId);
+                                                             var changedMessagingGroupAssignment = this.messagingGroupModel.AssignmentRoles.FirstOrDefault(item => item.Id == notification.MemberId);
                                                              if (changedMessagingGroupAssignment != null)
                                                              {
                                                                  changedAssignmentRole.AssignmentRole.MessagingGroups = changedMessagingGroupAssignment.MessagingGroups;
@@ -250,10 +250,10 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         /// Shared handler for user removals. not.UserIds may hold several users, and counts change
         /// by their number, so removing 3 users from a group of 10 leaves 7.
         /// </summary>
-        private void HandleUserRemovedFromMessagingGroupNotification(string originatorId, MessagingGroupNotification not)
+        private void HandleUserRemovedFromMessagingGroupNotification(string originatorId, MessagingGroupNotification notification)
         {
-            if (not.MessagingGroupId == this.messagingGroupModel.Id ||
-                this.messagingGroupModel.AllSiblingGroupIds.Contains(not.MessagingGroupId))
+            if (notification.MessagingGroupId == this.messagingGroupModel.Id ||
+                this.messagingGroupModel.AllSiblingGroupIds.Contains(notification.MessagingGroupId))
             {
                 if (originatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
                 {
@@ -267,40 +267,40 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     {
                         // Removing users from the shown group itself drops their rows. For a
                         // sibling, only their membership and group list are reset.
-                        if (not.MessagingGroupId == this.messagingGroupModel.Id)
+                        if (notification.MessagingGroupId == this.messagingGroupModel.Id)
                         {
-                            this.RemoveMemberIfNecessary(not.UserIds);
+                            this.RemoveMemberIfNecessary(notification.UserIds);
                         }
                         else
                         {
-                            this.ResetIsMemberAndRemoveUserMessagingGroupIfNecessary(this.messagingGroupMemberList, not.MessagingGroupId, not.UserIds);
+                            this.ResetIsMemberAndRemoveUserMessagingGroupIfNecessary(this.messagingGroupMemberList, notification.MessagingGroupId, notification.UserIds);
                         }
                     }
 
-                    this.ResetIsMemberAndRemoveUserMessagingGroupIfNecessary(this.messagingGroupUsersMemberOrCandidateCollectionView, not.MessagingGroupId, not.UserIds);
+                    this.ResetIsMemberAndRemoveUserMessagingGroupIfNecessary(this.messagingGroupUsersMemberOrCandidateCollectionView, notification.MessagingGroupId, notification.UserIds);
 
                     // NeedToCheckStatus from the notification decides whether multicast status is
                     // recomputed along with the count.
-                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, not.MessagingGroupId, -not.UserIds.Count(), not.NeedToCheckStatus);
-                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, not.MessagingGroupId, -not.UserIds.Count(), not.NeedToCheckStatus);
+                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, notification.MessagingGroupId, -notification.UserIds.Count(), notification.NeedToCheckStatus);
+                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, notification.MessagingGroupId, -notification.UserIds.Count(), notification.NeedToCheckStatus);
 
                     this.eventAggregator.GetEvent<MessagingGroupMembersDataGridNeedsFocusEvent>().Publish(0);
                 });
             }
-            else if (not.MessagingGroupId != this.messagingGroupModel.Id)
+            else if (notification.MessagingGroupId != this.messagingGroupModel.Id)
             {
                 if (this.searchMode == SearchModeEnum.Members)
                 {
-                    this.ResetIsMemberAndRemoveUserMessagingGroupIfNecessary(this.messagingGroupMemberList, not.MessagingGroupId, not.UserIds);
-                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, not.MessagingGroupId, -not.UserIds.Count(), not.NeedToCheckStatus);
+                    this.ResetIsMemberAndRemoveUserMessagingGroupIfNecessary(this.messagingGroupMemberList, notification.MessagingGroupId, notification.UserIds);
+                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, notification.MessagingGroupId, -notification.UserIds.Count(), notification.NeedToCheckStatus);
                 }
                 else
                 {
-                    this.RemoveUserMessagingGroupIfNecessary(this.messagingGroupModel.Users, not.MessagingGroupId, not.UserIds);
-                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupModel.MessagingGroupChildren, not.MessagingGroupId, -not.UserIds.Count(), not.NeedToCheckStatus);
+                    this.RemoveUserMessagingGroupIfNecessary(this.messagingGroupModel.Users, notification.MessagingGroupId, notification.UserIds);
+                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupModel.MessagingGroupChildren, notification.MessagingGroupId, -notification.UserIds.Count(), notification.NeedToCheckStatus);
                 }
 
-                this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, not.MessagingGroupId, -not.UserIds.Count(), not.NeedToCheckStatus);
+                this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, notification.MessagingGroupId, -notification.UserIds.Count(), notification.NeedToCheckStatus);
             }
         }
 
@@ -312,11 +312,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             return data =>
             {
-                var not = MessagingGroupNotification.Parse(data);
+                var notification = MessagingGroupNotification.Parse(data);
 
                 // Only the shown group itself is refreshed here; its siblings are not considered,
                 // unlike the other user handlers.
-                if (not.MessagingGroupId == this.messagingGroupModel.Id)
+                if (notification.MessagingGroupId == this.messagingGroupModel.Id)
                 {
                     if (data.OriginatorId != ClaimsIdentitySessionManager.Current.OriginatorId)
                     {
@@ -330,27 +330,27 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         {
                             // Single() requires exactly one user id in a pending-removal
                             // notification and throws otherwise.
-                            this.ResetIsMemberIfNecessary(this.messagingGroupMemberList, not.MessagingGroupId, not.UserIds.Single());
+                            this.ResetIsMemberIfNecessary(this.messagingGroupMemberList, notification.MessagingGroupId, notification.UserIds.Single());
                         }
 
-                        this.ResetIsMemberIfNecessary(this.messagingGroupUsersMemberOrCandidateCollectionView, not.MessagingGroupId, not.UserIds.Single());
+                        this.ResetIsMemberIfNecessary(this.messagingGroupUsersMemberOrCandidateCollectionView, notification.MessagingGroupId, notification.UserIds.Single());
 
-                        this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, not.MessagingGroupId, 0, not.NeedToCheckStatus);
-                        this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, not.MessagingGroupId, 0, not.NeedToCheckStatus);
+                        this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, notification.MessagingGroupId, 0, notification.NeedToCheckStatus);
+                        this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, notification.MessagingGroupId, 0, notification.NeedToCheckStatus);
 
                         this.eventAggregator.GetEvent<MessagingGroupMembersDataGridNeedsFocusEvent>().Publish(0);
                     });
                 }
                 else
                 {
-                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, not.MessagingGroupId, 0, not.NeedToCheckStatus);
+                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, notification.MessagingGroupId, 0, notification.NeedToCheckStatus);
                     if (this.searchMode == SearchModeEnum.Members)
                     {
-                        this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, not.MessagingGroupId, 0, not.NeedToCheckStatus);
+                        this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, notification.MessagingGroupId, 0, notification.NeedToCheckStatus);
                     }
                     else
                     {
-                        this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupModel.MessagingGroupChildren, not.MessagingGroupId, 0, not.NeedToCheckStatus);
+                        this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupModel.MessagingGroupChildren, notification.MessagingGroupId, 0, notification.NeedToCheckStatus);
                     }
                 }
             };
@@ -360,8 +360,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             return data =>
             {
-                var not = MessagingGroupNotification.Parse(data);
-                this.HandleUserAddedToMessagingGroupNotification(data.OriginatorId, not);
+                var notification = MessagingGroupNotification.Parse(data);
+                this.HandleUserAddedToMessagingGroupNotification(data.OriginatorId, notification);
             };
         }
 
@@ -373,10 +373,10 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             return data =>
             {
-                var not = SettingsGroupsNotification.Parse(data);
+                var notification = SettingsGroupsNotification.Parse(data);
                 // Adds are handled before removes for each group, in the order the notification
                 // lists them.
-                foreach (var settingsGroupUsers in not.Users)
+                foreach (var settingsGroupUsers in notification.Users)
                 {
                     foreach (var user in settingsGroupUsers.AddedUsers)
                     {
@@ -400,8 +400,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             return data =>
             {
-                var not = AccessGroupsNotification.Parse(data);
-                foreach (var accessGroupUsers in not.Users)
+                var notification = AccessGroupsNotification.Parse(data);
+                foreach (var accessGroupUsers in notification.Users)
                 {
                     foreach (var user in accessGroupUsers.AddedUsers)
                     {
@@ -419,10 +419,10 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         /// <summary>
         /// Shared handler for a single user being added. Single() requires exactly one user id.
         /// </summary>
-        private void HandleUserAddedToMessagingGroupNotification(string originatorId, MessagingGroupNotification not)
+        private void HandleUserAddedToMessagingGroupNotification(string originatorId, MessagingGroupNotification notification)
         {
-            if (not.MessagingGroupId == this.messagingGroupModel.Id ||
-                this.messagingGroupModel.AllSiblingGroupIds.Contains(not.MessagingGroupId))
+            if (notification.MessagingGroupId == this.messagingGroupModel.Id ||
+                this.messagingGroupModel.AllSiblingGroupIds.Contains(notification.MessagingGroupId))
             {
                 // The multicast recheck flag is set before the originator check, so it also
                 // applies when another session caused the add.
@@ -441,14 +441,14 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 {
                     if (this.searchMode == SearchModeEnum.Members)
                     {
-                        var changedMessagingGroupUser = this.SetIsMemberAndAddUserMessagingGroupIfNecessary(this.messagingGroupMemberList, not.MessagingGroupId, not.UserIds.Single(), not.Name);
+                        var changedMessagingGroupUser = this.SetIsMemberAndAddUserMessagingGroupIfNecessary(this.messagingGroupMemberList, notification.MessagingGroupId, notification.UserIds.Single(), notification.Name);
                         // Adds always force a multicast status check (true), unlike removals,
                         // which follow the notification.
-                        this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, not.MessagingGroupId, 1, true);
+                        this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, notification.MessagingGroupId, 1, true);
 
                         // A user added to the shown group with no existing row needs a full list
                         // reload to appear.
-                        if (not.MessagingGroupId == this.messagingGroupModel.Id && changedMessagingGroupUser == null)
+                        if (notification.MessagingGroupId == this.messagingGroupModel.Id && changedMessagingGroupUser == null)
                         {
                             this.RefreshList();
                         }
@@ -458,27 +458,27 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         }
                     }
 
-                    this.SetIsMemberAndAddUserMessagingGroupIfNecessary(this.messagingGroupUsersMemberOrCandidateCollectionView, not.MessagingGroupId, not.UserIds.Single(), not.Name);
+                    this.SetIsMemberAndAddUserMessagingGroupIfNecessary(this.messagingGroupUsersMemberOrCandidateCollectionView, notification.MessagingGroupId, notification.UserIds.Single(), notification.Name);
 
-                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, not.MessagingGroupId, 1, true);
+                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, notification.MessagingGroupId, 1, true);
                 });
             }
-            else if (not.MessagingGroupId != this.messagingGroupModel.Id)
+            else if (notification.MessagingGroupId != this.messagingGroupModel.Id)
             {
-                this.SetIsMemberAndAddUserMessagingGroupIfNecessary(this.messagingGroupUsersMemberOrCandidateCollectionView, not.MessagingGroupId, not.UserIds.Single(), not.Name);
+                this.SetIsMemberAndAddUserMessagingGroupIfNecessary(this.messagingGroupUsersMemberOrCandidateCollectionView, notification.MessagingGroupId, notification.UserIds.Single(), notification.Name);
 
                 if (this.searchMode == SearchModeEnum.Members)
                 {
-                    this.SetIsMemberAndAddUserMessagingGroupIfNecessary(this.messagingGroupMemberList, not.MessagingGroupId, not.UserIds.Single(), not.Name);
-                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, not.MessagingGroupId, 1, true);
+                    this.SetIsMemberAndAddUserMessagingGroupIfNecessary(this.messagingGroupMemberList, notification.MessagingGroupId, notification.UserIds.Single(), notification.Name);
+                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupMemberList, notification.MessagingGroupId, 1, true);
                 }
                 else
                 {
-                    this.AddUserMessagingGroupIfNecessary(this.messagingGroupModel.Users, not.MessagingGroupId, not.UserIds.Single(), not.Name);
-                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupModel.MessagingGroupChildren, not.MessagingGroupId, 1, true);
+                    this.AddUserMessagingGroupIfNecessary(this.messagingGroupModel.Users, notification.MessagingGroupId, notification.UserIds.Single(), notification.Name);
+                    this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupModel.MessagingGroupChildren, notification.MessagingGroupId, 1, true);
                 }
 
-                this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, not.MessagingGroupId, 1, true);
+                this.ChangeMemberCountAndMulticastStatusIfInList(this.messagingGroupGroupsMemberOrCandidateCollectionView, notification.MessagingGroupId, 1, true);
             }
         }
 
@@ -505,8 +505,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         {
             return data =>
             {
-                var not = MessagingGroupNotification.Parse(data);
-                this.HandleMessagingGroupUpdatedNotification(data.OriginatorId, not);
+                var notification = MessagingGroupNotification.Parse(data);
+                this.HandleMessagingGroupUpdatedNotification(data.OriginatorId, notification);
             };
         }
     }

@@ -67,9 +67,9 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
       }
     }
 
-    private void HandleMessagingGroupUpdatedNotification(string originatorId, MessagingGroupNotification not)
+    private void HandleMessagingGroupUpdatedNotification(string originatorId, MessagingGroupNotification notification)
     {
-      this.HandleMessagingGroupUpdated(originatorId, not.MessagingGroupId, not.CallId, not.Name, not.NeedToCheckStatus);
+      this.HandleMessagingGroupUpdated(originatorId, notification.MessagingGroupId, notification.CallId, notification.Name, notification.NeedToCheckStatus);
     }
 
     private void HandleMessagingGroupUpdated(string originatorId, int messagingGroupId, string callId, string name, bool? needToCheckStatus)

@@ -815,8 +815,8 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                         return;
                     }
 
-                    var @not = RtlsBadgeNotification.Parse(data);
-                    var rtlsBadgeId = @not.BadgeId;
+                    var notification = RtlsBadgeNotification.Parse(data);
+                    var rtlsBadgeId = notification.BadgeId;
 
                     SystemSetupFacade.Instance.GetRtlsBadge(rtlsBadgeId, this.Model.Site).ContinueWith(
                         task =>
@@ -853,17 +853,17 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 "RtlsBadgeAddedToUser 95390DA9-F2EA-4479-90F6-2F35E1B801C5",
                 data =>
                 {
-                    var @not = RtlsBadgeNotification.Parse(data);
+                    var notification = RtlsBadgeNotification.Parse(data);
                     // A badge assigned to anyone is no longer free. The user's own list is
                     // reloaded only for this user and only if the badge is not already in it.
-                    var rtlsBadge = this.rtlsBadges.FirstOrDefault(item => item.Id == @not.BadgeId);
+                    var rtlsBadge = this.rtlsBadges.FirstOrDefault(item => item.Id == notification.BadgeId);
 
                     if (rtlsBadge != null)
                     {
                         this.rtlsBadges.Remove(rtlsBadge);
                     }
 
-                    if (this.Model == null || !@not.UserId.HasValue || this.Model.Id != @not.UserId.Value || this.userRtlsBadges.Any(item => item.Id == @not.BadgeId))
+                    if (this.Model == null || !notification.UserId.HasValue || this.Model.Id != notification.UserId.Value || this.userRtlsBadges.Any(item => item.Id == notification.BadgeId))
                     {
                         return;
                     }
@@ -889,21 +889,21 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 "RtlsBadgeRemovedFromUser EA937806-1FD7-4AB4-8545-6284BA2A3BA2",
                 data =>
                 {
-                    var @not = RtlsBadgeNotification.Parse(data);
-                    var userBadge = this.userRtlsBadges.FirstOrDefault(item => item.Id == @not.BadgeId);
+                    var notification = RtlsBadgeNotification.Parse(data);
+                    var userBadge = this.userRtlsBadges.FirstOrDefault(item => item.Id == notification.BadgeId);
 
                     // When the badge is already known it is reused; otherwise it is fetched by
                     // site so it can be returned to the free list.
                     if (userBadge != null)
                     {
                         if (this.Model != null
-                            && @not.UserId.HasValue
-                            && this.Model.Id == @not.UserId.Value)
+                            && notification.UserId.HasValue
+                            && this.Model.Id == notification.UserId.Value)
                         {
                             this.userRtlsBadges.Remove(userBadge);
                         }
 
-                        if (this.rtlsBadges.All(item => item.Id != @not.BadgeId))
+                        if (this.rtlsBadges.All(item => item.Id != notification.BadgeId))
                         {
                             this.rtlsBadges.Add(userBadge);
                         }
@@ -912,7 +912,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                     {
                         SystemSetupFacade.Instance
                             .GetRtlsBadge(
-                                @not.BadgeId,
+                                notification.BadgeId,
                                 this.Model.Site)
                             .ContinueWith(
                                 task =>
@@ -922,7 +922,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                         return;
                                     }
 
-                                    if (this.rtlsBadges.All(item => item.Id != @not.BadgeId))
+                                    if (this.rtlsBadges.All(item => item.Id != notification.BadgeId))
                                     {
                                         this.rtlsBadges.Add(task.Result);
                                     }
