@@ -389,8 +389,8 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
 
         private void StackPanelMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var cbx = sender as StackPanel;
-            var org =cbx?.DataContext as OrganizationListItemViewModel;
+            var stackPanel = sender as StackPanel;
+            var org =stackPanel?.DataContext as OrganizationListItemViewModel;
 
             // Clicking the row, not just the radio button, selects the item, but only in single
             // selection and only for selectable items; multiple selection is left to the check
