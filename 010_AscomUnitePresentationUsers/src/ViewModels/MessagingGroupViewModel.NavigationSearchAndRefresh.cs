@@ -511,7 +511,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
 				// On operation status 105 the row is reverted to non-member and a call-id-exists
 				// dialog is shown. The dialog is queued in a second dispatcher pass, after the row
 				// update.
-				if (exception is FaultException<ModuleOperationServiceFault> fault && fault.Detail.OperationStatus == 105)
+				if (exception is FaultException<ModuleOperationServiceFault> fault && fault.Detail.OperationStatus == ModuleOperationStatus.ItemExists)
 				{
 					Dispatcher.BeginInvoke(new Action(() =>
 					{

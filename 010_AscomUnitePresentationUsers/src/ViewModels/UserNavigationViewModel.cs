@@ -759,7 +759,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             // Every call id conflict gives the same warning. Returning false leaves other faults
             // to the facade.
             if (exception is FaultException<Services.DataContracts.ServiceFaults.ModuleOperationServiceFault> fault
-                && fault.Detail.OperationStatus == 105)
+                && fault.Detail.OperationStatus == Services.DataContracts.ServiceFaults.ModuleOperationStatus.ItemExists)
             {
                 this.ServiceFaultInfoHandler.AddFault("AddMessagingGroupFault", ServiceFaultKind.Warning, LocalizationResource.Users_UserNavigation_CallIdAlreadyExistsOnModuleServiceFault);
                 return true;
