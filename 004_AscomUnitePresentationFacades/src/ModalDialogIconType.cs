@@ -25,7 +25,7 @@ namespace Ascom.Unite.Presentation.Facades
     /// </summary>
     Error,
     /// <summary>
-    /// Other names the other parts use for the icons above.
+    /// Other names callers use for the icons above.
     /// </summary>
     About = Information,
     Alert = Warning,

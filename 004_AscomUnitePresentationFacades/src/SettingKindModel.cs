@@ -43,7 +43,7 @@ namespace Ascom.Unite.Presentation.Facades
     /// </summary>
     Password,
     /// <summary>
-    /// Names the other parts use: Attribute has no data-contract counterpart; a Type setting is
+    /// Names callers use: Attribute has no data-contract counterpart; a Type setting is
     /// an Enum one and a Value setting a Readonly one.
     /// </summary>
     Attribute,

@@ -64,7 +64,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
             ThirdParty = 3000,
             UniteAxess = 10000000,
             /// <summary>
-            /// Names the other parts use; they have no data-contract counterpart.
+            /// Names callers use; they have no data-contract counterpart.
             /// </summary>
             AddModuleSelection = 10000001,
             Collector = 10000002,
@@ -514,7 +514,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
             /// </summary>
             ThirdParty,
             /// <summary>
-            /// Names the other parts use; they have no data-contract counterpart.
+            /// Names callers use; they have no data-contract counterpart.
             /// </summary>
             Access,
             CustomRights,

@@ -25,7 +25,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     OnCall,
     /// <summary>
-    /// Names the other parts use for the organization (unit) roles.
+    /// Names callers use for the organization (unit) roles.
     /// </summary>
     Unit = Organization,
     UnitMemberRole = Organization,

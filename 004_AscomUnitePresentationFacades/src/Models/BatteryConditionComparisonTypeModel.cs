@@ -20,7 +20,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     IntegerIsLessThanOrEquals = 3,
     /// <summary>
-    /// Names the other parts use; they have no data-contract counterpart.
+    /// Names callers use; they have no data-contract counterpart.
     /// </summary>
     Missing = 4,
     None = 5

@@ -35,7 +35,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     UserMainDevice,
     /// <summary>
-    /// Names the other parts use for the reasons above.
+    /// Names callers use for the reasons above.
     /// </summary>
     MessagingGroup = PartOfMessagingGroup,
     MessagingGroups = PartOfMessagingGroup,

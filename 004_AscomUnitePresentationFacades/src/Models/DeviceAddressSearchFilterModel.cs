@@ -82,7 +82,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
             Small,
 
             /// <summary>
-            /// Names other parts use for a search that needs the full device addresses.
+            /// Names callers use for a search that needs the full device addresses.
             /// </summary>
             FunctionalAndPhysical = Normal,
             Pager = Normal

@@ -22,7 +22,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     None = NotShared,
     /// <summary>
-    /// Names the other parts use for the kinds above: a type not shared (numbers of one user or
+    /// Names callers use for the kinds above: a type not shared (numbers of one user or
     /// one function), one a user logs in to with the user's own extension, and one that keeps
     /// the device's extension (shared numbers, Axess).
     /// </summary>

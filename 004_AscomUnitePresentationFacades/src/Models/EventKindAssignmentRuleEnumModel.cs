@@ -15,7 +15,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     Assistance,
     /// <summary>
-    /// Names the other parts use; they have no data-contract counterpart.
+    /// Names callers use; they have no data-contract counterpart.
     /// </summary>
     FirstAssignmentWins,
     Prioritize_Leader

@@ -129,7 +129,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
     EzCare = 23,
 
     /// <summary>
-    /// Names the other parts use for the kinds above.
+    /// Names callers use for the kinds above.
     /// </summary>
     Ehr = EHR,
     PatientInformationSource = EHR,

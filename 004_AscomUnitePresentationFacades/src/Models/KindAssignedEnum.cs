@@ -40,7 +40,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
     /// </summary>
     FromIntegration,
     /// <summary>
-    /// Names the other parts use for the kinds above.
+    /// Names callers use for the kinds above.
     /// </summary>
     SpecificRole = Default,
     AllAssignedInOneRole = ForAllAssigned,

@@ -11,7 +11,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
         None = 3,
         NoneUpstream = 4,
         /// <summary>
-        /// Names the other parts use; they have no data-contract counterpart.
+        /// Names callers use; they have no data-contract counterpart.
         /// </summary>
         NoMember = 5,
         NoState = 6

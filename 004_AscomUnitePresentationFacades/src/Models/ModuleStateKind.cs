@@ -13,7 +13,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
         SyncRequired,
 
         /// <summary>
-        /// Names the other parts use for the states above (a module, an Active Directory
+        /// Names callers use for the states above (a module, an Active Directory
         /// connection or a source being checked or synchronized).
         /// </summary>
         NotAvailable = Offline,

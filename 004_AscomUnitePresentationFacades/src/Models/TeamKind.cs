@@ -22,7 +22,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
         NoSpecific,
 
         /// <summary>
-        /// Names the other parts use. The area's team without a kind (its staff, not a team):
+        /// Names callers use. The area's team without a kind (its staff, not a team):
         /// </summary>
         NoTeam = None,
         Default = None,

@@ -9,7 +9,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
         Static,
 
         /// <summary>
-        /// Names the other parts use: the dated shifts of a calendar based unit (Dynamic) and the
+        /// Names callers use: the dated shifts of a calendar based unit (Dynamic) and the
         /// predefined shifts of a day, which repeat every day (Static).
         /// </summary>
         Regular = Dynamic,

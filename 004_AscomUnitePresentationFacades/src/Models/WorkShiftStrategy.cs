@@ -14,7 +14,7 @@ namespace Ascom.Unite.Presentation.Facades.Models
         GeneralRoles,
 
         /// <summary>
-        /// Names the other parts use for the strategies above, matched by what their callers do.
+        /// Names callers use for the strategies above, matched by what their callers do.
         /// Event based (Organizations.AssignmentType.EventBased): calendar based, dated shifts
         /// (Dynamic) or a predefined set of shifts (Static).
         /// </summary>
