@@ -3,7 +3,7 @@ using Ascom.Unite.Presentation.Facades.Models;
 namespace Ascom.Unite.Presentation.Users.ViewModels
 {
     /// <summary>
-    /// Names 010 uses for values of <see cref="ActiveDirectoryDomainContextTypeModel"/>: the directory
+    /// Names this module uses for values of <see cref="ActiveDirectoryDomainContextTypeModel"/>: the directory
     /// kind SCIM is how Microsoft Entra ID users come in.
     /// </summary>
     public static class DomainContextTypeModelEnum
