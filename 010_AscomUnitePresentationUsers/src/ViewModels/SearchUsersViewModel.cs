@@ -480,7 +480,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 this.ReSearchCommand.Execute();
             };
 
-            ((ObservableCollection<UserModel>)this.userCollection).CollectionChanged += (_, args) =>
+            this.userCollection.CollectionChanged += (_, args) =>
             {
                 if (this.userCollection.Count == 0)
                 {

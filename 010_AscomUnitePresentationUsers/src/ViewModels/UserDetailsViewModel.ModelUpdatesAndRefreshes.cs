@@ -244,7 +244,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                                         return true;
                                     }
 
-                                    return ((IFacadeBase)UserFacade.Instance).HandleKnownAndUnknownExceptions(exception, "UserUpdate");
+                                    return UserFacade.Instance.HandleKnownAndUnknownExceptions(exception, "UserUpdate");
                                 })
                                     .ContinueWith( (task) =>
                                     {
@@ -343,7 +343,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             // The server's organization list is taken as the truth. Only rows that differ are
             // changed, and each is wrapped in IsNotUpdating false, so toggling IsPartOf does not
             // start a save.
-            UserFacade.Instance.GetUser(Model.Id, Model.ServerEndpoint, exception => ((IFacadeBase)UserFacade.Instance).HandleKnownAndUnknownExceptions(exception, nameof(UserFacade.Instance.GetUser)))
+            UserFacade.Instance.GetUser(Model.Id, Model.ServerEndpoint, exception => UserFacade.Instance.HandleKnownAndUnknownExceptions(exception, nameof(UserFacade.Instance.GetUser)))
                 .ContinueWith(result =>
             {
                 var organizations = result.Result.Organizations;
@@ -652,7 +652,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             }
             if (Model.Site != null)
             {
-                UserFacade.Instance.GetUserIfExists(Model.Id, Model.Site.ServerEndpoint, exception => ((IFacadeBase)UserFacade.Instance).HandleKnownAndUnknownExceptions(exception, nameof(UserFacade.Instance.GetUser)))
+                UserFacade.Instance.GetUserIfExists(Model.Id, Model.Site.ServerEndpoint, exception => UserFacade.Instance.HandleKnownAndUnknownExceptions(exception, nameof(UserFacade.Instance.GetUser)))
                     .ContinueWith((task) =>
                     {
                         if (task.IsCompleted && !task.IsFaulted && task.Result != null)
