@@ -81,7 +81,7 @@ namespace Ascom.Unite.Presentation.Controls
                 {
                     // The Uri is always built as relative, so an absolute path throws
                     // UriFormatException.
-                    uc.imageControl.Source = (ImageSource)ResourceHelper.GetBitmap(new Uri(urlName, UriKind.Relative));
+                    uc.imageControl.Source = ResourceHelper.GetBitmap(new Uri(urlName, UriKind.Relative));
                 }
             }
         }

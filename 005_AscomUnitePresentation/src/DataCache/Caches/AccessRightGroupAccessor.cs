@@ -26,7 +26,7 @@ namespace Ascom.Unite.Presentation.DataCache.Caches
         public virtual void Copy(AccessRightGroupModel from, AccessRightGroupModel to)
         {
             to.Id = from.Id;
-            ((TimestampModel)to).Timestamp = ((TimestampModel)from).Timestamp;
+            to.Timestamp = from.Timestamp;
             to.Name = from.Name;
             to.Kind = from.Kind;
             to.CustomGroupChildren = from.CustomGroupChildren;

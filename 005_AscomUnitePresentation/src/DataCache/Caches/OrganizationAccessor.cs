@@ -31,7 +31,7 @@ namespace Ascom.Unite.Presentation.DataCache.Caches
         public virtual void Copy(OrganizationExModel from, OrganizationExModel to)
         {
             to.Id = from.Id;
-            ((TimestampModel)to).Timestamp = ((TimestampModel)from).Timestamp;
+            to.Timestamp = from.Timestamp;
             to.Name = from.Name;
             to.Comment = from.Comment;
             to.Kind = from.Kind;

@@ -316,13 +316,13 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
 
             // Both casts throw if the sender is not an OrganizationListItemViewModel wrapping an
             // OrganizationModel; the Id is read once and reused for both collections.
-            var orgId= ((OrganizationModel)((OrganizationListItemViewModel)sender).Organization).Id;
+            var orgId= ((OrganizationListItemViewModel)sender).Organization.Id;
            
             for (var index = 0; index < SelectedOrganizations.Count; index++)
             {
                 if (SelectedOrganizations[index].Id == orgId)
                 {
-                    SelectedOrganizations[index] = (OrganizationModel)((OrganizationListItemViewModel)sender).Organization;
+                    SelectedOrganizations[index] = ((OrganizationListItemViewModel)sender).Organization;
                 }
             }
 
@@ -334,7 +334,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
                 {
                     if (ActivatedOrganizations[index].Id == orgId)
                     {
-                        ActivatedOrganizations[index] = (OrganizationModel)((OrganizationListItemViewModel)sender).Organization;
+                        ActivatedOrganizations[index] = ((OrganizationListItemViewModel)sender).Organization;
                     }
                 }
             }

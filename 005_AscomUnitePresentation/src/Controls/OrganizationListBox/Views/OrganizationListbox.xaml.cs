@@ -586,7 +586,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
         {
             // Sender must be an OrganizationListItemViewModel whose Organization is an
             // OrganizationModel; otherwise the casts throw.
-            var orgId = ((OrganizationModel)((OrganizationListItemViewModel)sender).Organization).Id;
+            var orgId = ((OrganizationListItemViewModel)sender).Organization.Id;
             // Every entry with a matching Id is swapped for the item's instance, so the bound
             // lists raise Replace notifications and bindings refresh. Entries are replaced in
             // place, so the count never changes while the loop runs.
@@ -594,7 +594,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
             {
                 if (this.SelectedOrganizations[i].Id == orgId)
                 {
-                    this.SelectedOrganizations[i] = (OrganizationModel)((OrganizationListItemViewModel)sender).Organization;
+                    this.SelectedOrganizations[i] = ((OrganizationListItemViewModel)sender).Organization;
                 }
             }
 
@@ -606,7 +606,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
                 {
                     if (this.ActivatedOrganizations[i].Id == orgId)
                     {
-                        this.ActivatedOrganizations[i] = (OrganizationModel)((OrganizationListItemViewModel)sender).Organization;
+                        this.ActivatedOrganizations[i] = ((OrganizationListItemViewModel)sender).Organization;
                     }
                 }
             }
