@@ -943,7 +943,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
                 return;
             }
 
-            UserDeviceConnectionNotification not;
+            UserDeviceConnectionNotification notification;
             WorkShiftAssignmentModel userWorkShiftAssignmentToUpdate, deviceWorkShiftAssignmentToUpdate;
             UserGuiModel unitUserToUpdate, otherUnitUserToUpdate;
             DeviceAddressGuiModel unitDeviceToUpdate, otherUnitDeviceToUpdate;
@@ -951,7 +951,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
             DeviceAddressModel deviceAddress;
             if (!GetAffectedObjects(
                     data,
-                    out not,
+                    out notification,
                     out userWorkShiftAssignmentToUpdate,
                     out deviceWorkShiftAssignmentToUpdate,
                     out unitUserToUpdate,
@@ -968,10 +968,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
             if (userWorkShiftAssignmentToUpdate != null)
             {
                 // "!= true" treats a null SharedDeviceAddresses list as "not yet linked".
-                if (userWorkShiftAssignmentToUpdate.User.SharedDeviceAddresses?.Any(da => da.Id == not.DeviceAddressId) != true)
+                if (userWorkShiftAssignmentToUpdate.User.SharedDeviceAddresses?.Any(da => da.Id == notification.DeviceAddressId) != true)
                 {
                     user = userWorkShiftAssignmentToUpdate.User;
-                    deviceAddress = await GetDeviceAddressIfNecessary(not, deviceAddress);
+                    deviceAddress = await GetDeviceAddressIfNecessary(notification, deviceAddress);
                     AddSharedDeviceAddressToUser(user, deviceAddress);
                     // Links both ways: the device added to the user, and the user set as the
                     // device's current user.
@@ -983,9 +983,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
 
             if (deviceWorkShiftAssignmentToUpdate != null)
             {
-                if (deviceWorkShiftAssignmentToUpdate.DeviceAddress.CurrentUser?.Id != not.UserId)
+                if (deviceWorkShiftAssignmentToUpdate.DeviceAddress.CurrentUser?.Id != notification.UserId)
                 {
-                    user = await GetUserIfNecessary(not, user);
+                    user = await GetUserIfNecessary(notification, user);
                     deviceAddress = deviceWorkShiftAssignmentToUpdate.DeviceAddress;
                     deviceAddress.CurrentUser = user;
                 }
@@ -1000,9 +1000,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
 
             if (unitUserToUpdate != null)
             {
-                if (unitUserToUpdate.OriginalModel.SharedDeviceAddresses?.Any(da => da.Id == not.DeviceAddressId) != true)
+                if (unitUserToUpdate.OriginalModel.SharedDeviceAddresses?.Any(da => da.Id == notification.DeviceAddressId) != true)
                 {
-                    deviceAddress = await GetDeviceAddressIfNecessary(not, deviceAddress);
+                    deviceAddress = await GetDeviceAddressIfNecessary(notification, deviceAddress);
                     AddSharedDeviceAddressToUser(unitUserToUpdate.OriginalModel, deviceAddress);
                 }
 
@@ -1011,9 +1011,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
 
             if (otherUnitUserToUpdate != null)
             {
-                if (otherUnitUserToUpdate.OriginalModel.SharedDeviceAddresses?.Any(da => da.Id == not.DeviceAddressId) != true)
+                if (otherUnitUserToUpdate.OriginalModel.SharedDeviceAddresses?.Any(da => da.Id == notification.DeviceAddressId) != true)
                 {
-                    deviceAddress = await GetDeviceAddressIfNecessary(not, deviceAddress);
+                    deviceAddress = await GetDeviceAddressIfNecessary(notification, deviceAddress);
                     AddSharedDeviceAddressToUser(otherUnitUserToUpdate.OriginalModel, deviceAddress);
                 }
 
@@ -1022,10 +1022,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
 
             if (unitDeviceToUpdate != null)
             {
-                if (unitDeviceToUpdate.CurrentUser?.Id != not.UserId)
+                if (unitDeviceToUpdate.CurrentUser?.Id != notification.UserId)
                 {
                     var deviceModel = unitDeviceToUpdate.DeviceAddressModel;
-                    deviceModel.CurrentUser = await GetUserIfNecessary(not, user);
+                    deviceModel.CurrentUser = await GetUserIfNecessary(notification, user);
                 }
 
                 unitDeviceToUpdate.ResfreshCurrentObjects();
@@ -1033,10 +1033,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
 
             if (otherUnitDeviceToUpdate != null)
             {
-                if (otherUnitDeviceToUpdate.CurrentUser?.Id != not.UserId)
+                if (otherUnitDeviceToUpdate.CurrentUser?.Id != notification.UserId)
                 {
                     var deviceModel = otherUnitDeviceToUpdate.DeviceAddressModel;
-                    deviceModel.CurrentUser = await GetUserIfNecessary(not, user);
+                    deviceModel.CurrentUser = await GetUserIfNecessary(notification, user);
                 }
 
                 otherUnitDeviceToUpdate.ResfreshCurrentObjects();
@@ -1047,14 +1047,14 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
         /// Fetches only when no user object was found among the loaded data. GetUserIfExists may
         /// return null, which then clears CurrentUser.
         /// </summary>
-        private async Task<UserModel> GetUserIfNecessary(UserDeviceConnectionNotification not, UserModel user)
+        private async Task<UserModel> GetUserIfNecessary(UserDeviceConnectionNotification notification, UserModel user)
         {
-            return user ?? await UserFacade.Instance.GetUserIfExists(not.UserId, selectedSite.ServerEndpoint);
+            return user ?? await UserFacade.Instance.GetUserIfExists(notification.UserId, selectedSite.ServerEndpoint);
         }
 
-        private async Task<DeviceAddressModel> GetDeviceAddressIfNecessary(UserDeviceConnectionNotification not, DeviceAddressModel deviceAddress)
+        private async Task<DeviceAddressModel> GetDeviceAddressIfNecessary(UserDeviceConnectionNotification notification, DeviceAddressModel deviceAddress)
         {
-            return deviceAddress ?? await SystemSetupFacade.Instance.GetDeviceAddress(not.DeviceAddressId, selectedSite);
+            return deviceAddress ?? await SystemSetupFacade.Instance.GetDeviceAddress(notification.DeviceAddressId, selectedSite);
         }
 
         /// <summary>
@@ -1083,7 +1083,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
         /// </summary>
         private bool GetAffectedObjects(
             NotificationData data,
-            out UserDeviceConnectionNotification not,
+            out UserDeviceConnectionNotification notification,
             out WorkShiftAssignmentModel userWorkShiftAssignmentToUpdate,
             out WorkShiftAssignmentModel deviceWorkShiftAssignmentToUpdate,
             out UserGuiModel unitUserToUpdate,
@@ -1094,17 +1094,17 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
             out DeviceAddressModel deviceAddress)
         {
             // A copy is kept because out parameters cannot be captured by the lambdas below.
-            var localNot = not = UserDeviceConnectionNotification.Parse(data);
+            var localNotification = notification = UserDeviceConnectionNotification.Parse(data);
 
             userWorkShiftAssignmentToUpdate = workShiftAssignmentCollection.FirstOrDefault(
-                item => (item.User?.Id == localNot.UserId));
+                item => (item.User?.Id == localNotification.UserId));
             deviceWorkShiftAssignmentToUpdate = workShiftAssignmentCollection.FirstOrDefault(
-                item => (item.DeviceAddress?.Id == localNot.DeviceAddressId));
+                item => (item.DeviceAddress?.Id == localNotification.DeviceAddressId));
 
-            unitUserToUpdate = unitUserCollection.FirstOrDefault(item => item.Id == localNot.UserId);
-            otherUnitUserToUpdate = otherUnitUserCollection.FirstOrDefault(item => item.Id == localNot.UserId);
-            unitDeviceToUpdate = unitDevicesCollection.FirstOrDefault(item => item.Id == localNot.DeviceAddressId);
-            otherUnitDeviceToUpdate = otherUnitDevicesCollection.FirstOrDefault(item => item.Id == localNot.DeviceAddressId);
+            unitUserToUpdate = unitUserCollection.FirstOrDefault(item => item.Id == localNotification.UserId);
+            otherUnitUserToUpdate = otherUnitUserCollection.FirstOrDefault(item => item.Id == localNotification.UserId);
+            unitDeviceToUpdate = unitDevicesCollection.FirstOrDefault(item => item.Id == localNotification.DeviceAddressId);
+            otherUnitDeviceToUpdate = otherUnitDevicesCollection.FirstOrDefault(item => item.Id == localNotification.DeviceAddressId);
 
             user = userWorkShiftAssignmentToUpdate?.User ??
                    deviceWorkShiftAssignmentToUpdate?.CurrentUser ??
@@ -1130,7 +1130,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
                 return;
             }
 
-            UserDeviceConnectionNotification not;
+            UserDeviceConnectionNotification notification;
             WorkShiftAssignmentModel userWorkShiftAssignmentToUpdate, deviceWorkShiftAssignmentToUpdate;
             UserGuiModel unitUserToUpdate, otherUnitUserToUpdate;
             DeviceAddressGuiModel unitDeviceToUpdate, otherUnitDeviceToUpdate;
@@ -1138,7 +1138,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
             DeviceAddressModel deviceAddress;
             if (!GetAffectedObjects(
                     data,
-                    out not,
+                    out notification,
                     out userWorkShiftAssignmentToUpdate,
                     out deviceWorkShiftAssignmentToUpdate,
                     out unitUserToUpdate,
@@ -1154,10 +1154,10 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
             var refresh = false;
             // Unlinks only if the device is actually in the user's shared list, so a repeated
             // disconnect does nothing.
-            if ((userWorkShiftAssignmentToUpdate != null) && userWorkShiftAssignmentToUpdate.User.SharedDeviceAddresses?.Any(da => da.Id == not.DeviceAddressId) == true)
+            if ((userWorkShiftAssignmentToUpdate != null) && userWorkShiftAssignmentToUpdate.User.SharedDeviceAddresses?.Any(da => da.Id == notification.DeviceAddressId) == true)
             {
                 user = userWorkShiftAssignmentToUpdate.User;
-                user.SharedDeviceAddresses.RemoveWhere(da => da.Id == not.DeviceAddressId);
+                user.SharedDeviceAddresses.RemoveWhere(da => da.Id == notification.DeviceAddressId);
                 refresh = true;
             }
 
@@ -1166,7 +1166,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
                 var myUser = deviceWorkShiftAssignmentToUpdate.DeviceAddress.CurrentUser;
                 // Clears the current user only if it is the disconnecting user, so a newer
                 // connection by someone else is kept.
-                if (myUser?.Id == not.UserId)
+                if (myUser?.Id == notification.UserId)
                 {
                     deviceAddress = deviceWorkShiftAssignmentToUpdate.DeviceAddress;
                     deviceAddress.CurrentUser = null;
@@ -1179,22 +1179,22 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
                 workShiftAssignments.View.Refresh();
             }
 
-            if ((unitUserToUpdate != null) && unitUserToUpdate.OriginalModel.SharedDeviceAddresses?.Any(da => da.Id == not.DeviceAddressId) == true)
+            if ((unitUserToUpdate != null) && unitUserToUpdate.OriginalModel.SharedDeviceAddresses?.Any(da => da.Id == notification.DeviceAddressId) == true)
             {
-                unitUserToUpdate.OriginalModel.SharedDeviceAddresses.RemoveWhere(da => da.Id == not.DeviceAddressId);
+                unitUserToUpdate.OriginalModel.SharedDeviceAddresses.RemoveWhere(da => da.Id == notification.DeviceAddressId);
                 unitUserToUpdate.ResfreshCurrentObjects();
             }
 
-            if ((otherUnitUserToUpdate != null) && otherUnitUserToUpdate.OriginalModel.SharedDeviceAddresses?.Any(da => da.Id == not.DeviceAddressId) == true)
+            if ((otherUnitUserToUpdate != null) && otherUnitUserToUpdate.OriginalModel.SharedDeviceAddresses?.Any(da => da.Id == notification.DeviceAddressId) == true)
             {
-                otherUnitUserToUpdate.OriginalModel.SharedDeviceAddresses.RemoveWhere(da => da.Id == not.DeviceAddressId);
+                otherUnitUserToUpdate.OriginalModel.SharedDeviceAddresses.RemoveWhere(da => da.Id == notification.DeviceAddressId);
                 otherUnitUserToUpdate.ResfreshCurrentObjects();
             }
 
             if (unitDeviceToUpdate != null)
             {
                 var myUser = unitDeviceToUpdate.CurrentUser;
-                if (myUser?.Id == not.UserId)
+                if (myUser?.Id == notification.UserId)
                 {
                     unitDeviceToUpdate.DeviceAddressModel.CurrentUser = null;
                     unitDeviceToUpdate.ResfreshCurrentObjects();
@@ -1204,7 +1204,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
             if (otherUnitDeviceToUpdate != null)
             {
                 var myUser = otherUnitDeviceToUpdate.CurrentUser;
-                if (myUser?.Id == not.UserId)
+                if (myUser?.Id == notification.UserId)
                 {
                     otherUnitDeviceToUpdate.DeviceAddressModel.CurrentUser = null;
                     otherUnitDeviceToUpdate.ResfreshCurrentObjects();
@@ -1357,12 +1357,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
                 ? string.Format(CultureInfo.InvariantCulture, "c:{0}", searchParameters.Number)
                 : string.Format(CultureInfo.InvariantCulture, "firstname: {0} lastname: {1} orderby|ascending:lastname", searchParameters.First, searchParameters.Second);
 
-            DeviceAddressSearchFilterModel da_filter = new DeviceAddressSearchFilterModel { ServerEndpoint = selectedSite.ServerEndpoint };
+            DeviceAddressSearchFilterModel deviceAddressFilter = new DeviceAddressSearchFilterModel { ServerEndpoint = selectedSite.ServerEndpoint };
             var searchDeviceAddessesTask = searchParameters.Number != null
                 ? SystemSetupFacade.Instance.SearchDeviceAddresses(
                     searchParameters.Number,
                     SearchStateModel.Empty(1000),
-                    new[] { da_filter },
+                    new[] { deviceAddressFilter },
                     false)
                 : searchDevicesReturningEmpty();
 
