@@ -20,15 +20,15 @@ namespace Ascom.Unite.AutoUpdater
 
             if (doLog)
             {
-                var ass = System.Reflection.Assembly.GetExecutingAssembly();
-                System.Reflection.AssemblyConfigurationAttribute[] asscaCopyright = (System.Reflection.AssemblyConfigurationAttribute[])ass.GetCustomAttributes(typeof(System.Reflection.AssemblyConfigurationAttribute), false);
-                var attributes = ass.GetCustomAttributes(typeof(System.Reflection.AssemblyInformationalVersionAttribute), false);
+                var assembly = System.Reflection.Assembly.GetExecutingAssembly();
+                System.Reflection.AssemblyConfigurationAttribute[] asscaCopyright = (System.Reflection.AssemblyConfigurationAttribute[])assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyConfigurationAttribute), false);
+                var attributes = assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyInformationalVersionAttribute), false);
                 if (attributes.Length > 0)
                 {
                     var informationalVersion = attributes[0] as System.Reflection.AssemblyInformationalVersionAttribute;
                     if (informationalVersion != null)
                     {
-                        Log(ass.Location + " : " + informationalVersion.InformationalVersion);
+                        Log(assembly.Location + " : " + informationalVersion.InformationalVersion);
                     }
                 }
             }

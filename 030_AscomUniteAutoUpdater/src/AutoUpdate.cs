@@ -26,7 +26,7 @@ namespace Ascom.Unite.AutoUpdater
         private static IDownloader remoteDownloader = new RemoteDownloader();
 
         public const string AutoUpdateTemp = "$AutoUpdate";
-        private static Assembly autoUpdaterAss;
+        private static Assembly autoUpdaterAssembly;
         private static string autoUpdaterPath;
         private static string autoUpdaterDir;
         private static string autoUpdaterFile;
@@ -364,8 +364,8 @@ namespace Ascom.Unite.AutoUpdater
 
         private static void GetAutoUpdaterInfo()
         {
-            autoUpdaterAss = Assembly.GetAssembly(typeof(AutoUpdate));
-            autoUpdaterPath = autoUpdaterAss.Location;
+            autoUpdaterAssembly = Assembly.GetAssembly(typeof(AutoUpdate));
+            autoUpdaterPath = autoUpdaterAssembly.Location;
             autoUpdaterDir = Path.GetDirectoryName(autoUpdaterPath);
             autoUpdaterFile = Path.GetFileName(autoUpdaterPath);
         }
@@ -444,7 +444,7 @@ namespace Ascom.Unite.AutoUpdater
         {
             // Check if AutoUpdater is running. If so, give notice and do not perform update.
 
-            if (Process.GetProcessesByName(autoUpdaterAss.GetName().Name).Any())
+            if (Process.GetProcessesByName(autoUpdaterAssembly.GetName().Name).Any())
             {
                 MessageBox.Show(Resources.LocalizationResource.Another_AutoUpdater_Is_Running, Resources.LocalizationResource.Update_Failed, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return true;
@@ -485,7 +485,7 @@ namespace Ascom.Unite.AutoUpdater
             // Copy $AutoUpdater to temp folder.
             var autoUpdaterCopy = Path.Combine(autoUpdaterCopyDir, autoUpdaterFile);
             File.Copy(autoUpdaterPath, autoUpdaterCopy, true); // AssemblyVersion should be same
-            foreach (var reference in autoUpdaterAss.GetReferencedAssemblies())
+            foreach (var reference in autoUpdaterAssembly.GetReferencedAssemblies())
             {
                 var referenceFile = Path.Combine(autoUpdaterDir, reference.Name + ".dll");
                 if (File.Exists(referenceFile))
