@@ -21,7 +21,6 @@ namespace Ascom.Unite.AutoUpdater
             if (doLog)
             {
                 var assembly = System.Reflection.Assembly.GetExecutingAssembly();
-                System.Reflection.AssemblyConfigurationAttribute[] asscaCopyright = (System.Reflection.AssemblyConfigurationAttribute[])assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyConfigurationAttribute), false);
                 var attributes = assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyInformationalVersionAttribute), false);
                 if (attributes.Length > 0)
                 {
