@@ -984,11 +984,10 @@ namespace Ascom.Unite.Services.DataContracts
         System.Collections.Generic.IEnumerable<int> EndGetHiddenLocationsByOrganization(IAsyncResult result);
 
         /// <summary>
-        /// The change is passed as a delta, with added and deleted ids in separate lists; the last
-        /// parameter is the usual async state object under another name.
+        /// The change is passed as a delta, with added and deleted ids in separate lists.
         /// </summary>
         [OperationContract(AsyncPattern = true)]
-        IAsyncResult BeginUpdateHiddenLocations(int assignmentAreaId, System.Collections.Generic.IEnumerable<int> addedLocationIds, System.Collections.Generic.IEnumerable<int> deletedLocationIds, AsyncCallback callback, object p);
+        IAsyncResult BeginUpdateHiddenLocations(int assignmentAreaId, System.Collections.Generic.IEnumerable<int> addedLocationIds, System.Collections.Generic.IEnumerable<int> deletedLocationIds, AsyncCallback callback, object asyncState);
         /// <summary>
         /// Returns nothing; the change is confirmed only by the absence of a fault.
         /// </summary>
@@ -998,7 +997,7 @@ namespace Ascom.Unite.Services.DataContracts
         /// Reply is a plain bool for the given organization.
         /// </summary>
         [OperationContract(AsyncPattern = true)]
-        IAsyncResult BeginDoesOrganizationUseOldIntegration(int organizationId, AsyncCallback callback, object p);
+        IAsyncResult BeginDoesOrganizationUseOldIntegration(int organizationId, AsyncCallback callback, object asyncState);
         /// <summary>
         /// Returns the bool result of DoesOrganizationUseOldIntegration.
         /// </summary>

@@ -1943,14 +1943,14 @@ namespace Ascom.Unite.Services.DataContracts
 		/// <param name="singleLocation">The location to add.</param>
 		/// <param name="singleInputNumber">The number of locations to add.</param>
 		/// <param name="callback">The callback to invoke when the operation is complete.</param>
-		/// <param name="p">The state of the operation.</param>
+		/// <param name="asyncState">The state of the operation.</param>
 		/// <returns>The added locations.</returns>
 		[OperationContract(AsyncPattern = true)]
 		[FaultContract(typeof(ServiceFault))]
 		[FaultContract(typeof(EndpointNotFoundServiceFault))]
 		[FaultContract(typeof(SecurityNegotiationServiceFault))]
 		[FaultContract(typeof(LicenseValidationServiceFault))]
-		IAsyncResult BeginAddSingleLocationData(SiteDataContract siteDataContract, LocationExDataContract parentLocation, LocationExDataContract singleLocation, int singleInputNumber, AsyncCallback callback, object p);
+		IAsyncResult BeginAddSingleLocationData(SiteDataContract siteDataContract, LocationExDataContract parentLocation, LocationExDataContract singleLocation, int singleInputNumber, AsyncCallback callback, object asyncState);
 		/// <summary>
 		/// singleInputNumber is how many copies of singleLocation to create under parentLocation;
 		/// for example, 3 creates three sibling locations.
@@ -1965,14 +1965,14 @@ namespace Ascom.Unite.Services.DataContracts
 		/// <param name="listToBeAdded">The location kinds, counts and names to add.</param>
 		/// <param name="siblingNames">The names of the sibling locations.</param>
 		/// <param name="callback">The callback to invoke when the operation is complete.</param>
-		/// <param name="p">The state of the operation.</param>
+		/// <param name="asyncState">The state of the operation.</param>
 		/// <returns>The added locations.</returns>
 		[OperationContract(AsyncPattern = true)]
 		[FaultContract(typeof(ServiceFault))]
 		[FaultContract(typeof(EndpointNotFoundServiceFault))]
 		[FaultContract(typeof(SecurityNegotiationServiceFault))]
 		[FaultContract(typeof(LicenseValidationServiceFault))]
-		IAsyncResult BeginAddMultipleLocationData(SiteDataContract siteDataContract, LocationExDataContract parentLocation, List<Tuple<LocationKindDataContract, int, string>> listToBeAdded, List<string> siblingNames, AsyncCallback callback, object p);
+		IAsyncResult BeginAddMultipleLocationData(SiteDataContract siteDataContract, LocationExDataContract parentLocation, List<Tuple<LocationKindDataContract, int, string>> listToBeAdded, List<string> siblingNames, AsyncCallback callback, object asyncState);
 		/// <summary>
 		/// Each tuple gives a location kind, a count and a name; siblingNames carries the names of
 		/// the existing siblings.
@@ -1986,14 +1986,14 @@ namespace Ascom.Unite.Services.DataContracts
 		/// <param name="parentLocation">The parent location.</param>
 		/// <param name="locationToCopy">The location to copy.</param>
 		/// <param name="callback">The callback to invoke when the operation is complete.</param>
-		/// <param name="p">The state of the operation.</param>
+		/// <param name="asyncState">The state of the operation.</param>
 		/// <returns>The added locations.</returns>
 		[OperationContract(AsyncPattern = true)]
 		[FaultContract(typeof(ServiceFault))]
 		[FaultContract(typeof(EndpointNotFoundServiceFault))]
 		[FaultContract(typeof(SecurityNegotiationServiceFault))]
 		[FaultContract(typeof(LicenseValidationServiceFault))]
-		IAsyncResult BeginAddCopiedLocationData(SiteDataContract selectedSite, LocationExDataContract parentLocation, LocationExDataContract locationToCopy, AsyncCallback callback, object p);
+		IAsyncResult BeginAddCopiedLocationData(SiteDataContract selectedSite, LocationExDataContract parentLocation, LocationExDataContract locationToCopy, AsyncCallback callback, object asyncState);
 		/// <summary>
 		/// Copies locationToCopy under parentLocation and returns every location created.
 		/// </summary>

@@ -62,11 +62,11 @@ namespace Ascom.Unite.Services.DataContracts.Notification
             }
 
             // If we did not get json content, we expect to have old style content.
-            var t2 = Parse<Guid, Guid>(TrimSerializationIdentifier(SerializationIdentifier, data.Content).Split(new[] { ';' })[0], "PingNotification");
+            var parsed = Parse<Guid, Guid>(TrimSerializationIdentifier(SerializationIdentifier, data.Content).Split(new[] { ';' })[0], "PingNotification");
 
             // The older format carries no topic, so notifications parsed from it have a null topic
             // instead of PingTopic.
-            return new PingNotification(t2.Item1, t2.Item2);
+            return new PingNotification(parsed.Item1, parsed.Item2);
         }
 
         /// <summary>

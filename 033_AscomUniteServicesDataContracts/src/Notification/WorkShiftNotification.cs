@@ -138,10 +138,10 @@ namespace Ascom.Unite.Services.DataContracts.Notification
             // Legacy path: the identifier is removed and the seven encoded terms are read in the
             // same order that Encode wrote them.
             var contentTermsWithoutId = TrimSerializationIdentifier(SerializationIdentifier, data.Content);
-            var t = Parse<int, byte[], string, int, int, int[], int[]>(contentTermsWithoutId, nameof(WorkShiftNotification));
+            var parsed = Parse<int, byte[], string, int, int, int[], int[]>(contentTermsWithoutId, nameof(WorkShiftNotification));
             // Only the seven encoded values survive this path. Topic, user, change lists and flags
             // take their defaults. Guid.Parse throws if the stored version text is malformed.
-            return new WorkShiftNotification(t.Item1, t.Item2, Guid.Parse(t.Item3), t.Item4, t.Item5, t.Item6, shiftActivationQueueIds: t.Item7);
+            return new WorkShiftNotification(parsed.Item1, parsed.Item2, Guid.Parse(parsed.Item3), parsed.Item4, parsed.Item5, parsed.Item6, shiftActivationQueueIds: parsed.Item7);
         }
 
         /// <summary>
