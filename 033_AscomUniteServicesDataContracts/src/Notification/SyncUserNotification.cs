@@ -33,13 +33,11 @@ namespace Ascom.Unite.Services.DataContracts.Notification
 
         public static SyncUserNotification Deleted(int syncUserId, int moduleId)
         {
-            var notification = new SyncUserNotification(syncUserId, moduleId, DeletedTopic);
-            return notification;
+            return new SyncUserNotification(syncUserId, moduleId, DeletedTopic);
         }
         public static SyncUserNotification Imported(int syncUserId, int moduleId)
         {
-            var notification = new SyncUserNotification(syncUserId, moduleId, ImportedTopic);
-            return notification;
+            return new SyncUserNotification(syncUserId, moduleId, ImportedTopic);
         }
     }
 }

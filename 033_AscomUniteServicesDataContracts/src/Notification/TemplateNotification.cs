@@ -29,8 +29,7 @@ namespace Ascom.Unite.Services.DataContracts.Notification
 
         public static TemplateNotification Imported(Guid templateId)
         {
-            var notification = new TemplateNotification(templateId, ImportedTopic);
-            return notification;
+            return new TemplateNotification(templateId, ImportedTopic);
         }
     }
 }
