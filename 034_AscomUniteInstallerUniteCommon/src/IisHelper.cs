@@ -384,7 +384,7 @@ namespace Ascom.Unite.Installer.Unite.Common
             StringBuilder buffer = new StringBuilder();
             Boolean isSslEnabled = false;
             Int32 port = 0;
-            Boolean allAss = false;
+            Boolean allAssigned = false;
             if (bindings != null )
                 if (bindingProtProp != null && bindingCertHashProp != null)
                     foreach (Object binding in bindings)
@@ -397,7 +397,7 @@ namespace Ascom.Unite.Installer.Unite.Common
                             isSslEnabled = true;
                             IPEndPoint endpoint = (IPEndPoint)bindingEndpointProp.GetValue(binding, null);
                             port = endpoint.Port;
-                            allAss = endpoint.Address.ToString() == "0.0.0.0";
+                            allAssigned = endpoint.Address.ToString() == "0.0.0.0";
                             Object hash = bindingCertHashProp.GetValue(binding, null);
                             // The buffer is cleared for each https binding that carries a hash, so
                             // the thumbprint comes from the last such binding.
@@ -409,7 +409,7 @@ namespace Ascom.Unite.Installer.Unite.Common
                             }
                         }
                     }
-            return new Tuple<Boolean, String, Int32, Boolean>(isSslEnabled, buffer.ToString(), port, allAss);
+            return new Tuple<Boolean, String, Int32, Boolean>(isSslEnabled, buffer.ToString(), port, allAssigned);
         }
 
         #endregion
