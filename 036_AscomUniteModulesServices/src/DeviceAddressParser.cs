@@ -235,7 +235,7 @@ namespace Ascom.Unite.Modules.Services
             }
         }
 
-        private static void CheckCountBeforeAdding(List<string> result, string s)
+        private static void CheckCountBeforeAdding(List<string> result, string number)
         {
             // The check runs before each add, so at most AddingMaxNumbers items ever go into the
             // list.
@@ -244,37 +244,37 @@ namespace Ascom.Unite.Modules.Services
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "You cannot add more than {0} numbers at the same time.", AddingMaxNumbers));
             }
 
-            result.Add(s);
+            result.Add(number);
         }
 
-        private static decimal CheckNumber(string p)
+        private static decimal CheckNumber(string number)
         {
-            string n;
-            return CheckNumber(p, out n);
+            string checkedNumber;
+            return CheckNumber(number, out checkedNumber);
         }
 
-        private static decimal CheckNumber(string comma, out string s)
+        private static decimal CheckNumber(string number, out string checkedNumber)
         {
             // The text must be all digits or contain a '+', and it must contain a nonzero digit,
             // so "0", "000" and "" are rejected. decimal.Parse is what finally rejects any other
             // characters next to a '+'.
-            if (Regex.IsMatch(comma, "(^\\d*$|\\+)") && Regex.IsMatch(comma, "[1-9]"))
+            if (Regex.IsMatch(number, "(^\\d*$|\\+)") && Regex.IsMatch(number, "[1-9]"))
             {
                 // The limit counts characters including a leading '+'. 19 characters keep the
                 // value well inside decimal's exact integer range.
-                if (comma.Length >= 20)
+                if (number.Length >= 20)
                 {
-                    throw new ArgumentException(string.Format("'{0}' has more than 19 digits.", comma));
+                    throw new ArgumentException(string.Format("'{0}' has more than 19 digits.", number));
                 }
                 else
                 {
-                    s = comma;
-                    return decimal.Parse(comma, CultureInfo.InvariantCulture);
+                    checkedNumber = number;
+                    return decimal.Parse(number, CultureInfo.InvariantCulture);
                 }
             }
             else
             {
-                throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Invalid pattern '{0}'.", comma));
+                throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Invalid pattern '{0}'.", number));
             }
         }
 
