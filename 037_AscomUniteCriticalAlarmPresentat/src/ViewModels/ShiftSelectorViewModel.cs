@@ -206,8 +206,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                 {
                     // A null date becomes default(DateTime). The CanExecute check rejects that
                     // value, so the command does nothing.
-                    DateTime dd = date ?? default(DateTime);
-                    WorkShiftGuiModel workShiftGuiModel = this.workShiftCollection.FirstOrDefault(item => item.Start.Date == dd.Date);
+                    DateTime targetDate = date ?? default(DateTime);
+                    WorkShiftGuiModel workShiftGuiModel = this.workShiftCollection.FirstOrDefault(item => item.Start.Date == targetDate.Date);
                     this.DynamicWorkShifts.View.MoveCurrentTo(workShiftGuiModel);
                 },
                 (date) =>
@@ -217,13 +217,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                         return false;
                     }
 
-                    DateTime dd = date ?? default(DateTime);
-                    if (default(DateTime) == dd)
+                    DateTime targetDate = date ?? default(DateTime);
+                    if (default(DateTime) == targetDate)
                     {
                         return false;
                     }
 
-                    if (this.workShiftCollection.FirstOrDefault(item => item.Start.Date == dd.Date) == null)
+                    if (this.workShiftCollection.FirstOrDefault(item => item.Start.Date == targetDate.Date) == null)
                     {
                         return false;
                     }
@@ -231,7 +231,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                     var workShiftGuiModel = this.DynamicWorkShifts.View?.CurrentItem as WorkShiftGuiModel;
                     // Any shift on the date qualifies, but when the current item is already on
                     // that date the command is disabled.
-                    return null != workShiftGuiModel ? workShiftGuiModel.Start.Date != dd.Date : true;
+                    return null != workShiftGuiModel ? workShiftGuiModel.Start.Date != targetDate.Date : true;
                 });
 
             PublishSubscribeFacade.Instance.Subscribe(
