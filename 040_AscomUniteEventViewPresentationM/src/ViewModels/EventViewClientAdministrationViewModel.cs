@@ -1382,23 +1382,23 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
         {
             if (ex is null) return;
             string key = null;
-            ApiErrorResponseDataContract res = null;
+            ApiErrorResponseDataContract errorResponse = null;
             if (ex is ApiException apiEx && apiEx.ErrorCode == 500)
             {
                 try
                 {
-                    res = JsonConvert.DeserializeObject<ApiErrorResponseDataContract>(apiEx.ErrorContent as string);
+                    errorResponse = JsonConvert.DeserializeObject<ApiErrorResponseDataContract>(apiEx.ErrorContent as string);
                 }
                 catch (JsonException)
                 {
-                    res = null;
+                    errorResponse = null;
                 }
                 catch (ArgumentException)
                 {
-                    res = null;
+                    errorResponse = null;
                 }
             }
-            if (res == null)
+            if (errorResponse == null)
             {
                 CommonDialogHelpers.ShowInformationDialog(resourceManager, "UniteView_GenericHeader",
                     "UniteView_InternalError",
@@ -1406,12 +1406,12 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
                 return;
             }
 
-            switch (res.ErrorType)
+            switch (errorResponse.ErrorType)
             {
                 case ApiErrorTypeEnumContract.BusinessRuleFailure:
                     // A licence failure deactivates the client and clears its dispatch role, so
                     // the user can see which setting was refused.
-                    if (res.Data.TryGetValue("Key", out key))
+                    if (errorResponse.Data.TryGetValue("Key", out key))
                     {
                         Dispatcher.BeginInvoke(new Action(() => {
                             if (key == viewActiveClientsLicenseKey)
