@@ -48,11 +48,11 @@ namespace Ascom.Unite.UtilityLibrary.EntityFramework.Migration
 
             // The pending list is fetched again here; updating to its last entry applies all the
             // earlier ones too.
-            var v = migrator.GetPendingMigrations().LastOrDefault();
-            if (v != null)
+            var lastPendingMigration = migrator.GetPendingMigrations().LastOrDefault();
+            if (lastPendingMigration != null)
             {
-                migrator.Update(v);
-                stringBuilder.AppendLine("Updated database to migration: " + v);
+                migrator.Update(lastPendingMigration);
+                stringBuilder.AppendLine("Updated database to migration: " + lastPendingMigration);
             }
 
             return stringBuilder.ToString();

@@ -64,13 +64,13 @@ namespace Ascom.Unite.UtilityLibrary.EntityFramework.Migration
                     throw new IOException(string.Format("Unable to load embedded resource {0} in assembly {1}", (object)resourceFile, (object)resourceAssembly));
                 }
 
-                string str;
+                string script;
                 using (var streamReader = new StreamReader(resourceStream))
                 {
-                    str = streamReader.ReadToEnd();
+                    script = streamReader.ReadToEnd();
                 }
 
-                foreach (var sql in str.Split(new string[] { batchSeparator }, StringSplitOptions.RemoveEmptyEntries))
+                foreach (var sql in script.Split(new string[] { batchSeparator }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     if (sql.Trim().Length > 0)
                     {
