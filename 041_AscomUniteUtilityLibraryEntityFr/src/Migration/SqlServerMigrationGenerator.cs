@@ -17,15 +17,14 @@ namespace Ascom.Unite.UtilityLibrary.EntityFramework.Migration
         {
             if (migrationOperation is CreateIndexIfNotExistsOperation migration)
             {
-                var operation = migration;
                 // The resource name must match this assembly's embedded resource name exactly,
                 // spelling included, or ExecuteSql throws an IOException.
                 this.ExecuteSqlFromBaseResourceAssembly("Ascom.Unite.UtilityLibrary.EntitiyFramework.Resources.CreateIndexIfNotExistsOperation.sql", "\r\nGO\r\n", (string s) =>
                 {
                     // Plain text replacement: every occurrence of "TableName" or "ColumnName" in
                     // the script is replaced, including occurrences inside other identifiers.
-                    s = s.Replace("TableName", operation.Table);
-                    s = s.Replace("ColumnName", operation.Column);
+                    s = s.Replace("TableName", migration.Table);
+                    s = s.Replace("ColumnName", migration.Column);
 
                     return s;
                 });
