@@ -60,7 +60,7 @@ namespace Ascom.Unite.UtilityLibrary.EntityFramework.Migration
             {
                 if (resourceStream == null)
                 {
-                    throw new IOException(string.Format("Unable to load embedded resource {0} in assembly {1}", (object)resourceFile, (object)resourceAssembly));
+                    throw new IOException(string.Format("Unable to load embedded resource {0} in assembly {1}", resourceFile, resourceAssembly));
                 }
 
                 string script;
