@@ -170,10 +170,10 @@ namespace Ascom.AssignmentReport.Presentation.Module.WPF.ViewModels
                     return locationWithEvent;
                 }
 
-                var locationWithEvent2 = SearchRecursive(locationWithEvent.Locations.NullAsEmpty(), locationId);
-                if (locationWithEvent2 != null)
+                var foundInChildren = SearchRecursive(locationWithEvent.Locations.NullAsEmpty(), locationId);
+                if (foundInChildren != null)
                 {
-                    return locationWithEvent2;
+                    return foundInChildren;
                 }
             }
 
@@ -816,10 +816,10 @@ namespace Ascom.AssignmentReport.Presentation.Module.WPF.ViewModels
             // Each filter list is passed empty when filters are off. People are identified by the
             // (user id, device id) pair, with device 0 for device-less assignments. Only-mine
             // passes the logged-in user id; 0 means no user filter.
-            var asses = AssignmentModelForDataGrid.FromLocationWithEventsAndActiveAssignments(allAssignOrganizations, selectedOrganization, locsWithEvents, activeAssignmentsResultModel, 0, onlyMine ? loggedInUserId : 0, hideEmptyBranches, ShowLocationAssignments, ShowEventAssignments, UseFilters ? SelectedWorkShiftAssignments.Select(item => new Tuple<int, int>(item.User.Id, item.DeviceAddress?.Id ?? 0)).ToList() : new List<Tuple<int, int>>(), UseFilters ? SelectedEvents.Select(item => item.Id).ToList() : new List<int>(), UseFilters ? SelectedRoles.Select(item => item.Id).ToList() : new List<int>(), out _, out _);
+            var assignmentRows = AssignmentModelForDataGrid.FromLocationWithEventsAndActiveAssignments(allAssignOrganizations, selectedOrganization, locsWithEvents, activeAssignmentsResultModel, 0, onlyMine ? loggedInUserId : 0, hideEmptyBranches, ShowLocationAssignments, ShowEventAssignments, UseFilters ? SelectedWorkShiftAssignments.Select(item => new Tuple<int, int>(item.User.Id, item.DeviceAddress?.Id ?? 0)).ToList() : new List<Tuple<int, int>>(), UseFilters ? SelectedEvents.Select(item => item.Id).ToList() : new List<int>(), UseFilters ? SelectedRoles.Select(item => item.Id).ToList() : new List<int>(), out _, out _);
 
             Assignments.Clear();
-            Assignments.AddRange(asses);
+            Assignments.AddRange(assignmentRows);
         }
 
         private void OnWorkShiftActivated(WorkShiftNotification workShiftNotification)
