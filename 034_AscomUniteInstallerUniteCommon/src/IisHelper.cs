@@ -285,7 +285,7 @@ namespace Ascom.Unite.Installer.Unite.Common
                                               ?.virtualDirectories;
 
             if (virtualDirectories != null)
-                path = ((IEnumerable)virtualDirectories)
+                path = virtualDirectories
                        .Cast<Object>()
                        .Where(vd => vdPathProperty.GetValue(vd, null).ToString() == "/")
                        .Select(vd => new
@@ -371,7 +371,7 @@ namespace Ascom.Unite.Installer.Unite.Common
         private IEnumerable GetVirtualDirectories(IEnumerable applications, PropertyInfo propertyInfo)
         {
             IEnumerable result = null;
-            foreach (Object app in ((IEnumerable)applications)
+            foreach (Object app in applications
                                              .Cast<Object>()
                                              .Where(app => applicationsProperty.GetValue(app, null).Equals("/")))
                 result = (IEnumerable)virtualDirectoriesProperty.GetValue(app, null);
