@@ -83,7 +83,7 @@ namespace Ascom.Unite.EventView.Presentation.Module.ViewModels
             BusyWaiter = new BusyWaiter();
             eventViewClients = new ObservableCollection<EventViewClientActivateModel>();
             dataErrorHolder = new DataErrorHolder(pn => ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(pn)));
-            selectedSite = ((LastEvent<SiteSelectedEvent, SiteModel>)lastSiteSelectedEvent).Payload;
+            selectedSite = lastSiteSelectedEvent.Payload;
             SaveCommand = new DelegateCommand(Save, CanSave);
             DeleteCommand = new DelegateCommand(Delete);
             CopyCommand = new DelegateCommand(Save, CanCopy);
