@@ -452,7 +452,6 @@ namespace Ascom.Unite.Services.DataContracts
 
             set
             {
-                var xml = string.Empty;
             }
         }
         
