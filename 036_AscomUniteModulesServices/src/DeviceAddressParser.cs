@@ -249,8 +249,7 @@ namespace Ascom.Unite.Modules.Services
 
         private static decimal CheckNumber(string number)
         {
-            string checkedNumber;
-            return CheckNumber(number, out checkedNumber);
+            return CheckNumber(number, out _);
         }
 
         private static decimal CheckNumber(string number, out string checkedNumber)
