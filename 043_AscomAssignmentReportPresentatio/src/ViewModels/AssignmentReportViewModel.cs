@@ -746,13 +746,13 @@ namespace Ascom.AssignmentReport.Presentation.Module.WPF.ViewModels
                 // again.
                 if (userName == "Shared Assign")
                 {
-                    RenderLastActivationMessagePart2(activationDateTime, userName);
+                    SetLastActivatedMessage(activationDateTime, userName);
                     return;
                 }
 
                 if (userNameDictionary.ContainsKey(userName))
                 {
-                    RenderLastActivationMessagePart2(activationDateTime, GetUserDisplayNameFromUserModel(userNameDictionary[userName]));
+                    SetLastActivatedMessage(activationDateTime, GetUserDisplayNameFromUserModel(userNameDictionary[userName]));
                 }
                 else
                 {
@@ -761,19 +761,19 @@ namespace Ascom.AssignmentReport.Presentation.Module.WPF.ViewModels
                         if (!task.IsFaulted)
                         {
                             userNameDictionary[userName] = task.Result;
-                            RenderLastActivationMessagePart2(activationDateTime, GetUserDisplayNameFromUserModel(task.Result));
+                            SetLastActivatedMessage(activationDateTime, GetUserDisplayNameFromUserModel(task.Result));
                         }
                         else
                         {
                             userNameDictionary[userName] = new UserModel { FirstName = userName };
-                            RenderLastActivationMessagePart2(activationDateTime, userName);
+                            SetLastActivatedMessage(activationDateTime, userName);
                         }
                     }));
                 }
             }
         }
 
-        private void RenderLastActivationMessagePart2(DateTime activationDateTime, string givenNameOrUserName)
+        private void SetLastActivatedMessage(DateTime activationDateTime, string givenNameOrUserName)
         {
             LastActivatedMessage = "Last updated at " + activationDateTime.ToShortDateString() + " " + activationDateTime.ToShortTimeString()
                                    + " by " + givenNameOrUserName;
