@@ -17,15 +17,14 @@ namespace Ascom.Unite.UtilityLibrary.EntityFramework.Migration
         {
             if (migrationOperation is CreateIndexIfNotExistsOperation migration)
             {
-                var operation = migration;
                 // The resource name must match this assembly's embedded resource name exactly,
                 // spelling included, or ExecuteSql throws an IOException.
                 this.ExecuteSqlFromBaseResourceAssembly("Ascom.Unite.UtilityLibrary.EntitiyFramework.Resources.CreateIndexIfNotExistsOperation.sql", "\r\nGO\r\n", (string s) =>
                 {
                     // Plain text replacement: every occurrence of "TableName" or "ColumnName" in
                     // the script is replaced, including occurrences inside other identifiers.
-                    s = s.Replace("TableName", operation.Table);
-                    s = s.Replace("ColumnName", operation.Column);
+                    s = s.Replace("TableName", migration.Table);
+                    s = s.Replace("ColumnName", migration.Column);
 
                     return s;
                 });
@@ -61,16 +60,16 @@ namespace Ascom.Unite.UtilityLibrary.EntityFramework.Migration
             {
                 if (resourceStream == null)
                 {
-                    throw new IOException(string.Format("Unable to load embedded resource {0} in assembly {1}", (object)resourceFile, (object)resourceAssembly));
+                    throw new IOException(string.Format("Unable to load embedded resource {0} in assembly {1}", resourceFile, resourceAssembly));
                 }
 
-                string str;
+                string script;
                 using (var streamReader = new StreamReader(resourceStream))
                 {
-                    str = streamReader.ReadToEnd();
+                    script = streamReader.ReadToEnd();
                 }
 
-                foreach (var sql in str.Split(new string[] { batchSeparator }, StringSplitOptions.RemoveEmptyEntries))
+                foreach (var sql in script.Split(new string[] { batchSeparator }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     if (sql.Trim().Length > 0)
                     {
