@@ -1,227 +1,240 @@
 using System;
-using System.Text;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Xml.Linq;
 
 namespace Ascom.Unite.ServiceApplicationProtocol
 {
-    /// <summary>
-    /// Text form is [sub@]ip/[service][:port][?ext]; "%" and "@" in the sub and ext parts are
-    /// escaped as %hh.
-    /// </summary>
-    public class UniteAddress
+
+    internal static class UspDataUtils
     {
-        public string SubAddress { get; set; }
-        public string ExtAddress { get; set; }
-        public string Ip { get; set; }
-        public string Service { get; set; }
-        public ushort Port { get; set; }
-
-        //
-        // Constructors
-        //
-
-        public UniteAddress() { }
-
-        public UniteAddress(string address)
+        private class propertyAttributeInfo
         {
-            ConvertFromString(address);
+            public PropertyInfo propInfo;
+            public AsapPropertyAttribute attribute;
         }
 
-        public UniteAddress(UniteAddress src)
+        private static Dictionary<Type, Dictionary<string, propertyAttributeInfo>> _typetoPropertyMap = new Dictionary<Type, Dictionary<string, propertyAttributeInfo>>();
+        private static Dictionary<string, Type> _classNameToTypeMap = new Dictionary<string, Type>();
+        private static Dictionary<Type, AsapClassAttribute> _typeToClassNameMap = new Dictionary<Type, AsapClassAttribute>();
+        private static HashSet<Type> _noInheritanceClassSet = new HashSet<Type>();
+
+        public static Dictionary<Type, List<EnumMemberAttrValue>> EnumMemberAttributesDict = new Dictionary<Type, List<EnumMemberAttrValue>>();
+        public class EnumMemberAttrValue
         {
-            SubAddress  = src.SubAddress;
-            ExtAddress  = src.ExtAddress;
-            Ip          = src.Ip;
-            Service     = src.Service;
-            Port        = src.Port;
+            public MemberInfo memberInfo;
+            public AsapEnumMemberAttribute attribute;
         }
 
-        //
-        // Override functions
-        //
-
-        public override string ToString()
+        internal static string GetClassNameFromType(Type type)
         {
-            return ConvertToString(true);
+            AsapClassAttribute attrib;
+            if (_typeToClassNameMap.TryGetValue(type, out attrib))
+                return attrib.Name;
+
+            return null;
         }
 
-        // Used when communicating with an endpoint. Return a uri which is used in the Unite Transport Protocol (UTP)
-        public string UtpAddress
+        static UspDataUtils()
         {
-            get { return ConvertToString(false); }
-        }
-
-        //
-        // Internal Functions
-        //
-
-        private void ConvertFromString(string value)
-        {
-            string strParse = value;
-            // The first "@" splits off the sub address, which is why a literal "@" in it must be
-            // escaped.
-            int idx = strParse.IndexOf('@');
-            if (idx != -1)
+            var allClasses = typeof(Usp).Assembly.GetTypes();
+            foreach(var t in allClasses)
             {
-                SubAddress = DecodeString(strParse.Substring(0, idx));
-                strParse = strParse.Substring(idx + 1);
-            }
-            else
-            {
-                SubAddress = null;
-            }
-
-            idx = strParse.IndexOf('/');
-            if (idx == -1)
-            {
-                // The "/" after the ip is mandatory, even when no service follows.
-                throw new ArgumentException();
-            }
-            Ip = strParse.Substring(0, idx);
-            strParse = strParse.Substring(idx + 1);
-
-            idx = strParse.IndexOf('?');
-            string serviceAndPort;
-            if (idx == -1)
-            {
-                serviceAndPort = strParse;
-                strParse = null;
-            }
-            else
-            {
-                serviceAndPort = strParse.Substring(0, idx);
-                strParse = strParse.Substring(idx + 1);
-            }
-
-            idx = serviceAndPort.IndexOf(':');
-            if (idx == -1)
-            {
-                Service = serviceAndPort;
-            }
-            else
-            {
-                // The no service case
-                if (idx == 0)
+                var uspClass = t.GetCustomAttribute<AsapClassAttribute>(false);
+                if (uspClass != null)
                 {
-                    Service = null;
-                    serviceAndPort = serviceAndPort.Substring(1);
-                }
-                else
-                {
-                    Service = serviceAndPort.Substring(0, idx);
-                    serviceAndPort = serviceAndPort.Substring(idx + 1);
+                    _classNameToTypeMap[uspClass.Name] = t;
+                    _typeToClassNameMap[t] = uspClass;
                 }
 
-                // A port outside 0..65535 or not a number throws from ushort.Parse; with no ":"
-                // Port stays 0.
-                Port = ushort.Parse(serviceAndPort);
-            }
+                if (t.IsEnum)
+                {
+                    var enumAttribList = new List<EnumMemberAttrValue>();
+                    foreach (var member in t.GetMembers())
+                    {
+                        var enumMemberAttrib =
+                            member.GetCustomAttribute<AsapEnumMemberAttribute>(false);
+                        if (enumMemberAttrib != null)
+                        {
+                            enumAttribList.Add(new EnumMemberAttrValue { attribute = enumMemberAttrib, memberInfo = member });
+                        }
+                    }
+                    if (enumAttribList.Count > 0 )
+                        EnumMemberAttributesDict[t] = enumAttribList;
+                }
 
-            if (string.IsNullOrEmpty(strParse))
-            {
-                ExtAddress = null;
-            }
-            else
-            {
-                ExtAddress = DecodeString(strParse);
+                var noInherit = t.GetCustomAttribute<AsapNoInheritenceAttribute>(true);
+                if (noInherit != null)
+                {
+                    _noInheritanceClassSet.Add(t);
+                }
+                var attribProps =
+                    t.GetProperties(
+                        (noInherit != null ? BindingFlags.Default : BindingFlags.DeclaredOnly) | BindingFlags.Public |
+                        BindingFlags.Instance);
+                var propToAttrib = new Dictionary<string, propertyAttributeInfo>();
+                foreach (var prop in attribProps)
+                {
+                    var attrib = prop.GetCustomAttribute<AsapPropertyAttribute>(false);
+                    if (attrib != null)
+                    {
+                        string propName = prop.Name;
+                        switch (attrib)
+                        {
+                            case AsapPathAttribute path when !string.IsNullOrEmpty(path.Path):
+                                propName = path.Path;
+                                break;
+                            case AsapAttachedAttribute attachedAttrib when !string.IsNullOrEmpty(attachedAttrib.Name):
+                                propName = attachedAttrib.Name;
+                                break;
+                        }
+
+                        propToAttrib[propName] = new propertyAttributeInfo { attribute = attrib, propInfo = prop };
+                    }
+
+                }
+
+                if (propToAttrib.Count > 0)
+                    _typetoPropertyMap[t] = propToAttrib;
             }
         }
 
-        private string EncodeString(string value)
+        internal static AsapClassAttribute GetClassAttribute(Type type)
         {
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0, cnt = value.Length; i < cnt; i++)
-            {
-                char ch = value[i];
-                if (ch == '%' || ch == '@')
-                {
-                    sb.Append("%");
-                    // The code is written in lowercase hex without padding; "%" and "@" both give
-                    // two digits, for example "@" becomes "%40".
-                    sb.Append(Convert.ToByte(value[i]).ToString("x"));
-                }
-                else
-                {
-                    sb.Append(value[i]);
-                }
-            }
-            return sb.ToString();
+            AsapClassAttribute attrib;
+            if (_typeToClassNameMap.TryGetValue(type, out attrib))
+                return attrib;
+
+            return null;
         }
 
-        private string DecodeString(string value)
+        internal static Usp CreateInstance(XElement element)
         {
-            StringBuilder sb = new StringBuilder();
-            int lastPos = 0;
-            while (lastPos != -1)
+            var uspClass = element.Attribute("class")?.Value;
+            if (uspClass == null)
+                throw new UspClassNotFoundException("Unable to find usp class header");
+
+            while (true)
             {
-                int idx = value.IndexOf('%', lastPos);
-                if (idx == -1)
+                if (_classNameToTypeMap.TryGetValue(uspClass, out Type t))
+                    return Activator.CreateInstance(t) as Usp;
+
+                int index = uspClass.LastIndexOf('+');
+                if (index == -1)
+                    throw new UspClassNotFoundException("Unable to find class implementing the asap class '" +
+                                                        element.Attribute("class").Value +
+                                                        "' or any of its base classes");
+                uspClass = uspClass.Substring(0, index);
+            }
+        }
+
+        internal static void BuildProperties(XElement startElement, object obj)
+        {
+            var type = obj.GetType();
+
+            while (type != typeof(object))
+            {
+                if (_typetoPropertyMap.TryGetValue(type, out Dictionary<string, propertyAttributeInfo> propInfoDict))
                 {
-                    sb.Append(value.Substring(lastPos));
+                    foreach (var value in propInfoDict)
+                    {
+                        if (value.Value.attribute is AsapPathAttribute asapPathAttrib)
+                        {
+                            if (!asapPathAttrib.IsAttribute())
+                            {
+                                asapPathAttrib.Build(startElement, value.Value.propInfo, obj);
+                            }
+                        }
+                    }
+                    foreach (var value in propInfoDict)
+                        if (value.Value.attribute is AsapPathAttribute asapPathAttrib)
+                        {
+                            if (asapPathAttrib.IsAttribute())
+                            {
+                                asapPathAttrib.Build(startElement, value.Value.propInfo, obj);
+                            }
+                        }
+
+                    foreach (var value in propInfoDict)
+                    {
+                        if (value.Value.attribute is AsapAttachedAttribute attached)
+                        {
+                            attached.Build(startElement, value.Value.propInfo, obj);
+                        }
+                    }
+                }
+
+                if (_noInheritanceClassSet.Contains(type))
                     break;
-                }
-                else
+                type = type.BaseType;
+                if (type != typeof(Usp))
+                    startElement = startElement?.Parent;
+            }
+        }
+
+        internal static XElement AddNode(XElement startNode, string name)
+        {
+            if (string.IsNullOrEmpty(name))
+                return startNode;
+
+            XElement value = new XElement(name);
+            startNode.Add(value);
+            return value;
+        }
+
+        internal static void ParseProperties(XElement startElement, object obj)
+        {
+            var type = obj.GetType();
+
+            while (type != typeof(object))
+            {
+                if (_typetoPropertyMap.TryGetValue(type,
+                    out Dictionary<string, propertyAttributeInfo> propInfoDict))
                 {
-                    sb.Append(value.Substring(lastPos, idx - lastPos));
-                    // Each escape must be exactly two hex digits; a "%" near the end of the text
-                    // throws.
-                    byte b = byte.Parse(value.Substring(idx + 1, 2), System.Globalization.NumberStyles.HexNumber);
-                    sb.Append(Convert.ToChar(b));
-                    lastPos = idx + 3;
+                    foreach (var value in propInfoDict)
+                    {
+                        value.Value.attribute.Parse(startElement, value.Value.propInfo, obj);
+                    }
                 }
+
+                if (_noInheritanceClassSet.Contains(type))
+                    break;
+                type = type.BaseType;
+                if (type != typeof(Usp))
+                    startElement = startElement?.Parent;
             }
-            return sb.ToString();
         }
 
-        private string ConvertToString(bool fullAddress)
+        internal static XElement CreateInheritenceStructure(XContainer rootElement, string uspClass, bool isAttached)
         {
-            StringBuilder address = new StringBuilder();
+            XElement uspElement;
+            if (isAttached)
+                uspElement = new XElement("attached");
+            else
+                uspElement = new XElement("USP");
+            rootElement.Add(uspElement);
 
-            // The short form used as UtpAddress leaves out the sub and ext parts.
-            if (!string.IsNullOrEmpty(SubAddress) && fullAddress)
+            uspElement.SetAttributeValue("type", "message");
+            uspElement.SetAttributeValue("class", uspClass);
+            var uspClassSplit = uspClass.Split(new[] { '+' });
+            XElement currentElement = uspElement;
+            for (int i = 1; i < uspClassSplit.Length; i++)
             {
-                address.Append(EncodeString(SubAddress));
-                address.Append('@');
-            }
-            address.Append(Ip.ToString());
-            address.Append('/');
-            if (!string.IsNullOrEmpty(Service))
-            {
-                address.Append(Service);
-            }
-            // Port 0 means none, so it is never written.
-            if (Port != 0)
-            {
-                address.Append(':');
-                address.Append(Port);
-            }
-            if (!string.IsNullOrEmpty(ExtAddress) && fullAddress)
-            {
-                address.Append('?');
-                address.Append(EncodeString(ExtAddress));
+                var nextElement = new XElement(uspClassSplit[i]);
+                nextElement.SetAttributeValue("type", "class");
+                currentElement.Add(nextElement);
+                currentElement = nextElement;
             }
 
-            return address.ToString();
+            return currentElement;
         }
 
-        public static UniteAddress Parse(string value)
+        internal static T GetAttributeOfType<T>(this Enum enumVal) where T : Attribute
         {
-            return new UniteAddress(value);
+            var type = enumVal.GetType();
+            var memInfo = type.GetMember(enumVal.ToString());
+            var attributes = memInfo[0].GetCustomAttributes(typeof(T), false);
+            return (attributes.Length > 0) ? (T)attributes[0] : null;
         }
-    }
-
-    public class UniteAddressWithRouting
-    {
-        [AsapString(Path = "@exchange", MinLength = 0, MaxLength = 50)]
-        public string Exchange { get; set; }
-
-        [AsapString(Path = "@routingKey", MinLength = 1, MaxLength = 50)]
-        public string RoutingKey { get; set; }
-
-        /// <summary>
-        /// "." writes the address text into the element itself, next to the exchange and routing
-        /// key attributes.
-        /// </summary>
-        [AsapString(Path = ".")]
-        public UniteAddress Address { get; set; }
     }
 }
