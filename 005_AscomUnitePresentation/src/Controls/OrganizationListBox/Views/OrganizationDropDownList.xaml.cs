@@ -314,8 +314,8 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
         private void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
 
-            // Both casts throw if the sender is not an OrganizationListItemViewModel wrapping an
-            // OrganizationModel; the Id is read once and reused for both collections.
+            // The cast throws if the sender is not an OrganizationListItemViewModel; the Id is read
+            // once and reused for both collections.
             var orgId= ((OrganizationListItemViewModel)sender).Organization.Id;
            
             for (var index = 0; index < SelectedOrganizations.Count; index++)

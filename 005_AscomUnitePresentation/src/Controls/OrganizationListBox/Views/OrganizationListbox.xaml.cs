@@ -584,8 +584,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.Views
         /// </param>
         private void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Sender must be an OrganizationListItemViewModel whose Organization is an
-            // OrganizationModel; otherwise the casts throw.
+            // Sender must be an OrganizationListItemViewModel; otherwise the casts throw.
             var orgId = ((OrganizationListItemViewModel)sender).Organization.Id;
             // Every entry with a matching Id is swapped for the item's instance, so the bound
             // lists raise Replace notifications and bindings refresh. Entries are replaced in
