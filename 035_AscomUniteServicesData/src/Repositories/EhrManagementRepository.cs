@@ -15,8 +15,6 @@ namespace Ascom.Unite.Services.Data.Repositories
 {
     public class EhrManagementRepository : Repository
     {
-        private readonly string connectionString;
-
         public EhrManagementRepository()
             : this(ConfigurationManager.ConnectionStrings["Context"].ConnectionString)
         {
@@ -25,7 +23,6 @@ namespace Ascom.Unite.Services.Data.Repositories
         public EhrManagementRepository(string connectionString)
             : base(connectionString)
         {
-            this.connectionString = connectionString;
         }
 
         /// <summary>
