@@ -27,7 +27,11 @@ public class PubSubClientSignalRTests : IDisposable
         ClaimsIdentitySessionManager.ServerPort = tls.Port.ToString();
         subscriber = new PublishSubscribeFacadeWeb();
         publisher = new PublishSubscribeFacadeWeb();
-        Task.WaitAll(subscriber.Start(), publisher.Start());
+        // One after the other: Mono settles its certificate store folders on a process's first handshake without
+        // a lock, and two first handshakes at once can leave it looking for this user's trusted certificates
+        // in the wrong folder, so that every later handshake fails.
+        subscriber.Start().Wait();
+        publisher.Start().Wait();
         Task.WaitAll(
             subscriber.Subscribe(LocationNotification.UpdatedTopic, received.Add, true),
             subscriber.Subscribe(LocationNotification.DeletedTopic, received.Add, true));
