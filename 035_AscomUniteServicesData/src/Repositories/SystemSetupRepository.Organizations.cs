@@ -85,10 +85,11 @@ namespace Ascom.Unite.Services.Data.Repositories
             {
                 // Areas using the Basic or either RoleV2 strategy are left out, so only units
                 // under the other work-shift strategies are returned.
-                var organizationAssignments = context.AssignmentAreas
+                var includedAreas = context.AssignmentAreas
                     .Where(area => area.WorkShiftStrategy != WorkShiftStrategyEnum.Basic 
                         && area.WorkShiftStrategy != WorkShiftStrategyEnum.RoleV2Dynamic 
-                        && area.WorkShiftStrategy != WorkShiftStrategyEnum.RoleV2Static)
+                        && area.WorkShiftStrategy != WorkShiftStrategyEnum.RoleV2Static);
+                var organizationAssignments = includedAreas
                     .SelectMany(item => item.Organizations)
                     .Include(org => org.Parent)
                     .Where(org => org.Site.Id == siteId)
@@ -102,11 +103,8 @@ namespace Ascom.Unite.Services.Data.Repositories
                     // A unit can belong to more than one area; repeats are removed from the list
                     // above. This lookup takes the first area with an included strategy that the
                     // database returns.
-                    var assignment = context.AssignmentAreas
-                            .FirstOrDefault(area => area.WorkShiftStrategy != WorkShiftStrategyEnum.Basic
-                                && area.WorkShiftStrategy != WorkShiftStrategyEnum.RoleV2Dynamic
-                                && area.WorkShiftStrategy != WorkShiftStrategyEnum.RoleV2Static
-                                && area.Organizations.Any(org => org.Id == organization.Id));
+                    var assignment = includedAreas
+                            .FirstOrDefault(area => area.Organizations.Any(org => org.Id == organization.Id));
 
                         if (assignment != null)
                         {
