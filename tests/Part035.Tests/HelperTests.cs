@@ -113,6 +113,7 @@ namespace Part035.Tests
                     Id = 4, WorkShiftId = 3, OwnerId = 6, User = new UserDataContract { Id = 2 },
                     TeamRoleCombinations = new List<WorkShiftAssignmentTeamRoleCombinationDataContract> { new WorkShiftAssignmentTeamRoleCombinationDataContract { Id = 8, TeamId = 9, RoleId = 10 } },
                 },
+                new WorkShiftAssignmentSmallDataContract { Id = 5, WorkShiftId = 3, Team = new TeamDataContract { Id = 9 } },
             };
 
             Assert.Empty(ProtobufSerializationHelper.SerializeActivatedAssignments(null, null, null, null, null, null, null));
@@ -125,24 +126,13 @@ namespace Part035.Tests
                 new List<UserAssignmentLiteDataContract>(), new List<WorkShiftAssignmentLiteDataContract>(), new List<UserAssignmentLiteDataContract>());
 
             Assert.Equal((1, 2, 3), (users.Single().LocationId, users.Single().UserId, users.Single().WorkShiftId));
-            var shift = shifts.Single();
+            Assert.Equal(2, shifts.Count);
+            var shift = shifts[0];
             Assert.Equal((4, 3, 2, 6, (int?)2), (shift.Id, shift.WorkShiftId, shift.UserId, shift.OwnerId, shift.RealUserId));
             Assert.Equal((9, (int?)10), (shift.TeamRoleCombinations.Single().TeamId, shift.TeamRoleCombinations.Single().RoleId));
+            var teamOnly = shifts[1];
+            Assert.Equal((5, 9, 0, (int?)null), (teamOnly.Id, teamOnly.TeamId, teamOnly.UserId, teamOnly.MessagingUserId));
             Assert.Empty(dynamicUsers);
-        }
-
-        [Fact]
-        public void TeamOnlyShiftAssignmentSurvivesTheProtobufBlob()
-        {
-            var teamOnly = new List<WorkShiftAssignmentSmallDataContract> { new WorkShiftAssignmentSmallDataContract { Id = 4, WorkShiftId = 3, Team = new TeamDataContract { Id = 9 } } };
-
-            var bytes = ProtobufSerializationHelper.SerializeActivatedAssignments(null, teamOnly, null, null, null, null, null);
-
-            var shifts = new List<WorkShiftAssignmentLiteDataContract>();
-            ProtobufSerializationHelper.DeserializeActivatedAssignments(bytes, 3, new List<UserAssignmentLiteDataContract>(), shifts, 0, new List<UserAssignmentLiteDataContract>(), new List<WorkShiftAssignmentLiteDataContract>(), 0,
-                new List<UserAssignmentLiteDataContract>(), new List<WorkShiftAssignmentLiteDataContract>(), new List<UserAssignmentLiteDataContract>());
-            var shift = shifts.Single();
-            Assert.Equal((4, 9, 0, (int?)null), (shift.Id, shift.TeamId, shift.UserId, shift.MessagingUserId));
         }
     }
 }
