@@ -305,17 +305,12 @@ namespace Ascom.Unite.Presentation.SystemSetup.NewModels
       set
       {
         this.roundFor = value;
-        // Setting AutoStart through its property raises its change notification; every type but
-        // Precaution forces it off, matching CanAutoStart.
+        // Every type but Precaution forces AutoStart off, matching CanAutoStart (set through its
+        // property, so its change notification is raised), and clears Precaution, keeping a stale
+        // precaution out of RoundForText and out of the commands.
         if (this.roundFor != RoundType.Precaution)
         {
           this.AutoStart = false;
-        }
-
-        // Precaution is cleared for every type but Precaution, keeping a stale precaution out of
-        // RoundForText and out of the commands.
-        if (this.roundFor != RoundType.Precaution)
-        {
           this.Precaution = PatientInformationPrecautionTypeEnumModel.NotSet;
         }
 
