@@ -289,12 +289,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                         }
 
                         var addedServerEndpoint = new ServerEndpointUiModel(GetHostNames, serverToAdd);
-					    Task.Factory.StartNew(() =>
-                        {
-                            // The UI update starts the two loads once the endpoint has its id and
-                            // trimmed host, so version and environment use the confirmed values.
-                            UpdateUiWithServerInfo(addedServerEndpoint, task);
-                        }).Wait();
+                        // The UI update starts the two loads once the endpoint has its id and
+                        // trimmed host, so version and environment use the confirmed values.
+                        UpdateUiWithServerInfo(addedServerEndpoint, task);
 
                     }, TaskContinuationOptions.None)
                     .ContinueWith(completed =>
