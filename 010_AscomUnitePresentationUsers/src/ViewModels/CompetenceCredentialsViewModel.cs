@@ -366,8 +366,6 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 if (this.SetProperty(ref this.name, value))
                 {
                     this.Validate(value);
-                    this.AddCompetenceCredentialCommand?.RaiseCanExecuteChanged();
-                    this.UpdateCompetenceCredentialCommand?.RaiseCanExecuteChanged();
                 }
             }
         }
@@ -387,8 +385,6 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 if (this.SetProperty(ref this.abbreviation, value))
                 {
                     this.Validate(value);
-                    this.AddCompetenceCredentialCommand?.RaiseCanExecuteChanged();
-                    this.UpdateCompetenceCredentialCommand?.RaiseCanExecuteChanged();
                 }
             }
         }
@@ -408,8 +404,6 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 if (this.SetProperty(ref this.type, value))
                 {
                     this.Validate(value);
-                    this.AddCompetenceCredentialCommand?.RaiseCanExecuteChanged();
-                    this.UpdateCompetenceCredentialCommand?.RaiseCanExecuteChanged();
                 }
             }
         }
@@ -556,6 +550,11 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
                 this.ServiceFaultInfoHandler.AddFault(propertyName, ServiceFaultKind.Error, errorMessage);
                 this.AddError(propertyName, errorMessage);
             }
+
+            // The commands observe the validated properties, but they were re-evaluated before the
+            // faults above changed, so they are re-evaluated once more now.
+            this.AddCompetenceCredentialCommand?.RaiseCanExecuteChanged();
+            this.UpdateCompetenceCredentialCommand?.RaiseCanExecuteChanged();
         }
 
         /// <summary>
