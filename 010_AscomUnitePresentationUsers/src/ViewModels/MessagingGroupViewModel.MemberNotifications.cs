@@ -247,7 +247,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
         }
 
         /// <summary>
-        /// Shared handler for user removals. not.UserIds may hold several users, and counts change
+        /// Shared handler for user removals. notification.UserIds may hold several users, and counts change
         /// by their number, so removing 3 users from a group of 10 leaves 7.
         /// </summary>
         private void HandleUserRemovedFromMessagingGroupNotification(string originatorId, MessagingGroupNotification notification)
