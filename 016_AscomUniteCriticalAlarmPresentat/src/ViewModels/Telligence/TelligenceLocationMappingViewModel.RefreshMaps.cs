@@ -311,10 +311,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
 
             // A top-node map for this root may already exist in listOfLocationMaps, or may have
             // been added to listOfTopNodesForMapList earlier in the same pass.
-            if (listOfLocationMaps.Any(x =>
-                x.AscomId == selectedUniteLocationsParent.Id.ToString(CultureInfo.InvariantCulture) &&
-                x.IsTopNode) ||
-                listOfTopNodesForMapList.Any(x =>
+            if (listOfLocationMaps.Concat(listOfTopNodesForMapList).Any(x =>
                 x.AscomId == selectedUniteLocationsParent.Id.ToString(CultureInfo.InvariantCulture) &&
                 x.IsTopNode))
             {
