@@ -67,10 +67,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache
                     // loaded partly by id lookup are replaced by that list.
                     if (!this.loadedModuleIds.Contains(moduleId))
                     {
-                        var organizations = await SourceTopologyFacade.Instance.GetSourceOrganizationsByModule(moduleId);
-                        this.sourceOrganizations.RemoveAll(o => o.Module?.Id == moduleId);
-                        this.sourceOrganizations.AddRange(organizations);
-                        this.loadedModuleIds.Add(moduleId);
+                        await this.LoadAllSourceOrganizationsForModule(moduleId);
                     }
                 }
 
@@ -128,12 +125,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache
             await this.sourceOrgSemaphore.WaitAsync();
             try
             {
-                var organizations = await SourceTopologyFacade.Instance.GetSourceOrganizationsByModule(moduleId);
-                // Removal happens only after the fetch returns, so the old entries stay in place
-                // while waiting on the facade.
-                this.sourceOrganizations.RemoveAll(o => o.Module?.Id == moduleId);
-                this.sourceOrganizations.AddRange(organizations);
-                this.loadedModuleIds.Add(moduleId);
+                await this.LoadAllSourceOrganizationsForModule(moduleId);
             }
             catch (Exception)
             {
@@ -148,6 +140,20 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.Cache
             }
         }
         
+        /// <summary>
+        /// Replaces the module's entries with its full list and marks the module as loaded. The
+        /// caller holds the semaphore.
+        /// </summary>
+        private async Task LoadAllSourceOrganizationsForModule(int moduleId)
+        {
+            var organizations = await SourceTopologyFacade.Instance.GetSourceOrganizationsByModule(moduleId);
+            // Removal happens only after the fetch returns, so the old entries stay in place
+            // while waiting on the facade.
+            this.sourceOrganizations.RemoveAll(o => o.Module?.Id == moduleId);
+            this.sourceOrganizations.AddRange(organizations);
+            this.loadedModuleIds.Add(moduleId);
+        }
+
         /// <summary>
         /// Module must be non-null here, otherwise dereferencing its Id throws.
         /// </summary>
