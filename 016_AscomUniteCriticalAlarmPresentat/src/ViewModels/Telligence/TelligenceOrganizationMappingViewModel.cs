@@ -737,12 +737,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels.Tellig
             // Sorted by remote name. Remote organizations that already have a map are then
             // dropped, because the pick list shows only unmapped ones.
             List<TelligenceDeptMappingModel> telligenceOrganization = nurseCallOrganizations.Select(TelligenceMapConverter.Convert).OrderBy(x => x.RemoteName).ToList();
-            if (this.listOfOrgMaps != null)
-            {
-                // Ids are compared as invariant-culture strings because map RemoteId is held as
-                // text. For example, organization 42 matches RemoteId "42".
-                telligenceOrganization.RemoveAll(org => this.listOfOrgMaps.Any(map => map.RemoteId == org.Id.ToString(CultureInfo.InvariantCulture)));
-            }
+            // Ids are compared as invariant-culture strings because map RemoteId is held as
+            // text. For example, organization 42 matches RemoteId "42".
+            telligenceOrganization.RemoveAll(org => this.listOfOrgMaps.Any(map => map.RemoteId == org.Id.ToString(CultureInfo.InvariantCulture)));
 
             this.TelligenceOrganizationList.Clear();
             this.TelligenceOrganizationList.AddRange(telligenceOrganization);
