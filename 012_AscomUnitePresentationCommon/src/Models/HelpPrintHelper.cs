@@ -533,11 +533,14 @@ namespace Ascom.Unite.Presentation.Common.Models
                 this.RemainingBulletHeight = 0;
             }
 
-            // currentHeight is measured again here instead of trusting the running total.
-            this.currentHeight = this.isPrinting ? MeasureCurrentPageHeight() : this.currentHeight;
-            if (this.isPrinting && elementHeight + this.currentHeight + this.keepWithNextHeight + reserveHeight > this.effectivePageHeight && this.currentHeight > 0)
+            if (this.isPrinting)
             {
-                CreatePrintPage();
+                // currentHeight is measured again here instead of trusting the running total.
+                this.currentHeight = MeasureCurrentPageHeight();
+                if (elementHeight + this.currentHeight + this.keepWithNextHeight + reserveHeight > this.effectivePageHeight && this.currentHeight > 0)
+                {
+                    CreatePrintPage();
+                }
             }
 
             return elementHeight;
