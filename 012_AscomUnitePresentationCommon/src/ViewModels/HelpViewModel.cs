@@ -630,9 +630,10 @@ namespace Ascom.Unite.Presentation.Common.ViewModels
                 else if (element.GetType() == typeof(LinkElement))
                 {
                     var linkElement = element as LinkElement;
+                    var linkText = string.IsNullOrEmpty(element.Value) ? linkElement.href : RemoveDoubleSpacingAndConvertBr(element.Value);
                     Hyperlink link = new Hyperlink()
                     {
-                        CommandParameter = string.IsNullOrEmpty(element.Value) ? linkElement.href : RemoveDoubleSpacingAndConvertBr(element.Value),
+                        CommandParameter = linkText,
                     };
                     if (linkElement != null)
                     {
@@ -640,7 +641,7 @@ namespace Ascom.Unite.Presentation.Common.ViewModels
                         link.TargetName = "_blank";
                         link.Inlines.Add(new Run
                         {
-                            Text = string.IsNullOrEmpty(element.Value) ? linkElement.href : RemoveDoubleSpacingAndConvertBr(element.Value),
+                            Text = linkText,
                             FontFamily = paragraphContent.FontFamily
                         });
                         link.RequestNavigate += this.link_RequestNavigate;
