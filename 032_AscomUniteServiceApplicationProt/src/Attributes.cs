@@ -203,8 +203,17 @@ namespace Ascom.Unite.ServiceApplicationProtocol
 
             // A number that does not fit the property type makes ChangeType throw
             // OverflowException; for example 300 into a byte.
-            object value = prop.PropertyType.IsEnum ? Enum.ToObject(prop.PropertyType, longVal) : Convert.ChangeType(longVal, prop.PropertyType);
+            object value = ToPropertyType(longVal, prop);
             prop.SetValue(obj, value);
+        }
+
+        /// <summary>
+        /// Converts a parsed number to the property's type; an enum goes through Enum.ToObject,
+        /// since Convert.ChangeType cannot produce one.
+        /// </summary>
+        protected static object ToPropertyType(long value, PropertyInfo prop)
+        {
+            return prop.PropertyType.IsEnum ? Enum.ToObject(prop.PropertyType, value) : Convert.ChangeType(value, prop.PropertyType);
         }
     }
 
@@ -662,7 +671,7 @@ namespace Ascom.Unite.ServiceApplicationProtocol
                 }
             }
 
-            object varValue = prop.PropertyType.IsEnum ? Enum.ToObject(prop.PropertyType, value) : Convert.ChangeType(value, prop.PropertyType);
+            object varValue = ToPropertyType(value, prop);
             prop.SetValue(obj, varValue);
         }
     }
