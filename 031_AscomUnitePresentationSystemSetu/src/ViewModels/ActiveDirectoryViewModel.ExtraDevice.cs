@@ -91,9 +91,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     }
                 }
 
-                // Any existing extra device on a module other than the main device's module is
-                // also reported as a collision, whether or not its service matches.
-                if (deviceType.Category.Module.Id != mainDeviceModuleId)
+                // A new extra device on a module other than the main device's module is also
+                // reported as a collision, whether or not its service matches.
+                if (extraDevice.Category.Module.Id != mainDeviceModuleId)
                 {
                     NewExtraNumberWarning = this.resourceManager.GetStringSafe("ActiveDirectory.ExtraNumberCollidesWithExtraDeviceWarning");
                     NewExtraNumberIsValid = false;
