@@ -57,7 +57,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.AlertTemplate
                         ? (Services.Commands.DataContracts.AlertPriorityEnum?)null
                         : src.Priority.PriorityEnum))
                 .ForMember(cmd => cmd.AlertColorEnum,
-                    opt => opt.MapFrom(src => src.Color == null ? (Services.Commands.DataContracts.AlertColorEnum?)null : src.Color.AlertColor.Convert()))
+                    opt => opt.MapFrom(src => src.Color == null || !src.Color.HasColor ? (Services.Commands.DataContracts.AlertColorEnum?)null : src.Color.AlertColor.Convert()))
                 .ForMember(cmd => cmd.SoundIndication,
                     opt => opt.MapFrom(src => src.SoundIndication == null
                         ? (Services.Commands.DataContracts.AlertIndicationEnum?)null
