@@ -356,6 +356,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             SystemSetupFacade.Instance.GetModuleRolesBySite(selectedSite).ContinueWith(
                 task2 =>
                 {
+                    if (task2.IsFaulted)
+                    {
+                        return;
+                    }
+
                     Dispatcher.BeginInvoke(() =>
                     {
                         // Only modules that appear in the result get their roles replaced; a
