@@ -43,12 +43,12 @@ namespace Ascom.Unite.Services.DataContracts
         SourceOrganizationResultDataContract GetSourceOrganizationsWithoutChildren(IEnumerable<int> moduleIdList, int index, int batchCount);
 
         /// <summary>
-        /// Import is guarded by the SourceTopologyRead claim like the reads. It returns nothing, so
-        /// success shows only as the absence of a fault.
+        /// Import adds organizations, so it is guarded by the SourceTopologyCreate claim. It returns
+        /// nothing, so success shows only as the absence of a fault.
         /// </summary>
         [OperationContract]
         [FaultContract(typeof(LicenseValidationServiceFault))]
-        [RequireClaim("urn:claim:unite/service", "SourceTopologyRead", false)]
+        [RequireClaim("urn:claim:unite/service", "SourceTopologyCreate", false)]
         void ImportSourceOrganization(IEnumerable<int> sourceOrganizationIds, SiteDataContract site);
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace Ascom.Unite.Services.DataContracts
         /// </summary>
         [OperationContract]
         [FaultContract(typeof(LicenseValidationServiceFault))]
-        [RequireClaim("urn:claim:unite/service", "SourceTopologyRead", false)]
+        [RequireClaim("urn:claim:unite/service", "SourceTopologyCreate", false)]
         void ImportSourceOrganizationToDepartment(IEnumerable<int> sourceOrganizationIds, int destinationDepartmentId, SiteDataContract site);
 
         /// <summary>

@@ -116,6 +116,28 @@ namespace Part013.Tests
             }
         }
 
+        [Fact]
+        public void ClaimsValidator_RefusesSourceTopologyImportToAReader()
+        {
+            var contract = typeof(Ascom.Unite.Services.DataContracts.ISourceTopologyService);
+            var previous = Thread.CurrentPrincipal;
+            try
+            {
+                Thread.CurrentPrincipal = Principal("SourceTopologyRead");
+                ClaimsValidator.ValidateClaims(contract.GetMethod("GetSourceHosts"));
+                Assert.Throws<SecurityAccessDeniedException>(() => ClaimsValidator.ValidateClaims(contract.GetMethod("ImportSourceOrganization")));
+                Assert.Throws<SecurityAccessDeniedException>(() => ClaimsValidator.ValidateClaims(contract.GetMethod("ImportSourceOrganizationToDepartment")));
+
+                Thread.CurrentPrincipal = Principal("SourceTopologyRead", "SourceTopologyCreate");
+                ClaimsValidator.ValidateClaims(contract.GetMethod("ImportSourceOrganization"));
+                ClaimsValidator.ValidateClaims(contract.GetMethod("ImportSourceOrganizationToDepartment"));
+            }
+            finally
+            {
+                Thread.CurrentPrincipal = previous;
+            }
+        }
+
         private static ClaimsPrincipal Principal(params string[] values)
         {
             var identity = new ClaimsIdentity("Test");
