@@ -134,6 +134,16 @@ namespace Part003.Tests
         }
 
         [Fact]
+        public void Image_sent_without_an_avatar_validates_and_an_image_with_a_chosen_avatar_does_not()
+        {
+            var copy = Assert.IsType<SetUserImageCommand>(RoundTrip<Command>(new SetUserImageCommand { Id = 3, Image = new byte[] { 1, 2 } }));
+            Assert.True(copy.Validate(), string.Join("; ", copy.Errors.Values));
+
+            var both = new SetUserImageCommand { Id = 3, Image = new byte[] { 1, 2 }, Avatar = SetUserImageCommand.UserAvatar.Nurse_male };
+            Assert.False(both.Validate());
+        }
+
+        [Fact]
         public void User_contract_keeps_credential_hashes_off_the_wire()
         {
             var user = new UserContract { Firstname = "Ann", PinHash = "pin-hash", PasswordHash2 = "password-hash" };

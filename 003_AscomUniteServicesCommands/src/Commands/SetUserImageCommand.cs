@@ -46,8 +46,9 @@ namespace Ascom.Unite.Services.Commands.Commands
             }
 
             // Here an empty array still counts as an image: Image = new byte[0] together with an
-            // avatar fails, although an empty image alone is treated as missing.
-            if (Image != null && Avatar != UserAvatar.NotSet)
+            // avatar fails, although an empty image alone is treated as missing. Anon is the default
+            // that an image sent without an avatar arrives with, so it counts as no avatar here.
+            if (Image != null && Avatar != UserAvatar.NotSet && Avatar != UserAvatar.Anon)
             {
                 Errors.Add(nameof(Image) + "&" + nameof(Avatar), "Cannot specify both image and avatar");
             }
@@ -97,7 +98,7 @@ namespace Ascom.Unite.Services.Commands.Commands
             /// <summary>
             /// NotSet has no EnumMember, unlike the others, and is the value Validate treats as no
             /// avatar chosen; the default value 0 is Anon, so a caller who leaves Avatar unset has
-            /// chosen Anon.
+            /// chosen Anon, unless an image is sent, which Validate then takes alone.
             /// </summary>
             NotSet = 7
         }
