@@ -194,7 +194,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.ViewModels
         {
             get
             {
-                // Units are selectable on Both, All or Unit; departments on All or Custom; any
+                // Units are selectable on Both, All or Unit; custom groups on All or Custom; any
                 // other kind on Both, All or Department.
                 if (Organization.Kind == OrganizationKindModel.Unit)
                 {
@@ -202,7 +202,7 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.ViewModels
                         || ParentModel.SelectionLevel == OrganizationListbox.SelectionLevels.All
                         || ParentModel.SelectionLevel == OrganizationListbox.SelectionLevels.Unit;
                 }
-                else if(Organization.Kind == OrganizationKindModel.Department)
+                else if(Organization.Kind == OrganizationKindModel.Custom)
                 {
                     return ParentModel.SelectionLevel == OrganizationListbox.SelectionLevels.All
                         || ParentModel.SelectionLevel == OrganizationListbox.SelectionLevels.Custom;
