@@ -458,10 +458,11 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.ViewModels
         private async Task RefreshOrganizationsAsync()
         {
             var organizationsService = CacheFacade.Instance.Organizations;
-            // Detach before the await and reattach after it, so the handler stays attached exactly
-            // once however often refreshes overlap.
+            // Detach before the await, and again before reattaching after it, so the handler stays
+            // attached exactly once however often refreshes overlap.
             organizationsService.Refreshed -= OnOrganizationsRefreshed;
             var rootNodes = (await organizationsService.GetRootNodes()).ToList();
+            organizationsService.Refreshed -= OnOrganizationsRefreshed;
             organizationsService.Refreshed += OnOrganizationsRefreshed;
             // Parents come before their children here: roots are sorted by name, then each root is
             // flattened with its children also sorted by name. The IsHidden lookup below relies on
