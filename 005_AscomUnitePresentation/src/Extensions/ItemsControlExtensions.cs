@@ -53,7 +53,7 @@ namespace Ascom.Unite.Presentation.Extensions
         /// Matches by reference only, so equal but distinct items are not found; returns null on no
         /// selection.
         /// </summary>
-        public static ListItem GetSelecListItem(this ListBox listBox)
+        public static ListBoxItem GetSelecListItem(this ListBox listBox)
         {
             if (listBox == null)
                 throw new ArgumentNullException(nameof(listBox));
@@ -63,7 +63,7 @@ namespace Ascom.Unite.Presentation.Extensions
 
             foreach (var item in listBox.ItemContainerGenerator.Items)
             {
-                var listItem = listBox.ItemContainerGenerator.ContainerFromItem(item) as ListItem;
+                var listItem = listBox.ItemContainerGenerator.ContainerFromItem(item) as ListBoxItem;
                 if (ReferenceEquals(item, listBox.SelectedItem))
                 {
                     return listItem;
