@@ -162,13 +162,12 @@ namespace Ascom.Unite.Assign.Data
 
         /// <summary>
         /// Device address and user are copied into new objects, while organization, team and work
-        /// shift keep the same references. The nested user takes its CallId from the device
-        /// address.
+        /// shift keep the same references. The nested user keeps its own CallId.
         /// </summary>
         public virtual void Copy(WorkShiftAssignmentModel @from, WorkShiftAssignmentModel to)
         {
             to.Id = from.Id;
-            to.DeviceAddress = from.DeviceAddress == null ? null : new DeviceAddressModel {Id = from.DeviceAddress.Id, CallId = from.DeviceAddress.CallId, Kind = from.DeviceAddress.Kind, Organization = from.DeviceAddress.Organization == null ? null : from.DeviceAddress.Organization, User = from.DeviceAddress.User == null ? null : new UserModel { Id = from.DeviceAddress.User.Id, CallId = from.DeviceAddress.CallId, IsHidden = from.DeviceAddress.User.IsHidden } };
+            to.DeviceAddress = from.DeviceAddress == null ? null : new DeviceAddressModel {Id = from.DeviceAddress.Id, CallId = from.DeviceAddress.CallId, Kind = from.DeviceAddress.Kind, Organization = from.DeviceAddress.Organization == null ? null : from.DeviceAddress.Organization, User = from.DeviceAddress.User == null ? null : new UserModel { Id = from.DeviceAddress.User.Id, CallId = from.DeviceAddress.User.CallId, IsHidden = from.DeviceAddress.User.IsHidden } };
             to.User = from.User == null ? null : new UserModel { Id = from.User.Id, IsHidden = from.User.IsHidden, CallId = from.User.CallId };
             to.OwnerId = from.OwnerId;
             to.Team = from.Team == null ? null : from.Team;

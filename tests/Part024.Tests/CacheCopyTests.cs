@@ -31,5 +31,16 @@ namespace Part024.Tests
 
             Assert.Equal(new[] { 5 }, cachedWard.Locations.Single().Organizations.Select(o => o.Id));
         }
+
+        [Fact]
+        public void ACopiedWorkShiftAssignmentKeepsTheCallIdOfItsDeviceAddressUser()
+        {
+            var cached = new WorkShiftAssignmentModel { Id = 1 };
+
+            new WorkShiftAssignmentAccessor(null).Copy(new WorkShiftAssignmentModel { Id = 1, DeviceAddress = new DeviceAddressModel { Id = 2, CallId = "1001", User = new UserModel { Id = 3, CallId = "2002" } } }, cached);
+
+            Assert.Equal("1001", cached.DeviceAddress.CallId);
+            Assert.Equal("2002", cached.DeviceAddress.User.CallId);
+        }
     }
 }
