@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 using Ascom.Unite.CriticalAlarm.Presentation.Common.ViewModels;
 using Ascom.Unite.CriticalAlarm.Presentation.Events;
@@ -38,7 +39,12 @@ namespace Part029.Tests
         {
             var pubSub = new LoopbackPubSub();
             PublishSubscribeFacade.Instance = pubSub;
+            // xunit runs the test under its own context, which would post the UI-thread events to
+            // another thread; without one they reach the view in the order they are published.
+            var runnerContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
             var eventAggregator = new EventAggregator();
+            SynchronizationContext.SetSynchronizationContext(runnerContext);
             var view = new Scheduling(eventAggregator);
 
             eventAggregator.GetEvent<WorkShiftSelectedEvent>().Publish(new WorkShiftModel { Id = 1 });
