@@ -1,14 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Ascom.Unite.CriticalAlarm.Presentation.Models;
 using Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment;
 using Ascom.Unite.Presentation.Facades.Models;
+using Prism.Events;
 using Xunit;
 
 namespace Part020.Tests
 {
     public class AssignmentRulesTests
     {
+        static AssignmentRulesTests()
+        {
+            // The unit's alarm chains hold Visibility fields; Mono has no PresentationCore.
+            WpfStandIns.Answer("PresentationCore", new string[0], new[] { "System.Windows.Visibility" });
+        }
+
         private static readonly WorkShiftModel Shift = new WorkShiftModel { Id = 7 };
         private static readonly EventKindModel NurseCall = new EventKindModel { Id = Guid.NewGuid(), Name = "Nurse call" };
 
@@ -94,6 +102,20 @@ namespace Part020.Tests
             Assert.True(shift.RemoveFromGroup(nurse, 0));
             Assert.All(shift.GetUserAssignments(Shift), a => Assert.Equal(1002, a.UserId));
             Assert.All(shift.Rooms.Single().EventLocations, bed => Assert.Same(helper, bed.Assignments(null).First()));
+        }
+
+        [Fact]
+        public void TheFirstShiftLoadedWithPatientsCountsTheBedsOfItsOwnStaff()
+        {
+            var shift = SmallShift();
+            // Device-only, so the alarm chain shows no user picture (UserModel.ImageUri reads the app's settings).
+            var nurse = new WorkShiftAssignmentGuiModel { Id = 1, User = new UserModel { Id = 1001 }, WorkShift = Shift, IsDeviceOnlyAssignment = true, DeviceAddress = new DeviceAddressModel { User = new UserModel { CallId = "42" } } };
+            shift.Assign(nurse, 0);
+            var patients = new List<PatientDemographicsDataModel> { new PatientDemographicsDataModel { AdmittedLocationId = 11, Status = PatientInformationStatusTypeModel.Occupied } };
+
+            new UnitGuiModel(null, new EventAggregator()).Reset(shift, new[] { nurse }, new TeamGuiModel[0], Shift, new AssignmentAreaModel(), patients);
+
+            Assert.Equal(2, nurse.AssignedBeds);
         }
     }
 }

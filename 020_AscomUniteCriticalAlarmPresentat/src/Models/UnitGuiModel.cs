@@ -443,15 +443,15 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models
         }
       }
 
-      if (patientInfoList != null)
-        SetPatientInformationForBeds(patientInfoList);
-
-      PatientInformationEnabled = patientInfoList != null;
-
       // The lists are copied so later changes to the caller's collections do not affect the staff
       // counts.
       currentStaff = new List<WorkShiftAssignmentGuiModel>(staffOnShift);
       currentTeams = new List<TeamGuiModel>(teamsOnShift);
+
+      if (patientInfoList != null)
+        SetPatientInformationForBeds(patientInfoList);
+
+      PatientInformationEnabled = patientInfoList != null;
 
       // staffAssignments must have been set by this or an earlier call, or this throws.
       NumberOfBeds = staffAssignments.CalculateNumberOfEventLocations();
