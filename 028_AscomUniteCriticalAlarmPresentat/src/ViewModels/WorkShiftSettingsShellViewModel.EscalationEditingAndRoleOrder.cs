@@ -280,13 +280,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             UserAssignmentFacade.Instance.UpdateAssignmentRoles(list.Select(role => role.AssignmentRole)).ContinueWith(
                 task =>
                 {
+                    BusyWaiter.SetBusyState("SaveAssignmentRoleOrder", false);
                     if (!task.IsFaulted)
                     {
                         // Order flags are cleared only on success; on failure the roles are
                         // reloaded once the dialog is dismissed.
                         AssignmentRolesOrderChanged = false;
                         EditRoleOrder = false;
-                        BusyWaiter.SetBusyState("SaveAssignmentRoleOrder", false);
 
                         // A role with sort order 0 has never been placed, so the list is
                         // renumbered and saved again before the view is rebuilt.
