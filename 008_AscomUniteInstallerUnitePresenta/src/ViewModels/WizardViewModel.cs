@@ -1000,7 +1000,8 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels
         private void PlanLayout()
         {
             // With no layout folder given, an interactive run asks for one and plans only after
-            // the user confirms; a non-interactive run with no folder never plans.
+            // the user confirms; a non-interactive run with no folder lays out into the current
+            // directory.
             if (String.IsNullOrEmpty(model.Command.LayoutDirectory))
             {
                 this.model.LayoutDirectory = Directory.GetCurrentDirectory();
@@ -1013,12 +1014,12 @@ namespace Ascom.Unite.Installer.Unite.Presentation.Client.ViewModels
             else
             {
                 this.model.LayoutDirectory = model.Command.LayoutDirectory;
-
-                this.dispatcher.Invoke((Action)(() =>
-                {
-                    Plan(model.Command.Action);
-                }));
             }
+
+            this.dispatcher.Invoke((Action)(() =>
+            {
+                Plan(model.Command.Action);
+            }));
         }
 
         #endregion
