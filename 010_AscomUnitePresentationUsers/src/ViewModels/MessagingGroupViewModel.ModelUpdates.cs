@@ -208,7 +208,7 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
             {
                 // This fault is shown as an inline warning under the "MessagingGroupFault" key,
                 // the same key that is removed before each update, instead of as a dialog.
-                if (exception is FaultException<ModuleOperationServiceFault> moduleOperationServiceFault && moduleOperationServiceFault.Detail.OperationStatus == 106)
+                if (exception is FaultException<ModuleOperationServiceFault> moduleOperationServiceFault && moduleOperationServiceFault.Detail.OperationStatus == ModuleOperationStatus.ItemExists)
                 {
                     ServiceFaultInfoHandler.AddFault("MessagingGroupFault", ServiceFaultKind.Warning, LocalizationResource.Users_UserNavigation_CallIdAlreadyExistsOnModuleServiceFault);
                     return true;
