@@ -109,7 +109,9 @@ namespace Part020.Tests
         {
             var shift = SmallShift();
             // Device-only, so the alarm chain shows no user picture (UserModel.ImageUri reads the app's settings).
-            var nurse = new WorkShiftAssignmentGuiModel { Id = 1, User = new UserModel { Id = 1001 }, WorkShift = Shift, IsDeviceOnlyAssignment = true, DeviceAddress = new DeviceAddressModel { User = new UserModel { CallId = "42" } } };
+            var nurse = Staff(1);
+            nurse.IsDeviceOnlyAssignment = true;
+            nurse.DeviceAddress = new DeviceAddressModel { User = new UserModel { CallId = "42" } };
             shift.Assign(nurse, 0);
             var patients = new List<PatientDemographicsDataModel> { new PatientDemographicsDataModel { AdmittedLocationId = 11, Status = PatientInformationStatusTypeModel.Occupied } };
 
