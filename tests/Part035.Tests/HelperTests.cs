@@ -1,9 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Model;
+using System.Data.Entity.SqlServer;
 using System.Linq;
 using System.Reflection;
 using Ascom.Unite.Services.Data.DataPopulation;
+using Ascom.Unite.Services.Data.Migrations;
 using Ascom.Unite.Services.Data.Repositories;
 using Ascom.Unite.Services.DataContracts;
 using Xunit;
@@ -133,6 +137,18 @@ namespace Part035.Tests
             var teamOnly = shifts[1];
             Assert.Equal((5, 9, 0, (int?)null), (teamOnly.Id, teamOnly.TeamId, teamOnly.UserId, teamOnly.MessagingUserId));
             Assert.Empty(dynamicUsers);
+        }
+
+        [Fact]
+        public void IntegrationDataLinkMigrationLeavesExistingLinksWithoutIntegration()
+        {
+            var migration = new AddIntegrationDataLink();
+            migration.Up();
+            var operations = (IEnumerable<MigrationOperation>)typeof(DbMigration).GetProperty("Operations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(migration);
+
+            var addColumn = new SqlServerMigrationSqlGenerator().Generate(operations.OfType<AddColumnOperation>().ToList(), "2008").Single().Sql;
+
+            Assert.DoesNotContain("NOT NULL", addColumn);
         }
     }
 }

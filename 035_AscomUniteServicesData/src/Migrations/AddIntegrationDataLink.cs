@@ -7,8 +7,8 @@ namespace Ascom.Unite.Services.Data.Migrations
     {
         public override void Up()
         {
-            // Required column, so existing rows must receive a value when it is added.
-            AddColumn("Platform.DataLinks", "Integration_Id", c => c.Int(nullable: false));
+            // Optional column, as DataLink.Integration is in the model: existing rows keep no integration.
+            AddColumn("Platform.DataLinks", "Integration_Id", c => c.Int());
             CreateIndex("Platform.DataLinks", "Integration_Id");
             // Without cascade delete, an Integration that still has DataLinks cannot be deleted.
             AddForeignKey("Platform.DataLinks", "Integration_Id", "StaffAllocation.Integrations", "Id", cascadeDelete: false);
