@@ -172,6 +172,12 @@ namespace Ascom.Unite.Services.Data.Repositories
                                                                              .All(ec => ec.Id != c.Id))
                                                   .ToList();
 
+                // Validates we are updating the right version
+                if (!dataObject.Timestamp.SequenceEqual(eventAssignment.Timestamp))
+                {
+                    throw new UpdateConflictException(typeof(Event), eventAssignment.Id, eventAssignment.Timestamp, dataObject.Timestamp);
+                }
+
                 // The event's in-use check only runs when at least one condition is being removed.
                 // Adding or keeping conditions never triggers it. Conditions are removed when
                 // their id is absent from the incoming EventConditions.
@@ -182,12 +188,6 @@ namespace Ascom.Unite.Services.Data.Repositories
                     // The removed conditions are deleted through a stored procedure in this same
                     // context, before Populate and SaveChanges run.
                     StoredProcedureHelper.DeleteEventAssignmentConditionsByIds(removedConditions.Select(d => d.Id), context);
-                }
-
-                // Validates we are updating the right version
-                if (!dataObject.Timestamp.SequenceEqual(eventAssignment.Timestamp))
-                {
-                    throw new UpdateConflictException(typeof(Event), eventAssignment.Id, eventAssignment.Timestamp, dataObject.Timestamp);
                 }
 
                 EventAssignmentConverter.Populate(dataObject, eventAssignment);
