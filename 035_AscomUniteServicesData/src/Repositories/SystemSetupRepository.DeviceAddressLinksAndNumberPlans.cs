@@ -17,6 +17,9 @@ namespace Ascom.Unite.Services.Data.Repositories
             using (Context context = new Context(connectionString))
             {
                 var deviceAdresses = context.DeviceAddresses.Where(item => item.User.Id == userId);
+                // Single throws for an id that is not among the user's addresses, before any flag
+                // is changed.
+                deviceAdresses.Single(item => item.Id == deviceAddressId);
 
                 // Zero means "none found"; if several addresses were flagged as main, only the
                 // last one visited is remembered here.
@@ -49,18 +52,16 @@ namespace Ascom.Unite.Services.Data.Repositories
                     // address; only personal assignments follow the user's main address.
                     if (!workShiftAssignment.WorkShift.AssignmentArea.UsesFunctionalDeviceAddresses)
                     {
-                        // Runs only when an old main address was found; if the requested id is not
-                        // among the user's addresses, newMainDeviceAddressId stays 0 and Single
-                        // throws before anything is saved.
+                        // Runs only when an old main address was found; the requested address
+                        // is one of the user's own (checked above).
                         workShiftAssignment.DeviceAddress = context.DeviceAddresses.Single(deviceAddress => deviceAddress.Id == newMainDeviceAddressId);
                     }
                 }
 
                 context.SaveChanges();
 
-                // Single throws unless the requested address exists for any user and ended up
-                // flagged as main, so an id that does not belong to this user reaches SaveChanges
-                // first and then fails here.
+                // The requested address is the user's own (checked above) and is now flagged as
+                // main.
                 return DeviceAddressConverter.Convert(context.DeviceAddresses.Single(item => (item.Id == deviceAddressId && item.IsUserMainDeviceAddress)));
             }
         }
