@@ -18,7 +18,6 @@ namespace Ascom.Unite.Services.Data.Migrations
             DropIndex("Platform.RtlsBadges", new[] { "Module_Id" });
             AddColumn("Platform.RtlsBadges", "Site_Id", c => c.Int(nullable: false));
             CreateIndex("Platform.RtlsBadges", "Site_Id");
-            AddForeignKey("Platform.RtlsBadges", "Site_Id", "Platform.Sites", "Id");
             
             // Load the embedded sql query resource
             var resourceStream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(ResourceFile);
@@ -36,6 +35,8 @@ namespace Ascom.Unite.Services.Data.Migrations
 
             Sql(sql);
             Sql(sql);
+            // Added once the script has set each badge's site, so existing badges pass its check.
+            AddForeignKey("Platform.RtlsBadges", "Site_Id", "Platform.Sites", "Id");
 
             DropColumn("Platform.RtlsBadges", "Module_Id");
         }
