@@ -355,11 +355,11 @@ namespace Ascom.Unite.Services.Data
                     return false;
                 }
 
-                // Only Modified entries can be audited; Added, Deleted, Unchanged and Detached
-                // entries are always skipped here.
+                // Only Modified entries can be skipped; added entries (Unchanged after the early
+                // save) and deleted ones are always audited.
                 if (auditEntity.State != EntityState.Modified)
                 {
-                    return true;
+                    return false;
                 }
 
                 var entityPropertyName = auditEntity.Entity.GetType().Name;

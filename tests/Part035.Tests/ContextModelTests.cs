@@ -56,6 +56,21 @@ namespace Part035.Tests
             }
         }
 
+        [Fact]
+        public void AddedAndDeletedEntriesAreAudited()
+        {
+            using (var context = CreateOfflineContext())
+            {
+                var added = context.NumberPlans.Add(new NumberPlan());
+                var deleted = new NumberPlan { Id = 5 };
+                context.NumberPlans.Attach(deleted);
+                context.NumberPlans.Remove(deleted);
+
+                Assert.False(context.SkipAudit(context.Entry(added)));
+                Assert.False(context.SkipAudit(context.Entry(deleted)));
+            }
+        }
+
         /// <summary>
         /// Tables (and join tables) the migrations and StoredProcedureHelper's SQL put in
         /// StaffAllocation.
