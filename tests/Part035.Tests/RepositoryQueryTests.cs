@@ -57,6 +57,14 @@ namespace Part035.Tests
             Assert.Contains("[Module_Id] = @p__linq__0", SqlOf(() => synchronization.TryGetSyncUserByCallId("100", 3, out _)));
         }
 
+        [Fact]
+        public void ArchiveSearchWithAServerEndpointFilterKeepsTheRows()
+        {
+            var filters = new[] { new UniteMessageArchiveSearchFilterDataContract { ServerEndpoint = new ServerEndpointDataContract { Id = 1 } } };
+
+            Assert.DoesNotContain("1 = 0", SqlOf(() => new UserRepository(ConnectionString).SearchUniteMessageArchiveItems(null, 0, 10, filters)));
+        }
+
         public class SqlReached : Exception
         {
             public SqlReached(string sql) : base(sql) => this.Sql = sql;

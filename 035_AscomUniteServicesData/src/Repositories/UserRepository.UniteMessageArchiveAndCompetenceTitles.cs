@@ -185,11 +185,11 @@ namespace Ascom.Unite.Services.Data.Repositories
         {
             Expression<Func<UniteMessageArchiveItem, bool>> filterPredicate;
 
-            // When filters are given, the filter predicate starts as False so that matches can be
-            // ORed onto it. Without filters it is True and lets every row through.
+            // A filter carries only the server endpoint, which no archive row records, so with or
+            // without filters the filter predicate is True and lets every row through.
             if (filters != null && filters.Any())
             {
-                filterPredicate = PredicateBuilder.False<UniteMessageArchiveItem>();
+                filterPredicate = PredicateBuilder.True<UniteMessageArchiveItem>();
             }
             else
             {
