@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.ServiceModel;
 
 namespace Ascom.Unite.Services.DataContracts
@@ -12,9 +11,6 @@ namespace Ascom.Unite.Services.DataContracts
     {
         [OperationContract(AsyncPattern = true)]
         IAsyncResult BeginGetStatus(AsyncCallback callback, Object asyncState);
-        /// <summary>
-        /// Returns a sequence, while the sync GetStatus returns one SupervisionDataContract.
-        /// </summary>
-        IEnumerable<SupervisionDataContract> EndGetStatus(IAsyncResult result);
+        SupervisionDataContract EndGetStatus(IAsyncResult result);
     }
 }

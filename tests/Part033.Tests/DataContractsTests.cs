@@ -122,6 +122,15 @@ public class DataContractsTests
     }
 
     [Fact]
+    public void AsyncStatusReplyIsTheServicesStatus()
+    {
+        var sync = ContractDescription.GetContract(typeof(IServiceSupervision)).Operations.Single(operation => operation.Name == "GetStatus");
+        var async = ContractDescription.GetContract(typeof(IServiceSupervisionAsync)).Operations.Single(operation => operation.Name == "GetStatus");
+
+        Assert.Equal(sync.Messages[1].Body.ReturnValue.Type, async.Messages[1].Body.ReturnValue.Type);
+    }
+
+    [Fact]
     public void AccessGroupAndActiveDirectoryNotificationsParseTheirJson()
     {
         var access = AccessGroupsNotification.Parse(new NotificationData
