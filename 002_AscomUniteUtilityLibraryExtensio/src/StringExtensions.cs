@@ -403,16 +403,6 @@ namespace Ascom.Unite.UtilityLibrary.Extensions
                 else
                 {
                     var hasPlusPrefix = (dashItems.First().StartsWith("+") && dashItems.Last().StartsWith("+"));
-                    // Both ends must be zero-padded to the same width, so a start longer than the
-                    // end is rejected.
-                    if (dashItems.First().Length > dashItems.Last().Length)
-                    {
-                        throw new ArgumentException(
-                            string.Format(CultureInfo.InvariantCulture,
-                                          "{0} is longer than {1}",
-                                          dashItems.First(),
-                                          dashItems.Last()));
-                    }
                     decimal firstNumber;
                     decimal lastNumber;
 
@@ -422,6 +412,16 @@ namespace Ascom.Unite.UtilityLibrary.Extensions
                     }
                     else
                     {
+                        // Both ends of a number range must be zero-padded to the same width, so a
+                        // start longer than the end is rejected.
+                        if (dashItems.First().Length > dashItems.Last().Length)
+                        {
+                            throw new ArgumentException(
+                                string.Format(CultureInfo.InvariantCulture,
+                                              "{0} is longer than {1}",
+                                              dashItems.First(),
+                                              dashItems.Last()));
+                        }
                         if (firstNumber > lastNumber)
                         {
                             throw new ArgumentException(

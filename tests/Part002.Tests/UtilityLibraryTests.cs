@@ -34,6 +34,12 @@ public class UtilityLibraryTests
     }
 
     [Fact]
+    public void ExpandKeepsADashedIdWithALongerFirstPart()
+    {
+        Assert.Equal(new[] { "ward-b" }, "ward-b".Expand(10));
+    }
+
+    [Fact]
     public void ToIntEnumerableWorksWithoutDefault()
     {
         Assert.Equal(new[] { 7 }, "uid:3, tid:7".ToIntEnumerable("tid:"));
