@@ -44,7 +44,14 @@ namespace Ascom.Unite.EventAggregator.UtilityLibrary
 		/// <param name="e"><see cref="DateTime"/> of the point in time when the token is about to expire.</param>
 		private async void CurrentUser_TokenAboutToExpire(object sender, DateTime e)
 		{
-			await RefreshToken();
+			try
+			{
+				await RefreshToken();
+			}
+			catch (Exception ex)
+			{
+				RefreshTokenFailed?.Invoke(this, ex.Message);
+			}
 		}
 
 		/// <summary>

@@ -68,6 +68,21 @@ public class AuthenticationHelperTests : IDisposable
         Assert.Equal(new[] { "Unauthorized Unauthorized" }, failures);
     }
 
+    [Fact]
+    public async Task UnreachableRefreshIsReported()
+    {
+        var closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        var unreachable = new AuthenticationHelper(new SiteSettings { ServerUrl = "127.0.0.1", ServerPort = ((IPEndPoint)closed.LocalEndpoint).Port });
+        closed.Stop();
+        var failures = new List<string>();
+        unreachable.RefreshTokenFailed += (sender, reason) => failures.Add(reason);
+
+        unreachable.CurrentUser.Set("jwt", "operator", "user:operator", DateTime.UtcNow.AddMinutes(1));
+
+        await WaitFor(() => failures.Count > 0);
+    }
+
     private static async Task WaitFor(Func<bool> condition)
     {
         for (int i = 0; i < 100 && !condition(); i++)
