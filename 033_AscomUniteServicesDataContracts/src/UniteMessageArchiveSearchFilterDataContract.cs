@@ -10,7 +10,7 @@ namespace Ascom.Unite.Services.DataContracts
     public class UniteMessageArchiveSearchFilterDataContract
     {
         /// <summary>
-        /// The only filter member sent, so the search is narrowed by server endpoint alone.
+        /// The only filter member sent; archive rows record no server endpoint, so it narrows no search.
         /// </summary>
         [DataMember]
         public ServerEndpointDataContract ServerEndpoint { get; set; }
