@@ -723,7 +723,7 @@ namespace Ascom.Unite.Presentation.Models
             }
             else if (multilineConstraintSpecification?.IsSecret == true)
             {
-                EditString = ObfuscatedValue = Regex.Replace(EditString, @"[\w]", "*");
+                EditString = ObfuscatedValue = Regex.Replace(EditString ?? string.Empty, @"[\w]", "*");
             }
         }
 
@@ -1531,7 +1531,7 @@ namespace Ascom.Unite.Presentation.Models
                             // The content is parsed only on full validation (onChange false), only
                             // when the value changed, and only when there is text. Plain
                             // keystrokes skip the XML and JSON parsing.
-                            if (!onChange && IsChanged && EditString.Length > 0)
+                            if (!onChange && IsChanged && EditString?.Length > 0)
                             {
                                 // Check if the value matches type
                                 if (multilineConstraintSpecification.MultilineType == ApplicationSettingMultilineTypeEnum.Xml)
@@ -1611,7 +1611,7 @@ namespace Ascom.Unite.Presentation.Models
                             }
 
                             // Check minimum and maximum length
-                            if (editString.Length > maxTextLength)
+                            if (editString?.Length > maxTextLength)
                             {
                                 AddError(propertyName, $"The text is too long ({editString.Length} is longer than {maxTextLength} characters).");
                             }

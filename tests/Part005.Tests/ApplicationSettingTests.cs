@@ -1,0 +1,58 @@
+using System.Threading.Tasks;
+using Ascom.Unite.Presentation.Models;
+using Ascom.Unite.Services.Commands.DataContracts;
+using Xunit;
+using static Ascom.Unite.Services.Commands.Commands.ApplicationSettings.ApplicationSettingCommonParts;
+
+namespace Part005.Tests
+{
+    /// <summary>
+    /// A multiline string setting without a value: full validation and masking.
+    /// </summary>
+    public class ApplicationSettingTests
+    {
+        static ApplicationSettingTests()
+        {
+            WpfStandIns.Answer("PresentationFramework", new[] { "System.Windows.Controls.UserControl", "System.Windows.Markup.IStyleConnector" });
+        }
+
+        [Fact]
+        public async Task AMultilineSettingWithoutAStoredValueValidatesWithoutErrors()
+        {
+            var setting = new ApplicationSettingModel
+            {
+                ConstraintType = ApplicationSettingConstraintTypeEnum.MultilineStringConstraint,
+                MultilineConstraintSpecification = new MultilineConstraint { MultilineType = ApplicationSettingMultilineTypeEnum.Xml },
+            };
+
+            await setting.ValidateAsync();
+
+            Assert.False(setting.HasErrors);
+        }
+
+        [Fact]
+        public async Task AMultilineSettingClearedToNoValueValidatesWithoutErrors()
+        {
+            var setting = new ApplicationSettingModel
+            {
+                ConstraintType = ApplicationSettingConstraintTypeEnum.MultilineStringConstraint,
+                MultilineConstraintSpecification = new MultilineConstraint { MultilineType = ApplicationSettingMultilineTypeEnum.Xml },
+                DbValue = "<a/>",
+            };
+
+            await setting.ValidateAsync();
+
+            Assert.False(setting.HasErrors);
+        }
+
+        [Fact]
+        public void ASecretMultilineSettingWithoutAStoredValueIsMaskedAsEmpty()
+        {
+            var setting = new ApplicationSettingModel();
+
+            setting.ObfuscateIfNecessary(new MultilineConstraint { IsSecret = true });
+
+            Assert.Equal(string.Empty, setting.ObfuscatedValue);
+        }
+    }
+}
