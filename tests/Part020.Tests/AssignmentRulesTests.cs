@@ -119,5 +119,19 @@ namespace Part020.Tests
 
             Assert.Equal(2, nurse.AssignedBeds);
         }
+
+        [Fact]
+        public void RemovingALevelThatABedLacksLeavesThatBedAlone()
+        {
+            var shift = SmallShift();
+            shift.Rooms.Single().AddEventLocation(new LocationModel { Id = 13, Name = "Bed 3", Kind = LocationKindModel.Bed })
+                .AddEvent(new EventLiteModel { Id = 103, AssignableLevels = 1, Kind = NurseCall });
+            shift.Assign(Staff(1), 1);
+            shift.AssignOverride(Staff(2), NurseCall, 1);
+
+            Assert.True(shift.Remove(1));
+            Assert.True(shift.RemoveOverride(1, NurseCall));
+            Assert.Empty(shift.GetUserAssignments(Shift));
+        }
     }
 }

@@ -372,7 +372,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
     {
       bool anyAssignment = false;
       // Find the object to be removed...
-      var staffOrTeam = Assignments(null).ToArray()[level];
+      var staffOrTeam = Assignments(null).ElementAtOrDefault(level);
       if (staffOrTeam != null)
       {
         // Perform cosmetic removal.
@@ -441,9 +441,9 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
         // Note: Operate on overrides only.
         foreach (var evt in eventsWithKind)
         {
-          // Throws when level is past this event's override array. The level >= 0 check above only
-          // guards the lower bound.
-          var staffOrTeamOverride = evt.AlarmChain.GetAssignments(true)[level];
+          // A level past this event's override array gives null, and AlarmChain.Remove then
+          // reports nothing removed.
+          var staffOrTeamOverride = evt.AlarmChain.GetAssignments(true).ElementAtOrDefault(level);
           // Perform cosmetic removal for room events as well.
           RemoveFromRoomEventAssignments(staffOrTeamOverride, level, kind);
 
