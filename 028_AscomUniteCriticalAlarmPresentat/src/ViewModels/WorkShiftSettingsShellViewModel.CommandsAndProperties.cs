@@ -325,16 +325,13 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             get { return selectedOrganization; }
             set
             {
-                // Clearing the selection while zones, escalations or status notifications have
-                // unsaved edits asks the user first instead of leaving; a non-null selection
-                // always moves on and drops those edits in LeaveView.
-                if (value == null)
+                // Changing or clearing the selection while zones, escalations or status
+                // notifications have unsaved edits asks the user first instead of leaving; on yes
+                // LeaveView drops those edits.
+                if (EditZones || EditEventEscalations || EditStatusNotifications)
                 {
-                    if (EditZones || EditEventEscalations || EditStatusNotifications)
-                    {
-                        ConfirmLeaveView();
-                        return;
-                    }
+                    ConfirmLeaveView(value);
+                    return;
                 }
 
                 CurrentUnitToCopy = null;

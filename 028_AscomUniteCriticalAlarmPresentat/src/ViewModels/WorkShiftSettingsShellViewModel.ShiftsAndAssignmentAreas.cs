@@ -178,7 +178,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
             }
         }
 
-        private void ConfirmLeaveView()
+        private void ConfirmLeaveView(OrganizationUiModel selectedOrg)
         {
             CommonDialogHelpers.ShowConfirmationDialog(
                 "Alert",
@@ -188,7 +188,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.WorkShift.ViewModels
                 {
                     if (result.HasValue && result.Value)
                     {
-                        LeaveView(null);
+                        CurrentUnitToCopy = null;
+                        LeaveView(selectedOrg);
                     }
                 });
         }
