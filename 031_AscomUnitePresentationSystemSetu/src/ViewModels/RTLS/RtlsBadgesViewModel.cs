@@ -719,9 +719,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
                         }, command.GetType().Name, TimeSpan.FromSeconds(90)).ContinueWith(task =>
 
                         {
-                            try
+                            Dispatcher.BeginInvoke(() =>
                             {
-                                Dispatcher.BeginInvoke(() =>
+                                try
                                 {
                                     SetBusy(false, busySource); 
                                     // Success or (perhaps) partial success
@@ -782,14 +782,14 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
                                             CommandFacade.Instance.HandleKnownAndUnknownServiceFaults(task.Result.ServiceFault, command.GetType().Name);
                                         }
                                     }
-                                });
-                            }
-                            catch (Exception ex) // Dispatcher or other exceptions
-                            {
-                                // An exception here still cleans up and reports, with mode saying
-                                // whether reading or writing failed.
-                                HandleImportFileExceptions(busySource, tempFile, fileStream, mode, ex);
-                            }
+                                }
+                                catch (Exception ex) // Result file and other exceptions on the dispatcher
+                                {
+                                    // An exception here still cleans up and reports, with mode saying
+                                    // whether reading or writing failed.
+                                    HandleImportFileExceptions(busySource, tempFile, fileStream, mode, ex);
+                                }
+                            });
                         });
                     }
                     catch (Exception ex) // File/stream and other exceptions
