@@ -494,18 +494,20 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                     if (role == ModuleRoleDataContract.RoleKeys.MessageGroups)
                     {
                         // All messaging groups are fetched with a page size of int.MaxValue. The
-                        // role is kept while any group belongs to the selected module.
+                        // role is kept while any group belongs to the module it was unticked on,
+                        // which is captured, as the selection may change while the search runs.
+                        var module = selectedModule;
                         UserFacade.Instance.SearchMessagingGroups(string.Empty, SearchStateModel.Empty(int.MaxValue), null).ContinueWith(task =>
                         {
-                            if (task.Result.Item1.Any(item => item.ModuleId == selectedModule.Id))
+                            if (task.Result.Item1.Any(item => item.ModuleId == module.Id))
                             {
                                 var title = string.Format("Modules_Information_UniqueRoleDeleteError_{0}_Title", role.Key);
-                                var rolesStatement = string.Format(resourceManager.GetStringSafe("Modules_Information_MessageGroups_Exist_Statement"), selectedModule.Name);
+                                var rolesStatement = string.Format(resourceManager.GetStringSafe("Modules_Information_MessageGroups_Exist_Statement"), module.Name);
                                 CommonDialogHelpers.ShowInformationDialog(resourceManager, title, rolesStatement.ToString, ModalDialogIconType.Information, () => RaisePropertyChangedByRoleKey(role.Key));
                             }
                             else
                             {
-                                DeleteRole(role);
+                                DeleteRole(role, module);
                             }
                         });
                     }
@@ -563,15 +565,15 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
         /// Removes the role locally before the service call so the UI updates immediately; a failed
         /// call puts it back.
         /// </summary>
-        private void DeleteRole(ModuleRoleDataContract.RoleKeySpec role)
+        private void DeleteRole(ModuleRoleDataContract.RoleKeySpec role, ModuleUiModel module = null)
         {
-            var saveModule = selectedModule;
+            var saveModule = module ?? selectedModule;
 
             var removedCount = saveModule.ModuleRoles.RemoveAll(s => s.Equals(role.Key, StringComparison.InvariantCultureIgnoreCase));
 
             SystemSetupFacade.Instance.DeleteModuleRole(new ModuleRoleModel
             {
-                ModuleId = selectedModule.Id,
+                ModuleId = saveModule.Id,
                 RoleKey = role
             }, selectedSite).ContinueWith(task =>
             {
