@@ -2232,11 +2232,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
     /// <param name="data">notification payload</param>
     private void IntegrationsRefreshed(NotificationData data)
     {
-      // The flag is set whenever the query completes, whatever it returned or whether it faulted.
+      // The flag is set when one of the site's integrations is an EHR one; a faulted query clears it.
       AlarmManagementFacade.Instance.GetIntegrationsBySite(selectedSite.Id)
         .ContinueWith(task =>
         {
-          this.HasEhrIntegration = true;
+          this.HasEhrIntegration = !task.IsFaulted && task.Result.Any(integration => integration.Template.IntegrationKind == IntegrationKindModel.EHR);
         }, TaskScheduler.FromCurrentSynchronizationContext());
     }
 
