@@ -144,12 +144,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             if (CategoryLastSelected is not null)
             {
                 _ = CategoryLastSelected.CompositeParts.Remove(compositePart);
-                // Revalidates only when the category had no errors. A category that already has
-                // errors keeps its current error state.
-                if (!CategoryLastSelected.HasErrors)
-                {
-                    CategoryLastSelected.Validate(categories);
-                }
+                // Revalidates, so errors that the deleted part caused are cleared.
+                CategoryLastSelected.Validate(categories);
 
                 CategoryLastSelected.AddOrDeleteBlankCompositePartIfNecessary();
                 CategoryLastSelected.RaiseCanSaveAndIsVirginChanged();
