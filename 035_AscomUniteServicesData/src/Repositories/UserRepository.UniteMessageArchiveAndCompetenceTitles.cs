@@ -183,18 +183,9 @@ namespace Ascom.Unite.Services.Data.Repositories
         }
         public virtual UniteMessageArchiveItemResultDataContract SearchUniteMessageArchiveItems(string pattern, int index, int batchCount, IEnumerable<UniteMessageArchiveSearchFilterDataContract> filters)
         {
-            Expression<Func<UniteMessageArchiveItem, bool>> filterPredicate;
-
             // A filter carries only the server endpoint, which no archive row records, so with or
             // without filters the filter predicate is True and lets every row through.
-            if (filters != null && filters.Any())
-            {
-                filterPredicate = PredicateBuilder.True<UniteMessageArchiveItem>();
-            }
-            else
-            {
-                filterPredicate = PredicateBuilder.True<UniteMessageArchiveItem>();
-            }
+            Expression<Func<UniteMessageArchiveItem, bool>> filterPredicate = PredicateBuilder.True<UniteMessageArchiveItem>();
 
             var searchPattern = new UserServiceSearchPattern(pattern);
 
