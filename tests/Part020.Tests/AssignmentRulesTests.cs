@@ -133,5 +133,29 @@ namespace Part020.Tests
             Assert.True(shift.RemoveOverride(1, NurseCall));
             Assert.Empty(shift.GetUserAssignments(Shift));
         }
+
+        [Fact]
+        public void ABedWithoutAssignableLevelsIsLeftOutOfTheCountsPerUser()
+        {
+            var shift = SmallShift();
+            shift.Rooms.Single().AddEventLocation(new LocationModel { Id = 13, Name = "Bed 3", Kind = LocationKindModel.Bed })
+                .AddEvent(new EventLiteModel { Id = 103, AssignableLevels = 0, Kind = NurseCall });
+            shift.Assign(Staff(1), 0);
+
+            Assert.Equal(2, shift.CalculateAssignmentsPerUser(null)[1]);
+        }
+
+        [Fact]
+        public void ASnapshotRestoresTheSameStateEachTimeItIsReset()
+        {
+            var shift = SmallShift();
+            var snapshot = shift.Clone();
+            shift.Assign(Staff(1), 0);
+            shift.Reset(snapshot);
+            shift.Assign(Staff(2), 0);
+            shift.Reset(snapshot);
+
+            Assert.Empty(shift.GetUserAssignments(Shift));
+        }
     }
 }

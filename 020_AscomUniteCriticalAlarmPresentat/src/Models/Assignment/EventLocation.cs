@@ -602,8 +602,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
       foreach (var ev in evs)
       {
         var assignments = ev.AlarmChain.GetAssignments(kind != null);
-        // Throws on an empty chain, since index 0 is read without a length check.
-        if (assignments[0] != null)
+        if (assignments.FirstOrDefault() != null)
         {
           var assToAssign = new List<object>();
           var group = assignments[0] as GroupAssignmentModel;
@@ -733,9 +732,8 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Models.Assignment
     {
       Location = clone.Location;
       events.Clear();
-      // Takes the snapshot's event instances directly rather than copying them, so this location
-      // and the clone share those events afterwards.
-      events.AddRange(clone.Events);
+      // Copies the snapshot's events, so later edits leave the snapshot as it was.
+      events.AddRange(clone.Events.Select(e => e.Clone()));
     }
 
     #endregion
