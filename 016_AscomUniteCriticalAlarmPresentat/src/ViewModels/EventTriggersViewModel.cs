@@ -258,8 +258,7 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.Configuration.ViewModels
 
         private void GetEventAssignments(int eventId)
         {
-            // Every exception is reported as handled, so a failed fetch shows no fault message.
-            AlarmManagementFacade.Instance.GetEventAssignmentsByEvent(eventId, exception => true).ContinueWith(task =>
+            AlarmManagementFacade.Instance.GetEventAssignmentsByEvent(eventId).ContinueWith(task =>
             {
                 if (!task.IsFaulted)
                 {
