@@ -338,9 +338,9 @@ namespace Ascom.Unite.MessageQueue
                 return defaultValue;
             }
 
-            var consumerCheckInterval = (string)baseRegistryKey.GetValue(consumerCheckIntervalName);
             try
             {
+                var consumerCheckInterval = (string)baseRegistryKey.GetValue(consumerCheckIntervalName);
                 var parsedConsumerCheckInterval = int.Parse(consumerCheckInterval, CultureInfo.InvariantCulture);
                 // Positive values up to 30 000 are raised to 30 000. Zero or negative values pass
                 // through, and zero disables the check. For example, 5000 becomes 30000.

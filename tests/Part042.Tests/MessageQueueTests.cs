@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Ascom.Unite.MessageQueue;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Part042.Tests
@@ -52,6 +53,23 @@ namespace Part042.Tests
                 var again = await queue.Dequeue<string>(CancellationToken.None, 500);
                 Assert.False(again.HasValue);
                 queue.DeleteQueue();
+            }
+        }
+
+        [Fact]
+        public void RpcServer_StartsWhenTheCheckIntervalIsStoredAsANumber()
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(@"Software\Wow6432Node\Ascom Sweden\UAF"))
+            {
+                key.SetValue("RabbitMqConsumerCheckInterval", 60000, RegistryValueKind.DWord);
+                try
+                {
+                    StartUpperCaseServer(Unique("dword")).Dispose();
+                }
+                finally
+                {
+                    key.DeleteValue("RabbitMqConsumerCheckInterval");
+                }
             }
         }
 
