@@ -20,11 +20,12 @@ namespace Ascom.Unite.Services.Data
     {
         private const string Source = "Admin";
         /// <summary>
-        /// This flag is static, so it is shared by every Context in the process. Each constructor
-        /// that takes disableAuditing overwrites it for all live instances, and the DoNotAudit
-        /// property does the same.
+        /// The DoNotAudit flag is kept per thread, so turning it off on one thread (as the seeder
+        /// does) leaves the saves of contexts on other threads audited.
         /// </summary>
+        [ThreadStatic]
         private static bool doNotAudit;
+        private readonly bool disableAuditing;
         private static Dictionary<string, List<string>> propertiesWithDoNotAuditAttribute = new Dictionary<string, List<string>>();
 
         /// <summary>
@@ -51,11 +52,11 @@ namespace Ascom.Unite.Services.Data
         }
 
         /// <summary>
-        /// Setting disableAuditing here changes the process-wide flag, not only this instance.
+        /// Setting disableAuditing here turns auditing off for this instance only.
         /// </summary>
         public Context(string nameOrConnectionString, bool disableAuditing) : base(nameOrConnectionString)
         {
-            doNotAudit = disableAuditing;
+            this.disableAuditing = disableAuditing;
         }
 
         [Obsolete("use Context(string nameOrConnectionString, bool disableAuditing)")]
@@ -309,9 +310,10 @@ namespace Ascom.Unite.Services.Data
             // whether auditing is on or off.
             var entriesWhichWillBeDeleted = ChangeTracker.Entries().Where(entity => entity.State == EntityState.Deleted).Select(p => p).ToList();
 
-            // Auditing is skipped when either the static flag or the "DoNotAudit" app setting is
-            // true. The app setting falls back to false when it is not present.
-            if (!doNotAudit && !AppSettings.GetSafe("DoNotAudit", false))
+            // Auditing is skipped when this context's flag, the thread's DoNotAudit flag or the
+            // "DoNotAudit" app setting is true. The app setting falls back to false when it is not
+            // present.
+            if (!disableAuditing && !doNotAudit && !AppSettings.GetSafe("DoNotAudit", false))
             {
                 // Change detection is turned off while the tracker is scanned several times and
                 // the early save runs. It is set back to true afterwards, but only on the normal

@@ -23,7 +23,7 @@ namespace Part035.Tests
     {
     }
 
-    /// <summary>Context.DoNotAudit is process-wide and every offline Context resets it, so these run alone.</summary>
+    /// <summary>Context.DoNotAudit is static, so these run alone.</summary>
     [CollectionDefinition(nameof(ContextPluginAndSeedTests), DisableParallelization = true)]
     public class ContextPluginAndSeedCollection
     {
@@ -54,6 +54,24 @@ namespace Part035.Tests
             Assert.ThrowsAny<Exception>(() => ContextSeeder.Seed("Data Source=localhost;Initial Catalog=Unite;No Such Keyword=1"));
 
             Assert.False(Context.DoNotAudit);
+        }
+
+        [Fact]
+        public void ContextWithAuditingOffLeavesOtherContextsAudited()
+        {
+            ContextModelTests.CreateOfflineContext().Dispose();
+
+            using (var audited = new Context("Data Source=localhost;Initial Catalog=Unite;Connect Timeout=1", false))
+            using (new Context("Data Source=localhost;Initial Catalog=Unite;Connect Timeout=1", true))
+            {
+                var deleted = new NumberPlan { Id = 5 };
+                audited.NumberPlans.Attach(deleted);
+                audited.NumberPlans.Remove(deleted);
+
+                Assert.ThrowsAny<Exception>(() => audited.SaveChanges());
+
+                Assert.Single(audited.ConfigAudit.Local);
+            }
         }
     }
 }
