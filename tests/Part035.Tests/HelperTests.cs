@@ -150,5 +150,27 @@ namespace Part035.Tests
 
             Assert.DoesNotContain("NOT NULL", addColumn);
         }
+
+        [Fact]
+        public void ApplicationSettingsMoreKeysExistingCategoriesBeforeTheUniqueIndex()
+        {
+            var migration = new ApplicationSettingsMore();
+            migration.Up();
+            var operations = ((IEnumerable<MigrationOperation>)typeof(DbMigration).GetProperty("Operations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(migration)).ToList();
+
+            var keyFill = operations.FindIndex(o => o is SqlOperation sql && sql.Sql.Contains("ApplicationSettingCategories SET CategoryKey"));
+
+            Assert.InRange(keyFill, operations.FindIndex(o => o is AddColumnOperation add && add.Table == "Platform.ApplicationSettingCategories"), operations.FindIndex(o => o is CreateIndexOperation));
+        }
+
+        [Fact]
+        public void ColumnMaxLengthRollbackDropsTheIndexesBeforeWideningTheColumns()
+        {
+            var migration = new ColumnMaxLengthUserAndDeviceAddressAndMessagingGroup();
+            migration.Down();
+            var operations = ((IEnumerable<MigrationOperation>)typeof(DbMigration).GetProperty("Operations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(migration)).ToList();
+
+            Assert.True(operations.FindLastIndex(o => o is DropIndexOperation) < operations.FindIndex(o => o is AlterColumnOperation));
+        }
     }
 }

@@ -26,6 +26,7 @@ namespace Ascom.Unite.Services.Data.Migrations {
             DropIndex("Platform.ApplicationSettingCategories", new[] { "ApplicationIdentifier" });
             DropPrimaryKey("Platform.ApplicationSettings");
             AddColumn("Platform.ApplicationSettingCategories", "CategoryKey", c => c.String(nullable: false, maxLength: 128));
+            Sql("UPDATE Platform.ApplicationSettingCategories SET CategoryKey = CAST(Id AS nvarchar(128))");
             AddColumn("Platform.ApplicationSettings", "CategoryKey", c => c.String(nullable: false, maxLength: 128));
             AddColumn("Platform.ApplicationSettings", "ReadOnly", c => c.Boolean(nullable: false));
             AddColumn("Platform.ApplicationSettings", "PreviousValue", c => c.String());

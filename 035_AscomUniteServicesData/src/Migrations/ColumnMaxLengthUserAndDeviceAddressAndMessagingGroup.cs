@@ -40,18 +40,8 @@ namespace Ascom.Unite.Services.Data.Migrations
         /// </summary>
         public override void Down()
         {
-            // Widening a column back to nvarchar(max) while its index still exists can fail on SQL
-            // Server, so if the steps are reordered, drop the indexes first.
-            AlterColumn("Platform.DeviceAddresses", "NumberAddress", c => c.String());
-            AlterColumn("Platform.DeviceAddresses", "LocalNumber", c => c.String());
-            AlterColumn("Platform.DeviceAddresses", "PublicNumber", c => c.String());
-            AlterColumn("Platform.DeviceAddresses", "CallId", c => c.String());
-            AlterColumn("Platform.DeviceAddresses", "InputNumber", c => c.String());
-            AlterColumn("Platform.MessagingGroups", "CallId", c => c.String(nullable: false));
-            AlterColumn("Platform.MessagingGroups", "Name", c => c.String(nullable: false));
-            AlterColumn("Platform.Users", "Lastname", c => c.String(nullable: false));
-            AlterColumn("Platform.Users", "Firstname", c => c.String(nullable: false));
-            AlterColumn("Platform.Users", "CallId", c => c.String());
+            // SQL Server can't widen a column to nvarchar(max) while an index still keys on it, so
+            // the indexes are dropped before the columns are altered, the reverse of Up.
             // Each DropIndex names the same single column its CreateIndex used in Up, so the
             // derived index names match.
             DropIndex("Platform.Users", new[] {"CallId"});
@@ -64,6 +54,16 @@ namespace Ascom.Unite.Services.Data.Migrations
             DropIndex("Platform.DeviceAddresses", new[] {"PublicNumber"});
             DropIndex("Platform.DeviceAddresses", new[] {"LocalNumber"});
             DropIndex("Platform.DeviceAddresses", new[] {"NumberAddress"});
+            AlterColumn("Platform.DeviceAddresses", "NumberAddress", c => c.String());
+            AlterColumn("Platform.DeviceAddresses", "LocalNumber", c => c.String());
+            AlterColumn("Platform.DeviceAddresses", "PublicNumber", c => c.String());
+            AlterColumn("Platform.DeviceAddresses", "CallId", c => c.String());
+            AlterColumn("Platform.DeviceAddresses", "InputNumber", c => c.String());
+            AlterColumn("Platform.MessagingGroups", "CallId", c => c.String(nullable: false));
+            AlterColumn("Platform.MessagingGroups", "Name", c => c.String(nullable: false));
+            AlterColumn("Platform.Users", "Lastname", c => c.String(nullable: false));
+            AlterColumn("Platform.Users", "Firstname", c => c.String(nullable: false));
+            AlterColumn("Platform.Users", "CallId", c => c.String());
         }
     }
 }
