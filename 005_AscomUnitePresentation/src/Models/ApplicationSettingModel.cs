@@ -369,7 +369,7 @@ namespace Ascom.Unite.Presentation.Models
                 return BoolValue != null ?
                     BoolValue.Value.ToString() : IntValue != null ?
                         IntValue.Value.ToString(CultureInfo.InvariantCulture) : DateTimeValue != null ? 
-                            DateTimeValue.Value.ToString("yyyy-MM-dd HH:mm:ss") : TimeSpanValue != null ? TimeSpanValue.Value.ToString() : StringValue;
+                            DateTimeValue.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) : TimeSpanValue != null ? TimeSpanValue.Value.ToString() : StringValue;
             }
         }
 
@@ -558,7 +558,8 @@ namespace Ascom.Unite.Presentation.Models
         }
 
         /// <summary>
-        /// Set EditString from ValueString if datatype is not a string type
+        /// Set EditString from ValueString if datatype is not a string type. A date takes the
+        /// invariant form, which SetValueFromString parses back.
         /// </summary>
         private void SetEditStringIfNecessary()
         {
@@ -584,7 +585,7 @@ namespace Ascom.Unite.Presentation.Models
                     break;
 
                 case ApplicationSettingTypeEnum.DateTime:
-                    EditString = ValueString;
+                    EditString = InvariantValueString;
                     break;
 
                 case ApplicationSettingTypeEnum.TimeSpan:
@@ -706,7 +707,7 @@ namespace Ascom.Unite.Presentation.Models
                     break;
 
                 case ApplicationSettingTypeEnum.DateTime:
-                    target.EditString = target.ValueString;
+                    target.EditString = target.InvariantValueString;
                     break;
 
                 case ApplicationSettingTypeEnum.TimeSpan:
