@@ -336,7 +336,23 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationTreeView
         {
             var disableCountAtStart = disableCount;
             CacheFacade.Instance.Organizations.Refreshed -= OnOrganizationsRefreshed;
-            var organizations = await CacheFacade.Instance.Organizations.GetRootNodes();
+            IReadOnlyList<OrganizationExModel> organizations;
+            try
+            {
+                organizations = await CacheFacade.Instance.Organizations.GetRootNodes();
+            }
+            catch (Exception)
+            {
+                // The task is not awaited, and the cache has already reported the failed load
+                // (AccessFailed). The handler goes back on, unless Disable ran meanwhile, so that
+                // the next cache refresh rebuilds the tree.
+                if (disableCountAtStart == disableCount)
+                {
+                    CacheFacade.Instance.Organizations.Refreshed -= OnOrganizationsRefreshed;
+                    CacheFacade.Instance.Organizations.Refreshed += OnOrganizationsRefreshed;
+                }
+                return;
+            }
             if (disableCountAtStart != disableCount)
             {
                 return;
