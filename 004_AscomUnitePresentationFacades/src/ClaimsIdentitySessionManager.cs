@@ -303,13 +303,18 @@ namespace Ascom.Unite.Presentation.Facades
         public static SecurityToken GetToken2()
         {
             // Before a new token is requested, the credentials are checked first, so failures
-            // reach the caller as a CheckCredentialsException with localized text.
+            // reach the caller as a CheckCredentialsException with localized text. While the
+            // renewal timer runs, GetToken requests none: the password has been dropped and the
+            // timer renews the saved token with the token itself.
             if (CheckForExistingToken())
             {
                 return tokenSingelton;
             }
 
-            PreCheck();
+            if ((refreshTokenTimer == null) || !useRefreshTokenTimer)
+            {
+                PreCheck();
+            }
             return GetToken();
         }
 
