@@ -1161,7 +1161,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
 
     /// <summary>
     /// Clears the import warning and all feedback, then shows at most one of the selection,
-    /// no-device, missing device type or sub-address messages, in that order. The shared services
+    /// no-device, missing device type or sub-address messages, in that order; the last also covers
+    /// a number type that additional devices mode cannot import. The shared services
     /// warning is checked separately. The device type choice is always reset, so the user must
     /// choose it again after any change.
     /// </summary>
@@ -1197,7 +1198,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
         this.DeviceTypeFeedbackType = FeedbackType.Information;
         this.DeviceTypeErrorMessage = LocalizationResource.Infrastructure_SynchronizeUsers_DeviceTypeMissing;
       }
-      else if (!this.SelectedUsersHaveValidDeviceSubAddress())
+      else if (!this.SelectedUsersHaveValidDeviceSubAddress()
+        || (this.additionalDevicesMode && this.ShowNumberType
+            && this.numberType != DeviceAddressKindModel.Personal && this.numberType != DeviceAddressKindModel.Shared))
       {
         this.DeviceTypeFeedbackType = FeedbackType.Information;
         this.DeviceTypeErrorMessage = LocalizationResource.Infrastructure_SynchronizeUsers_UserNotValidForDeviceNumberType;
@@ -1222,7 +1225,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
     /// <summary>
     /// Import needs a valid sub-address and shared services for the selection, and at least one
     /// user. A device type is required only when the number type is shown, and an organization only
-    /// for Fixed, Functional or SharedNumber with the number type shown.
+    /// for Fixed, Functional or SharedNumber with the number type shown. In additional devices mode
+    /// a shown number type must be Personal or Shared, the only ones that mode can import.
     /// </summary>
     private bool OkToAddToUniteAdmin()
     {
@@ -1234,6 +1238,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
               || this.numberType == DeviceAddressKindModel.Functional
               || this.numberType == DeviceAddressKindModel.SharedWithDeviceExtension)
             || this.selectedOrganization != null
+            || !this.ShowNumberType)
+        && (!this.additionalDevicesMode
+            || this.numberType == DeviceAddressKindModel.Personal
+            || this.numberType == DeviceAddressKindModel.Shared
             || !this.ShowNumberType)) 
       {
         return true;
@@ -1320,8 +1328,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
         return;
       }
 
-      // In additional devices mode only Personal and Shared are imported; any other number type
-      // imports nothing and leaves IsImporting set.
+      // In additional devices mode only Personal and Shared can be imported (OkToAddToUniteAdmin
+      // allows no other type); a type changed to another one while importing ends the import.
       switch (this.NumberType)
       {
         case DeviceAddressKindModel.Personal:
@@ -1329,6 +1337,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.Synchronization
           break;
         case DeviceAddressKindModel.Shared:
           this.ImportAdditionalDeviceAddressShared(syncUser);
+          break;
+        default:
+          this.IsImporting = false;
           break;
       }
     }
