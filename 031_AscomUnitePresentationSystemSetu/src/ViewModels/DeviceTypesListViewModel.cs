@@ -54,11 +54,18 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
             {
                 isLoading = true;
                 // The continuation runs on the calling synchronization context so the observable
-                // collection is changed on the UI thread; a faulted task makes Result throw there.
+                // collection is changed on the UI thread; a failed fetch is reported and leaves the
+                // list empty, so the next server selection fetches again.
                 SystemSetupFacade.Instance.GetDeviceTypes(endpoint)
                     .ContinueWith(task =>
                     {
                         isLoading = false;
+                        if (task.IsFaulted)
+                        {
+                            SystemSetupFacade.Instance.HandleUnknownExceptions(task.Exception, "GetDeviceTypes");
+                            return;
+                        }
+
                         deviceTypes.AddRange(from dt in task.Result
                                              select DeviceTypeConverter.Convert(dt));
 
