@@ -204,8 +204,15 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                         siteUiModel.IsBusyValidatingActiveDirectory = false;
                         this.nonUserUpdate = false;
 
-                        // After a delete the site gets an empty ActiveDirectoryModel. This runs
-                        // whether or not the delete task faulted.
+                        // After a delete the site gets an empty ActiveDirectoryModel. A failed
+                        // delete is reported and keeps the model, so the edit can be retried or
+                        // cancelled.
+                        if (task.IsFaulted)
+                        {
+                            SystemSetupFacade.Instance.HandleUnknownExceptions(task.Exception, "DeleteActiveDirectory");
+                            return;
+                        }
+
                         siteUiModel.ActiveDirectory = new ActiveDirectoryModel();
                     });
                 });
@@ -220,7 +227,9 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                         if (task2.IsFaulted)
                         {
                             this.nonUserUpdate = true;
+                            siteUiModel.IsBusyValidatingActiveDirectory = false;
                             this.nonUserUpdate = false;
+                            SystemSetupFacade.Instance.HandleUnknownExceptions(task2.Exception, "SaveActiveDirectory");
                         }
                         else
                         {
@@ -400,8 +409,12 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                             Dispatcher.BeginInvoke(() =>
                             {
                                 // Project receives a callback that sets the guard flag, so the
-                                // values it writes into the site do not trigger a save.
-                                SiteConverter.Project(task.Result, foundSite, this.PreventNonUserUpdateToTriggerAnotherUpdate());
+                                // values it writes into the site do not trigger a save. A failed
+                                // reload leaves the site as it is.
+                                if (!task.IsFaulted)
+                                {
+                                    SiteConverter.Project(task.Result, foundSite, this.PreventNonUserUpdateToTriggerAnotherUpdate());
+                                }
                             });
                         });
                     }
