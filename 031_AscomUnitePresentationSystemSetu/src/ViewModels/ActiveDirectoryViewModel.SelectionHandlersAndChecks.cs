@@ -408,10 +408,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
                             numericalUserIdFormatIsWrongCount++;
                         }
 
-                        if (user.Pin != null)
+                        // A null or empty PIN means no PIN and is not checked.
+                        if (!string.IsNullOrEmpty(user.Pin))
                         {
                             // Must be at least 4 characters
-                            if (!string.IsNullOrEmpty(user.Pin) && user.Pin.Length < 4)
+                            if (user.Pin.Length < 4)
                             {
                                 pinIsNotValid++;
                             }
