@@ -1639,11 +1639,16 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
       IEnumerable<AlertTemplateContract> result = Enumerable.Empty<AlertTemplateContract>();
 
       // The continuation runs on the captured synchronization context because it changes bound
-      // collections. A faulted query throws in the continuation and the busy state is never
-      // cleared.
+      // collections. A faulted query only clears the busy state.
       CommandFacade.SendQuery<AlertTemplateQueryResult>(query)
         .ContinueWith(task =>
         {
+          if (task.IsFaulted)
+          {
+            this.BusyWaiter.SetBusyState("RefreshAlertTemplatesByOrganization", false);
+            return;
+          }
+
           result = task.Result.Items.ToList();
 
           watch.Restart();
@@ -1728,10 +1733,11 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
       SystemSetupFacade.Instance.ImportOrganizationsExFromXmlToParent(xml, this.SelectedSite, this.SelectedOrganization?.Id ?? default).ContinueWith((task) =>
       {
         var updates = task.Result.Select((item) => OrganizationExConverter.Convert(item));
-        Organizations.AddRange(updates);
+        var parent = this.SelectedOrganization ?? this.organizations.Single(org => org.Id == 0);
+        parent.Organizations.AddRange(updates);
 
         // select the first, if any
-        var match = Organizations.SingleOrDefault(item => item.Id == updates.FirstOrDefault().Id);
+        var match = parent.Organizations.SingleOrDefault(item => item.Id == updates.FirstOrDefault().Id);
 
         this.ExpandAndSelectOnUpdate(match);
       }, TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith((completed) => this.BusyWaiter.SetBusyState("AddMultipleOrganizations", false), TaskScheduler.FromCurrentSynchronizationContext());
@@ -2445,11 +2451,17 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
       }
 
       this.BusyWaiter.SetBusyState("PasteCutLocation", true);
-      // The continuation does not check for a fault, so the tree is changed locally even if the
-      // server move failed.
+      // The tree is changed locally only when the server moved the node; on a fault the node
+      // keeps its old parent.
       SystemSetupFacade.Instance.MoveOrganizationEx(OrganizationExConverter.Convert(this.OrganizationCut))
         .ContinueWith(task =>
         {
+          if (task.IsFaulted)
+          {
+            this.OrganizationCut.Parent = oldParent;
+            return;
+          }
+
           if (oldParent != null)
           {
             oldParent.Organizations.Remove(this.OrganizationCut);
