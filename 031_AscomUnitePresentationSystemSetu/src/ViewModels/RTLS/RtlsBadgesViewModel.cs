@@ -57,11 +57,10 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
         INavigationAware
     {
         /// <summary>
-        /// Static, so every instance of this view model shares one list of badge types. The
-        /// constructor adds entries to it, and CheckForRtls adds or removes the id 0 entry for all
-        /// of them.
+        /// This instance's list of badge types. The constructor fills it, and CheckForRtls adds or
+        /// removes the id 0 entry.
         /// </summary>
-        private static readonly ObservableCollection<BadgeTypeModel> BadgeTypeModels = new ObservableCollection<BadgeTypeModel>();
+        private readonly ObservableCollection<BadgeTypeModel> BadgeTypeModels = new ObservableCollection<BadgeTypeModel>();
 
         private bool organizationSelectionOn;
         /// <summary>
@@ -102,8 +101,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
             AddNumberFeedbackType = FeedbackType.Default;
             rtlsBadges.Source = rtlsBadgeCollection;
             // Seq.Enumerate(0, 2) supplies the starting badge types, converted through
-            // RtlsBadgeConverter. Because the list is static, each new instance of the view model
-            // adds these entries again.
+            // RtlsBadgeConverter.
             BadgeTypeModels.AddRange(Seq.Enumerate(0, 2).Select(item => RtlsBadgeConverter.ToBadgeTypeModel(item)));
             // While the view is not navigated to, this only records that a site refresh is
             // pending. The refresh itself runs in OnNavigatedTo.
@@ -491,7 +489,12 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
 
         public void CheckForRtls()
         {
-            // This needs a selected site, because site.Id is read without a null check.
+            // Without a selected site there are no integrations to check.
+            if (site == null)
+            {
+                return;
+            }
+
             AlarmManagementFacade.Instance.GetIntegrationsWithModuleOnly(site.Id).ContinueWith(task =>
             {
                 if (!task.IsFaulted)
@@ -499,8 +502,7 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
                     bool isRtls = task.Result.Any(item => item.IntegrationKind == IntegrationKindModel.Rtls);
                     if (isRtls)
                     {
-                        // The id 0 type is added at most once, even when several instances run
-                        // this check.
+                        // The id 0 type is added at most once.
                         if (BadgeTypeModels.All(type => type.Id != 0))
                         {
                             BadgeTypeModels.Add(RtlsBadgeConverter.ToBadgeTypeModel(0));
@@ -573,10 +575,17 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
 
                 commandFacade.SendCommand(command, error: null).ContinueWith(task =>
                 {
+                    // A faulted task has already been reported by the facade; only busy is cleared.
+                    if (task.IsFaulted)
+                    {
+                        SetBusy(false, busySource);
+                        return;
+                    }
+
                     CommandResult commandResult = task.Result;
 
-                    // Only a non-faulted export result is written to a file. In every other case
-                    // busy is not cleared here.
+                    // Only a non-faulted export result is written to a file. Any other result
+                    // clears busy and reports its fault.
                     if (commandResult is ExportImportBadgesCommandResult exportImportBadgesCommandResult && !exportImportBadgesCommandResult.IsFaulted)
                     {
                         SetBusy(false, busySource);                         
@@ -604,6 +613,22 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels.RTLS
                                 CommonDialogHelpers.ShowInformationDialog(() => LocalizationResource.Badges_Export_Header, () => message, ModalDialogIconType.Information);
                             }
     
+                        });
+                    }
+                    else
+                    {
+                        SetBusy(false, busySource);
+                        Dispatcher.BeginInvoke(() =>
+                        {
+                            if (commandResult.ServiceFault is CommandArgumentServiceFault serviceFaultByArgument)
+                            {
+                                CommonDialogHelpers.ShowInformationDialog(() => LocalizationResource.Badges_Export_Header,
+                                    () => serviceFaultByArgument.Message, ModalDialogIconType.Information);
+                            }
+                            else
+                            {
+                                CommandFacade.Instance.HandleKnownAndUnknownServiceFaults(commandResult.ServiceFault, command.GetType().Name);
+                            }
                         });
                     }
                 }); 
