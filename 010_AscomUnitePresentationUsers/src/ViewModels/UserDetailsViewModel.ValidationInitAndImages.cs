@@ -45,10 +45,10 @@ namespace Ascom.Unite.Presentation.Users.ViewModels
     public partial class UserDetailsViewModel : BindableBase, INotifyDataErrorInfo, INotifyServiceFaultInfo, INavigationAware
     {
         /// <summary>
-        /// Static, so every instance of this view model shares one badge type list. The entry with
-        /// Id 0 is added or removed according to whether the selected site has an RTLS integration.
+        /// This instance's badge type list. The entry with Id 0 is added or removed according to
+        /// whether the selected site has an RTLS integration.
         /// </summary>
-        private static readonly ObservableCollection<BadgeTypeModel> BadgeTypeModels = new ObservableCollection<BadgeTypeModel>();
+        private readonly ObservableCollection<BadgeTypeModel> BadgeTypeModels = new ObservableCollection<BadgeTypeModel>();
 
         /// <summary>
         /// Validates one bound property, chosen by the member name taken from the expression body.
