@@ -461,7 +461,20 @@ namespace Ascom.Unite.Presentation.Controls.OrganizationListBox.ViewModels
             // Detach before the await, and again before reattaching after it, so the handler stays
             // attached exactly once however often refreshes overlap.
             organizationsService.Refreshed -= OnOrganizationsRefreshed;
-            var rootNodes = (await organizationsService.GetRootNodes()).ToList();
+            List<Facades.Models.OrganizationExModel> rootNodes;
+            try
+            {
+                rootNodes = (await organizationsService.GetRootNodes()).ToList();
+            }
+            catch (Exception)
+            {
+                // The task is not awaited, and the cache has already reported the failed load
+                // (AccessFailed). The handler goes back on, so the next cache refresh fills the list.
+                organizationsService.Refreshed -= OnOrganizationsRefreshed;
+                organizationsService.Refreshed += OnOrganizationsRefreshed;
+                return;
+            }
+
             organizationsService.Refreshed -= OnOrganizationsRefreshed;
             organizationsService.Refreshed += OnOrganizationsRefreshed;
             // Parents come before their children here: roots are sorted by name, then each root is
