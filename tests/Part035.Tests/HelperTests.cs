@@ -139,12 +139,15 @@ namespace Part035.Tests
             Assert.Empty(dynamicUsers);
         }
 
+        private static List<MigrationOperation> OperationsOf(DbMigration migration) =>
+            ((IEnumerable<MigrationOperation>)typeof(DbMigration).GetProperty("Operations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(migration)).ToList();
+
         [Fact]
         public void IntegrationDataLinkMigrationLeavesExistingLinksWithoutIntegration()
         {
             var migration = new AddIntegrationDataLink();
             migration.Up();
-            var operations = (IEnumerable<MigrationOperation>)typeof(DbMigration).GetProperty("Operations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(migration);
+            var operations = OperationsOf(migration);
 
             var addColumn = new SqlServerMigrationSqlGenerator().Generate(operations.OfType<AddColumnOperation>().ToList(), "2008").Single().Sql;
 
@@ -156,7 +159,7 @@ namespace Part035.Tests
         {
             var migration = new ApplicationSettingsMore();
             migration.Up();
-            var operations = ((IEnumerable<MigrationOperation>)typeof(DbMigration).GetProperty("Operations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(migration)).ToList();
+            var operations = OperationsOf(migration);
 
             var keyFill = operations.FindIndex(o => o is SqlOperation sql && sql.Sql.Contains("ApplicationSettingCategories SET CategoryKey"));
 
@@ -168,7 +171,7 @@ namespace Part035.Tests
         {
             var migration = new ColumnMaxLengthUserAndDeviceAddressAndMessagingGroup();
             migration.Down();
-            var operations = ((IEnumerable<MigrationOperation>)typeof(DbMigration).GetProperty("Operations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(migration)).ToList();
+            var operations = OperationsOf(migration);
 
             Assert.True(operations.FindLastIndex(o => o is DropIndexOperation) < operations.FindIndex(o => o is AlterColumnOperation));
         }
