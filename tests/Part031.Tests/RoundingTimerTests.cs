@@ -5,6 +5,10 @@ using Ascom.Unite.Services.Commands.DataContracts;
 using AutoMapper;
 using Xunit;
 
+// Several test classes register the same process-wide AutoMapper maps; one registering while another
+// maps hands that one a half-configured map, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Part031.Tests
 {
     public class RoundingTimerTests
