@@ -14,7 +14,8 @@ public class DriverSettingsTests
     /// Mono has no PresentationCore. MapperInitializer's models hold BitmapImage fields and
     /// properties that no map fills, so an empty type of that name lets the registration run.
     /// </summary>
-    static DriverSettingsTests()
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void RegisterStandIns()
     {
         WpfStandIns.Answer("PresentationCore", new[] { "System.Windows.Media.Imaging.BitmapImage" });
     }

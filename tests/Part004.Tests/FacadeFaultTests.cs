@@ -6,8 +6,6 @@ using Ascom.Unite.Services.DataContracts;
 using Ascom.Unite.Services.DataContracts.ServiceFaults;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class FacadeFaultTests
 {
     private static List<ModalDialogContext> Dialogs(Action<FacadeBase> act)

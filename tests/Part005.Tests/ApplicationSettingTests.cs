@@ -15,7 +15,8 @@ namespace Part005.Tests
     /// </summary>
     public class ApplicationSettingTests
     {
-        static ApplicationSettingTests()
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void RegisterStandIns()
         {
             WpfStandIns.Answer("PresentationFramework", new[] { "System.Windows.Controls.UserControl", "System.Windows.Markup.IStyleConnector" });
         }

@@ -17,7 +17,8 @@ namespace Part008.Tests
         /// these types (the window, the view, the page list), which the test never fills, so empty
         /// types of those names let them load.
         /// </summary>
-        static ServerSettingsTests()
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void RegisterStandIns()
         {
             WpfStandIns.Answer("PresentationFramework", new[] { "System.Windows.Window", "System.Windows.FrameworkElement", "System.Windows.Controls.UserControl", "System.Windows.Data.CollectionViewSource" });
         }

@@ -16,7 +16,8 @@ namespace Part010.Tests
     // The access-rights dialog's Save reloads the user's rights before it chooses all modules.
     public class ModuleAuthorizationTests
     {
-        static ModuleAuthorizationTests()
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void RegisterStandIns()
         {
             WpfStandIns.Answer("PresentationFramework", new[] { "System.Windows.Controls.TabControl", "System.Windows.Data.CollectionViewSource", "System.Windows.Markup.IStyleConnector", "System.Windows.Controls.UserControl" });
         }

@@ -31,7 +31,8 @@ namespace Part016.Tests
         /// Mono has no PresentationCore. The location mapping view model only holds a field of its
         /// Visibility enum, which the path tested never sets, so an enum of that name lets it load.
         /// </summary>
-        static NurseCallOrganizationMappingTests()
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void RegisterStandIns()
         {
             WpfStandIns.Answer("PresentationCore", new string[0], new[] { "System.Windows.Visibility" });
         }

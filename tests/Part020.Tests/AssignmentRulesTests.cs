@@ -11,7 +11,8 @@ namespace Part020.Tests
 {
     public class AssignmentRulesTests
     {
-        static AssignmentRulesTests()
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void RegisterStandIns()
         {
             // The unit's alarm chains hold Visibility fields; Mono has no PresentationCore.
             WpfStandIns.Answer("PresentationCore", new string[0], new[] { "System.Windows.Visibility" });

@@ -15,7 +15,8 @@ namespace Part024.Tests
         /// Mono has no PresentationCore. Some registered models hold BitmapImage fields that no map
         /// fills, so an empty type of that name lets the registration run.
         /// </summary>
-        static CacheCopyTests()
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void RegisterStandInsAndMaps()
         {
             WpfStandIns.Answer("PresentationCore", new[] { "System.Windows.Media.Imaging.BitmapImage" });
             AutoMapperInitializer.Initialize();

@@ -16,11 +16,6 @@ namespace Part028.Tests
     // and the events Fire and Help, as the builder makes the rows.
     public class EscalationTests
     {
-        static EscalationTests()
-        {
-            WpfStandIns.Answer("PresentationFramework", new[] { "System.Windows.Data.CollectionViewSource" }, new[] { "System.Windows.Controls.Dock" });
-        }
-
         private static void Set(object target, string field, object value) =>
             typeof(WorkShiftSettingsShellViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 

@@ -14,11 +14,6 @@ namespace Part028.Tests
     // Work shift settings, Roles tab: a role row edited in place.
     public class RoleEditTests
     {
-        static RoleEditTests()
-        {
-            WpfStandIns.Answer("PresentationFramework", new[] { "System.Windows.Data.CollectionViewSource" }, new[] { "System.Windows.Controls.Dock" });
-        }
-
         [Fact]
         public void CancellingAnEditPutsBackTheRoleTypeAndTheChatFlag()
         {

@@ -15,9 +15,10 @@ namespace Part028.Tests
     {
         /// <summary>
         /// Mono has no PresentationFramework. The view model holds a Dock and a
-        /// CollectionViewSource, which this test never uses, so stand-ins of those names let it load.
+        /// CollectionViewSource, which these tests never use, so stand-ins of those names let it load.
         /// </summary>
-        static UserRoleNotificationTests()
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void RegisterStandIns()
         {
             WpfStandIns.Answer("PresentationFramework", new[] { "System.Windows.Data.CollectionViewSource" }, new[] { "System.Windows.Controls.Dock" });
         }
