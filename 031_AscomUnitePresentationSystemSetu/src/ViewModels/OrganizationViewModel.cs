@@ -1633,7 +1633,8 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
       }
 
       this.BusyWaiter.SetBusyState("RefreshAlertTemplatesByOrganization", true);
-      var query = AlertTemplateQuery.ByOrganizations(new[] { this.selectedOrganization.Id });
+      var organizationId = this.selectedOrganization.Id;
+      var query = AlertTemplateQuery.ByOrganizations(new[] { organizationId });
 
       var watch = Stopwatch.StartNew();
       IEnumerable<AlertTemplateContract> result = Enumerable.Empty<AlertTemplateContract>();
@@ -1653,12 +1654,16 @@ namespace Ascom.Unite.Presentation.SystemSetup.ViewModels
 
           watch.Restart();
 
-          // The cache entries for this organization are replaced, not appended, so a repeated
-          // refresh adds no duplicates.
-          this.allAlertTemplateContracts.RemoveAll(item => item.OrganizationId == this.selectedOrganization.Id);
+          // The cache entries for the queried organization are replaced, not appended, so a
+          // repeated refresh adds no duplicates. The list shows them only while that
+          // organization is still selected.
+          this.allAlertTemplateContracts.RemoveAll(item => item.OrganizationId == organizationId);
           this.allAlertTemplateContracts.AddRange(result);
 
-          this.ConvertAlertTemplateContractsAndAddToCollection(result, watch);
+          if (this.selectedOrganization?.Id == organizationId)
+          {
+            this.ConvertAlertTemplateContractsAndAddToCollection(result, watch);
+          }
 
           this.BusyWaiter.SetBusyState("RefreshAlertTemplatesByOrganization", false);
         }, TaskScheduler.FromCurrentSynchronizationContext());
