@@ -576,8 +576,8 @@ namespace Ascom.Unite.Services.Data.Repositories
         }
 
         /// <summary>
-        /// The same index and batch are applied to each module separately, so up to
-        /// limitedBatchCount rows per module are returned. Index adds the rows from all modules.
+        /// The index and batch run over the modules' rows in turn, as one list, so up to
+        /// limitedBatchCount rows are returned in all and Index is where the next page starts.
         /// For index 0, with modules holding 3 and 5 rows and batch 1000, Index is 8 and TotalCount
         /// is 8.
         /// </summary>
@@ -587,6 +587,7 @@ namespace Ascom.Unite.Services.Data.Repositories
 
             int totalIndex = 0;
             int totalCount = 0;
+            int skip = index;
             var organizations = new List<SourceOrganization>();
             using var context = new Context(connectionString);
             foreach (var moduleId in moduleIdList)
@@ -595,11 +596,12 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // The loop variable is copied into a local before the query uses it.
                 var id = moduleId;
                 var queryableSourceOrganization = context.SourceOrganizations.Where(sourceOrganizations => sourceOrganizations.Module.Id == id);
-                var sourceOrganizationDataModels = queryableSourceOrganization.OrderBy(item => item.Id).Skip(index).Take(limitedBatchCount);
+                var sourceOrganizationDataModels = queryableSourceOrganization.OrderBy(item => item.Id).Skip(skip).Take(limitedBatchCount - totalIndex);
                 (from item in sourceOrganizationDataModels.ToList() select item.Module = module).ToList();
                 organizations.AddRange(sourceOrganizationDataModels);
                 totalIndex += sourceOrganizationDataModels.Count();
                 totalCount += queryableSourceOrganization.Count();
+                skip = Math.Max(0, skip - queryableSourceOrganization.Count());
             }
 
             var result = new SourceOrganizationResultDataContract
