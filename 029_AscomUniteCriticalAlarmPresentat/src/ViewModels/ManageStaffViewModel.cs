@@ -1421,12 +1421,12 @@ namespace Ascom.Unite.CriticalAlarm.Presentation.ManageStaff.ViewModels
         private void DoFilterUsersAndDevices(string filterText)
         {
             lastFilterText = filterText;
-            // A null filter shows every device; otherwise it keeps devices whose call id contains
-            // the text, ignoring case. This replaces the FilterSharedDevices filter, which hides
-            // assigned devices.
+            // A null filter shows every unassigned device; otherwise it keeps unassigned devices
+            // whose call id contains the text, ignoring case. Like the FilterSharedDevices filter
+            // it replaces, it hides assigned devices.
             unitDevices.View.Filter = item =>
             {
-                if (!(item is DeviceAddressGuiModel model))
+                if (!(item is DeviceAddressGuiModel model) || model.IsAssigned)
                 {
                     return false;
                 }
