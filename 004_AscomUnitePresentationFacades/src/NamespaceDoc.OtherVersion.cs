@@ -5,7 +5,7 @@ namespace Ascom.Unite.Presentation.Facades
     /// <summary>
     /// Used only to carry documentation for the namespace; it holds no behaviour.
     /// </summary>
-    internal class NamespaceDoc
+    internal partial class NamespaceDoc
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NamespaceDoc()

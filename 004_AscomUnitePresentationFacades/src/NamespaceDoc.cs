@@ -6,7 +6,7 @@ namespace Ascom.Unite.Presentation.Facades
   /// <exclude/> 
   [ExcludeFromCodeCoverage]
   [CompilerGenerated]
-  class NamespaceDoc
+  partial class NamespaceDoc
   {
   }
 }
