@@ -587,7 +587,6 @@ namespace Ascom.Unite.Services.Data.Repositories
 
             int totalIndex = 0;
             int totalCount = 0;
-            int skip = index;
             var organizations = new List<SourceOrganization>();
             using var context = new Context(connectionString);
             foreach (var moduleId in moduleIdList)
@@ -596,12 +595,11 @@ namespace Ascom.Unite.Services.Data.Repositories
                 // The loop variable is copied into a local before the query uses it.
                 var id = moduleId;
                 var queryableSourceOrganization = context.SourceOrganizations.Where(sourceOrganizations => sourceOrganizations.Module.Id == id);
-                var sourceOrganizationDataModels = queryableSourceOrganization.OrderBy(item => item.Id).Skip(skip).Take(limitedBatchCount - totalIndex);
+                var sourceOrganizationDataModels = queryableSourceOrganization.OrderBy(item => item.Id).Skip(Math.Max(0, index - totalCount)).Take(limitedBatchCount - totalIndex);
                 (from item in sourceOrganizationDataModels.ToList() select item.Module = module).ToList();
                 organizations.AddRange(sourceOrganizationDataModels);
                 totalIndex += sourceOrganizationDataModels.Count();
                 totalCount += queryableSourceOrganization.Count();
-                skip = Math.Max(0, skip - queryableSourceOrganization.Count());
             }
 
             var result = new SourceOrganizationResultDataContract
